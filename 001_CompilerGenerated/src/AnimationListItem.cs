@@ -1,0 +1,191 @@
+using System;
+
+/// <summary>
+/// One group of animations and sounds that reset and start together from startTime.
+/// </summary>
+[Serializable]
+public class AnimationListItem
+{
+	public string id;
+	public bool autoplay;
+	public bool autorewind;
+	public bool loop;
+	public float startTime;
+	public float endTime;
+	public float speed;
+	public bool adjustSpeedToLongestSound;
+	public UnityEngine.Animation[] animations;
+	public UnityEngine.AudioSource[] sounds;
+	[UnityEngine.HideInInspector]
+	public UnityEngine.Animation longestAnimation;
+
+	public AnimationListItem() : base()
+	{
+		this.id = string.Empty;
+		this.autoplay = true;
+		this.autorewind = true;
+		this.speed = 1.0f;
+		this.animations = new UnityEngine.Animation[0];
+		this.sounds = new UnityEngine.AudioSource[0];
+	}
+
+	/// <summary>
+	/// Parks the clip at time 0 with speed 0 while playing, so it is ready but frozen. Once or
+	/// Default wrap becomes ClampForever so the last frame holds instead of the state ending.
+	/// </summary>
+	public virtual void ResetAnimation(UnityEngine.Animation anim)
+	{
+		UnityEngine.AnimationState state;
+		if ((bool)(UnityEngine.Object)anim && (bool)(UnityEngine.Object)anim.clip)
+		{
+			// AlwaysAnimate keeps the clip evaluating even when its renderers are off-screen.
+			anim.cullingType = UnityEngine.AnimationCullingType.AlwaysAnimate;
+			state = anim[((UnityEngine.Object)anim.clip).name];
+			state.time = 0.0f;
+			state.speed = 0.0f;
+			if (state.wrapMode == UnityEngine.WrapMode.Default || state.wrapMode == UnityEngine.WrapMode.Once)
+			{
+				state.wrapMode = UnityEngine.WrapMode.ClampForever;
+			}
+			anim.Play();
+		}
+	}
+
+	public virtual void ResetAnimations()
+	{
+		int i;
+		for (i = 0; i < UnityScript.Lang.Extensions.get_length((System.Array)this.animations); i++)
+		{
+			this.ResetAnimation(this.animations[i]);
+		}
+	}
+
+	public virtual void ResetSound(UnityEngine.AudioSource sound)
+	{
+		if ((bool)(UnityEngine.Object)sound && (bool)(UnityEngine.Object)sound.clip)
+		{
+			sound.time = 0.0f;
+			sound.Stop();
+		}
+	}
+
+	public virtual void ResetSounds()
+	{
+		int i;
+		for (i = 0; i < UnityScript.Lang.Extensions.get_length((System.Array)this.sounds); i++)
+		{
+			this.ResetSound(this.sounds[i]);
+		}
+	}
+
+	/// <summary>
+	/// Reset must come before applying startTime, since resetting sets time back to 0. A speed of 0
+	/// is restored to 1.
+	/// </summary>
+	public virtual void ResetItem()
+	{
+		this.ResetAnimations();
+		this.ResetSounds();
+		this.SetAnimationsStartTime();
+		this.SetSoundsStartTime();
+		if (this.speed == 0)
+		{
+			this.speed = 1.0f;
+		}
+	}
+
+	public virtual void SetAnimationsStartTime()
+	{
+		int i;
+		UnityEngine.Animation currentAnimation;
+		for (i = 0; i < UnityScript.Lang.Extensions.get_length((System.Array)this.animations); i++)
+		{
+			currentAnimation = this.animations[i];
+			if ((bool)(UnityEngine.Object)currentAnimation && (bool)(UnityEngine.Object)currentAnimation.clip)
+			{
+				currentAnimation[((UnityEngine.Object)currentAnimation.clip).name].time = this.startTime;
+			}
+		}
+	}
+
+	public virtual void SetSoundsStartTime()
+	{
+		int i;
+		UnityEngine.AudioSource currentSound;
+		for (i = 0; i < UnityScript.Lang.Extensions.get_length((System.Array)this.sounds); i++)
+		{
+			currentSound = this.sounds[i];
+			if ((bool)(UnityEngine.Object)currentSound && (bool)(UnityEngine.Object)currentSound.clip)
+			{
+				currentSound.time = this.startTime;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Returns null when no entry has both an Animation and a clip; ties keep the earlier entry.
+	/// </summary>
+	public virtual UnityEngine.Animation GetLongestAnimation()
+	{
+		UnityEngine.Animation longestAnimation;
+		int i;
+		UnityEngine.Animation currentAnimation;
+		longestAnimation = null;
+		for (i = 0; i < UnityScript.Lang.Extensions.get_length((System.Array)this.animations); i++)
+		{
+			currentAnimation = this.animations[i];
+			if ((bool)(UnityEngine.Object)currentAnimation && (bool)(UnityEngine.Object)currentAnimation.clip)
+			{
+				if ((bool)(UnityEngine.Object)longestAnimation)
+				{
+					if (longestAnimation[((UnityEngine.Object)longestAnimation.clip).name].length < currentAnimation[((UnityEngine.Object)currentAnimation.clip).name].length)
+					{
+						longestAnimation = currentAnimation;
+					}
+				}
+				else
+				{
+					longestAnimation = currentAnimation;
+				}
+			}
+		}
+		return longestAnimation;
+	}
+
+	public virtual UnityEngine.AudioSource GetLongestSound()
+	{
+		UnityEngine.AudioSource longestSound;
+		int i;
+		UnityEngine.AudioSource currentSound;
+		longestSound = null;
+		for (i = 0; i < UnityScript.Lang.Extensions.get_length((System.Array)this.sounds); i++)
+		{
+			currentSound = this.sounds[i];
+			// The dummy clip is excluded so placeholder sounds never count as the longest.
+			if ((bool)(UnityEngine.Object)currentSound && (bool)(UnityEngine.Object)currentSound.clip && ((UnityEngine.Object)currentSound.clip).name != kConstants.DUMMY_AUDIO_CLIP_NAME)
+			{
+				if (!(bool)(UnityEngine.Object)longestSound || ((bool)(UnityEngine.Object)longestSound && (bool)(UnityEngine.Object)longestSound.clip && currentSound.clip.length > longestSound.clip.length))
+				{
+					longestSound = currentSound;
+				}
+			}
+		}
+		return longestSound;
+	}
+
+	public virtual bool HasAnimationAttached()
+	{
+		bool hasAnimationAttached;
+		int i;
+		hasAnimationAttached = false;
+		for (i = 0; i < UnityScript.Lang.Extensions.get_length((System.Array)this.animations); i++)
+		{
+			if ((bool)(UnityEngine.Object)this.animations[i] && (bool)(UnityEngine.Object)this.animations[i].clip)
+			{
+				hasAnimationAttached = true;
+				break;
+			}
+		}
+		return hasAnimationAttached;
+	}
+}

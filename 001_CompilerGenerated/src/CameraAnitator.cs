@@ -1,0 +1,8 @@
+using UnityEngine;
+
+// DON'T CHANGE CLASS NAME
+[ExecuteInEditMode]
+public class CameraAnitator : MonoBehaviour
+{
+	
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+// DON'T CHANGE CLASS NAME
+public class CameraAnitatorCreater : MonoBehaviour
+{
+	
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using System;
+
+[Serializable]
+public class DragAndDropDifficultyClass
+{
+    public bool makeGroupFromSelection;
+    public GameObject[] objects;
+}

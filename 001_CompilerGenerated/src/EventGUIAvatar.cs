@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component kept so scenes that reference this script still load; it has no behaviour.
+/// </summary>
+[System.Serializable]
+[ExecuteInEditMode()]
+public class EventGUIAvatar : MonoBehaviour
+{
+	public virtual void Main(){}
+}

@@ -1,0 +1,305 @@
+using System;
+using System.Collections;
+using System.Runtime.CompilerServices;
+using Boo.Lang.Runtime;
+using RenderSharp;
+using UnityEngine;
+using UnityScript.Lang;
+
+/// <summary>
+/// A full-screen GUITexture overlay whose alpha, capped at MAX_ALPHA, darkens or fades the view. It
+/// can show a captured frame underneath.
+/// </summary>
+[Serializable]
+[AddComponentMenu("Accessories/Misc/FadeScreen")]
+[RequireComponent(typeof(GUITexture))]
+public class FadeScreen : MonoBehaviour
+{
+    public Color color;
+
+    public int depth;
+
+    public bool fadingEnabled;
+
+    public bool viewFade;
+
+    public ScreenFadingMethod method;
+
+    public float speed;
+
+    public Camera attachToCamera;
+
+    private ScreenFadingType fadingType;
+
+    private float fromAlpha;
+
+    private float toAlpha;
+
+    private bool isFading;
+
+    private float smoothTime;
+
+    private Color lastColor;
+
+    private bool isViewFading;
+
+    private float MAX_ALPHA;
+
+    public FadeScreen()
+    {
+        this.color = new Color(0f, 0f, 0f, 0f);
+        this.depth = 1000;
+        this.fadingEnabled = true;
+        this.method = ScreenFadingMethod.Animated;
+        this.speed = 1f;
+        this.fadingType = ScreenFadingType.None;
+        this.lastColor = new Color(0f, 0f, 0f, 0f);
+        // Every alpha passed through SetAlpha is clamped to this value, and FadeOut stops at it.
+        // Even a full fade only half covers the screen.
+        this.MAX_ALPHA = 0.5f;
+    }
+
+    public virtual void Awake()
+    {
+        FadeScreen fadeScreen = this;
+        kService.events.AddToReceivers(gameObject, MessageSendingMethod.Send, false);
+        // The overlay's visibility starts out matching this component's enabled state.
+        GetComponent<GUITexture>().enabled = this.enabled;
+        SetAlpha(this.color.a);
+        fadeScreen.SetTexturePosition();
+        fadeScreen.AlignToScreen();
+    }
+
+    public virtual void LateUpdate()
+    {
+        FadeScreen fadeScreen = this;
+        // A fresh frame is captured only when an animated fade starts. That is when the colour
+        // changed, its alpha is above zero, and no capture is already running.
+        if (this.viewFade && !isViewFading && this.method == ScreenFadingMethod.Animated &&
+            this.fadingEnabled && !(this.color.a <= 0) && this.lastColor != this.color)
+        {
+            this.isViewFading = true;
+            StartCoroutine(GetCameraView());
+        }
+        // When the fade rests at zero alpha, the capture flag clears so the next fade grabs a new
+        // frame.
+        if (this.lastColor == this.color && this.color.a == 0)
+        {
+            this.isViewFading = false;
+        }
+        fadeScreen.SetTexturePosition();
+        // In Animated mode, an edit to color, for example from an animation, is pushed to the
+        // texture through the clamp.
+        if (this.method == ScreenFadingMethod.Animated && this.lastColor != this.color)
+        {
+            SetAlpha(this.color.a);
+        }
+        if (this.method == ScreenFadingMethod.Scriptable && GetComponent<GUITexture>() && this.isFading)
+        {
+            // smoothTime goes from 0 to 1 over 1/speed seconds. SmoothStep then eases the alpha
+            // between fromAlpha and toAlpha.
+            this.smoothTime += Time.deltaTime*this.speed;
+            var num = Mathf.Lerp(this.fromAlpha, this.toAlpha, Mathf.SmoothStep(0f, 1f, this.smoothTime));
+            var color = GetComponent<GUITexture>().color;
+            float num2;
+            Color color2;
+            float num3;
+            num2 = (color.a = num);
+            GetComponent<GUITexture>().color = color;
+            // Within 0.001 of the target, the alpha snaps to it exactly and the fade ends, so a
+            // fade has no long tail.
+            if (!(Mathf.Abs(GetComponent<GUITexture>().color.a - this.toAlpha) >= 0.001f))
+            {
+                num3 = this.toAlpha;
+                color2 = GetComponent<GUITexture>().color;
+                float num4;
+                color2.a = (num4 = num3);
+                GetComponent<GUITexture>().color = color2;
+                this.isFading = false;
+                this.fadingType = ScreenFadingType.None;
+            }
+        }
+        var currentCamera = kService.cameraManager.GetCurrentCamera();
+        if (currentCamera)
+        {
+            var flag = kUtils.IsLayerInLayerMask(gameObject.layer,
+                                                 currentCamera.GetComponent<Camera>().cullingMask);
+            // The overlay shows only while it has visible alpha and its layer is in the current
+            // camera's culling mask.
+            switch ((GetComponent<GUITexture>().color.a >= 0.001f && flag ? 0 : 1))
+            {
+                case 0:
+                    if (GetComponent<GUITexture>().enabled)
+                    {
+                        break;
+                    }
+                    if (attachToCamera)
+                    {
+                        // When attachToCamera is set, the overlay shows only while that camera is
+                        // the current one.
+                        GetComponent<GUITexture>().enabled = attachToCamera == currentCamera.GetComponent<Camera>();
+                    }
+                    else
+                    {
+                        GetComponent<GUITexture>().enabled = true;
+                    }
+                    break;
+                case 1:
+                    if (GetComponent<GUITexture>().color.a >= 0.001f && flag)
+                    {
+                        break;
+                    }
+                    if (GetComponent<GUITexture>().enabled)
+                    {
+                        GetComponent<GUITexture>().enabled = false;
+                    }
+                    break;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Starts a scriptable fade to MAX_ALPHA from whatever alpha is showing now. It advances only
+    /// in Scriptable mode.
+    /// </summary>
+    public virtual void FadeOut()
+    {
+        fromAlpha = GetComponent<GUITexture>().color.a;
+        toAlpha = MAX_ALPHA;
+        smoothTime = 0;
+        fadingType = ScreenFadingType.FadeOut;
+        isFading = true;
+    }
+
+    public virtual void FadeIn()
+    {
+        fromAlpha = GetComponent<GUITexture>().color.a;
+        toAlpha = 0;
+        smoothTime = 0;
+        fadingType = ScreenFadingType.FadeIn;
+        isFading = true;
+    }
+
+    public virtual void ResetFading() => SetAlpha(0f);
+
+    /// <summary>
+    /// Sets the alpha at once and cancels any scriptable fade. lastColor is updated too, so
+    /// LateUpdate does not treat this as a new change.
+    /// </summary>
+    public virtual void SetAlpha(float alpha)
+    {
+        alpha = Mathf.Clamp(alpha, 0f, MAX_ALPHA);
+        this.color.a = alpha;
+        this.lastColor = color;
+        GetComponent<GUITexture>().color = color;
+        this.smoothTime = 0;
+        this.fadingType = ScreenFadingType.None;
+        this.isFading = false;
+    }
+
+    private void SetTexturePosition()
+    {
+        // GUITexture positions are in viewport units, so 0.5 centres it. z comes from depth and
+        // sets the drawing order.
+        const float num = 0.5f;
+        var position = GetComponent<GUITexture>().transform.position;
+        float num2;
+        Vector3 vector;
+        int num3;
+        Vector3 vector2;
+        float num4;
+        num2 = (position.x = num4 = num);
+        GetComponent<GUITexture>().transform.position = position;
+        num2 = 0.5f;
+        vector = GetComponent<GUITexture>().transform.position;
+        float num5;
+        vector.y = (num5 = num2);
+        GetComponent<GUITexture>().transform.position = vector;
+        num3 = this.depth;
+        vector2 = GetComponent<GUITexture>().transform.localPosition;
+        float num6;
+        vector2.z = (num6 = num3);
+        GetComponent<GUITexture>().transform.localPosition = vector2;
+    }
+
+    private void AlignToScreen()
+    {
+        // A pixel inset of minus half the screen, sized to the whole screen, makes the centred
+        // texture cover every pixel.
+        var num = -Screen.width/2f;
+        var pixelInset = GetComponent<GUITexture>().pixelInset;
+        float num2;
+        Rect pixelInset2;
+        int num3;
+        Rect pixelInset3;
+        int num4;
+        Rect pixelInset4;
+        float num5;
+        num2 = (pixelInset.x = num5 = num);
+        GetComponent<GUITexture>().pixelInset = pixelInset;
+        num2 = -Screen.height/2f;
+        pixelInset2 = GetComponent<GUITexture>().pixelInset;
+        float num6;
+        pixelInset2.y = (num6 = num2);
+        GetComponent<GUITexture>().pixelInset = pixelInset2;
+        num3 = Screen.width;
+        pixelInset3 = GetComponent<GUITexture>().pixelInset;
+        float num7;
+        pixelInset3.width = (num7 = num3);
+        GetComponent<GUITexture>().pixelInset = pixelInset3;
+        num4 = Screen.height;
+        pixelInset4 = GetComponent<GUITexture>().pixelInset;
+        float num8;
+        pixelInset4.height = (num8 = num4);
+        GetComponent<GUITexture>().pixelInset = pixelInset4;
+    }
+
+    public virtual void OnEnable()
+    {
+        FadeScreen fadeScreen = this;
+        GetComponent<GUITexture>().enabled = true;
+        fadeScreen.AlignToScreen();
+    }
+
+    public virtual void OnDisable() => GetComponent<GUITexture>().enabled = false;
+
+    public virtual void OnScreenResize(object[] @params)
+    {
+        FadeScreen fadeScreen = this;
+        // The fourth parameter of the resize event decides whether the overlay is realigned.
+        if (RuntimeServices.UnboxBoolean(@params[3]))
+        {
+            fadeScreen.AlignToScreen();
+        }
+    }
+
+    public virtual void OnBeforeCameraChange(object[] @params)
+    {
+        FadeScreen fadeScreen = this;
+        var kCameraControl = @params[1] as kCameraControl;
+        if (kCameraControl &&
+            kUtils.IsLayerInLayerMask(gameObject.layer,
+                                      kCameraControl.GetComponent<Camera>().cullingMask))
+        {
+            fadeScreen.AlignToScreen();
+        }
+    }
+
+    public virtual IEnumerator GetCameraView()
+    {
+        // ReadPixels must wait until the frame has finished rendering, or it copies an incomplete
+        // back buffer.
+        yield return new WaitForEndOfFrame();
+        int num = Screen.width;
+        int num2 = Screen.height;
+        // This allocates a new screen-sized texture on every capture.
+        var tex = new Texture2D(num, num2, TextureFormat.RGB24, false);
+        tex.ReadPixels(new Rect(0f, 0f, num, num2), 0, 0);
+        tex.Apply();
+        ((GUITexture) gameObject.GetComponent(typeof (GUITexture))).texture = tex;
+    }
+
+    public virtual void Main()
+    {
+    }
+}

@@ -1,0 +1,4 @@
+[System.Serializable]
+public class SupportedLanguage {
+    public string id;
+}

@@ -1,0 +1,13 @@
+using System;
+
+
+	/// <summary>A két bábu szín lehetőség enumerációja.</summary>
+[Serializable]
+
+public enum LogicChessPieceColor {
+	/// <summary>
+	/// LogicChessPieceColor has only two values, so the default is White.
+	/// </summary>
+	White,
+	Black
+}

@@ -1,0 +1,144 @@
+using System;
+using Boo.Lang.Runtime;
+using UnityEngine;
+using UnityScript.Lang;
+
+/// <summary>
+/// Blends the vertices, and optionally the UVs, of neighbouring meshes. phase selects the pair:
+/// 1.25 means 25% of the way from mesh 1 to mesh 2.
+/// </summary>
+[Serializable]
+[RequireComponent(typeof(MeshFilter))]
+[AddComponentMenu("Accessories/Misc/MorphAnimation")]
+public class MorphAnimation : MonoBehaviour
+{
+    public Mesh[] meshes;
+
+    public bool morphUVs;
+
+    public bool recalculateNormals;
+
+    public float phase;
+
+    private float lastPhase;
+
+    private int srcMesh;
+
+    private int dstMesh;
+
+    private float weight;
+
+    private Mesh mesh;
+
+    public MorphAnimation()
+    {
+        this.meshes = new Mesh[0];
+        this.srcMesh = -1;
+        this.dstMesh = -1;
+        this.weight = -1;
+    }
+
+    public virtual void Awake()
+    {
+        this.lastPhase = this.phase;
+        var i = 0;
+        var meshFilter = (MeshFilter) GetComponent(typeof (MeshFilter));
+        i = 0;
+        while (i < this.meshes.Length)
+        {
+            // A single null entry stops setup entirely, and mesh stays unassigned.
+            if (this.meshes[i] == null)
+            {
+                RenderSharp.Debug.LogWarning(String.Concat("MeshMorpher mesh  " + i, " has not been setup correctly"), this);
+                return;
+            }
+            i = i + 1;
+        }
+        if (this.meshes.Length < 2)
+        {
+            RenderSharp.Debug.LogWarning("The mesh morpher needs at least 2 source meshes", this);
+        }
+        else
+        {
+            meshFilter.sharedMesh = this.meshes[0];
+            // Reading .mesh gives this object its own copy, so the shared meshes[0] is not changed
+            // when vertices are written.
+            this.mesh = meshFilter.mesh;
+            var num = this.mesh.vertexCount;
+            i = 0;
+            while (i < this.meshes.Length)
+            {
+                if (this.meshes[i].vertexCount != num)
+                {
+                    RenderSharp.Debug.LogWarning(
+                        String.Concat("Mesh ", i,
+                                      " doesn't have the same number of vertices as the first mesh"), this);
+                    break;
+                }
+                i = i + 1;
+            }
+        }
+    }
+
+    public virtual void Update()
+    {
+        MorphAnimation morphAnimation = this;
+        if (this.lastPhase != this.phase)
+        {
+            this.phase = Mathf.Clamp(phase, 0f, (float) (this.meshes.Length - 1));
+            morphAnimation.SetMorph(phase);
+            this.lastPhase = phase;
+        }
+    }
+
+    private void SetMorph(float t)
+    {
+        MorphAnimation morphAnimation = this;
+        var num = (int) t;
+        // The index is capped at Length-2 so index+1 exists. For phase 3.0 with 4 meshes, it uses
+        // pair 2→3 with weight 1.
+        num = Mathf.Clamp(num, 0, this.meshes.Length - 2);
+        var num2 = t - num;
+        num2 = Mathf.Clamp(t - num, 0f, 1f);
+        morphAnimation.SetComplexMorph(num, num + 1, num2);
+    }
+
+    private void SetComplexMorph(int srcIndex, int dstIndex, float t)
+    {
+        // This skips rebuilding when the pair and weight are unchanged.
+        if (this.srcMesh == srcIndex && this.dstMesh == dstIndex && Mathf.Approximately(this.weight, t))
+        {
+            return;
+        }
+        var vector = this.meshes[srcIndex].vertices;
+        var vector2 = this.meshes[dstIndex].vertices;
+        var vectorArray = new Vector3[this.mesh.vertexCount];
+        var vector3 = this.meshes[srcIndex].uv;
+        var vector4 = this.meshes[dstIndex].uv;
+        var vector5 = new Vector2[this.mesh.vertexCount];
+        for (int i = 0; i < vectorArray.Length; i++)
+        {
+            ref Vector3 reference = ref vectorArray[i];
+            reference = Vector3.Lerp(vector[i], vector2[i], t);
+            if (morphUVs)
+            {
+                ref Vector2 reference2 = ref vector5[i];
+                reference2 = Vector2.Lerp(vector3[i], vector4[i], t);
+            }
+        }
+        this.mesh.vertices = vectorArray;
+        if (morphUVs)
+        {
+            this.mesh.uv = vector5;
+        }
+        this.mesh.RecalculateBounds();
+        if (recalculateNormals)
+        {
+            this.mesh.RecalculateNormals();
+        }
+    }
+
+    public virtual void Main()
+    {
+    }
+}

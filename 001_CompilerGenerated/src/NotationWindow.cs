@@ -1,0 +1,283 @@
+using System;
+using Boo.Lang.Runtime;
+using UnityEngine;
+using UnityScript.Lang;
+
+[Serializable]
+public class NotationWindowDataRow
+{
+	public string text;
+	
+	public string rawText;
+	
+	public Texture2D icon;
+	
+	public Vector2 textSize;
+	
+	public NotationWindowDataRow(string _text, Texture2D _icon)
+	{
+		this.text = _text;
+		this.icon = _icon;
+	}
+}
+
+[Serializable]
+public class NotationWindowData
+{
+	public string title;
+	
+	public NotationWindowDataRow[] rows;
+	
+	public NotationWindowData()
+	{
+		this.rows = new NotationWindowDataRow[0];
+	}
+}
+
+[Serializable]
+public class NotationWindow : kWindow
+{
+	public Texture2D[] icons;
+
+	public int iconGap;
+
+	public int iconSize;
+
+	public int xmlChildIndex;
+
+	public int contentIndex;
+
+	private NotationWindowData[] contentData;
+
+	private string ATTRIBUTE_ID;
+
+	private string ATTRIBUTE_TEXT;
+
+	private string ATTRIBUTE_TITLE;
+
+	public NotationWindow()
+	{
+		this.icons = new Texture2D[0];
+		this.iconGap = 4;
+		this.iconSize = 32;
+		this.contentData = new NotationWindowData[0];
+		this.ATTRIBUTE_ID = "nolang_id";
+		this.ATTRIBUTE_TEXT = "text";
+		this.ATTRIBUTE_TITLE = "cim";
+	}
+
+	public override void Awake()
+	{
+		base.Awake();
+	}
+
+	public override void OnDataLoaded()
+	{
+		this.GetXMLData();
+	}
+
+	public override void GetXMLData()
+	{
+		this.contentData = new NotationWindowData[0];
+		int i = 0;
+		// The child at xmlChildIndex of the language XML supplies this window's content; a
+		// language change reloads it from here.
+		XMLNode xMLNode = kData.language.dataXML.children[this.xmlChildIndex];
+		if (xMLNode != null && xMLNode.children.Length > 0)
+		{
+			if (xMLNode.HasAttribute(this.ATTRIBUTE_TITLE))
+			{
+				this.title = xMLNode.attributes[this.ATTRIBUTE_TITLE];
+				this.rawTitle = this.title;
+				if (k.data.IsRightToLeft())
+				{
+					this.title = kConverter.TextToRTL(this.title);
+				}
+			}
+			// If the first child has children of its own, every child is a separate content page;
+			// otherwise the node itself is the only page, so contentIndex 0 selects it.
+			if (xMLNode.children[0].children.Length > 0)
+			{
+				for (i = 0; i < xMLNode.children.Length; i++)
+				{
+					this.AddNotationWindowData(xMLNode.children[i]);
+				}
+			}
+			else
+			{
+				this.AddNotationWindowData(xMLNode);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Appends one page to contentData. Rows need both a text and an id attribute; others are
+	/// skipped without error.
+	/// </summary>
+	public override void AddNotationWindowData(XMLNode node)
+	{
+		int i = 0;
+		int j = 0;
+		NotationWindowData notationWindowData = new NotationWindowData();
+		if (node.HasAttribute(this.ATTRIBUTE_TITLE))
+		{
+			// Reads the title from the first child, not from the node whose attribute was checked.
+			// When the attribute is absent, the page inherits whatever title was last set on the
+			// window.
+			this.title = node.children[i].attributes[this.ATTRIBUTE_TITLE];
+			if (k.data.IsRightToLeft())
+			{
+				this.title = kConverter.TextToRTL(this.title);
+			}
+		}
+		notationWindowData.title = this.title;
+		for (i = 0; i < node.children.Length; i++)
+		{
+			if (node.children[i].HasAttribute(this.ATTRIBUTE_TEXT) && node.children[i].HasAttribute(this.ATTRIBUTE_ID))
+			{
+				string text = node.children[i].attributes[this.ATTRIBUTE_TEXT];
+				// rawText keeps the text before right-to-left conversion, and speech is requested
+				// with it.
+				string text2 = node.children[i].attributes[this.ATTRIBUTE_TEXT];
+				if (k.data.IsRightToLeft())
+				{
+					text = kConverter.TextToRTL(text);
+				}
+				string text3 = node.children[i].attributes[this.ATTRIBUTE_ID];
+				Texture2D icon = null;
+				// Icons are matched by texture name against the id attribute; the first match
+				// wins, and no match leaves the icon null.
+				for (j = 0; j < this.icons.Length; j++)
+				{
+					if (text3 == this.icons[j].name)
+					{
+						icon = this.icons[j];
+						break;
+					}
+				}
+				NotationWindowDataRow notationWindowDataRow = new NotationWindowDataRow(text, icon);
+				notationWindowDataRow.rawText = text2;
+				notationWindowData.rows = (NotationWindowDataRow[])RuntimeServices.AddArrays(typeof(NotationWindowDataRow), notationWindowData.rows, new NotationWindowDataRow[]
+				{
+					notationWindowDataRow
+				});
+			}
+		}
+		this.contentData = (NotationWindowData[])RuntimeServices.AddArrays(typeof(NotationWindowData), this.contentData, new NotationWindowData[]
+		{
+			notationWindowData
+		});
+	}
+
+	protected override void Content(Rect rect, bool isRTL, Event e)
+	{
+		// Gap and icon size are scaled by the skin size, so all spacing below is in scaled pixels.
+		float num = (float)(this.iconGap * kGlobals.skinSize);
+		float num2 = (float)(this.iconSize * kGlobals.skinSize);
+		GUIStyle style = GUI.skin.GetStyle("Window Title Label");
+		Vector2 vector = style.CalcSize(new GUIContent(this.title));
+		int val = 10;
+		if (this.closable)
+		{
+			// A close button takes space beside the title: 55 when centred, 30 otherwise, 10
+			// without a button.
+			val = ((this.titleAlign == WindowTitleAlign.Center) ? 55 : 30);
+		}
+		int i = 0;
+		int j = 0;
+		int num3 = 0;
+		// Half a gap of top padding; the last row adds the other half at the bottom.
+		num3 = (int)((float)num3 + num * 0.5f);
+		int num4 = (int)(vector.x + (float)val);
+		GUI.BeginGroup(rect);
+		float num5 = 0f;
+		if (this.contentIndex > -1 && this.contentIndex < this.contentData.Length)
+		{
+			// Uses text sizes measured on the previous repaint, so the first frame centres with a
+			// width of 0 until sizes are filled in.
+			for (i = 0; i < this.contentData[this.contentIndex].rows.Length; i++)
+			{
+				if (this.contentData[this.contentIndex].rows[i].textSize.x > num5)
+				{
+					num5 = this.contentData[this.contentIndex].rows[i].textSize.x;
+				}
+			}
+		}
+		float num7 = 0f;
+		if (this.contentIndex > -1 && this.contentIndex < this.contentData.Length)
+		{
+			this.title = this.contentData[this.contentIndex].title;
+			for (i = 0; i < this.contentData[this.contentIndex].rows.Length; i++)
+			{
+				// Icon width scaled to iconSize height keeping aspect, e.g. a 64x32 texture at
+				// iconSize 32 gives 64, then times skinSize.
+				float num6 = (float)this.contentData[this.contentIndex].rows[i].icon.width * (((float)this.iconSize + 0f) / (float)this.contentData[this.contentIndex].rows[i].icon.height);
+				num7 = num6 * (float)kGlobals.skinSize;
+				Rect position;
+				Rect position2;
+				GUIStyle style2 = new GUIStyle("label");
+				style2.wordWrap = false;
+				this.contentData[this.contentIndex].rows[i].textSize = style2.CalcSize(new GUIContent(this.contentData[this.contentIndex].rows[i].text));
+				// Horizontal offset centring icon, gap and widest text within the rect.
+				float num8 = (rect.width - (num7 + num) - num5) * 0.5f;
+				Vector2 vector2 = new Vector2((float)j + num7 + num + num8, (num2 - this.contentData[this.contentIndex].rows[i].textSize.y) * 0.5f);
+				num4 = Mathf.Max(num4, (int)this.contentData[this.contentIndex].rows[i].textSize.x);
+				if (k.data.IsRightToLeft())
+				{
+					position = new Rect(rect.width - num7 - num, (float)num3, num7, num2);
+					position2 = new Rect((float)j, (float)num3 + vector2.y, rect.width - vector2.x, num2);
+				}
+				else
+				{
+					position = new Rect((float)j + num, (float)num3, num7, num2);
+					position2 = new Rect(vector2.x, (float)num3 + vector2.y, rect.width - vector2.x, num2);
+				}
+				Color color = GUI.color;
+				float num9 = this.currentAlpha;
+				Color color2 = GUI.color;
+				GUI.color = new Color(color2.r, color2.g, color2.b, num9);
+				GUI.DrawTexture(position, this.contentData[this.contentIndex].rows[i].icon);
+				GUI.color = color;
+				GUI.Label(position2, this.contentData[this.contentIndex].rows[i].text);
+				// Clicking the label, not the icon, triggers speech of the unconverted text.
+				if (UnityEngine.Event.current.type == EventType.MouseDown && position2.Contains(UnityEngine.Event.current.mousePosition))
+				{
+					k.textToSpeech.GetSpeechByType(this.contentData[this.contentIndex].rows[i].rawText, "NotationWindow");
+				}
+				num3 = (int)((float)num3 + num2);
+				// Rows are separated by a full gap; the last row gets only a half gap.
+				if (i < this.contentData[this.contentIndex].rows.Length - 1)
+				{
+					num3 = (int)((float)num3 + num);
+				}
+				else
+				{
+					num3 = (int)((float)num3 + num * 0.5f);
+				}
+			}
+			// Width uses the last row's icon width plus a gap plus the widest of the title or row
+			// text.
+			this.ResizeToContentSize((int)(num7 + num + (float)num4), num3);
+		}
+		GUI.EndGroup();
+	}
+
+	public override void SetContentIndex(object[] parameters)
+	{
+		if (parameters.Length > 0)
+		{
+			// Only the first parameter is read; an index out of range draws no rows.
+			this.contentIndex = RuntimeServices.UnboxInt32(parameters[0]);
+		}
+	}
+
+	public override void OnDisable()
+	{
+		base.OnDisable();
+	}
+
+	public override void OnLanguageChanged(object[] parameters)
+	{
+		this.GetXMLData();
+	}
+}

@@ -1,0 +1,12 @@
+using System;
+
+[Serializable]
+public class OrbitZoomStruct
+{
+    public bool x;
+    public bool y;
+
+    public OrbitZoomStruct()
+    {
+    }
+}

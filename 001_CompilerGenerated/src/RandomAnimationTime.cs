@@ -1,0 +1,10 @@
+using System;
+
+
+[Serializable]
+
+public enum RandomAnimationTime {
+	None,
+	Normalized,
+	Seconds
+}

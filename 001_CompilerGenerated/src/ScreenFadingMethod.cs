@@ -1,0 +1,13 @@
+using System;
+
+
+	/// <summary>Screen fading methods.</summary>
+[Serializable]
+
+public enum ScreenFadingMethod {
+	/// <summary>
+	/// ScreenFadingMethod defaults to Animated.
+	/// </summary>
+	Animated,
+	Scriptable
+}

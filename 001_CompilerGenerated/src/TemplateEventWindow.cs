@@ -1,0 +1,382 @@
+using System;
+using UnityEngine;
+using Debug = kTools.Utils.Debug;
+using LitJson;
+
+/// <summary>
+/// Visibility change for a window: value is the target state, and negate toggles the current state
+/// instead.
+/// </summary>
+[Serializable]
+public class TemplateEventWindowSettingsVisible
+{
+    public bool setVariable;
+    public bool value;
+    public bool negate;
+}
+
+/// <summary>
+/// Target window size; a component at zero or below keeps the window's current width or height.
+/// </summary>
+[Serializable]
+public class TemplateEventWindowSettingsSize
+{
+    public bool setVariable;
+    public Vector2 value;
+}
+
+/// <summary>
+/// One SendMessage call; all parameters are flattened in the fixed order bools, ints, floats,
+/// strings, game objects.
+/// </summary>
+[Serializable]
+public class TemplateEventWindowSettingsFunction
+{
+    public string functionName;
+    public bool[] booleanParameters;
+    public int[] intParameters;
+    public float[] floatParameters;
+    public string[] stringParameters;
+    public GameObject[] gameObjectParameters;
+
+    public TemplateEventWindowSettingsFunction()
+    {
+        this.booleanParameters = new bool[0];
+        this.intParameters = new int[0];
+        this.floatParameters = new float[0];
+        this.stringParameters = new string[0];
+        this.gameObjectParameters = new GameObject[0];
+    }
+
+}
+
+[Serializable]
+[ExecuteInEditMode]
+public class TemplateEventWindow : TemplateEvent
+{
+    public string windowType;
+
+    public GameObject windowObject;
+
+    public kCustomWindow window;
+
+    public TemplateEventWindowSettingsVisible visible;
+
+    public TemplateEventWindowSettingsSize size;
+
+    public TemplateEventWindowLinkedEventStart linkedEventStart;
+
+    public TemplateEventWindowSettingsFunction[] callFunction;
+
+    public TemplateEventWindow()
+    {
+        this.visible = new TemplateEventWindowSettingsVisible();
+        this.size = new TemplateEventWindowSettingsSize();
+        this.linkedEventStart = TemplateEventWindowLinkedEventStart.OnAny;
+        this.callFunction = new TemplateEventWindowSettingsFunction[0];
+    }
+
+    public override void Awake()
+    {
+        base.Awake();
+        this.color = Color.yellow;
+    }
+
+    public override void SetName()
+    {
+        this.gameObject.name = "[Window] ";
+        // Resolves window and windowObject from each other: the component named by windowType on
+        // windowObject wins, otherwise windowObject follows window.
+        if (this.windowObject && this.windowObject.GetComponent(this.windowType))
+        {
+            this.window = (kCustomWindow)this.windowObject.GetComponent(this.windowType);
+        }
+        else if (this.window)
+        {
+            this.windowObject = this.window.gameObject;
+        }
+
+        if (this.window)
+        {
+            this.gameObject.name = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.gameObject.name, Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("(", this.window.GetType().Name), ")"));
+        }
+        if (this.id != string.Empty)
+        {
+            this.gameObject.name = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.gameObject.name, Boo.Lang.Runtime.RuntimeServices.op_Addition(" ", this.id));
+        }
+        this.details = string.Empty;
+        if (this.visible.setVariable)
+        {
+            if (this.visible.negate)
+            {
+                this.details = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.details, "|set Visible: <- !visible");
+            }
+            else
+            {
+                this.details = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.details, Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("|set Visible <- ", (object)this.visible.value), " "));
+            }
+        }
+        if (this.size.setVariable)
+        {
+            string widthText;
+            // Zero or negative sizes print nothing, matching how StartEventSpecific keeps the
+            // current dimension.
+            if (this.size.value.x <= 0)
+            {
+                widthText = string.Empty;
+            }
+            else
+            {
+                widthText = Boo.Lang.Runtime.RuntimeServices.op_Addition("W: ", (object)this.size.value.x);
+            }
+            string heightText;
+            if (this.size.value.y <= 0)
+            {
+                heightText = string.Empty;
+            }
+            else
+            {
+                heightText = Boo.Lang.Runtime.RuntimeServices.op_Addition("H: ", (object)this.size.value.y);
+            }
+            this.details = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.details, Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("|set Size: <- ", widthText), " "), heightText));
+        }
+        int num = 0;
+        int num2 = 0;
+        if ((int)this.callFunction.Length > 0)
+        {
+            num = 0;
+            while (num < (int)this.callFunction.Length)
+            {
+                this.details = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.details, Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("|call Function: ", this.callFunction[num].functionName), " "));
+                this.details = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.details, "[ ");
+                num2 = 0;
+                while (num2 < (int)this.callFunction[num].booleanParameters.Length)
+                {
+                    this.details = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.details, (!this.callFunction[num].booleanParameters[num2]) ? "false " : "true ");
+                    num2 = num2 + 1;
+                }
+                num2 = 0;
+                while (num2 < (int)this.callFunction[num].intParameters.Length)
+                {
+                    this.details = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.details, Boo.Lang.Runtime.RuntimeServices.op_Addition((object)this.callFunction[num].intParameters[num2], " "));
+                    num2 = num2 + 1;
+                }
+                num2 = 0;
+                while (num2 < (int)this.callFunction[num].floatParameters.Length)
+                {
+                    this.details = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.details, Boo.Lang.Runtime.RuntimeServices.op_Addition((object)this.callFunction[num].floatParameters[num2], " "));
+                    num2 = num2 + 1;
+                }
+                num2 = 0;
+                while (num2 < (int)this.callFunction[num].stringParameters.Length)
+                {
+                    this.details = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.details, Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("\"", this.callFunction[num].stringParameters[num2]), "\" "));
+                    num2 = num2 + 1;
+                }
+                num2 = 0;
+                while (num2 < (int)this.callFunction[num].gameObjectParameters.Length)
+                {
+                    this.details = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.details, Boo.Lang.Runtime.RuntimeServices.op_Addition(this.callFunction[num].gameObjectParameters[num2].name, " "));
+                    num2 = num2 + 1;
+                }
+                this.details = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.details, "]");
+                num = num + 1;
+            }
+        }
+    }
+
+    public override void Start()
+    {
+        base.Start();
+    }
+
+    public override void Update()
+    {
+        base.Update();
+    }
+
+    public override void HideWindow()
+    {
+        // A window that is fading, or whose kPlayer is not opaque, is also hidden immediately
+        // after Hide, so it does not stay partly visible.
+        GUIFadingState guifadingState = this.window.GetFadingState();
+        kPlayer component = (kPlayer)this.windowObject.GetComponent(typeof(kPlayer));
+        if (guifadingState != GUIFadingState.None || (bool)component && !component.IsOpaque())
+        {
+            this.window.Hide();
+            this.window.HideImmediate();
+        }
+        else
+        {
+            this.window.Hide();
+        }
+    }
+
+    public override void StartEventSpecific(object[] param)
+    {
+        this.RegisterEventStart();
+        // Without a resolved window nothing happens, but start and end are still registered.
+        if (this.window)
+        {
+            if (this.visible.setVariable)
+            {
+                if (this.visible.negate)
+                {
+                    // With negate, the window's enabled flag is taken as its current visibility.
+                    if (this.window.enabled)
+                    {
+                        this.HideWindow();
+                    }
+                    else
+                    {
+                        this.window.Show();
+                    }
+                }
+                else if (!this.visible.value)
+                {
+                    this.HideWindow();
+                }
+                else
+                {
+                    this.window.Show();
+                }
+            }
+            if (this.size.setVariable)
+            {
+                int width;
+                // For example value (0, 300) on a 640x480 window gives SetSize(640, 300).
+                if (this.size.value.x <= 0)
+                {
+                    width = (int)this.window.width;
+                }
+                else
+                {
+                    width = (int)this.size.value.x;
+                }
+                int height;
+                if (this.size.value.y <= 0)
+                {
+                    height = (int)this.window.height;
+                }
+                else
+                {
+                    height = (int)this.size.value.y;
+                }
+                this.window.SetSize(width, height);
+            }
+            int num = 0;
+            int num2 = 0;
+            num = 0;
+            while (num < (int)this.callFunction.Length)
+            {
+                // Each call builds its argument list again from an empty array, so parameters do
+                // not carry over between calls.
+                object[] args = new object[0];
+                Array args2 = null;
+                num2 = 0;
+                while (num2 < (int)this.callFunction[num].booleanParameters.Length)
+                {
+                    bool[] args3 = new bool[1];
+                    args3[0] = this.callFunction[num].booleanParameters[num2];
+                    args2 = args3;
+                    args = (object[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(object), (Array)args, args2);
+                    num2 = num2 + 1;
+                }
+                num2 = 0;
+                while (num2 < (int)this.callFunction[num].intParameters.Length)
+                {
+                    int[] args4 = new int[1];
+                    args4[0] = this.callFunction[num].intParameters[num2];
+                    args2 = args4;
+                    args = (object[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(object), (Array)args, args2);
+                    num2 = num2 + 1;
+                }
+                num2 = 0;
+                while (num2 < (int)this.callFunction[num].floatParameters.Length)
+                {
+                    float[] args5 = new float[1];
+                    args5[0] = this.callFunction[num].floatParameters[num2];
+                    args2 = args5;
+                    args = (object[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(object), (Array)args, args2);
+                    num2 = num2 + 1;
+                }
+                num2 = 0;
+                while (num2 < (int)this.callFunction[num].stringParameters.Length)
+                {
+                    string[] args6 = new string[1];
+                    args6[0] = this.callFunction[num].stringParameters[num2];
+                    args2 = args6;
+                    args = (object[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(object), (Array)args, args2);
+                    num2 = num2 + 1;
+                }
+                num2 = 0;
+                while (num2 < (int)this.callFunction[num].gameObjectParameters.Length)
+                {
+                    GameObject[] args7 = new GameObject[1];
+                    args7[0] = this.callFunction[num].gameObjectParameters[num2];
+                    args2 = args7;
+                    args = (object[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(object), (Array)args, args2);
+                    num2 = num2 + 1;
+                }
+                // The whole argument list goes as one object[]; the receiver must accept a single
+                // array parameter, and a missing receiver is ignored.
+                this.windowObject.SendMessage(this.callFunction[num].functionName, (object)args, SendMessageOptions.DontRequireReceiver);
+                num = num + 1;
+            }
+        }
+        this.RegisterEventEnd();
+    }
+
+    public override void OnWindowShow(object[] @params)
+    {
+        int num = 0;
+        // params[0] must be the window; any other shown window is ignored.
+        object obj = @params[0];
+        if (!(obj is kCustomWindow))
+        {
+            obj = Boo.Lang.Runtime.RuntimeServices.Coerce(obj, typeof(kCustomWindow));
+        }
+        kCustomWindow shownWindow = (kCustomWindow)obj;
+        // Linked events start on show only when this event is set to show the window and
+        // linkedEventStart is OnAny.
+        if (shownWindow == this.window && this.visible.setVariable && this.visible.value && this.startLinkedEvents && this.linkedEventStart == TemplateEventWindowLinkedEventStart.OnAny)
+        {
+            num = 0;
+            while (num < (int)this.linkedEvents.Length)
+            {
+                this.linkedEvents[num].StartEvent(null);
+                num = num + 1;
+            }
+        }
+    }
+
+    public override void OnWindowHide(object[] @params)
+    {
+        int num = 0;
+        object obj = @params[0];
+        if (!(obj is kCustomWindow))
+        {
+            obj = Boo.Lang.Runtime.RuntimeServices.Coerce(obj, typeof(kCustomWindow));
+        }
+        kCustomWindow hiddenWindow = (kCustomWindow)obj;
+        // params[1] is a flag passed with the hide; when linkedEventStart is not OnAny, linked
+        // events start only if it is true.
+        bool flag = Boo.Lang.Runtime.RuntimeServices.UnboxBoolean(@params[1]);
+        if (this.linkedEventStart == TemplateEventWindowLinkedEventStart.OnAny || flag)
+        {
+            if (hiddenWindow == this.window && this.visible.setVariable && !this.visible.value && this.startLinkedEvents)
+            {
+                num = 0;
+                while (num < (int)this.linkedEvents.Length)
+                {
+                    this.linkedEvents[num].StartEvent(null);
+                    num = num + 1;
+                }
+            }
+        }
+    }
+
+    public override void Main()
+    {
+    }
+}

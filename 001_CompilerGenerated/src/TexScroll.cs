@@ -1,0 +1,118 @@
+using System;
+using UnityEngine;
+using UnityScript.Lang;
+
+[Serializable]
+[AddComponentMenu("Accessories/Misc/TexScroll")]
+public class TexScroll : MonoBehaviour
+{
+    public int material_ID;
+
+    public bool all_ID;
+
+    public bool diffuse;
+
+    public bool normalmap;
+
+    public bool lightmap;
+
+    public bool cubemap;
+
+    public float offset_U;
+
+    public float offset_V;
+
+    public bool addmode;
+
+    public bool timer;
+
+    public float start_time;
+
+    public float end_time;
+
+    private float nettotime;
+
+    public TexScroll()
+    {
+        this.offset_U = 0.1f;
+        this.offset_V = 0.1f;
+    }
+
+    public virtual void Start()
+    {
+        // When addmode is false, offsets are divided by the active span. For example, 1.0 over 10
+        // s scrolls 0.1 per second, covering the whole offset across the window.
+        this.nettotime = this.end_time - this.start_time;
+        if (this.addmode == false)
+        {
+            this.offset_U = this.offset_U/nettotime;
+            this.offset_V = this.offset_V/nettotime;
+        }
+    }
+
+    public virtual void Update()
+    {
+        if (this.timer == false || Time.time >= this.start_time && Time.time <= this.end_time)
+        {
+            ScrollTexture();
+        }
+    }
+
+    public virtual void ScrollTexture()
+    {
+        if (diffuse)
+        {
+            DoScroll("_MainTex");
+        }
+        if (normalmap)
+        {
+            DoScroll("_BumpMap");
+        }
+        if (lightmap)
+        {
+            DoScroll("_LightMap");
+        }
+        if (cubemap)
+        {
+            DoScroll("_Cube");
+        }
+    }
+
+    public virtual void DoScroll(string prop)
+    {
+        // The materials are shared, so scrolling affects every renderer that uses them.
+        var objArray = GetComponent<Renderer>().sharedMaterials;
+        var num = Time.deltaTime*this.offset_U;
+        var num2 = Time.deltaTime*this.offset_V;
+        if (this.all_ID)
+        {
+            var i = 0;
+            while (i < objArray.Length)
+            {
+                if (objArray[i].HasProperty(prop))
+                {
+                    var textureOffset = objArray[i].GetTextureOffset(prop);
+                    var vector2 = new Vector2(textureOffset.x + num, textureOffset.y + num2);
+                    // The offset is wrapped into [0,1) so it stays small as time goes on.
+                    vector2.x = vector2.x - Mathf.Floor(vector2.x);
+                    vector2.y = vector2.y - Mathf.Floor(vector2.y);
+                    objArray[i].SetTextureOffset(prop, vector2);
+                }
+                i = i + 1;
+            }
+        }
+        else
+        {
+            if (objArray[this.material_ID].HasProperty(prop))
+            {
+                // Here the offset is set to this frame's step rather than added to, so it does not
+                // build up over time.
+                objArray[this.material_ID].SetTextureOffset(prop, new Vector2(num, num2));
+            }
+        }
+    }
+
+    public virtual void Main()
+    {
+    }
+}

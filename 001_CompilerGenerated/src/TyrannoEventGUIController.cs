@@ -1,0 +1,50 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class TyrannoEventGUIController : MonoBehaviour
+{
+	public GameObject eventGUI;
+
+	public virtual void Update()
+	{
+	}
+
+	public virtual void DoEventGUIHide()
+	{
+		eventGUI.SendMessage("Hide");
+	}
+
+	/// <summary>
+	/// Menu index 1 is used when isDead is true, otherwise 0; the menu change message is sent
+	/// before the index is set.
+	/// </summary>
+	public virtual void DoEventGUIShow(bool isDead)
+	{
+		eventGUI.SendMessage("Show");
+		object[] array = new object[1];
+		if (isDead)
+		{
+			array[0] = 1;
+		}
+		else
+		{
+			array[0] = 0;
+		}
+		eventGUI.SendMessage("OnGUIMenuChange");
+		eventGUI.SendMessage("SetMenuIndex", array);
+	}
+
+	/// <summary>
+	/// Opens the GUI on menu index 3.
+	/// </summary>
+	public virtual void ShowStartingGUI()
+	{
+		eventGUI.SendMessage("Show");
+		object[] array = new object[1];
+		array[0] = 3;
+		array[0] = 3;
+		eventGUI.SendMessage("OnGUIMenuChange");
+		eventGUI.SendMessage("SetMenuIndex", array);
+	}
+}

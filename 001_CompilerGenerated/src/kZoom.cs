@@ -1,0 +1,190 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using RTL;
+[Serializable]
+[AddComponentMenu("Teltatix Assets NG/Service/Camera/Zoom")]
+public class kZoom : kModifiedInput
+{
+	[HideInInspector]
+	public bool isTouched;
+	public float rectWidth;
+	public float rectRelativeHeight;
+	private Rect rectLeft;
+	private Rect rectRight;
+	private bool leftBarActive;
+	private bool rightBarActive;
+	public kZoom()
+	{
+		this.rectWidth = 45f;
+		this.rectRelativeHeight = 0.75f;
+		this.rectLeft = kConstants.NULLRECT;
+		this.rectRight = kConstants.NULLRECT;
+		this.leftBarActive = true;
+		this.rightBarActive = true;
+	}
+	public override void LateUpdate()
+	{
+		base.StoreOldAxes();
+		kCameraControl currentCamera = k.cameraManager.GetCurrentCamera();
+		if (kGlobals.zoomVisible && k.zoomBar.initialized && kGlobals.sceneStarted && currentCamera && (currentCamera.HasFlag(CameraFlag.PositionZoomable) || currentCamera.HasFlag(CameraFlag.FieldOfViewZoomable) || currentCamera.HasFlag(CameraFlag.OrthographicZoomable)) && !currentCamera.IsFlying())
+		{
+			// Bars fill the screen height minus the menu button area, so they end above the bottom
+			// corner buttons.
+			float height = k.menuButton.GetLeftRect().height;
+			float num = (float)kScreen.rect.height - height;
+			float x = 0f;
+			float num2 = 0f;
+			bool flag = false;
+			float top = kUtils.ReverseY((float)kScreen.rect.bottom - height);
+			this.rectLeft = new Rect(kScreen.rect.left, top, this.rectWidth * kGlobals.skinSize, num);
+			this.rectRight = new Rect((float)kScreen.rect.right - this.rectWidth * kGlobals.skinSize, top, this.rectWidth * kGlobals.skinSize, num);
+			checked
+			{
+				bool obj;
+				if (Input.GetButtonDown("Fire1") && k.input.IsMouseFree(new FreeExclude[] { FreeExclude.GUIElement, FreeExclude.ContrastBar, FreeExclude.ZoomBar, FreeExclude.MenuButton, FreeExclude.Text2D, FreeExclude.Text3D }))
+				{
+					bool obj2;
+					// A disabled side bar ignores presses even inside its rectangle.
+					if (this.rectLeft.Contains(Input.mousePosition))
+					{
+						obj2 = this.leftBarActive;
+					}
+					else
+					{
+						obj2 = false;
+					}
+					if (!obj2)
+					{
+						if (this.rectRight.Contains(Input.mousePosition))
+						{
+							obj = this.rightBarActive;
+						}
+						else
+						{
+							obj = false;
+						}
+					}
+					else
+					{
+						obj = true;
+					}
+					flag = obj;
+					this.isTouched = flag;
+				}
+				else if (this.isTouched && Input.GetButton("Fire1") && k.input.IsMouseFree(new FreeExclude[] { FreeExclude.GUIElement, FreeExclude.ContrastBar, FreeExclude.ZoomBar, FreeExclude.MenuButton, FreeExclude.Text2D, FreeExclude.Text3D }))
+				{
+					bool obj3;
+					if (this.rectLeft.Contains(Input.mousePosition))
+					{
+						obj3 = this.leftBarActive;
+					}
+					else
+					{
+						obj3 = false;
+					}
+					if (!obj3)
+					{
+						if (this.rectRight.Contains(Input.mousePosition))
+						{
+							obj = this.rightBarActive;
+						}
+						else
+						{
+							obj = false;
+						}
+					}
+					else
+					{
+						obj = true;
+					}
+					flag = obj;
+					if (flag && !k.contrast.isTouched)
+					{
+						k.menuButtonBar.Show();
+						x = this.GetInputAxisX();
+						num2 = this.GetInputAxisY();
+						// Zoom is sent only on vertical movement; the horizontal axis just travels
+						// with it.
+						if (num2 != 0f)
+						{
+							k.events.SendMsg(currentCamera.gameObject, "OnSetCameraZoomByAxes", new object[] { x, num2, null });
+						}
+						this.isTouched = true;
+					}
+				}
+				else if (this.isTouched)
+				{
+					this.isTouched = false;
+				}
+			}
+		}
+		base.StoreNewAxes();
+	}
+	public override void SetLeftBarActive(bool _leftBarActive)
+	{
+		this.leftBarActive = _leftBarActive;
+	}
+	public override void SetRightBarActive(bool _rightBarActive)
+	{
+		this.rightBarActive = _rightBarActive;
+	}
+	public override Vector2 GetTouchDeltaPosition(Touch touch, bool weightPosition)
+	{
+		float num = 1f;
+		if (weightPosition)
+		{
+			// Scales the touch delta to this frame's length; a zero, NaN or infinite ratio (for
+			// example zero touch deltaTime) falls back to 1.
+			num = Time.deltaTime / touch.deltaTime;
+			if (num == 0f || float.IsNaN(num) || float.IsInfinity(num))
+			{
+				num = 1f;
+			}
+		}
+		return touch.deltaPosition * num;
+	}
+	public override bool IsMouseOverBar()
+	{
+		checked
+		{
+			return base.enabled && kGlobals.zoomVisible && this.isTouched && (this.rectLeft.Contains(Input.mousePosition) || this.rectRight.Contains(Input.mousePosition));
+		}
+	}
+	public override bool IsTouchOverBar()
+	{
+		checked
+		{
+			bool obj;
+			// Unlike the press checks, ignores the per-side active flags.
+			if (Input.touchCount > 1)
+			{
+				if (!this.rectLeft.Contains(Input.GetTouch(0).position))
+				{
+					obj = this.rectRight.Contains(Input.GetTouch(0).position);
+				}
+				else
+				{
+					obj = true;
+				}
+			}
+			else
+			{
+				obj = false;
+			}
+			bool val = obj;
+			return base.enabled && kGlobals.zoomVisible && this.isTouched && val;
+		}
+	}
+	public override Rect GetLeftRect()
+	{
+		return (!kGlobals.zoomVisible) ? kConstants.NULLRECT : this.rectLeft;
+	}
+	public override Rect GetRightRect()
+	{
+		return (!kGlobals.zoomVisible) ? kConstants.NULLRECT : this.rectRight;
+	}
+	public override void Main()
+	{
+	}
+}

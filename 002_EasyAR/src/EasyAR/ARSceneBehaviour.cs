@@ -1,0 +1,11 @@
+using UnityEngine;
+ 
+namespace EasyAR
+{
+    /// <summary>
+    /// ARScene behaviour.
+    /// </summary>
+    public class ARSceneBehaviour : ARSceneBaseBehaviour
+    {
+    }
+}

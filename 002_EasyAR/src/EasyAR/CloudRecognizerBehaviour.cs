@@ -1,0 +1,11 @@
+using UnityEngine;
+ 
+namespace EasyAR
+{
+    /// <summary>
+    /// Cloud recognizer behaviour.
+    /// </summary>
+    public class CloudRecognizerBehaviour : CloudRecognizerBaseBehaviour
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+ 
+namespace EasyAR
+{
+    /// <summary>
+    /// Image target behaviour.
+    /// </summary>
+    public class ImageTargetBehaviour : ImageTargetBaseBehaviour
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+ 
+namespace EasyAR
+{
+    /// <summary>
+    /// Image tracker behaviour.
+    /// </summary>
+    public class ImageTrackerBehaviour : ImageTrackerBaseBehaviour
+    {
+    }
+}

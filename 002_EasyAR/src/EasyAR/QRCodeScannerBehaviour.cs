@@ -1,0 +1,11 @@
+using UnityEngine;
+ 
+namespace EasyAR
+{
+    /// <summary>
+    /// QRC ode scanner behaviour.
+    /// </summary>
+    public class QRCodeScannerBehaviour : QRCodeScannerBaseBehaviour
+    {
+    }
+}

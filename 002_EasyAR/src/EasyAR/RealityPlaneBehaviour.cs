@@ -1,0 +1,11 @@
+using UnityEngine;
+ 
+namespace EasyAR
+{
+    /// <summary>
+    /// Reality plane behaviour.
+    /// </summary>
+    public class RealityPlaneBehaviour : RealityPlaneBaseBehaviour
+    {
+    }
+}

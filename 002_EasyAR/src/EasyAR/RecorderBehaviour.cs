@@ -1,0 +1,11 @@
+using UnityEngine;
+ 
+namespace EasyAR
+{
+    /// <summary>
+    /// Recorder behaviour.
+    /// </summary>
+    public class RecorderBehaviour : RecorderBaseBehaviour
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+ 
+namespace EasyAR
+{
+    /// <summary>
+    /// Video player behaviour.
+    /// </summary>
+    public class VideoPlayerBehaviour : VideoPlayerBaseBehaviour
+    {
+    }
+}
