@@ -3,16 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Debug = RenderSharp.Debug;
 
-/// <summary>
-/// Requested snap target for the header; None means the header follows scroll movement directly.
-/// </summary>
-public enum HeaderRequiredState
-{
-    None,
-    Visible,
-    Hidden
-}
-
 [Serializable]
 public class GalvoDexAppHeader : MonoBehaviour
 {
