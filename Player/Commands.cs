@@ -6,7 +6,7 @@ namespace Player
 	/// <summary>
 	/// Runs the start's commands, one a line.
 	/// </summary>
-	public class Commands
+	public partial class Commands
 	{
 		private readonly TextWriter output;
 
@@ -42,14 +42,46 @@ namespace Player
 		public bool Execute(string line)
 		{
 			string[] words = line.Split(' ', 2);
+			string arg = words.Length > 1 ? words[1].Trim() : string.Empty;
 			switch (words[0])
 			{
 				case "quit":
 					return false;
+				case "frames":
+					Frames(arg);
+					break;
+				case "send":
+					Send(arg);
+					break;
+				case "add":
+					Add(arg);
+					break;
+				case "set":
+					Set(arg);
+					break;
+				case "tree":
+					Tree();
+					break;
+				case "mouse":
+					Mouse(arg);
+					break;
+				case "click":
+					Click(arg);
+					break;
+				case "key":
+					Key(arg);
+					break;
+				case "type":
+					TypeText(arg);
+					break;
+				case "gui":
+					Gui();
+					break;
 				default:
 					output.WriteLine("unknown command: " + words[0]);
-					return true;
+					break;
 			}
+			return true;
 		}
 	}
 }
