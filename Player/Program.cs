@@ -1,18 +1,60 @@
 using System;
 using System.IO;
+using UnityEngine;
 
 namespace Player
 {
 	/// <summary>
-	/// The start: the engine's part of the program. It reads commands, one a line, from the file named
-	/// in its argument or from standard input, and runs them.
+	/// The start: the engine's part of the program. It sets the player's data folder, screen and preferences file,
+	/// builds the first scene, then reads commands, one a line, from the file named in its argument or from
+	/// standard input, and runs them.
 	/// </summary>
 	public static class Program
 	{
 		public static int Main(string[] args)
 		{
+			Start();
 			TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
 			return new Commands(Console.Out).Run(input);
+		}
+
+		/// <summary>Points the engine at the data folder (Player/data), sets the screen, and builds the first scene.</summary>
+		public static void Start()
+		{
+			string data = DataFolder();
+			Directory.CreateDirectory(Path.Combine(data, "Resources"));
+			Application.DataFolder = data;
+			PlayerPrefs.FilePath = Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt");
+			Screen.SetSize(1024, 768);
+			EngineLoop.SceneBuilder = BuildScene;
+			Application.levels.Add(FirstLevel);
+			Application.SetLoadedLevel(FirstLevel);
+			BuildScene(FirstLevel);
+		}
+
+		/// <summary>The name of the first level.</summary>
+		private const string FirstLevel = "Main";
+
+		/// <summary>
+		/// Builds the objects of the named level (the first one at the start, others on Application.LoadLevel).
+		/// The first scene (RENDERPLAYER_MANAGER and the trees it finds by name) is to be built here.
+		/// </summary>
+		private static void BuildScene(string level)
+		{
+		}
+
+		/// <summary>The Player/data folder: found above the program's own folder (bin/...), else under the current folder.</summary>
+		private static string DataFolder()
+		{
+			for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+			{
+				if (File.Exists(Path.Combine(d.FullName, "Player.csproj")))
+				{
+					return Path.Combine(d.FullName, "data");
+				}
+			}
+			string local = Path.Combine(Directory.GetCurrentDirectory(), "Player", "data");
+			return Directory.Exists(local) ? local : Path.Combine(Directory.GetCurrentDirectory(), "data");
 		}
 	}
 }

@@ -1,7 +1,6 @@
 using System;
 using UnityScript.Lang;
 using UnityEngine;
-using Debug = kTools.Utils.Debug;
 using LitJson;
 using NVorbis;
 

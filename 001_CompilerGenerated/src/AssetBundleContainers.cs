@@ -67,6 +67,10 @@ public class AssetBundleContainer
 	[Space(10)]
 	public string bundleUrl;
 	public string urlPostFix;
+	/// <summary>
+	/// The JSON of the load request that brought this bundle, set by the player before loading.
+	/// </summary>
+	public string jsonSettings = string.Empty;
 	[Space(10)]
 	public	bool setupDone;
 	public	bool loadFailed;

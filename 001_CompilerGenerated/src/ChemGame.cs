@@ -1475,7 +1475,7 @@ public class ChemGame : BasicQuizLogic
 			// and it copies the game camera's field of view so the cursor lines up with the scene.
 			if(!cursorCamera)
 			{
-				UnityEngine.Component[] cameras = ((UnityEngine.Component) gameCamera.gameObject).GetComponentsInChildren(typeof(UnityEngine.Camera));
+				UnityEngine.Component[] cameras = gameCamera.gameObject.GetComponentsInChildren(typeof(UnityEngine.Camera));
 				foreach (UnityEngine.Camera camera in cameras)
 					if(camera != gameCamera.GetComponent<UnityEngine.Camera>())
 					{

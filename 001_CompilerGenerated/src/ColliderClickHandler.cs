@@ -279,4 +279,7 @@ public class ColliderClickHandler : MonoBehaviour
 	public virtual void Main()
 	{
 	}
+	
+	// Methods that subclasses override (their UnityScript sources made every method virtual), empty here.
+	public virtual ColliderClickHandlerMessageData GetMessageData (ColliderClickHandlerMessageData triggerData) { return default; }
 }

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using Boo.Lang.Runtime;
-using RAGE.Analitica;
-using RAGE.ObjectManagement;
 
 [System.Serializable]
 public class DebugLogicControl : MonoBehaviour {

@@ -1,17 +1,9 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using MultiKeyDictionary;
-using RTL;
 using UnityEngine.SceneManagement;
 using Boo.Lang.Runtime;
 using LitJson;
-using RAGE.Analitica;
-using RAGE.Files;
-using RAGE.Localization;
-using RAGE.ObjectManagement;
-using RAGE.Module;
-using CreationSystem;
 
 [System.Serializable]
 public class DragAndDropBounds : MonoBehaviour {
@@ -42,12 +34,12 @@ public class DragAndDropBounds : MonoBehaviour {
 		sortBySize = SortBySize.Descending;
 	}
 
-	public void Awake () {
+	public virtual void Awake () {
 		// Any items assigned in the Inspector are dropped here; items only come from AddItems.
 		items = new DragAndDropClick[]{  };
 	}
 
-	public void Update () {
+	public virtual void Update () {
 		if (rotateItems) {
 			this.RotateItems();
 			rotateItems = false;
@@ -63,7 +55,7 @@ public class DragAndDropBounds : MonoBehaviour {
 		items = _items;
 	}
 
-    public void RotateItems() {
+    public virtual void RotateItems() {
         int i = 0;
         for (; i < ((DragAndDropClick[])items).Length; i++) {
             Vector3 axis = new Vector3(

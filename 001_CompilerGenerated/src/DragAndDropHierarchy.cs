@@ -4,20 +4,11 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
-using UnityStandardAssets.Utility;
 using UnityScript;
 using UnityScript.Lang;
 using Boo.Lang;
 using Boo.Lang.Runtime;
-using Assets;
-using Holoville.HOTween;
-using Holoville.HOTween.Core;
-using Holoville.HOTween.Plugins;
-using Boomlagoon.JSON;
-using RTLToolkit;
 using System.Linq.Expressions;
-using JsonFx.Json;
-using JsonFx.Serialization;
 using NVorbis;
 
 [System.Serializable()]

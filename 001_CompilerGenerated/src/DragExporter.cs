@@ -195,8 +195,8 @@ public class DragExporter
         }
         
         // The files are handed over and the message is sent before the parameters are read back.
-        FB.service.Gameobject.telriLiaJsonInspector.AddMeshDropFunction(keys);
-        FB.service.Gameobject.service.SendMsgToTelriLia();
+        k.telriLiaJsonInspector.AddMeshDropFunction(keys);
+        k.service.SendMsgToTelriLia();
         
         // All shared state is reset, including the static offsets, so the next export starts at
         // index 1.
@@ -204,7 +204,7 @@ public class DragExporter
         objects.Clear();
         Clear();
         
-        return FB.service.Gameobject.telriLiaJsonInspector.GetParameters();
+        return k.telriLiaJsonInspector.GetParameters();
 
     }
 

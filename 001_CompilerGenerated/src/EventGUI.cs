@@ -1116,7 +1116,7 @@ public class EventGUI : kWindow
 			SetCollapseMode( ( collapseMode != TextGameWindowMode.Compact ? TextGameWindowMode.Compact : TextGameWindowMode.Full ) );
 	}
 
-	public override void Content( Rect rect, bool isRTL, Event _event )
+	protected override void Content( Rect rect, bool isRTL, Event _event )
 	{
 		GUI.BeginGroup( rect );
 		int i = 0;

@@ -30,7 +30,7 @@ public class EventGUIPanel : kPanelWindow
 	/// Draws nothing when the menu index is -1 or beyond the menu list; the title follows the
 	/// current menu each frame.
 	/// </summary>
-	public override void Content(Rect rect, bool isRTL, Event @event)
+	protected override void Content(Rect rect, bool isRTL, Event @event)
 	{
 	
 		if(eventGUI && menuIndex>-1 && menuIndex<eventGUI.menu.Length)
@@ -53,7 +53,7 @@ public class EventGUIPanel : kPanelWindow
 	/// Adds the skin's content padding, e.g. 200x100 content with padding 8 on every side gives a
 	/// 216x116 panel; SetSize runs only on change.
 	/// </summary>
-	public override void ResizeToContentSize(int newContentWidth, int newContentHeight)
+	protected override void ResizeToContentSize(int newContentWidth, int newContentHeight)
 	{
 		var skin = kService.skinManager.GetCurrentGUISkin();
 		if(skin)

@@ -237,7 +237,7 @@ public class EventPopupMenu : kGUIBase
 	/// Waits for end of frame before changing state, so the toggle takes effect after the current
 	/// frame's GUI pass.
 	/// </summary>
-	public override IEnumerator Show()
+	public virtual IEnumerator Show()
 	{	
 		yield return new WaitForEndOfFrame();
 		
@@ -250,7 +250,7 @@ public class EventPopupMenu : kGUIBase
 		}
 	}
 	
-	public override IEnumerator Hide()
+	public virtual IEnumerator Hide()
 	{
 		yield return new WaitForEndOfFrame();
 		

@@ -257,6 +257,15 @@ public class ExternalAudio : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Registers again with the current event service, which a newly loaded bundle replaces, so
+    /// the audio keeps receiving its ready and language messages.
+    /// </summary>
+    public virtual void RefreshAudioHandler()
+    {
+        if (k.events) k.events.AddToReceivers(gameObject, MessageSendingMethod.Send, false);
+    }
+
     public virtual void SetWaitBundleLoad(bool waitBundleLoad)
     {
         this.waitBundleLoad = waitBundleLoad;

@@ -126,4 +126,30 @@ public class Feedback : MonoBehaviour
 		yield return new WaitForSeconds(1f);
 		EndFeedback();
 	}
+	
+	// Methods that subclasses override (their UnityScript sources made every method virtual), empty here.
+	public virtual GameObject CreateOriginalCameraTransform (kCameraControl characterCamera) { return default; }
+	public virtual void DoAnimation (QuizRating rating) { }
+	public virtual IEnumerator DoIdleAnimation (float seconds) { yield break; }
+	public virtual void FeedbackRight () { }
+	public virtual void FeedbackWrong () { }
+	public virtual GameObject GetEyeBaseObject () { return default; }
+	public virtual LookAtTheCamera[] GetEyes () { return default; }
+	public virtual LookAtTheCamera GetNeck () { return default; }
+	public virtual GameObject GetRootObject () { return default; }
+	public virtual void InitAnimation () { }
+	public virtual void MoveBaseUnderParent (Transform t) { }
+	public virtual void NextCharacter () { }
+	public virtual void OnBeforeCameraChange (object[] _params) { }
+	public virtual void OnCameraChanged (object[] _params) { }
+	public virtual void ResetAnimations () { }
+	public virtual void ResetCharacterQueue () { }
+	public virtual void ResetLookAt () { }
+	public virtual void SetEyesEnabled (bool eyesEnabled) { }
+	public virtual void SetNeckEnabled (bool neckEnabled) { }
+	public virtual void SetNextFeedback (bool _reset) { }
+	public virtual void SetupCharacter () { }
+	public virtual void SetupCharacter (int _characterIndex) { }
+	public virtual void SetupClips () { }
+	public virtual void SetupLookAt () { }
 }

@@ -81,7 +81,7 @@ public class FeedbackDragAndDrop : Feedback {
 	/// \endcond
 
 	/// \cond
-	public override IEnumerator FeedbackRight () {
+	public virtual IEnumerator FeedbackRight () {
 
 		// With no quiz window, the feedback ends at once without any delay.
 		if(windowQuiz) {
@@ -97,7 +97,7 @@ public class FeedbackDragAndDrop : Feedback {
 	/// \endcond
 
 	/// \cond
-	public override IEnumerator FeedbackWrong () {
+	public virtual IEnumerator FeedbackWrong () {
 		if(windowQuiz) {
 			windowQuiz.SetButtonState(QuizButtonState.Wrong);
 

@@ -53,7 +53,7 @@ public class FloorHandlerAlakzatokKirakasa : MonoBehaviour
 	{
 		if (clicked)
 		{
-			float moved = KUtility.Distance(UnityEngine.Input.mousePosition, lastMousePosition);
+			float moved = Vector2.Distance(UnityEngine.Input.mousePosition, lastMousePosition);
 
 			if (moved >= distance) {
 				clicked = false;

@@ -6,7 +6,6 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using LitJson;
 
-using RenderHeads.Media.AVProVideo;
 
 using RenderSharp;
 using Debug = RenderSharp.Debug;

@@ -247,7 +247,7 @@ public class GalvoDexAppLang : MonoBehaviour
 	/// Reads the supported languages from the bundled service file at start, so the list exists
 	/// before InitLanguage runs.
 	/// </summary>
-	public override void Awake()
+	public virtual void Awake()
 	{
 		this.appController = this.GetComponent<GalvoDexAppController>();
 		
@@ -260,7 +260,7 @@ public class GalvoDexAppLang : MonoBehaviour
 	/// Loads the texts first, then builds the picker, so the picker can mark the current language;
 	/// initialized is set only after both steps are done.
 	/// </summary>
-	public override IEnumerator InitLanguage()
+	public virtual IEnumerator InitLanguage()
 	{
 		yield return StartCoroutine(this.SetLanguage());
 		
@@ -572,7 +572,7 @@ public class GalvoDexAppLang : MonoBehaviour
 	/// own id. For right-to-left languages the text is converted on every call, including that
 	/// fallback id.
 	/// </summary>
-	public override string GetLanguageItem(string id)
+	public virtual string GetLanguageItem(string id)
 	{
 		string result = id;
 		
@@ -594,7 +594,7 @@ public class GalvoDexAppLang : MonoBehaviour
 		return result;
 	}
 	
-	public override string GetLanguageItem(string _id, Text _field)
+	public virtual string GetLanguageItem(string _id, Text _field)
 	{
 		return GetLanguageItem(_id, _field, true);
 	}
@@ -605,7 +605,7 @@ public class GalvoDexAppLang : MonoBehaviour
 	/// text with "5". With "&amp;" present, the id must contain at least three parts, or reading
 	/// helper[2] throws.
 	/// </summary>
-	public override string GetLanguageItem(string _id, Text _field, bool fit)
+	public virtual string GetLanguageItem(string _id, Text _field, bool fit)
 	{
 		string result = _id;
 		
@@ -666,7 +666,7 @@ public class GalvoDexAppLang : MonoBehaviour
 	/// The picker is built only once: if the holder already has children, nothing is rebuilt. The
 	/// language list is read again from the service file here, replacing the list read in Awake.
 	/// </summary>
-	public override IEnumerator SetLanguagePicker()
+	public virtual IEnumerator SetLanguagePicker()
 	{
 		GameObject languagePanel = m3DStatic.FindObject(this.gameObject, "Language Picker Holder");
 		
@@ -718,7 +718,7 @@ public class GalvoDexAppLang : MonoBehaviour
 		yield return null;
 	}	
 	
-	public override void SetLanguagePickerElements()
+	public virtual void SetLanguagePickerElements()
 	{
 		GameObject languagePanel = m3DStatic.FindObject(this.gameObject, "Language Picker Holder");
 		
@@ -752,7 +752,7 @@ public class GalvoDexAppLang : MonoBehaviour
 		return result;
 	}
 
-    public override void ChangeLanguage( string id )
+    public virtual void ChangeLanguage( string id )
 	{
 		this.StartCoroutine(this.ChangeLanguageRoutine(id));
 	}
@@ -761,7 +761,7 @@ public class GalvoDexAppLang : MonoBehaviour
 	/// Only one change runs at a time, and choosing the current language does nothing. The loading
 	/// state is cleared in every case, including when the request is ignored.
 	/// </summary>
-	public override IEnumerator ChangeLanguageRoutine(string id)
+	public virtual IEnumerator ChangeLanguageRoutine(string id)
 	{
 		if (!this.changingLanguage && id != app.manager.languageId)
 		{
@@ -816,7 +816,7 @@ public class GalvoDexAppLang : MonoBehaviour
 	/// the page is then reloaded instead of downloading the language elements. ReloadPage is
 	/// started without waiting for it, so changingLanguage is cleared before the reload ends.
 	/// </summary>
-	public override IEnumerator ChangeLanguageFromUserData(string id)
+	public virtual IEnumerator ChangeLanguageFromUserData(string id)
 	{
 		if (!this.changingLanguage && id != app.manager.languageId)
 		{
@@ -843,7 +843,7 @@ public class GalvoDexAppLang : MonoBehaviour
     /// Like ChangeLanguageFromUserData, but it refreshes only the language-dependent elements and
     /// does not reload the page.
     /// </summary>
-    public override IEnumerator ChangeLanguageFromUserDataWithoutReload(string id)
+    public virtual IEnumerator ChangeLanguageFromUserDataWithoutReload(string id)
     {
         if (!this.changingLanguage && id != app.manager.languageId)
         {
@@ -947,7 +947,7 @@ public class GalvoDexAppLang : MonoBehaviour
 		this.languageItems = (LanguageItem[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(LanguageItem), this.languageItems, new LanguageItem[] { new LanguageItem(s, this.GetStringFromJSON(s)) });
 	}
 
-    public override IEnumerator SetLanguageElements()
+    public virtual IEnumerator SetLanguageElements()
 	{
 		// Every text item below this object, inactive ones included, is filled from the table. An
 		// item without a translation id uses its GameObject name as the id.
@@ -1036,7 +1036,7 @@ public class GalvoDexAppLang : MonoBehaviour
 	/// When switching back to left-to-right, texts marked with GalvoDexAppTextRightAlignedDummy
 	/// keep their right alignment, because they are meant to stay right-aligned in both directions.
 	/// </summary>
-	public override void SetLayout(bool _isRTL)
+	public virtual void SetLayout(bool _isRTL)
 	{
 		Text[] texts = this.FindAllText(this.gameObject);
 		
@@ -1074,7 +1074,7 @@ public class GalvoDexAppLang : MonoBehaviour
 		StartCoroutine(app.login.SetProfile());
 	}
 	
-	public override Text[] FindAllText (GameObject parent)
+	public virtual Text[] FindAllText (GameObject parent)
 	{
 		Text[] array = parent.GetComponentsInChildren<Text>(true);
 		
@@ -1103,7 +1103,7 @@ public class GalvoDexAppLang : MonoBehaviour
 		
 	}
 
-	public override void Main ()
+	public virtual void Main ()
 	{
 		
 	}

@@ -1,5 +1,4 @@
 using NativeEdit;
-using RenderHeads.Media.AVProVideo;
 using RenderSharp;
 using System;
 using System.Collections;

@@ -295,6 +295,40 @@ public class GalvoDexSceneAccessManager : MonoBehaviour
     }
 
     /// <summary>
+    /// Waits for the loaded content's data service, then switches it to the player's preferable
+    /// language.
+    /// </summary>
+    public virtual IEnumerator RequestLanguage()
+    {
+        while (k.data == null || !k.data.IsInitialized())
+            yield return null;
+        k.data.SetLanguage(RenderPlayer.renderPlayer.GetPreferableLanguage());
+    }
+
+    /// <summary>
+    /// Checks access to the scene of a load request (its lexikonID, else the last part of its
+    /// bundleUrl) and, when it is granted, loads it through the player with the API check passed.
+    /// When it is not, HasSceneAccess shows its dialog and nothing loads.
+    /// </summary>
+    public virtual IEnumerator RequestLoadFromMozajson(string _mozaJson)
+    {
+        LitJson.JsonData json = JsonMapper.ToObject(kJson.CleanJsonDataString(_mozaJson));
+        string bundleUrl = kJson.JsonContainsKey(json, "bundleUrl") ? kJson.JsonToString(json["bundleUrl"]) : string.Empty;
+        sceneId = kJson.JsonContainsKey(json, "lexikonID") ? kJson.JsonToString(json["lexikonID"]) : bundleUrl.TrimEnd('/').Substring(bundleUrl.TrimEnd('/').LastIndexOf('/') + 1);
+        string openedSceneId = sceneId;
+
+        yield return StartCoroutine(GetSceneAccess());
+
+        if (HasSceneAccess(new object[] { bundleUrl, openedSceneId }, SceneOpenMode.Default))
+        {
+            bool usedGalvodexApi = useGalvodexApi;
+            useGalvodexApi = false;
+            yield return StartCoroutine(RenderPlayer.renderPlayer.LoadBundleFromTelriLia(_mozaJson));
+            useGalvodexApi = usedGalvodexApi;
+        }
+    }
+
+    /// <summary>
     /// Returns true only when the response was valid and the reason is neither "force" nor
     /// "session", or is one of them with a negative remaining count. Every other case shows a
     /// dialog and returns false, so the caller must not open the scene itself.

@@ -95,7 +95,7 @@ public class HearthGUI : kWindow
 			}
 		}
 	}
-	public override void Content (Rect rect, bool isRTL, Event @event){
+	protected override void Content (Rect rect, bool isRTL, Event @event){
 		GUIStyle button_close = null;
 		float max_button_width = 0;
 		Vector2 button_size;

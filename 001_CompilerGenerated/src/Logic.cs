@@ -892,4 +892,539 @@ public class Logic : MonoBehaviour
         if (hasGivenIds.Length > 0 && allNodes.children.Length > UnityBuiltins.parseInt(hasGivenIds[((System.Array)hasGivenIds).Length - 1]))
             currentNode = allNodes.children[UnityBuiltins.parseInt(hasGivenIds[((System.Array)hasGivenIds).Length - 1])];
     }
+	
+	// Methods that subclasses override (their UnityScript sources made every method virtual), empty here.
+	public virtual void ActivateAllCubes () { }
+	public virtual void ActivateBetuKeresoCubes () { }
+	public virtual void AddCombinationData (string id) { }
+	public virtual void AddTo (GameObject cube, GameObject whereTo) { }
+	public virtual void AllDone () { }
+	public virtual bool ArrayEquals (object array1, object array2) { return default; }
+	public virtual bool ArrayEqualsWithRotate (object array1, object array2) { return default; }
+	public virtual void AtAnswerClick () { }
+	public virtual void AutoMove (WalkQuizIconHandler icon) { }
+	public virtual void AwakeEditor () { }
+	public virtual void BetuKeresoStartGame (int selectedIndex) { }
+	public virtual IEnumerator BetuKeresoStartNextCharacterGame () { yield break; }
+	public virtual void BlendArray (Array array, int count) { }
+	public virtual void BuildFromArray (object source) { }
+	public virtual void BuildFromArray (object source, bool whiteOnly) { }
+	public virtual void ButtonClickNext () { }
+	public virtual void ButtonClickPrevious () { }
+	public virtual void ButtonColorClick (object[] _params) { }
+	public virtual void CastlingPiece (LogicChessPosition position, LogicChessPiece selectedPiece, int i) { }
+	public virtual void ChangeCamera (kCameraControl usedCamera) { }
+	public virtual void ChangeCamera (string to) { }
+	public virtual void ChangeCamera () { }
+	public virtual void ChangeQuestionType (QuestionType _questionType) { }
+	public virtual void CheckAnswer (ScaleWeightHandler weight) { }
+	public virtual bool CheckColor (LogicNegyszinTetelClickStruct clickStruct, int colorId) { return default; }
+	public virtual void CheckCompletion () { }
+	public virtual bool CheckCubeCollisions () { return default; }
+	public virtual void CheckInPlace () { }
+	public virtual bool CheckKingDangerPosition () { return default; }
+	public virtual void CheckMate () { }
+	public virtual void CheckMeasure () { }
+	public virtual bool CheckQuizCompleted () { return default; }
+	public virtual void CheckRigidBody () { }
+	public virtual void Click (GameObject clickedObject) { }
+	public virtual void ClickHandler () { }
+	public virtual bool CombinationIsValid (string currentCombination) { return default; }
+	public virtual void CopyArray (object source, object destination) { }
+	public virtual void CreateClickNeighbourhood (XMLNode allNodes) { }
+	public virtual void CreateGamePool () { }
+	public virtual IEnumerator CreateGamePool (bool newLayout) { yield break; }
+	public virtual void CreateNode (int infoContentIndex) { }
+	public virtual void CreateRandomCubesToGamePool () { }
+	public virtual void CreateReferences () { }
+	public virtual void CreateReferencesCsoportositas () { }
+	public virtual void CreateTray () { }
+	public virtual void CubeClick (GameObject @object) { }
+	public virtual void DeactivateChildren (Renderer g) { }
+	public virtual void DebugDrawCross (Vector3 point, Vector3 normal, float size, Color color) { }
+	public virtual void DebugLogicWindow () { }
+	public virtual void DebugLogicWindow (bool debug) { }
+	public virtual void Deselect (GameObject cube) { }
+	public virtual void DeselectItem (DragAndDropClick item, bool checkSelectionTime) { }
+	public virtual void DestroyElements () { }
+	public virtual void DestroyGamePoolElements () { }
+	public virtual void DestroyMeshObjectColliders () { }
+	public virtual void DestroyTrayContainerElements () { }
+	public virtual void DisableDebugLogicWindow () { }
+	public virtual IEnumerator DoAnimate (Animation anim, AnimationClip clip) { yield break; }
+	public virtual void DoAnimateobjectRight () { }
+	public virtual void DoAnimateobjectWrong () { }
+	public virtual void DoAnimateSymbol () { }
+	public virtual void DoBeforeStart () { }
+	public virtual void DoBeforeStartGame () { }
+	public virtual void DoClick (params object[] ps) { }
+	public virtual void DoClick (Collider collider) { }
+	public virtual void DoContinueDragAndDrop () { }
+	public virtual void DoCurrentQuestionDone () { }
+	public virtual void DoEnd () { }
+	public virtual void DoEndGame () { }
+	public virtual void DoEnterLogicByDifficulty () { }
+	public virtual void DoEnterLogicByDifficulty (bool needReset) { }
+	public virtual void DoExitDragAndDrop () { }
+	public virtual void DoExitLogic () { }
+	public virtual void DoFadeSymbol () { }
+	public virtual void DoFly () { }
+	public virtual void DoGame () { }
+	public virtual void DoGameCompleted () { }
+	public virtual void DoHaltGame () { }
+	public virtual void DoHideAllObjects () { }
+	public virtual IEnumerator DoMeasure () { yield break; }
+	public virtual void DoNext () { }
+	public virtual void DoNextQuestion () { }
+	public virtual void DoRaycast (Ray ray) { }
+	public virtual void DoRaycast (Ray ray, bool redirected) { }
+	public virtual void DoResetCurrentQuestion () { }
+	public virtual void DoResetPalette () { }
+	public virtual void DoResetSheets () { }
+	public virtual void DoRestartGame () { }
+	public virtual void DoRight (LogicQuizClickObjectData[] rightClickObjects, LogicQuizClickObjectData clickedObject) { }
+	public virtual void DoRight (LogicQuizClickObjectData[] rightClickObjects) { }
+	public virtual void DoRight (int clickObjectRight) { }
+	public virtual void DoRight (LogicQuizClickObjectDataGyerekszoba[] rightClickObjects) { }
+	public virtual void DoShowCurrentQuestion () { }
+	public virtual void DoShowCurrentSolution () { }
+	public virtual void DoShowQuestion () { }
+	public virtual void DoShowQuestion (int shuffle) { }
+	public virtual void DoShowQuestionWithoutShuffle () { }
+	public virtual void DoShowScore () { }
+	public virtual void DoStart () { }
+	public virtual void DoStartDragAndDrop () { }
+	public virtual void DoStartGame () { }
+	public virtual void DoStartQueue () { }
+	public virtual void DoStartWithType (LogicKifestoGameType type) { }
+	public virtual void DoStartWithType (LogicKifestoGameType type, int index) { }
+	public virtual void DoStartWithType (GameTypeShape type) { }
+	public virtual void DoStep (LogicChessPiece piece, LogicChessPosition position) { }
+	public virtual void DoStopSymbolAnimation () { }
+	public virtual void DoTimeIsUp () { }
+	public virtual void DoTitle () { }
+	public virtual void DoWhatNext (int index) { }
+	public virtual void DoWrong (LogicQuizClickObjectData[] rightClickObjects, LogicQuizClickObjectData wrongClickObject) { }
+	public virtual void DoWrong (int clickObjectRight, int clickObjectWrong) { }
+	public virtual void DoWrong (LogicQuizClickObjectDataGyerekszoba[] rightClickObjects, LogicQuizClickObjectDataGyerekszoba wrongClickObject) { }
+	public virtual void DropSelectedObject () { }
+	public virtual void DropSelectedObject (ScalePositionHandler positionUnder) { }
+	public virtual void DropSelectedObject (ScalePositionHandler positionUnder, Vector3 dropPoint) { }
+	public virtual void EnableDebugLogicWindow () { }
+	public virtual void EndFly () { }
+	public virtual void EndLineEnter (Collider collider) { }
+	public virtual void EndQuizSteps () { }
+	public virtual void EndStepQuiz () { }
+	public virtual void EnterZone (WalkQuizZoneHandler zone) { }
+	public virtual bool ExamineAbilityToContinue (LogicChessPosition myEnemyPosition, LogicChessPiece steppingPiece, LogicChessPiece myKing) { return default; }
+	public virtual bool ExamineKing (LogicChessPiece examinedKing) { return default; }
+	public virtual bool ExaminePosition (LogicChessPosition position, LogicChessPiece piece) { return default; }
+	public virtual LogicChessPiece FindMyEnemy (LogicChessPiece myKing) { return default; }
+	public virtual LogicChessPiece FindMyKing () { return default; }
+	public virtual string FindReferences (XMLNode _currentNode, string attributeName) { return default; }
+	public virtual bool FirstOnPosition (GameObject cube) { return default; }
+	public virtual void FlashObject (LogicQuizClickObjectData clickObject, Color color, int clickObjectIndex) { }
+	public virtual void FlashObject (LogicQuizClickObjectDataGyerekszoba clickObject, Color color, int clickObjectIndex) { }
+	public virtual void FlashRight (LogicQuizClickObjectData[] rightClickObjects) { }
+	public virtual void FlashRight (LogicQuizClickObjectDataGyerekszoba[] rightClickObjects) { }
+	public virtual void FloorClick (GameObject @object) { }
+	public virtual void ForceButtonState (bool state) { }
+	public virtual string FormatTime (float time) { return default; }
+	public virtual void FreezeCamera () { }
+	public virtual Camera GetActiveCamera () { return default; }
+	public virtual kCameraControl GetAppropriateClickCamera () { return default; }
+	public virtual int GetClickedId (Collider c) { return default; }
+	public virtual LogicQuizClickObjectData GetClickObject (string id) { return default; }
+	public virtual int GetClickObjectIndexByCollider (Collider collider) { return default; }
+	public virtual int GetClickObjectIndexByCollider (Collider collider, GameObject @object) { return default; }
+	public virtual void GetClickObjects () { }
+	public virtual void GetClicksList (LogicNegyszinTetelClickStruct clickStruct) { }
+	public virtual LogicNegyszinTetelClickStruct GetClickStruct (Collider collider) { return default; }
+	public virtual Collider GetCollider (string objName) { return default; }
+	public virtual int GetColorBySolutionId (string solutionId) { return default; }
+	public virtual int GetColorDataIndex (string chosenName) { return default; }
+	public virtual void GetCurrentQuestionCubes () { }
+	public virtual int GetDoubleMirrorIndex (int index) { return default; }
+	public virtual string GetDoubleMirrorValue (string combination, int i) { return default; }
+	public virtual DragAndDropInventoryCameraManager GetDragAndDropInventoryCameraManager () { return default; }
+	public virtual WalkQuizGameItem GetGameItemByIcon (WalkQuizIconHandler icon) { return default; }
+	public virtual WalkQuizGameItem GetGameItemByZone (WalkQuizZoneHandler zone) { return default; }
+	public virtual Texture2D GetImage (string imageId) { return default; }
+	public virtual int GetIndexByClick (Collider click) { return default; }
+	public virtual void GetInfo () { }
+	public virtual int GetInfoId (XMLNode _node) { return default; }
+	public virtual int GetInfoId (Collider c) { return default; }
+	public virtual Texture2D GetInfoImage (LogicQuizClickObjectData clickedObject) { return default; }
+	public virtual GameObject GetInfoObject (string rightInfoObjectId) { return default; }
+	public virtual int GetInfoObjectIndex (string _name) { return default; }
+	public virtual string GetInfoText (LogicQuizClickObjectData clickedObject) { return default; }
+	public virtual LogicChessPosition GetLastStepPosition () { return default; }
+	public virtual void GetMesh () { }
+	public virtual void GetMinMaxWordLength () { }
+	public virtual void GetNewBackgroundColor () { }
+	public virtual void GetNewlayout () { }
+	public virtual void GetNextLocation () { }
+	public virtual string GetNodeAttribute (XMLNode node, string attributeName) { return default; }
+	public virtual string GetNodeAttribute (XMLNode node, string attributeName, bool RTLize) { return default; }
+	public virtual object GetParentComponent (Transform _object, System.Type type) { return default; }
+	public virtual GameObject GetPositionByIndex (IndexLogicAlakzatokKirakasa index) { return default; }
+	public virtual GameObject GetPositionByIndex (int x, int y, int z) { return default; }
+	public virtual GameObject GetPositionByIndex (Index index) { return default; }
+	public virtual LogicChessPosition GetPositionByVector3 (Vector3 homePosition) { return default; }
+	public virtual ScalePositionHandler GetPositionInfo (ScaleWeightHandler weight) { return default; }
+	public virtual ScalePositionHandler GetPositionInfo (ScaleWeightHandler weight, Vector3 point) { return default; }
+	public virtual GameObject GetPositionOfCube (GameObject cube) { return default; }
+	public virtual int GetQuadMirrorIndex (int index) { return default; }
+	public virtual string GetQuadMirrorValue (string combination, int i) { return default; }
+	public virtual string GetQuestion (XMLNode allNodes, XMLNode currentNode) { return default; }
+	public virtual string GetQuestion (XMLNode allNodes, XMLNode currentNode, bool includeClickTitle) { return default; }
+	public virtual string GetQuestion (XMLNode allNodes, XMLNode currentNode, bool includeClickTitle, int[] queueIndexes) { return default; }
+	public virtual void GetQuestion () { }
+	public virtual void GetQuestions () { }
+	public virtual void GetQuizStepsPositions () { }
+	public virtual void GetRandomLocation () { }
+	public virtual void GetRandomQuestionsWithEnoughImages () { }
+	public virtual void GetReferences () { }
+	public virtual Renderer GetRenderer (string objName) { return default; }
+	public virtual Color GetSeenColor () { return default; }
+	public virtual GameObject[] GetShapeObjects (GameObject objParent) { return default; }
+	protected virtual void GetTemporaryTarget () { }
+	public virtual void GetTestIndexes () { }
+	public virtual void GetTextData () { }
+	public virtual void GetTexts () { }
+	public virtual int GetUnregisteredColorId () { return default; }
+	public virtual void HandlePlayNext (object[] @params) { }
+	public virtual bool HasCubeOnTop (GameObject cube) { return default; }
+	public virtual bool HasNextQuestion () { return default; }
+	public virtual bool HasPreviousQuestion () { return default; }
+	public virtual bool HasUsedUpperSurface (GameObject go) { return default; }
+	public virtual void HideCities () { }
+	public virtual void HideClickMeshes () { }
+	public virtual void HideHiddenObjects () { }
+	public virtual void HideNextButton () { }
+	public virtual void HideTexts () { }
+	public virtual void HighlightStepPositions (LogicChessTableLayout currentLayout) { }
+	public virtual void HitPiece (LogicChessPosition position, LogicChessPiece selectedPiece, bool mateExamination) { }
+	public virtual void InitArray (object array) { }
+	public virtual void InitCubeArrays () { }
+	public virtual void InitGameItems () { }
+	public virtual void InitRandomItems () { }
+	public virtual void InstantiateGamePoolElementsToGameReferences () { }
+	public virtual string IntArrayToString (int[] array) { return default; }
+	public virtual bool IsCameraFreezed () { return default; }
+	public virtual bool IsClickInArray (DragAndDropClick click, DragAndDropClick[] array) { return default; }
+	public virtual bool IsClickObjectInArray (LogicQuizClickObjectData clickObject, LogicQuizClickObjectData[] array) { return default; }
+	public virtual bool IsClickObjectInArray (LogicQuizClickObjectDataGyerekszoba clickObject, LogicQuizClickObjectDataGyerekszoba[] array) { return default; }
+	public virtual bool IsClickStructInArray (LogicNegyszinTetelClickStruct cs, LogicNegyszinTetelClickStruct[] array) { return default; }
+	public virtual bool IsColliderInArray (Collider collider, Collider[] array) { return default; }
+	public virtual bool IsCube (GameObject _object) { return default; }
+	public virtual bool IsDebugLogicWindow () { return default; }
+	public virtual bool IsEvadeCollider (Collider coll) { return default; }
+	public virtual bool IsGameObjectInArray (GameObject go, GameObject[] array) { return default; }
+	public virtual bool IsInArray (Transform _object, SomaPieceStruct[] _array) { return default; }
+	public virtual bool IsIntInArray (int i, int[] array) { return System.Array.IndexOf(array, i) > -1; }
+	public virtual bool IsIntInArray (int[] array, int index) { return default; }
+	protected virtual bool IsMouseOnScreen () { return default; }
+	public virtual bool IsPieceExcluded (Transform _object) { return default; }
+	public virtual bool IsPosition (GameObject _object) { return default; }
+	public virtual bool IsPositionInArray (LogicChessPosition position, LogicChessPosition[] array) { return default; }
+	public virtual bool IsPositionOnScreen (Vector2 position) { return default; }
+	public virtual bool IsStepQuiz () { return default; }
+	public virtual bool IsStringInArray (string s, string[] array, string arrayPrefix) { return default; }
+	public virtual bool IsStringInArray (string s, string[] array) { return default; }
+	public virtual bool IsVector3InArray (Vector3 v, Vector3[] array) { return default; }
+	public virtual IEnumerator ItemsPopupOnStart (float delay, Color color) { yield break; }
+	public virtual void ItemsPopupOnStart (float delay) { }
+	protected virtual void LoadButtonTextures () { }
+	public virtual void LoadDatas () { }
+	public virtual IEnumerator LoadImageTexture (string imageFile) { yield break; }
+	public virtual IEnumerator LoadImageTexture (string imageFile, int imageIndex) { yield break; }
+	public virtual Texture2D LoadResourceImage (string resourceName) { return default; }
+	public virtual void LoadSceneTextures () { }
+	public virtual IEnumerator LoadXML () { yield break; }
+	public virtual void Main () { }
+	public virtual void MenuClick (int index) { }
+	protected virtual bool MouseMovingTowardEdges () { return default; }
+	protected virtual void MoveDraggedItem () { }
+	public virtual void MoveSelectedObject () { }
+	public virtual string NumberToString (int number, int digits) { return default; }
+	public virtual void ObjectClick (object[] @params) { }
+	public virtual void ObjectClick (GameObject @object) { }
+	public virtual void OnBeforeCameraChange (object @params) { }
+	public virtual void OnCameraChange (object @params) { }
+	public virtual void OnCameraChange (object[] @params) { }
+	public virtual void OnCameraChanged (params object[] _params) { }
+	public virtual void OnCameraFadingIn (object[] @params) { }
+	public virtual void OnClick () { }
+	public virtual void OnColliderClick (object[] @params) { }
+	public virtual void OnColliderEnter (object[] @params) { }
+	public virtual void OnColliderExit (object[] @params) { }
+	public virtual void OnControlButtonClick (object[] @params) { }
+	public virtual void OnDataLoaded () { }
+	public virtual void OnDrawGizmos () { }
+	public virtual void OnEvaluateRestartClicked () { }
+	public virtual void OnGUI () { }
+	public virtual void OnLanguageChanged (params object[] @params) { }
+	public virtual void OnMouseDown () { }
+	public virtual void OnReady () { }
+	public virtual void OnScaleQuizNextClicked () { }
+	public virtual void OnSkinChanged () { }
+	public virtual void OnSkinLoaded () { }
+	public virtual void OnText2DClick (object[] @params) { }
+	public virtual void OnTextClicked (object[] @params) { }
+	public virtual void OnWindowHide (object[] @params) { }
+	public virtual void Play () { }
+	public virtual void PlayAudio (GameObject characterSound) { }
+	public virtual void PlayerSelect () { }
+	public virtual void PlayNext () { }
+	public virtual void PlayRightSound (LogicQuizClickObjectData rightClickObject) { }
+	public virtual IEnumerator PlaySound (AudioSource sound, float wait) { yield break; }
+	public virtual LogicChessPosition PopLastStepPosition () { return default; }
+	public virtual void PositionClick (GameObject @object) { }
+	public virtual void PrepareBoard () { }
+	public virtual void PrepareBoard (bool setup) { }
+	public virtual void PrepareNextRound () { }
+	public virtual void PutInPlaceInRange () { }
+	public virtual string QuadMirror (string combination) { return default; }
+	public virtual PuzzleElement[] Randomize (PuzzleElement[] array) { return default; }
+	public virtual void ReallyDoShowQuestion () { }
+	public virtual void ReallyDoStart () { }
+	public virtual void Remove (GameObject cube) { }
+	public virtual string RemoveNumFromName (string objectName) { return default; }
+	public virtual LogicChessPosition[] RemovePosition (LogicChessPosition position, LogicChessPosition[] positions) { return default; }
+	public virtual void Reset () { }
+	public virtual void ResetAnim () { }
+	public virtual void ResetAnim (Animation anim) { }
+	public virtual void ResetAnim (Animation anim, float time) { }
+	public virtual void ResetAutoMove () { }
+	public virtual void ResetButton () { }
+	public virtual void ResetButtons () { }
+	public virtual void ResetCamera () { }
+	public virtual void ResetClickPoints () { }
+	public virtual void ResetClicks () { }
+	public virtual void ResetColliders () { }
+	public virtual void ResetColors () { }
+	public virtual void ResetCounters () { }
+	public virtual void ResetCritterGame () { }
+	public virtual void ResetCubeColor () { }
+	public virtual void ResetCubes () { }
+	public virtual void ResetGame () { }
+	public virtual void ResetGameItems () { }
+	public virtual void ResetHighlights () { }
+	public virtual void ResetMainMenu () { }
+	public virtual void ResetMove () { }
+	public virtual void ResetNextButton () { }
+	public virtual void ResetobjectRight () { }
+	public virtual void ResetObjects () { }
+	public virtual void ResetobjectWrong () { }
+	public virtual void ResetPalette () { }
+	public virtual void ResetParticles () { }
+	public virtual void ResetPieces () { }
+	public virtual void ResetPlayer () { }
+	public virtual void ResetPositions () { }
+	public virtual void ResetRace () { }
+	public virtual void ResetRightAndWrong () { }
+	public virtual void ResetRotationManagers () { }
+	public virtual void resetSelectedId () { }
+	public virtual void ResetShapes () { }
+	public virtual void ResetSheets () { }
+	public virtual void ResetSigns () { }
+	public virtual void ResetSounds () { }
+	public virtual void ResetSymbol () { }
+	public virtual void ResetTable () { }
+	public virtual void ResetTimer () { }
+	public virtual void ResetWeights () { }
+	public virtual void ResetWindow () { }
+	public virtual void ResetWindowErtekeles () { }
+	public virtual void ResetWindowEvaulate () { }
+	public virtual void ResetWindowFeladat () { }
+	public virtual void ResetWindowQuiz () { }
+	public virtual void RestartAnimations () { }
+	public virtual void RestartGame () { }
+	public virtual void RevealHiddenObjects () { }
+	public virtual void RotateArray90 (object source, object destination) { }
+	public virtual void ScatterGamePool () { }
+	public virtual IEnumerator ScatterGamePool (bool newGamePool) { yield break; }
+	public virtual void ScenePanelClick (object[] @params) { }
+	public virtual void Select (GameObject cube) { }
+	public virtual bool SelectionCorrect (LogicChessPiece piece, LogicChessPieceColor currentPlayerColor) { return default; }
+	public virtual void SelectItem (DragAndDropClick item, bool checkSelectionTime) { }
+	public virtual void SendCombinationExample (object[] @params) { }
+	public virtual IEnumerator SetActiveDays () { yield break; }
+	public virtual void SetAllColor () { }
+	public virtual void SetAnswer (string _answer) { }
+	public virtual void SetArrowsColliders (bool _enable) { }
+	public virtual void SetArrowsVisible (bool _visible) { }
+	public virtual void SetBoundAnimation (float zoomScale) { }
+	public virtual void SetCameraFreeze (bool freeze) { }
+	public virtual IEnumerator SetCameraFreeze (bool freeze, float delay) { yield break; }
+	public virtual void SetCameraLightParent (Transform parent) { }
+	public virtual void SetCameraPosition () { }
+	public virtual void SetCharacterPath () { }
+	public virtual void SetCharacterPosition () { }
+	public virtual void SetClicksOcclusion (bool _enabled) { }
+	public virtual void SetCollidersActive (bool _enabled) { }
+	public virtual void SetCollidersEnable (bool _enabled) { }
+	public virtual void SetCollidersEnabled (bool _enabled) { }
+	public virtual void SetColor (object[] @params) { }
+	public virtual void SetColor (GameObject go, Color color) { }
+	public virtual void SetColor (LogicNegyszinTetelClickStruct clickStruct, int colorId) { }
+	public virtual void SetCubesOcclusion (bool occlusion) { }
+	public virtual void SetCubesOnTray () { }
+	public virtual void SetCubesOriginalPositionToBounds () { }
+	public virtual void SetCubesVisible (bool visible, bool unbuiltOnly) { }
+	public virtual void SetCurrentCamera (int valaszIndex) { }
+	public virtual void SetCurrentCamera (string cameraName) { }
+	public virtual IEnumerator SetCurrentCombination (object[] @params) { yield break; }
+	public virtual void SetCurrentImage (string imageName) { }
+	public virtual void SetCurrentImageLabel (string label) { }
+	public virtual void SetCurrentImageSilouette (string imageName) { }
+	public virtual void SetCurrentObject (string objectName) { }
+	public virtual void SetCurrentRobot (string robotName) { }
+	public virtual void SetDayTexts () { }
+	public virtual void SetDebugMode (bool _active) { }
+	public virtual void SetDifficulty (object[] _params) { }
+	public virtual void SetDifficulty (int[] _params) { }
+	public virtual void SetDragAndDropHierarchy (DragAndDropHierarchy _dragAndDropHierarchy) { }
+	public virtual void SetEffect (string name) { }
+	public virtual void SetEffectsVisibility (GameObject effect) { }
+	public virtual void SetExamineChechMate (bool newValue) { }
+	public virtual void SetExcludedCollidersEnabled (bool state) { }
+	public virtual void SetFloorOcclusion (bool occlusion) { }
+	public virtual void SetGameArray (int num) { }
+	public virtual void SetGameIndex (params object[] _params) { }
+	public virtual void SetGameIndex (int _index) { }
+	public virtual void SetGameItemsActive (bool _active) { }
+	public virtual void SetGameItemsEnabled (bool _enabled) { }
+	public virtual void SetGameItemsRotating (bool _rotating) { }
+	public virtual void SetGameItemsVisible (bool _visible) { }
+	public virtual void SetGameMode (object[] @params) { }
+	public virtual void SetImageName () { }
+	public virtual void SetInfoObjectVisibility (bool _enabled) { }
+	public virtual void SetLabels (string labelElol, string labelOldal, string labelFelul) { }
+	public virtual void SetMaterialColor (Renderer renderer, LogicQuizClickObjectColorData colorData) { }
+	public virtual void SetMaterialColor (Renderer renderer, LogicQuizClickObjectColorDataGyerekszoba colorData) { }
+	public virtual void SetMeshRenderer (GameObject go, bool visibility) { }
+	public virtual void SetMeshTexture (GameObject go, Texture2D _texture) { }
+	public virtual void SetMissingColor (object[] _params) { }
+	public virtual void SetObject (string name) { }
+	public virtual void SetobjectRightParent (Transform parent) { }
+	public virtual void SetObjectsVisibility () { }
+	public virtual void SetObjectVisibility (GameObject[] _objects) { }
+	public virtual void SetObjectVisibility (GameObject @object) { }
+	public virtual void SetObjectVisibility () { }
+	public virtual void SetobjectWrongParent (Transform parent) { }
+	public virtual void SetPieceSelection (LogicChessPiece piece, bool selected) { }
+	public virtual void SetPlayerColor (LogicChessPieceColor color) { }
+	public virtual void SetPositionsOcclusion (bool occlusion) { }
+	public virtual void SetQuestion (string _question) { }
+	public virtual void SetRaceVolume (float to) { }
+	public virtual void SetRenderer (GameObject @object, bool _enabled) { }
+	public virtual void SetRendererColor (Renderer[] renderers, Material material) { }
+	public virtual void SetRightAndWrongParent (Transform parent) { }
+	public virtual void SetSelection (ScaleWeightHandler weight, bool _selection) { }
+	protected virtual void SetSelectionState (LogicDragAndDropSelectionState state) { }
+	public virtual void SetShadowElementsColor (Color color) { }
+	public virtual void SetSheetEnabled (GameObject parent) { }
+	public virtual void SetSolutionCamera () { }
+	public virtual void SetSolutionCamera (GameObject @object) { }
+	public virtual void SetSolutionVisibility (int _index) { }
+	public virtual void SetStartDragAndDropCallbackObject (GameObject _startDragAndDropCallbackObject) { }
+	public virtual void SetTargetLayout () { }
+	public virtual void SetTargetRootNode () { }
+	public virtual void SetTempArray (int num) { }
+	public virtual void SetTextVisibility (bool visible) { }
+	public virtual void SetTimerText (string text, bool visible) { }
+	public virtual void SetTimerTextColor (Color color) { }
+	public virtual void SettingUp () { }
+	public virtual IEnumerator Setup () { yield break; }
+	public virtual void SetupAnimations () { }
+	public virtual void SetupPositions () { }
+	public virtual void SetupRigidbody (Rigidbody compRigidbody, Rigidbody reference) { }
+	public virtual void SetupWeights () { }
+	public virtual void ShareUpperSurfacesWithinClasses (int index) { }
+	public virtual void ShowAnswer () { }
+	public virtual void ShowCurrentText () { }
+	public virtual void ShowInfo (LogicQuizClickObjectData clickedObject) { }
+	public virtual void ShowInfoObject (LogicQuizClickObjectData[] rightClickObjects) { }
+	public virtual void ShowNextButton () { }
+	public virtual void ShowQuestion () { }
+	public virtual void ShowRightAnswers () { }
+	public virtual void ShowSolution () { }
+	public virtual void ShowSolution (bool isDone) { }
+	public virtual void ShowSolution (bool isDone, float objectMoveSpeed) { }
+	public virtual void ShowTetel () { }
+	public virtual void ShowText (int textIndex) { }
+	public virtual void ShowTexts () { }
+	public virtual void ShuffleIndexes (int count) { }
+	public virtual void ShuffleNames (string[] names, int times) { }
+	public virtual void ShuffleObjects (int times) { }
+	public virtual void ShufflePositions (int times) { }
+	public virtual void SolutionOff () { }
+	public virtual void SolutionOn () { }
+	public virtual void StartAnim () { }
+	public virtual void StartAnim (Animation anim) { }
+	public virtual void StartAnim (Animation anim, float time) { }
+	public virtual void StartAnimations () { }
+	public virtual void StartCart (CartRaceData cart) { }
+	public virtual IEnumerator StartCart (CartRaceData cart, float wait) { yield break; }
+	public virtual void StartDemo () { }
+	public virtual void StartFlying () { }
+	public virtual void StartGame (params object[] _params) { }
+	public virtual void StartGame () { }
+	public virtual void StartGame (LogicDiceGameType _type) { }
+	public virtual IEnumerator StartNextWordGame () { yield break; }
+	public virtual void StartRace () { }
+	public virtual void StepBack () { }
+	public virtual bool StepOntoMyEnemyCurrentPositions (LogicChessPiece myKing, LogicChessPiece myEnemy) { return default; }
+	public virtual bool StepOntoPossibleStepPositions (LogicChessPiece myKing, LogicChessPiece myEnemy) { return default; }
+	public virtual void StepToHitPlace (LogicChessPosition position, LogicChessPiece selectedPiece) { }
+	public virtual void Stop () { }
+	public virtual void StopCart (CartRaceData cart) { }
+	public virtual void StopGame () { }
+	public virtual void StopRace () { }
+	public virtual void StopSound (string name) { }
+	public virtual void Switch (int testIndex) { }
+	public virtual void SwitchCamera () { }
+	public virtual void SwitchClick () { }
+	public virtual void SwitchContent (object[] _params) { }
+	public virtual void SwitchContent () { }
+	public virtual void SwitchContent (bool showInfoWindow) { }
+	public virtual void SwitchPlayerColor () { }
+	public virtual void SwitchPlayerColor (bool doSwitch) { }
+	public virtual void TrimSurfaces (int index) { }
+	public virtual void UpdateAlpha () { }
+	public virtual void UpdateBackground () { }
+	public virtual void UpdateBoard () { }
+	public virtual void UpdateButtonState () { }
+	protected virtual void UpdateCameraTarget () { }
+	public virtual void UpdateCharacterPathManager () { }
+	public virtual void UpdateClick () { }
+	public virtual void UpdateClickHandler () { }
+	public virtual void UpdateClickObjectsVisibility () { }
+	public virtual void UpdateClickPlaneRotation () { }
+	public virtual void UpdateColor () { }
+	public virtual void UpdateCornerButton () { }
+	public virtual void UpdateFlashing () { }
+	public virtual void UpdateGame () { }
+	public virtual void UpdateHistory () { }
+	protected virtual void UpdateHitplane () { }
+	protected virtual void UpdateHitplane (DragAndDropClick referenceItem) { }
+	public virtual void UpdateHitPlaneRotation () { }
+	public virtual void UpdateInput () { }
+	public virtual void UpdateItemCorrectDistance () { }
+	public virtual void UpdatePerceptionTexture () { }
+	public virtual void UpdatePiecePositions (LogicChessPiece selectedPiece) { }
+	public virtual void UpdateQuizStepsClick (LogicChessPiece piece, LogicChessPosition position) { }
+	public virtual void UpdateReferences () { }
+	public virtual void UpdateSceneTextures () { }
+	protected virtual void UpdateSelectedItem () { }
+	public virtual void UpdateShapeCubeDatas () { }
+	public virtual void UpdateSolutionCubeDatas () { }
+	public virtual void UpdateSolutionProgress () { }
+	public virtual void UpdateSounds () { }
+	public virtual void UpdateSwitchState () { }
+	public virtual void UpdateTexts () { }
+	public virtual void UpdateUfo () { }
+	public virtual IEnumerator WaitForAnimG (float waitTime) { yield break; }
 }

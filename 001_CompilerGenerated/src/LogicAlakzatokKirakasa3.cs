@@ -5,7 +5,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.Networking;
-using UnityEngine.SocialPlatforms;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

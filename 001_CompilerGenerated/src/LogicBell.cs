@@ -6,7 +6,6 @@ using UnityEngine;
 using Debug = UnityEngine.Debug;
 using UnityEngine.UI;
 using LitJson;
-using MultiKeyDictionary;
 
 /// <summary>
 /// Drives the bell lesson: the switch state and the current mode decide the ring animation, the

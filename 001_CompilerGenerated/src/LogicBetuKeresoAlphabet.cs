@@ -239,7 +239,7 @@ public class LogicBetuKeresoAlphabet : Logic
         }
     }
 
-    public override IEnumerator UpdateClick()
+    public virtual IEnumerator UpdateClick()
     {
         float minDistance = Mathf.Infinity;
         for (int i = 0; i < hits.Length; i++)

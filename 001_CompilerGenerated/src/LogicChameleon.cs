@@ -8,7 +8,6 @@ using UnityEngine;
 using Debug = UnityEngine.Debug;
 using UnityEngine.UI;
 using LitJson;
-using MultiKeyDictionary;
 
 [System.SerializableAttribute()]
 public class LogicChameleonGameData

@@ -1418,7 +1418,7 @@ public class LogicChess : Logic
         }
     }
 
-    public override System.Collections.IEnumerator DoShowQuestion()
+    public virtual System.Collections.IEnumerator DoShowQuestion()
     {
         int i;
         string feedbackName = string.Empty;

@@ -160,13 +160,13 @@ public class LogicControlDragAndDropAlphabet : LogicDragAndDrop
 
 		for (int i = 0; i < items.Length; i ++)
 		{
-			randomIndices = LogicUtils.AddArrays(randomIndices, new int[]{i});
+			randomIndices = Arrays.AddArrays(randomIndices, new int[]{i});
 		}
 		randomIndices = logicDragAndDropAlphabet.Randomize(randomIndices);
 		
 		for (int i = 0; i < randomIndices.Length; i ++)
 		{
-			randomItems = LogicUtils.AddArrays(randomItems, new DragAndDropClick[]{items[randomIndices[i]]});
+			randomItems = Arrays.AddArrays(randomItems, new DragAndDropClick[]{items[randomIndices[i]]});
 		}
 
 		float [] binSizes = new float[0];
@@ -178,7 +178,7 @@ public class LogicControlDragAndDropAlphabet : LogicDragAndDrop
 			float size = settings.bounds[i].transform.localScale.x*
 						 settings.bounds[i].transform.localScale.y*
 						 settings.bounds[i].transform.localScale.z;
-			binSizes = LogicUtils.AddArrays(binSizes, new float[]{size});
+			binSizes = Arrays.AddArrays(binSizes, new float[]{size});
 			binSizeSum += size;
 		}
 		
@@ -188,7 +188,7 @@ public class LogicControlDragAndDropAlphabet : LogicDragAndDrop
 			// 2 and 6 with 8 cubes give 2 and 6; rounding can leave the total above or below the
 			// cube count.
 			int count = (int)Mathf.Round(binSizes[i]/binSizeSum*(randomItems.Length+totalAllowance));
-			itemsCount = LogicUtils.AddArrays(itemsCount, new int[]{count});
+			itemsCount = Arrays.AddArrays(itemsCount, new int[]{count});
 		}
 			
 		int indSize = 0;
@@ -196,7 +196,7 @@ public class LogicControlDragAndDropAlphabet : LogicDragAndDrop
 		int ind = 0;
 		for (int i = 0; i < randomItems.Length; i ++) if (randomItems[i] != null)
 		{
-			itemToAdd = LogicUtils.AddArrays(itemToAdd, new DragAndDropClick[]{randomItems[i]});
+			itemToAdd = Arrays.AddArrays(itemToAdd, new DragAndDropClick[]{randomItems[i]});
 			ind ++;
 			// Cubes fill one bound until its share is reached; leftover cubes after the last full
 			// bound are never added, and a zero share still takes one cube before moving on.
@@ -319,12 +319,12 @@ public class LogicControlDragAndDropAlphabet : LogicDragAndDrop
 		characterSound.GetComponent<AudioSource>().Play();
 	}
 
-	public override void UpdateHitplane()
+	protected override void UpdateHitplane()
 	{
 		UpdateHitplane (selectedItem);
 	}
 	
-	public override void UpdateHitplane(DragAndDropClick referenceItem)
+	protected override void UpdateHitplane(DragAndDropClick referenceItem)
 	{
 		if (settings.hitPlane && (minIndex > -1) && referenceItem && activeCamera)
 		if (IsMouseOnScreen())
@@ -346,7 +346,7 @@ public class LogicControlDragAndDropAlphabet : LogicDragAndDrop
 		}
 	}
     
-	public override void UpdateSelectedItem()
+	protected override void UpdateSelectedItem()
 	{
 		if (selectedItem)
 		{
@@ -363,13 +363,13 @@ public class LogicControlDragAndDropAlphabet : LogicDragAndDrop
 			{	
 				// disp measures the held parent from the slot and displine the desired drop point;
 				// both must be within the correct distance to lock.
-				disp = LogicUtils.AddArrays(disp, new Vector3[]{selectedItem.transform.parent.position - selectedItem.GetOriginalPosition(i)});
-				displine = LogicUtils.AddArrays(displine, new Vector3[]{selectedItem.GetDesiredPosition() - selectedItem.GetOriginalPosition(i)});
-				dist = LogicUtils.AddArrays(dist, new bool[]{disp[i].magnitude < settings.itemCorrectDistance});
-				distresult = LogicUtils.AddArrays(distresult, new bool[]{displine[i].magnitude < settings.itemCorrectDistance});	
+				disp = Arrays.AddArrays(disp, new Vector3[]{selectedItem.transform.parent.position - selectedItem.GetOriginalPosition(i)});
+				displine = Arrays.AddArrays(displine, new Vector3[]{selectedItem.GetDesiredPosition() - selectedItem.GetOriginalPosition(i)});
+				dist = Arrays.AddArrays(dist, new bool[]{disp[i].magnitude < settings.itemCorrectDistance});
+				distresult = Arrays.AddArrays(distresult, new bool[]{displine[i].magnitude < settings.itemCorrectDistance});	
 				
 				// checking that the user release the mouse or not
-				checkresult = LogicUtils.AddArrays(checkresult, 
+				checkresult = Arrays.AddArrays(checkresult, 
 				                                   new bool[]{!settings.itemCheckOnRelease || (settings.itemCheckOnRelease && !commonClickHandler.leftButton.buttonDown)});
 				// Only a cube still in the Wrong state can lock, so a placed cube is not counted
 				// twice.

@@ -243,7 +243,7 @@ public class LogicKifesto : Logic{
 		}
 	}
 	
-	public override IEnumerator DoStart(){
+	public virtual IEnumerator DoStart(){
 		ResetMainMenu();
 		ReallyDoStart();
 		

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Boo.Lang.Runtime;
 
-using GameDataEditor;
 using UnityEngine.UI;
 
 // KOCKA - KIFESTESE - elem szine

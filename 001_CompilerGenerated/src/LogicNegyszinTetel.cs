@@ -254,7 +254,7 @@ public class LogicNegyszinTetel : LogicQuiz
 		DoExitLogic(false);
 		UnityEngine.Debug.Log(Boo.Lang.Runtime.RuntimeServices.op_Addition("űgyes vagy no! há egyem a májadat! ", usedColors.Length));
 	}
-	public override  IEnumerator ShowSolution()
+	public virtual  IEnumerator ShowSolution()
 	{
 		playing = false;
 		{

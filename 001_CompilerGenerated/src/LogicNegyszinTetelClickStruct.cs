@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Boo.Lang.Runtime;
 
-using GameDataEditor;
 using UnityEngine.UI;
 
 [System.Serializable]

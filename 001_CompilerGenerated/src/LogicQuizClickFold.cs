@@ -4,7 +4,6 @@ using System.Collections;
 
 using Boo.Lang;
 using Boo.Lang.Runtime;
-using kTools.Logic;
 using UnityEngine;
 
 /// <summary>

@@ -214,7 +214,7 @@ public class LogicQuizClickIdospiral : LogicQuizClick
 		if ((Application.isPlaying == true))
 		{
 			// dataLoaded is set once and never cleared here.
-			if (((!this.dataLoaded) && (this.kData.language.dataXML != null)))
+			if (((!this.dataLoaded) && (kData.language.dataXML != null)))
 			{
 				this.dataLoaded = ((bool)(true));
 			}
@@ -230,7 +230,7 @@ public class LogicQuizClickIdospiral : LogicQuizClick
 				this.commonClickHandler.Update();
 				if ((this.commonClickHandler.leftButton.click == true))
 				{
-					kCameraControl kCameraControl = ((this.k.cameraManager.GetCurrentCamera()) as kCameraControl);
+					kCameraControl kCameraControl = ((k.cameraManager.GetCurrentCamera()) as kCameraControl);
 					RaycastHit[] array = null;
 					array = ((RaycastHit[])(Physics.RaycastAll(((Camera)((Component)kCameraControl).GetComponent<Camera>()).ScreenPointToRay(Input.mousePosition), float.PositiveInfinity, ((Camera)((Component)kCameraControl).GetComponent<Camera>()).cullingMask)));
 					// Keep the nearest hit. The strict "less than" test means a later hit at
@@ -753,7 +753,7 @@ public class LogicQuizClickIdospiral : LogicQuizClick
 		int	b = ((int)(0));
 		if ((!kUtils.StringEmpty(this.cameraAttributeName)))
 		{
-			XMLNode xMLNode = ((XMLNode)(this.kData.language.dataXML.children[this.cameraXmlChildIndex]));
+			XMLNode xMLNode = ((XMLNode)(kData.language.dataXML.children[this.cameraXmlChildIndex]));
 			if ((xMLNode != null))
 			{
 				try
@@ -773,7 +773,7 @@ public class LogicQuizClickIdospiral : LogicQuizClick
 								// objects assigned so far keep their cameras.
 								if ((this.IsStringInArray(((UnityEngine.Object)this.clickObjects[b].click).name, clickNameFields) == true))
 								{
-									this.clickObjects[b].camera = ((kCameraBase)(this.k.cameraManager.GetCamera(s)));
+									this.clickObjects[b].camera = ((kCameraControl)(k.cameraManager.GetCamera(s)));
 								}
 								b = ((int)(b + 1));
 							}

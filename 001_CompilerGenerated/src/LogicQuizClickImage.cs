@@ -184,7 +184,7 @@ public class LogicQuizClickImage : LogicQuizClick
 		if (Application.isPlaying)
 		{
 			CreateReferencesCsoportositas();
-			imageLoader = (ImageLoader)((Component)gameObject).gameObject.GetComponent( typeof(ImageLoader) );
+			imageLoader = (ImageLoader)((Component)this).gameObject.GetComponent( typeof(ImageLoader) );
 		}
 		else
 		{
@@ -273,7 +273,7 @@ public class LogicQuizClickImage : LogicQuizClick
 	/// External mode first reuses a texture already in images by name; otherwise it downloads it
 	/// and appends it to images so the next request for that name skips the download.
 	/// </summary>
-	public override IEnumerator SetCurrentImage( string imageName )
+	public virtual IEnumerator SetCurrentImage( string imageName )
 	{
 		DataAccessMode accessMode = k.dataSource.accessMode;
 		if (accessMode == DataAccessMode.External) {

@@ -275,7 +275,7 @@ public class LogicQuizClickImageHaszonnovenyekEsAllatok : LogicQuizClick
 	/// Looks for a cached texture first. Otherwise it downloads the image or loads it from internal
 	/// files, appends it to images so later lookups reuse it, and sends it to the quiz window.
 	/// </summary>
-	public override IEnumerator SetCurrentImage( string imageName )
+	public virtual IEnumerator SetCurrentImage( string imageName )
 	{
 		bool hasImage = false;
 		

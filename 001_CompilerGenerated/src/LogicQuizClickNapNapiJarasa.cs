@@ -3,6 +3,7 @@ using System;
 using Boo.Lang.Runtime;
 
 using UnityScript.Lang;
+using Array = System.Array;
 
 using UnityEngine;
 

@@ -2,6 +2,7 @@ using System;
 using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityScript.Lang;
+using Array = System.Array;
 
 /// <summary>
 /// Quiz variant that switches off extra scene colliders while it runs and builds per-region

@@ -518,11 +518,11 @@ public partial class LogicQuizCube : LogicQuiz
         int baseValue = (questionType != 0) ? sideBase : cubeBase;
         int currentValue = (questionType != 0) ? sideCount : cubeCount;
         this.currentNode = this.allNodes.children[questionType];
-        if (this.kData.language.dataXML != null)
+        if (kData.language.dataXML != null)
         {
-            if (this.kData.language.dataXML.children[this.xmlChildIndex] != null)
+            if (kData.language.dataXML.children[this.xmlChildIndex] != null)
             {
-                XMLNode node = this.kData.language.dataXML.children[this.xmlChildIndex] as XMLNode;
+                XMLNode node = kData.language.dataXML.children[this.xmlChildIndex] as XMLNode;
                 XMLNode questionNode = node.children[questionType] as XMLNode;
                 string token = node.attributes["nolang_token"];
                 if (questionNode != null)

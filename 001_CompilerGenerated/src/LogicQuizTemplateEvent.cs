@@ -40,7 +40,7 @@ public class LogicQuizTemplateEvent : LogicQuiz
         // rightEvents is indexed by the running right count: the third right answer fires
         // rightEvents[2]. Counts past the array length fire nothing.
         if (logicControl.scores.scoreRight > 0 && logicControl.scores.scoreRight <= rightEvents.Length)
-            rightEvents[logicControl.scores.scoreRight - 1].StartEvent(null);
+            rightEvents[(int)logicControl.scores.scoreRight - 1].StartEvent(null);
     }
 
     public override void DoWrong()
@@ -55,7 +55,7 @@ public class LogicQuizTemplateEvent : LogicQuiz
             commonEvents.wrongEvents[i].StartEvent(null);
         // Same scheme as rightEvents, keyed on the running wrong count.
         if (logicControl.scores.scoreWrong > 0 && logicControl.scores.scoreWrong <= wrongEvents.Length)
-            wrongEvents[logicControl.scores.scoreWrong - 1].StartEvent(null);
+            wrongEvents[(int)logicControl.scores.scoreWrong - 1].StartEvent(null);
     }
 
     public override void DoEnterLogic(bool needReset)

@@ -1,6 +1,4 @@
 using UnityEngine;
-using lanvano.consts;
-using API;
 using Boo.Lang;
 using Boo.Lang.Runtime;
 using UnityScript.Lang;

@@ -125,12 +125,12 @@ public class MainMenuAminosavak : MonoBehaviour
 
 	public virtual void OnGUI()
 	{
-		GUISkin skin = kGlobals.skinManager.GetCurrentGUISkin(); // skin
+		GUISkin skin = k.skinManager.GetCurrentGUISkin(); // skin
  		if (kData.language.dataXML != null && skin != null && alpha > 0) // dataXML isn't null and skin isn't null and alpha is bigger than 0
  		{
  			GUIStyle labelStyle = new GUIStyle("label"); // custom label style
  
- 			isRTL = kGlobals.data.IsRightToLeft(); // cache setting it here since its the best place to do that
+ 			isRTL = k.data.IsRightToLeft(); // cache setting it here since its the best place to do that
  
  			XMLNode _node = kData.language.dataXML.children[this.XMLChildNum]; // get xmlNode with menu items
  
@@ -200,7 +200,7 @@ public class MainMenuAminosavak : MonoBehaviour
  				if(this.controlButtons.IsInitialized() && // control buttons are initialized
  					Event.current.type == EventType.MouseDown && // mouse key is pressed
  					_rect.Contains(Event.current.mousePosition) && // mouse is inside rectangle
- 					!kGlobals.popupMenu.IsMouseOverMenu() && // mouse isn't over popupMenu
+ 					!k.popupMenu.IsMouseOverMenu() && // mouse isn't over popupMenu
  					this.aminoMenuItems[i].callTemplate) // aminoMenuItem has a callTemplate
  				{
  					this.aminoMenuItems[i].callTemplate.StartEvent(); // start event template

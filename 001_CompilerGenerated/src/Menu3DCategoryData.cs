@@ -1,5 +1,4 @@
 using System;
-using Debug;
 using LitJson;
 using UnityEngine;
 using Random = UnityEngine.Random;

@@ -101,4 +101,15 @@ public class Menu3DElement : MonoBehaviour {
 	public virtual void Main() {
 	}
 	
+	
+	// Methods that subclasses override (their UnityScript sources made every method virtual), empty here.
+	public virtual void AddCategory (Menu3DCategory category) { }
+	public virtual void AddScene (Menu3DScene scene) { }
+	public virtual void AddSubCategory (Menu3DHierarchySub subCategory) { }
+	public virtual void ClearMissingReferences () { }
+	public virtual string GetImagePath () { return default; }
+	public virtual bool HasIcon (string iconId) { return default; }
+	public virtual bool HasLanguage (string languageId) { return default; }
+	public virtual void LoadImage (string imageUrl) { }
+	public virtual void OnDrawGizmos () { }
 }

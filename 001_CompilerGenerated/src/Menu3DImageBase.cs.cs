@@ -540,4 +540,32 @@ public class Menu3DImageBase : MonoBehaviour {
 		
 		public virtual void DeatchFilterDisplay (){
 		}
+	
+	// Methods that subclasses override (their UnityScript sources made every method virtual), empty here.
+	public virtual void AddIconPlane (Menu3DManagerIconStruct icon) { }
+	public virtual void AddLanguagePlane (Menu3DManagerLanguageStruct language) { }
+	public virtual void DoStartTravel (Menu3DImagePreview hitMenu3DImagePreview) { }
+	public virtual void FadeImage (int layerMask) { }
+	public virtual void FadeImage (int layerMask, bool useFade) { }
+	public virtual void FadeInImage () { }
+	public virtual void FadeInImage (bool useFade) { }
+	public virtual void FadeOutImage () { }
+	public virtual void FadeOutImage (bool useFade) { }
+	public virtual Renderer GetIconPlane (string id) { return default; }
+	public virtual Renderer GetLanguagePlane (string id) { return default; }
+	public virtual bool ImageOutOfView () { return default; }
+	public virtual void InitPlanes () { }
+	public virtual void Leave () { }
+	public virtual void Leave (bool fadeOutImage) { }
+	public virtual void Leave (bool fadeOutImage, float _travelSpeed) { }
+	public virtual void Main () { }
+	public virtual void SetObjectsLayer (int layer) { }
+	public virtual float SmoothTime (float travelTime) { return default; }
+	public virtual void StartTravel (Menu3DImagePreview hitMenu3DImagePreview) { }
+	public virtual void UpdateImageLoading () { }
+	public virtual void UpdatePlanes () { }
+	public virtual void UpdatePlanes (Renderer[] planes, Transform pivot, float offsetScale) { }
+	public virtual void UpdatePlaneVisibility () { }
+	public virtual void UpdateStartTravelQueue () { }
+	public virtual void UpdateTravel () { }
 }

@@ -107,7 +107,7 @@ public class Menu3DSearchPage : kPage
     // 600,\t\"lang\": \"EN\"}}. Replace hits every "}}", so no other field value may contain that
     // sequence.
     jsonShowKeyboard = jsonShowKeyboard.Replace("}}", RuntimeServices.op_Addition(RuntimeServices.op_Addition(",\t\"lang\": \"", (object) LanguageData.GetUppercaseLanguageId(kData.language.id)), (object) "\"}}"));
-    this.k.events.DoSendJsonMsgToTelriLia(jsonShowKeyboard);
+    k.events.DoSendJsonMsgToTelriLia(jsonShowKeyboard);
     Debug.Log((object) RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.gameObject.name, (object) " - k.events.DoSendJsonMsgToTelriLia(jsonShowKeyboard); "), (object) string.Empty));
   }
 
@@ -137,7 +137,7 @@ public class Menu3DSearchPage : kPage
     // Clearing the style makes Content rebuild both field styles on the next show, so they pick up
     // the current skin and page width.
     this.searchFieldStyle = (GUIStyle) null;
-    this.k.events.DoSendJsonMsgToTelriLia(this.jsonHideKeyboard);
+    k.events.DoSendJsonMsgToTelriLia(this.jsonHideKeyboard);
     Debug.Log((object) RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.gameObject.name, (object) " - k.events.DoSendJsonMsgToTelriLia(jsonHideKeyboard); "), (object) string.Empty));
   }
 
@@ -176,9 +176,9 @@ public class Menu3DSearchPage : kPage
 
   public override void Initialize() => base.Initialize();
 
-  public override void CallShow() => this.k.pageManager.ShowPage((kPage) this);
+  public override void CallShow() => k.pageManager.ShowPage((kPage) this);
 
-  public override void CallHide() => this.k.pageManager.HidePage();
+  public override void CallHide() => k.pageManager.HidePage();
 
   public override GUIStyle GetPageStyle()
   {
@@ -267,7 +267,7 @@ public class Menu3DSearchPage : kPage
     // size.
     imageStyle.fixedWidth = imageStyle.fixedHeight * 1.827f;
     int contentWidth = this.GetContentMaxWidth();
-    GUISkin currentGuiSkin = this.k.skinManager.GetCurrentGUISkin();
+    GUISkin currentGuiSkin = k.skinManager.GetCurrentGUISkin();
     labelStyle = currentGuiSkin.GetStyle("Related Label");
     int availableWidth = contentWidth - (labelStyle.margin.left + labelStyle.margin.right);
     // The title column gets what remains after the label margins, the image margins and the image
@@ -284,10 +284,10 @@ public class Menu3DSearchPage : kPage
       if ((bool) (UnityEngine.Object) this.search.searchResults[index] && (bool) (UnityEngine.Object) this.search.searchResults[index].image)
       {
         string title;
-        if (this.k.data.IsRightToLeft())
-          title = this.search.searchResults[index].GetTitleText(this.k.data.languageId, labelStyle, titleWidth);
+        if (k.data.IsRightToLeft())
+          title = this.search.searchResults[index].GetTitleText(k.data.languageId, labelStyle, titleWidth);
         else
-          title = this.search.searchResults[index].GetTitleText(this.k.data.languageId);
+          title = this.search.searchResults[index].GetTitleText(k.data.languageId);
         Texture2D image = this.search.searchResults[index].image;
         Rect rect = new Rect();
         GUILayout.BeginHorizontal(string.Empty, (GUIStyle) "Related");

@@ -27,7 +27,7 @@ public class Menu3DSearchWindow : kWindow
 
   protected override void Header(Rect rect, bool isRTL, Event @event) => base.Header(rect, isRTL, @event);
 
-  public override void Content(Rect rect, bool isRTL, Event @event)
+  protected override void Content(Rect rect, bool isRTL, Event @event)
   {
     // Finds the search object lazily. If none exists in the scene, the next lines throw.
     if (!(bool) (UnityEngine.Object) this.search)

@@ -596,7 +596,7 @@ public class Menu3DWall : MonoBehaviour
     {
         RenderPlayerMenuData imageObjectData = null;
         Menu3DImageCategory imageObject = GetCategoryImageObjectById(id);
-        if (imageObject) imageObjectData = imageObject.element as RenderPlayerMenuData;
+        if (imageObject) imageObjectData = (MonoBehaviour)imageObject.element as RenderPlayerMenuData;
         return imageObjectData;
     }
 
@@ -606,7 +606,7 @@ public class Menu3DWall : MonoBehaviour
         if (categoryImageObjects.Length == 0) GetCategoryImageObjects();
         for (int i = 0; i < categoryImageObjects.Length; i++)
         {
-            RenderPlayerMenuData imageObjectData = categoryImageObjects[i].element as RenderPlayerMenuData;
+            RenderPlayerMenuData imageObjectData = (MonoBehaviour)categoryImageObjects[i].element as RenderPlayerMenuData;
             if (imageObjectData && ((System.Type)(object)imageObjectData.GetComponent(typeof(System.Type))).ToString() == id)
             return categoryImageObjects[i];
             RenderPlayerMenuSyntheticCategoryData syntheticCategory = categoryImageObjects[i].data as RenderPlayerMenuSyntheticCategoryData;

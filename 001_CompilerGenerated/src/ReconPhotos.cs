@@ -617,6 +617,50 @@ public class RenderPlayerMenuData : MonoBehaviour {
 	public virtual void Start () {
 	
 	}
+	
+	// Methods that subclasses override (their UnityScript sources made every method virtual), empty here.
+	public virtual void AddKeyword (GUITextLanguageData _keyword) { }
+	public virtual void AddProject (RenderPlayerMenuProjectData projectData) { }
+	public virtual void AddTitle (GUITextLanguageData _title) { }
+	public virtual float GetImageLoadPriority () { return default; }
+	public virtual string GetImagePath () { return default; }
+	public virtual GUITextData GetKeyword (string langId) { return default; }
+	public virtual GUITextData GetKeyword (string langId, bool ignoreSerializedData) { return default; }
+	public virtual GUITextData GetKeyword (string langId, GUITextLanguageData[] _keywords) { return default; }
+	public virtual string GetKeywordText (string langId) { return default; }
+	public virtual string GetKeywordText (string langId, bool ignoreSerializedData) { return default; }
+	public virtual string GetTitle (string languageId) { return default; }
+	public virtual GUITextData GetTitle (string langId, bool ignoreSerializedData) { return default; }
+	public virtual GUITextData GetTitle (string langId, GUITextLanguageData[] _titles) { return default; }
+	public virtual string GetTitleText () { return default; }
+	public virtual string GetTitleText (string langId) { return default; }
+	public virtual string GetTitleText (string langId, GUIStyle labelStyle, int maxWidth) { return default; }
+	public virtual string GetTitleText (string langId, bool ignoreSerializedData, GUIStyle labelStyle, int maxWidth) { return default; }
+	public virtual string GetTitleText (string langId, bool ignoreSerializedData) { return default; }
+	public virtual bool HasIcon (string iconId) { return default; }
+	public virtual bool HasIcon (string iconId, string[] _icons) { return default; }
+	public virtual bool HasLanguage (string languageId) { return default; }
+	public virtual bool HasLanguage (string languageId, string[] _languages) { return default; }
+	public virtual bool IsVisible () { return default; }
+	public virtual IEnumerator LoadImage (string imageUrl) { yield break; }
+	public virtual void OnVisibilityUpdate () { }
+	public virtual void RemoveProject (RenderPlayerMenuProjectData projectData) { }
+	public virtual void RemoveSyntheticCategory (RenderPlayerMenuSyntheticCategoryData syntheticCategory) { }
+	public virtual void ResetText () { }
+	public virtual void SetImage (Texture2D _image) { }
+	public virtual void SetImageLoadPriority (float priority) { }
+	public virtual void SetKeyword () { }
+	public virtual void SetKeyword (string langId) { }
+	public virtual void SetKeyword (string langId, GUITextLanguageData[] _keywords) { }
+	public virtual void SetTitle (int index) { }
+	public virtual void SetTitle () { }
+	public virtual void SetTitle (string langId) { }
+	public virtual void SetTitle (int index, GUITextLanguageData[] _titles) { }
+	public virtual void SetTitle (string langId, GUITextLanguageData[] _titles) { }
+	public virtual void SetType () { }
+	public virtual void SetType (string _id) { }
+	public virtual void SplitKeyword () { }
+	public virtual void UpdateVisibility () { }
 }
 
 [Serializable()]

@@ -29,6 +29,33 @@ public class RelatedStruct {
 		return weight;
 	}
 
+	/// <summary>
+	/// Fills the entry from one item of the related data: the key is its id; title, category,
+	/// description, url, image and weight are read from the fields of those names when present. A
+	/// relative image address follows settings/relatedImgAddress (service, then dbinit), itself
+	/// after the base url when relative.
+	/// </summary>
+	public virtual void JsonToObject(string key, LitJson.JsonData data, RelatedType _type) {
+		id = key;
+		type = _type;
+		if (kJson.JsonContainsKey(data, "title")) title = kJson.JsonToString(data["title"]);
+		if (kJson.JsonContainsKey(data, "category")) category = kJson.JsonToString(data["category"]);
+		if (kJson.JsonContainsKey(data, "description")) rawDescription = kJson.JsonToString(data["description"]);
+		if (kJson.JsonContainsKey(data, "url")) url = kJson.JsonToString(data["url"]);
+		if (kJson.JsonContainsKey(data, "weight")) weight = kJson.JsonToInt(data["weight"]);
+		if (kJson.JsonContainsKey(data, "image")) imageUrl = kJson.JsonToString(data["image"]);
+		if (!kUtils.StringEmpty(imageUrl) && !kUtils.HasProtocol(imageUrl)) {
+			string imgAddress = string.Empty;
+			if (kJson.JsonContainsKey(kData.service, "settings/relatedImgAddress"))
+				imgAddress = kJson.JsonToString(kData.service["settings"]["relatedImgAddress"]);
+			else if (kJson.JsonContainsKey(kData.dbinit, "settings/relatedImgAddress"))
+				imgAddress = kJson.JsonToString(kData.dbinit["settings"]["relatedImgAddress"]);
+			if (!kUtils.HasProtocol(imgAddress)) imgAddress = k.dataSource.GetBaseUrl() + imgAddress;
+			imageUrl = imgAddress.TrimEnd('/') + "/" + imageUrl.TrimStart('/');
+		}
+		ConvertRightToLeft();
+	}
+
 	public virtual void ResetRect() {
 		rect = kConstants.NULLRECT;
 	}

@@ -15,6 +15,39 @@ public class RenderPlayerAssetBundleLoader : MonoBehaviour
         RenderPlayer.assetBundleLoader = this;
     }
     
+    /// <summary>
+    /// Loads the containers one after the other. When the main bundle's instance is made, it
+    /// becomes the player's running bundle and onSuccess runs; otherwise onFail runs, or, without
+    /// one, the player shows the load error.
+    /// </summary>
+    public virtual void LoadAssets (AssetBundleContainer[] containers, System.Action onSuccess, System.Action onFail = null)
+    {
+        StartCoroutine (DoLoadAssets (containers, onSuccess, onFail));
+    }
+    
+    IEnumerator DoLoadAssets (AssetBundleContainer[] containers, System.Action onSuccess, System.Action onFail)
+    {
+        GameObject mainInstance = null;
+        foreach (AssetBundleContainer container in containers)
+        {
+            yield return StartCoroutine (LoadRenderPlayerBundle (container));
+            if (container.type == AssetBundleType.ProjectBundleMain && !container.loadFailed)
+                mainInstance = container.bundleInstance;
+        }
+        
+        if (mainInstance != null)
+        {
+            RenderPlayer.renderPlayer.SetBundleGameObject (mainInstance);
+            if (onSuccess != null) onSuccess ();
+        }
+        else
+        {
+            RenderPlayer.renderPlayer.loadingInProgress = false;
+            if (onFail != null) onFail ();
+            else RenderPlayer.renderPlayer.OnDataLoadError (new object[] { null, string.Empty });
+        }
+    }
+    
     public virtual IEnumerator Load (AssetBundleContainer container)
     {
         // Load bypasses the cache and version check and requests the plain bundle URL.

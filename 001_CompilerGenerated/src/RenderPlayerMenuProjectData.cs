@@ -153,7 +153,7 @@ public class RenderPlayerMenuProjectData : RenderPlayerMenuData {
 		if(index >= 0 && index < _titles.Length) title = _titles[index].label;
 	}
 
-	public override GUITextData GetTitle(string langId) {
+	public virtual GUITextData GetTitle(string langId) {
 		return GetTitle(langId, false);
 	}
 

@@ -3,6 +3,7 @@ using Boo.Lang;
 using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityScript.Lang;
+using Array = System.Array;
 using RenderSharp;
 
 [System.Serializable]

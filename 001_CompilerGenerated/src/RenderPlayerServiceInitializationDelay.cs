@@ -8,7 +8,7 @@ using RenderSharp;
 [System.Serializable]
 public class RenderPlayerServiceInitializationDelay : kAsset
 {
-	public override void EndInitialization() {
+	public new void EndInitialization() {
 		base.EndInitialization();
 	}
 }

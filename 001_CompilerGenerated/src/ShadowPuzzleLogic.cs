@@ -783,7 +783,7 @@ public class ShadowPuzzleLogic : Logic {
   /// Completion order: stop, switch camera, wait a second, play the sound, show the next button,
   /// then fade the selected piece back to its original colour.
   /// </summary>
-  public override IEnumerator DoEndGame() {
+  public virtual IEnumerator DoEndGame() {
     StopGame();
     ShowSolution(true);
     yield return new WaitForSeconds(1.0f);

@@ -17,7 +17,7 @@ public class ShapeGameLogic : LogicQuiz
 	public ShapeGameQuestionClass[] questions = new ShapeGameQuestionClass[0];
 	public Texture2D[] images = new Texture2D[4];
 	public ShapeGameType[] games = new ShapeGameType[0];
-	public ShapeGameClickHandlerClass clickHandler = new ShapeGameClickHandlerClass();
+	public BlueprintGameClickHandlerClass clickHandler = new BlueprintGameClickHandlerClass();
 	public GameObject objectRight;
 	public GameObject objectWrong;
 	public Light[] cameraLights;
@@ -594,7 +594,7 @@ public class ShapeGameLogic : LogicQuiz
 		DoGetQuestions();
 	}
 
-	public override IEnumerator DoRestartGame()
+	public virtual IEnumerator DoRestartGame()
 	{
 		yield return new WaitForSeconds(0.5f);
 		Stop();

@@ -500,6 +500,7 @@ public enum DialogStyle
     elnono = 0,
     android = 1,
     custom = 2,
+    mozaik = 3,
 }
 
 [System.Serializable()]

@@ -365,4 +365,88 @@ public class TemplateEvent : MonoBehaviour
 	{
 		
 	}
+	
+	// Methods that subclasses override (their UnityScript sources made every method virtual), empty here.
+	public virtual void ActivateTexts () { }
+	public virtual bool AllExternalAudioAvailable () { return default; }
+	public virtual void CheckAnimationCase () { }
+	public virtual void ConditionalEventEnd () { }
+	public virtual void DoSetSpeed (Animation anim, AnimationClip clip) { }
+	public virtual void DoSetTime (Animation anim, AnimationClip clip) { }
+	public virtual void DoStartEventSpecific () { }
+	public virtual void DoStartLinkedEvents (TemplateEvent[] linkedEvents, int delayUpdateCount) { }
+	public virtual void ForceCrossFade (Animation anim, AnimationClip clip) { }
+	public virtual void ForceCrossFade (Animation anim, AnimationClip clip, float transitionDuration) { }
+	public virtual bool GetCaseValidity (TemplateEventCaseAnimationDataCondition condintion) { return default; }
+	public virtual bool GetGlobalState () { return default; }
+	public virtual string GetObjectPath (GameObject go) { return default; }
+	public virtual void GetParentButtonIds () { }
+	public virtual void GetQueue () { }
+	public virtual int GetValidCaseIndex () { return default; }
+	public virtual float GetVolumePercent (AudioSource sound) { return default; }
+	public virtual void HideWindow () { }
+	public virtual void InitButtonEvents () { }
+	public virtual void InitObjects () { }
+	public virtual bool IsAnimationClipInArray (AnimationClip clip, AnimationClip[] array) { return default; }
+	public virtual bool IsEventParent (TemplateEvent @event) { return default; }
+	public virtual bool IsIntInArray (int integer, int[] array) { return System.Array.IndexOf(array, integer) > -1; }
+	public virtual bool IsIntInArray (int _int, UnityScript.Lang.Array _array) { return default; }
+	public virtual int IsLayerOnLayerMask (int layer, LayerMask layerMask) { return default; }
+	public virtual bool IsStringInArray (string s, string[] array) { return default; }
+	public virtual void OnAnimationPlayerPause (object[] @params) { }
+	public virtual void OnAnimationPlayerPlay (object[] @params) { }
+	public virtual void OnBeforeCameraChange (object[] parameters) { }
+	public virtual void OnCameraChanged (object[] parameters) { }
+	public virtual void OnCameraFadingIn (object[] parameters) { }
+	public virtual void OnControlButtonClick (object[] _params) { }
+	public virtual void OnControlIconClick (object[] _params) { }
+	public virtual void OnLanguageChanged (object[] @params) { }
+	public virtual void OnReady () { }
+	public virtual void OnWindowHide (object[] @params) { }
+	public virtual void OnWindowShow (object[] @params) { }
+	public virtual void OverrideButton (TemplateEventButtonToggle _overriddenBy) { }
+	public virtual void OverrideButtons () { }
+	public virtual void PlayAnimation () { }
+	public virtual void ResetAnimation () { }
+	public virtual void SetAllFloatInterpolationData () { }
+	public virtual void SetAnimator () { }
+	public virtual void SetButtonsLabel () { }
+	public virtual void SetCamera () { }
+	public virtual void SetCameraAnimated (Camera camera) { }
+	public virtual void SetCameraControl (Camera camera) { }
+	public virtual void SetCameraFirstPerson (Camera camera) { }
+	public virtual void SetCameraFixed (Camera camera) { }
+	public virtual void SetCameraFreeview (Camera camera) { }
+	public virtual void SetCameraOrbit (Camera camera) { }
+	public virtual void SetCameraSurface (Camera camera) { }
+	public virtual void SetGameObjects (GameObject[] gameObjects) { }
+	public virtual void SetGameObjectsVisible (GameObject[] gameObjects, bool visibility) { }
+	public virtual void SetOff () { }
+	public virtual void SetOn () { }
+	public virtual void SetRenderers (GameObject[] gameObjects, TemplateEventSetVisibilityMode mode, TemplateEventSetVisibilityRendererSettings rendererSettings) { }
+	public virtual void SetRenderersVisible (GameObject[] gameObjects, bool visibility) { }
+	public virtual void SetSounds () { }
+	public virtual void SetText2Ds (GameObject[] gameObjects) { }
+	public virtual void SetText2DsVisible (GameObject[] gameObjects, bool visibility) { }
+	public virtual void SetText3Ds (GameObject[] gameObjects) { }
+	public virtual void SetText3DsVisible (GameObject[] gameObjects, bool visibility) { }
+	public virtual void SetTime (Animation anim) { }
+	public virtual void SetupButtonEvents () { }
+	public virtual void SetVisibility () { }
+	public virtual void SetVisibility (int i) { }
+	public virtual void SetVolume (AudioSource sound, float volume) { }
+	public virtual void SetVolumePercent (AudioSource sound, float percent) { }
+	public virtual void StartButtonEventOnDisable (int i) { }
+	public virtual void StartButtonEventOnEnable (int i) { }
+	public virtual void StopAnimation () { }
+	public virtual void SwitchCamera () { }
+	public virtual void SwitchObjectEvent (object[] @params) { }
+	public virtual void TurnOffAllItem (object[] @params) { }
+	public virtual void UpdateAnimationCase () { }
+	public virtual void UpdateCrossFade () { }
+	public virtual void UpdateDataId () { }
+	public virtual void UpdateDeprecated () { }
+	public virtual void UpdateExternalAudioAvailability () { }
+	public virtual void UpdateGlobalState () { }
+	public virtual void UpdateSettingsInterpolation () { }
 }

@@ -11,5 +11,13 @@ public enum TemplateEventAnimatorCrossFadeFreezeType {
 	Time,
 	Progress,
 	Any,
-	None
+	None,
+	/// <summary>
+	/// Results of the range checks of TemplateEventAnimatorCrossFadeStruct: a check with no range
+	/// set counts as Any, one outside its range as None.
+	/// </summary>
+	NoRange = Any,
+	InsideRange,
+	OutsideTimeRange = None,
+	OutsideProgressRange = None
 }

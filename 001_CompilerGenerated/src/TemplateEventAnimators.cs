@@ -178,8 +178,8 @@ public class TemplateEventAnimatorsParameterSettingsStruct
 							
 							// A state freezes the fade when either its time or progress check
 							// matches, or when both report Any.
-							if(freezeTime == TemplateEventAnimatorCrossFadeFreezeType.Time ||
-								freezeProgress == TemplateEventAnimatorCrossFadeFreezeType.Progress)
+							if(freezeTime == TemplateEventAnimatorCrossFadeFreezeType.InsideRange ||
+								freezeProgress == TemplateEventAnimatorCrossFadeFreezeType.InsideRange)
 								this.floatInterpolationData.frozen = true;
 							else if(freezeTime == TemplateEventAnimatorCrossFadeFreezeType.Any &&
 								freezeProgress == TemplateEventAnimatorCrossFadeFreezeType.Any)
@@ -211,7 +211,7 @@ public class TemplateEventAnimatorsParameterSettingsStruct
 						{
 							freezeProgress = this.freezeInState[i].IsFrozenByProgress(transition.normalizedTime);
 							
-							if(freezeProgress == TemplateEventAnimatorCrossFadeFreezeType.Progress ||
+							if(freezeProgress == TemplateEventAnimatorCrossFadeFreezeType.InsideRange ||
 								freezeProgress == TemplateEventAnimatorCrossFadeFreezeType.Any)
 								this.floatInterpolationData.frozen = true;
 							else

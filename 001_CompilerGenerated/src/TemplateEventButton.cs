@@ -76,16 +76,16 @@ public class TemplateEventButton : TemplateEvent
         if (Application.isPlaying)
         {
             // Audio dependence is only updated while this button's control state is on.
-            if (this.toolButtons.sound.dependence.Length > 0 && this.k.controlButtons.GetState(this.id))
+            if (this.toolButtons.sound.dependence.Length > 0 && k.controlButtons.GetState(this.id))
             {
                 this.toolButtons.sound.UpdateExternalAudioDependence();
             }
 
             // After this event has run, text-game visibility is pushed again whenever the global
             // value drifts from the setting, until ResetDelay clears forceSettings.
-            if (this.forceSettings && this.toolButtons.textGame.setVisibility && this.kGlobals.textGameVisible != this.toolButtons.textGame.visible)
+            if (this.forceSettings && this.toolButtons.textGame.setVisibility && kGlobals.textGameVisible != this.toolButtons.textGame.visible)
             {
-                this.k.control.SetTextGameVisible(this.toolButtons.textGame.visible);
+                k.control.SetTextGameVisible(this.toolButtons.textGame.visible);
             }
         }
     }
@@ -98,13 +98,13 @@ public class TemplateEventButton : TemplateEvent
         // button. If neither exists, the state stays false and the normal path runs.
         if (this.overriddenBy)
         {
-            if (this.k.controlButtons.GetButton(this.overriddenBy.id) != null)
+            if (k.controlButtons.GetButton(this.overriddenBy.id) != null)
             {
-                state = this.k.controlButtons.GetState(this.overriddenBy.id);
+                state = k.controlButtons.GetState(this.overriddenBy.id);
             }
-            else if (this.k.controlIcons.GetIcon(this.overriddenBy.id) != null)
+            else if (k.controlIcons.GetIcon(this.overriddenBy.id) != null)
             {
-                state = this.k.controlIcons.GetState(this.overriddenBy.id);
+                state = k.controlIcons.GetState(this.overriddenBy.id);
             }
         }
         if (this.overriddenBy && state != false)
@@ -121,27 +121,27 @@ public class TemplateEventButton : TemplateEvent
         }
         else
         {
-            ControlButtonStruct button = this.kService.controlButtons.GetButton(this.id);
+            ControlButtonStruct button = kService.controlButtons.GetButton(this.id);
             // Toggle buttons never become the current button and never change the info page.
             if (button != null && !button.toggle)
             {
-                this.kService.controlButtons.SetCurrentButton(button);
-                if (this.k.control.automated.changeInfo && !button.toggle)
+                kService.controlButtons.SetCurrentButton(button);
+                if (k.control.automated.changeInfo && !button.toggle)
                 {
-                    InfoStruct info = this.k.infos.GetInfo(button.infoId);
+                    InfoStruct info = k.infos.GetInfo(button.infoId);
                     if (info != null && info.HasText())
                     {
-                        this.k.infoPage.SetInfo(info);
-                        this.k.control.SetInfoVisible(true);
+                        k.infoPage.SetInfo(info);
+                        k.control.SetInfoVisible(true);
                     }
                     else
                     {
                         // The info page is only hidden when it is the page currently shown.
-                        if (this.k.pageManager.GetCurrentPage() == this.k.infoPage)
+                        if (k.pageManager.GetCurrentPage() == k.infoPage)
                         {
-                            this.k.infoPage.Hide();
+                            k.infoPage.Hide();
                         }
-                        this.k.control.SetInfoVisible(false);
+                        k.control.SetInfoVisible(false);
                     }
                 }
             }

@@ -217,12 +217,12 @@ public class TemplateEventButtonToggle : TemplateEventButton
 
     public override void OnControlIconClick(object[] _params)
     {
-        if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator((object)this.k.controlIcons.GetIcon(this.id), (object)null))
+        if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator((object)k.controlIcons.GetIcon(this.id), (object)null))
         {
             int i = default(int);
             ControlIconStruct icon = null;
             string iconId = null;
-            if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator((object)this.k.controlIcons.GetIcon(this.id), (object)null))
+            if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator((object)k.controlIcons.GetIcon(this.id), (object)null))
             {
                 object clicked = _params[0];
                 if (!(clicked is ControlIconStruct)) clicked = Boo.Lang.Runtime.RuntimeServices.Coerce(clicked, typeof(ControlIconStruct));
@@ -243,12 +243,12 @@ public class TemplateEventButtonToggle : TemplateEventButton
 
     public override void OnControlButtonClick(object[] _params)
     {
-        if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator((object)this.k.controlButtons.GetButton(this.id), (object)null))
+        if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator((object)k.controlButtons.GetButton(this.id), (object)null))
         {
             int i = default(int);
             ControlButtonStruct button = null;
             string buttonId = null;
-            if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator((object)this.k.controlButtons.GetButton(this.id), (object)null))
+            if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator((object)k.controlButtons.GetButton(this.id), (object)null))
             {
                 object clicked = _params[0];
                 if (!(clicked is ControlButtonStruct)) clicked = Boo.Lang.Runtime.RuntimeServices.Coerce(clicked, typeof(ControlButtonStruct));
@@ -320,7 +320,7 @@ public class TemplateEventButtonToggle : TemplateEventButton
         int i = default(int);
         this.RegisterEventStart();
         // Assumes a current button is set; it selects the entry whose button id matches.
-        string buttonId = this.k.controlButtons.GetCurrentButton().id;
+        string buttonId = k.controlButtons.GetCurrentButton().id;
         for (i = 0; i < this.buttonEvents.Length; i++)
         {
             if (this.buttonEvents[i].button && this.buttonEvents[i].button.id == buttonId)
@@ -328,13 +328,13 @@ public class TemplateEventButtonToggle : TemplateEventButton
                 bool state = default(bool);
                 // The state of this toggle comes from its control button, or from its icon if
                 // there is no button; with neither, it is false and the disable list runs.
-                if (this.k.controlButtons.GetButton(this.id) != null)
+                if (k.controlButtons.GetButton(this.id) != null)
                 {
-                    state = this.k.controlButtons.GetState(this.id);
+                    state = k.controlButtons.GetState(this.id);
                 }
-                else if (this.k.controlIcons.GetIcon(this.id) != null)
+                else if (k.controlIcons.GetIcon(this.id) != null)
                 {
-                    state = this.k.controlIcons.GetState(this.id);
+                    state = k.controlIcons.GetState(this.id);
                 }
                 if (state)
                 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using UnityEngine;
 using System.Collections.Generic;
-using Debug = kTools.Utils.Debug;
 using LitJson;
 
 /// <summary>

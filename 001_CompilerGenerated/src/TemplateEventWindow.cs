@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Debug = kTools.Utils.Debug;
 using LitJson;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using RSG;
 
 /// <summary>
 /// Static store keyed by label; all callers share one timer table, so equal labels from different

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using RTLTMPro;
 using Boo.Lang;
 using UnityScript.Lang;
 /// <summary>

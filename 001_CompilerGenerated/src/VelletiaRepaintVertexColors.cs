@@ -1,8 +1,8 @@
 using System;
 using UnityEngine;
-using RTLTMPro;
 using Boo.Lang;
 using UnityScript.Lang;
+using Array = System.Array;
 /// <summary>
 /// Overwrites every vertex colour with newColor on this object and, unless onlyThisMesh is set, on
 /// its children.

@@ -3,9 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using RTLTMPro;
 using Boo.Lang;
 using UnityScript.Lang;
+using Array = System.Array;
 /// <summary>
 /// Maps each RenderQ option to a numeric queue and applies it once to this renderer and, unless
 /// onlyThisRenderer is set, to its children.

@@ -119,7 +119,7 @@ public class VideoPlayerWindow : kWindow
 		}
 	}
 
-	public override void Content(Rect rect, bool isRTL, Event @event)
+	protected override void Content(Rect rect, bool isRTL, Event @event)
 	{
 		if (lastXmlChildIndex != xmlChildIndex || lastContentIndex != contentIndex)
 		{

@@ -141,13 +141,13 @@ public class WindowBase : kWindow {
 		return result;
 	}
 	
-	public override TextRenderData AddText (string id) {
+	public virtual TextRenderData AddText (string id) {
 		return AddText(id, new int[0], "", true);
 	}
 	public override TextRenderData AddText (string id, bool multiLanguage) {
 		return AddText(id, new int[0], "", multiLanguage);
 	}	
-	public override TextRenderData AddText (string attrName, int[] indexList) {
+	public virtual TextRenderData AddText (string attrName, int[] indexList) {
 		return AddText(attrName, indexList, true);
 	}	
 	public override TextRenderData AddText (string attrName, int[] indexList, bool multiLanguage) {

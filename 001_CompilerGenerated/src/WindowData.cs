@@ -868,7 +868,7 @@ public class WindowDifficulty : kWindow
 		base.Show();
 		Debug.Log("SHOW");
 	}
-	protected override void AddText(string id, int[] indexList)
+	protected virtual void AddText(string id, int[] indexList)
 	{
 		int num = default(int);
 		// With an index path the text comes from that XML node's attribute, with "?" when it is
@@ -1041,7 +1041,7 @@ public class WindowEvaluateScale : WindowEvaluate
 			title = kConverter.TextToRTL(title);
 		}
 	}
-	public override void GetWindowTexts()
+	protected override void GetWindowTexts()
 	{
 		// Every text comes from the first child of the xmlChildIndex node. A missing node or
 		// attribute is not caught here.

@@ -1961,7 +1961,7 @@ WindowExerciseExport : kWindow
 		hintLocked = false;
 	}
 	
-	public override IEnumerator OnCameraChanged(object[] _params)
+	public virtual IEnumerator OnCameraChanged(object[] _params)
 	{
 		var _fromCamera = (kCameraControl) _params[0];
 		var _toCamera = (kCameraControl) _params[1];

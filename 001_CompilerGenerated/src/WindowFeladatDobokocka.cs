@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Runtime;
 using System.Runtime.CompilerServices;
-using Boo.Lang.Builtins;
 using Boo.Lang.Runtime;
 using UnityEngine;
 

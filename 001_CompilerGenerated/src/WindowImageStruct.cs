@@ -1,7 +1,6 @@
 using System;
 using System.Runtime;
 using System.Runtime.CompilerServices;
-using Boo.Lang.Builtins;
 using Boo.Lang.Runtime;
 using UnityEngine;
 

@@ -437,7 +437,7 @@ public class WindowImages : kWindow
 		return new Vector2(minimumHeaderWidth, 0);
 	}
 	
-	protected override void ContentImage(Rect rect, bool isRTL, Event _event)
+	protected virtual void ContentImage(Rect rect, bool isRTL, Event _event)
 	{
 		// This local shadows the imageScale field. The field is read through this.imageScale
 		// below.

@@ -276,7 +276,7 @@ public class WindowInfo : WindowBase
 		}
 	}
 	
-	public override void Content(Rect rect, bool isRTL, Event @event) {
+	protected override void Content(Rect rect, bool isRTL, Event @event) {
 		Content(rect, isRTL, @event, false);
 	}
 	

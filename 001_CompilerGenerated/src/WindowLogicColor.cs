@@ -118,7 +118,7 @@ public class WindowLogicColor : kWindow {
 
 	// CONTENT
 
-	public override void Content(
+	protected override void Content(
 		Rect rect,
 		bool isRTL,
 		Event @event

@@ -151,7 +151,7 @@ public class WindowPhases : WindowData {
 		ContentWindowResize(rect, isRTL, @event);
 	}
 
-	public override void ContentIndexChanged() {
+	protected override void ContentIndexChanged() {
 		base.ContentIndexChanged();
 		// Steps without a matching phases entry fire nothing.
 		if (

@@ -20,7 +20,7 @@ public class WindowProxySettings : kWindow {
 	protected string username = string.Empty;
 	protected string password = string.Empty;
 
-	public override void Content(Rect rect, bool isRTL, Event @event) {
+	protected override void Content(Rect rect, bool isRTL, Event @event) {
 		// update GUI style
 		if (updateGUIStyle && GUI.skin) {
 			windowStyle = GUI.skin.GetStyle("Window Dialog Label");
@@ -70,7 +70,7 @@ public class WindowProxySettings : kWindow {
 		UpdateTexts();
 	}
 
-	protected override void UpdateTexts() {
+	protected virtual void UpdateTexts() {
 		if (!textsUpdated && k.data && kData.language != null && kData.language.service != null) {
 			if (kJson.JsonContainsKey(kData.language.service, "windows/proxySettings")) {
 				LitJson.JsonData settings = kData.language.service["windows"]["proxySettings"];

@@ -87,7 +87,7 @@ public class WindowQuizIdospiral : WindowQuiz
         // speech.
         if (this.lastSpeechText != text)
         {
-            if (text != null && text.Trim() != string.Empty) this.k.textToSpeech.GetSpeechByType(text, "WindowQuiz");
+            if (text != null && text.Trim() != string.Empty) k.textToSpeech.GetSpeechByType(text, "WindowQuiz");
             this.lastSpeechText = text;
         }
     }
@@ -108,7 +108,7 @@ public class WindowQuizIdospiral : WindowQuiz
         this.rawQuestionYear = RuntimeServices.op_Addition(RuntimeServices.op_Addition("\n", text), "\n");
         this.questionYearHeader = header;
         this.rawQuestionYearHeader = header;
-        if (!this.kUtils.StringsEqual(this.rawQuestionYear, "?")) this.k.textToSpeech.GetSpeechByType(this.rawQuestionYear, "WindowQuiz");
+        if (!kUtils.StringsEqual(this.rawQuestionYear, "?")) k.textToSpeech.GetSpeechByType(this.rawQuestionYear, "WindowQuiz");
     }
 
     public override void UpdateQuestionEvent()
@@ -116,7 +116,7 @@ public class WindowQuizIdospiral : WindowQuiz
         // Right-to-left text can only be wrapped once the content width is known, so it is
         // deferred to ContentQuiz. Left-to-right text is drawn as it is, and only the height is
         // recomputed.
-        if (this.kService.data.IsRightToLeft()) this.questionEventUpdated = false; else
+        if (kService.data.IsRightToLeft()) this.questionEventUpdated = false; else
         {
             this.UpdateHeight();
             this.questionEventUpdated = true;
@@ -125,7 +125,7 @@ public class WindowQuizIdospiral : WindowQuiz
 
     public override void UpdateQuestionYear()
     {
-        if (this.kService.data.IsRightToLeft()) this.questionYearUpdated = false; else
+        if (kService.data.IsRightToLeft()) this.questionYearUpdated = false; else
         {
             this.UpdateHeight();
             this.questionYearUpdated = true;
@@ -143,7 +143,7 @@ public class WindowQuizIdospiral : WindowQuiz
             this.GetWindowTitle();
             this.textsUpdated = true;
         }
-        bool isLatin = this.kService.data.IsLatin();
+        bool isLatin = kService.data.IsLatin();
         GUIStyle buttonStyle = GUI.skin.GetStyle("Quiz Game Button");
         GUIStyle letterStyle = GUI.skin.GetStyle("Quiz Game Letter Normal");
         GUIStyle questionStyle = GUI.skin.GetStyle("Quiz Game Question Label");
@@ -154,7 +154,7 @@ public class WindowQuizIdospiral : WindowQuiz
         // These styles are fresh copies, so zeroing their margins and padding does not touch the
         // shared skin.
         headerLabelStyle = new GUIStyle((GUIStyle)"label");
-        headerLabelStyle.normal.background = this.kService.skinManager.GetCurrentGUISkin().GetStyle("Text Game Button Selected").normal.background;
+        headerLabelStyle.normal.background = kService.skinManager.GetCurrentGUISkin().GetStyle("Text Game Button Selected").normal.background;
         headerLabelStyle.alignment = TextAnchor.MiddleCenter;
         headerLabelStyle.margin = new RectOffset(0, 0, 0, 0);
         headerLabelStyle.padding = new RectOffset(0, 0, 0, 0);
@@ -174,8 +174,8 @@ public class WindowQuizIdospiral : WindowQuiz
         {
             if (isRTL)
             {
-                this.questionEventHeader = this.kConverter.TextToRTL(this.rawQuestionEventHeader, rect.width, headerLabelStyle);
-                this.questionEvent = this.kConverter.TextToRTL(this.rawQuestionEvent, rect.width, questionStyle);
+                this.questionEventHeader = kConverter.TextToRTL(this.rawQuestionEventHeader, rect.width, headerLabelStyle);
+                this.questionEvent = kConverter.TextToRTL(this.rawQuestionEvent, rect.width, questionStyle);
                 this.UpdateHeight();
                 this.questionEventUpdated = true;
             }
@@ -184,8 +184,8 @@ public class WindowQuizIdospiral : WindowQuiz
         {
             if (isRTL)
             {
-                this.questionYearHeader = this.kConverter.TextToRTL(this.rawQuestionYearHeader, rect.width, headerLabelStyle);
-                this.questionYear = this.kConverter.TextToRTL(this.rawQuestionYear, rect.width, questionStyle);
+                this.questionYearHeader = kConverter.TextToRTL(this.rawQuestionYearHeader, rect.width, headerLabelStyle);
+                this.questionYear = kConverter.TextToRTL(this.rawQuestionYear, rect.width, questionStyle);
                 this.UpdateHeight();
                 this.questionYearUpdated = true;
             }
@@ -194,7 +194,7 @@ public class WindowQuizIdospiral : WindowQuiz
         {
             if (isRTL)
             {
-                this.question = this.kConverter.TextToRTL(this.rawQuestion, rect.width, questionStyle);
+                this.question = kConverter.TextToRTL(this.rawQuestion, rect.width, questionStyle);
                 this.UpdateHeight();
                 this.questionUpdated = true;
             }
@@ -205,13 +205,13 @@ public class WindowQuizIdospiral : WindowQuiz
         int questionHeight = (int)questionStyle.CalcHeight(new GUIContent(this.question), rect.width);
         GUI.Label(new Rect((float)0, (float)y, rect.width, (float)questionHeight), this.question, questionStyle);
         y = y + (questionHeight + questionStyle.margin.bottom);
-        if (!this.kUtils.StringEmpty(this.questionEvent))
+        if (!kUtils.StringEmpty(this.questionEvent))
         {
             GUI.Box(new Rect((float)0, (float)y, rect.width, separatorStyle.fixedHeight), string.Empty, separatorStyle);
             y = (int)((float)y + separatorStyle.fixedHeight);
             // The header height is rounded up, then the scaled padding is added. For example, with
             // a 21.3 px text, padding 10 and skinSize 1.5, this gives ceil(21.3 + 15) = 37.
-            int eventHeaderHeight = (int)Mathf.Ceil(headerLabelStyle.CalcHeight(new GUIContent(this.questionEventHeader), rect.width) + (float)this.textPadding * this.kGlobals.skinSize);
+            int eventHeaderHeight = (int)Mathf.Ceil(headerLabelStyle.CalcHeight(new GUIContent(this.questionEventHeader), rect.width) + (float)this.textPadding * kGlobals.skinSize);
             GUI.Label(new Rect((float)0, (float)y, rect.width, (float)eventHeaderHeight), this.questionEventHeader, headerLabelStyle);
             y = y + eventHeaderHeight;
             GUI.Box(new Rect((float)0, (float)y, rect.width, separatorStyle.fixedHeight), string.Empty, separatorStyle);
@@ -220,11 +220,11 @@ public class WindowQuizIdospiral : WindowQuiz
             GUI.Label(new Rect((float)0, (float)y, rect.width, (float)eventHeight), this.questionEvent, questionStyle);
             y = y + eventHeight;
         }
-        if (!this.kUtils.StringEmpty(this.questionYear))
+        if (!kUtils.StringEmpty(this.questionYear))
         {
             GUI.Box(new Rect((float)0, (float)y, rect.width, separatorStyle.fixedHeight), string.Empty, separatorStyle);
             y = (int)((float)y + separatorStyle.fixedHeight);
-            int yearHeaderHeight = (int)Mathf.Ceil(headerLabelStyle.CalcHeight(new GUIContent(this.questionYearHeader), rect.width) + (float)this.textPadding * this.kGlobals.skinSize);
+            int yearHeaderHeight = (int)Mathf.Ceil(headerLabelStyle.CalcHeight(new GUIContent(this.questionYearHeader), rect.width) + (float)this.textPadding * kGlobals.skinSize);
             GUI.Label(new Rect((float)0, (float)y, rect.width, (float)yearHeaderHeight), this.questionYearHeader, headerLabelStyle);
             y = y + yearHeaderHeight;
             GUI.Box(new Rect((float)0, (float)y, rect.width, separatorStyle.fixedHeight), string.Empty, separatorStyle);
@@ -242,7 +242,7 @@ public class WindowQuizIdospiral : WindowQuiz
         while (i < this.rawAnswers.Length)
         {
             float availableWidth = rect.width - (float)letterWidth;
-            string answerText = !isRTL ? this.rawAnswers[i] : this.kConverter.TextToRTL(this.rawAnswers[i]);
+            string answerText = !isRTL ? this.rawAnswers[i] : kConverter.TextToRTL(this.rawAnswers[i]);
             Vector2 answerSize = answerStyle.CalcSize(new GUIContent(answerText));
             if (!(answerSize.x > availableWidth)) availableWidth = answerSize.x;
             if (!(availableWidth <= (float)answerWidth)) answerWidth = (int)availableWidth;
@@ -260,7 +260,7 @@ public class WindowQuizIdospiral : WindowQuiz
                 {
                     this.answers = (string[])RuntimeServices.AddArrays(typeof(string), this.answers, new string[1]
                     {
-                         this.kConverter.TextToRTL(this.rawAnswers[i], (float)answerWidth, answerStyle)
+                         kConverter.TextToRTL(this.rawAnswers[i], (float)answerWidth, answerStyle)
                     });
                     i++;
                 }
@@ -314,7 +314,7 @@ public class WindowQuizIdospiral : WindowQuiz
             GUI.Label(labelRect, this.answers[i], answerStyle);
             // Latin scripts get the letter at index i from QUIZ_ABC_LETTERS; other scripts get the
             // number i + 1, converted for right-to-left.
-            string letter = !isLatin ? this.kConverter.TextToRTL(RuntimeServices.op_Addition(string.Empty, (object)(i + 1))) : RuntimeServices.op_Addition(string.Empty, (object)this.kConstants.QUIZ_ABC_LETTERS[i]);
+            string letter = !isLatin ? kConverter.TextToRTL(RuntimeServices.op_Addition(string.Empty, (object)(i + 1))) : RuntimeServices.op_Addition(string.Empty, (object)kConstants.QUIZ_ABC_LETTERS[i]);
             float letterX;
             if (isRTL) letterX = centerX - (float)letterWidth + (float)letterStyle.margin.left; else letterX = centerX - (float)letterWidth;
             // The letter is centred vertically in the row. rowHeight / 2 is integer division.

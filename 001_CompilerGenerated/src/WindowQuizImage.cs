@@ -50,12 +50,12 @@ public class WindowQuizImage : WindowQuiz
 
     public override void SetAnswer(string _answer)
     {
-        if (this.k.data.IsRightToLeft()) this.answer = this.kConverter.TextToRTL(_answer, this.contentWidth, this.GetCurrentContentStyle()); else this.answer = _answer;
+        if (k.data.IsRightToLeft()) this.answer = kConverter.TextToRTL(_answer, this.contentWidth, this.GetCurrentContentStyle()); else this.answer = _answer;
     }
 
     public override void SetLabel(string _label)
     {
-        if (this.k.data.IsRightToLeft()) this.label = this.kConverter.TextToRTL(_label, this.contentWidth, this.GetCurrentContentStyle()); else this.label = _label;
+        if (k.data.IsRightToLeft()) this.label = kConverter.TextToRTL(_label, this.contentWidth, this.GetCurrentContentStyle()); else this.label = _label;
     }
 
     protected override void ContentQuiz(Rect rect, bool isRTL, Event @event)
@@ -65,7 +65,7 @@ public class WindowQuizImage : WindowQuiz
             this.GetWindowTitle();
             this.textsUpdated = true;
         }
-        bool isLatin = this.kService.data.IsLatin();
+        bool isLatin = kService.data.IsLatin();
         GUIStyle buttonStyle = GUI.skin.GetStyle("Quiz Game Button");
         GUIStyle letterStyle = GUI.skin.GetStyle("Quiz Game Letter Normal");
         GUIStyle questionStyle = GUI.skin.GetStyle("Quiz Game Question Label");
@@ -88,7 +88,7 @@ public class WindowQuizImage : WindowQuiz
         {
             if (isRTL)
             {
-                this.question = this.kConverter.TextToRTL(this.rawQuestion, rect.width, questionStyle);
+                this.question = kConverter.TextToRTL(this.rawQuestion, rect.width, questionStyle);
                 this.UpdateHeight();
                 this.questionUpdated = true;
             }
@@ -104,12 +104,12 @@ public class WindowQuizImage : WindowQuiz
             // The image is scaled by skinSize, capped at the content width, and keeps its aspect
             // ratio. For example, 800x400 at width 500 becomes 500x250. With maxImageHeight 200 it
             // becomes 400x200.
-            float imageWidth = (float)this.image.width * this.kGlobals.skinSize;
+            float imageWidth = (float)this.image.width * kGlobals.skinSize;
             if (!(imageWidth <= rect.width)) imageWidth = rect.width;
             float imageHeight = (float)this.image.height * 1 / ((float)this.image.width * 1) * imageWidth;
-            if (this.maxImageHeight > 0 && !(imageHeight <= (float)this.maxImageHeight * this.kGlobals.skinSize))
+            if (this.maxImageHeight > 0 && !(imageHeight <= (float)this.maxImageHeight * kGlobals.skinSize))
             {
-                imageHeight = (float)this.maxImageHeight * this.kGlobals.skinSize;
+                imageHeight = (float)this.maxImageHeight * kGlobals.skinSize;
                 imageWidth = (float)this.image.width * 1 / ((float)this.image.height * 1) * imageHeight;
             }
             Rect imageRect = new Rect((rect.width - imageWidth) / 2, (float)y, imageWidth, imageHeight);
@@ -122,14 +122,14 @@ public class WindowQuizImage : WindowQuiz
             GUI.Box(new Rect((float)0, (float)y, rect.width, separatorStyle.fixedHeight), string.Empty, separatorStyle);
             y = (int)((float)y + separatorStyle.fixedHeight);
         }
-        if (!this.kUtils.StringEmpty(this.label))
+        if (!kUtils.StringEmpty(this.label))
         {
             y = y + labelStyle.margin.top;
             int labelHeight = (int)(labelStyle.CalcHeight(new GUIContent(this.label), rect.width) + labelStyle.fontSize * 2);
             GUI.Label(new Rect((float)0, (float)y, rect.width, (float)labelHeight), this.label, labelStyle);
             y = y + (labelHeight + labelStyle.margin.bottom);
         }
-        if (!this.kUtils.StringEmpty(this.answer))
+        if (!kUtils.StringEmpty(this.answer))
         {
             GUI.Box(new Rect((float)0, (float)y, rect.width, separatorStyle.fixedHeight), string.Empty, separatorStyle);
             y = (int)((float)y + separatorStyle.fixedHeight);

@@ -31,7 +31,7 @@ public class WindowQuizImageKerekparBiztonsag : WindowQuiz
             this.GetWindowTitle();
             this.textsUpdated = true;
         }
-        bool isLatin = this.kService.data.IsLatin();
+        bool isLatin = kService.data.IsLatin();
         GUIStyle buttonStyle = GUI.skin.GetStyle("Quiz Game Button");
         GUIStyle letterStyle = GUI.skin.GetStyle("Quiz Game Letter Normal");
         GUIStyle questionStyle = GUI.skin.GetStyle("Quiz Game Question Label");
@@ -42,7 +42,7 @@ public class WindowQuizImageKerekparBiztonsag : WindowQuiz
         {
             if (isRTL)
             {
-                this.question = this.kConverter.TextToRTL(this.rawQuestion, rect.width, questionStyle);
+                this.question = kConverter.TextToRTL(this.rawQuestion, rect.width, questionStyle);
                 this.UpdateHeight();
                 this.questionUpdated = true;
             }
@@ -84,16 +84,16 @@ public class WindowQuizImageKerekparBiztonsag : WindowQuiz
     {
         // The title is read only when the service language data holds windows/<windowDataType>. A
         // missing title key is logged instead of thrown.
-        if (this.kJson.JsonContainsKey(this.kData.language.service, RuntimeServices.op_Addition("windows/", this.windowDataType)))
+        if (kJson.JsonContainsKey(kData.language.service, RuntimeServices.op_Addition("windows/", this.windowDataType)))
         {
             try
             {
-                this.title = this.kJson.JsonToString(this.kData.language.service["windows"][this.windowDataType]["title"]);
-                if (this.kService.data.IsRightToLeft()) this.title = this.kConverter.TextToRTL(this.title);
+                this.title = kJson.JsonToString(kData.language.service["windows"][this.windowDataType]["title"]);
+                if (kService.data.IsRightToLeft()) this.title = kConverter.TextToRTL(this.title);
             }
             catch (Exception)
             {
-                Debug.LogError(this.kLogMessages.ERR_DATA_MISSINGKEY_SERVICE_LANG);
+                Debug.LogError(kLogMessages.ERR_DATA_MISSINGKEY_SERVICE_LANG);
             }
         }
     }
@@ -101,7 +101,7 @@ public class WindowQuizImageKerekparBiztonsag : WindowQuiz
     public override void SetTitle(string _title)
     {
         this.title = _title;
-        if (this.kService.data.IsRightToLeft()) this.title = this.kConverter.TextToRTL(this.title);
+        if (kService.data.IsRightToLeft()) this.title = kConverter.TextToRTL(this.title);
     }
 
     public override void SetImage(Texture2D _image)

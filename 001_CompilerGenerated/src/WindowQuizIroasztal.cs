@@ -62,7 +62,7 @@ public class WindowQuizIroasztal : WindowQuiz
             this.GetWindowTitle();
             this.textsUpdated = true;
         }
-        bool isLatin = this.kService.data.IsLatin();
+        bool isLatin = kService.data.IsLatin();
         GUIStyle buttonStyle = GUI.skin.GetStyle("Quiz Game Button");
         GUIStyle letterStyle = GUI.skin.GetStyle("Quiz Game Letter Normal");
         GUIStyle questionStyle = GUI.skin.GetStyle("Quiz Game Question Label");
@@ -73,7 +73,7 @@ public class WindowQuizIroasztal : WindowQuiz
         {
             if (isRTL)
             {
-                this.question = this.kConverter.TextToRTL(this.rawQuestion, rect.width, questionStyle);
+                this.question = kConverter.TextToRTL(this.rawQuestion, rect.width, questionStyle);
                 this.UpdateHeight();
                 this.questionUpdated = true;
             }

@@ -33,13 +33,13 @@ public class WindowQuizNegyszinTetel : WindowQuiz
     public override void SetSolutionLabel(string _solutionLabel)
     {
         this.solutionLabel = _solutionLabel;
-        if (this.kService.data.IsRightToLeft()) this.solutionLabel = this.kConverter.TextToRTL(this.solutionLabel);
+        if (kService.data.IsRightToLeft()) this.solutionLabel = kConverter.TextToRTL(this.solutionLabel);
     }
 
     public override void SetTitle(string _title)
     {
         this.title = _title;
-        if (this.kService.data.IsRightToLeft()) this.title = this.kConverter.TextToRTL(this.title);
+        if (kService.data.IsRightToLeft()) this.title = kConverter.TextToRTL(this.title);
     }
 
     /// <summary>
@@ -56,7 +56,7 @@ public class WindowQuizNegyszinTetel : WindowQuiz
             this.GetWindowTitle();
             this.textsUpdated = true;
         }
-        bool isLatin = this.kService.data.IsLatin();
+        bool isLatin = kService.data.IsLatin();
         GUIStyle buttonStyle = GUI.skin.GetStyle("Quiz Game Button");
         GUIStyle letterStyle = GUI.skin.GetStyle("Quiz Game Letter Normal");
         GUIStyle questionStyle = GUI.skin.GetStyle("Quiz Game Question Label");
@@ -77,7 +77,7 @@ public class WindowQuizNegyszinTetel : WindowQuiz
         y = (int)((float)y + spacing);
         for (i = 0; i < this.icons.Length; i++)
         {
-            iconRect = new Rect((float)x, (float)y, (float)this.icons[i].width * this.kGlobals.skinSize, (float)this.icons[i].height * this.kGlobals.skinSize);
+            iconRect = new Rect((float)x, (float)y, (float)this.icons[i].width * kGlobals.skinSize, (float)this.icons[i].height * kGlobals.skinSize);
             // The button comes first, so the icon texture is drawn over it.
             if (GUI.Button(iconRect, string.Empty))
             {
@@ -90,7 +90,7 @@ public class WindowQuizNegyszinTetel : WindowQuiz
             {
                 // The brush marker is centred over the selected icon.
                 float brushOffset = (float)(this.icons[i].width - this.brush.width) * 0.5f;
-                Rect brushRect = new Rect(x + brushOffset * this.kGlobals.skinSize, (float)y + brushOffset * this.kGlobals.skinSize, (float)this.brush.width * this.kGlobals.skinSize, (float)this.brush.height * this.kGlobals.skinSize);
+                Rect brushRect = new Rect(x + brushOffset * kGlobals.skinSize, (float)y + brushOffset * kGlobals.skinSize, (float)this.brush.width * kGlobals.skinSize, (float)this.brush.height * kGlobals.skinSize);
                 GUI.DrawTexture(brushRect, this.brush);
             }
             x = x + (int)((float)this.icons[i].width + spacing);
@@ -105,7 +105,7 @@ public class WindowQuizNegyszinTetel : WindowQuiz
         {
             if (isRTL)
             {
-                this.question = this.kConverter.TextToRTL(this.rawQuestion, rect.width, questionStyle);
+                this.question = kConverter.TextToRTL(this.rawQuestion, rect.width, questionStyle);
                 this.UpdateHeight();
                 this.questionUpdated = true;
             }

@@ -43,7 +43,7 @@ public class WindowQuizPanel : kPanelWindow {
 	public override void SetArrowOnRight(bool _arrowOnRight) {
 		arrowOnRight = _arrowOnRight;
 	}
-	public override void Content(Rect rect, bool isRTL, Event @event) {
+	protected override void Content(Rect rect, bool isRTL, Event @event) {
 		calcLabelStyle = new GUIStyle("label");
 		submenuStyleLTR = kSkinManager.skin.skinLTR.GetStyle("Panel Window Submenu Icon");
 		submenuStyleRTL = kSkinManager.skin.skinRTL.GetStyle("Panel Window Submenu Icon");

@@ -55,6 +55,11 @@ public class WindowWavesParameterControlStruct {
 	public float targetWaveLength;
 	public float waveLengthMinimum;
 	public float waveLengthMaximum;
+	/// <summary>
+	/// Upper ends of the propagation speed and amplitude sliders, the top of their Range (0, 4).
+	/// </summary>
+	public float propagationSpeedMaximum = 4;
+	public float amplitudeMaximum = 4;
 	public float audioPitch = 1;
 	public float[] audioFrequencySamples = new float[0];
 	public int audioFrequencySampleIndex = -1;

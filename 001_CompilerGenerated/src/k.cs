@@ -3,9 +3,6 @@ using Boo.Lang.Runtime;
 using System;
 using LitJson;
 using RenderSharp;
-using RenderSharp.Events;
-using RenderSharp.ApplicationPath;
-using RenderSharp.Shortcuts;
 
 /// <summary>
 /// k access class.
@@ -180,6 +177,8 @@ public class k : kAsset {
 	public static kToolBar 								    toolBar;
 	[NonSerialized]
 	public static kToolButtons							    toolButtons;
+	[NonSerialized]
+	public static kTransition								transition;
 	[NonSerialized]
 	public static kUtils									utils;
 	[NonSerialized]

@@ -410,7 +410,7 @@ public class kAnimationPlayer : kPlayer
               }
         }
 
-        public override void  SetupLength()
+        public virtual void  SetupLength()
         {
               SetLength(0f);
 

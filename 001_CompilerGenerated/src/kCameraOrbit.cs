@@ -1562,7 +1562,7 @@ public class kCameraOrbit : kCameraControl
 		return desiredOrthographicSize;
 	}
 
-	public override Quaternion GetDesiredRotation()
+	public virtual Quaternion GetDesiredRotation()
 	{
 		Quaternion quaternion = Quaternion.Euler(desiredY, desiredX, 0f);
 		if (animatedTarget)

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Debug = RenderSharp.Debug;
 using Boo.Lang.Runtime;
-using Boo.Lang.Runtime.DynamicDispatching;
 
 [Serializable]
 [AddComponentMenu("Teltatix Assets NG/Cameras/CameraSurface")]

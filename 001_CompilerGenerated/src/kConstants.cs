@@ -328,6 +328,22 @@ public class kConstants : kAsset
 	[NonSerialized]
 	public static string DEFAULT_PROJECTNAME = "project";
 
+	[NonSerialized]
+	public static string EMPTY_SCENE_NAME = "Empty";
+
+	/// <summary>
+	/// Top-level keys of the service and dbinit JSON: "settings" holds values such as baseUrl and
+	/// startButton, "controls" the visibility of the control buttons.
+	/// </summary>
+	[NonSerialized]
+	public static string JSON_SETTINGS_ID = "settings";
+
+	[NonSerialized]
+	public static string JSON_CONTROLS_ID = "controls";
+
+	[NonSerialized]
+	public static string JSON_SETTINGS_START_BUTTON = "startButton";
+
 	/// <summary>
 	/// Each protocol string includes the "://" separator, so a host or path is appended directly
 	/// after it.
@@ -1983,6 +1999,39 @@ public class kConstants : kAsset
 
 	[NonSerialized]
 	public static string RENDERPLAYER_VERSION_ID = "m3dplayer_version";
+
+	[NonSerialized]
+	public static string RENDERPLAYER_URL_ENDPOINT_VERSIONING = "/versioning";
+
+	/// <summary>
+	/// Form fields of the versioning request; the session id goes in both SID and PHPSESSID, as
+	/// in the session postfix of the URLs.
+	/// </summary>
+	[NonSerialized]
+	public static string RENDERPLAYER_URL_PARAMETER_SID = "SID";
+
+	[NonSerialized]
+	public static string RENDERPLAYER_URL_PARAMETER_PHPSESSID = "PHPSESSID";
+
+	[NonSerialized]
+	public static string RENDERPLAYER_URL_PARAMETER_LOGINTOKEN = "login_token";
+
+	[NonSerialized]
+	public static string RENDERPLAYER_URL_PARAMETER_VERSIONID = "version";
+
+	/// <summary>
+	/// Response header of the versioning request: a JSON object with openIsDenied, pingPeriod,
+	/// manualBaseUrl and playerId.
+	/// </summary>
+	[NonSerialized]
+	public static string OPEN_NETWORK = "Open-Network";
+
+	/// <summary>
+	/// Seconds between requests, set from the pingPeriod of the OPEN_NETWORK header (4 when the
+	/// header gives none).
+	/// </summary>
+	[NonSerialized]
+	public static int REQUEST_INTERVAL = 4;
 
 	/// <summary>
 	/// Each entry is one comma-separated string. The first field is an upper-case code and the

@@ -3,7 +3,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityScript.Lang;
-using RTL;
 [Serializable]
 [AddComponentMenu("Teltatix Assets NG/Service/Camera/Contrast")]
 public class kContrast : kModifiedInput

@@ -3442,7 +3442,7 @@ public class kControl : kAsset
 
 	override public void OnSkinChanged(object[] _params)
 	{		
-		SettingGroupStruct	_sgs=k.settingsPage.GetGroup(kConstants.SETTING_GROUP_ID_SKINSIZE);
+		SettingsGroupStruct	_sgs=k.settingsPage.GetGroup(kConstants.SETTING_GROUP_ID_SKINSIZE);
 		
 		if(_sgs!=null)
 		{

@@ -282,7 +282,7 @@ public class kControlBar : kGUIBase {
     public override Rect GetIconsRect() {
         return iconsRect;
     }
-    public override ControlBarState GetState() {
+    public virtual ControlBarState GetState() {
         return barState;
     }
     public override int GetVisibleHeight() {
@@ -295,7 +295,7 @@ public class kControlBar : kGUIBase {
         return scrollPosition;
     }
 
-    public override IEnumerator Show() {
+    public virtual IEnumerator Show() {
         currentSkin = k.skinManager.GetCurrentGUISkin();
         // Show is a coroutine and is ignored while the bar is already opening, open or changing.
         // It needs a current skin.

@@ -168,7 +168,7 @@ public class kControlButtons : kGUIBase {
     }
     
      
-    public override string GetText(string id) {
+    public virtual string GetText(string id) {
         string result = string.Empty;
         ControlButtonStruct cbs = GetButton(id);
         if (cbs != null && cbs.IsButton())
@@ -559,7 +559,7 @@ public class kControlButtons : kGUIBase {
     }
     
      
-    public override IEnumerator OnLanguageChanged() {
+    public virtual IEnumerator OnLanguageChanged() {
         // The half-second wait gives the language change time to update visibility before
         // fallbacks are evaluated.
         yield return new WaitForSeconds(0.5f);

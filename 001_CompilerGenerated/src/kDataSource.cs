@@ -594,6 +594,32 @@ public class kDataSource : kAsset
         return PrepareWebUrl (result);
     }
 	
+	/// <summary>
+	/// The content server's address, without a trailing slash: settings/baseUrl of the service
+	/// data once it is loaded, else the baseUrl field, else DEFAULT_BASEURL.
+	/// </summary>
+	public virtual string GetBaseUrl ()
+	{
+		string result = baseUrl;
+		if (kData.service != null && kJson.JsonContainsKey(kData.service, kConstants.JSON_SETTINGS_ID + "/baseUrl"))
+			result = kJson.JsonToString(kData.service[kConstants.JSON_SETTINGS_ID]["baseUrl"]);
+		if (kUtils.StringEmpty(result)) result = kConstants.DEFAULT_BASEURL;
+		return PrepareWebUrl(result.Trim()).TrimEnd('/');
+	}
+	
+	/// <summary>
+	/// The sign-in server's address: settings/authBaseUrl, else the authBaseUrl field, else the
+	/// content server's address.
+	/// </summary>
+	public virtual string GetAuthBaseUrl ()
+	{
+		string result = authBaseUrl;
+		if (kData.service != null && kJson.JsonContainsKey(kData.service, kConstants.JSON_SETTINGS_ID + "/authBaseUrl"))
+			result = kJson.JsonToString(kData.service[kConstants.JSON_SETTINGS_ID]["authBaseUrl"]);
+		if (kUtils.StringEmpty(result)) return GetBaseUrl();
+		return PrepareWebUrl(result.Trim()).TrimEnd('/');
+	}
+	
 	public override void SetPassedDbinitString (string jsonString)
 	{
 		if (dbinitData)

@@ -133,6 +133,22 @@ public class kDownloadManager : kAsset  {
         dwn.SetForceSecureProtocol(doReplaceUrl);
 		return dwn;
 	}
+	/// <summary>
+	/// Posts the form (an empty one when none is given) to the url, then calls back with the
+	/// finished request, failed or not.
+	/// </summary>
+	public virtual void PostUrl (Action<UnityEngine.Networking.UnityWebRequest> _callback, string _url, WWWForm form = null)
+	{
+		StartCoroutine(DoPostUrl(_callback, _url, form));
+	}
+	
+	private System.Collections.IEnumerator DoPostUrl (Action<UnityEngine.Networking.UnityWebRequest> _callback, string _url, WWWForm form)
+	{
+		UnityEngine.Networking.UnityWebRequest request = UnityEngine.Networking.UnityWebRequest.Post(_url, form != null ? form : new WWWForm());
+		yield return request.SendWebRequest();
+		if (_callback != null) _callback(request);
+	}
+	
 	public override void AddDownload (DownloadStruct _download)
 	{
 		bool isDownloadAvailable = false;

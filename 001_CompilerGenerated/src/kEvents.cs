@@ -96,7 +96,7 @@ public class kEvents : kAsset {
     /// Keeps at most one entry per GameObject. Adding a receiver again does not append a duplicate;
     /// it overwrites that entry's sending method and scene-start flag.
     /// </summary>
-    public override void AddToReceivers(UnityEngine.GameObject receiver, MessageSendingMethod sendingMethod, bool receiveAfterSceneStarted) {
+    public override void AddToReceivers(UnityEngine.GameObject receiver, MessageSendingMethod sendingMethod, bool receiveAfterSceneStarted = false) {
         int index = GetReceiverIndex(receiver);
         if (index == -1) {
             EventReceiverStruct s = new EventReceiverStruct();
@@ -202,7 +202,7 @@ public class kEvents : kAsset {
         LogEvent(methodName, @params);
     }
 
-    public override void DoReady() { DoReady(null); }
+    public virtual void DoReady() { DoReady(null); }
 
     public override void DoScreenResize(UnityEngine.GameObject toObject, VirtualScreenRect rect, float width, float height, bool physicalScreenChanged) {
         string methodName = "OnScreenResize";

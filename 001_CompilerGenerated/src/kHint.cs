@@ -1,7 +1,6 @@
 using System;
 using Boo.Lang;
 using Boo.Lang.Runtime;
-using Teltatix.NG;
 using UnityEngine;
 using UnityScript.Lang;
 
@@ -165,7 +164,7 @@ public class kHint : kGUIBase
         this.currentTime = 0;
     }
 
-    public override HintStruct GetHint()
+    public virtual HintStruct GetHint()
     {
         return this.hint;
     }

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using RTL;
 [Serializable]
 [AddComponentMenu("Teltatix Assets NG/Service/Camera/MenuButton")]
 public class kMenuButton : kModifiedInput

@@ -1,4 +1,3 @@
-using Teltatix.NG;
 using UnityEngine;
 
 /// <summary>

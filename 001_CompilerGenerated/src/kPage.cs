@@ -189,7 +189,7 @@ public class kPage : kGUIBase
 		}
 	}
 
-	public override IEnumerator Show()
+	public virtual IEnumerator Show()
 	{
 		GUISkin currentSkin = k.skinManager.GetCurrentGUISkin();
 
@@ -291,7 +291,7 @@ public class kPage : kGUIBase
 		return pageRect;
 	}
 
-	public override PageState GetState()
+	public virtual PageState GetState()
 	{
 		return pageState;
 	}

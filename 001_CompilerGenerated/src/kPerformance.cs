@@ -561,7 +561,7 @@ public class kPerformance : kAsset
         }
     }
 
-    public override IEnumerator OnReady(object[] @params)
+    public virtual IEnumerator OnReady(object[] @params)
     {
         this.CheckHardwareLimitations();
         // The wait lets the scene settle before FPS sampling begins. FPSPerformance then waits its

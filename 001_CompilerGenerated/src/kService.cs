@@ -242,6 +242,9 @@ public class kService : kAsset {
 	public static kTextToSpeech textToSpeech;
 
 	[NonSerialized]
+	public static kTransition transition;
+
+	[NonSerialized]
 	public static kTextGame textGame;
 
 	[NonSerialized]
@@ -764,6 +767,7 @@ public class kService : kAsset {
 			textManager = ( kTextManager ) systemObject.GetComponent( typeof( kTextManager ) );
 			textToSpeech = ( kTextToSpeech ) systemObject.GetComponent( typeof( kTextToSpeech ) );
 			if ( !textToSpeech ) textToSpeech = ( kTextToSpeech ) systemObject.gameObject.AddComponent( typeof( kTextToSpeech ) );
+			transition = ( kTransition ) systemObject.GetComponent( typeof( kTransition ) );
 		}
 
 		Transform utilsObject = transform.Find( kConstants.MAIN_UTILS );
@@ -901,6 +905,7 @@ public class kService : kAsset {
 		k.thumbnail = thumbnail;
 		k.toolBar = toolBar;
 		k.toolButtons = toolButtons;
+		k.transition = transition;
 		k.utils = utils;
 		k.versionInfo = versionInfo;
 		k.virtualJoystick = virtualJoystick;
@@ -1140,7 +1145,7 @@ public class kService : kAsset {
 		}
 	}
 
-	public override	IEnumerator OnCameraChanged( object[] @params ) {
+	public virtual	IEnumerator OnCameraChanged( object[] @params ) {
 		int index = cameraManager.GetCameraIndex( @params[0] as kCameraControl );
 		if ( index > -1 && index == loaderCameraIndex && loader.Exists() ) {
 			// The loader is destroyed once the view has left the loader camera, so this runs at

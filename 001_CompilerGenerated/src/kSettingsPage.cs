@@ -3,7 +3,6 @@ using LitJson;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UnityEngine.Serialization;
 using Boo.Lang.Runtime;
 
 [System.Serializable]

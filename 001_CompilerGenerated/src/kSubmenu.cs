@@ -343,7 +343,7 @@ public class kSubmenu : kGUIBase
 		return menuRect;
 	}
 
-	public override SubmenuItemStruct GetItemUnder ()
+	public virtual SubmenuItemStruct GetItemUnder ()
 	{
 		return itemUnder;
 	}

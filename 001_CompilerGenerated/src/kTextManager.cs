@@ -2873,7 +2873,7 @@ public class kTextManager : kAsset
 	/// In game mode the game is stopped before relabelling. It is restarted after one second,
 	/// presumably so that the reloaded texts are in place first.
 	/// </summary>
-	public override System.Collections.IEnumerator OnLanguageChanged(object[] @params)
+	public virtual System.Collections.IEnumerator OnLanguageChanged(object[] @params)
 	{
 		if (textMode == TextMode.Game)
 		{

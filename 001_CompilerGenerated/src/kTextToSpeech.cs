@@ -5,11 +5,9 @@ using Boo.Lang.Runtime;
 using LitJson;
 using NVorbis;
 using BralaVel;
-using RTL;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityScript.Lang;
-using MultiKeyDictionary;
 
 [Serializable]
 public class TextToSpeechData
@@ -157,7 +155,7 @@ public class kTextToSpeech : kAsset
 		}
 		kText2D text2D = (kText2D)obj;
 		TextRegion region = (TextRegion)@params[1];
-		if (region == TextRegion.Text && text2D.GetHiddenState() == HiddenState.None && !((Behaviour)k.textGameWindow).enabled)
+		if (region == TextRegion.Text && text2D.GetHiddenState() == TextHiddenState.Visible && !((Behaviour)k.textGameWindow).enabled)
 		{
 			speechType = "Text2D";
 			if (text2D.GetLanguageMode() == TextLanguageMode.Secondary)
@@ -180,7 +178,7 @@ public class kTextToSpeech : kAsset
 		}
 		kText3D text3D = (kText3D)obj;
 		TextRegion region = (TextRegion)@params[1];
-		if (region == TextRegion.Text && text3D.GetHiddenState() == HiddenState.None && !((Behaviour)k.textGameWindow).enabled)
+		if (region == TextRegion.Text && text3D.GetHiddenState() == TextHiddenState.Visible && !((Behaviour)k.textGameWindow).enabled)
 		{
 			speechType = "Text3D";
 			if (text3D.GetLanguageMode() == TextLanguageMode.Secondary)
@@ -251,12 +249,12 @@ public class kTextToSpeech : kAsset
 		GetSpeech(_text);
 	}
 
-	public override void GetSpeech(string text)
+	public virtual void GetSpeech(string text)
 	{
 		GetSpeech(text, kData.language.id);
 	}
 
-	public override void GetSpeech(string text, string lang)
+	public virtual void GetSpeech(string text, string lang)
 	{
 		int num = default(int);
 		// Null or blank text is ignored. The test-mode log runs before the kGlobals.textToSpeech

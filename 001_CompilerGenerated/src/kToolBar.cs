@@ -130,7 +130,7 @@ public partial class kToolBar : kAsset {
 		}
 	}
 
-	public override IEnumerator Show() {
+	public virtual IEnumerator Show() {
 
 		currentSkin = k.skinManager.GetCurrentGUISkin();
 		if(currentSkin && barState != ToolBarState.Opening && barState != ToolBarState.Opened && barState != ToolBarState.Changing) {
@@ -198,7 +198,7 @@ public partial class kToolBar : kAsset {
 		return barRect;
 	}
 
-	public override ToolBarState GetState() {
+	public virtual ToolBarState GetState() {
 		return barState;
 	}
 

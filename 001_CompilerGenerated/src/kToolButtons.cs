@@ -57,7 +57,7 @@ public class ToolButtonStruct
 						enabled = false;
 				}
 			} catch (System.Exception) {
-				kBehaviour.LogError (kLogMessages.ERR_DATA_MISSINGKEY_SERVICE);
+				Debug.LogError (kLogMessages.ERR_DATA_MISSINGKEY_SERVICE);
 			}
 		}
 	}
@@ -193,7 +193,7 @@ public class kToolButtons : kGUIBase
 	/// <summary>
 	/// Case-insensitive lookup returning the first match, or null when the id is unknown.
 	/// </summary>
-	public override ToolButtonStruct GetButton (string id)
+	public virtual ToolButtonStruct GetButton (string id)
 	{
 		ToolButtonStruct btn = null;
 		for (int i = 0, length = buttons.Length; i < length; i++)

@@ -302,3 +302,54 @@ public class TransitionStruct {
 
 	#endregion
 }
+
+/// <summary>
+/// The Transitions service: loads levels for the player shell. The intro is the fade-in that a
+/// level plays after it loads: fadeAlpha starts at 1 (the screen covered) and falls to 0 over
+/// introLength seconds. Without display the transition is not shown at all, so no intro plays.
+/// </summary>
+[Serializable]
+[AddComponentMenu("Teltatix Assets NG/Service/System/Transition")]
+public class kTransition : MonoBehaviour {
+
+	/// <value>Seconds the intro fade-in lasts.</value>
+	public float introLength = 1f;
+
+	/// <value>Opacity of the cover: 1 hides the level, 0 shows it.</value>
+	[HideInInspector]
+	public float fadeAlpha;
+
+	public virtual void LoadLevel (string levelName) {
+		LoadLevel(levelName, true);
+	}
+
+	public virtual void LoadLevel (string levelName, bool display) {
+		Load(levelName, display);
+	}
+
+	public virtual void LoadLevelNoIntro (string levelName) {
+		LoadLevelNoIntro(levelName, true);
+	}
+
+	public virtual void LoadLevelNoIntro (string levelName, bool display) {
+		Load(levelName, false);
+	}
+
+	/// <summary>
+	/// A failed load is logged, as kScenes does, instead of thrown.
+	/// </summary>
+	private void Load (string levelName, bool intro) {
+		fadeAlpha = intro ? 1f : 0f;
+		try {
+			Application.LoadLevel(levelName);
+		}
+		catch (Exception) {
+			RenderSharp.Debug.Log(kLogMessages.ERR_SCENE_CANNOT_LOAD, this);
+		}
+	}
+
+	public virtual void Update () {
+		if (fadeAlpha > 0f)
+			fadeAlpha = (introLength > 0f) ? Mathf.Max(0f, fadeAlpha - Time.deltaTime / introLength) : 0f;
+	}
+}

@@ -461,6 +461,16 @@ public class kUtils : kAsset
 			result = path.Trim().IndexOf(kConstants.PROTOCOL_FILE) > -1;
 		return result;
 	}
+	public static string RemoveProtocol(string path)
+	{
+		// Only a leading "http://" or "https://" is removed; the rest of the address stays as it is.
+		string s = path.Trim();
+		if(s.StartsWith(kConstants.PROTOCOL_HTTPS))
+			s = s.Substring(kConstants.PROTOCOL_HTTPS.Length);
+		else if(s.StartsWith(kConstants.PROTOCOL_HTTP))
+			s = s.Substring(kConstants.PROTOCOL_HTTP.Length);
+		return s;
+	}
 	public static string AddHttpProtocol(string path)
 	{
 		string s = path.Trim();
@@ -556,6 +566,26 @@ public class kUtils : kAsset
 				o[i] = o[smallestIndex];
 				o[smallestIndex] = copy;
 			}
+		}
+	}
+	/// <summary>
+	/// The same sort for a comparer given as a delegate (a Boo callable such as adk, a Func, a
+	/// Comparison or an anonymous method), which C# cannot pass as an ICallable.
+	/// </summary>
+	public static void SelectionSort(object[] o, Delegate compareFunction)
+	{
+		SelectionSort(o, new DelegateCallable(compareFunction));
+	}
+	private class DelegateCallable : ICallable
+	{
+		private Delegate function;
+		public DelegateCallable(Delegate _function)
+		{
+			function = _function;
+		}
+		public object Call(object[] args)
+		{
+			return function.DynamicInvoke(args);
 		}
 	}
 	public static int[] BubbleSort(int[] o)
@@ -657,6 +687,13 @@ public class kUtils : kAsset
 	        if (i < rightIndex)
 				QuickSort(o, i, rightIndex, compareFunction);
 		}
+	}
+	/// <summary>
+	/// The same sort for a comparer given as a delegate or a method group.
+	/// </summary>
+	public static void QuickSort(object[] o, int leftIndex, int rightIndex, Delegate compareFunction)
+	{
+		QuickSort(o, leftIndex, rightIndex, new DelegateCallable(compareFunction));
 	}
 	// ================================================
 	// For plugins drawing
@@ -826,6 +863,22 @@ public class kUtils : kAsset
 				newArray = (string[]) (RuntimeServices.AddArrays(typeof(string), newArray, new string[]{_array[i]}));
 		}
 		return newArray;
+	}
+	
+	/// <summary>
+	/// A new array with the items of _a followed by those of _b; null counts as empty.
+	/// </summary>
+	public static T[] ArrayConcat<T>(T[] _a, T[] _b)
+	{
+		T[] newArray = new T[(_a == null ? 0 : _a.Length) + (_b == null ? 0 : _b.Length)];
+		if(_a != null) _a.CopyTo(newArray, 0);
+		if(_b != null) _b.CopyTo(newArray, newArray.Length - _b.Length);
+		return newArray;
+	}
+	
+	public static System.Array AddArrays(Type _type, params System.Array[] _arrays)
+	{
+		return RuntimeServices.AddArrays(_type, _arrays);
 	}
 	
 	public static string ConcatArrayElements(string[] _a, string _separator)

@@ -1,5 +1,4 @@
 using UnityEngine;
-using RenderSharp.Events;
 
 /// <summary>
 /// Class to manage the virtual joystick.

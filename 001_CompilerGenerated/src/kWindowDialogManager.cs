@@ -1132,7 +1132,7 @@ public class kWindowDialogManager: kAsset {
 		
 	}
 	
-	public override void OnApplicationFocus(bool hasFocus) {
+	public virtual void OnApplicationFocus(bool hasFocus) {
 		
 		// Fires on every focus regain while the register flag is set, not just the first one.
 		if (hasFocus && waitForFocusRegisterDialog) {

@@ -1,4 +1,3 @@
-using MultiKeyDictionary;
 using UnityEngine;
 using UnityEngine.UI;
 public class CreateMemGame : MonoBehaviour {

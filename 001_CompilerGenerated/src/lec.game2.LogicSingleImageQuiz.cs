@@ -1,4 +1,3 @@
-using MultiKeyDictionary;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;

@@ -8,7 +8,7 @@ namespace CompilerGenerated
 [global::System.Serializable()]
 internal sealed class ads
 {
-    protected adr callable;
+    private adr callable;
     
     public ads(adr from)
     {

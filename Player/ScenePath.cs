@@ -1,0 +1,51 @@
+using System;
+using UnityEngine;
+
+namespace Player
+{
+	/// <summary>
+	/// Slash-separated paths of GameObjects from a root object ("Root/Child/Leaf"), active or not.
+	/// </summary>
+	internal static class ScenePath
+	{
+		/// <summary>The object at the path, or null.</summary>
+		internal static GameObject Find(string path)
+		{
+			string[] parts = path.Trim('/').Split('/');
+			foreach (GameObject root in EngineLoop.RootGameObjects())
+			{
+				if (root.name != parts[0])
+				{
+					continue;
+				}
+				Transform t = parts.Length == 1 ? root.transform : root.transform.Find(string.Join("/", parts, 1, parts.Length - 1));
+				if (t != null)
+				{
+					return t.gameObject;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>The object at the path, made (with the objects above it that are missing) when there is none.</summary>
+		internal static GameObject Make(string path)
+		{
+			string[] parts = path.Trim('/').Split('/');
+			Transform current = null;
+			for (int i = 0; i < parts.Length; i++)
+			{
+				GameObject found = Find(string.Join("/", parts, 0, i + 1));
+				if (found == null)
+				{
+					found = new GameObject(parts[i]);
+					if (current != null)
+					{
+						found.transform.SetParent(current, false);
+					}
+				}
+				current = found.transform;
+			}
+			return current.gameObject;
+		}
+	}
+}

@@ -1,0 +1,41 @@
+// Stand-in for the engine's UI layout components: CanvasScaler, AspectRatioFitter, LayoutElement, GridLayoutGroup (values kept).
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+	/// <summary>The scale of a canvas.</summary>
+	public class CanvasScaler : UIBehaviour
+	{
+		public float scaleFactor { get; set; } = 1f;
+	}
+
+	/// <summary>Keeps a rect at an aspect ratio.</summary>
+	public class AspectRatioFitter : UIBehaviour
+	{
+		public enum AspectMode
+		{
+			None = 0,
+			WidthControlsHeight = 1,
+			HeightControlsWidth = 2,
+			FitInParent = 3,
+			EnvelopeParent = 4
+		}
+
+		public AspectMode aspectMode { get; set; }
+		public float aspectRatio { get; set; } = 1f;
+	}
+
+	/// <summary>The sizes a layout should give an element.</summary>
+	public class LayoutElement : UIBehaviour
+	{
+		public float minWidth { get; set; } = -1f;
+		public float preferredWidth { get; set; } = -1f;
+		public float preferredHeight { get; set; } = -1f;
+	}
+
+	/// <summary>Places children in a grid of cells.</summary>
+	public class GridLayoutGroup : UIBehaviour
+	{
+		public Vector2 cellSize { get; set; } = new Vector2(100f, 100f);
+	}
+}

@@ -1,0 +1,158 @@
+// Stand-in for the engine: a shader is a name and the global property values; nothing is rendered.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	/// <summary>
+	/// A shader known by its name, plus the global shader properties.
+	/// </summary>
+	public sealed class Shader : Object
+	{
+		static readonly Dictionary<string, Shader> found = new Dictionary<string, Shader>();
+		static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
+		static readonly List<string> idNames = new List<string>();
+		internal static readonly MaterialProperties globals = new MaterialProperties();
+
+		internal Shader(string shaderName)
+		{
+			name = shaderName;
+		}
+
+		/// <summary>The shader of that name (the same object for the same name); null for an empty name.</summary>
+		public static Shader Find(string name)
+		{
+			if (string.IsNullOrEmpty(name))
+			{
+				return null;
+			}
+			Shader shader;
+			if (!found.TryGetValue(name, out shader))
+			{
+				shader = new Shader(name);
+				found[name] = shader;
+			}
+			return shader;
+		}
+
+		/// <summary>A number that stands for a property name.</summary>
+		public static int PropertyToID(string name)
+		{
+			lock (ids)
+			{
+				int id;
+				if (!ids.TryGetValue(name, out id))
+				{
+					id = idNames.Count;
+					ids[name] = id;
+					idNames.Add(name);
+				}
+				return id;
+			}
+		}
+
+		internal static string IDToProperty(int id)
+		{
+			lock (ids)
+			{
+				if (id < 0 || id >= idNames.Count)
+				{
+					throw new ArgumentException("Unknown shader property id " + id);
+				}
+				return idNames[id];
+			}
+		}
+
+		/// <summary>Highest shader level of detail used everywhere.</summary>
+		public static int globalMaximumLOD { get; set; } = int.MaxValue;
+
+		/// <summary>Whether the shader runs here (every shader does, as nothing is rendered).</summary>
+		public bool isSupported
+		{
+			get { return true; }
+		}
+
+		/// <summary>Sets a global colour.</summary>
+		public static void SetGlobalColor(string name, Color value)
+		{
+			globals.colors[name] = value;
+		}
+
+		/// <summary>Sets a global float.</summary>
+		public static void SetGlobalFloat(string name, float value)
+		{
+			globals.floats[name] = value;
+		}
+
+		/// <summary>Sets a global vector.</summary>
+		public static void SetGlobalVector(string name, Vector4 value)
+		{
+			globals.vectors[name] = value;
+		}
+
+		/// <summary>Sets a global matrix.</summary>
+		public static void SetGlobalMatrix(string name, Matrix4x4 value)
+		{
+			globals.matrices[name] = value;
+		}
+
+		/// <summary>Sets a global texture.</summary>
+		public static void SetGlobalTexture(string name, Texture value)
+		{
+			globals.textures[name] = value;
+		}
+
+		/// <summary>A global colour (clear when never set).</summary>
+		public static Color GetGlobalColor(string name)
+		{
+			Color value;
+			return globals.colors.TryGetValue(name, out value) ? value : new Color(0f, 0f, 0f, 0f);
+		}
+
+		/// <summary>A global float (0 when never set).</summary>
+		public static float GetGlobalFloat(string name)
+		{
+			float value;
+			return globals.floats.TryGetValue(name, out value) ? value : 0f;
+		}
+
+		/// <summary>A global vector (zero when never set).</summary>
+		public static Vector4 GetGlobalVector(string name)
+		{
+			Vector4 value;
+			return globals.vectors.TryGetValue(name, out value) ? value : new Vector4(0f, 0f, 0f, 0f);
+		}
+	}
+
+	/// <summary>
+	/// Property values by name, as a material or the global shader state keeps them.
+	/// </summary>
+	internal sealed class MaterialProperties
+	{
+		public Dictionary<string, Color> colors = new Dictionary<string, Color>();
+		public Dictionary<string, float> floats = new Dictionary<string, float>();
+		public Dictionary<string, Vector4> vectors = new Dictionary<string, Vector4>();
+		public Dictionary<string, Matrix4x4> matrices = new Dictionary<string, Matrix4x4>();
+		public Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
+		public Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
+		public Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
+
+		public bool Has(string name)
+		{
+			return colors.ContainsKey(name) || floats.ContainsKey(name) || vectors.ContainsKey(name) || matrices.ContainsKey(name) || textures.ContainsKey(name) || offsets.ContainsKey(name) || scales.ContainsKey(name);
+		}
+
+		public MaterialProperties Copy()
+		{
+			MaterialProperties copy = new MaterialProperties();
+			copy.colors = new Dictionary<string, Color>(colors);
+			copy.floats = new Dictionary<string, float>(floats);
+			copy.vectors = new Dictionary<string, Vector4>(vectors);
+			copy.matrices = new Dictionary<string, Matrix4x4>(matrices);
+			copy.textures = new Dictionary<string, Texture>(textures);
+			copy.offsets = new Dictionary<string, Vector2>(offsets);
+			copy.scales = new Dictionary<string, Vector2>(scales);
+			return copy;
+		}
+	}
+}
