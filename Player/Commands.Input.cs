@@ -104,6 +104,19 @@ namespace Player
 			Frames("2");
 		}
 
+		/// <summary>scroll N: turns the mouse wheel by N (positive: up, away from the user) at the pointer and runs one frame.</summary>
+		private void Scroll(string arg)
+		{
+			float amount;
+			if (!float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out amount))
+			{
+				output.WriteLine("usage: scroll N");
+				return;
+			}
+			Input.QueueScroll(amount, 0);
+			Frames("1");
+		}
+
 		/// <summary>type TEXT: types the text in one frame (Input.inputString and a KeyDown event per character).</summary>
 		private void TypeText(string arg)
 		{

@@ -71,6 +71,9 @@ namespace Player
 				case "key":
 					Key(arg);
 					break;
+				case "scroll":
+					Scroll(arg);
+					break;
 				case "type":
 					TypeText(arg);
 					break;

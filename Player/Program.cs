@@ -27,7 +27,13 @@ namespace Player
 			PlayerPrefs.FilePath = Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt");
 			Screen.SetSize(1024, 768);
 			EngineLoop.SceneBuilder = BuildScene;
-			Application.levels.Add(FirstLevel);
+			foreach (string level in new string[] { FirstLevel, FirstScene.BlankAssetScene })
+			{
+				if (!Application.levels.Contains(level))
+				{
+					Application.levels.Add(level);
+				}
+			}
 			Application.SetLoadedLevel(FirstLevel);
 			BuildScene(FirstLevel);
 		}
@@ -36,14 +42,24 @@ namespace Player
 		private const string FirstLevel = "Main";
 
 		/// <summary>
-		/// Builds the objects of the named level (the first one at the start, others on Application.LoadLevel).
-		/// The first scene (RENDERPLAYER_MANAGER and the trees it finds by name) is to be built here.
+		/// Builds the objects of the named level (the first one at the start, others on Application.LoadLevel):
+		/// the first scene holds RENDERPLAYER_MANAGER and the content's Main Service (FirstScene); BlankAssetScene a blank
+		/// content that RenderPlayerBundleLoadFailed loads to show a load error in. "Empty", which the shell loads after each
+		/// bundle, is not among the levels (as its scene is not in the first commit), so that load is refused.
 		/// </summary>
 		private static void BuildScene(string level)
 		{
+			if (level == FirstLevel)
+			{
+				FirstScene.Build(Application.DataFolder);
+			}
+			else if (level == FirstScene.BlankAssetScene)
+			{
+				FirstScene.BuildBlankAssetScene(Application.DataFolder);
+			}
 		}
 
-		/// <summary>The Player/data folder: found above the program's own folder (bin/...), else under the current folder.</summary>
+		/// <summary>The Player/data folder: found above the program's own folder (Player/bin/... or a sibling's bin/...), else under the current folder.</summary>
 		private static string DataFolder()
 		{
 			for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
@@ -51,6 +67,10 @@ namespace Player
 				if (File.Exists(Path.Combine(d.FullName, "Player.csproj")))
 				{
 					return Path.Combine(d.FullName, "data");
+				}
+				if (File.Exists(Path.Combine(d.FullName, "Player", "Player.csproj")))
+				{
+					return Path.Combine(d.FullName, "Player", "data");
 				}
 			}
 			string local = Path.Combine(Directory.GetCurrentDirectory(), "Player", "data");

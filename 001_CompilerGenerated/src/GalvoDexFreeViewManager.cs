@@ -669,7 +669,7 @@ public class GalvoDexFreeViewManager : MonoBehaviour
         this.categoryFilter = catID;
         // The id must be a CatType name, or Enum.Parse throws before anything loads.
         app.category.currentCategory = (CatType)Enum.Parse(typeof(CatType), this.categoryFilter);
-        app.backButton.Push(new AppStatus(MainActivity.Category, "catID"));
+        app.backButton.Push(new AppStatus(MainActivity.Category, catID));
         app.search.ResetSearch();
         this.StartCoroutine(this.LoadMainPage(String.Concat(this.htmlURL, this.categoryFilter)));
     }

@@ -227,7 +227,7 @@ public  class JsonDataConverter : MonoBehaviour
 
                     // sceneState holds base64 of the inner state JSON. It is wrapped in a
                     // "sceneState" member before being handed to the manager.
-                    sceneStateManager.SetJson("\"sceneState\":{" + kConverter.DecodeBase64(kJson.JsonToString((JsonData)localsDict["sceneState"])) + "}");
+                    sceneStateManager.SetJson("{\"sceneState\":{" + kConverter.DecodeBase64(kJson.JsonToString((JsonData)localsDict["sceneState"])) + "}}");
                     sceneStateManager.ApplyState();
                 }
             }

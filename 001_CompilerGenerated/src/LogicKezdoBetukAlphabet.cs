@@ -196,8 +196,8 @@ public class LogicKezdoBetukAlphabet : Logic {
 
 			int sameSoundCubeIndex = -1;
 
-			// A progress value above 1 left from an earlier run is reset here.
-			if(!(colorLerpProgress <= 1)) {
+			// A progress value of 1 or more left from an earlier run is reset here.
+			if(!(colorLerpProgress < 1)) {
 				colorLerpProgress = 0f;
 			}
 

@@ -359,6 +359,7 @@ public class Menu3DRow : UnityEngine.MonoBehaviour {
 	public virtual void AddImageObject(Menu3DImageBase imageObject) {
 		if ((bool)manager && (bool)imageObject) {
 			imageObject.SetRow(this);
+			imageObject.SetManager(manager);
 			imageObjects = (Menu3DImageBase[])(Menu3DImageBase[])RuntimeServices.AddArrays(typeof(Menu3DImageBase), imageObjects, new Menu3DImageBase[] {
 				imageObject
 			});

@@ -903,7 +903,7 @@ public partial class RenderPlayer : MonoBehaviour
                         SendMessage("GetSerializedObject", myObject, SendMessageOptions.DontRequireReceiver);
                     }
                 }
-            }, baseUrlFromParams + kConstants.RENDERPLAYER_URL_ENDPOINT_VERSIONING, form: m_form);
+            }, GetBaseUrl() + kConstants.RENDERPLAYER_URL_ENDPOINT_VERSIONING, form: m_form);
         }
 
         if (!NetworkOpenIsDenied)
@@ -962,7 +962,7 @@ public partial class RenderPlayer : MonoBehaviour
             IDictionary telriLiaInit = (IDictionary)JsonMapper.ToObject(telriLiaJson);
             if (!telriLiaInit.Contains("bundleUrl")) telriLiaInit.Add("bundleUrl", Application.streamingAssetsPath + "/" + mainBundleName);
 
-            bundleUrl = (string)telriLiaInit["bundleUrl"];
+            bundleUrl = telriLiaInit["bundleUrl"].ToString();
             hasGalvodex = false;
 
             if (drawToolLoader)

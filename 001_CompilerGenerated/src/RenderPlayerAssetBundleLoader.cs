@@ -18,7 +18,7 @@ public class RenderPlayerAssetBundleLoader : MonoBehaviour
     /// <summary>
     /// Loads the containers one after the other. When the main bundle's instance is made, it
     /// becomes the player's running bundle and onSuccess runs; otherwise onFail runs, or, without
-    /// one, the player shows the load error.
+    /// one, the player shows the load error (the main bundle's download error, which names it).
     /// </summary>
     public virtual void LoadAssets (AssetBundleContainer[] containers, System.Action onSuccess, System.Action onFail = null)
     {
@@ -28,11 +28,14 @@ public class RenderPlayerAssetBundleLoader : MonoBehaviour
     IEnumerator DoLoadAssets (AssetBundleContainer[] containers, System.Action onSuccess, System.Action onFail)
     {
         GameObject mainInstance = null;
+        string mainError = string.Empty;
         foreach (AssetBundleContainer container in containers)
         {
             yield return StartCoroutine (LoadRenderPlayerBundle (container));
             if (container.type == AssetBundleType.ProjectBundleMain && !container.loadFailed)
                 mainInstance = container.bundleInstance;
+            else if (container.type == AssetBundleType.ProjectBundleMain && container.GetDownload () != null && !string.IsNullOrEmpty (container.GetDownload ().error))
+                mainError = container.GetDownload ().error;
         }
         
         if (mainInstance != null)
@@ -44,7 +47,7 @@ public class RenderPlayerAssetBundleLoader : MonoBehaviour
         {
             RenderPlayer.renderPlayer.loadingInProgress = false;
             if (onFail != null) onFail ();
-            else RenderPlayer.renderPlayer.OnDataLoadError (new object[] { null, string.Empty });
+            else RenderPlayer.renderPlayer.OnDataLoadError (new object[] { null, mainError });
         }
     }
     

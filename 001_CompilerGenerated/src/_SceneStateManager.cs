@@ -167,7 +167,7 @@ public class SceneStateManager : MonoBehaviour
 	{
 		json = _json;
 		// The text is cleaned by kJson before parsing; a string LitJson cannot parse throws here.
-		SetJson(JsonMapper.ToObject<JsonData>(kJson.CleanJsonDataString(json)));	
+		SetJson(JsonMapper.ToObject(kJson.CleanJsonDataString(json)));	
 	}
 	
 	public virtual void SetJson (JsonData _jsonData)

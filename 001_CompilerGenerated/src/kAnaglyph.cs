@@ -748,10 +748,10 @@ public class kAnaglyph : kAsset {
 	/// </summary>
 	/// <param name="params">Parameters ((float)ratio, (int)width, (int)height, (bool)fullscreen)</param>
 	public override void OnScreenResize(System.Object[] @params) {
-		// Expects the parameter array in the order (ratio, width, height, fullscreen); the
-		// unboxing casts throw if the types differ.
-		int width = (int)@params[1];
-		int height = (int)@params[2];
+		// Expects the parameter array in the order (rect, width, height, physicalScreenChanged),
+		// as kEvents.DoScreenResize sends it; width and height come as floats.
+		int width = (int)(float)@params[1];
+		int height = (int)(float)@params[2];
 		
 		// these parameters allows internal texture resize.
 		bool doResize = (bool)@params[3];

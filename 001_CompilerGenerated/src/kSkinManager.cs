@@ -131,6 +131,7 @@ public class kSkinManager : kAsset
 		{
 			defaultSkinIdToUse = developmentSkinId;
 			SetSkin(defaultSkinIdToUse, -1);
+			EndInitialization();
 		}
 		else
 		{
@@ -299,8 +300,10 @@ public class kSkinManager : kAsset
 		if (skinSize > 0)
 			skinId = GetSkinIdBySize(skinId, skinSize);
 
-		// The cast truncates, so currentSkinSize always holds a whole percentage.
-		currentSkinSize = (int)skinSize;
+		// The cast truncates, so currentSkinSize always holds a whole percentage. No size (the
+		// development skin's -1) keeps the current one.
+		if (skinSize > 0)
+			currentSkinSize = (int)skinSize;
 
 		SkinStruct _newSkin = null;
 		if (IsSkinAvailable(skinId))

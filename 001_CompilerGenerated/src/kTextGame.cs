@@ -613,13 +613,13 @@ public class kTextGame : kAsset {
 		TextGameItem item = GetItem(text2D);
 		if ( item == null || (region != TextRegion.Text)) return;
 
-		// A state other than Normal is taken as the label being selected by this click.
-		if ( text2D.GetSelectedState() != TextSelectedState.Normal ) {
+		// The text manager has just selected (Normal) or unselected (None) the clicked label.
+		if ( text2D.GetSelectedState() != TextSelectedState.None ) {
 			SetSelectedItem(item);
 			if ( kService.textGameWindow.HasSelectedButton() ) DoCheckItemWithButton();
 		}
 		else {
-			// Clicking a label back to Normal clears the pairing on both sides.
+			// Clicking a selected label again unselects it and clears the pairing on both sides.
 			kService.textGameWindow.UnselectButton();
 			SetSelectedItem(null);
 		}
@@ -633,7 +633,7 @@ public class kTextGame : kAsset {
 		TextGameItem item = GetItem(text3D);
 		if ( item == null || (region != TextRegion.Text)) return;
 
-		if ( text3D.GetSelectedState() != TextSelectedState.Normal ) {
+		if ( text3D.GetSelectedState() != TextSelectedState.None ) {
 			SetSelectedItem(item);
 			if ( kService.textGameWindow.HasSelectedButton() ) DoCheckItemWithButton();
 		}

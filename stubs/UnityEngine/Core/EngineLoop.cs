@@ -340,8 +340,14 @@ namespace UnityEngine
 			pendingDestroys.Add(new PendingDestroy { target = target, at = Time.timeDouble + delay });
 		}
 
+		/// <summary>Asks for the level at the end of the frame; one not among the build's levels (Application.levels) is refused with an error, as in Unity.</summary>
 		internal static void LoadLevel(string name, bool additive)
 		{
+			if (!Application.levels.Contains(name))
+			{
+				Debug.LogError("Level '" + name + "' couldn't be loaded because it has not been added to the build settings.");
+				return;
+			}
 			pendingLevel = name;
 			pendingAdditive = additive;
 		}
@@ -599,6 +605,7 @@ namespace UnityEngine
 			invokes.Clear();
 			pendingDestroys.Clear();
 			Prefabs.Clear();
+			Resources.Registered.Clear();
 			pendingLevel = null;
 			Time.Reset();
 		}

@@ -130,8 +130,9 @@ namespace UnityEngine
 					return transformComponent;
 				}
 				Transform replacement = (Transform)Activator.CreateInstance(componentType, true);
+				int index = components.IndexOf(transformComponent);
 				transformComponent.MoveTo(replacement);
-				components[components.IndexOf(transformComponent)] = replacement;
+				components[index] = replacement;
 				replacement.owner = this;
 				transformComponent = replacement;
 				return replacement;

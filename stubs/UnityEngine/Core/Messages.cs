@@ -139,7 +139,12 @@ namespace UnityEngine
 					}
 					args = new object[] { arg };
 				}
-				Invoke(m, c, args);
+				// A message method that returns an IEnumerator runs as a coroutine of its behaviour, as in Unity.
+				System.Collections.IEnumerator routine = Invoke(m, c, args) as System.Collections.IEnumerator;
+				if (routine != null && !c.destroyed)
+				{
+					((MonoBehaviour)c).StartCoroutine(routine);
+				}
 			}
 			return received;
 		}

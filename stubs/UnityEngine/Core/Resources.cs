@@ -15,6 +15,9 @@ namespace UnityEngine
 		private static readonly string[] textExtensions = { ".txt", ".xml", ".json", ".csv", ".html", ".htm", ".bytes", ".yaml", ".fnt" };
 		private static readonly string[] imageExtensions = { ".png", ".jpg", ".jpeg" };
 
+		/// <summary>Assets other than prefabs (GUISkins, materials, fonts...) the start registers by their Resources path.</summary>
+		internal static readonly Dictionary<string, Object> Registered = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
+
 		internal static string Folder
 		{
 			get { return Path.Combine(Application.DataFolder, "Resources"); }
@@ -38,6 +41,11 @@ namespace UnityEngine
 			if (EngineLoop.Prefabs.TryGetValue(path, out prefab) && Object.IsAlive(prefab) && type.IsAssignableFrom(typeof(GameObject)))
 			{
 				return prefab;
+			}
+			Object registered;
+			if (Registered.TryGetValue(path, out registered) && Object.IsAlive(registered) && type.IsInstanceOfType(registered))
+			{
+				return registered;
 			}
 			foreach (string file in Candidates(path))
 			{

@@ -15,6 +15,7 @@ namespace UnityEngine
 		private static readonly List<ScrollState> scrolls = new List<ScrollState>();
 		private static readonly Dictionary<int, Vector2> windowMoves = new Dictionary<int, Vector2>();
 		private static readonly List<WindowState> windows = new List<WindowState>();
+		private static readonly List<PendingWindow> pendingWindows = new List<PendingWindow>();
 
 		private class ScrollState
 		{
@@ -22,6 +23,19 @@ namespace UnityEngine
 			public Rect position;
 			public Rect view;
 			public Vector2 scroll;
+		}
+
+		private class PendingWindow
+		{
+			public int id;
+			public Rect rect;
+			public WindowFunction func;
+			public GUIStyle style;
+			public GUISkin skin;
+			public Color color;
+			public Color contentColor;
+			public bool enabled;
+			public Matrix4x4 matrix;
 		}
 
 		private class WindowState
@@ -477,12 +491,35 @@ namespace UnityEngine
 				windowMoves.Remove(id);
 			}
 			Show("Window", clientRect, content);
+			// As in Unity, the Layout and Repaint passes run the window's function after the OnGUI code (GUI.EndWindows), with the
+			// skin, colours and matrix of this call, so what the function changes (a window resizing itself) outlasts this return.
+			if (Event.current != null && (Event.current.type == EventType.Layout || Event.current.type == EventType.Repaint))
+			{
+				PendingWindow pending = new PendingWindow();
+				pending.id = id;
+				pending.rect = clientRect;
+				pending.func = func;
+				pending.style = style;
+				pending.skin = currentSkin;
+				pending.color = color;
+				pending.contentColor = contentColor;
+				pending.enabled = enabled;
+				pending.matrix = GUIClip.Matrix;
+				pendingWindows.Add(pending);
+				return clientRect;
+			}
+			CallWindow(id, clientRect, func, style);
+			return clientRect;
+		}
+
+		private static void CallWindow(int id, Rect clientRect, WindowFunction func, GUIStyle style)
+		{
 			WindowState state = new WindowState();
 			state.id = id;
 			state.rect = clientRect;
 			windows.Add(state);
 			GUIClip.Push(clientRect, Vector2.zero);
-			GUILayoutUtility.BeginWindow(clientRect, style);
+			GUILayoutUtility.BeginWindow(id, clientRect, style);
 			try
 			{
 				func(id);
@@ -493,7 +530,36 @@ namespace UnityEngine
 				GUIClip.Pop();
 				windows.RemoveAt(windows.Count - 1);
 			}
-			return clientRect;
+		}
+
+		/// <summary>At the end of a Layout or Repaint pass: runs the functions of the windows drawn in it, each with its call's GUI state.</summary>
+		internal static void EndWindows()
+		{
+			try
+			{
+				for (int i = 0; i < pendingWindows.Count; i++)
+				{
+					PendingWindow p = pendingWindows[i];
+					GUIClip.Reset();
+					GUIClip.Matrix = p.matrix;
+					currentSkin = p.skin;
+					color = p.color;
+					contentColor = p.contentColor;
+					enabled = p.enabled;
+					try
+					{
+						CallWindow(p.id, p.rect, p.func, p.style);
+					}
+					catch (Exception e)
+					{
+						Debug.LogException(e);
+					}
+				}
+			}
+			finally
+			{
+				pendingWindows.Clear();
+			}
 		}
 
 		public static void DragWindow()

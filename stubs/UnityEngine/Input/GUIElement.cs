@@ -55,7 +55,21 @@ namespace UnityEngine
 		public Font font { get; set; }
 		public int fontSize { get; set; }
 		public FontStyle fontStyle { get; set; }
-		public Material material { get; set; }
+		private Material materialValue;
+
+		/// <summary>The material the text is drawn with: unless one is set, the font's own (made on first use), as in Unity.</summary>
+		public Material material
+		{
+			get
+			{
+				if (materialValue == null)
+				{
+					materialValue = new Material((Shader)null);
+				}
+				return materialValue;
+			}
+			set { materialValue = value; }
+		}
 		public Color color { get; set; } = Color.white;
 		public Vector2 pixelOffset { get; set; }
 		public float lineSpacing { get; set; } = 1f;

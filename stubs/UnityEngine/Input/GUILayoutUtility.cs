@@ -10,6 +10,7 @@ namespace UnityEngine
 		private static readonly Rect dummyRect = new Rect(0f, 0f, 1f, 1f);
 		private static readonly List<GUILayoutGroup> roots = new List<GUILayoutGroup>();
 		private static readonly List<GUILayoutGroup> stack = new List<GUILayoutGroup>();
+		private static readonly Dictionary<int, GUILayoutGroup> windowRoots = new Dictionary<int, GUILayoutGroup>();
 		private static int rootCursor;
 		private static Rect lastRect = dummyRect;
 
@@ -27,12 +28,15 @@ namespace UnityEngine
 		internal static void BeginLayoutFrame()
 		{
 			roots.Clear();
+			windowRoots.Clear();
 		}
 
 		/// <summary>After the Layout pass: places every root (the screen's and each area's and window's).</summary>
 		internal static void EndLayoutFrame()
 		{
-			foreach (GUILayoutGroup root in roots)
+			List<GUILayoutGroup> all = new List<GUILayoutGroup>(roots);
+			all.AddRange(windowRoots.Values);
+			foreach (GUILayoutGroup root in all)
 			{
 				root.CalcWidth();
 				float width = root.fixedRect ? root.minWidth : Math.Min(Screen.width, root.maxWidth);
@@ -100,9 +104,24 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void BeginWindow(Rect rect, GUIStyle style)
+		/// <summary>A window's root, kept by its id (its function may run at another point of a pass than in the Layout pass).</summary>
+		internal static void BeginWindow(int id, Rect rect, GUIStyle style)
 		{
-			BeginFixedRoot(rect, style);
+			GUILayoutGroup root;
+			if (IsLayout || !windowRoots.TryGetValue(id, out root))
+			{
+				root = new GUILayoutGroup(style, null);
+				root.fixedRect = true;
+				root.resetCoords = true;
+				if (IsLayout)
+				{
+					windowRoots[id] = root;
+					root.minWidth = root.maxWidth = rect.width;
+					root.minHeight = root.maxHeight = rect.height;
+				}
+			}
+			root.cursor = 0;
+			stack.Add(root);
 		}
 
 		internal static void EndWindow()

@@ -151,6 +151,7 @@ namespace UnityEngine
 			try
 			{
 				drawAll();
+				GUI.EndWindows();
 			}
 			finally
 			{

@@ -239,9 +239,19 @@ namespace UnityEngine
 			return ViewportPointToRay(ScreenToViewportPoint(position));
 		}
 
-		/// <summary>Nothing is drawn.</summary>
+		/// <summary>Nothing is drawn; the scripts on the camera's object get OnPreRender and OnPostRender, as for a render.</summary>
 		public void Render()
 		{
+			foreach (string message in new string[] { "OnPreRender", "OnPostRender" })
+			{
+				foreach (MonoBehaviour script in GetComponents<MonoBehaviour>())
+				{
+					if (script.isActiveAndEnabled)
+					{
+						Messages.Call(script, message);
+					}
+				}
+			}
 		}
 
 		/// <summary>Takes the other camera's settings, its transform's place and its layer.</summary>

@@ -1,5 +1,6 @@
 // Stand-in for the engine's CharacterController: moves its transform, stopped by other colliders' boxes; renders nothing.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -16,10 +17,14 @@ namespace UnityEngine
 		CollidedBelow = 4
 	}
 
-	/// <summary>An upright capsule that Move slides through the world, horizontally then vertically, stopping at the boxes of other solid colliders.</summary>
+	/// <summary>
+	/// An upright capsule that Move slides through the world, horizontally then vertically, stopping at the boxes of other
+	/// solid colliders; entering or leaving a trigger's box sends OnTriggerEnter/OnTriggerExit to both objects.
+	/// </summary>
 	public class CharacterController : Collider
 	{
 		private const float contactOffset = 0.001f;
+		private readonly HashSet<Collider> triggersInside = new HashSet<Collider>();
 
 		public Vector3 center = Vector3.zero;
 		public float height = 2f;
@@ -52,7 +57,39 @@ namespace UnityEngine
 			collisionFlags = flags;
 			float dt = Time.deltaTime;
 			velocity = dt > 0f ? (transform.position - start) / dt : Vector3.zero;
+			UpdateTriggers();
 			return flags;
+		}
+
+		/// <summary>Sends OnTriggerEnter for the triggers whose box it now overlaps, and OnTriggerExit for those it has left.</summary>
+		private void UpdateTriggers()
+		{
+			Bounds self = bounds;
+			foreach (Object o in FindObjectsOfType(typeof(Collider)))
+			{
+				Collider other = (Collider)o;
+				if (other == this || !other.isTrigger)
+				{
+					continue;
+				}
+				Bounds b = other.bounds;
+				bool inside = other.enabled && Physics.CanCollide(this, other) && self.min.x <= b.max.x && self.max.x >= b.min.x && self.min.y <= b.max.y && self.max.y >= b.min.y && self.min.z <= b.max.z && self.max.z >= b.min.z;
+				if (inside != triggersInside.Contains(other))
+				{
+					string message = inside ? "OnTriggerEnter" : "OnTriggerExit";
+					if (inside)
+					{
+						triggersInside.Add(other);
+					}
+					else
+					{
+						triggersInside.Remove(other);
+					}
+					other.gameObject.SendMessage(message, this, SendMessageOptions.DontRequireReceiver);
+					gameObject.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
+				}
+			}
+			triggersInside.RemoveWhere(c => !Object.IsAlive(c) || !c.gameObject.activeInHierarchy);
 		}
 
 		/// <summary>Moves the box along d up to the first solid collider in the way; true when one stopped it.</summary>

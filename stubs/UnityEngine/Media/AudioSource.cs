@@ -158,6 +158,11 @@ namespace UnityEngine
 			{
 				return;
 			}
+			if (!isActiveAndEnabled)
+			{
+				Debug.LogWarning("Can not play a disabled audio source");
+				return;
+			}
 			if (!paused)
 			{
 				position = 0f;

@@ -121,6 +121,16 @@ namespace UnityEngine
 			paused = playing;
 		}
 
+		/// <summary>Play On Awake: the system starts over each time its object becomes active.</summary>
+		void OnEnable()
+		{
+			if (playOnAwake)
+			{
+				time = 0f;
+				Play();
+			}
+		}
+
 		void Update()
 		{
 			if (isPlaying)

@@ -5,6 +5,7 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.UI
 {
 	/// <summary>A UI element with a colour and a material, in a RectTransform.</summary>
+	[RequireComponent(typeof(RectTransform))]
 	public abstract class Graphic : UIBehaviour
 	{
 		public virtual Color color { get; set; } = Color.white;

@@ -5,6 +5,7 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.UI
 {
 	/// <summary>A view onto a larger content anchored at the view's top left: the content moves by drags, the wheel and the velocity a drag leaves, kept inside the view.</summary>
+	[RequireComponent(typeof(RectTransform))]
 	public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler, IScrollHandler
 	{
 		private const float DecelerationRate = 0.135f;

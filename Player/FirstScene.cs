@@ -1,0 +1,387 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+
+namespace Player
+{
+	/// <summary>
+	/// The first scene the code expects, built as the scene file would hold it: the host RENDERPLAYER_MANAGER with
+	/// the player shell's components, then the content's "Main Service" tree (found by kService by its children's
+	/// names) and a scene camera, the content joined to the host as a loaded bundle's is. The objects are built while the engine holds back Awake, their serialized fields set,
+	/// then woken in order as a scene load wakes them, the host first, each finding the others already there. The engine
+	/// assets the code loads from Resources are registered blank: prefabs holding only the components the code reads, and
+	/// the development skin's GUISkins and fonts (the skin the code loads from Resources when it is given no skin bundle).
+	/// </summary>
+	public static class FirstScene
+	{
+		/// <summary>The host's player mode: the desktop player driven by its host application.</summary>
+		public static RenderPlayerMode PlayerMode = RenderPlayerMode.TelriLia_Windows;
+
+		/// <summary>The level RenderPlayerBundleLoadFailed loads additively: a blank content (its Main Service waits to be initialized) to show the error in.</summary>
+		public const string BlankAssetScene = "BlankAssetScene";
+
+		/// <summary>
+		/// Builds the prefabs, the host and the content, in the order Unity wakes them, then joins the content to the host
+		/// as the shell joins a loaded bundle's instance: the project's bundles are named for the data folder's address (the
+		/// bundle address the content's data is read from), the content becomes the running bundle, and
+		/// EndSuccessfullBundleLoadProcess hands the service its start and quit actions, makes the host a receiver of its
+		/// events and initializes it.
+		/// </summary>
+		public static void Build(string dataFolder)
+		{
+			RegisterPrefabs();
+			List<GameObject> roots = Wake(() => BuildHost(dataFolder), () => BuildMainService(dataFolder, DataAccessMode.External), BuildSceneContent);
+			RenderPlayer player = RenderPlayer.renderPlayer;
+			string bundleUrl = "file://" + Path.GetFullPath(dataFolder).Replace('\\', '/').TrimEnd('/');
+			player.GetProjectAssetBundleContainers(bundleUrl);
+			player.SetBundleGameObject(roots[1]);
+			player.EndSuccessfullBundleLoadProcess(roots[1], Path.GetFileName(bundleUrl));
+		}
+
+		/// <summary>
+		/// Builds the blank content of BlankAssetScene: a Main Service (holding the data folder's files as its internal
+		/// data) that waits for RenderPlayerBundleLoadFailed to initialize it, and its camera.
+		/// </summary>
+		public static void BuildBlankAssetScene(string dataFolder)
+		{
+			Wake(() => BuildMainService(dataFolder, DataAccessMode.Internal), BuildSceneContent);
+		}
+
+		/// <summary>Builds every object while the engine holds back Awake, then wakes each tree in the order given.</summary>
+		private static List<GameObject> Wake(params Func<GameObject>[] builders)
+		{
+			List<GameObject> roots = new List<GameObject>();
+			EngineLoop.Suspend();
+			try
+			{
+				foreach (Func<GameObject> build in builders)
+				{
+					roots.Add(build());
+				}
+			}
+			finally
+			{
+				EngineLoop.Resume();
+			}
+			foreach (GameObject root in roots)
+			{
+				EngineLoop.RefreshTree(root.transform);
+			}
+			return roots;
+		}
+
+		/// <summary>A text file of the data folder as the TextAsset a scene would reference; null when it is missing.</summary>
+		public static TextAsset Text(string dataFolder, string relativePath)
+		{
+			string path = Path.Combine(dataFolder, relativePath);
+			if (!File.Exists(path))
+			{
+				return null;
+			}
+			TextAsset asset = new TextAsset(File.ReadAllText(path));
+			asset.name = Path.GetFileNameWithoutExtension(path);
+			return asset;
+		}
+
+		/// <summary>The engine assets the code instantiates from Resources: blank, with the components the code reads.</summary>
+		private static void RegisterPrefabs()
+		{
+			// The draw tool: a drawing camera looking down on its strokes, and the dot its strokes are made of.
+			GameObject dot = EngineLoop.CreatePrefab("Prefabs/Draw Tool/Dot", "Dot");
+			dot.AddComponent<MeshFilter>().sharedMesh = new Mesh();
+			dot.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Unlit/Color"));
+			foreach (string drawTool in new string[] { "DrawTool", "DrawToolLoader" })
+			{
+				GameObject prefab = EngineLoop.CreatePrefab("Prefabs/Draw Tool/" + drawTool, drawTool);
+				Camera camera = prefab.AddComponent<Camera>();
+				camera.orthographic = true;
+				camera.orthographicSize = 5f;
+				prefab.transform.position = new Vector3(0f, 50f, 0f);
+				prefab.transform.eulerAngles = new Vector3(90f, 0f, 0f);
+				kDrawTool tool = prefab.AddComponent<kDrawTool>();
+				tool.dotPrefab = dot.transform;
+				tool.colors = new Color[] { Color.red, Color.blue };
+			}
+
+			GameObject loader = EngineLoop.CreatePrefab(kConstants.LOADER_PREFAB, "Loader");
+			Child(loader, kConstants.LOADER_OBJECT_OBJECT);
+			GameObject loaderCamera = Child(loader, kConstants.LOADER_CAMERA_OBJECT);
+			loaderCamera.AddComponent<Camera>();
+			loaderCamera.AddComponent<kCameraFixed>();
+
+			EngineLoop.CreatePrefab(kConstants.FPS_CLICK_ARROW_PREFAB, kConstants.FPS_CLICK_ARROW_OBJECT).AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
+			EngineLoop.CreatePrefab(kConstants.TEXT2D_PREFAB_SELECTION, kConstants.TEXT2D_OBJECT_SELECTION).AddComponent<GUITexture>();
+
+			GameObject vr = EngineLoop.CreatePrefab(kConstants.VR_UI_PREFAB, "VR_UI");
+			Child(vr, "VrHelpUI").AddComponent<CanvasGroup>();
+			Child(vr, "VrWarningUI").AddComponent<CanvasGroup>();
+			string prefix = "(" + kConstants.SKIN_DEFAULT_ID + ") ";
+			Asset(kConstants.SKIN_GUI_SKINS + "/" + prefix + kConstants.SKIN_SKINNAME_LTR, DevelopmentSkin());
+			Asset(kConstants.SKIN_GUI_SKINS + "/" + prefix + kConstants.SKIN_SKINNAME_RTL, DevelopmentSkin());
+			Asset(kConstants.SKIN_TESTMODE, new GUISkin());
+			Asset(kConstants.SKIN_FONTS + "/" + prefix + kConstants.SKIN_FONTNAME_REGULAR, new Font());
+			Asset(kConstants.SKIN_FONTS + "/" + prefix + kConstants.SKIN_FONTNAME_BOLD, new Font());
+			Asset(kConstants.CONTRAST_MATERIAL, new Material((Shader)null));
+			foreach (GameObject prefab in EngineLoop.Prefabs.Values)
+			{
+				SceneValues(prefab);
+			}
+
+			GameObject joystick = EngineLoop.CreatePrefab(kConstants.JOYSTICK_PREFAB, kConstants.JOYSTICK_OBJECT);
+			Child(joystick, kConstants.JOYSTICK_STICK_OBJECT).AddComponent<GUITexture>();
+			Child(joystick, kConstants.JOYSTICK_BACKGROUND_OBJECT).AddComponent<GUITexture>();
+		}
+
+		/// <summary>RENDERPLAYER_MANAGER: the shell's components, its InternalData holding the service settings.</summary>
+		private static GameObject BuildHost(string dataFolder)
+		{
+			GameObject host = new GameObject(kConstants.RENDERPLAYER_UNIQUE_NAME);
+			TextAsset service = Text(dataFolder, "service.txt");
+			host.AddComponent<Camera>();
+			InternalData internalData = host.AddComponent<InternalData>();
+			internalData.internalFiles.service = service;
+			RenderPlayerDevGUI devGUI = host.AddComponent<RenderPlayerDevGUI>();
+			devGUI.developmentBundleBaseUrlReleaseMode = "http://127.0.0.1/m3d/WEB_NG/";
+			devGUI.developmentBundleBaseUrlTestMode = "http://127.0.0.1/teszt/";
+			devGUI.developmentProjectListApiUrlBase = "http://127.0.0.1/list.php?testmode=";
+			host.AddComponent<kDownloadManager>();
+			RenderPlayerExternalCommunication external = host.AddComponent<RenderPlayerExternalCommunication>();
+			host.AddComponent<RenderPlayerOfflineBundleManager>();
+			RenderPlayerLoadingProgress progress = host.AddComponent<RenderPlayerLoadingProgress>();
+			host.AddComponent<RenderPlayerProjectFilter>();
+			host.AddComponent<RenderPlayerAssetBundleLoader>();
+			host.AddComponent<RenderPlayerMenuControl>();
+			host.AddComponent<RenderPlayerSelfUpdater>();
+
+			GameObject failed = Child(host, "bundleLoadFailed");
+			RenderPlayerBundleLoadFailed failedDisplay = failed.AddComponent<RenderPlayerBundleLoadFailed>();
+			failed.SetActive(false);
+
+			RenderPlayer player = host.AddComponent<RenderPlayer>();
+			player.playerMode = PlayerMode;
+			player.externalCommunication = external;
+			player.internalDataService = internalData;
+			player.serviceJson = service;
+			player.bundleLoadFailedDisplay = failedDisplay;
+			player.keepTheseObjects = new GameObject[] { host };
+			SceneValues(host);
+			return host;
+		}
+
+		/// <summary>
+		/// "Main Service": kService, kControl and kVersionInfo on the root, and the children kService.CreateScriptReferences
+		/// finds by name. The data source reads the data folder's files as its internal files.
+		/// </summary>
+		private static GameObject BuildMainService(string dataFolder, DataAccessMode accessMode)
+		{
+			GameObject root = new GameObject(kConstants.MAIN_SERVICE);
+
+			GameObject camera = Child(root, kConstants.MAIN_CAMERA);
+			Add(camera, typeof(kCameraManager), typeof(kAnaglyph), typeof(kContrast), typeof(kMenuButton), typeof(kZoom));
+
+			GameObject data = Child(root, kConstants.MAIN_DATA);
+			Add(data, typeof(kData));
+			kDataSource dataSource = data.AddComponent<kDataSource>();
+			dataSource.accessMode = accessMode;
+			dataSource.internalFiles = InternalFiles(dataFolder, accessMode == DataAccessMode.Internal);
+
+			GameObject gui = Child(root, kConstants.MAIN_GUI);
+			Add(gui,
+				typeof(kSkinManager), typeof(kGUIManager), typeof(kToolBar), typeof(kControlBar), typeof(kPopupMenu), typeof(kMenuButtonBar),
+				typeof(kWatermark), typeof(kContrastBar), typeof(kZoomBar), typeof(kPageManager), typeof(kHelpPage), typeof(kInfoPage),
+				typeof(kRelatedPage), typeof(kSettingsPage), typeof(kWindowManager), typeof(kControlButtons), typeof(kControlIcons),
+				typeof(kInfos), typeof(kSubmenu), typeof(kTextHint), typeof(kTextGameWindow), typeof(kThumbnail), typeof(kToolButtons));
+
+			kSkinManager skinManager = gui.GetComponent<kSkinManager>();
+			skinManager.developmentSkin = true;
+			skinManager.developmentSkinId = kConstants.SKIN_DEFAULT_ID;
+			Add(Child(root, kConstants.MAIN_LOG), typeof(kLog), typeof(kLogProjectData), typeof(kLogUsers));
+			Add(Child(root, kConstants.MAIN_OBJECTS), typeof(kLoader), typeof(kTemporary), typeof(kFpsClickArrow), typeof(kVirtualJoystick));
+			Add(Child(root, kConstants.MAIN_STATIC), typeof(kConstants), typeof(kGlobals), typeof(kLogMessages));
+			Add(Child(root, kConstants.MAIN_SYSTEM),
+				typeof(kEvents), typeof(kAudioListener), typeof(kPlatform), typeof(kTextManager), typeof(kDragDrop), typeof(kHacks),
+				typeof(kInput), typeof(kPerformance), typeof(kScenes), typeof(kScreen), typeof(kTextGame), typeof(kTransition));
+			Add(Child(root, kConstants.MAIN_UTILS),
+				typeof(kTestMode), typeof(kUtils), typeof(kXML), typeof(kJson), typeof(kHTML), typeof(kExternal), typeof(kFps),
+				typeof(kExecuteInEditMode), typeof(kConverter));
+
+			kService service = root.AddComponent<kService>();
+			root.AddComponent<kControl>();
+			root.AddComponent<kVersionInfo>();
+			service.startAction = ServiceStartAction.Wait;
+			SceneValues(root);
+			return root;
+		}
+
+		/// <summary>The scene's own camera: the one the loader camera hands the view to.</summary>
+		private static GameObject BuildSceneContent()
+		{
+			GameObject scene = new GameObject("jelenet");
+			GameObject camera = Child(scene, "Camera Orbit");
+			camera.transform.position = new Vector3(0f, 2f, -10f);
+			camera.AddComponent<Camera>();
+			camera.AddComponent<kCameraOrbit>().target = Child(scene, "Camera Orbit Target").transform;
+			SceneValues(scene);
+			return scene;
+		}
+
+		/// <summary>
+		/// The content's data as its data source holds it: the service and each language's service_lang.txt (which the
+		/// shell always reads from the content), and with all, dbinit.txt and data.xml and each language's dbinit_lang.txt
+		/// and data/data.xml (without, those are read from the bundle address). The languages are the folders of languages/.
+		/// </summary>
+		private static InternalFileStruct InternalFiles(string dataFolder, bool all)
+		{
+			InternalFileStruct files = new InternalFileStruct();
+			files.service = Text(dataFolder, "service.txt");
+			if (all)
+			{
+				files.dbinit = Text(dataFolder, "dbinit.txt");
+				files.dataXML = Text(dataFolder, "data.xml");
+			}
+			List<InternalFileLanguageStruct> languages = new List<InternalFileLanguageStruct>();
+			string languagesFolder = Path.Combine(dataFolder, "languages");
+			if (Directory.Exists(languagesFolder))
+			{
+				string[] folders = Directory.GetDirectories(languagesFolder);
+				Array.Sort(folders, StringComparer.Ordinal);
+				foreach (string folder in folders)
+				{
+					string relative = Path.Combine("languages", Path.GetFileName(folder));
+					InternalFileLanguageStruct language = new InternalFileLanguageStruct();
+					language.id = Path.GetFileName(folder).ToLowerInvariant();
+					language.service = Text(dataFolder, Path.Combine(relative, "service_lang.txt"));
+					if (all)
+					{
+						language.dbinit = Text(dataFolder, Path.Combine(relative, "dbinit_lang.txt"));
+						language.dataXML = Text(dataFolder, Path.Combine(relative, "data", "data.xml"));
+					}
+					languages.Add(language);
+				}
+			}
+			files.languages = languages.ToArray();
+			return files;
+		}
+
+		/// <summary>
+		/// Gives the serialized fields of the project's components under the object the values a scene or prefab file
+		/// gives them where the code left them null: an empty string, an empty array or list, a new instance of a
+		/// serializable class (its own fields treated the same way). References to engine objects stay null.
+		/// </summary>
+		public static void SceneValues(GameObject go)
+		{
+			foreach (Component c in go.GetComponents<Component>())
+			{
+				if (c is MonoBehaviour && c.GetType().Assembly != typeof(MonoBehaviour).Assembly)
+				{
+					FillSerialized(c, c.GetType(), 0);
+				}
+			}
+			foreach (Transform child in go.transform)
+			{
+				SceneValues(child.gameObject);
+			}
+		}
+
+		private static void FillSerialized(object target, Type type, int depth)
+		{
+			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false) || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)))
+					{
+						continue;
+					}
+					if (f.GetValue(target) != null)
+					{
+						continue;
+					}
+					Type ft = f.FieldType;
+					if (ft == typeof(string))
+					{
+						f.SetValue(target, string.Empty);
+					}
+					else if (ft.IsArray && ft.GetArrayRank() == 1)
+					{
+						f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
+					}
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+					{
+						f.SetValue(target, Activator.CreateInstance(ft));
+					}
+					else if (depth < 7 && ft.IsClass && !ft.IsAbstract && !typeof(UnityEngine.Object).IsAssignableFrom(ft) && ft.IsDefined(typeof(SerializableAttribute), false) && ft.GetConstructor(Type.EmptyTypes) != null)
+					{
+						object value = Activator.CreateInstance(ft);
+						FillSerialized(value, ft, depth + 1);
+						f.SetValue(target, value);
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// The development skin: the engine's default styles, and the shell's bars, icon buttons, windows, pages and menus as
+		/// plain styles of a fixed size (nothing drawn), so that they lie on the screen and their buttons can be clicked.
+		/// </summary>
+		private static GUISkin DevelopmentSkin()
+		{
+			GUISkin skin = new GUISkin();
+			List<GUIStyle> styles = new List<GUIStyle>();
+			foreach (string bar in new string[] { "Tool Bar", "Control Bar" })
+			{
+				styles.Add(Style(bar, 0f, 32f));
+			}
+			foreach (string icon in new string[] { "Tool Bar Button", "Tool Bar Title Icon", "Tool Bar Title Icon Exit", "Menu Button" })
+			{
+				styles.Add(Style(icon, 32f, 32f));
+			}
+			// The window, page and menu styles: a header of fixed height and thin separators so a dialog's buttons lie
+			// inside it, pages of a width, and menu items of a height.
+			styles.Add(Style("Window Header", 0f, 24f));
+			styles.Add(Style("Window Dialog Separator Horizontal", 0f, 2f));
+			styles.Add(Style("Window Dialog Separator Vertical", 2f, 0f));
+			styles.Add(Style(kConstants.PAGE_STYLE_LIGHT, 300f, 0f));
+			styles.Add(Style(kConstants.PAGE_STYLE_DARK, 300f, 0f));
+			styles.Add(Style("Popup Menu", 200f, 0f));
+			styles.Add(Style("Popup Menu Item", 0f, 24f));
+			styles.Add(Style("Submenu", 150f, 0f));
+			styles.Add(Style("Submenu Item", 120f, 24f));
+			skin.customStyles = styles.ToArray();
+			return skin;
+		}
+
+		private static GUIStyle Style(string name, float width, float height)
+		{
+			GUIStyle style = new GUIStyle();
+			style.name = name;
+			style.fixedWidth = width;
+			style.fixedHeight = height;
+			return style;
+		}
+
+		/// <summary>A blank engine asset Resources.Load gives at the path, named as its file would be.</summary>
+		private static void Asset(string path, UnityEngine.Object asset)
+		{
+			asset.name = Path.GetFileName(path);
+			Resources.Registered[path] = asset;
+		}
+
+		private static GameObject Child(GameObject parent, string name)
+		{
+			GameObject child = new GameObject(name);
+			child.transform.SetParent(parent.transform, false);
+			return child;
+		}
+
+		private static void Add(GameObject go, params Type[] types)
+		{
+			foreach (Type type in types)
+			{
+				go.AddComponent(type);
+			}
+		}
+	}
+}

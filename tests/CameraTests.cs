@@ -1,0 +1,284 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>A scene object registered with k.events: records the click events it receives.</summary>
+public class CameraEventProbe : MonoBehaviour
+{
+	public readonly List<string> events = new List<string>();
+
+	private void Note(string name, object[] args)
+	{
+		ClickPosition p = (ClickPosition)args[0];
+		events.Add(name + " " + p.x + "," + p.y);
+	}
+
+	private void OnDoubleClicked(object[] args) { Note("double", args); }
+	private void OnLongClicked(object[] args) { Note("long", args); }
+	private void OnRightClicked(object[] args) { Note("right", args); }
+}
+
+/// <summary>Camera control, stereo and VR: the start's scene (Player.Program.Start) run to ready, then driven by the mouse, the wheel and keys.</summary>
+[Collection("Engine")]
+public class CameraTests
+{
+	private readonly StringWriter output = new StringWriter();
+
+	private void Run(params string[] commands)
+	{
+		Player.Commands player = new Player.Commands(output);
+		foreach (string command in commands)
+		{
+			player.Execute(command);
+		}
+	}
+
+	private static void Frames(int n)
+	{
+		for (int i = 0; i < n; i++)
+		{
+			EngineLoop.RunFrame();
+		}
+	}
+
+	/// <summary>
+	/// The start, run until the scene is ready (the loader camera has handed the view to the scene's camera). Scene objects
+	/// a job needs beside the start's are built first, held back from Awake until the start's objects are built, as one scene.
+	/// </summary>
+	internal static void StartPlayer(Func<GameObject> sceneContent = null)
+	{
+		EngineLoop.Reset();
+		GameObject content = null;
+		if (sceneContent != null)
+		{
+			EngineLoop.Suspend();
+			try
+			{
+				content = sceneContent();
+			}
+			finally
+			{
+				EngineLoop.Resume();
+			}
+		}
+		Player.Program.Start();
+		if (content != null)
+		{
+			EngineLoop.RefreshTree(content.transform);
+		}
+		for (int i = 0; i < 600 && !kGlobals.sceneStarted; i++)
+		{
+			EngineLoop.RunFrame();
+		}
+		Assert.True(kGlobals.sceneStarted, "the start reaches ready");
+	}
+
+	/// <summary>Holds a mouse button from one point to another over the given frames, then releases it and lets the camera settle.</summary>
+	internal static void Drag(int button, Vector2 from, Vector2 to, int steps)
+	{
+		Input.QueueMouseMove(from);
+		Input.QueueMouseButton(button, true, 1);
+		for (int i = 1; i <= steps; i++)
+		{
+			Input.QueueMouseMove(Vector2.Lerp(from, to, (float)i / steps), 1 + i);
+		}
+		Input.QueueMouseButton(button, false, steps + 2);
+		Frames(steps + 3);
+	}
+
+	private static float Distance(kCameraOrbit orbit)
+	{
+		return Vector3.Distance(orbit.transform.position, orbit.target.position);
+	}
+
+	[Fact]
+	public void OrbitCameraTurnsOnADragAndZoomsOnTheWheel()
+	{
+		StartPlayer();
+		kCameraOrbit orbit = Assert.IsType<kCameraOrbit>(k.cameraManager.GetCurrentCamera());
+		float distance = Distance(orbit);
+		float yaw = orbit.transform.eulerAngles.y;
+
+		// Dragging right with the left button turns the camera around its target, keeping the distance.
+		Drag(0, new Vector2(512f, 384f), new Vector2(612f, 384f), 10);
+		Frames(60);
+		float turned = Vector3.Angle(Quaternion.Euler(0f, yaw, 0f) * Vector3.forward, Quaternion.Euler(0f, orbit.transform.eulerAngles.y, 0f) * Vector3.forward);
+		Assert.True(turned > 10f, "turned by " + turned);
+		Assert.Equal(distance, Distance(orbit), 3);
+		Assert.True(Vector3.Angle(orbit.transform.forward, orbit.target.position - orbit.transform.position) < 1f, "still looks at the target");
+
+		// The wheel toward the user zooms in, and the distance stops at the camera's minimum; away from the user zooms out.
+		Run("mouse 512 384", "scroll -0.5", "frames 60");
+		float closer = Distance(orbit);
+		Assert.True(closer < distance - 3f && closer > orbit.zoomPositionMinimum + 1f, "zoomed in to " + closer);
+		Run("scroll -1", "scroll -1", "frames 60");
+		Assert.Equal(orbit.zoomPositionMinimum, Distance(orbit), 1);
+		Run("scroll 0.2", "frames 60");
+		Assert.True(Distance(orbit) > orbit.zoomPositionMinimum + 1f);
+
+		// A drag that starts outside the screen does not turn the camera.
+		yaw = orbit.transform.eulerAngles.y;
+		Drag(0, new Vector2(-50f, 384f), new Vector2(-50f, 200f), 5);
+		Frames(30);
+		Assert.Equal(yaw, orbit.transform.eulerAngles.y, 2);
+	}
+
+	[Fact]
+	public void InputTellsDoubleLongAndRightClicksApart()
+	{
+		StartPlayer();
+		CameraEventProbe probe = new GameObject("clickProbe").AddComponent<CameraEventProbe>();
+		k.events.AddToReceivers(probe.gameObject, MessageSendingMethod.Send);
+
+		// Two clicks within 0.35 s and 20 px make a double click at the first press.
+		Run("click 300 300", "click 305 300", "frames 30");
+		Assert.Equal(new[] { "double 300,300" }, probe.events);
+
+		// Two clicks further apart than 20 px are two single clicks.
+		probe.events.Clear();
+		Run("click 100 100", "click 150 100", "frames 30");
+		Assert.Empty(probe.events);
+
+		// Holding the left button still for over a second is a long click; the right button held still for 0.3 s is a right click.
+		Input.QueueMouseMove(new Vector2(200f, 200f));
+		Input.QueueMouseButton(0, true, 1);
+		Input.QueueMouseButton(0, false, 80);
+		Frames(82);
+		Input.QueueMouseButton(1, true);
+		Input.QueueMouseButton(1, false, 30);
+		Frames(32);
+		Assert.Equal(new[] { "long 200,200", "right 200,200" }, probe.events);
+	}
+
+	[Fact]
+	public void AnaglyphSplitsTheCameraIntoTwoEyesThatTheKeysAdjust()
+	{
+		StartPlayer();
+		kCameraControl cam = k.cameraManager.GetCurrentCamera();
+
+		// The settings page turns anaglyph on: two eye cameras render into textures beside the camera, which stops rendering.
+		k.control.SetAnaglyph(true);
+		Frames(2);
+		Assert.True(kGlobals.anaglyph && k.anaglyph.IsActivated());
+		GameObject left = GameObject.Find("leftCamera");
+		GameObject right = GameObject.Find("rightCamera");
+		Assert.NotNull(left);
+		Assert.NotNull(right);
+		Assert.False(cam.GetComponent<Camera>().enabled);
+		Assert.NotNull(left.GetComponent<Camera>().targetTexture);
+		float eye = cam.anaglyphSettings.eyeDistance;
+		Assert.Equal(2f * eye, Vector3.Distance(left.transform.position, right.transform.position), 3);
+		Assert.Equal(-eye, cam.transform.InverseTransformPoint(left.transform.position).x, 3);
+
+		// P and O widen and narrow the eyes by 0.01 (auto adjust off, as the keys are for setting by hand).
+		k.anaglyph.autoAdjust = false;
+		Run("key P", "key P", "key O");
+		Assert.Equal(eye + 0.01f, cam.anaglyphSettings.eyeDistance, 4);
+		float focal = cam.anaglyphSettings.focalPointDistance;
+		Run("key L", "key K", "key K");
+		Assert.Equal(focal - 0.5f, cam.anaglyphSettings.focalPointDistance, 4);
+
+		// Turning it off removes the eyes and gives the picture back to the camera.
+		k.control.SetAnaglyph(false);
+		Frames(2);
+		Assert.Null(GameObject.Find("leftCamera"));
+		Assert.True(cam.GetComponent<Camera>().enabled);
+		Run("key P");
+		Assert.Equal(eye + 0.01f, cam.anaglyphSettings.eyeDistance, 4);
+	}
+
+	[Fact]
+	public void VRModeAsksForTheWarningThenHelpThenGoesStereo()
+	{
+		StartPlayer();
+		foreach (kCameraControl camera in k.cameraManager.cameras)
+		{
+			Assert.Same(k.cameraSensorInterface.cameraInputTransform, camera.GetCameraInputTransform());
+		}
+		k.control.SetVRVisible(true);
+		PlayerPrefs.DeleteKey(kConstants.VR_WARNING_ACCEPTED);
+		CanvasGroup warning = GameObject.Find("VrWarningUI").GetComponent<CanvasGroup>();
+		CanvasGroup help = GameObject.Find("VrHelpUI").GetComponent<CanvasGroup>();
+
+		// Entering VR mode goes full screen and fades the warning in until it is accepted.
+		k.vr.ActivateVRMode();
+		Frames(90);
+		Assert.True(kGlobals.fullScreen);
+		Assert.Equal(1f, warning.alpha);
+		Assert.True(warning.blocksRaycasts);
+		Assert.False(kGlobals.vr);
+
+		// Accepting it is remembered, the warning fades out and the help fades in: head-tracked mode is on.
+		k.vr.AcceptWarning();
+		Frames(90);
+		Assert.Equal(1, PlayerPrefs.GetInt(kConstants.VR_WARNING_ACCEPTED));
+		Assert.Equal(0f, warning.alpha);
+		Assert.Equal(1f, help.alpha);
+		Assert.True(kGlobals.vr);
+
+		// When the help has faded out the split stereo view starts.
+		k.vr.HideHelp();
+		Frames(90);
+		Assert.Equal(0f, help.alpha);
+		Assert.False(help.interactable);
+		Assert.True(k.anaglyph.IsActivated());
+		Assert.NotNull(GameObject.Find("leftCamera"));
+
+		// Leaving full screen turns head-mounted mode off.
+		k.vr.OnFullScreen(new object[] { false });
+		Assert.False(kGlobals.vr);
+		Assert.False(k.anaglyph.activated);
+	}
+
+	/// <summary>A walking viewpoint of the scene: a character controller on the floor carrying a first-person camera at eye height.</summary>
+	private static GameObject Walker()
+	{
+		GameObject scene = new GameObject("walkScene");
+		GameObject floor = new GameObject("floor");
+		floor.transform.SetParent(scene.transform, false);
+		floor.transform.localScale = new Vector3(100f, 1f, 100f);
+		floor.transform.localPosition = new Vector3(0f, -0.5f, 0f);
+		floor.AddComponent<BoxCollider>();
+		GameObject body = new GameObject("walker");
+		body.transform.SetParent(scene.transform, false);
+		body.transform.localPosition = new Vector3(0f, 1f, 20f);
+		CharacterController controller = body.AddComponent<CharacterController>();
+		GameObject eye = new GameObject("Camera Walk");
+		eye.transform.SetParent(body.transform, false);
+		eye.transform.localPosition = new Vector3(0f, 0.7f, 0f);
+		eye.AddComponent<Camera>();
+		kCameraFirstPerson camera = eye.AddComponent<kCameraFirstPerson>();
+		camera.controller = controller;
+		GameObject target = new GameObject("walkTarget");
+		target.transform.SetParent(eye.transform, false);
+		target.transform.localPosition = new Vector3(0f, 0f, 1f);
+		camera.target = target.transform;
+		Player.FirstScene.SceneValues(scene);
+		return scene;
+	}
+
+	[Fact]
+	public void FirstPersonCameraWalksWithTheKeys()
+	{
+		StartPlayer(Walker);
+		Transform walker = GameObject.Find("walker").transform;
+		k.cameraManager.Switch("Camera Walk");
+		Frames(120);
+		Assert.Equal("Camera Walk", k.cameraManager.GetCurrentCamera().name);
+		Vector3 start = walker.position;
+
+		// W walks forward (+z, where the camera looks) on the floor; A steps to the left.
+		Input.QueueKey(KeyCode.W, true);
+		Input.QueueKey(KeyCode.W, false, 60);
+		Frames(62);
+		Vector3 walked = walker.position - start;
+		Assert.True(walked.z > 2f, "walked " + walked);
+		Assert.Equal(0f, walked.x, 2);
+		Input.QueueKey(KeyCode.A, true);
+		Input.QueueKey(KeyCode.A, false, 30);
+		Frames(32);
+		Assert.True(walker.position.x < start.x - 1f, "stepped to " + walker.position);
+	}
+}

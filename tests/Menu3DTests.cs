@@ -1,0 +1,381 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The 3D menu: its data parsed from the menu CSVs, the search over it, and the start of a scene.</summary>
+[Collection("Engine")]
+public class Menu3DTests
+{
+	// The menu's sources as the authoring scene holds them (semicolon CSV, quoted cells; the export ends each
+	// title row with one more cell).
+	private const string TitleCsv =
+		"\"id\";\"priority\";\"hu\";\"en\";\"x\"\n" +
+		"\"nat/water/p1\";\"1\";\"Víz körforgása\";\"Water cycle\";\"\"\n" +
+		"\"nat/water/p2\";\"3\";\"Folyók\";\"Rivers (water)\";\"\"\n" +
+		"\"hist/old/p3\";\"2\";\"Ókori Róma\";\"Ancient Rome\";\"\"\n";
+	private const string LanguageCsv = "\"id\";\"hu\";\"en\"\np1;1;2\np2;1;0\np3;1;2\n";
+	private const string M3dCsv = "\"id\";\"hu\";\"en\";\"video\";\"quiz\"\np1;1;1;1;0\np2;1;0;0;1\np3;1;1;1;1\n";
+	private const string KeywordCsv = "\"id\";\"hu\";\"en\"\np1;eső, felhő;rain, cloud\np3;birodalom;empire\n";
+	private const string CategoryCsv = "p1;termeszetismeret;foldrajz\np2;termeszetismeret\np3;okor\n";
+
+	internal static RenderPlayerMenuDataManager BuildMenuData()
+	{
+		EngineLoop.Reset();
+		new GameObject("Data").AddComponent<kData>();
+		return BuildMenuDataInScene();
+	}
+
+	internal static RenderPlayerMenuDataManager BuildMenuDataInScene()
+	{
+		GameObject go = new GameObject("3dmenuData");
+		RenderPlayerMenuDataManager manager = go.AddComponent<RenderPlayerMenuDataManager>();
+		manager.source.titleExport = new RenderPlayerMenuTitleSourceStruct { sourceCsv = new TextAsset(TitleCsv) };
+		manager.source.languageState = new RenderPlayerMenuLanguageSourceStruct { sourceCsv = new TextAsset(LanguageCsv) };
+		manager.source.m3dData = new RenderPlayerMenuM3dSourceStruct { sourceCsv = new TextAsset(M3dCsv) };
+		manager.source.keywordExport = new RenderPlayerMenuKeywordSourceStruct { sourceCsv = new TextAsset(KeywordCsv) };
+		manager.source.category = new RenderPlayerMenuCategorySourceStruct { sourceCsv = new TextAsset(CategoryCsv) };
+		EngineLoop.RunFrame();
+		manager.generate = true;
+		EngineLoop.RunFrame();
+		return manager;
+	}
+
+	[Fact]
+	public void MenuDataIsParsedFromTheCsvSources()
+	{
+		RenderPlayerMenuDataManager manager = BuildMenuData();
+
+		Assert.Equal(new[] { "p1", "p2", "p3" }, System.Array.ConvertAll(manager.projects, p => p.id));
+		Assert.Equal(new[] { "nat", "hist" }, System.Array.ConvertAll(manager.mainCategories, c => c.id));
+		RenderPlayerMenuProjectData p2 = manager.GetProject("p2");
+		Assert.Equal("water", p2.subCategory.id);
+		Assert.Equal("nat", p2.mainCategory.id);
+		Assert.Equal(3f, p2.priority);
+		Assert.Equal("Rivers (water)", p2.GetTitleText("en", true));
+		Assert.Equal("Folyók", p2.GetTitleText("hu", true));
+		Assert.Equal("rain, cloud", manager.GetProject("p1").GetKeywordText("en", true));
+		Assert.Equal(new[] { "quiz" }, p2.icons);
+		Assert.Equal(new[] { "video", "quiz" }, manager.GetProject("p3").icons);
+		Assert.Equal(new[] { "hu" }, p2.languages);
+		Assert.Equal(new[] { "hu", "en" }, manager.GetProject("p1").languages);
+		Assert.Equal(new[] { "Termeszetismeret", "Foldrajz", "Okor" }, System.Array.ConvertAll(manager.syntheticCategories, c => c.id));
+		Assert.Equal(new[] { "p1", "p2" }, System.Array.ConvertAll(manager.syntheticCategories[0].projects, p => p.id));
+	}
+
+	/// <summary>The menu data with the search index built and serialized for English, as the authoring flags do.</summary>
+	internal static RenderPlayerMenuSearch BuildSearch()
+	{
+		RenderPlayerMenuDataManager manager = BuildMenuData();
+		RenderPlayerMenuSearch search = manager.search;
+		search.UpdateLanguageData();
+		EngineLoop.RunFrame();
+		RenderPlayerMenuSearchData english = search.GetSearchData("en");
+		english.createSearchData = true;
+		english.serialize = true;
+		search.languageId = "en";
+		EngineLoop.RunFrame();
+		return search;
+	}
+
+	private static string[] Ids(RenderPlayerMenuProjectData[] projects)
+	{
+		return System.Array.ConvertAll(projects, p => p.id);
+	}
+
+	[Fact]
+	public void TypingAKeywordSearchesTitlesThenKeywordsByPriority()
+	{
+		RenderPlayerMenuSearch search = BuildSearch();
+
+		search.keyword = "Water";
+		EngineLoop.RunFrame();
+		// Both titles hold the word; the higher priority comes first.
+		Assert.Equal(new[] { "p2", "p1" }, Ids(search.searchResults));
+
+		// A prefix matches, title hits come before keyword hits, and a project is listed once.
+		search.keyword = "r";
+		EngineLoop.RunFrame();
+		Assert.Equal(new[] { "p2", "p3", "p1" }, Ids(search.searchResults));
+
+		// Words are joined as a union.
+		search.keyword = "cloud ancient";
+		EngineLoop.RunFrame();
+		Assert.Equal(new[] { "p3", "p1" }, Ids(search.searchResults));
+
+		search.excludedProjectIds = new[] { "p2" };
+		search.Search("water");
+		Assert.Equal(new[] { "p1" }, Ids(search.searchResults));
+
+		search.keyword = string.Empty;
+		EngineLoop.RunFrame();
+		Assert.Empty(search.searchResults);
+	}
+
+	private static GameObject Child(GameObject parent, string name)
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null)
+		{
+			go.transform.parent = parent.transform;
+		}
+		return go;
+	}
+
+	/// <summary>A tile's image plane: a quad renderer with a collider.</summary>
+	private static MeshRenderer Plane(GameObject tile, string name)
+	{
+		GameObject plane = Child(tile, name);
+		MeshRenderer renderer = plane.AddComponent<MeshRenderer>();
+		renderer.sharedMaterial = new Material(Shader.Find("Diffuse"));
+		plane.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 0.1f);
+		return renderer;
+	}
+
+	/// <summary>
+	/// The start, then the 3D menu's content as its scene holds it: the menu data, the manager with its tile prototypes,
+	/// one wall of two rows on a closed rail around the menu camera, and the image scene that flies forward.
+	/// </summary>
+	internal static Menu3DManager BuildWall()
+	{
+		TextTests.Start();
+		RenderPlayerMenuDataManager menuData = BuildMenuDataInScene();
+
+		EngineLoop.Suspend();
+		GameObject root = Child(null, "3dmenu");
+		GameObject prototypes = Child(root, "prototypes");
+		prototypes.SetActive(false);
+		Menu3DImagePreview preview = Child(prototypes, "preview").AddComponent<Menu3DImagePreview>();
+		preview.imagePlane = Plane(preview.gameObject, "imagePlane");
+		preview.hitPlane = preview.imagePlane.GetComponent<Collider>();
+
+		Menu3DManager manager = Child(root, "manager").AddComponent<Menu3DManager>();
+		manager.renderPlayerMenuDataManager = menuData;
+		manager.data.settings.imagePreviewPrototype = preview;
+		manager.data.settings.missingImage = new Texture2D(2, 2);
+		manager.data.settings.sceneImageDir = "images_high";
+
+		Menu3DImage imageScene = Child(root, "imageScene").AddComponent<Menu3DImage>();
+		imageScene.imagePlane = Plane(imageScene.gameObject, "imagePlane");
+		imageScene.startButton = Child(imageScene.gameObject, "startButton");
+		imageScene.startButton.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 0.1f);
+		imageScene.startButton.transform.localPosition = new Vector3(0.2f, -0.1f, -0.05f);
+		imageScene.manager = manager;
+		GameObject title = Child(imageScene.gameObject, "title");
+		title.transform.localPosition = new Vector3(0f, 0.45f, 0f);
+		title.AddComponent<MeshRenderer>();
+		title.AddComponent<TextMesh>();
+		imageScene.text3D = title.AddComponent<kText3D>();
+		manager.data.settings.imageScenePrototype = imageScene;
+
+		// The rail: a closed curve of eight points around the camera, 10 units away.
+		GameObject wallObject = Child(root, "main");
+		Menu3DWall wall = wallObject.AddComponent<Menu3DWall>();
+		PathCurve curve = Child(wallObject, "curve").AddComponent<PathCurve>();
+		curve.loop = true;
+		curve.update = true;
+		List<PathCurvePoint> points = new List<PathCurvePoint>();
+		for (int i = 0; i < 8; i++)
+		{
+			float a = i * Mathf.PI * 2f / 8f;
+			PathCurvePoint point = Child(curve.gameObject, "point_" + i).AddComponent<PathCurvePoint>();
+			point.transform.position = new Vector3((float)System.Math.Sin(a) * 10f, 0f, (float)System.Math.Cos(a) * 10f);
+			point.data.anchor = point.transform;
+			point.data.anchorPosition = point.transform.position;
+			points.Add(point);
+		}
+		// The rail as the editor bakes it into the scene (the menu stops rebuilding it when it starts).
+		curve.points = points.ToArray();
+		curve.UpdateCurveData();
+		wall.curve = curve;
+		Menu3DRow top = Child(wallObject, "row0").AddComponent<Menu3DRow>();
+		Menu3DRow bottom = Child(wallObject, "row1").AddComponent<Menu3DRow>();
+		wall.rows = new Menu3DRow[] { top, bottom };
+		wall.manager = manager;
+		wall.sceneData.fullColumnCount = 3;
+		wall.sceneData.create = false;
+		List<RenderPlayerMenuData> row = new List<RenderPlayerMenuData>();
+		foreach (RenderPlayerMenuProjectData p in menuData.projects)
+		{
+			row.Add(p);
+			row.Add(p);
+		}
+		wall.sceneData.dataRow = row.ToArray();
+
+		GameObject cameraObject = Child(root, "menuCamera");
+		cameraObject.AddComponent<Camera>();
+		Menu3DCamera menuCamera = cameraObject.AddComponent<Menu3DCamera>();
+		menuCamera.target = Child(root, "menuCameraTarget").transform;
+		menuCamera.railCurve = curve;
+		menuCamera.targetDistance = 4f;
+		menuCamera.imageSceneTravelDummy = Child(cameraObject, "travelDummy").transform;
+		menuCamera.imageSceneTravelDummy.localPosition = new Vector3(0f, 0f, 2f);
+		wall.menu3DCamera = menuCamera;
+		manager.walls = new Menu3DWall[] { wall };
+		manager.mainWall = wall;
+		manager.currentWall = wall;
+		EngineLoop.Resume();
+		EngineLoop.RefreshTree(root.transform);
+		// The content's template root gets the service's events (TemplateEventManager registers "Main Template" so).
+		k.events.AddToReceivers(root, MessageSendingMethod.Broadcast, false);
+
+		// The content's camera list holds the menu camera, and it becomes the current one.
+		k.cameraManager.cameraIndex = k.cameraManager.AttachCamera(menuCamera);
+		for (int i = 0; i < 300 && (k.cameraManager.GetCurrentCamera() != menuCamera || k.cameraManager.GetCurrentTransition() != null); i++)
+		{
+			EngineLoop.RunFrame();
+		}
+		wall.sceneData.createWall = true;
+		EngineLoop.RunFrame();
+		EngineLoop.RunFrame();
+		return manager;
+	}
+
+	private static void Frames(int n)
+	{
+		for (int i = 0; i < n; i++)
+		{
+			EngineLoop.RunFrame();
+		}
+	}
+
+	/// <summary>A left click at the screen point: press in one frame, release in the next.</summary>
+	private static void Click(Vector3 screen)
+	{
+		Input.QueueMouseMove(screen, 0);
+		Input.QueueMouseButton(0, true, 1);
+		Input.QueueMouseButton(0, false, 2);
+		Frames(4);
+	}
+
+	/// <summary>The path the host's menu control was sent with Open3D, once the loader has faded in ("" if none).</summary>
+	private static string OpenedScene()
+	{
+		RenderPlayerMenuControl control = GameObject.Find("RENDERPLAYER_MANAGER").GetComponent<RenderPlayerMenuControl>();
+		for (int i = 0; i < 600 && string.IsNullOrEmpty(control.bundleID); i++)
+		{
+			EngineLoop.RunFrame();
+		}
+		return string.IsNullOrEmpty(control.bundleID) ? string.Empty : control.mainCategory + "/" + control.subCategory + "/" + control.bundleID;
+	}
+
+	[Fact]
+	public void TheWallIsBuiltDraggedAndAClickedPreviewFliesForwardThenStartsItsScene()
+	{
+		Menu3DManager manager = BuildWall();
+		Menu3DWall wall = manager.mainWall;
+		Menu3DCamera menuCamera = wall.menu3DCamera;
+		Camera camera = menuCamera.GetComponent<Camera>();
+		Frames(60);
+
+		// The data row fills the wall column by column: each row gets one of every pair, in order along the rail.
+		foreach (Menu3DRow row in wall.rows)
+		{
+			Assert.Equal(new[] { "p1_preview", "p2_preview", "p3_preview" }, System.Array.ConvertAll(row.imageObjects, o => o.name));
+			Assert.True(row.imageObjects[0].GetRailSegmentIndex() < row.imageObjects[1].GetRailSegmentIndex());
+			Assert.True(row.imageObjects[1].GetRailSegmentIndex() < row.imageObjects[2].GetRailSegmentIndex());
+		}
+
+		// Dragging to the left scrolls the wall forward along the rail.
+		float before = menuCamera.railSegmentIndex;
+		Vector2 start = new Vector2(512, 300);
+		Input.QueueMouseMove(start, 0);
+		Input.QueueMouseButton(0, true, 1);
+		for (int i = 1; i <= 10; i++)
+		{
+			Input.QueueMouseMove(start + new Vector2(-30 * i, 0), 1 + i);
+		}
+		Input.QueueMouseButton(0, false, 12);
+		Frames(15);
+		Assert.True(menuCamera.railSegmentIndex > before + 0.2f);
+		Frames(120);
+
+		// A click on a preview flies the image scene forward with that project.
+		Menu3DImage imageScene = manager.data.settings.imageScenePrototype;
+		Menu3DImageBase preview = wall.rows[0].imageObjects[1];
+		Click(camera.WorldToScreenPoint(preview.imagePlane.transform.position));
+		Assert.Equal(Menu3DImageTravelState.Incoming, imageScene.travelState);
+		Assert.Same(preview.data, imageScene.data);
+		for (int i = 0; i < 3000 && (imageScene.travelState != Menu3DImageTravelState.Staying || menuCamera.UsingCalculatedControl()); i++)
+		{
+			EngineLoop.RunFrame();
+		}
+		Assert.Equal(Menu3DImageTravelState.Staying, imageScene.travelState);
+		// It has come out of the wall to the camera's travel dummy, two units in front of the camera.
+		Assert.True((imageScene.transform.position - menuCamera.transform.position).magnitude < 2.5f);
+		Assert.True((preview.transform.position - menuCamera.transform.position).magnitude > 3f);
+
+		// A second click, on its start button, starts the scene: once the loader has faded in, the host gets Open3D
+		// with the project's path.
+		Click(camera.WorldToScreenPoint(imageScene.startButton.transform.position));
+		Assert.Equal("nat/water/p2", OpenedScene());
+	}
+
+	[Fact]
+	public void AClickBesideTheStartButtonSendsTheImageBack()
+	{
+		Menu3DManager manager = BuildWall();
+		Menu3DWall wall = manager.mainWall;
+		Menu3DCamera menuCamera = wall.menu3DCamera;
+		Camera camera = menuCamera.GetComponent<Camera>();
+		Frames(60);
+		Menu3DImage imageScene = manager.data.settings.imageScenePrototype;
+		Menu3DImageBase preview = wall.rows[1].imageObjects[0];
+		Click(camera.WorldToScreenPoint(preview.imagePlane.transform.position));
+		for (int i = 0; i < 3000 && (imageScene.travelState != Menu3DImageTravelState.Staying || menuCamera.UsingCalculatedControl()); i++)
+		{
+			EngineLoop.RunFrame();
+		}
+		Click(camera.WorldToScreenPoint(imageScene.imagePlane.transform.position + imageScene.transform.up * 0.3f));
+		Assert.Equal(Menu3DImageTravelState.Leaving, imageScene.travelState);
+		Frames(120);
+		Assert.Equal(Menu3DImageTravelState.None, imageScene.travelState);
+		Assert.True(preview.gameObject.activeSelf);
+		Assert.Null((Object.FindObjectOfType(typeof(LoaderObjectManager)) as LoaderObjectManager).projectId);
+	}
+
+	[Fact]
+	public void TheSearchPageCutsTheKeywordToTwentyCharactersAndAClickedResultStartsItsScene()
+	{
+		Menu3DManager manager = BuildWall();
+		RenderPlayerMenuDataManager menuData = manager.renderPlayerMenuDataManager;
+		RenderPlayerMenuSearch search = menuData.search;
+		search.UpdateLanguageData();
+		EngineLoop.RunFrame();
+		RenderPlayerMenuSearchData english = search.GetSearchData("en");
+		english.createSearchData = true;
+		english.serialize = true;
+		search.languageId = "en";
+		foreach (RenderPlayerMenuProjectData p in menuData.projects)
+		{
+			// The preview images as their download leaves them.
+			p.SetImage(new Texture2D(64, 35));
+		}
+		Menu3DSearchPage page = new GameObject("Search Page").AddComponent<Menu3DSearchPage>();
+		page.manager = manager;
+		EngineLoop.RunFrame();
+		// The menu's ready message sets the page up; the search button shows it.
+		menuData.OnReady();
+		page.CallShow();
+		Frames(60);
+		Assert.True(page.enabled);
+
+		// A keyword longer than the field takes (as pasted) is cut to 20 characters, then searched.
+		search.keyword = "water cycle and rivers of the world";
+		Frames(3);
+		Assert.Equal("water cycle and rive", search.keyword);
+		Assert.Equal(new[] { "p2", "p1" }, System.Array.ConvertAll(search.searchResults, p => p.id));
+
+		// A click on a result's thumbnail row starts its scene, as the wall's start button does.
+		Rect title = new Rect(0f, 0f, 0f, 0f);
+		foreach (GUIUtility.RecordedControl c in GUIUtility.LastFrameControls)
+		{
+			if (c.kind == "Label" && c.text == search.searchResults[0].GetTitleText(k.data.languageId))
+			{
+				title = c.rect;
+			}
+		}
+		Assert.True(title.width > 0f);
+		Click(new Vector3(title.center.x, Screen.height - title.center.y, 0f));
+		Assert.Equal("nat/water/p2", OpenedScene());
+	}
+}

@@ -1,0 +1,432 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The content modules in the program as it starts: the first scene (RENDERPLAYER_MANAGER and the content's
+/// "Main Service") run until ready, then the content's "Main Template" (its "logicControl", logics and
+/// windows), built inactive and woken at once by Load, as a loaded bundle's objects are.
+/// </summary>
+internal sealed class LogicScene
+{
+	public GameObject template;
+	public LogicControl control;
+	public kCameraControl camera;
+	public readonly List<string> log = new List<string>();
+
+	public LogicScene(string dataXml)
+	{
+		EngineLoop.Reset();
+		Application.quitRequested = false;
+		Player.Program.Start();
+		for (int i = 0; i < 600 && !kGlobals.sceneStarted; i++)
+		{
+			EngineLoop.RunFrame();
+		}
+		Assert.True(kGlobals.sceneStarted);
+		camera = k.cameraManager.GetCurrentCamera();
+		Application.RegisterLogCallback((text, stack, type) => log.Add(type + ": " + text + (type == LogType.Exception ? string.Join("\n", stack.Split('\n'), 0, System.Math.Min(6, stack.Split('\n').Length)) : string.Empty)));
+		// The content's questions, as its data.xml holds them.
+		kData.language.dataXML = kXML.Parse(dataXml);
+		template = new GameObject("Main Template");
+		template.SetActive(false);
+	}
+
+	/// <summary>A child of the template.</summary>
+	public GameObject Child(string name)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(template.transform);
+		return go;
+	}
+
+	/// <summary>Adds "Main Template/logicControl" with the given logics.</summary>
+	public LogicControl AddControl(string queue, params Logic[] logics)
+	{
+		control = Child("logicControl").AddComponent<LogicControl>();
+		control.gameQueue = queue;
+		control.logics = logics;
+		return control;
+	}
+
+	/// <summary>
+	/// Gives the template's fields their scene values, wakes it, joins its windows to the window manager,
+	/// registers it for events and hands it the ready message it missed, then runs a few frames.
+	/// </summary>
+	public void Load()
+	{
+		Player.FirstScene.SceneValues(template);
+		template.SetActive(true);
+		foreach (kCustomWindow window in template.GetComponentsInChildren<kCustomWindow>())
+		{
+			k.windowManager.AddWindow(window);
+			window.Initialize();
+		}
+		k.events.AddToReceivers(template, MessageSendingMethod.Broadcast, false);
+		template.BroadcastMessage("OnReady", SendMessageOptions.DontRequireReceiver);
+		Frames(3);
+	}
+
+	/// <summary>A box with a renderer (one material) and a collider, at the given place.</summary>
+	public static GameObject Box(string name, Vector3 position)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.position = position;
+		Material material = new Material(Shader.Find("Diffuse"));
+		material.color = Color.gray;
+		go.AddComponent<MeshRenderer>().material = material;
+		go.AddComponent<BoxCollider>();
+		return go;
+	}
+
+	/// <summary>Where the scene camera shows a world position on the screen.</summary>
+	public Vector2 ScreenPoint(Vector3 world)
+	{
+		Vector3 p = camera.GetComponent<Camera>().WorldToScreenPoint(world);
+		return new Vector2(p.x, p.y);
+	}
+
+	/// <summary>A left drag: hover, press, move in steps to the end point, hold there, release.</summary>
+	public void DragTo(Vector3 from, Vector3 to, int holdFrames)
+	{
+		Vector2 a = ScreenPoint(from);
+		Vector2 b = ScreenPoint(to);
+		Input.QueueMouseMove(a);
+		Frames(2);
+		Input.QueueMouseButton(0, true);
+		Frames(3);
+		for (int i = 1; i <= 10; i++)
+		{
+			Input.QueueMouseMove(Vector2.Lerp(a, b, i / 10f));
+			Frames(1);
+		}
+		Frames(holdFrames);
+		Input.QueueMouseButton(0, false);
+		Frames(2);
+	}
+
+	/// <summary>A left click (press, two frames held, release) on the screen point of a world position.</summary>
+	public void ClickAt(Vector3 world)
+	{
+		Input.QueueMouseMove(ScreenPoint(world));
+		Input.QueueMouseButton(0, true, 1);
+		Input.QueueMouseButton(0, false, 3);
+		Frames(5);
+	}
+
+	/// <summary>The errors and exceptions logged since the scene was ready.</summary>
+	public List<string> Errors()
+	{
+		return log.FindAll(e => e.StartsWith("Exception:") || e.StartsWith("Error:"));
+	}
+
+	public static void Frames(int n)
+	{
+		for (int i = 0; i < n; i++)
+		{
+			EngineLoop.RunFrame();
+		}
+	}
+}
+
+[Collection("Engine")]
+public class QuizTests
+{
+	/// <summary>Five good questions (answer text "R" is the right one), one with an empty question and one with a single answer.</summary>
+	private const string QuizXml =
+		"<quiz kerdes=\"Q\">" +
+		"<item kerdes=\"1\" valasz1=\"w\" valasz2=\"R\" nolang_helyes=\"2\"/>" +
+		"<item kerdes=\"2\" valasz1=\"R\" valasz2=\"w\" valasz3=\"x\" nolang_helyes=\"1\"/>" +
+		"<item kerdes=\"3\" valasz1=\"w\" valasz2=\"x\" valasz3=\"R\" nolang_helyes=\"3\"/>" +
+		"<item kerdes=\"4\" valasz1=\"R\" valasz2=\"w\" nolang_helyes=\"1\"/>" +
+		"<item kerdes=\"5\" valasz1=\"w\" valasz2=\"R\" nolang_helyes=\"2\"/>" +
+		"<item kerdes=\"\" valasz1=\"w\" valasz2=\"R\" nolang_helyes=\"2\"/>" +
+		"<item kerdes=\"6\" valasz1=\"R\" nolang_helyes=\"1\"/>" +
+		"</quiz>";
+
+	private static LogicQuiz BuildQuiz(LogicScene scene, string queue, out WindowQuiz window)
+	{
+		window = scene.Child("windowQuiz").AddComponent<WindowQuiz>();
+		LogicQuiz quiz = scene.Child("quiz").AddComponent<LogicQuiz>();
+		quiz.windowQuiz = window;
+		scene.AddControl(queue, quiz);
+		scene.Load();
+		return quiz;
+	}
+
+	/// <summary>Clicks the drawn right answer ("R") or a wrong one ("w"), once the window has settled.</summary>
+	private static void Answer(WindowQuiz window, bool right)
+	{
+		LogicScene.Frames(30);
+		Vector2 at = Drawn(right ? "R" : "w");
+		Input.QueueMouseMove(at);
+		Input.QueueMouseButton(0, true, 1);
+		Input.QueueMouseButton(0, false, 2);
+		LogicScene.Frames(3);
+	}
+
+	[Fact]
+	public void QuizAsksRatesAndEvaluates()
+	{
+		LogicScene scene = new LogicScene(QuizXml);
+		WindowQuiz window;
+		LogicQuiz quiz = BuildQuiz(scene, "0,0,0", out window);
+		LogicControl control = scene.control;
+
+		// The window's header button sends DoStartQueue to the quiz object.
+		quiz.gameObject.SendMessage("DoStartQueue");
+		LogicScene.Frames(2);
+		Assert.Equal(3, control.scores.maxQuestion);
+		Assert.True(quiz.IsActive());
+		string first = window.GetRawQuestion();
+		Assert.Matches("^Q[1-5]$", first);
+		Assert.Contains("R", window.GetRawAnswers());
+		Assert.Equal(System.Array.IndexOf(window.GetRawAnswers(), "R"), window.GetCorrectAnswers()[0]);
+
+		// A right answer counts and moves on by itself after autoContinueTime.
+		Answer(window, true);
+		LogicScene.Frames(2);
+		Assert.Equal(1f, control.scores.scoreRight);
+		Assert.Equal(0, control.scores.current);
+		LogicScene.Frames((int)(control.autoContinueTime / 0.02f) + 2);
+		Assert.Equal(1, control.scores.current);
+		string second = window.GetRawQuestion();
+		Assert.NotEqual(first, second);
+
+		// A wrong answer counts and waits for the next button (which sends OnQuizNextClicked).
+		Answer(window, false);
+		LogicScene.Frames(200);
+		Assert.Equal(1f, control.scores.scoreWrong);
+		Assert.Equal(1, control.scores.current);
+		k.events.DoCustomEvent("OnQuizNextClicked", new object[1]);
+		LogicScene.Frames(2);
+		Assert.Equal(2, control.scores.current);
+		Assert.DoesNotContain(window.GetRawQuestion(), new[] { first, second });
+
+		// The last answer ends the queue (after the pause the explanation panel gets): the window shows
+		// the evaluation.
+		Answer(window, true);
+		LogicScene.Frames((int)(control.autoContinueTime / 0.02f) + 2);
+		Assert.Equal(QuizButtonState.Evaluate, window.GetButtonState());
+		Assert.False(quiz.IsActive());
+		Assert.Equal(2f, control.scores.scoreRight);
+
+		// The evaluation's restart button (OnEvaluateRestartClicked) starts the queue again from nothing.
+		k.events.DoCustomEvent("OnEvaluateRestartClicked", new object[1]);
+		LogicScene.Frames(3);
+		Assert.True(quiz.IsActive());
+		Assert.Equal(0f, control.scores.scoreRight);
+		Assert.Equal(0, control.scores.current);
+		Assert.Empty(scene.Errors());
+	}
+
+	private const string ClickXml =
+		"<click kerdes=\"Click \">" +
+		"<item kerdes=\"A\" nolang_click=\"A\" nev=\"the A box\"/>" +
+		"<item kerdes=\"B\" nolang_click=\"B;C\" nolang_hidden_click=\"D\"/>" +
+		"</click>";
+
+	[Fact]
+	public void ClickQuizMarksRightAndWrongObjects()
+	{
+		LogicScene scene = new LogicScene(ClickXml);
+		GameObject windowObject = scene.Child("windowQuiz");
+		WindowQuiz window = windowObject.AddComponent<WindowQuiz>();
+		string[] names = { "A", "B", "C", "D" };
+		GameObject[] boxes = new GameObject[names.Length];
+		LogicQuizClickObjectData[] data = new LogicQuizClickObjectData[names.Length];
+		for (int i = 0; i < names.Length; i++)
+		{
+			boxes[i] = LogicScene.Box(names[i], new Vector3(i * 3 - 4.5f, 0, 0));
+			data[i] = new LogicQuizClickObjectData();
+			data[i].@object = boxes[i];
+			data[i].click = boxes[i].GetComponent<Collider>();
+		}
+		GameObject quizObject = scene.Child("clickQuiz");
+		LogicQuizClick quiz = quizObject.AddComponent<LogicQuizClick>();
+		quiz.windowQuiz = window;
+		quiz.clickObjects = data;
+		LogicControl control = scene.AddControl("0,0", quiz);
+		scene.Load();
+
+		control.DoStartQueue();
+		LogicScene.Frames(2);
+		string question = window.GetRawQuestion().Trim();
+		Assert.Matches("^Click [AB]$", question);
+		bool askedA = question.EndsWith("A");
+		Assert.Equal(askedA, boxes[3].GetComponent<Renderer>().enabled);
+
+		// A click on a wrong box: counted wrong, the right box flashes in rightColor, the clicked one in
+		// wrongColor, the colliders go off and the question names the right box.
+		GameObject wrong = askedA ? boxes[1] : boxes[0];
+		GameObject right = askedA ? boxes[0] : boxes[2];
+		scene.ClickAt(wrong.transform.position);
+		Assert.Equal(1f, control.scores.scoreWrong);
+		Color wrongFlash = wrong.GetComponent<Renderer>().material.color;
+		Color rightFlash = right.GetComponent<Renderer>().material.color;
+		Assert.True(wrongFlash.r > wrongFlash.g && rightFlash.g > rightFlash.r);
+		Assert.False(right.GetComponent<Collider>().enabled);
+		if (askedA)
+		{
+			Assert.Contains("the A box", window.GetRawQuestion());
+		}
+
+		// Next question: colours back, colliders on; a click on a right box counts right.
+		k.events.DoCustomEvent("OnQuizNextClicked", new object[1]);
+		LogicScene.Frames(2);
+		Assert.Equal(Color.gray, wrong.GetComponent<Renderer>().material.color);
+		Assert.Equal(askedA ? "Click B" : "Click A", window.GetRawQuestion().Trim());
+		right = askedA ? boxes[2] : boxes[0];
+		scene.ClickAt(right.transform.position);
+		Assert.Equal(1f, control.scores.scoreRight);
+		Assert.Empty(scene.Errors());
+	}
+
+	/// <summary>The centre (screen coordinates, y up) of the control with that text drawn in the last frame.</summary>
+	private static Vector2 Drawn(string text)
+	{
+		foreach (GUIUtility.RecordedControl c in GUIUtility.LastFrameControls)
+		{
+			if (c.text == text)
+			{
+				return new Vector2(c.rect.center.x, Screen.height - c.rect.center.y);
+			}
+		}
+		throw new KeyNotFoundException("no control " + text);
+	}
+
+	[Fact]
+	public void QuizFromTheStartAnswersByClickWithFeedback()
+	{
+		LogicScene scene = new LogicScene(QuizXml);
+		WindowQuiz window = scene.Child("windowQuiz").AddComponent<WindowQuiz>();
+		GameObject quizObject = scene.Child("quiz");
+		LogicQuiz quiz = quizObject.AddComponent<LogicQuiz>();
+		quiz.windowQuiz = window;
+		quiz.feedback = quizObject.AddComponent<FeedbackWindowQuiz>();
+		LogicControl control = scene.AddControl("0,0", quiz);
+		scene.Load();
+		control.DoStartQueue();
+		// The window fades in and sizes itself to its content first.
+		LogicScene.Frames(30);
+		Assert.Equal(QuizButtonState.Waiting, window.GetButtonState());
+
+		// The window draws the question and its answers; a click on the right one marks it right.
+		Drawn(window.GetRawQuestion());
+		Vector2 right = Drawn("R");
+		Input.QueueMouseMove(right);
+		Input.QueueMouseButton(0, true, 1);
+		Input.QueueMouseButton(0, false, 2);
+		LogicScene.Frames(4);
+		Assert.Equal(1f, control.scores.scoreRight);
+		Assert.Equal(QuizButtonState.Correct, window.GetButtonState());
+		Assert.Equal(window.GetCorrectAnswers()[0], window.GetClickedAnswer());
+
+		// After the feedback's wait the Next state shows; the queue moves on by itself after a right answer.
+		LogicScene.Frames((int)((((FeedbackWindowQuiz)quiz.feedback).waitingTime + control.autoContinueTime) / 0.02f) + 5);
+		Assert.Equal(1, control.scores.current);
+		Assert.Equal(QuizButtonState.Waiting, window.GetButtonState());
+		Assert.Empty(scene.Errors());
+	}
+
+	[Fact]
+	public void QuizKeepsOnlyAskableQuestionsAndNeedsFive()
+	{
+		// Five good questions: all asked, none of the two bad ones, and the quiz is offered.
+		LogicScene scene = new LogicScene(QuizXml);
+		WindowQuiz window;
+		LogicQuiz quiz = BuildQuiz(scene, "0,0,0,0,0,0,0", out window);
+		Assert.True(k.control.IsQuizAvailable());
+		quiz.gameObject.SendMessage("DoStartQueue");
+		System.Collections.Generic.HashSet<string> asked = new System.Collections.Generic.HashSet<string>();
+		for (int i = 0; i < 5; i++)
+		{
+			LogicScene.Frames(2);
+			asked.Add(window.GetRawQuestion());
+			Answer(window, true);
+			LogicScene.Frames((int)(scene.control.autoContinueTime / 0.02f) + 2);
+		}
+		Assert.Equal(new[] { "Q1", "Q2", "Q3", "Q4", "Q5" }, new System.Collections.Generic.SortedSet<string>(asked));
+
+		// Four good questions are too few: the quiz is switched off.
+		scene = new LogicScene(QuizXml.Replace("<item kerdes=\"5\"", "<item kerdes=\"\""));
+		BuildQuiz(scene, "0", out window);
+		Assert.False(k.control.IsQuizAvailable());
+	}
+
+	[Fact]
+	public void QueueAndScoreRules()
+	{
+		LogicScene scene = new LogicScene(QuizXml);
+		WindowQuiz window;
+		BuildQuiz(scene, "0", out window);
+		LogicControl control = scene.control;
+		// Tokens that are not indexes are dropped.
+		Assert.Equal(new[] { 0, 2 }, control.GameQueueStringToArray(" 0,x,2,-1"));
+		// In test mode each logic of the queue is asked once per (kept) question node, in order.
+		control.testMode = true;
+		control.gameQueue = "0,0";
+		control.DoStartQueue();
+		LogicScene.Frames(2);
+		Assert.Equal(5, control.scores.maxQuestion);
+		Assert.Equal("Q1", window.GetRawQuestion());
+
+		// The score percent rounds up and is 0 with no answers.
+		Scores scores = new Scores();
+		Assert.Equal(0f, scores.GetScorePercent());
+		scores.scoreRight = 1;
+		scores.scoreWrong = 2;
+		Assert.Equal(34f, scores.GetScorePercent());
+		scores.scoreWrong = 0;
+		Assert.Equal(100f, scores.GetScorePercent());
+	}
+
+	private const string QueueClickXml =
+		"<click kerdes=\"\">" +
+		"<item kerdes=\"In order\" nolang_click1=\"A\" nolang_click2=\"B;C\" nev1=\"first\" nev2=\"second\"/>" +
+		"</click>";
+
+	[Fact]
+	public void ClickQuizSequenceMustBeClickedInOrder()
+	{
+		for (int attempt = 0; attempt < 2; attempt++)
+		{
+			LogicScene scene = new LogicScene(QueueClickXml);
+			WindowQuiz window = scene.Child("windowQuiz").AddComponent<WindowQuiz>();
+			GameObject[] boxes = new GameObject[3];
+			LogicQuizClickObjectData[] data = new LogicQuizClickObjectData[3];
+			for (int i = 0; i < 3; i++)
+			{
+				boxes[i] = LogicScene.Box(((char)('A' + i)).ToString(), new Vector3(i * 3 - 3, 0, 0));
+				data[i] = new LogicQuizClickObjectData();
+				data[i].@object = boxes[i];
+				data[i].click = boxes[i].GetComponent<Collider>();
+			}
+			LogicQuizClick quiz = scene.Child("clickQuiz").AddComponent<LogicQuizClick>();
+			quiz.windowQuiz = window;
+			quiz.clickObjects = data;
+			LogicControl control = scene.AddControl("0", quiz);
+			scene.Load();
+			control.DoStartLogicByIndex(0);
+			LogicScene.Frames(2);
+			if (attempt == 0)
+			{
+				// A, then C (one of the second step's set): right; the first step's title shows after it.
+				scene.ClickAt(boxes[0].transform.position);
+				Assert.Equal(0f, control.scores.scoreRight);
+				Assert.False(boxes[0].GetComponent<Collider>().enabled);
+				Assert.Equal("\nIn order\n\nfirst\n", window.GetRawQuestion());
+				scene.ClickAt(boxes[2].transform.position);
+				Assert.Equal(1f, control.scores.scoreRight);
+			}
+			else
+			{
+				// B first is out of order: wrong.
+				scene.ClickAt(boxes[1].transform.position);
+				Assert.Equal(1f, control.scores.scoreWrong);
+				Assert.Equal(0f, control.scores.scoreRight);
+			}
+			Assert.Empty(scene.Errors());
+		}
+	}
+}

@@ -1,0 +1,151 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The in-scene shell: toolbar, popup menu, pages and dialogs of the started scene.</summary>
+[Collection("Engine")]
+public class ShellPageTests
+{
+	/// <summary>Whether a control with that text was drawn in the last frame.</summary>
+	private static bool Drawn(string text)
+	{
+		foreach (GUIUtility.RecordedControl c in GUIUtility.LastFrameControls)
+		{
+			if (c.text == text)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	/// <summary>Clicks the middle of the tool button's rect on the toolbar.</summary>
+	internal static void ClickTool(string id)
+	{
+		TemplateEventTests.Frames(2);
+		Rect r = k.toolButtons.GetButton(id).rect;
+		TemplateEventTests.ClickAt(r.center);
+	}
+
+	private static void Key(KeyCode key)
+	{
+		Input.QueueKey(key, true, 0);
+		Input.QueueKey(key, false, 1);
+		TemplateEventTests.Frames(2);
+	}
+
+	/// <summary>Job: the toolbar's buttons toggle rotation, labels and sound, and open and close the help, info and settings pages with their texts.</summary>
+	[Fact]
+	public void ToolbarTogglesAndOpensPages()
+	{
+		TemplateEventCamera flight;
+		TemplateEventTests.StartWithTemplates(out flight);
+		TemplateEventTests.Frames(10);
+		Assert.Equal(6, kToolButtons.buttons.Length);
+		bool rotating = kGlobals.rotating;
+		ClickTool("Rotating");
+		Assert.Equal(!rotating, kGlobals.rotating);
+		ClickTool("Texts");
+		Assert.False(kGlobals.texts);
+		ClickTool("Volume");
+		Assert.Equal(0f, kGlobals.volume);
+
+		ClickTool("Help");
+		TemplateEventTests.Frames(40);
+		Assert.Same(k.helpPage, k.pageManager.GetCurrentPage());
+		Assert.True(Drawn("Moving") && Drawn("Drag to turn the view."));
+		ClickTool("Info");
+		TemplateEventTests.Frames(40);
+		Assert.Same(k.infoPage, k.pageManager.GetCurrentPage());
+		Assert.True(Drawn("Intro") && Drawn("The first chapter."));
+		ClickTool("Settings");
+		TemplateEventTests.Frames(100);
+		Assert.Same(k.settingsPage, k.pageManager.GetCurrentPage());
+		ClickTool("Settings");
+		TemplateEventTests.Frames(100);
+		Assert.Null(k.pageManager.GetCurrentPage());
+	}
+
+	/// <summary>
+	/// Job: a short right click opens nothing, a held one the popup menu; its Text mode item opens a submenu whose Extra item
+	/// sets the text mode; its Settings item opens the settings page, whose stereo toggles switch the anaglyph on and off.
+	/// </summary>
+	[Fact]
+	public void PopupMenuOpensSettings()
+	{
+		TemplateEventCamera flight;
+		TemplateEventTests.StartWithTemplates(out flight);
+		Input.QueueMouseMove(new Vector2(400f, 400f), 0);
+		Input.QueueMouseButton(1, true, 0);
+		Input.QueueMouseButton(1, false, 5);
+		TemplateEventTests.Frames(10);
+		Assert.False(k.popupMenu.enabled);
+		Input.QueueMouseButton(1, true, 0);
+		Input.QueueMouseButton(1, false, 25);
+		TemplateEventTests.Frames(40);
+		Assert.True(k.popupMenu.enabled);
+		Assert.True(Drawn("Help"));
+		TemplateEventTests.ClickControl("Text mode");
+		TemplateEventTests.Frames(20);
+		Assert.True(k.submenu.enabled);
+		Assert.Equal(TextMode.Common, kGlobals.textMode);
+		TemplateEventTests.ClickControl("Extra");
+		Assert.Equal(TextMode.ExtraVisible, kGlobals.textMode);
+
+		TemplateEventTests.ClickControl("Settings");
+		TemplateEventTests.ClickAt(new Vector2(300f, 300f));
+		TemplateEventTests.Frames(40);
+		Assert.False(k.popupMenu.enabled);
+		Assert.Same(k.settingsPage, k.pageManager.GetCurrentPage());
+		TemplateEventTests.Frames(40);
+		TemplateEventTests.ClickControl("Red-cyan");
+		Assert.True(kGlobals.anaglyph);
+		TemplateEventTests.ClickControl("Off");
+		Assert.False(kGlobals.anaglyph);
+	}
+
+	/// <summary>
+	/// Job: as the host's player, Esc hands the quit to the host. With a quit dialog, Esc asks; No closes the dialog, Yes
+	/// quits.
+	/// </summary>
+	[Fact]
+	public void EscapeAsksBeforeQuitting()
+	{
+		TemplateEventCamera flight;
+		TemplateEventTests.StartWithTemplates(out flight);
+		GameObject host = new GameObject("host");
+		QuitProbe probe = host.AddComponent<QuitProbe>();
+		k.events.AddToReceivers(host, MessageSendingMethod.Send, false);
+		Key(KeyCode.Escape);
+		TemplateEventTests.Frames(30);
+		Assert.Equal(ApplicationQuitEvent.EscapeKeyCode, probe.quitEvent);
+		Assert.Null(k.windowDialogManager.GetWindowDialog(kConstants.WDIALOG_QUITWINDOW));
+		Assert.False(Application.quitRequested);
+
+		k.service.quitAction = ServiceQuitAction.QuitDialoge;
+		Key(KeyCode.Escape);
+		TemplateEventTests.Frames(30);
+		kWindowDialog quit = k.windowDialogManager.GetWindowDialog(kConstants.WDIALOG_QUITWINDOW);
+		Assert.True(quit.enabled);
+		TemplateEventTests.ClickControl("No");
+		TemplateEventTests.Frames(30);
+		Assert.False(quit.enabled);
+		Assert.False(Application.quitRequested);
+		Key(KeyCode.Escape);
+		TemplateEventTests.Frames(30);
+		TemplateEventTests.ClickControl("Yes");
+		Assert.True(Application.quitRequested);
+
+	}
+}
+
+/// <summary>The host application's end of the quit event.</summary>
+public class QuitProbe : MonoBehaviour
+{
+	public ApplicationQuitEvent? quitEvent;
+
+	public void OnExternalApplicationQuit(object[] p)
+	{
+		quitEvent = (ApplicationQuitEvent)p[0];
+	}
+}

@@ -1,0 +1,257 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The in-scene flow: control buttons (bar clicks, keys 0-9) starting the scene's template events.</summary>
+[Collection("Engine")]
+public class TemplateEventTests
+{
+	/// <summary>
+	/// The start with the scene content a project holds: a second camera and the "templateManager" root with a
+	/// TemplateEventManager and one TemplateEventButton per control button of the data (intro, tour), the tour button
+	/// linked to a camera event flying to the second camera. Built before the start wakes its scene, run until ready.
+	/// </summary>
+	internal static TemplateEventManager StartWithTemplates(out TemplateEventCamera flight)
+	{
+		return StartWithTemplates(out flight, null);
+	}
+
+	/// <summary>The same, with more scene content built (by the given action) before the start wakes the scene.</summary>
+	internal static TemplateEventManager StartWithTemplates(out TemplateEventCamera flight, Action<GameObject> content)
+	{
+		EngineLoop.Reset();
+		Application.quitRequested = false;
+		EngineLoop.Suspend();
+		GameObject scene = new GameObject("jelenet2");
+		GameObject cam = new GameObject("Camera Orbit 2");
+		cam.transform.SetParent(scene.transform, false);
+		cam.transform.position = new Vector3(10f, 5f, 0f);
+		cam.AddComponent<Camera>();
+		GameObject target = new GameObject("Target 2");
+		target.transform.SetParent(scene.transform, false);
+		cam.AddComponent<kCameraOrbit>().target = target.transform;
+		GameObject manager = new GameObject("templateManager");
+		TemplateEventManager tem = manager.AddComponent<TemplateEventManager>();
+		tem.buttons = new TemplateEventButton[] { Button(manager, "intro", 0), Button(manager, "tour", 1) };
+		GameObject fly = new GameObject("fly");
+		fly.transform.SetParent(manager.transform, false);
+		flight = fly.AddComponent<TemplateEventCamera>();
+		flight.cameraTo = cam.GetComponent<Camera>();
+		tem.buttons[1].linkedEvents = new TemplateEvent[] { flight };
+		manager.AddComponent<AudioManager>().soundData = new AudioManagerStruct[] { new AudioManagerStruct() };
+		if (content != null)
+		{
+			content(scene);
+		}
+		EngineLoop.Resume();
+		Player.Program.Start();
+		EngineLoop.RefreshTree(scene.transform);
+		EngineLoop.RefreshTree(manager.transform);
+		// The camera links the editor saves with the scene: an entry per camera, the first flying (matching) to the second.
+		CameraLinkManager links = manager.GetComponent<CameraLinkManager>();
+		links.UpdateLinkData();
+		links.data[0].matchWidth = new Camera[] { flight.cameraTo };
+		for (int frames = 0; !kGlobals.sceneStarted && frames < 600; frames++)
+		{
+			EngineLoop.RunFrame();
+		}
+		return tem;
+	}
+
+	private static TemplateEventButton Button(GameObject manager, string id, int index)
+	{
+		GameObject go = new GameObject(id);
+		go.transform.SetParent(manager.transform, false);
+		TemplateEventButton b = go.AddComponent<TemplateEventButton>();
+		b.id = id;
+		b.index = index;
+		return b;
+	}
+
+	/// <summary>Clicks the middle of the control drawn last frame with that text (press in one frame, release in the next), as the start's click command does.</summary>
+	internal static void ClickControl(string text)
+	{
+		GUIUtility.RecordedControl found = null;
+		foreach (GUIUtility.RecordedControl c in GUIUtility.LastFrameControls)
+		{
+			if (c.text == text && found == null)
+			{
+				found = c;
+			}
+		}
+		Assert.True(found != null, "no control " + text);
+		ClickAt(found.rect.center);
+	}
+
+	/// <summary>Clicks at the GUI point (y down), pressing in one frame and releasing in the next.</summary>
+	internal static void ClickAt(Vector2 gui)
+	{
+		Vector2 p = new Vector2(gui.x, Screen.height - gui.y);
+		Input.QueueMouseMove(p, 0);
+		Input.QueueMouseButton(0, true, 0);
+		Input.QueueMouseButton(0, false, 1);
+		Frames(2);
+	}
+
+	internal static void Frames(int n)
+	{
+		for (int i = 0; i < n; i++)
+		{
+			EngineLoop.RunFrame();
+		}
+	}
+
+	private static void Key(KeyCode key)
+	{
+		Input.QueueKey(key, true, 0);
+		Input.QueueKey(key, false, 1);
+		Frames(2);
+	}
+
+	private static string Current()
+	{
+		ControlButtonStruct current = k.controlButtons.GetCurrentButton();
+		return current == null ? null : current.id;
+	}
+
+	/// <summary>Job: the start button is current at ready; key 1 starts the second button's events (a camera flight), a bar click the first's.</summary>
+	[Fact]
+	public void ControlButtonsStartTheirEvents()
+	{
+		TemplateEventCamera flight;
+		StartWithTemplates(out flight);
+		Assert.True(kGlobals.sceneStarted);
+		Assert.Equal("intro", Current());
+		Assert.Equal("Camera Orbit", k.cameraManager.GetCurrentCamera().name);
+
+		Key(KeyCode.Alpha1);
+		Assert.Equal("tour", Current());
+		Assert.True(flight.IsActive());
+		Frames(200);
+		Assert.Equal("Camera Orbit 2", k.cameraManager.GetCurrentCamera().name);
+		Assert.False(flight.IsActive());
+
+		ClickControl("Intro");
+		Frames(2);
+		Assert.Equal("intro", Current());
+		Assert.Equal("intro", kGlobals.currentButtonId);
+	}
+
+	/// <summary>Keys reach only visible buttons within the bar; next and previous wrap round, skipping hidden buttons.</summary>
+	[Fact]
+	public void ButtonKeysAndOrderSkipHiddenButtons()
+	{
+		TemplateEventCamera flight;
+		StartWithTemplates(out flight);
+		k.controlButtons.SetVisible("tour", false);
+		Key(KeyCode.Alpha1);
+		Key(KeyCode.Alpha5);
+		Assert.Equal("intro", Current());
+		Assert.False(flight.IsActive());
+		Assert.Equal(0, k.controlButtons.GetNextControlButtonIndex(0));
+
+		k.controlButtons.SetVisible("tour", true);
+		Assert.Equal(1, k.controlButtons.GetNextControlButtonIndex(0));
+		Assert.Equal(0, k.controlButtons.GetNextControlButtonIndex(1));
+		Assert.Equal(1, k.controlButtons.GetPreviousControlButtonIndex(0));
+		k.controlButtons.SwitchToNextButton();
+		Frames(2);
+		Assert.Equal("tour", Current());
+		Assert.True(flight.IsActive());
+	}
+
+	/// <summary>
+	/// A delayed event starts its own part only after the delay; started with false it ends without starting its linked
+	/// events, started plainly it starts them. An idle demo starts its event after the wait and a mouse move ends it.
+	/// </summary>
+	[Fact]
+	public void EventDelaysLinksAndIdleDemo()
+	{
+		TemplateEventCamera flight;
+		TemplateEventManager tem = StartWithTemplates(out flight);
+		TemplateEvent delayed = tem.AddTemplateEvent();
+		delayed.delay = 0.5f;
+		delayed.linkedEvents = new TemplateEvent[] { flight };
+		Frames(1);
+
+		delayed.StartEvent(new object[] { false, null });
+		Frames(10);
+		Assert.True(delayed.IsActive());
+		Frames(20);
+		Assert.False(delayed.IsActive());
+		Assert.False(flight.IsActive());
+
+		delayed.StartEvent();
+		Frames(30);
+		Assert.True(flight.IsActive());
+		Frames(200);
+		Assert.Equal("Camera Orbit 2", k.cameraManager.GetCurrentCamera().name);
+
+		Key(KeyCode.Alpha1);
+		SceneDemoManager demo = tem.gameObject.AddComponent<SceneDemoManager>();
+		demo.templateEventManager = tem;
+		demo.startEvent = tem.buttons[0];
+		demo.waitInterval = 1f;
+		Input.QueueMouseMove(new Vector2(200f, 200f), 0);
+		Frames(30);
+		Assert.Equal("tour", Current());
+		Frames(30);
+		Assert.Equal("intro", Current());
+		Input.QueueMouseMove(new Vector2(210f, 200f), 0);
+		Frames(1);
+		Key(KeyCode.Alpha1);
+		Frames(30);
+		Assert.Equal("tour", Current());
+		Frames(30);
+		Assert.Equal("intro", Current());
+	}
+
+	/// <summary>
+	/// Job: the scene's animation player, told to play, runs its animation with its narration sound, raising the play
+	/// event that an animation-player template event turns into its linked events (here the camera flight); at the end it pauses.
+	/// </summary>
+	[Fact]
+	public void AnimationPlayerPlaysWithNarrationAndStartsEvents()
+	{
+		kAnimationPlayer player = null;
+		TemplateEventCamera flight;
+		TemplateEventManager tem = StartWithTemplates(out flight, scene =>
+		{
+			GameObject go = new GameObject("Animation Player");
+			go.transform.SetParent(scene.transform, false);
+			AnimationClip clip = new AnimationClip();
+			clip.name = "swing";
+			clip.SetCurve(string.Empty, typeof(Transform), "localPosition.x", AnimationCurve.Linear(0f, 0f, 2f, 5f));
+			Animation animation = go.AddComponent<Animation>();
+			animation.AddClip(clip, "swing");
+			animation.clip = clip;
+			AudioSource narration = go.AddComponent<AudioSource>();
+			narration.clip = AudioClip.Create("narration", 44100 * 2, 1, 44100, false, false);
+			player = go.AddComponent<kAnimationPlayer>();
+			AnimationListItem item = new AnimationListItem();
+			item.autoplay = false;
+			item.animations = new Animation[] { animation };
+			item.sounds = new AudioSource[] { narration };
+			player.animationList = new AnimationListItem[] { item };
+		});
+		GameObject onPlayObject = new GameObject("on play");
+		onPlayObject.transform.SetParent(tem.transform, false);
+		TemplateEventAnimationPlayer onPlay = onPlayObject.AddComponent<TemplateEventAnimationPlayer>();
+		onPlay.linkedEvents = new TemplateEvent[] { flight };
+		Frames(5);
+		Assert.True(onPlay.IsActive());
+		Assert.False(flight.IsActive());
+		Assert.Equal(2f, player.GetLength());
+		Assert.False(player.IsPlaying());
+
+		player.gameObject.SendMessage("Play");
+		Frames(25);
+		Assert.True(player.IsPlaying());
+		Assert.True(player.GetComponent<AudioSource>().isPlaying);
+		Assert.InRange(player.GetTime(), 0.4f, 0.6f);
+		Assert.True(flight.IsActive());
+		Frames(100);
+		Assert.False(player.IsPlaying());
+		Assert.Equal("Camera Orbit 2", k.cameraManager.GetCurrentCamera().name);
+	}
+}
