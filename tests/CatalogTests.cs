@@ -461,9 +461,9 @@ public class CatalogTests : IDisposable
 	/// Runs frames until the condition holds (at most 20 s of wall time), 5 ms apart, so the simulated
 	/// clock (20 ms a frame) does not run far ahead of the real network.
 	/// </summary>
-	bool RunUntil(Func<bool> done, double seconds = 20)
+	bool RunUntil(Func<bool> done)
 	{
-		DateTime end = DateTime.UtcNow.AddSeconds(seconds);
+		DateTime end = DateTime.UtcNow.AddSeconds(20);
 		while (DateTime.UtcNow < end)
 		{
 			EngineLoop.RunFrame();

@@ -135,10 +135,24 @@ public class Menu3DTests
 	/// The start, then the 3D menu's content as its scene holds it: the menu data, the manager with its tile prototypes,
 	/// one wall of two rows on a closed rail around the menu camera, and the image scene that flies forward.
 	/// </summary>
+	/// <summary>The menu's image directory (relative: under the data source's address).</summary>
+	private static string imageDirectory = "images_high";
+
 	internal static Menu3DManager BuildWall()
 	{
 		TextTests.Start();
 		RenderPlayerMenuDataManager menuData = BuildMenuDataInScene();
+		// Generate also loads each project's image from the editor's asset folder, which this checkout lacks; here the
+		// scene's projects hold no image and wait for theirs (priority 0).
+		for (int i = 0; i < 600 && System.Array.Exists(menuData.projects, p => p.imageState == RenderPlayerMenuProjectDataImageState.Downloading); i++)
+		{
+			EngineLoop.RunFrame();
+		}
+		foreach (RenderPlayerMenuProjectData p in menuData.projects)
+		{
+			p.imageState = RenderPlayerMenuProjectDataImageState.None;
+			p.imageLoadingPriority = 0;
+		}
 
 		EngineLoop.Suspend();
 		GameObject root = Child(null, "3dmenu");
@@ -152,7 +166,7 @@ public class Menu3DTests
 		manager.renderPlayerMenuDataManager = menuData;
 		manager.data.settings.imagePreviewPrototype = preview;
 		manager.data.settings.missingImage = new Texture2D(2, 2);
-		manager.data.settings.sceneImageDir = "images_high";
+		manager.data.settings.sceneImageDir = imageDirectory;
 
 		Menu3DImage imageScene = Child(root, "imageScene").AddComponent<Menu3DImage>();
 		imageScene.imagePlane = Plane(imageScene.gameObject, "imagePlane");
@@ -226,6 +240,8 @@ public class Menu3DTests
 		}
 		wall.sceneData.createWall = true;
 		EngineLoop.RunFrame();
+		// A saved menu has its wall when it wakes, and links each project to its previews then.
+		manager.BuildProjectDataImagePreviewLinks();
 		EngineLoop.RunFrame();
 		return manager;
 	}
@@ -377,5 +393,32 @@ public class Menu3DTests
 		Assert.True(title.width > 0f);
 		Click(new Vector3(title.center.x, Screen.height - title.center.y, 0f));
 		Assert.Equal("nat/water/p2", OpenedScene());
+	}
+
+	[Fact]
+	public void PreviewImagesNearTheCameraAreLoadedFromTheImageFolder()
+	{
+		// The images, named by project id, in a local folder the menu's image directory points at.
+		string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "j2-menu3d-images");
+		System.IO.Directory.CreateDirectory(folder);
+		foreach (string id in new[] { "p1", "p2", "p3" })
+		{
+			System.IO.File.WriteAllBytes(System.IO.Path.Combine(folder, id + ".jpg"), new Texture2D(16, 9).EncodeToPNG());
+		}
+		imageDirectory = "file://" + folder.Replace('\\', '/');
+		try
+		{
+			Menu3DManager manager = BuildWall();
+			Frames(120);
+			RenderPlayerMenuProjectData p1 = manager.renderPlayerMenuDataManager.GetProject("p1");
+			Assert.Equal(RenderPlayerMenuProjectDataImageState.Done, p1.imageState);
+			Assert.Equal(16, p1.image.width);
+			Menu3DImageBase preview = manager.mainWall.rows[0].imageObjects[0];
+			Assert.Same(p1.image, preview.GetTexture());
+		}
+		finally
+		{
+			imageDirectory = "images_high";
+		}
 	}
 }

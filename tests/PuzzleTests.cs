@@ -179,7 +179,7 @@ public class PuzzleTests
 		string target = logic.combinationData[logic.combinationData.Length - 1].name;
 		Assert.Matches("^[0-5]{9}$", target);
 		Assert.NotNull(window.image);
-		Assert.Equal("000000000", editor.GetCurrentCombination().Length == 9 ? CurrentTable(editor) : "");
+		Assert.Equal("000000000", CurrentTable(editor));
 
 		// Building the target's mirror image counts as right (after a second).
 		string built = logic.QuadMirror(target);

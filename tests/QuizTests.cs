@@ -296,36 +296,37 @@ public class QuizTests
 	}
 
 	[Fact]
-	public void QuizFromTheStartAnswersByClickWithFeedback()
+	public void FeedbackWindowQuizShowsTheRatingThenNext()
 	{
 		LogicScene scene = new LogicScene(QuizXml);
 		WindowQuiz window = scene.Child("windowQuiz").AddComponent<WindowQuiz>();
 		GameObject quizObject = scene.Child("quiz");
 		LogicQuiz quiz = quizObject.AddComponent<LogicQuiz>();
 		quiz.windowQuiz = window;
-		quiz.feedback = quizObject.AddComponent<FeedbackWindowQuiz>();
+		FeedbackWindowQuiz feedback = quizObject.AddComponent<FeedbackWindowQuiz>();
+		quiz.feedback = feedback;
 		LogicControl control = scene.AddControl("0,0", quiz);
 		scene.Load();
 		control.DoStartQueue();
-		// The window fades in and sizes itself to its content first.
-		LogicScene.Frames(30);
+		LogicScene.Frames(2);
 		Assert.Equal(QuizButtonState.Waiting, window.GetButtonState());
 
-		// The window draws the question and its answers; a click on the right one marks it right.
-		Drawn(window.GetRawQuestion());
-		Vector2 right = Drawn("R");
-		Input.QueueMouseMove(right);
-		Input.QueueMouseButton(0, true, 1);
-		Input.QueueMouseButton(0, false, 2);
-		LogicScene.Frames(4);
-		Assert.Equal(1f, control.scores.scoreRight);
-		Assert.Equal(QuizButtonState.Correct, window.GetButtonState());
-		Assert.Equal(window.GetCorrectAnswers()[0], window.GetClickedAnswer());
-
-		// After the feedback's wait the Next state shows; the queue moves on by itself after a right answer.
-		LogicScene.Frames((int)((((FeedbackWindowQuiz)quiz.feedback).waitingTime + control.autoContinueTime) / 0.02f) + 5);
+		// A wrong pick shows Wrong, then after waitingTime the Next button, and the queue waits for it.
+		Answer(window, false);
+		Assert.Equal(QuizButtonState.Wrong, window.GetButtonState());
+		LogicScene.Frames((int)(feedback.waitingTime / 0.02f) + 5);
+		Assert.Equal(QuizButtonState.Next, window.GetButtonState());
+		LogicScene.Frames(150);
+		Assert.Equal(0, control.scores.current);
+		k.events.DoCustomEvent("OnQuizNextClicked", new object[1]);
+		LogicScene.Frames(2);
 		Assert.Equal(1, control.scores.current);
 		Assert.Equal(QuizButtonState.Waiting, window.GetButtonState());
+
+		// A right pick shows Correct.
+		Answer(window, true);
+		Assert.Equal(QuizButtonState.Correct, window.GetButtonState());
+		Assert.Equal(window.GetCorrectAnswers()[0], window.GetClickedAnswer());
 		Assert.Empty(scene.Errors());
 	}
 
