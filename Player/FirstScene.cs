@@ -112,6 +112,10 @@ namespace Player
 			loaderCamera.AddComponent<kCameraFixed>();
 
 			EngineLoop.CreatePrefab(kConstants.FPS_CLICK_ARROW_PREFAB, kConstants.FPS_CLICK_ARROW_OBJECT).AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
+			// The first-person camera's auto walk icon (a renderer under the walker) and its two materials.
+			EngineLoop.CreatePrefab("Prefabs/Auto Walk Icon/Auto Walk Icon", "Auto Walk Icon").AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
+			Asset("Materials/Auto Walk Icon Enabled", new Material((Shader)null));
+			Asset("Materials/Auto Walk Icon Disabled", new Material((Shader)null));
 			EngineLoop.CreatePrefab(kConstants.TEXT2D_PREFAB_SELECTION, kConstants.TEXT2D_OBJECT_SELECTION).AddComponent<GUITexture>();
 
 			GameObject vr = EngineLoop.CreatePrefab(kConstants.VR_UI_PREFAB, "VR_UI");
@@ -121,6 +125,12 @@ namespace Player
 			Asset(kConstants.SKIN_GUI_SKINS + "/" + prefix + kConstants.SKIN_SKINNAME_LTR, DevelopmentSkin());
 			Asset(kConstants.SKIN_GUI_SKINS + "/" + prefix + kConstants.SKIN_SKINNAME_RTL, DevelopmentSkin());
 			Asset(kConstants.SKIN_TESTMODE, new GUISkin());
+			foreach (string state in new string[] { kConstants.QUIZ_BUTTON_TEXTURE_CORRECT, kConstants.QUIZ_BUTTON_TEXTURE_NEXT, kConstants.QUIZ_BUTTON_TEXTURE_WAITING, kConstants.QUIZ_BUTTON_TEXTURE_WRONG, kConstants.QUIZ_BUTTON_TEXTURE_RESTART })
+			{
+				string button = kConstants.SKIN_GUI_MISC + "/" + prefix + kConstants.QUIZ_BUTTON_TEXTURE_PREFIX + " " + state;
+				Asset(button, new Texture2D(40, 40));
+				Asset(button + " RTL", new Texture2D(40, 40));
+			}
 			Asset(kConstants.SKIN_FONTS + "/" + prefix + kConstants.SKIN_FONTNAME_REGULAR, new Font());
 			Asset(kConstants.SKIN_FONTS + "/" + prefix + kConstants.SKIN_FONTNAME_BOLD, new Font());
 			Asset(kConstants.CONTRAST_MATERIAL, new Material((Shader)null));
@@ -130,8 +140,13 @@ namespace Player
 			}
 
 			GameObject joystick = EngineLoop.CreatePrefab(kConstants.JOYSTICK_PREFAB, kConstants.JOYSTICK_OBJECT);
-			Child(joystick, kConstants.JOYSTICK_STICK_OBJECT).AddComponent<GUITexture>();
-			Child(joystick, kConstants.JOYSTICK_BACKGROUND_OBJECT).AddComponent<GUITexture>();
+			// The joystick's textures are sized by their pixel insets alone (a zero scale).
+			foreach (string part in new string[] { kConstants.JOYSTICK_STICK_OBJECT, kConstants.JOYSTICK_BACKGROUND_OBJECT })
+			{
+				GameObject texture = Child(joystick, part);
+				texture.transform.localScale = Vector3.zero;
+				texture.AddComponent<GUITexture>();
+			}
 		}
 
 		/// <summary>RENDERPLAYER_MANAGER: the shell's components, its InternalData holding the service settings.</summary>
@@ -334,7 +349,8 @@ namespace Player
 			{
 				styles.Add(Style(bar, 0f, 32f));
 			}
-			foreach (string icon in new string[] { "Tool Bar Button", "Tool Bar Title Icon", "Tool Bar Title Icon Exit", "Menu Button" })
+			foreach (string icon in new string[] { "Tool Bar Button", "Tool Bar Title Icon", "Tool Bar Title Icon Exit", "Menu Button",
+				"Tool Bar Button Back", "Tool Bar Button Back Inactive", "Tool Bar Button Forward", "Tool Bar Button Forward Inactive" })
 			{
 				styles.Add(Style(icon, 32f, 32f));
 			}
@@ -343,6 +359,11 @@ namespace Player
 			styles.Add(Style("Window Header", 0f, 24f));
 			styles.Add(Style("Window Dialog Separator Horizontal", 0f, 2f));
 			styles.Add(Style("Window Dialog Separator Vertical", 2f, 0f));
+			// A quiz window's footer (where it keeps its state button), its answer rows and its restart button.
+			styles.Add(Style("Window Footer Quiz", 0f, 40f));
+			styles.Add(Style("Quiz State Button", 40f, 40f));
+			styles.Add(Style("Quiz Game Button", 0f, 32f));
+			styles.Add(Style("Evaluate Button Restart", 0f, 32f));
 			styles.Add(Style(kConstants.PAGE_STYLE_LIGHT, 300f, 0f));
 			styles.Add(Style(kConstants.PAGE_STYLE_DARK, 300f, 0f));
 			styles.Add(Style("Popup Menu", 200f, 0f));

@@ -281,4 +281,144 @@ public class CameraTests
 		Frames(32);
 		Assert.True(walker.position.x < start.x - 1f, "stepped to " + walker.position);
 	}
+
+	/// <summary>A look-around viewpoint of the scene: a free-view camera at a fixed spot, its look up and down limited to 20 degrees.</summary>
+	private static GameObject Lookout()
+	{
+		GameObject scene = new GameObject("lookScene");
+		GameObject eye = new GameObject("Camera Free");
+		eye.transform.SetParent(scene.transform, false);
+		eye.transform.localPosition = new Vector3(0f, 1.7f, 30f);
+		eye.AddComponent<Camera>();
+		kCameraFreeview camera = eye.AddComponent<kCameraFreeview>();
+		camera.lookMinimumY = -20f;
+		camera.lookMaximumY = 20f;
+		GameObject target = new GameObject("lookTarget");
+		target.transform.SetParent(scene.transform, false);
+		target.transform.localPosition = new Vector3(0f, 1.7f, 31f);
+		camera.target = target.transform;
+		Player.FirstScene.SceneValues(scene);
+		return scene;
+	}
+
+	/// <summary>The size of the turn between two angles in degrees (0 to 180).</summary>
+	private static float Turn(float from, float to)
+	{
+		return Mathf.Abs(((to - from) % 360f + 540f) % 360f - 180f);
+	}
+
+	[Fact]
+	public void FreeviewCameraLooksAroundOnADragWithinItsLimitsAndStaysInPlace()
+	{
+		StartPlayer(Lookout);
+		k.cameraManager.Switch("Camera Free");
+		Frames(120);
+		kCameraFreeview free = Assert.IsType<kCameraFreeview>(k.cameraManager.GetCurrentCamera());
+		Vector3 place = free.transform.position;
+		float yaw = free.transform.eulerAngles.y;
+
+		// A sideways drag turns the view around its own spot.
+		Drag(0, new Vector2(400f, 400f), new Vector2(700f, 400f), 20);
+		Frames(120);
+		Assert.True(Turn(yaw, free.transform.eulerAngles.y) > 5f, "yaw " + free.transform.eulerAngles.y);
+		Assert.Equal(place, free.transform.position);
+
+		// A long upward drag tilts the view no further than the 20 degree limit.
+		Drag(0, new Vector2(500f, 100f), new Vector2(500f, 700f), 30);
+		Frames(120);
+		float pitch = Turn(0f, free.transform.eulerAngles.x);
+		Assert.True(pitch > 5f && pitch <= 20.5f, "pitch " + pitch);
+	}
+
+	/// <summary>A flight: a rig whose legacy animation carries an animated camera 10 units sideways in 2 seconds, past a fixed target.</summary>
+	private static GameObject Flight()
+	{
+		GameObject scene = new GameObject("flightScene");
+		GameObject rig = new GameObject("rig");
+		rig.transform.SetParent(scene.transform, false);
+		rig.transform.localPosition = new Vector3(0f, 5f, 40f);
+		AnimationClip clip = new AnimationClip();
+		clip.name = "fly";
+		clip.legacy = true;
+		clip.SetCurve(string.Empty, typeof(Transform), "localPosition.x", AnimationCurve.Linear(0f, 0f, 2f, 10f));
+		Animation animation = rig.AddComponent<Animation>();
+		animation.clip = clip;
+		GameObject eye = new GameObject("Camera Fly");
+		eye.transform.SetParent(rig.transform, false);
+		eye.AddComponent<Camera>();
+		kCameraAnimated camera = eye.AddComponent<kCameraAnimated>();
+		GameObject target = new GameObject("flyTarget");
+		target.transform.SetParent(scene.transform, false);
+		target.transform.localPosition = new Vector3(5f, 0f, 50f);
+		camera.target = target.transform;
+		Player.FirstScene.SceneValues(scene);
+		return scene;
+	}
+
+	[Fact]
+	public void AnimatedCameraRidesItsAnimationLookingAtItsTarget()
+	{
+		StartPlayer(Flight);
+		k.cameraManager.Switch("Camera Fly");
+		Frames(120);
+		kCameraAnimated fly = Assert.IsType<kCameraAnimated>(k.cameraManager.GetCurrentCamera());
+		Transform target = fly.target;
+		GameObject.Find("rig").GetComponent<Animation>().Play("fly");
+
+		// Halfway through the flight and at its end the camera is where the animation put it, and faces the target.
+		Frames(50);
+		Assert.Equal(5f, fly.transform.position.x, 0);
+		Assert.True(Vector3.Angle(fly.transform.forward, target.position - fly.transform.position) < 0.5f);
+		Frames(60);
+		Assert.Equal(10f, fly.transform.position.x, 1);
+		Assert.True(Vector3.Angle(fly.transform.forward, target.position - fly.transform.position) < 0.5f);
+
+		// A drag does not steer it.
+		Vector3 place = fly.transform.position;
+		Drag(0, new Vector2(400f, 400f), new Vector2(700f, 400f), 20);
+		Assert.Equal(place, fly.transform.position);
+	}
+
+	[Fact]
+	public void FirstPersonCameraWalksToAClickedFloorPointUnderTheArrow()
+	{
+		StartPlayer(Walker);
+		Transform walker = GameObject.Find("walker").transform;
+		kCameraFirstPerson camera = GameObject.Find("Camera Walk").GetComponent<kCameraFirstPerson>();
+		camera.clickSettings.floorLayer = 1;
+		k.cameraManager.Switch("Camera Walk");
+		Frames(120);
+		Assert.Same(camera, k.cameraManager.GetCurrentCamera());
+
+		// A click on the floor 8 units ahead (the pointer resting there first): the arrow stands there and the walker heads straight to it.
+		Vector3 spot = new Vector3(0f, 0f, 28f);
+		Vector3 screen = camera.GetComponent<Camera>().WorldToScreenPoint(spot);
+		Input.QueueMouseMove(new Vector2(screen.x, screen.y));
+		Frames(1);
+		StartTests.Click(screen.x, screen.y);
+		Frames(2);
+		GameObject arrow = k.fpsClickArrow.GetObject();
+		Assert.True(arrow.activeSelf);
+		Assert.True(Mathf.Abs(arrow.transform.position.z - spot.z) < 0.5f, "arrow at " + arrow.transform.position);
+		// The walk ends once the walker is within the trigger distance of the spot.
+		Frames(400);
+		Assert.InRange(walker.position.z, spot.z - camera.clickSettings.triggerDistance - 0.5f, spot.z - 1f);
+		Assert.Equal(0f, walker.position.x, 1);
+	}
+
+	[Fact]
+	public void DraggingAlongTheZoomBarZoomsWithoutTurning()
+	{
+		StartPlayer();
+		kCameraOrbit orbit = Assert.IsType<kCameraOrbit>(k.cameraManager.GetCurrentCamera());
+		float distance = Distance(orbit);
+		Quaternion rotation = orbit.transform.rotation;
+
+		// A vertical drag on the left edge bar moves the camera along its view and shows the bar; the view does not turn.
+		Drag(0, new Vector2(4f, 300f), new Vector2(4f, 500f), 20);
+		Frames(60);
+		Assert.True(Math.Abs(Distance(orbit) - distance) > 0.5f, "distance " + distance + " -> " + Distance(orbit));
+		Assert.True(Quaternion.Angle(rotation, orbit.transform.rotation) < 0.5f);
+		Assert.True(k.zoomBar.enabled);
+	}
 }

@@ -214,4 +214,83 @@ public class PuzzleTests
 		Assert.False(logic.CombinationIsValid("123451999"));
 		Object.DestroyImmediate(logic.gameObject);
 	}
+
+	/// <summary>A pan of the scale: a flat collider that the drop's downward ray finds.</summary>
+	private static ScalePositionHandler Pan(LogicScene scene, string name, Vector3 place)
+	{
+		GameObject pan = scene.Child(name);
+		pan.transform.position = place;
+		pan.AddComponent<BoxCollider>().size = new Vector3(1.5f, 0.1f, 0.5f);
+		return pan.AddComponent<ScalePositionHandler>();
+	}
+
+	[Fact]
+	public void ScaleWeighsEqualPansAndRatesTheOddWeightDroppedAsAnswer()
+	{
+		LogicScene scene = new LogicScene("<scale cim=\"Scale\"><texts restart=\"Again\" measure1=\"Weighed \" measure2=\" times\" flawless=\"Flawless\" wrong=\"Wrong\" good=\"Good\" lucky=\"Lucky\"/><item nolang_feladat_id=\"HeavyOnly\" feladat=\"Find the heavy one\"/></scale>");
+		Transform cam = scene.camera.transform;
+		Vector3 right = Vector3.Cross(Vector3.up, cam.forward).normalized;
+		Vector3 ahead = Vector3.Cross(right, Vector3.up);
+		Vector3 centre = cam.position + ahead * 10f;
+		LogicScale logic = scene.Child("scale").AddComponent<LogicScale>();
+		logic.windowQuiz = scene.Child("windowQuizScale").AddComponent<WindowQuizScale>();
+		logic.windowQuiz.Reset();
+		logic.windowEvaluate = scene.Child("windowEvaluateScale").AddComponent<WindowEvaluateScale>();
+		logic.windowEvaluate.xmlChildIndex = 0;
+		// The upright plane the dragged weight follows, on a layer of its own.
+		logic.hitplane = scene.Child("hitplane");
+		logic.hitplane.layer = 9;
+		logic.hitplane.transform.position = centre;
+		logic.hitplane.transform.rotation = Quaternion.LookRotation(ahead);
+		logic.hitplane.AddComponent<BoxCollider>().size = new Vector3(100f, 100f, 0.01f);
+		logic.placingPositionLeft = Pan(scene, "left", centre - right * 3f);
+		logic.placingPositionRight = Pan(scene, "right", centre + right * 3f);
+		logic.placingPositionDone = Pan(scene, "done", centre + Vector3.up * 2.5f);
+		GameObject start = LogicScene.Box("measure", centre - Vector3.up * 4f);
+		start.transform.SetParent(logic.transform);
+		logic.scaleStartClicks = new Collider[] { start.GetComponent<Collider>() };
+		logic.scaleAnim = scene.Child("beam").AddComponent<Animation>();
+		logic.stanchionAnim = scene.Child("stanchion").AddComponent<Animation>();
+		logic.scaleMoveCenter = new AnimationClip();
+		logic.scaleMoveLeft = new AnimationClip();
+		logic.scaleMoveRight = new AnimationClip();
+		logic.stanchionAnimClip = new AnimationClip();
+		logic.stanchionAnimReset = new AnimationClip();
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject weight = LogicScene.Box("weight" + i, centre + right * (i - 1) * 2f - Vector3.up * 2f);
+			weight.transform.SetParent(logic.transform);
+			weight.AddComponent<ScaleWeightHandler>();
+		}
+		LogicControl control = scene.AddControl("0", logic);
+		scene.Load();
+		control.DoStartQueue();
+		LogicScene.Frames(60);
+		Assert.Equal("Find the heavy one", logic.windowQuiz.GetRawQuestion());
+		ScaleWeightHandler heavy = System.Array.Find(logic.weights, w => w.weightType == LogicScaleWeightType.Heavy);
+		ScaleWeightHandler normal = System.Array.Find(logic.weights, w => w.weightType == LogicScaleWeightType.Normal);
+		Vector3 over = Vector3.up * 0.6f;
+
+		// One weight dragged onto the left pan only: the pans differ in count, so the measure click counts nothing.
+		scene.DragTo(normal.transform.position, logic.placingPositionLeft.transform.position + over, 30);
+		LogicScene.Frames(30);
+		Assert.Equal(new[] { normal }, logic.placingPositionLeft.placedWeights);
+		scene.ClickAt(start.transform.position);
+		Assert.False(logic.canMeasure);
+		Assert.Equal(0, control.scores.current);
+
+		// The heavy one on the right: one weighing is counted and the beam tips right.
+		scene.DragTo(heavy.transform.position, logic.placingPositionRight.transform.position + over, 30);
+		LogicScene.Frames(30);
+		Assert.True(logic.canMeasure);
+		scene.ClickAt(start.transform.position);
+		LogicScene.Frames(20);
+		Assert.Equal(1, control.scores.current);
+		Assert.Same(logic.scaleMoveRight, logic.scaleAnim.clip);
+
+		// Dropping the heavy weight on the answer pan after one weighing (fewer than three) rates as lucky.
+		scene.DragTo(heavy.transform.position, logic.placingPositionDone.transform.position + over, 30);
+		Assert.Equal(LogicScaleGameResult.Lucky, ((WindowEvaluateScale)logic.windowEvaluate).result);
+		Assert.Empty(scene.Errors());
+	}
 }

@@ -147,6 +147,8 @@ public class QuizTests
 	private static LogicQuiz BuildQuiz(LogicScene scene, string queue, out WindowQuiz window)
 	{
 		window = scene.Child("windowQuiz").AddComponent<WindowQuiz>();
+		// The values the editor gives the window when it is added to a scene (a quiz window with a footer).
+		window.Reset();
 		LogicQuiz quiz = scene.Child("quiz").AddComponent<LogicQuiz>();
 		quiz.windowQuiz = window;
 		scene.AddControl(queue, quiz);
@@ -158,7 +160,13 @@ public class QuizTests
 	private static void Answer(WindowQuiz window, bool right)
 	{
 		LogicScene.Frames(30);
-		Vector2 at = Drawn(right ? "R" : "w");
+		Click(right ? "R" : "w");
+	}
+
+	/// <summary>Clicks the control with that text (or "[image name]") drawn in the last frame.</summary>
+	private static void Click(string text)
+	{
+		Vector2 at = Drawn(text);
 		Input.QueueMouseMove(at);
 		Input.QueueMouseButton(0, true, 1);
 		Input.QueueMouseButton(0, false, 2);
@@ -211,8 +219,8 @@ public class QuizTests
 		Assert.False(quiz.IsActive());
 		Assert.Equal(2f, control.scores.scoreRight);
 
-		// The evaluation's restart button (OnEvaluateRestartClicked) starts the queue again from nothing.
-		k.events.DoCustomEvent("OnEvaluateRestartClicked", new object[1]);
+		// The footer's restart button starts the queue again from nothing.
+		Click("[(" + kConstants.SKIN_DEFAULT_ID + ") GUI Quiz State Button Restart]");
 		LogicScene.Frames(3);
 		Assert.True(quiz.IsActive());
 		Assert.Equal(0f, control.scores.scoreRight);
@@ -300,6 +308,7 @@ public class QuizTests
 	{
 		LogicScene scene = new LogicScene(QuizXml);
 		WindowQuiz window = scene.Child("windowQuiz").AddComponent<WindowQuiz>();
+		window.Reset();
 		GameObject quizObject = scene.Child("quiz");
 		LogicQuiz quiz = quizObject.AddComponent<LogicQuiz>();
 		quiz.windowQuiz = window;
@@ -318,7 +327,7 @@ public class QuizTests
 		Assert.Equal(QuizButtonState.Next, window.GetButtonState());
 		LogicScene.Frames(150);
 		Assert.Equal(0, control.scores.current);
-		k.events.DoCustomEvent("OnQuizNextClicked", new object[1]);
+		Click("[(" + kConstants.SKIN_DEFAULT_ID + ") GUI Quiz State Button Next]");
 		LogicScene.Frames(2);
 		Assert.Equal(1, control.scores.current);
 		Assert.Equal(QuizButtonState.Waiting, window.GetButtonState());

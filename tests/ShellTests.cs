@@ -326,6 +326,18 @@ public class ShellTests
 			StartTests.RunUntil(() => window.enabled && HasControl("OK"), 900);
 			Assert.Equal("errorProxyAuthenticationRequired", RenderPlayer.renderPlayer.bundleLoadFailedDisplay.errorId);
 			Assert.Equal(3, GUIUtility.LastFrameControls.Count(c => c.kind == "TextField" || c.kind == "PasswordField"));
+			// Once the window has opened, a click on the user name field gives it the focus, and it takes typed text.
+			for (int i = 0; i < 30; i++)
+			{
+				EngineLoop.RunFrame();
+			}
+			Rect field = GUIUtility.LastFrameControls.Where(c => c.kind == "TextField").ElementAt(1).rect;
+			Input.QueueMouseMove(new Vector2(field.center.x, Screen.height - field.center.y));
+			Input.QueueMouseButton(0, true, 1);
+			Input.QueueMouseButton(0, false, 2);
+			Input.QueueText("user", 4);
+			StartTests.RunUntil(() => HasControl("user"), 20);
+			Assert.Contains(GUIUtility.LastFrameControls, c => c.kind == "TextField(focused)" && c.text == "user");
 
 			// The host sends the proxy settings: saved (Base64) and used by the downloads.
 			host.SendMessage("SetRenderPlayerProxySettings", "{\"server\":\"127.0.0.1:3128\",\"username\":\"user\",\"password\":\"secret\"}");

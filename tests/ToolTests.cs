@@ -593,4 +593,54 @@ public class ToolTests
 		Assert.Equal((int)size.x, image.width);
 		Assert.Equal((int)size.y, image.height);
 	}
+
+	[Fact]
+	public void GiveTaskWindowSendsThePlaceExerciseWithAScreenshotToTheHost()
+	{
+		TemplateEventCamera flight;
+		TemplateEventTests.StartWithTemplates(out flight);
+		TextTests.RegisterLabelAssets();
+		TextTests.Labels("Heart", "Lung", "Liver");
+		// The service's export items with their texts and skin icons (the start's data has none).
+		kData.service["windowExerciseExportItems"] = LitJson.JsonMapper.ToObject("{\"Choice\":{\"order\":0,\"visible\":true},\"Place\":{\"order\":1,\"visible\":true},\"Quiz\":{\"order\":2,\"visible\":true}}");
+		kData.language.service["windows"]["exerciseExportItems"] = LitJson.JsonMapper.ToObject("{\"title\":\"Give a task\",\"buttonGenerate\":\"Generate\",\"items\":{\"Choice\":{\"text\":\"Choose\"},\"Place\":{\"text\":\"Place\"},\"Quiz\":{\"text\":\"Quiz\"}}}");
+		foreach (string id in new[] { "Choice", "Place", "Quiz" })
+		{
+			Resources.Registered[kSkinManager.skin.prefix + kConstants.EE_IMAGE_PREFIX + " " + id + " Active"] = new Texture2D(16, 16);
+			Resources.Registered[kSkinManager.skin.prefix + kConstants.EE_IMAGE_PREFIX + " " + id + " Inactive"] = new Texture2D(16, 16);
+		}
+		WindowExerciseExport window = k.windowExerciseExport;
+		window.CreateExerciseExportItems();
+		window.UpdateTexts();
+
+		// The add-task icon opens the window; with labels in view the first type is chosen, and Quiz (no default quiz) is hidden.
+		k.controlBar.ClickOnIcon(new ControlIconStruct(kConstants.CI_TYPE_ADDTASK, ControlIconStyle.AddTask, 998, true, false));
+		Frames(60);
+		Assert.True(window.enabled);
+		Assert.Equal(ExerciseExportType.Choice, window.GetSelectedType());
+		Assert.False(Array.Find(window.exerciseExportItems, i => i.type == ExerciseExportType.Quiz).visible);
+
+		// Place, then Generate: the exercise (brackets swapped, Base64) and a PNG of the screen go to the host.
+		kLog.log.Clear();
+		Vector2 place = StartTests.Control("Place");
+		StartTests.Click(place.x, place.y);
+		Assert.Equal(ExerciseExportType.Place, window.GetSelectedType());
+		Vector2 generate = StartTests.Control("Generate");
+		StartTests.Click(generate.x, generate.y);
+		StartTests.RunUntil(() => HostMessages().Exists(m => m.Contains("OnExerciseDrop")), 400);
+		LitJson.JsonData drop = LitJson.JsonMapper.ToObject(HostMessages().Find(m => m.Contains("OnExerciseDrop")))["OnExerciseDrop"];
+		Assert.Equal("matching", (string)drop["exerciseType"]);
+		Assert.True(new Texture2D(2, 2).LoadImage(Convert.FromBase64String((string)drop["imageData"])));
+		LitJson.JsonData exercise = LitJson.JsonMapper.ToObject(kConverter.SwapBrackets(System.Text.Encoding.UTF8.GetString(Convert.FromBase64String((string)drop["stateData"]))));
+		Assert.Equal(3, (int)exercise["num_of_answers"]);
+		List<string> answers = new List<string>();
+		for (int i = 0; i < 3; i++)
+		{
+			answers.Add((string)exercise["answer_" + i]["text"]);
+			double x = Convert.ToDouble(exercise["answer_" + i]["pinx1"].ToString(), System.Globalization.CultureInfo.InvariantCulture);
+			Assert.True(x > 0 && x < 1, "pin inside the screen: " + x);
+		}
+		answers.Sort();
+		Assert.Equal(new[] { "Heart", "Liver", "Lung" }, answers);
+	}
 }

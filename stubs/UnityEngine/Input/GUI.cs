@@ -520,12 +520,14 @@ namespace UnityEngine
 			windows.Add(state);
 			GUIClip.Push(clientRect, Vector2.zero);
 			GUILayoutUtility.BeginWindow(id, clientRect, style);
+			int ids = GUIUtility.BeginWindowIds(id);
 			try
 			{
 				func(id);
 			}
 			finally
 			{
+				GUIUtility.EndWindowIds(ids);
 				GUILayoutUtility.EndWindow();
 				GUIClip.Pop();
 				windows.RemoveAt(windows.Count - 1);

@@ -11,6 +11,9 @@ namespace UnityEngine
 		private static readonly List<GUILayoutGroup> roots = new List<GUILayoutGroup>();
 		private static readonly List<GUILayoutGroup> stack = new List<GUILayoutGroup>();
 		private static readonly Dictionary<int, GUILayoutGroup> windowRoots = new Dictionary<int, GUILayoutGroup>();
+		private static readonly Dictionary<int, List<GUILayoutGroup>> windowAreas = new Dictionary<int, List<GUILayoutGroup>>();
+		private static readonly Stack<KeyValuePair<List<GUILayoutGroup>, int>> outerAreas = new Stack<KeyValuePair<List<GUILayoutGroup>, int>>();
+		private static List<GUILayoutGroup> areas = roots;
 		private static int rootCursor;
 		private static Rect lastRect = dummyRect;
 
@@ -29,6 +32,7 @@ namespace UnityEngine
 		{
 			roots.Clear();
 			windowRoots.Clear();
+			windowAreas.Clear();
 		}
 
 		/// <summary>After the Layout pass: places every root (the screen's and each area's and window's).</summary>
@@ -36,6 +40,10 @@ namespace UnityEngine
 		{
 			List<GUILayoutGroup> all = new List<GUILayoutGroup>(roots);
 			all.AddRange(windowRoots.Values);
+			foreach (List<GUILayoutGroup> list in windowAreas.Values)
+			{
+				all.AddRange(list);
+			}
 			foreach (GUILayoutGroup root in all)
 			{
 				root.CalcWidth();
@@ -50,6 +58,8 @@ namespace UnityEngine
 		internal static void BeginPass()
 		{
 			stack.Clear();
+			outerAreas.Clear();
+			areas = roots;
 			rootCursor = 0;
 			lastRect = dummyRect;
 			stack.Add(NextRoot(false, GUIStyle.none));
@@ -65,20 +75,20 @@ namespace UnityEngine
 		private static GUILayoutGroup NextRoot(bool fixedRect, GUIStyle style)
 		{
 			GUILayoutGroup root;
-			if (IsLayout || rootCursor >= roots.Count)
+			if (IsLayout || rootCursor >= areas.Count)
 			{
 				root = new GUILayoutGroup(style, null);
 				root.fixedRect = fixedRect;
 				root.resetCoords = true;
 				if (IsLayout)
 				{
-					roots.Add(root);
+					areas.Add(root);
 				}
-				rootCursor = roots.Count;
+				rootCursor = areas.Count;
 			}
 			else
 			{
-				root = roots[rootCursor++];
+				root = areas[rootCursor++];
 			}
 			root.cursor = 0;
 			return root;
@@ -122,11 +132,30 @@ namespace UnityEngine
 			}
 			root.cursor = 0;
 			stack.Add(root);
+			// The areas inside the window are the window's own, in the order its function opens them.
+			List<GUILayoutGroup> own;
+			if (!windowAreas.TryGetValue(id, out own))
+			{
+				own = new List<GUILayoutGroup>();
+				if (IsLayout)
+				{
+					windowAreas[id] = own;
+				}
+			}
+			outerAreas.Push(new KeyValuePair<List<GUILayoutGroup>, int>(areas, rootCursor));
+			areas = own;
+			rootCursor = 0;
 		}
 
 		internal static void EndWindow()
 		{
 			EndFixedRoot();
+			if (outerAreas.Count > 0)
+			{
+				KeyValuePair<List<GUILayoutGroup>, int> outer = outerAreas.Pop();
+				areas = outer.Key;
+				rootCursor = outer.Value;
+			}
 		}
 
 		/// <summary>Opens a row or column (or a scroll view's column) inside the current group.</summary>

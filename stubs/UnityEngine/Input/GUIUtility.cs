@@ -49,6 +49,22 @@ namespace UnityEngine
 			return id;
 		}
 
+		/// <summary>
+		/// Starts a window's own run of control ids, the same in every pass whether its function runs at once (input events)
+		/// or after the OnGUI code (Layout, Repaint), so a field keeps its focus; returns the run to go back to.
+		/// </summary>
+		internal static int BeginWindowIds(int windowId)
+		{
+			int saved = nextId;
+			nextId = 0x40000000 + (windowId & 0xFFFF) * 0x4000;
+			return saved;
+		}
+
+		internal static void EndWindowIds(int saved)
+		{
+			nextId = saved;
+		}
+
 		/// <summary>Scales the GUI matrix around a pivot (a point of the current group, taken without the matrix, as the engine does).</summary>
 		public static void ScaleAroundPivot(Vector2 scale, Vector2 pivotPoint)
 		{
