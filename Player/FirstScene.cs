@@ -116,6 +116,12 @@ namespace Player
 			EngineLoop.CreatePrefab("Prefabs/Auto Walk Icon/Auto Walk Icon", "Auto Walk Icon").AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
 			Asset("Materials/Auto Walk Icon Enabled", new Material((Shader)null));
 			Asset("Materials/Auto Walk Icon Disabled", new Material((Shader)null));
+			// The sound player's lead animation: one clip, which the player gives the length of its sounds.
+			Animation lead = EngineLoop.CreatePrefab(kConstants.SOUND_PLAYER_LEAD_AMIMATION_PREFAB, kConstants.SOUND_PLAYER_LEAD_AMIMATION_OBJECT).AddComponent<Animation>();
+			AnimationClip leadClip = new AnimationClip();
+			leadClip.name = "lead";
+			lead.AddClip(leadClip, leadClip.name);
+			lead.clip = leadClip;
 			EngineLoop.CreatePrefab(kConstants.TEXT2D_PREFAB_SELECTION, kConstants.TEXT2D_OBJECT_SELECTION).AddComponent<GUITexture>();
 
 			GameObject vr = EngineLoop.CreatePrefab(kConstants.VR_UI_PREFAB, "VR_UI");
@@ -130,6 +136,12 @@ namespace Player
 				string button = kConstants.SKIN_GUI_MISC + "/" + prefix + kConstants.QUIZ_BUTTON_TEXTURE_PREFIX + " " + state;
 				Asset(button, new Texture2D(40, 40));
 				Asset(button + " RTL", new Texture2D(40, 40));
+			}
+			// The exercise export window's item icons, one pair for each item of the service's windowExerciseExportItems.
+			foreach (string item in new string[] { kConstants.EE_ID_1, kConstants.EE_ID_2, kConstants.EE_ID_7 })
+			{
+				Asset(prefix + kConstants.EE_IMAGE_PREFIX + " " + item + " Active", new Texture2D(16, 16));
+				Asset(prefix + kConstants.EE_IMAGE_PREFIX + " " + item + " Inactive", new Texture2D(16, 16));
 			}
 			Asset(kConstants.SKIN_FONTS + "/" + prefix + kConstants.SKIN_FONTNAME_REGULAR, new Font());
 			Asset(kConstants.SKIN_FONTS + "/" + prefix + kConstants.SKIN_FONTNAME_BOLD, new Font());

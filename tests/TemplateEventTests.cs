@@ -254,4 +254,100 @@ public class TemplateEventTests
 		Assert.False(player.IsPlaying());
 		Assert.Equal("Camera Orbit 2", k.cameraManager.GetCurrentCamera().name);
 	}
+
+	/// <summary>
+	/// Job: the narration phase manager, its phases read by the start from config/narrationphasemanager.xml, follows
+	/// the animation player's narration time: a 1 s phase stretched onto 3 s of animation, the rest (3 s) onto the last 1 s.
+	/// </summary>
+	[Fact]
+	public void NarrationPhasesDriveTheAnimationWithTheNarrationTime()
+	{
+		kAnimationPlayer player = null;
+		NarrationPhaseManager phases = null;
+		Animation scenery = null;
+		TemplateEventCamera flight;
+		StartWithTemplates(out flight, scene =>
+		{
+			GameObject go = new GameObject("Animation Player");
+			go.transform.SetParent(scene.transform, false);
+			Animation animation = go.AddComponent<Animation>();
+			animation.AddClip(Clip("narrated", 4f), "narrated");
+			animation.clip = animation.GetClip("narrated");
+			AudioSource narration = go.AddComponent<AudioSource>();
+			narration.clip = AudioClip.Create("narration", 44100 * 4, 1, 44100, false, false);
+			player = go.AddComponent<kAnimationPlayer>();
+			AnimationListItem item = new AnimationListItem();
+			item.autoplay = false;
+			item.animations = new Animation[] { animation };
+			item.sounds = new AudioSource[] { narration };
+			player.animationList = new AnimationListItem[] { item };
+			GameObject moving = new GameObject("Scenery");
+			moving.transform.SetParent(scene.transform, false);
+			scenery = moving.AddComponent<Animation>();
+			scenery.AddClip(Clip("scenery", 4f), "scenery");
+			scenery.clip = scenery.GetClip("scenery");
+			GameObject manager = new GameObject("Narration Phases");
+			manager.transform.SetParent(GameObject.Find("templateManager").transform, false);
+			phases = manager.AddComponent<NarrationPhaseManager>();
+			phases.dummyAnimation = manager.AddComponent<Animation>();
+			phases.animations = new Animation[] { scenery };
+			phases.phaseArray = new float[] { 0f, 3f };
+		});
+		Frames(5);
+		Assert.Equal("en", phases.languageData[phases.GetCurrentLanguageIndex()].name);
+		Assert.Equal(3f, phases.languageData[0].phaseData[0].speed, 3);
+		player.gameObject.SendMessage("Play");
+		Frames(15);
+		Assert.True(scenery.isPlaying);
+		Assert.InRange(scenery["scenery"].time, player.GetTime() * 3f - 0.1f, player.GetTime() * 3f);
+		Frames(100);
+		Assert.InRange(player.GetTime(), 1.5f, 4f);
+		Assert.InRange(scenery["scenery"].time, 3f + (player.GetTime() - 1.1f) / 3f, 3f + (player.GetTime() - 1f) / 3f);
+	}
+
+	private static AnimationClip Clip(string name, float length)
+	{
+		AnimationClip clip = new AnimationClip();
+		clip.name = name;
+		clip.SetCurve(string.Empty, typeof(Transform), "localPosition.x", AnimationCurve.Linear(0f, 0f, length, 5f));
+		return clip;
+	}
+
+	/// <summary>Job: the scene's sound player, told by messages to take its second item and play, plays that item's sound alone over its length, then stops.</summary>
+	[Fact]
+	public void SoundPlayerPlaysTheChosenItemByMessage()
+	{
+		kSoundPlayer player = null;
+		AudioSource[] sounds = new AudioSource[2];
+		TemplateEventCamera flight;
+		StartWithTemplates(out flight, scene =>
+		{
+			GameObject go = new GameObject("Sound Player");
+			go.transform.SetParent(scene.transform, false);
+			player = go.AddComponent<kSoundPlayer>();
+			player.soundList = new SoundListItem[2];
+			for (int i = 0; i < 2; i++)
+			{
+				GameObject sound = new GameObject("sound " + i);
+				sound.transform.SetParent(go.transform, false);
+				sounds[i] = sound.AddComponent<AudioSource>();
+				sounds[i].clip = AudioClip.Create("sound " + i, 44100 * (i + 1), 1, 44100, false, false);
+				player.soundList[i] = new SoundListItem();
+				player.soundList[i].autoplay = false;
+				player.soundList[i].sounds = new AudioSource[] { sounds[i] };
+			}
+		});
+		player.gameObject.SendMessage("SetSoundIndex", new object[] { 1 });
+		Frames(2);
+		Assert.Equal(2f, player.GetLength());
+		player.gameObject.SendMessage("Play");
+		Frames(25);
+		Assert.True(player.IsPlaying());
+		Assert.True(sounds[1].isPlaying);
+		Assert.False(sounds[0].isPlaying);
+		Assert.InRange(player.GetTime(), 0.4f, 0.6f);
+		Frames(100);
+		Assert.False(player.IsPlaying());
+		Assert.False(sounds[1].isPlaying);
+	}
 }

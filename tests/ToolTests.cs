@@ -601,20 +601,10 @@ public class ToolTests
 		TemplateEventTests.StartWithTemplates(out flight);
 		TextTests.RegisterLabelAssets();
 		TextTests.Labels("Heart", "Lung", "Liver");
-		// The service's export items with their texts and skin icons (the start's data has none).
-		kData.service["windowExerciseExportItems"] = LitJson.JsonMapper.ToObject("{\"Choice\":{\"order\":0,\"visible\":true},\"Place\":{\"order\":1,\"visible\":true},\"Quiz\":{\"order\":2,\"visible\":true}}");
-		kData.language.service["windows"]["exerciseExportItems"] = LitJson.JsonMapper.ToObject("{\"title\":\"Give a task\",\"buttonGenerate\":\"Generate\",\"items\":{\"Choice\":{\"text\":\"Choose\"},\"Place\":{\"text\":\"Place\"},\"Quiz\":{\"text\":\"Quiz\"}}}");
-		foreach (string id in new[] { "Choice", "Place", "Quiz" })
-		{
-			Resources.Registered[kSkinManager.skin.prefix + kConstants.EE_IMAGE_PREFIX + " " + id + " Active"] = new Texture2D(16, 16);
-			Resources.Registered[kSkinManager.skin.prefix + kConstants.EE_IMAGE_PREFIX + " " + id + " Inactive"] = new Texture2D(16, 16);
-		}
 		WindowExerciseExport window = k.windowExerciseExport;
-		window.CreateExerciseExportItems();
-		window.UpdateTexts();
 
-		// The add-task icon opens the window; with labels in view the first type is chosen, and Quiz (no default quiz) is hidden.
-		k.controlBar.ClickOnIcon(new ControlIconStruct(kConstants.CI_TYPE_ADDTASK, ControlIconStyle.AddTask, 998, true, false));
+		// The add-task icon (the start's settings turn exercises on) opens the window; with labels in view the first type is chosen, and Quiz (no default quiz) is hidden.
+		k.controlBar.ClickOnIcon(kConstants.CI_TYPE_ADDTASK);
 		Frames(60);
 		Assert.True(window.enabled);
 		Assert.Equal(ExerciseExportType.Choice, window.GetSelectedType());

@@ -795,9 +795,9 @@ public class NarrationPhaseManager : MonoBehaviour
 						var phaseNode = languageNode.children[j] as XMLNode;
 						
 						// Missing or unparsable attributes leave the existing value unchanged.
-						if (!string.IsNullOrEmpty (phaseNode.attributes["from"])) float.TryParse (phaseNode.attributes["from"] + string.Empty, out languageData[index].phaseData[j].from);
-						if (!string.IsNullOrEmpty (phaseNode.attributes["skip"])) languageData[index].phaseData[j].skip = phaseNode.attributes["skip"] == "1";
-						if (!string.IsNullOrEmpty (phaseNode.attributes["type"])) {
+						if (phaseNode.HasAttribute ("from") && !string.IsNullOrEmpty (phaseNode.attributes["from"])) float.TryParse (phaseNode.attributes["from"] + string.Empty, out languageData[index].phaseData[j].from);
+						if (phaseNode.HasAttribute ("skip") && !string.IsNullOrEmpty (phaseNode.attributes["skip"])) languageData[index].phaseData[j].skip = phaseNode.attributes["skip"] == "1";
+						if (phaseNode.HasAttribute ("type") && !string.IsNullOrEmpty (phaseNode.attributes["type"])) {
 							var segmentType = phaseNode.attributes["type"] as string;
 							
 							if (segmentType.ToLower () == "stretch") languageData[index].phaseData[j].segmentType = NarrationPhaseSegmentType.Stretch;
