@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Net;
-using System.Text;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -35,57 +33,6 @@ internal static class GameScene
 			EngineLoop.RunFrame();
 		}
 		Assert.True(kGlobals.sceneStarted);
-	}
-
-	/// <summary>
-	/// A small web server on 127.0.0.1 (a free port) that answers every request with the body and records the paths
-	/// and the request bodies; it stops when disposed.
-	/// </summary>
-	internal sealed class LocalServer : IDisposable
-	{
-		private readonly HttpListener listener = new HttpListener();
-		internal readonly List<string> Paths = new List<string>();
-		internal readonly List<string> Bodies = new List<string>();
-		internal readonly string BaseUrl;
-
-		internal LocalServer(string body)
-		{
-			System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			BaseUrl = "http://127.0.0.1:" + port;
-			listener.Prefixes.Add(BaseUrl + "/");
-			listener.Start();
-			new Thread(() =>
-			{
-				try
-				{
-					while (listener.IsListening)
-					{
-						HttpListenerContext context = listener.GetContext();
-						string request = new System.IO.StreamReader(context.Request.InputStream).ReadToEnd();
-						lock (Paths)
-						{
-							Paths.Add(context.Request.Url.AbsolutePath);
-							Bodies.Add(request);
-						}
-						byte[] bytes = Encoding.UTF8.GetBytes(body);
-						context.Response.ContentType = "application/json";
-						context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-						context.Response.Close();
-					}
-				}
-				catch (Exception)
-				{
-				}
-			}) { IsBackground = true }.Start();
-		}
-
-		public void Dispose()
-		{
-			listener.Close();
-		}
 	}
 
 	/// <summary>Runs frames until the condition holds, sleeping a little between them for the background fetches (at most about ten seconds).</summary>
@@ -376,9 +323,10 @@ public class GameTests : IDisposable
 	public void AdventCalendarKeepsEveryTileShutOutsideItsDecember()
 	{
 		GameScene.Start();
-		using (GameScene.LocalServer server = new GameScene.LocalServer("{\"date\":\"" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "\"}"))
+		using (LocalServer server = new LocalServer())
 		{
-			kData.service[kConstants.JSON_SETTINGS_ID]["baseUrl"] = server.BaseUrl;
+			server.Answer(kConstants.GALVODEX_DATE_TIME_API_URL, "{\"date\":\"" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "\"}");
+			kData.service[kConstants.JSON_SETTINGS_ID]["baseUrl"] = server.url;
 			GameObject calendar = GameScene.Inactive("adventCalendar", Vector3.zero);
 			LogicAdventCalendar logic = calendar.AddComponent<LogicAdventCalendar>();
 			logic.days = new LogicAdventCalendarDayData[3];
@@ -394,10 +342,7 @@ public class GameTests : IDisposable
 			}
 			calendar.SetActive(true);
 			GameScene.FramesUntil(() => !logic.days[2].dayObject.activeSelf);
-			lock (server.Paths)
-			{
-				Assert.Contains(kConstants.GALVODEX_DATE_TIME_API_URL, server.Paths);
-			}
+			Assert.Contains("GET " + kConstants.GALVODEX_DATE_TIME_API_URL, server.Requests());
 			foreach (LogicAdventCalendarDayData day in logic.days)
 			{
 				Assert.False(day.active);

@@ -90,11 +90,12 @@ public class MediaWindowTests : IDisposable
 	public void TextLayoutToolUploadsItsLayoutToTheConfiguredServer()
 	{
 		GameScene.Start();
-		using (GameScene.LocalServer server = new GameScene.LocalServer("ok"))
+		using (LocalServer server = new LocalServer())
 		{
+			server.Answer("/m3d/text_structure_manager_update.php", "ok");
 			GameObject toolObject = GameScene.Inactive("TextStructureManager", Vector3.zero);
 			TextStructureManager tool = toolObject.AddComponent<TextStructureManager>();
-			typeof(TextStructureManager).GetField("webServerAddress", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(tool, server.BaseUrl + "/m3d");
+			typeof(TextStructureManager).GetField("webServerAddress", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(tool, server.url + "/m3d");
 			toolObject.SetActive(true);
 			GameScene.Frames(2);
 			Assert.Single(tool.scenes);
@@ -104,13 +105,13 @@ public class MediaWindowTests : IDisposable
 			Input.QueueMouseMove(new Vector2(100f, Screen.height - (kScreen.rect.top + 5f)));
 			Input.QueueMouseButton(0, true, 1);
 			Input.QueueMouseButton(0, false, 2);
-			GameScene.FramesUntil(() => { lock (server.Paths) { return server.Paths.Count > 0; } });
-			lock (server.Paths)
+			GameScene.FramesUntil(() => server.Requests().Count > 0);
+			Assert.Equal(new string[] { "POST /m3d/text_structure_manager_update.php" }, server.Requests().ToArray());
+			lock (server.requests)
 			{
-				Assert.Equal(new string[] { "/m3d/text_structure_manager_update.php" }, server.Paths.ToArray());
-				Assert.Contains("unity_deviceId=device_", server.Bodies[0]);
-				Assert.Contains("unity_json=", server.Bodies[0]);
-				Assert.Contains(Uri.EscapeDataString(tool.scenes[0].id), server.Bodies[0]);
+				Assert.Contains("unity_deviceId=device_", server.bodies[0]);
+				Assert.Contains("unity_json=", server.bodies[0]);
+				Assert.Contains(Uri.EscapeDataString(tool.scenes[0].id), server.bodies[0]);
 			}
 		}
 	}
