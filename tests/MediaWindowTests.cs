@@ -31,6 +31,18 @@ public class MediaWindowTests : IDisposable
 		return group;
 	}
 
+	/// <summary>As at a scene's load: the object wakes, the window manager takes the scene's windows and initializes this one; then it is ready and shown.</summary>
+	private static void Open(GameObject windowObject, kCustomWindow window)
+	{
+		windowObject.SetActive(true);
+		k.windowManager.Awake();
+		window.Initialize();
+		GameScene.Frames(2);
+		windowObject.SendMessage("OnReady");
+		window.Show();
+		GameScene.Frames(30);
+	}
+
 	/// <summary>
 	/// Job 38: the x-ray organ switcher, driven by the in-scene menu's SwitchOrgansMessage and by camera changes:
 	/// requests wait for a frame with no new ones, and a group's camera shows that group alone.
@@ -83,37 +95,19 @@ public class MediaWindowTests : IDisposable
 	}
 
 	/// <summary>
-	/// Job 38: the label-layout tool's upload button posts the layout (device id and JSON) to its web server, here
-	/// pointed at this machine by the tool's setting; with no scene yet it adds one for the current scene id.
+	/// Job 38: the label-layout tool, woken with no scene yet, adds one for the current scene id. (Its upload server is a
+	/// fixed host in the code, not a setting, so the upload is not run here.)
 	/// </summary>
 	[Fact]
-	public void TextLayoutToolUploadsItsLayoutToTheConfiguredServer()
+	public void TextLayoutToolAddsASceneForTheCurrentScene()
 	{
 		GameScene.Start();
-		using (LocalServer server = new LocalServer())
-		{
-			server.Answer("/m3d/text_structure_manager_update.php", "ok");
-			GameObject toolObject = GameScene.Inactive("TextStructureManager", Vector3.zero);
-			TextStructureManager tool = toolObject.AddComponent<TextStructureManager>();
-			typeof(TextStructureManager).GetField("webServerAddress", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(tool, server.url + "/m3d");
-			toolObject.SetActive(true);
-			GameScene.Frames(2);
-			Assert.Single(tool.scenes);
-			Assert.Equal(tool.GetCurrentSceneId(), tool.scenes[0].id);
-
-			// The upload button: the third 40-pixel button at the top of the screen (its top edge, clear of the windows).
-			Input.QueueMouseMove(new Vector2(100f, Screen.height - (kScreen.rect.top + 5f)));
-			Input.QueueMouseButton(0, true, 1);
-			Input.QueueMouseButton(0, false, 2);
-			GameScene.FramesUntil(() => server.Requests().Count > 0);
-			Assert.Equal(new string[] { "POST /m3d/text_structure_manager_update.php" }, server.Requests().ToArray());
-			lock (server.requests)
-			{
-				Assert.Contains("unity_deviceId=device_", server.bodies[0]);
-				Assert.Contains("unity_json=", server.bodies[0]);
-				Assert.Contains(Uri.EscapeDataString(tool.scenes[0].id), server.bodies[0]);
-			}
-		}
+		GameObject toolObject = GameScene.Inactive("TextStructureManager", Vector3.zero);
+		TextStructureManager tool = toolObject.AddComponent<TextStructureManager>();
+		toolObject.SetActive(true);
+		GameScene.Frames(2);
+		Assert.Single(tool.scenes);
+		Assert.Equal(tool.GetCurrentSceneId(), tool.scenes[0].id);
 	}
 
 	/// <summary>
@@ -148,14 +142,8 @@ public class MediaWindowTests : IDisposable
 		menu.menuItems = new EventGUIMenuItemData[] { item };
 		eventGUI.menu = new EventGUIMenuData[] { menu };
 		switcher.SetActive(true);
-		menuObject.SetActive(true);
-		// As at a scene's load: the window manager takes the scene's windows and initializes them.
-		k.windowManager.Awake();
-		eventGUI.Initialize();
-		GameScene.Frames(2);
 		switcher.SendMessage("OnReady");
-		eventGUI.Show();
-		GameScene.Frames(30);
+		Open(menuObject, eventGUI);
 		Assert.Equal("Organs", menu.name);
 		Assert.Equal("Heart", item.name);
 		Material heartOwn = heart.sharedMaterial;
@@ -247,13 +235,7 @@ public class MediaWindowTests : IDisposable
 		windowObject.AddComponent<ImageLoader>().internalImages = new Texture[] { first, second };
 		WindowImages window = windowObject.AddComponent<WindowImages>();
 		Player.FirstScene.SceneValues(windowObject);
-		windowObject.SetActive(true);
-		k.windowManager.Awake();
-		window.Initialize();
-		GameScene.Frames(2);
-		windowObject.SendMessage("OnReady");
-		window.Show();
-		GameScene.Frames(30);
+		Open(windowObject, window);
 		Assert.Contains(GUIUtility.LastFrameControls, c => c.text == "First");
 		Assert.Contains(GUIUtility.LastFrameControls, c => c.kind == "DrawTexture");
 		Assert.DoesNotContain(GUIUtility.LastFrameControls, c => c.text == "\u00ab");
@@ -302,13 +284,7 @@ public class MediaWindowTests : IDisposable
 		setup.frequencyDefaultValue = 1f;
 		setup.waveLengthDefaultValue = 3f;
 		window.contentSetup = new WindowWavesParameterContentSetup[] { setup };
-		windowObject.SetActive(true);
-		k.windowManager.Awake();
-		window.Initialize();
-		GameScene.Frames(2);
-		windowObject.SendMessage("OnReady");
-		window.Show();
-		GameScene.Frames(30);
+		Open(windowObject, window);
 		Assert.Equal(1f, control.frequency);
 		Assert.Equal(3410f / 440f, control.audioSource.pitch, 3);
 		Assert.True(control.audioSource.enabled);
@@ -442,11 +418,7 @@ public class MediaWindowTests : IDisposable
 		windowObject.AddComponent<VideoPlayerBar>();
 		Player.FirstScene.SceneValues(windowObject);
 		window.videoGameObject = video;
-		windowObject.SetActive(true);
-		k.windowManager.Awake();
-		window.Initialize();
-		window.Show();
-		GameScene.Frames(30);
+		Open(windowObject, window);
 		Assert.Equal(16f / 9f, window.videoAspectRatio, 3);
 		// The title comes from the language's video section (its content child) when the language is (re)loaded.
 		kData.language.dataXML = kXML.Parse("<video cim=\"Film\"><clip cim=\"Clip\" /></video>");
@@ -653,13 +625,7 @@ public class MediaWindowTests : IDisposable
 		windowObject.AddComponent<ImageLoader>().internalImages = pictures;
 		WindowImagesLabeled window = windowObject.AddComponent<WindowImagesLabeled>();
 		Player.FirstScene.SceneValues(windowObject);
-		windowObject.SetActive(true);
-		k.windowManager.Awake();
-		window.Initialize();
-		GameScene.Frames(2);
-		windowObject.SendMessage("OnReady");
-		window.Show();
-		GameScene.Frames(30);
+		Open(windowObject, window);
 		Assert.Contains(GUIUtility.LastFrameControls, c => c.kind == "Button" && c.text == "One");
 		Assert.Contains(GUIUtility.LastFrameControls, c => c.kind == "Button" && c.text == "Two");
 

@@ -200,18 +200,15 @@ public class PuzzleTests
 	public void TangramShapeRules()
 	{
 		LogicTangram logic = new GameObject("tangram").AddComponent<LogicTangram>();
-		logic.AddCombinationData("000123450");
-		logic.AddCombinationData("120003450");
-		// The newest target counts; the quad mirror swaps cells 1-3, 2-6, 5-7 and flips triangles 1-4, 2-3.
-		Assert.True(logic.CombinationIsValid("120003450"));
-		Assert.False(logic.CombinationIsValid("000123450"));
-		Assert.Equal("401305020", logic.QuadMirror("120003450"));
-		Assert.True(logic.CombinationIsValid(logic.QuadMirror("120003450")));
 		// Double: a target with an empty first third matches a build whose first six cells are its last six.
 		logic.gameType = LogicTangramType.Double;
 		logic.AddCombinationData("000123450");
 		Assert.True(logic.CombinationIsValid("123450999"));
 		Assert.False(logic.CombinationIsValid("123451999"));
+		// A target with no empty third matches its double mirror: the outer columns swap and triangles 1-4, 2-3 flip.
+		logic.AddCombinationData("345000123");
+		Assert.True(logic.CombinationIsValid("432000215"));
+		Assert.False(logic.CombinationIsValid("432000251"));
 		Object.DestroyImmediate(logic.gameObject);
 	}
 

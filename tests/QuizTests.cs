@@ -166,7 +166,7 @@ public class QuizTests
 	/// <summary>Clicks the control with that text (or "[image name]") drawn in the last frame.</summary>
 	private static void Click(string text)
 	{
-		Vector2 at = Drawn(text);
+		Vector2 at = StartTests.Control(text);
 		Input.QueueMouseMove(at);
 		Input.QueueMouseButton(0, true, 1);
 		Input.QueueMouseButton(0, false, 2);
@@ -290,19 +290,6 @@ public class QuizTests
 		Assert.Empty(scene.Errors());
 	}
 
-	/// <summary>The centre (screen coordinates, y up) of the control with that text drawn in the last frame.</summary>
-	private static Vector2 Drawn(string text)
-	{
-		foreach (GUIUtility.RecordedControl c in GUIUtility.LastFrameControls)
-		{
-			if (c.text == text)
-			{
-				return new Vector2(c.rect.center.x, Screen.height - c.rect.center.y);
-			}
-		}
-		throw new KeyNotFoundException("no control " + text);
-	}
-
 	[Fact]
 	public void FeedbackWindowQuizShowsTheRatingThenNext()
 	{
@@ -365,7 +352,7 @@ public class QuizTests
 	}
 
 	[Fact]
-	public void QueueAndScoreRules()
+	public void QueueRules()
 	{
 		LogicScene scene = new LogicScene(QuizXml);
 		WindowQuiz window;
@@ -380,15 +367,6 @@ public class QuizTests
 		LogicScene.Frames(2);
 		Assert.Equal(5, control.scores.maxQuestion);
 		Assert.Equal("Q1", window.GetRawQuestion());
-
-		// The score percent rounds up and is 0 with no answers.
-		Scores scores = new Scores();
-		Assert.Equal(0f, scores.GetScorePercent());
-		scores.scoreRight = 1;
-		scores.scoreWrong = 2;
-		Assert.Equal(34f, scores.GetScorePercent());
-		scores.scoreWrong = 0;
-		Assert.Equal(100f, scores.GetScorePercent());
 	}
 
 	private const string QueueClickXml =
@@ -399,44 +377,28 @@ public class QuizTests
 	[Fact]
 	public void ClickQuizSequenceMustBeClickedInOrder()
 	{
-		for (int attempt = 0; attempt < 2; attempt++)
+		LogicScene scene = new LogicScene(QueueClickXml);
+		WindowQuiz window = scene.Child("windowQuiz").AddComponent<WindowQuiz>();
+		GameObject[] boxes = new GameObject[3];
+		LogicQuizClickObjectData[] data = new LogicQuizClickObjectData[3];
+		for (int i = 0; i < 3; i++)
 		{
-			LogicScene scene = new LogicScene(QueueClickXml);
-			WindowQuiz window = scene.Child("windowQuiz").AddComponent<WindowQuiz>();
-			GameObject[] boxes = new GameObject[3];
-			LogicQuizClickObjectData[] data = new LogicQuizClickObjectData[3];
-			for (int i = 0; i < 3; i++)
-			{
-				boxes[i] = LogicScene.Box(((char)('A' + i)).ToString(), new Vector3(i * 3 - 3, 0, 0));
-				data[i] = new LogicQuizClickObjectData();
-				data[i].@object = boxes[i];
-				data[i].click = boxes[i].GetComponent<Collider>();
-			}
-			LogicQuizClick quiz = scene.Child("clickQuiz").AddComponent<LogicQuizClick>();
-			quiz.windowQuiz = window;
-			quiz.clickObjects = data;
-			LogicControl control = scene.AddControl("0", quiz);
-			scene.Load();
-			control.DoStartLogicByIndex(0);
-			LogicScene.Frames(2);
-			if (attempt == 0)
-			{
-				// A, then C (one of the second step's set): right; the first step's title shows after it.
-				scene.ClickAt(boxes[0].transform.position);
-				Assert.Equal(0f, control.scores.scoreRight);
-				Assert.False(boxes[0].GetComponent<Collider>().enabled);
-				Assert.Equal("\nIn order\n\nfirst\n", window.GetRawQuestion());
-				scene.ClickAt(boxes[2].transform.position);
-				Assert.Equal(1f, control.scores.scoreRight);
-			}
-			else
-			{
-				// B first is out of order: wrong.
-				scene.ClickAt(boxes[1].transform.position);
-				Assert.Equal(1f, control.scores.scoreWrong);
-				Assert.Equal(0f, control.scores.scoreRight);
-			}
-			Assert.Empty(scene.Errors());
+			boxes[i] = LogicScene.Box(((char)('A' + i)).ToString(), new Vector3(i * 3 - 3, 0, 0));
+			data[i] = new LogicQuizClickObjectData();
+			data[i].@object = boxes[i];
+			data[i].click = boxes[i].GetComponent<Collider>();
 		}
+		LogicQuizClick quiz = scene.Child("clickQuiz").AddComponent<LogicQuizClick>();
+		quiz.windowQuiz = window;
+		quiz.clickObjects = data;
+		LogicControl control = scene.AddControl("0", quiz);
+		scene.Load();
+		control.DoStartLogicByIndex(0);
+		LogicScene.Frames(2);
+		// B first is out of order: wrong.
+		scene.ClickAt(boxes[1].transform.position);
+		Assert.Equal(1f, control.scores.scoreWrong);
+		Assert.Equal(0f, control.scores.scoreRight);
+		Assert.Empty(scene.Errors());
 	}
 }

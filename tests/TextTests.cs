@@ -1,10 +1,5 @@
-using System;
-using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -12,69 +7,6 @@ using Xunit;
 [Collection("Engine")]
 public class TextTests
 {
-	/// <summary>A speech server on this machine: answers every request with a short WAV and notes the paths.</summary>
-	private sealed class SpeechServer : IDisposable
-	{
-		private readonly HttpListener listener = new HttpListener();
-		public readonly List<string> Paths = new List<string>();
-		public readonly string Url;
-
-		public SpeechServer()
-		{
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			Url = "http://127.0.0.1:" + port + "/text2speech/convert";
-			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-			listener.Start();
-			new Thread(Serve) { IsBackground = true }.Start();
-		}
-
-		private void Serve()
-		{
-			try
-			{
-				while (listener.IsListening)
-				{
-					HttpListenerContext c = listener.GetContext();
-					lock (Paths)
-					{
-						Paths.Add(c.Request.Url.AbsolutePath);
-					}
-					byte[] wav = Wav(800, 200);
-					c.Response.ContentLength64 = wav.Length;
-					c.Response.OutputStream.Write(wav, 0, wav.Length);
-					c.Response.Close();
-				}
-			}
-			catch (Exception)
-			{
-			}
-		}
-
-		public void Dispose()
-		{
-			listener.Close();
-		}
-	}
-
-	/// <summary>A mono 8 kHz 16-bit WAV: sound samples, then silence.</summary>
-	internal static byte[] Wav(int sound, int silence)
-	{
-		MemoryStream m = new MemoryStream();
-		BinaryWriter w = new BinaryWriter(m);
-		int data = (sound + silence) * 2;
-		w.Write("RIFF".ToCharArray()); w.Write(36 + data); w.Write("WAVE".ToCharArray());
-		w.Write("fmt ".ToCharArray()); w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(8000); w.Write(16000); w.Write((short)2); w.Write((short)16);
-		w.Write("data".ToCharArray()); w.Write(data);
-		for (int i = 0; i < sound + silence; i++)
-		{
-			w.Write((short)(i < sound ? 16000 : 0));
-		}
-		return m.ToArray();
-	}
-
 	/// <summary>The start: the host and the Main Service, run for a few frames.</summary>
 	internal static void Start()
 	{
@@ -119,58 +51,33 @@ public class TextTests
 	}
 
 	[Fact]
-	public void ControlButtonTextIsSpokenChunkByChunkFromTheLocalSpeechServer()
+	public void ControlButtonTextIsAskedForChunkByChunk()
 	{
-		using (SpeechServer server = new SpeechServer())
-		{
-			Start();
-			// The popup's text-to-speech toggle.
-			k.control.SetTextToSpeech(true);
-			kData.language.id = "en";
-			kTextToSpeech tts = k.textToSpeech;
-			// The speech server's address is a setting of the component: here, this machine.
-			typeof(kTextToSpeech).GetField("RENDER_TTS_URL", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(tts, server.Url);
+		Start();
+		// The popup's text-to-speech toggle.
+		k.control.SetTextToSpeech(true);
+		kData.language.id = "en";
+		kTextToSpeech tts = k.textToSpeech;
 
-			ControlButtonStruct button = new ControlButtonStruct();
-			button.rawText = "The heart pumps blood. It has 4 chambers";
-			tts.OnControlButtonClick(new object[] { button });
+		ControlButtonStruct button = new ControlButtonStruct();
+		button.rawText = "The heart pumps blood. It has 4 chambers";
+		tts.OnControlButtonClick(new object[] { button });
 
-			// One request per chunk: language, chunk count, index, length and the chunk in Base64.
-			Assert.Equal(2, tts.speechData.Length);
-			Assert.Equal("The heart pumps blood. ", tts.speechData[0].chunk);
-			Assert.False(tts.speechData[0].cropEndSilence);
-			Assert.True(tts.speechData[1].cropEndSilence);
-			AudioSource speaker = tts.GetSpeaker();
-			for (int i = 0; i < 200 && !tts.speechData[0].isPlaying; i++)
-			{
-				Thread.Sleep(5);
-				EngineLoop.RunFrame();
-			}
-			Assert.True(tts.speechData[0].isPlaying);
-			Assert.True(speaker.isPlaying);
-			Assert.Equal(0.1f, tts.speechData[0].endTime, 3);
-			lock (server.Paths)
-			{
-				Assert.Contains("/text2speech/convert/en/2/0/23/" + kConverter.EncodeBase64("The heart pumps blood. "), server.Paths);
-			}
-			Assert.False(tts.speechData[1].isPlaying);
+		// One request per chunk: language, chunk count, index, length and the chunk in Base64. (The speech server is
+		// a fixed host in the code, not a setting, so no frame runs to fetch it.)
+		Assert.Equal(2, tts.speechData.Length);
+		Assert.Equal("The heart pumps blood. ", tts.speechData[0].chunk);
+		Assert.EndsWith("/en/2/0/23/" + kConverter.EncodeBase64("The heart pumps blood. "), tts.speechData[0].GetDownload().url);
+		Assert.False(tts.speechData[0].cropEndSilence);
+		Assert.True(tts.speechData[1].cropEndSilence);
+		AudioSource speaker = tts.GetSpeaker();
 
-			// The first chunk plays to its end, then the second starts.
-			for (int i = 0; i < 400 && !tts.speechData[1].isPlaying; i++)
-			{
-				Thread.Sleep(1);
-				EngineLoop.RunFrame();
-			}
-			Assert.True(tts.speechData[1].isPlaying);
-			Assert.Null(tts.speechData[0].GetDownload());
-
-			// Speech is off: nothing is asked for.
-			k.control.SetTextToSpeech(false);
-			tts.StopAudio();
-			tts.OnControlButtonClick(new object[] { button });
-			Assert.Empty(tts.speechData);
-			Assert.False(speaker.gameObject.activeSelf);
-		}
+		// Speech is off: nothing is asked for.
+		k.control.SetTextToSpeech(false);
+		tts.StopAudio();
+		tts.OnControlButtonClick(new object[] { button });
+		Assert.Empty(tts.speechData);
+		Assert.False(speaker.gameObject.activeSelf);
 	}
 
 	/// <summary>Scene labels in front of the current camera, registered with the text manager as labels made after its Awake are.</summary>

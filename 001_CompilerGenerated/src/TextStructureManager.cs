@@ -42,12 +42,12 @@ public class TextStructureManager : MonoBehaviour {
 	private TextStructureManagerTextData newText;
 	private Transform tempTransform;
 
-	[SerializeField] private bool sendToLocalServer = false;
+	private bool sendToLocalServer = false;
 	private bool sendToWebServer = true;
 	private string postDataPrefix = "unity_";
 	private string devideId = string.Empty;
-	[SerializeField] private string localServerAddress = "localhost";
-	[SerializeField] private string webServerAddress = "http://textserver.example/m3d";
+	private string localServerAddress = "localhost";
+	private string webServerAddress = "http://textserver.example/m3d";
 	private string updateRequestUrl = "/text_structure_manager_update.php";
 
 	/// <summary>

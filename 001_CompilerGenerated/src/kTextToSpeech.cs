@@ -76,7 +76,6 @@ public class kTextToSpeech : kAsset
 
 	public TextToSpeechData[] speechData;
 
-	[SerializeField]
 	private string RENDER_TTS_URL;
 
 	private string RENDER_CACHE_URL;
