@@ -271,8 +271,8 @@ public class TemplateEventTests
 			GameObject go = new GameObject("Animation Player");
 			go.transform.SetParent(scene.transform, false);
 			Animation animation = go.AddComponent<Animation>();
-			animation.AddClip(Clip("narrated", 4f), "narrated");
-			animation.clip = animation.GetClip("narrated");
+			animation.clip = Clip("narrated", 4f);
+			animation.AddClip(animation.clip, "narrated");
 			AudioSource narration = go.AddComponent<AudioSource>();
 			narration.clip = AudioClip.Create("narration", 44100 * 4, 1, 44100, false, false);
 			player = go.AddComponent<kAnimationPlayer>();
@@ -284,8 +284,8 @@ public class TemplateEventTests
 			GameObject moving = new GameObject("Scenery");
 			moving.transform.SetParent(scene.transform, false);
 			scenery = moving.AddComponent<Animation>();
-			scenery.AddClip(Clip("scenery", 4f), "scenery");
-			scenery.clip = scenery.GetClip("scenery");
+			scenery.clip = Clip("scenery", 4f);
+			scenery.AddClip(scenery.clip, "scenery");
 			GameObject manager = new GameObject("Narration Phases");
 			manager.transform.SetParent(GameObject.Find("templateManager").transform, false);
 			phases = manager.AddComponent<NarrationPhaseManager>();

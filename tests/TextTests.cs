@@ -12,7 +12,10 @@ using Xunit;
 [Collection("Engine")]
 public class TextTests
 {
-	/// <summary>A speech server on this machine: answers every request with a short WAV and notes the paths.</summary>
+	/// <summary>
+	/// A speech server on this machine: answers every request with speech.ogg (mono 8 kHz Ogg Vorbis: 0.1 s of a
+	/// 440 Hz tone, then 0.25 s of silence) and notes the paths.
+	/// </summary>
 	private sealed class SpeechServer : IDisposable
 	{
 		private readonly HttpListener listener = new HttpListener();
@@ -42,9 +45,9 @@ public class TextTests
 					{
 						Paths.Add(c.Request.Url.AbsolutePath);
 					}
-					byte[] wav = Wav(800, 200);
-					c.Response.ContentLength64 = wav.Length;
-					c.Response.OutputStream.Write(wav, 0, wav.Length);
+					byte[] ogg = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "speech.ogg"));
+					c.Response.ContentLength64 = ogg.Length;
+					c.Response.OutputStream.Write(ogg, 0, ogg.Length);
 					c.Response.Close();
 				}
 			}
@@ -57,22 +60,6 @@ public class TextTests
 		{
 			listener.Close();
 		}
-	}
-
-	/// <summary>A mono 8 kHz 16-bit WAV: sound samples, then silence.</summary>
-	internal static byte[] Wav(int sound, int silence)
-	{
-		MemoryStream m = new MemoryStream();
-		BinaryWriter w = new BinaryWriter(m);
-		int data = (sound + silence) * 2;
-		w.Write("RIFF".ToCharArray()); w.Write(36 + data); w.Write("WAVE".ToCharArray());
-		w.Write("fmt ".ToCharArray()); w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(8000); w.Write(16000); w.Write((short)2); w.Write((short)16);
-		w.Write("data".ToCharArray()); w.Write(data);
-		for (int i = 0; i < sound + silence; i++)
-		{
-			w.Write((short)(i < sound ? 16000 : 0));
-		}
-		return m.ToArray();
 	}
 
 	/// <summary>The start: the host and the Main Service, run for a few frames.</summary>
@@ -148,7 +135,8 @@ public class TextTests
 			}
 			Assert.True(tts.speechData[0].isPlaying);
 			Assert.True(speaker.isPlaying);
-			Assert.Equal(0.1f, tts.speechData[0].endTime, 3);
+			// The tone's end, found within the coded block after it (Vorbis is lossy), before the 0.35 s clip's end.
+			Assert.InRange(tts.speechData[0].endTime, 0.1f, 0.2f);
 			lock (server.Paths)
 			{
 				Assert.Contains("/text2speech/convert/en/2/0/23/" + kConverter.EncodeBase64("The heart pumps blood. "), server.Paths);

@@ -178,9 +178,10 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>Reachable over the local network while this machine has a network connection (it has no carrier network).</summary>
 		public static NetworkReachability internetReachability
 		{
-			get { return NetworkReachability.ReachableViaLocalAreaNetwork; }
+			get { return System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable() ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable; }
 		}
 
 		public static int targetFrameRate = -1;

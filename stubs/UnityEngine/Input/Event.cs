@@ -83,11 +83,6 @@ namespace UnityEngine
 		/// <summary>Whether Control was held.</summary>
 		public bool control { get; set; }
 
-		public bool isMouse
-		{
-			get { return raw == EventType.MouseDown || raw == EventType.MouseUp || raw == EventType.MouseMove || raw == EventType.MouseDrag || raw == EventType.ContextClick; }
-		}
-
 		/// <summary>Marks the event as handled: its type becomes Used.</summary>
 		public void Use()
 		{

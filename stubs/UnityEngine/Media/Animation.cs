@@ -24,15 +24,6 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// How a state mixes with the others.
-	/// </summary>
-	public enum AnimationBlendMode
-	{
-		Blend = 0,
-		Additive = 1
-	}
-
-	/// <summary>
 	/// When animations run for objects off screen.
 	/// </summary>
 	public enum AnimationCullingType
@@ -93,9 +84,6 @@ namespace UnityEngine
 		/// <summary>The layer; Play stops states of the same layer.</summary>
 		public int layer { get; set; }
 
-		/// <summary>How the state mixes with the others.</summary>
-		public AnimationBlendMode blendMode { get; set; }
-
 		/// <summary>The clip's length in seconds.</summary>
 		public float length
 		{
@@ -107,13 +95,6 @@ namespace UnityEngine
 		{
 			get { return length > 0f ? time / length : 0f; }
 			set { time = value * length; }
-		}
-
-		/// <summary>The speed as a share of the length.</summary>
-		public float normalizedSpeed
-		{
-			get { return length > 0f ? speed / length : 0f; }
-			set { speed = value * length; }
 		}
 
 		/// <summary>The time within the clip that the state shows, by its wrap mode.</summary>
@@ -230,19 +211,6 @@ namespace UnityEngine
 		public void RemoveClip(string clipName)
 		{
 			states.RemoveAll(s => s.name == clipName);
-		}
-
-		/// <summary>Removes every state of that clip.</summary>
-		public void RemoveClip(AnimationClip clip)
-		{
-			states.RemoveAll(s => s.clip == clip);
-		}
-
-		/// <summary>The clip of the state of that name, or null.</summary>
-		public AnimationClip GetClip(string name)
-		{
-			AnimationState state = Find(name);
-			return state != null ? state.clip : null;
 		}
 
 		/// <summary>Whether the state of that name plays.</summary>

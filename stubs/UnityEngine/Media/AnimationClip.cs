@@ -28,18 +28,6 @@ namespace UnityEngine
 
 		/// <summary>The message sent.</summary>
 		public string functionName = "";
-
-		/// <summary>A string argument.</summary>
-		public string stringParameter = "";
-
-		/// <summary>A float argument.</summary>
-		public float floatParameter;
-
-		/// <summary>An int argument.</summary>
-		public int intParameter;
-
-		/// <summary>An object argument.</summary>
-		public Object objectReferenceParameter;
 	}
 
 	/// <summary>

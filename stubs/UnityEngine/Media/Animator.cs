@@ -1,4 +1,4 @@
-// Stand-in for the engine: the Animator keeps its parameters, layer weights and IK goals; there is no state machine and nothing is rendered.
+// Stand-in for the engine: the Animator keeps its parameters and IK goals; there is no controller, so no state machine and no layers, and nothing is rendered.
 using System;
 using System.Collections.Generic;
 
@@ -13,16 +13,6 @@ namespace UnityEngine
 		RightFoot = 1,
 		LeftHand = 2,
 		RightHand = 3
-	}
-
-	/// <summary>
-	/// The controller asset an Animator runs. The asset format is the engine's own, so this stand-in holds
-	/// only its name and clips; its state machine has one layer, the base layer, and no states.
-	/// </summary>
-	public class RuntimeAnimatorController : Object
-	{
-		/// <summary>The clips the controller uses.</summary>
-		public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
 	}
 
 	/// <summary>
@@ -69,8 +59,8 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// The Mecanim animation player. Parameters, layer weights, look-at and IK goals are kept; the
-	/// controller's state machine is not run (its asset cannot be read), so layers stay in their empty state.
+	/// The Mecanim animation player. Parameters, look-at and IK goals are kept; it runs no controller (the
+	/// controller asset is the engine's own and cannot be read), so it has no layers.
 	/// </summary>
 	public sealed class Animator : Behaviour
 	{
@@ -81,31 +71,14 @@ namespace UnityEngine
 		readonly float[] ikRotationWeights = new float[4];
 		readonly Vector3[] ikPositions = new Vector3[4];
 		readonly Quaternion[] ikRotations = { Quaternion.identity, Quaternion.identity, Quaternion.identity, Quaternion.identity };
-		readonly List<float> layerWeights = new List<float>();
-		RuntimeAnimatorController controller;
 
 		/// <summary>Playback speed.</summary>
 		public float speed { get; set; } = 1f;
 
-		/// <summary>The controller; each controller has its base layer.</summary>
-		public RuntimeAnimatorController runtimeAnimatorController
-		{
-			get { return controller; }
-			set
-			{
-				controller = value;
-				layerWeights.Clear();
-				if (value != null)
-				{
-					layerWeights.Add(1f);
-				}
-			}
-		}
-
-		/// <summary>Number of layers of the controller.</summary>
+		/// <summary>Number of layers of the controller (none: there is no controller).</summary>
 		public int layerCount
 		{
-			get { return layerWeights.Count; }
+			get { return 0; }
 		}
 
 		/// <summary>Where the look-at target is.</summary>
@@ -144,24 +117,10 @@ namespace UnityEngine
 			ints[StringToHash(name)] = value;
 		}
 
-		/// <summary>An int parameter (0 when never set).</summary>
-		public int GetInteger(string name)
-		{
-			int value;
-			return ints.TryGetValue(StringToHash(name), out value) ? value : 0;
-		}
-
 		/// <summary>Sets a bool parameter.</summary>
 		public void SetBool(string name, bool value)
 		{
 			bools[StringToHash(name)] = value;
-		}
-
-		/// <summary>A bool parameter (false when never set).</summary>
-		public bool GetBool(string name)
-		{
-			bool value;
-			return bools.TryGetValue(StringToHash(name), out value) && value;
 		}
 
 		/// <summary>Sets a trigger; it stays set until reset (no transition consumes it here).</summary>
@@ -170,46 +129,40 @@ namespace UnityEngine
 			bools[StringToHash(name)] = true;
 		}
 
-		/// <summary>The name of a layer.</summary>
+		/// <summary>The name of a layer (there is none: throws).</summary>
 		public string GetLayerName(int layerIndex)
 		{
-			CheckLayer(layerIndex);
-			return layerIndex == 0 ? "Base Layer" : "Layer " + layerIndex;
+			throw NoLayer(layerIndex);
 		}
 
-		/// <summary>The weight of a layer.</summary>
+		/// <summary>The weight of a layer (there is none: throws).</summary>
 		public float GetLayerWeight(int layerIndex)
 		{
-			CheckLayer(layerIndex);
-			return layerWeights[layerIndex];
+			throw NoLayer(layerIndex);
 		}
 
-		/// <summary>Sets the weight of a layer.</summary>
+		/// <summary>Sets the weight of a layer (there is none: throws).</summary>
 		public void SetLayerWeight(int layerIndex, float weight)
 		{
-			CheckLayer(layerIndex);
-			layerWeights[layerIndex] = weight;
+			throw NoLayer(layerIndex);
 		}
 
-		/// <summary>Where a layer is: its empty state at the start.</summary>
+		/// <summary>Where a layer is (there is none: throws).</summary>
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
-			CheckLayer(layerIndex);
-			return new AnimatorStateInfo();
+			throw NoLayer(layerIndex);
 		}
 
-		/// <summary>The transition of a layer (none).</summary>
+		/// <summary>The transition of a layer (there is none: throws).</summary>
 		public AnimatorTransitionInfo GetAnimatorTransitionInfo(int layerIndex)
 		{
-			CheckLayer(layerIndex);
-			return new AnimatorTransitionInfo();
+			throw NoLayer(layerIndex);
 		}
 
-		/// <summary>Whether a layer is in a transition (never: there is no state machine).</summary>
+		/// <summary>Whether a layer is in a transition (there is none: throws).</summary>
 		public bool IsInTransition(int layerIndex)
 		{
-			CheckLayer(layerIndex);
-			return false;
+			throw NoLayer(layerIndex);
 		}
 
 		/// <summary>Sets where an IK goal is.</summary>
@@ -254,12 +207,9 @@ namespace UnityEngine
 			lookAtWeights = new float[] { Mathf.Clamp01(weight), Mathf.Clamp01(bodyWeight), Mathf.Clamp01(headWeight), Mathf.Clamp01(eyesWeight), Mathf.Clamp01(clampWeight) };
 		}
 
-		void CheckLayer(int layerIndex)
+		static IndexOutOfRangeException NoLayer(int layerIndex)
 		{
-			if (layerIndex < 0 || layerIndex >= layerWeights.Count)
-			{
-				throw new IndexOutOfRangeException("Animator: no layer " + layerIndex + " (" + layerWeights.Count + " layers)");
-			}
+			return new IndexOutOfRangeException("Animator: no layer " + layerIndex + " (no controller, so no layers)");
 		}
 	}
 }

@@ -47,7 +47,7 @@ namespace UnityEngine
 
 	/// <summary>
 	/// Audio samples and their format. Clips made by Create keep their samples; clips read from files
-	/// know their format and length (samples are kept for PCM WAV files only).
+	/// know their format and length, and keep their samples (those of a streamed Ogg Vorbis file are not decoded).
 	/// </summary>
 	public sealed class AudioClip : Object
 	{
@@ -86,12 +86,6 @@ namespace UnityEngine
 			get { return frequency > 0 ? (float)samples / frequency : 0f; }
 		}
 
-		/// <summary>Whether the clip can be played (always, once made).</summary>
-		public bool isReadyToPlay
-		{
-			get { return true; }
-		}
-
 		/// <summary>A silent clip of the given format.</summary>
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream)
 		{
@@ -124,12 +118,12 @@ namespace UnityEngine
 			return clip;
 		}
 
-		/// <summary>A clip read from downloaded data of the given kind (format and length from its header).</summary>
-		internal static AudioClip FromData(string name, byte[] bytes, AudioType type)
+		/// <summary>A clip read from downloaded data of the given kind (format and length from its header; a streamed Ogg Vorbis clip is not decoded).</summary>
+		internal static AudioClip FromData(string name, byte[] bytes, AudioType type, bool stream)
 		{
 			int channels, frequency, samples;
 			float[] pcm;
-			if (AudioFileInfo.TryRead(bytes, type, out channels, out frequency, out samples, out pcm))
+			if (AudioFileInfo.TryRead(bytes, type, !stream, out channels, out frequency, out samples, out pcm))
 			{
 				AudioClip clip = new AudioClip(name, samples, channels, frequency);
 				if (pcm != null)

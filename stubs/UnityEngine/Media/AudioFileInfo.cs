@@ -1,16 +1,19 @@
-// Stand-in for the engine: reads the format and length of downloaded audio (WAV and Ogg Vorbis headers); nothing is heard.
+// Stand-in for the engine: reads the format, length and samples of downloaded audio (WAV, and Ogg Vorbis through NVorbis); nothing is heard.
 using System;
+using System.IO;
 using System.Text;
+using NVorbis;
 
 namespace UnityEngine
 {
 	/// <summary>
-	/// Reads channels, frequency and length from PCM WAV data (samples too) and from Ogg Vorbis data
-	/// (identification header and last page's granule position; the audio is not decoded).
+	/// Reads channels, frequency, length and samples from data of the kind the caller asks for: PCM WAV, or
+	/// Ogg Vorbis decoded by NVorbis (its samples only when asked for). Data of another kind than the one asked
+	/// for is refused, as the engine refuses it, and so are the kinds this stand-in has no reader for.
 	/// </summary>
 	internal static class AudioFileInfo
 	{
-		public static bool TryRead(byte[] bytes, AudioType type, out int channels, out int frequency, out int samples, out float[] pcm)
+		public static bool TryRead(byte[] bytes, AudioType type, bool decode, out int channels, out int frequency, out int samples, out float[] pcm)
 		{
 			channels = frequency = samples = 0;
 			pcm = null;
@@ -18,14 +21,13 @@ namespace UnityEngine
 			{
 				return false;
 			}
-			string magic = Encoding.ASCII.GetString(bytes, 0, 4);
-			if (magic == "RIFF" && Encoding.ASCII.GetString(bytes, 8, 4) == "WAVE")
+			if (type == AudioType.WAV && Encoding.ASCII.GetString(bytes, 0, 4) == "RIFF" && Encoding.ASCII.GetString(bytes, 8, 4) == "WAVE")
 			{
 				return ReadWav(bytes, out channels, out frequency, out samples, out pcm);
 			}
-			if (magic == "OggS")
+			if (type == AudioType.OGGVORBIS)
 			{
-				return ReadOgg(bytes, out channels, out frequency, out samples);
+				return ReadOgg(bytes, decode, out channels, out frequency, out samples, out pcm);
 			}
 			return false;
 		}
@@ -75,48 +77,33 @@ namespace UnityEngine
 			return false;
 		}
 
-		static bool ReadOgg(byte[] bytes, out int channels, out int frequency, out int samples)
+		static bool ReadOgg(byte[] bytes, bool decode, out int channels, out int frequency, out int samples, out float[] pcm)
 		{
 			channels = frequency = samples = 0;
-			long lastGranule = -1;
-			int pos = 0;
-			bool first = true;
-			while (pos + 27 <= bytes.Length && Encoding.ASCII.GetString(bytes, pos, 4) == "OggS")
+			pcm = null;
+			try
 			{
-				long granule = BitConverter.ToInt64(bytes, pos + 6);
-				int segments = bytes[pos + 26];
-				if (pos + 27 + segments > bytes.Length)
+				using (VorbisReader reader = new VorbisReader(new MemoryStream(bytes), true))
 				{
-					break;
-				}
-				int bodyLength = 0;
-				for (int i = 0; i < segments; i++)
-				{
-					bodyLength += bytes[pos + 27 + i];
-				}
-				int body = pos + 27 + segments;
-				if (first)
-				{
-					if (body + 16 > bytes.Length || bytes[body] != 1 || Encoding.ASCII.GetString(bytes, body + 1, 6) != "vorbis")
+					channels = reader.Channels;
+					frequency = reader.SampleRate;
+					samples = (int)Math.Max(0, Math.Min(int.MaxValue, reader.TotalSamples));
+					if (decode)
 					{
-						return false;
+						pcm = new float[samples * channels];
+						int read = 0, n;
+						while (read < pcm.Length && (n = reader.ReadSamples(pcm, read, pcm.Length - read)) > 0)
+						{
+							read += n;
+						}
 					}
-					channels = bytes[body + 11];
-					frequency = BitConverter.ToInt32(bytes, body + 12);
-					first = false;
 				}
-				if (granule >= 0)
-				{
-					lastGranule = granule;
-				}
-				pos = body + bodyLength;
 			}
-			if (first || channels <= 0 || frequency <= 0)
+			catch (Exception e) when (e is ArgumentException || e is InvalidDataException || e is EndOfStreamException)
 			{
 				return false;
 			}
-			samples = (int)Math.Max(0, Math.Min(int.MaxValue, lastGranule));
-			return true;
+			return channels > 0 && frequency > 0;
 		}
 	}
 }

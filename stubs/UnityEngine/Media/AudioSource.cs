@@ -91,13 +91,6 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>The playback position in samples.</summary>
-		public int timeSamples
-		{
-			get { return audioClip != null ? (int)(position * audioClip.frequency) : 0; }
-			set { time = audioClip != null && audioClip.frequency > 0 ? (float)value / audioClip.frequency : 0f; }
-		}
-
 		/// <summary>Plays the clip from the start (from the pause point when paused).</summary>
 		public void Play()
 		{
@@ -108,12 +101,6 @@ namespace UnityEngine
 		public void Play(ulong delay)
 		{
 			PlayAfter(delay / 44100f);
-		}
-
-		/// <summary>Plays the clip after a delay in seconds.</summary>
-		public void PlayDelayed(float delay)
-		{
-			PlayAfter(delay);
 		}
 
 		/// <summary>Plays a clip once beside the source's own clip.</summary>

@@ -82,22 +82,10 @@ namespace UnityEngine
 			return properties.Has(name);
 		}
 
-		/// <summary>Whether the property was set on this material.</summary>
-		public bool HasProperty(int nameID)
-		{
-			return HasProperty(Shader.IDToProperty(nameID));
-		}
-
 		/// <summary>Sets a colour.</summary>
 		public void SetColor(string name, Color value)
 		{
 			properties.colors[name] = value;
-		}
-
-		/// <summary>Sets a colour.</summary>
-		public void SetColor(int nameID, Color value)
-		{
-			SetColor(Shader.IDToProperty(nameID), value);
 		}
 
 		/// <summary>A colour.</summary>
@@ -107,22 +95,10 @@ namespace UnityEngine
 			return properties.colors.TryGetValue(name, out value) ? value : new Color(1f, 1f, 1f, 1f);
 		}
 
-		/// <summary>A colour.</summary>
-		public Color GetColor(int nameID)
-		{
-			return GetColor(Shader.IDToProperty(nameID));
-		}
-
 		/// <summary>Sets a float.</summary>
 		public void SetFloat(string name, float value)
 		{
 			properties.floats[name] = value;
-		}
-
-		/// <summary>Sets a float.</summary>
-		public void SetFloat(int nameID, float value)
-		{
-			SetFloat(Shader.IDToProperty(nameID), value);
 		}
 
 		/// <summary>A float.</summary>
@@ -132,35 +108,16 @@ namespace UnityEngine
 			return properties.floats.TryGetValue(name, out value) ? value : 0f;
 		}
 
-		/// <summary>A float.</summary>
-		public float GetFloat(int nameID)
-		{
-			return GetFloat(Shader.IDToProperty(nameID));
-		}
-
 		/// <summary>Sets a vector.</summary>
 		public void SetVector(string name, Vector4 value)
 		{
 			properties.vectors[name] = value;
 		}
 
-		/// <summary>A vector.</summary>
-		public Vector4 GetVector(string name)
-		{
-			Vector4 value;
-			return properties.vectors.TryGetValue(name, out value) ? value : new Vector4(0f, 0f, 0f, 0f);
-		}
-
 		/// <summary>Sets a texture.</summary>
 		public void SetTexture(string name, Texture value)
 		{
 			properties.textures[name] = value;
-		}
-
-		/// <summary>Sets a texture.</summary>
-		public void SetTexture(int nameID, Texture value)
-		{
-			SetTexture(Shader.IDToProperty(nameID), value);
 		}
 
 		/// <summary>A texture.</summary>

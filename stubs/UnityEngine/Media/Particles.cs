@@ -51,18 +51,6 @@ namespace UnityEngine
 			get { return paused; }
 		}
 
-		/// <summary>Whether the system is stopped.</summary>
-		public bool isStopped
-		{
-			get { return !playing; }
-		}
-
-		/// <summary>Number of live particles.</summary>
-		public int particleCount
-		{
-			get { return count; }
-		}
-
 		/// <summary>Starts the system.</summary>
 		public void Play()
 		{
@@ -204,10 +192,7 @@ namespace UnityEngine
 		/// <summary>Largest size of a new particle.</summary>
 		public float maxSize { get; set; } = 0.1f;
 
-		/// <summary>Shortest life of a new particle.</summary>
-		public float minEnergy { get; set; } = 3f;
-
-		/// <summary>Longest life of a new particle.</summary>
+		/// <summary>Life of a new particle.</summary>
 		public float maxEnergy { get; set; } = 3f;
 
 		/// <summary>Fewest particles emitted per second.</summary>
@@ -223,12 +208,6 @@ namespace UnityEngine
 			set { live = new List<Particle>(value ?? new Particle[0]); }
 		}
 
-		/// <summary>Number of particles.</summary>
-		public int particleCount
-		{
-			get { return live.Count; }
-		}
-
 		/// <summary>Emits the number of particles for one burst (between minEmission and maxEmission).</summary>
 		public void Emit()
 		{
@@ -242,7 +221,7 @@ namespace UnityEngine
 			{
 				Particle p = new Particle();
 				p.position = transform.position;
-				p.energy = p.startEnergy = (minEnergy + maxEnergy) / 2f;
+				p.energy = p.startEnergy = maxEnergy;
 				p.size = (minSize + maxSize) / 2f;
 				p.color = new Color(1f, 1f, 1f, 1f);
 				live.Add(p);

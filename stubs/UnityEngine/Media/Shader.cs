@@ -1,5 +1,4 @@
 // Stand-in for the engine: a shader is a name and the global property values; nothing is rendered.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -10,8 +9,6 @@ namespace UnityEngine
 	public sealed class Shader : Object
 	{
 		static readonly Dictionary<string, Shader> found = new Dictionary<string, Shader>();
-		static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
-		static readonly List<string> idNames = new List<string>();
 		internal static readonly MaterialProperties globals = new MaterialProperties();
 
 		internal Shader(string shaderName)
@@ -35,42 +32,8 @@ namespace UnityEngine
 			return shader;
 		}
 
-		/// <summary>A number that stands for a property name.</summary>
-		public static int PropertyToID(string name)
-		{
-			lock (ids)
-			{
-				int id;
-				if (!ids.TryGetValue(name, out id))
-				{
-					id = idNames.Count;
-					ids[name] = id;
-					idNames.Add(name);
-				}
-				return id;
-			}
-		}
-
-		internal static string IDToProperty(int id)
-		{
-			lock (ids)
-			{
-				if (id < 0 || id >= idNames.Count)
-				{
-					throw new ArgumentException("Unknown shader property id " + id);
-				}
-				return idNames[id];
-			}
-		}
-
 		/// <summary>Highest shader level of detail used everywhere.</summary>
 		public static int globalMaximumLOD { get; set; } = int.MaxValue;
-
-		/// <summary>Whether the shader runs here (every shader does, as nothing is rendered).</summary>
-		public bool isSupported
-		{
-			get { return true; }
-		}
 
 		/// <summary>Sets a global colour.</summary>
 		public static void SetGlobalColor(string name, Color value)
@@ -100,27 +63,6 @@ namespace UnityEngine
 		public static void SetGlobalTexture(string name, Texture value)
 		{
 			globals.textures[name] = value;
-		}
-
-		/// <summary>A global colour (clear when never set).</summary>
-		public static Color GetGlobalColor(string name)
-		{
-			Color value;
-			return globals.colors.TryGetValue(name, out value) ? value : new Color(0f, 0f, 0f, 0f);
-		}
-
-		/// <summary>A global float (0 when never set).</summary>
-		public static float GetGlobalFloat(string name)
-		{
-			float value;
-			return globals.floats.TryGetValue(name, out value) ? value : 0f;
-		}
-
-		/// <summary>A global vector (zero when never set).</summary>
-		public static Vector4 GetGlobalVector(string name)
-		{
-			Vector4 value;
-			return globals.vectors.TryGetValue(name, out value) ? value : new Vector4(0f, 0f, 0f, 0f);
 		}
 	}
 

@@ -1,4 +1,4 @@
-// Stand-in for the engine: a texture keeps its size and sampling settings; nothing is rendered.
+// Stand-in for the engine: a texture keeps its size and wrap mode; nothing is rendered.
 using System;
 
 namespace UnityEngine
@@ -30,17 +30,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// How a texture is filtered.
-	/// </summary>
-	public enum FilterMode
-	{
-		Point = 0,
-		Bilinear = 1,
-		Trilinear = 2
-	}
-
-	/// <summary>
-	/// Base of every texture: its size and sampling settings.
+	/// Base of every texture: its size and wrap mode.
 	/// </summary>
 	public class Texture : Object
 	{
@@ -52,11 +42,5 @@ namespace UnityEngine
 
 		/// <summary>Wrap mode used when sampling.</summary>
 		public TextureWrapMode wrapMode { get; set; }
-
-		/// <summary>Filter mode used when sampling.</summary>
-		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-
-		/// <summary>Anisotropic filtering level.</summary>
-		public int anisoLevel { get; set; } = 1;
 	}
 }

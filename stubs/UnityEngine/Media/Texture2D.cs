@@ -1,5 +1,8 @@
-// Stand-in for the engine: a 2D texture that keeps its pixels in memory (real PNG in and out); nothing is rendered.
+// Stand-in for the engine: a 2D texture that keeps its pixels in memory (PNG and JPG in and out through StbImageSharp and StbImageWriteSharp); nothing is rendered.
 using System;
+using System.IO;
+using StbImageSharp;
+using StbImageWriteSharp;
 
 namespace UnityEngine
 {
@@ -8,9 +11,6 @@ namespace UnityEngine
 	/// </summary>
 	public class Texture2D : Texture
 	{
-		static Texture2D black;
-		static Texture2D white;
-
 		Color32[] pixels;
 		int texWidth;
 		int texHeight;
@@ -46,32 +46,6 @@ namespace UnityEngine
 		{
 			get { return texHeight; }
 			set { throw new NotSupportedException("Texture2D.height is read-only: use Resize"); }
-		}
-
-		/// <summary>A small all-black texture.</summary>
-		public static Texture2D blackTexture
-		{
-			get
-			{
-				if (black == null)
-				{
-					black = Filled(new Color32(0, 0, 0, 255));
-				}
-				return black;
-			}
-		}
-
-		/// <summary>A small all-white texture.</summary>
-		public static Texture2D whiteTexture
-		{
-			get
-			{
-				if (white == null)
-				{
-					white = Filled(new Color32(255, 255, 255, 255));
-				}
-				return white;
-			}
 		}
 
 		/// <summary>Sets one pixel.</summary>
@@ -272,52 +246,92 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Replaces size, format (ARGB32) and pixels with a PNG image; false (texture unchanged) when the data is not one.</summary>
+		/// <summary>
+		/// Replaces size, format and pixels with a PNG image (ARGB32) or a JPG one (RGB24); false (texture unchanged)
+		/// when the data is neither.
+		/// </summary>
 		public bool LoadImage(byte[] data)
 		{
-			Color32[] decoded;
-			int w, h;
-			if (!PngCodec.TryDecode(data, out decoded, out w, out h))
+			bool png = StartsWith(data, 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A);
+			if (!png && !StartsWith(data, 0xFF, 0xD8, 0xFF))
 			{
 				return false;
 			}
-			Allocate(w, h, TextureFormat.ARGB32);
-			SetPixels32(decoded);
+			ImageResult image;
+			try
+			{
+				image = ImageResult.FromMemory(data, StbImageSharp.ColorComponents.RedGreenBlueAlpha);
+			}
+			catch (Exception)
+			{
+				return false;
+			}
+			Allocate(image.Width, image.Height, png ? TextureFormat.ARGB32 : TextureFormat.RGB24);
+			for (int i = 0; i < pixels.Length; i++)
+			{
+				int o = ImageOffset(i);
+				pixels[i] = Store(new Color32(image.Data[o], image.Data[o + 1], image.Data[o + 2], image.Data[o + 3]));
+			}
 			return true;
 		}
 
-		/// <summary>Replaces size and pixels with a PNG image.</summary>
+		/// <summary>Replaces size, format and pixels with a PNG or JPG image.</summary>
 		public bool LoadImage(byte[] data, bool markNonReadable)
 		{
 			return LoadImage(data);
 		}
 
-		/// <summary>The pixels as PNG data.</summary>
+		/// <summary>The pixels as RGBA PNG data.</summary>
 		public byte[] EncodeToPNG()
 		{
-			return PngCodec.Encode(pixels, texWidth, texHeight);
+			MemoryStream output = new MemoryStream();
+			new ImageWriter().WritePng(ImageBytes(), texWidth, texHeight, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, output);
+			return output.ToArray();
 		}
 
-		/// <summary>The pixels as image data. This stand-in writes PNG data (LoadImage reads it back).</summary>
+		/// <summary>The pixels as JPG data at the engine's default quality (75), alpha left out.</summary>
 		public byte[] EncodeToJPG()
 		{
-			return EncodeToPNG();
+			MemoryStream output = new MemoryStream();
+			new ImageWriter().WriteJpg(ImageBytes(), texWidth, texHeight, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, output, 75);
+			return output.ToArray();
 		}
 
-		/// <summary>The pixels as image data at a quality. This stand-in writes lossless PNG data.</summary>
-		public byte[] EncodeToJPG(int quality)
+		/// <summary>The pixels as RGBA bytes in an image file's row order (top row first; the texture's row 0 is at the bottom).</summary>
+		byte[] ImageBytes()
 		{
-			return EncodeToPNG();
-		}
-
-		static Texture2D Filled(Color32 color)
-		{
-			Texture2D texture = new Texture2D(4, 4, TextureFormat.RGBA32, false);
-			for (int i = 0; i < texture.pixels.Length; i++)
+			byte[] data = new byte[pixels.Length * 4];
+			for (int i = 0; i < pixels.Length; i++)
 			{
-				texture.pixels[i] = color;
+				int o = ImageOffset(i);
+				data[o] = pixels[i].r;
+				data[o + 1] = pixels[i].g;
+				data[o + 2] = pixels[i].b;
+				data[o + 3] = pixels[i].a;
 			}
-			return texture;
+			return data;
+		}
+
+		/// <summary>Where pixel i of the texture (rows from the bottom) starts in RGBA image bytes (rows from the top).</summary>
+		int ImageOffset(int i)
+		{
+			return ((texHeight - 1 - i / texWidth) * texWidth + i % texWidth) * 4;
+		}
+
+		static bool StartsWith(byte[] data, params byte[] signature)
+		{
+			if (data == null || data.Length < signature.Length)
+			{
+				return false;
+			}
+			for (int i = 0; i < signature.Length; i++)
+			{
+				if (data[i] != signature[i])
+				{
+					return false;
+				}
+			}
+			return true;
 		}
 
 		void Allocate(int width, int height, TextureFormat newFormat)

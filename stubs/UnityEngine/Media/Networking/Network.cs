@@ -1,5 +1,7 @@
-// Stand-in for the engine: the old networking's view of this machine (its loopback address); nothing is rendered.
-using System;
+// Stand-in for the engine: the old networking's view of this machine (its own IPv4 address); nothing is rendered.
+using System.Net;
+using System.Net.NetworkInformation;
+using System.Net.Sockets;
 
 namespace UnityEngine
 {
@@ -13,14 +15,31 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// The old networking: only this machine, known by its loopback address.
+	/// The old networking: only this machine.
 	/// </summary>
 	public sealed class Network
 	{
-		/// <summary>This machine.</summary>
+		/// <summary>This machine, by its IPv4 address on the first network interface that is up (the loopback address when there is none).</summary>
 		public static NetworkPlayer player
 		{
-			get { return new NetworkPlayer { ipAddress = "127.0.0.1" }; }
+			get
+			{
+				foreach (NetworkInterface adapter in NetworkInterface.GetAllNetworkInterfaces())
+				{
+					if (adapter.OperationalStatus != OperationalStatus.Up || adapter.NetworkInterfaceType == NetworkInterfaceType.Loopback)
+					{
+						continue;
+					}
+					foreach (UnicastIPAddressInformation address in adapter.GetIPProperties().UnicastAddresses)
+					{
+						if (address.Address.AddressFamily == AddressFamily.InterNetwork)
+						{
+							return new NetworkPlayer { ipAddress = address.Address.ToString() };
+						}
+					}
+				}
+				return new NetworkPlayer { ipAddress = IPAddress.Loopback.ToString() };
+			}
 		}
 	}
 }

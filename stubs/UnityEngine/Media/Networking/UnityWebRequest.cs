@@ -12,7 +12,6 @@ namespace UnityEngine.Networking
 	/// </summary>
 	public class UnityWebRequest : IDisposable
 	{
-		readonly Dictionary<string, string> requestHeaders = new Dictionary<string, string>();
 		readonly CancellationTokenSource cancel = new CancellationTokenSource();
 		volatile FetchResult result;
 		UnityWebRequestAsyncOperation operation;
@@ -71,64 +70,10 @@ namespace UnityEngine.Networking
 			get { return result != null; }
 		}
 
-		/// <summary>The HTTP status code (0 before an answer, and for file:// addresses).</summary>
-		public long responseCode
-		{
-			get
-			{
-				FetchResult r = result;
-				return r != null ? r.responseCode : 0;
-			}
-		}
-
-		/// <summary>Whether the request could not be made (no connection, missing file, bad address).</summary>
-		public bool isNetworkError
-		{
-			get
-			{
-				FetchResult r = result;
-				return r != null && r.networkError != null;
-			}
-		}
-
-		/// <summary>Whether the server answered with a status of 400 or more.</summary>
-		public bool isHttpError
-		{
-			get { return responseCode >= 400; }
-		}
-
-		/// <summary>Why the request failed; null when it did not.</summary>
+		/// <summary>Why the request failed ("HTTP/1.1 404 Not Found" for an HTTP error); null when it did not.</summary>
 		public string error
 		{
-			get
-			{
-				FetchResult r = result;
-				if (r == null)
-				{
-					return null;
-				}
-				if (r.networkError != null)
-				{
-					return r.networkError;
-				}
-				return r.responseCode >= 400 ? r.statusLine : null;
-			}
-		}
-
-		/// <summary>0 while downloading, 1 when done.</summary>
-		public float downloadProgress
-		{
-			get { return isDone ? 1f : 0f; }
-		}
-
-		/// <summary>Number of bytes received.</summary>
-		public ulong downloadedBytes
-		{
-			get
-			{
-				FetchResult r = result;
-				return r != null ? (ulong)r.data.Length : 0;
-			}
+			get { return WebFetch.Error(result, true); }
 		}
 
 		/// <summary>A GET request of the address into a buffer.</summary>
@@ -188,25 +133,6 @@ namespace UnityEngine.Networking
 			return Put(uri, Encoding.UTF8.GetBytes(bodyData ?? ""));
 		}
 
-		/// <summary>Sets a request header.</summary>
-		public void SetRequestHeader(string name, string value)
-		{
-			requestHeaders[name] = value;
-		}
-
-		/// <summary>A request header, or null.</summary>
-		public string GetRequestHeader(string name)
-		{
-			foreach (KeyValuePair<string, string> header in requestHeaders)
-			{
-				if (string.Equals(header.Key, name, StringComparison.OrdinalIgnoreCase))
-				{
-					return header.Value;
-				}
-			}
-			return null;
-		}
-
 		/// <summary>A response header (name in any case), or null.</summary>
 		public string GetResponseHeader(string name)
 		{
@@ -225,13 +151,6 @@ namespace UnityEngine.Networking
 			return null;
 		}
 
-		/// <summary>The response headers (null before an answer).</summary>
-		public Dictionary<string, string> GetResponseHeaders()
-		{
-			FetchResult r = result;
-			return r != null ? new Dictionary<string, string>(r.headers) : null;
-		}
-
 		/// <summary>Starts the request; the operation is done when the request is.</summary>
 		public UnityWebRequestAsyncOperation SendWebRequest()
 		{
@@ -240,12 +159,12 @@ namespace UnityEngine.Networking
 				throw new InvalidOperationException("UnityWebRequest has already been sent; its request cannot be sent again");
 			}
 			operation = new UnityWebRequestAsyncOperation(this);
-			Dictionary<string, string> headers = new Dictionary<string, string>(requestHeaders);
+			Dictionary<string, string> headers = new Dictionary<string, string>();
 			byte[] body = null;
 			if (uploadHandler != null)
 			{
 				body = uploadHandler.data;
-				if (uploadHandler.contentType != null && GetRequestHeader("Content-Type") == null)
+				if (uploadHandler.contentType != null)
 				{
 					headers["Content-Type"] = uploadHandler.contentType;
 				}

@@ -67,22 +67,10 @@ namespace UnityEngine
 			get { return isDone ? 1f : 0f; }
 		}
 
-		/// <summary>Why the download failed; null when it did not.</summary>
+		/// <summary>Why the download failed ("404 Not Found" for an HTTP error); null when it did not.</summary>
 		public string error
 		{
-			get
-			{
-				FetchResult r = result;
-				if (r == null)
-				{
-					return null;
-				}
-				if (r.networkError != null)
-				{
-					return r.networkError;
-				}
-				return r.responseCode >= 400 ? r.statusLine.Substring(r.statusLine.IndexOf(' ') + 1) : null;
-			}
+			get { return WebFetch.Error(result, false); }
 		}
 
 		/// <summary>The downloaded bytes (empty until done).</summary>
@@ -93,12 +81,6 @@ namespace UnityEngine
 				FetchResult r = result;
 				return r != null ? r.data : new byte[0];
 			}
-		}
-
-		/// <summary>Number of bytes downloaded.</summary>
-		public int bytesDownloaded
-		{
-			get { return bytes.Length; }
 		}
 
 		/// <summary>The downloaded bytes as UTF-8 text (a leading byte order mark is dropped).</summary>
@@ -136,7 +118,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// A new texture of the downloaded PNG image; for data that is not one, the engine's 8x8 placeholder.
+		/// A new texture of the downloaded PNG or JPG image; for data that is neither, the engine's 8x8 placeholder.
 		/// </summary>
 		public Texture2D texture
 		{
@@ -148,13 +130,7 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>A new texture of the downloaded image (as texture).</summary>
-		public Texture2D textureNonReadable
-		{
-			get { return texture; }
-		}
-
-		/// <summary>Replaces the texture's size and pixels with the downloaded PNG image (the 8x8 placeholder for other data).</summary>
+		/// <summary>Replaces the texture's size and pixels with the downloaded PNG or JPG image (the 8x8 placeholder for other data).</summary>
 		public void LoadImageIntoTexture(Texture2D tex)
 		{
 			if (!tex.LoadImage(bytes))
@@ -163,7 +139,7 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>The downloaded sound as a clip (WAV or Ogg Vorbis; null for other data).</summary>
+		/// <summary>The downloaded sound as a clip (of the kind the address's extension names).</summary>
 		public AudioClip audioClip
 		{
 			get { return GetAudioClip(true); }
@@ -181,10 +157,18 @@ namespace UnityEngine
 			return GetAudioClip(threeD, stream, AudioType.UNKNOWN);
 		}
 
-		/// <summary>The downloaded sound as a clip (its kind is read from the data).</summary>
+		/// <summary>
+		/// The downloaded sound as a clip of the kind asked for (UNKNOWN: the kind the address's extension names, as
+		/// the engine takes it); null when the data is not of that kind (WAV and Ogg Vorbis are read).
+		/// </summary>
 		public AudioClip GetAudioClip(bool threeD, bool stream, AudioType audioType)
 		{
-			return AudioClip.FromData(FileName(), bytes, audioType);
+			if (audioType == AudioType.UNKNOWN)
+			{
+				string path = (url ?? "").Split('?')[0].ToLowerInvariant();
+				audioType = path.EndsWith(".ogg") ? AudioType.OGGVORBIS : (path.EndsWith(".wav") ? AudioType.WAV : AudioType.UNKNOWN);
+			}
+			return AudioClip.FromData(FileName(), bytes, audioType, stream);
 		}
 
 		/// <summary>A movie texture for the download (no frames are decoded).</summary>

@@ -43,6 +43,23 @@ namespace UnityEngine
 			});
 		}
 
+		/// <summary>
+		/// Why a transfer failed; null while it runs and when it did not. For a status of 400 or more, the status line
+		/// whole ("HTTP/1.1 404 Not Found", as UnityWebRequest gives it) or from the code on ("404 Not Found", as WWW does).
+		/// </summary>
+		public static string Error(FetchResult result, bool wholeStatusLine)
+		{
+			if (result == null)
+			{
+				return null;
+			}
+			if (result.networkError != null || result.responseCode < 400)
+			{
+				return result.networkError;
+			}
+			return wholeStatusLine ? result.statusLine : result.statusLine.Substring(result.statusLine.IndexOf(' ') + 1);
+		}
+
 		static async Task<FetchResult> Run(string url, string method, byte[] body, IDictionary<string, string> headers, CancellationToken cancel)
 		{
 			FetchResult result = new FetchResult();
