@@ -14,7 +14,7 @@ namespace Player
 	/// assets the code loads from Resources are registered blank: prefabs holding only the components the code reads, and
 	/// the development skin's GUISkins and fonts (the skin the code loads from Resources when it is given no skin bundle).
 	/// </summary>
-	public static class FirstScene
+	public static partial class FirstScene
 	{
 		/// <summary>The host's player mode: the desktop player driven by its host application.</summary>
 		public static RenderPlayerMode PlayerMode = RenderPlayerMode.TelriLia_Windows;
@@ -32,6 +32,11 @@ namespace Player
 		public static void Build(string dataFolder)
 		{
 			RegisterPrefabs();
+			if (CatalogMode)
+			{
+				BuildCatalog(dataFolder);
+				return;
+			}
 			List<GameObject> roots = Wake(() => BuildHost(dataFolder), () => BuildMainService(dataFolder, DataAccessMode.External), BuildSceneContent);
 			RenderPlayer player = RenderPlayer.renderPlayer;
 			string bundleUrl = "file://" + Path.GetFullPath(dataFolder).Replace('\\', '/').TrimEnd('/');
@@ -165,14 +170,14 @@ namespace Player
 		private static GameObject BuildHost(string dataFolder)
 		{
 			GameObject host = new GameObject(kConstants.RENDERPLAYER_UNIQUE_NAME);
-			TextAsset service = Text(dataFolder, "service.txt");
 			host.AddComponent<Camera>();
 			InternalData internalData = host.AddComponent<InternalData>();
-			internalData.internalFiles.service = service;
+			internalData.internalFiles = InternalFiles(dataFolder, false);
+			TextAsset service = internalData.internalFiles.service;
 			RenderPlayerDevGUI devGUI = host.AddComponent<RenderPlayerDevGUI>();
-			devGUI.developmentBundleBaseUrlReleaseMode = "http://127.0.0.1/m3d/WEB_NG/";
-			devGUI.developmentBundleBaseUrlTestMode = "http://127.0.0.1/teszt/";
-			devGUI.developmentProjectListApiUrlBase = "http://127.0.0.1/list.php?testmode=";
+			devGUI.developmentBundleBaseUrlReleaseMode = ServerAddress(service) + "/m3d/WEB_NG/";
+			devGUI.developmentBundleBaseUrlTestMode = ServerAddress(service) + "/teszt/";
+			devGUI.developmentProjectListApiUrlBase = ServerAddress(service) + "/list.php?testmode=";
 			host.AddComponent<kDownloadManager>();
 			RenderPlayerExternalCommunication external = host.AddComponent<RenderPlayerExternalCommunication>();
 			host.AddComponent<RenderPlayerOfflineBundleManager>();
@@ -262,7 +267,7 @@ namespace Player
 		private static InternalFileStruct InternalFiles(string dataFolder, bool all)
 		{
 			InternalFileStruct files = new InternalFileStruct();
-			files.service = Text(dataFolder, "service.txt");
+			files.service = Service(dataFolder);
 			if (all)
 			{
 				files.dbinit = Text(dataFolder, "dbinit.txt");

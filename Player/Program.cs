@@ -13,6 +13,12 @@ namespace Player
 	{
 		public static int Main(string[] args)
 		{
+			// `--mode MODE` first: the player mode of the host (TelriLia_Windows unless given).
+			if (args.Length > 1 && args[0] == "--mode")
+			{
+				FirstScene.PlayerMode = Enum.Parse<RenderPlayerMode>(args[1]);
+				args = args[2..];
+			}
 			Start();
 			TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
 			return new Commands(Console.Out).Run(input);
@@ -60,7 +66,7 @@ namespace Player
 		}
 
 		/// <summary>The Player/data folder: found above the program's own folder (Player/bin/... or a sibling's bin/...), else under the current folder.</summary>
-		private static string DataFolder()
+		public static string DataFolder()
 		{
 			for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
 			{

@@ -322,11 +322,9 @@ public class GameTests : IDisposable
 	[Fact]
 	public void AdventCalendarKeepsEveryTileShutOutsideItsDecember()
 	{
-		GameScene.Start();
-		using (LocalServer server = new LocalServer())
+		using (LocalServer server = LocalServer.OfFiles())
 		{
-			server.Answer(kConstants.GALVODEX_DATE_TIME_API_URL, "{\"date\":\"" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "\"}");
-			kData.service[kConstants.JSON_SETTINGS_ID]["baseUrl"] = server.url;
+			GameScene.Start();
 			GameObject calendar = GameScene.Inactive("adventCalendar", Vector3.zero);
 			LogicAdventCalendar logic = calendar.AddComponent<LogicAdventCalendar>();
 			logic.days = new LogicAdventCalendarDayData[3];
@@ -342,7 +340,7 @@ public class GameTests : IDisposable
 			}
 			calendar.SetActive(true);
 			GameScene.FramesUntil(() => !logic.days[2].dayObject.activeSelf);
-			Assert.Contains("GET " + kConstants.GALVODEX_DATE_TIME_API_URL, server.Requests());
+			Assert.Contains(server.Requests(), r => r.StartsWith("GET " + kConstants.GALVODEX_DATE_TIME_API_URL));
 			foreach (LogicAdventCalendarDayData day in logic.days)
 			{
 				Assert.False(day.active);

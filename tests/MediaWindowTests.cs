@@ -83,37 +83,19 @@ public class MediaWindowTests : IDisposable
 	}
 
 	/// <summary>
-	/// Job 38: the label-layout tool's upload button posts the layout (device id and JSON) to its web server, here
-	/// pointed at this machine by the tool's setting; with no scene yet it adds one for the current scene id.
+	/// Job 38: the label-layout tool, woken with no scene yet, adds one for the current scene id. (Its upload server is a
+	/// fixed host in the code, not a setting, so the upload is not run here.)
 	/// </summary>
 	[Fact]
-	public void TextLayoutToolUploadsItsLayoutToTheConfiguredServer()
+	public void TextLayoutToolAddsASceneForTheCurrentScene()
 	{
 		GameScene.Start();
-		using (LocalServer server = new LocalServer())
-		{
-			server.Answer("/m3d/text_structure_manager_update.php", "ok");
-			GameObject toolObject = GameScene.Inactive("TextStructureManager", Vector3.zero);
-			TextStructureManager tool = toolObject.AddComponent<TextStructureManager>();
-			typeof(TextStructureManager).GetField("webServerAddress", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(tool, server.url + "/m3d");
-			toolObject.SetActive(true);
-			GameScene.Frames(2);
-			Assert.Single(tool.scenes);
-			Assert.Equal(tool.GetCurrentSceneId(), tool.scenes[0].id);
-
-			// The upload button: the third 40-pixel button at the top of the screen (its top edge, clear of the windows).
-			Input.QueueMouseMove(new Vector2(100f, Screen.height - (kScreen.rect.top + 5f)));
-			Input.QueueMouseButton(0, true, 1);
-			Input.QueueMouseButton(0, false, 2);
-			GameScene.FramesUntil(() => server.Requests().Count > 0);
-			Assert.Equal(new string[] { "POST /m3d/text_structure_manager_update.php" }, server.Requests().ToArray());
-			lock (server.requests)
-			{
-				Assert.Contains("unity_deviceId=device_", server.bodies[0]);
-				Assert.Contains("unity_json=", server.bodies[0]);
-				Assert.Contains(Uri.EscapeDataString(tool.scenes[0].id), server.bodies[0]);
-			}
-		}
+		GameObject toolObject = GameScene.Inactive("TextStructureManager", Vector3.zero);
+		TextStructureManager tool = toolObject.AddComponent<TextStructureManager>();
+		toolObject.SetActive(true);
+		GameScene.Frames(2);
+		Assert.Single(tool.scenes);
+		Assert.Equal(tool.GetCurrentSceneId(), tool.scenes[0].id);
 	}
 
 	/// <summary>

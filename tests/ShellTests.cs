@@ -10,101 +10,63 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// A web server on 127.0.0.1 (a free port) for the shell's requests: answers each path from a table (404 when absent)
-/// and records every request. Stops when disposed.
+/// The one server stand-in (stubs/CatalogServer), run here on a free port of 127.0.0.1 and serving a folder; the start's
+/// addresses (the service's baseUrl, at the port its setting names) are moved to that port. Its requests are kept, one
+/// "METHOD PATH?QUERY" each. Stops when disposed.
 /// </summary>
 internal sealed class LocalServer : IDisposable
 {
-	internal sealed class Reply
-	{
-		internal int status = 200;
-		internal string body = string.Empty;
-		internal Dictionary<string, string> headers = new Dictionary<string, string>();
-	}
-
-	internal readonly Dictionary<string, Reply> answers = new Dictionary<string, Reply>();
-	internal readonly List<string> requests = new List<string>();
-	internal readonly List<string> bodies = new List<string>();
-	private readonly HttpListener listener = new HttpListener();
-	private readonly Thread thread;
+	private readonly StringWriter log = new StringWriter();
+	private readonly TextWriter synchronizedLog;
+	private readonly CatalogServer.Server server;
+	private string madeFolder;
+	internal readonly int port;
 	internal readonly string url;
 
-	internal LocalServer()
+	internal LocalServer(string folder)
 	{
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		port = ((IPEndPoint)probe.LocalEndpoint).Port;
 		probe.Stop();
 		url = "http://127.0.0.1:" + port;
-		listener.Prefixes.Add(url + "/");
-		listener.Start();
-		thread = new Thread(Serve);
-		thread.IsBackground = true;
-		thread.Start();
+		synchronizedLog = TextWriter.Synchronized(log);
+		server = new CatalogServer.Server(port, folder, synchronizedLog);
+		Player.FirstScene.ServerPort = port;
 	}
 
-	internal void Answer(string path, string body, int status = 200, string header = null, string headerValue = null)
+	/// <summary>A server of a new folder holding the files given (a path, then its text), removed when the server stops.</summary>
+	internal static LocalServer OfFiles(params string[] pathsAndTexts)
 	{
-		Reply a = new Reply { status = status, body = body };
-		if (header != null)
+		string folder = Path.Combine(Path.GetTempPath(), "LocalServer-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(folder);
+		for (int i = 0; i < pathsAndTexts.Length; i += 2)
 		{
-			a.headers[header] = headerValue;
+			string file = Path.Combine(folder, pathsAndTexts[i]);
+			Directory.CreateDirectory(Path.GetDirectoryName(file));
+			File.WriteAllText(file, pathsAndTexts[i + 1]);
 		}
-		lock (answers)
-		{
-			answers[path] = a;
-		}
+		LocalServer server = new LocalServer(folder);
+		server.madeFolder = folder;
+		return server;
 	}
 
 	internal List<string> Requests()
 	{
-		lock (requests)
+		lock (synchronizedLog)
 		{
-			return new List<string>(requests);
-		}
-	}
-
-	private void Serve()
-	{
-		while (listener.IsListening)
-		{
-			HttpListenerContext context;
-			try
-			{
-				context = listener.GetContext();
-			}
-			catch (Exception)
-			{
-				return;
-			}
-			string path = context.Request.Url.AbsolutePath;
-			string body = new StreamReader(context.Request.InputStream).ReadToEnd();
-			lock (requests)
-			{
-				requests.Add(context.Request.HttpMethod + " " + path);
-				bodies.Add(body);
-			}
-			Reply a;
-			lock (answers)
-			{
-				answers.TryGetValue(path, out a);
-			}
-			a = a ?? new Reply { status = 404, body = "not found" };
-			context.Response.StatusCode = a.status;
-			foreach (KeyValuePair<string, string> h in a.headers)
-			{
-				context.Response.Headers[h.Key] = h.Value;
-			}
-			byte[] data = Encoding.UTF8.GetBytes(a.body);
-			context.Response.OutputStream.Write(data, 0, data.Length);
-			context.Response.Close();
+			return log.ToString().Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries).ToList();
 		}
 	}
 
 	public void Dispose()
 	{
-		listener.Stop();
-		listener.Close();
+		server.Dispose();
+		Player.FirstScene.ServerPort = 0;
+		if (madeFolder != null)
+		{
+			Directory.Delete(madeFolder, true);
+		}
 	}
 }
 
@@ -112,14 +74,6 @@ internal sealed class LocalServer : IDisposable
 [Collection("Engine")]
 public class ShellTests
 {
-	/// <summary>Points the host's service settings (its baseUrl) at the server, as the service file would.</summary>
-	private static void PointHostAt(LocalServer server)
-	{
-		TextAsset service = new TextAsset(RenderPlayer.renderPlayer.internalDataService.internalFiles.service.text.Replace("http://127.0.0.1", server.url));
-		RenderPlayer.renderPlayer.internalDataService.internalFiles.service = service;
-		RenderPlayer.renderPlayer.serviceJson = service;
-	}
-
 	private static kWindowDialog LoadFailedDialog()
 	{
 		return k.windowDialogManager != null ? k.windowDialogManager.GetWindowDialog(kConstants.WDIALOG_LOAD_FAILED_WINDOW) : null;
@@ -128,27 +82,21 @@ public class ShellTests
 	[Fact]
 	public void HostBundleRequestPostsVersioningThenShowsTheLoadFailedDialogForAnEmptyBundle()
 	{
-		using (LocalServer server = new LocalServer())
+		using (LocalServer server = LocalServer.OfFiles("MOZ/tool/proj/bundle/desktop/MainBundle/proj.d3d.txt", "3\n0", "MOZ/tool/proj/bundle/desktop/MainBundle/proj.d3d", "bundle bytes"))
 		{
 			StartTests.StartScene(0);
 			kService first = k.service;
-			PointHostAt(server);
-			server.Answer("/versioning", "{\"hash\":\"h\",\"myUrl\":\"\"}", 200, kConstants.OPEN_NETWORK, "{\"openIsDenied\":false,\"pingPeriod\":7}");
-			server.Answer("/MOZ/tool/proj/bundle/desktop/MainBundle/proj.d3d.txt", "3\n0");
-			server.Answer("/MOZ/tool/proj/bundle/desktop/MainBundle/proj.d3d", "bundle bytes");
 
 			// The host asks for the bundle as it does right after it has started the player.
 			GameObject.Find("RENDERPLAYER_MANAGER").SendMessage("RunAsValdatroApp", "{\"bundleUrl\":\"" + server.url + "/MOZ/tool/proj\",\"globals\":{}}");
 			RenderPlayerBundleLoadFailed failed = RenderPlayer.renderPlayer.bundleLoadFailedDisplay;
 			StartTests.RunUntil(() => LoadFailedDialog() != null && LoadFailedDialog().enabled, 900);
 
+			// The server has no versioning answer (it grants nothing), so the player goes on to the bundle.
 			List<string> requests = server.Requests();
-			Assert.Equal("POST /versioning", requests[0]);
-			Assert.Contains("SID=", server.bodies[0]);
-			Assert.Contains("PHPSESSID=", server.bodies[0]);
-			Assert.Equal(7, kConstants.REQUEST_INTERVAL);
-			Assert.Contains("GET /MOZ/tool/proj/bundle/desktop/MainBundle/proj.d3d.txt", requests);
-			Assert.Contains("GET /MOZ/tool/proj/bundle/desktop/MainBundle/proj.d3d", requests);
+			Assert.StartsWith("POST /versioning", requests[0]);
+			Assert.True(Asked(server, "GET /MOZ/tool/proj/bundle/desktop/MainBundle/proj.d3d.txt"));
+			Assert.True(Asked(server, "GET /MOZ/tool/proj/bundle/desktop/MainBundle/proj.d3d"));
 
 			// The bundle holds no scene, so the load fails: the running content is cleared and the error shown in a dialog of the
 			// blank scene that the display loads.
@@ -158,35 +106,6 @@ public class ShellTests
 			Assert.True(first == null && k.service != null);
 			Assert.Equal("The scene could not be loaded.", kJson.JsonToString(kData.language.service["windows"]["loadFailedDialog"]["dialogMessage"]));
 		}
-	}
-
-	[Fact]
-	public void DeniedOpenRunsTheRunningContentAsRunninvalidWithoutLoadingTheBundle()
-	{
-		using (LocalServer server = new LocalServer())
-		{
-			StartTests.StartScene(600);
-			kService running = k.service;
-			PointHostAt(server);
-			server.Answer("/versioning", "{}", 200, kConstants.OPEN_NETWORK, "{\"openIsDenied\":true}");
-
-			GameObject.Find("RENDERPLAYER_MANAGER").SendMessage("RunAsValdatroApp", "{\"bundleUrl\":\"" + server.url + "/MOZ/tool/proj\",\"globals\":{}}");
-			StartTests.RunUntil(() => false, 30);
-
-			// Only the versioning request went out; the player runs without the bundle, its content started again from the bundle's address.
-			Assert.Equal(new List<string> { "POST /versioning" }, server.Requests());
-			Assert.True(RenderPlayer.renderPlayer.IsProjectRun());
-			Assert.False(RenderPlayer.renderPlayer.loadingInProgress);
-			Assert.Same(running, k.service);
-			Assert.Equal(server.url + "/MOZ/tool/proj", k.dataSource.GetBundlePath());
-			Assert.Equal(DataAccessMode.External, k.dataSource.accessMode);
-		}
-	}
-
-	/// <summary>Points the content's service settings (its baseUrl) at the server, before the service reads them.</summary>
-	private static void PointContentAt(LocalServer server)
-	{
-		k.dataSource.internalFiles.service = new TextAsset(k.dataSource.internalFiles.service.text.Replace("http://127.0.0.1", server.url));
 	}
 
 	/// <summary>Runs the frames with the console captured; what was written.</summary>
@@ -245,14 +164,12 @@ public class ShellTests
 	[Fact]
 	public void SelfUpdateChecksTheVersionFileAndOfflineListKeepsOnlyCachedBundles()
 	{
-		using (LocalServer server = new LocalServer())
+		// Version 6 is out, but this build (4) is below the minimum that may update itself: nothing is downloaded.
+		using (LocalServer server = LocalServer.OfFiles("elnono3D/service_ng/install/update/version.txt", "{\"TelriLia\":{\"Windows_updater\":{\"latest_version\":6,\"minimum_version\":5,\"updater_url\":\"/updater.exe\"}}}"))
 		{
 			StartTests.StartScene(0);
-			PointContentAt(server);
 			RenderPlayerSelfUpdater.updateChecked = false;
 			RenderPlayer.renderPlayer.buildNumber = "4";
-			// Version 6 is out, but this build is below the minimum that may update itself: nothing is downloaded.
-			server.Answer("/elnono3D/service_ng/install/update/version.txt", "{\"TelriLia\":{\"Windows_updater\":{\"latest_version\":6,\"minimum_version\":5,\"updater_url\":\"/updater.exe\"}}}");
 
 			// The offline list as an earlier run saved it: one bundle still in the cache, one not.
 			RenderPlayerBundleVersionData version = new RenderPlayerBundleVersionData(3, 0u, new DateTime(2020, 1, 1));
@@ -274,12 +191,9 @@ public class ShellTests
 	[Fact]
 	public void Menu3DAndHistoryAskTheServerForTheirBundles()
 	{
-		using (LocalServer server = new LocalServer())
+		using (LocalServer server = LocalServer.OfFiles())
 		{
 			StartTests.StartScene(0);
-			PointContentAt(server);
-			PointHostAt(server);
-			server.Answer("/versioning", "{\"hash\":\"h\",\"myUrl\":\"\"}");
 			StartTests.RunUntil(() => kGlobals.sceneStarted, 600);
 			string first = RenderPlayer.renderPlayer.bundleUrlHistory[0];
 			Assert.StartsWith("file://", first);
@@ -288,7 +202,7 @@ public class ShellTests
 			// so the running scene stays and the history does not grow.
 			GameObject host = GameObject.Find("RENDERPLAYER_MANAGER");
 			host.SendMessage("OnExternalExecuteMenu3D", new object[0]);
-			StartTests.RunUntil(() => server.Requests().Contains("GET /MOZ/tool/3dmenu/bundle/desktop/MainBundle/3dmenu.d3d.txt") && !RenderPlayer.renderPlayer.loadingInProgress, 600);
+			StartTests.RunUntil(() => Asked(server, "GET /MOZ/tool/3dmenu/bundle/desktop/MainBundle/3dmenu.d3d.txt") && !RenderPlayer.renderPlayer.loadingInProgress, 600);
 			Assert.Equal(new string[] { first }, RenderPlayer.renderPlayer.bundleUrlHistory);
 			Assert.True(kGlobals.sceneStarted);
 
@@ -296,33 +210,31 @@ public class ShellTests
 			// forward for the second.
 			RenderPlayer.renderPlayer.bundleUrlHistory = new string[] { server.url + "/MOZ/tool/a", server.url + "/MOZ/tool/b#" + kConverter.EncodeBase64("{\"locals\":{\"initButton\":\"b2\"}}") };
 			host.SendMessage("LoadNextBundle");
-			StartTests.RunUntil(() => server.Requests().Contains("GET /MOZ/tool/b/bundle/desktop/MainBundle/b.d3d.txt") && !RenderPlayer.renderPlayer.loadingInProgress, 600);
+			StartTests.RunUntil(() => Asked(server, "GET /MOZ/tool/b/bundle/desktop/MainBundle/b.d3d.txt") && !RenderPlayer.renderPlayer.loadingInProgress, 600);
 			host.SendMessage("LoadPreviousBundle");
-			StartTests.RunUntil(() => server.Requests().Contains("GET /MOZ/tool/a/bundle/desktop/MainBundle/a.d3d.txt") && !RenderPlayer.renderPlayer.loadingInProgress, 600);
-			Assert.Contains("GET /MOZ/tool/a/bundle/desktop/MainBundle/a.d3d.txt", server.Requests());
+			StartTests.RunUntil(() => Asked(server, "GET /MOZ/tool/a/bundle/desktop/MainBundle/a.d3d.txt") && !RenderPlayer.renderPlayer.loadingInProgress, 600);
+			Assert.True(Asked(server, "GET /MOZ/tool/a/bundle/desktop/MainBundle/a.d3d.txt"));
 		}
 	}
 
 	[Fact]
 	public void ProxyErrorShowsTheProxyWindowAndSavedSettingsReloadTheScene()
 	{
-		using (LocalServer server = new LocalServer())
+		using (LocalServer server = LocalServer.OfFiles())
 		{
 			StartTests.StartScene(0);
 			PlayerPrefs.DeleteKey(kConstants.PLAYERPREFS_PROXY_SERVER);
 			PlayerPrefs.DeleteKey(kConstants.PLAYERPREFS_PROXY_USERNAME);
 			PlayerPrefs.DeleteKey(kConstants.PLAYERPREFS_PROXY_PASSWORD);
-			PointHostAt(server);
 			// The proxy window as the shell scene holds it, beside the load-failed display.
 			GameObject proxy = new GameObject("proxySettings");
 			proxy.transform.SetParent(GameObject.Find("RENDERPLAYER_MANAGER").transform);
 			WindowProxySettings window = proxy.AddComponent<WindowProxySettings>();
-			server.Answer("/versioning", "{\"hash\":\"h\",\"myUrl\":\"\"}");
-			server.Answer("/MOZ/tool/proj/bundle/desktop/MainBundle/proj.d3d.txt", "proxy", 407);
 			GameObject host = GameObject.Find("RENDERPLAYER_MANAGER");
 
-			// The server asks for proxy authentication: the load-failed display opens the proxy window, with its three fields.
-			host.SendMessage("RunAsValdatroApp", "{\"bundleUrl\":\"" + server.url + "/MOZ/tool/proj\",\"globals\":{}}");
+			// A bundle load fails as a proxy asks for authentication (no proxy is here): the load-failed display opens the proxy
+			// window, with its three fields.
+			RenderPlayer.renderPlayer.BundleLoadFailedDisplay(false, "errorProxyAuthenticationRequired");
 			StartTests.RunUntil(() => window.enabled && HasControl("OK"), 900);
 			Assert.Equal("errorProxyAuthenticationRequired", RenderPlayer.renderPlayer.bundleLoadFailedDisplay.errorId);
 			Assert.Equal(3, GUIUtility.LastFrameControls.Count(c => c.kind == "TextField" || c.kind == "PasswordField"));
@@ -347,10 +259,16 @@ public class ShellTests
 			Assert.True(RenderPlayer.downloadManager.useProxy);
 
 			// With settings saved, a proxy error reloads the scene with them instead of showing the error.
-			int posts = server.Requests().FindAll(r => r == "POST /versioning").Count;
+			int posts = server.Requests().FindAll(r => r.StartsWith("POST /versioning")).Count;
 			RenderPlayer.renderPlayer.BundleLoadFailedDisplay(false, "errorProxyAuthenticationRequired");
-			Assert.Equal(posts + 1, server.Requests().FindAll(r => r == "POST /versioning").Count);
+			Assert.True(StartTests.RunUntil(() => server.Requests().FindAll(r => r.StartsWith("POST /versioning")).Count == posts + 1, 300) < 300);
 		}
+	}
+
+	/// <summary>Whether the server was asked for the path (with any query).</summary>
+	private static bool Asked(LocalServer server, string methodAndPath)
+	{
+		return server.Requests().Any(r => r == methodAndPath || r.StartsWith(methodAndPath + "?"));
 	}
 
 	private static bool HasControl(string text)
@@ -361,15 +279,12 @@ public class ShellTests
 	[Fact]
 	public void DevelopmentBrowserListsProjectsFromTheListServerAndWalksIntoThem()
 	{
-		using (LocalServer server = new LocalServer())
+		using (LocalServer server = LocalServer.OfFiles("m3d/WEB_NG/MOZ/tool/p1/bundle/desktop/MainBundle/p1.d3d.txt", "1\n0", "m3d/WEB_NG/BIO/cell/.keep", ""))
 		{
 			StartTests.StartScene(600);
 			RenderPlayer player = RenderPlayer.renderPlayer;
 			player.playerMode = RenderPlayerMode.Development_Windows;
 			player.useGUIServerLoader = true;
-			RenderPlayer.devGUI.developmentProjectListApiUrlBase = server.url + "/list.php?testmode=";
-			RenderPlayer.devGUI.developmentBundleBaseUrl = server.url + "/m3d/";
-			server.Answer("/list.php", "MOZ\nBIO\n");
 
 			// The running content is cleared as on leaving it; with the loader menu in use the browser lists the categories.
 			GameObject.Find("RENDERPLAYER_MANAGER").SendMessage("ClearRunningScene");

@@ -388,10 +388,10 @@ public class GalvoDexFreeViewManager : MonoBehaviour
                     this.playQueue = (GalvoDex3DContainer[])m3DStatic.CleanArray(this.playQueue);
                     this.OnClick3DSceneId(galvoDex3DContainer);
                 }
-                // Init runs once, on the first online frame where no login is in progress. The
-                // flag is cleared before the coroutine starts so later frames do not start it
-                // again.
-                if (Convert.ToBoolean(Convert.ToBoolean(!Convert.ToBoolean(app.controller.isLoginInProgress)) && Convert.ToBoolean(this.callingMainPageAtStartup)))
+                // Init runs once, on the first online frame where no login is in progress and the
+                // view is set (its tiles are made from the view's container). The flag is cleared
+                // before the coroutine starts so later frames do not start it again.
+                if (Convert.ToBoolean(Convert.ToBoolean(!Convert.ToBoolean(app.controller.isLoginInProgress)) && Convert.ToBoolean(this.callingMainPageAtStartup)) && !this.IsLoading("View"))
                 {
                     this.callingMainPageAtStartup = false;
                     this.StartCoroutine(this.Init());

@@ -1,0 +1,275 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Player
+{
+	/// <summary>
+	/// The catalog app's part of the first scene: in a GalvoDex mode the scene holds the host and the EventSystem alone
+	/// (RenderPlayer opens the catalog itself when no content was opened), and Resources holds the catalog's canvas, a scene
+	/// tile and the dialog box as their prefabs would: every app component on the canvas, the uGUI parts the code finds by
+	/// name under it. The addresses of the shell and the catalog's server are the service's baseUrl (service.txt).
+	/// </summary>
+	public static partial class FirstScene
+	{
+		/// <summary>The port given in place of the one the service's addresses name (0: as service.txt says).</summary>
+		public static int ServerPort;
+
+		/// <summary>Whether the player mode is one of the catalog app's (GalvoDex_*).</summary>
+		private static bool CatalogMode
+		{
+			get { return PlayerMode.ToString().StartsWith("GalvoDex_", StringComparison.Ordinal); }
+		}
+
+		/// <summary>Registers the catalog's prefabs and wakes the host and the EventSystem: no content is joined.</summary>
+		private static void BuildCatalog(string dataFolder)
+		{
+			RegisterCatalog(ServerAddress(Service(dataFolder)));
+			Wake(() => BuildHost(dataFolder), () => new GameObject("EventSystem").AddComponent<EventSystem>().gameObject);
+		}
+
+		/// <summary>The service settings (service.txt), their addresses at ServerPort when it is set.</summary>
+		private static TextAsset Service(string dataFolder)
+		{
+			TextAsset service = Text(dataFolder, "service.txt");
+			if (ServerPort == 0 || service == null)
+			{
+				return service;
+			}
+			string address = ServerAddress(service);
+			UriBuilder moved = new UriBuilder(address);
+			moved.Port = ServerPort;
+			TextAsset asset = new TextAsset(service.text.Replace(address, moved.Uri.GetLeftPart(UriPartial.Authority)));
+			asset.name = service.name;
+			return asset;
+		}
+
+		/// <summary>The address of this machine's server: the service's settings/baseUrl.</summary>
+		private static string ServerAddress(TextAsset service)
+		{
+			return ((string)JsonNode.Parse(service.text)["settings"]["baseUrl"]).TrimEnd('/');
+		}
+
+		private static T Child<T>(GameObject parent, string name) where T : Component
+		{
+			return Child(parent, name).AddComponent<T>();
+		}
+
+		/// <summary>
+		/// The catalog's prefabs: a scene tile (projectContainer_big) for each view, the dialog box, and the canvas
+		/// (RenderPlayer/Prefabs/galvoDexFreeViewCanvas), saved inactive so that it wakes once RenderPlayer has named it.
+		/// </summary>
+		private static void RegisterCatalog(string serverAddress)
+		{
+			GameObject tile = EngineLoop.CreatePrefab("Prefabs/Containers/projectContainer_big", "projectContainer_big");
+			GalvoDexAppProject project = tile.AddComponent<GalvoDexAppProject>();
+			project.thumbnail = Child<Image>(tile, "thumbnail");
+			project.mainImage = project.thumbnail;
+			project.title = Child<Text>(tile, "Title");
+			project.description = Child<Text>(tile, "Description");
+			project.play = Child(tile, "Play");
+			project.played = Child(tile, "Played");
+			project.giftImage = Child(tile, "Gift");
+			project.giftImage.SetActive(false);
+			project.favImage = Child<Image>(tile, "Fav");
+			project.container = new GalvoDex3DContainer();
+			GameObject dialog = EngineLoop.CreatePrefab(GalvoDexAppDialog.ELNONO_STYLE_PREFAB_PATH, "Dialog");
+			dialog.AddComponent<GalvoDexAppDialogEntity>();
+			dialog.AddComponent<CanvasGroup>();
+			Child<Text>(dialog, "Title");
+			Child<Text>(dialog, "Description");
+			GameObject button = Child(Child(dialog, "Buttons"), "Button");
+			button.AddComponent<GalvoDexAppDialogEntityButton>();
+			Child<Text>(button, "Name");
+			button.SetActive(false);
+
+			GameObject canvas = EngineLoop.CreatePrefab("RenderPlayer/Prefabs/galvoDexFreeViewCanvas", "galvoDexFreeViewCanvas");
+			GalvoDexFreeViewManager manager = canvas.AddComponent<GalvoDexFreeViewManager>();
+			manager.numberOfTilesPerPage = 20;
+			manager.playQueue = new GalvoDex3DContainer[0];
+			GalvoDexAppController controller = canvas.AddComponent<GalvoDexAppController>();
+			controller.scriptHolder = Child(canvas, "Scripts");
+			Child<AppOffline>(controller.scriptHolder, "Offline");
+			Child<GalvoDexAppCenterDummy>(canvas, "CenterDummy");
+			GameObject header = Child(canvas, "Header");
+			RectTransform headerRect = header.AddComponent<RectTransform>();
+			header.AddComponent<CanvasGroup>();
+			manager.pageScroll = Child(canvas, "Scroll");
+			manager.pageScroll.AddComponent<RectTransform>();
+			ScrollRect scroll = manager.pageScroll.AddComponent<ScrollRect>();
+			manager.pageScroll.AddComponent<CanvasGroup>();
+			manager.pageScroll.AddComponent<GalvoDexAppScrollExtensions>();
+			manager.pageState = Child(canvas, "PageState");
+			manager.pageState.AddComponent<CanvasGroup>();
+			GameObject more = Child(canvas, "MoreHolder");
+			more.AddComponent<RectTransform>();
+			controller.moreButton = Child(more, "More");
+			Child(controller.moreButton, "MoreBackground");
+			manager.moreButton = controller.moreButton;
+			GameObject adverts = Child(canvas, "Adverts");
+			controller.adv_guest = Child(adverts, "adv_guest");
+			controller.adv_user = Child(adverts, "adv_user");
+			controller.adv_premium = Child(adverts, "adv_premium");
+			controller.slideshow = Child<Animation>(adverts, "Slideshow");
+			controller.rawImageOne = Child<RawImage>(controller.slideshow.gameObject, "One");
+			controller.rawImageTwo = Child<RawImage>(controller.slideshow.gameObject, "Two");
+			controller.rawImageThree = Child<RawImage>(controller.slideshow.gameObject, "Three");
+			controller.sceneResults = new SceneResults();
+			controller.favorites = string.Empty;
+			controller.played = string.Empty;
+
+			// The views (big tiles, list, tablet), each with its holder in the scroll area; the big one shows first.
+			GalvoDexAppViews views = canvas.AddComponent<GalvoDexAppViews>();
+			views.appObject = Child(canvas, "App");
+			views.appBackgroundObject = Child<Image>(canvas, "AppBackground").gameObject;
+			List<View> viewList = new List<View>();
+			foreach (ViewType type in new ViewType[] { ViewType.big, ViewType.list, ViewType.tablet })
+			{
+				View view = new View();
+				view.type = type;
+				view.name = type.ToString();
+				view.containerName = "projectContainer_big";
+				view.holder = Child(manager.pageScroll, "Holder_" + type);
+				view.holder.AddComponent<RectTransform>();
+				view.holder.SetActive(false);
+				viewList.Add(view);
+			}
+			views.views = viewList.ToArray();
+			views.activeView = new View();
+			manager.pageHolder = views.views[0].holder;
+			scroll.content = manager.pageHolder.GetComponent<RectTransform>();
+
+			GalvoDexAppHeader appHeader = canvas.AddComponent<GalvoDexAppHeader>();
+			appHeader.header = headerRect;
+			appHeader.scroll = scroll;
+
+			// The one server, this machine's (http://HOST:PORT/galvodex.local), is also the core server the QR data and the
+			// registration are asked from.
+			GalvoDexAppServer appServer = canvas.AddComponent<GalvoDexAppServer>();
+			Server local = new Server();
+			local.id = "eu";
+			local.useWWW = false;
+			local.serverPrefix = serverAddress.Substring(serverAddress.IndexOf("//", StringComparison.Ordinal) + 2) + "/";
+			local.serverPostfix = "local";
+			appServer.servers = new Server[] { local };
+			appServer.forcedCoreID = local.id;
+
+			// Login asks the server's config (mw_config) first; a refused login is tried again until that check is done.
+			GalvoDexAppLogin login = canvas.AddComponent<GalvoDexAppLogin>();
+			login.useValdatroCore = true;
+			login.loginErrorText = Child<Text>(Child(canvas, "LoginError"), "LoginErrorText").gameObject;
+			login.loginErrorText.transform.parent.gameObject.SetActive(false);
+			GalvoDexAppLoading loading = canvas.AddComponent<GalvoDexAppLoading>();
+			loading.loadingPanel = Child<Image>(canvas, "LoadingPanel").gameObject;
+			loading.loadingPanel.AddComponent<CanvasGroup>();
+			loading.loadingCircle = Child(loading.loadingPanel, "LoadingCircle");
+			loading.loadingError = Child(loading.loadingPanel, "LoadingError");
+			GalvoDexAppSearch search = canvas.AddComponent<GalvoDexAppSearch>();
+			GameObject finder = Child(canvas, "Finder");
+			Child(finder, "FinderFader");
+			search.searchInputField = Child<InputField>(finder, "SearchInputField");
+			search.searchButton = Child(finder, "SearchButton");
+			search.cancelSearchButton = Child(finder, "CancelSearchButton");
+			GalvoDexAndroidUtilities utilities = canvas.AddComponent<GalvoDexAndroidUtilities>();
+			utilities.about_version = Child<Text>(canvas, "about_version");
+			utilities.about_version.gameObject.AddComponent<GalvoDexAppTextItem>().element = new GalvoDexAppTextElement(TextGroup.None, utilities.about_version, "about_version");
+			GameObject registration = Child(canvas, "Registration");
+			canvas.AddComponent<GalvoDexAppRegistration>();
+			Child<Text>(registration, "register_error");
+			Child<Text>(registration, "register_online");
+			Child(canvas, "Language Picker Holder");
+			foreach (string name in new string[] { "Corusel", "ExtrasScroll", "RelatedsScroll" })
+			{
+				Child<ScrollRect>(canvas, name);
+			}
+			Child(canvas, "KeywordsHolder");
+			canvas.AddComponent<GalvoDexAppQR>().backgroundImage = Child<RawImage>(canvas, "QRBackground");
+			Child<Image>(canvas, "HSearchImage");
+			Child<Text>(registration, "RCountryInput");
+			GameObject picker = Child(canvas, "Country Picker");
+			picker.AddComponent<CanvasGroup>().alpha = 0f;
+			ScrollRect pickerScroll = Child<ScrollRect>(picker, "Country Picker Scroll");
+			pickerScroll.content = Child<RectTransform>(pickerScroll.gameObject, "PickerHolder");
+			foreach (string country in new string[] { "AT", "HU" })
+			{
+				GameObject row = Child(pickerScroll.content.gameObject, "Row" + country);
+				row.AddComponent<GalvoDexAppPickerItem>();
+				Child<Text>(row, "picker_text").text = country;
+			}
+			picker.AddComponent<GalvoDexAppPickerPanel>();
+			picker.SetActive(false);
+			GameObject toggle = Child(canvas, "SaveEnergyToggle");
+			toggle.SetActive(false);
+			GalvoDexAppToggle energy = toggle.AddComponent<GalvoDexAppToggle>();
+			energy.optionToChange = "isSaveEnergy";
+			energy.knob = Child<RectTransform>(toggle, "Knob").gameObject;
+			energy.knob.transform.localPosition = new Vector3(-20f, 0f, 0f);
+			energy.knobColor = Child<Image>(energy.knob, "KnobColor").gameObject;
+			energy.@base = Child(toggle, "Base");
+			energy.baseColor = Child<Image>(energy.@base, "BaseColor").gameObject;
+			energy.baseOnColor = new Color32(30, 214, 96, 255);
+			energy.baseOffColor = new Color32(183, 183, 183, 255);
+			GameObject categories = Child(canvas, "Categories");
+			Child<Image>(categories, "CategoryIcon");
+			foreach (CatType category in Enum.GetValues(typeof(CatType)))
+			{
+				Child<Text>(categories, category + "Text");
+				Child<Image>(categories, category + "Image");
+			}
+			GalvoDexAppText texts = canvas.AddComponent<GalvoDexAppText>();
+			GalvoDexAppTextGroup group = new GalvoDexAppTextGroup(TextGroup.None, 24);
+			group.predefinedSizeOnMobile = 24;
+			group.predefinedSizeOnTablet = 28;
+			texts.groups = new GalvoDexAppTextGroup[] { group };
+
+			// The panels: login (with its fields), book code, QR and registration; then the profile.
+			GalvoDexAppPanels panels = canvas.AddComponent<GalvoDexAppPanels>();
+			List<_Panel> stored = new List<_Panel>();
+			foreach (string name in new string[] { "Login", "BookCode", "QRMain", "Registration" })
+			{
+				_Panel panel = new _Panel(name == "Registration" ? registration : Child(canvas, name), AnimType.Fade, AnimDirection.None, 0.1f, false, false, 0);
+				panel.@object.AddComponent<CanvasGroup>().alpha = 0f;
+				panel.@object.SetActive(false);
+				stored.Add(panel);
+			}
+			panels.storedPanels = stored.ToArray();
+			foreach (string name in new string[] { "LLogin", "LPassword" })
+			{
+				Child<InputField>(stored[0].@object, name).gameObject.AddComponent<NativeEdit.NativeEditBox>();
+			}
+			GameObject profile = Child(canvas, "Profile");
+			GameObject dataHolder = Child(profile, "DataHolder");
+			foreach (string name in new string[] { "usernameData", "emailData", "countryData", "typeData", "typeDataDate" })
+			{
+				Child<Text>(dataHolder, name);
+			}
+			Child<Text>(profile, "ProfileFullName");
+			Child<Image>(profile, "ProfileImage");
+			Child(profile, "Buy Premium Button");
+			login.loginButton = Child(canvas, "LoginButton");
+			login.profileButton = Child(canvas, "ProfileButton");
+			GalvoDexAppBookCodePanel bookCode = canvas.AddComponent<GalvoDexAppBookCodePanel>();
+			bookCode.errorText = Child<Text>(stored[1].@object, "BookCodeError");
+			bookCode.fields = new BookCodeFieldStruct[2];
+			for (int i = 0; i < bookCode.fields.Length; i++)
+			{
+				bookCode.fields[i] = new BookCodeFieldStruct();
+				bookCode.fields[i].field = Child<InputField>(stored[1].@object, "Code" + i);
+				bookCode.fields[i].fieldLength = 4;
+			}
+			canvas.AddComponent<GalvoDexAppBackButton>().statusHistoryStack = new AppStatus[0];
+			canvas.AddComponent<GalvoDexAppOptions>().options = new Option[0];
+			foreach (Type type in new Type[] { typeof(GalvoDexAppAccess), typeof(GalvoDexAppLang), typeof(GalvoDexAppDetails), typeof(ValdatroPrefs), typeof(GalvoDexAppModel),
+				typeof(GalvoDexAppCategory), typeof(GalvoDexAppAnimation), typeof(GalvoDexAppState), typeof(GalvoDexAppWebView), typeof(GalvoDexAppWebViewController),
+				typeof(GalvoDexAppDev), typeof(GalvoDexAppObjectManager), typeof(GalvoDexAppCountry), typeof(GalvoDexAppNative) })
+			{
+				canvas.AddComponent(type);
+			}
+			canvas.SetActive(false);
+		}
+	}
+}
