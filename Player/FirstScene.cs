@@ -110,6 +110,14 @@ namespace Player
 			GameObject loaderCamera = Child(loader, kConstants.LOADER_CAMERA_OBJECT);
 			loaderCamera.AddComponent<Camera>();
 			loaderCamera.AddComponent<kCameraFixed>();
+			// The shell's loader with its progress bar (RenderPlayerLoadingProgress.CreateLoader), with and without the logo.
+			foreach (string progressPrefab in new string[] { "RenderPlayerLoadingProgressDefault", "RenderPlayerLoadingProgressDefaultLogo" })
+			{
+				GameObject progress = EngineLoop.CreatePrefab("RenderPlayerLoadingScene/Prefabs/" + progressPrefab, progressPrefab);
+				Child(progress, kConstants.LOADER_OBJECT_OBJECT);
+				Child(progress, kConstants.LOADER_CAMERA_OBJECT).AddComponent<Camera>().gameObject.AddComponent<kCameraFixed>();
+				progress.AddComponent<RenderPlayerLoadingProgressData>().progressBarImage = Child(progress, "Progress Bar").AddComponent<UnityEngine.UI.Image>();
+			}
 
 			EngineLoop.CreatePrefab(kConstants.FPS_CLICK_ARROW_PREFAB, kConstants.FPS_CLICK_ARROW_OBJECT).AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
 			// The first-person camera's auto walk icon (a renderer under the walker) and its two materials.
@@ -242,11 +250,15 @@ namespace Player
 			return root;
 		}
 
-		/// <summary>The scene's own camera: the one the loader camera hands the view to.</summary>
+		/// <summary>
+		/// The scene's own camera: the one the loader camera hands the view to, named without spaces as the scene state
+		/// names it (SceneStateManager.GetJsonContent drops them). The scene keeps states: a SceneStateContainer, none named.
+		/// </summary>
 		private static GameObject BuildSceneContent()
 		{
 			GameObject scene = new GameObject("jelenet");
-			GameObject camera = Child(scene, "Camera Orbit");
+			Child(scene, "Scene States").AddComponent<SceneStateContainer>().serializedData = (SerializableSceneStateContainer)ScriptableObject.CreateInstance(typeof(SerializableSceneStateContainer));
+			GameObject camera = Child(scene, "CameraOrbit");
 			camera.transform.position = new Vector3(0f, 2f, -10f);
 			camera.AddComponent<Camera>();
 			camera.AddComponent<kCameraOrbit>().target = Child(scene, "Camera Orbit Target").transform;

@@ -171,15 +171,42 @@ public class ShellTests
 			server.Answer("/versioning", "{}", 200, kConstants.OPEN_NETWORK, "{\"openIsDenied\":true}");
 
 			GameObject.Find("RENDERPLAYER_MANAGER").SendMessage("RunAsValdatroApp", "{\"bundleUrl\":\"" + server.url + "/MOZ/tool/proj\",\"globals\":{}}");
+			StartTests.RunUntil(() => k.dataSource.GetBundlePath() == server.url + "/MOZ/tool/proj", 300);
 			StartTests.RunUntil(() => false, 30);
 
-			// Only the versioning request went out; the player runs without the bundle, its content started again from the bundle's address.
-			Assert.Equal(new List<string> { "POST /versioning" }, server.Requests());
+			// The versioning request went out and no bundle was asked for; the player runs without the bundle, its content started again from the bundle's address.
+			Assert.Equal("POST /versioning", server.Requests()[0]);
+			Assert.DoesNotContain(server.Requests(), r => r.Contains("/bundle/"));
 			Assert.True(RenderPlayer.renderPlayer.IsProjectRun());
 			Assert.False(RenderPlayer.renderPlayer.loadingInProgress);
 			Assert.Same(running, k.service);
 			Assert.Equal(server.url + "/MOZ/tool/proj", k.dataSource.GetBundlePath());
 			Assert.Equal(DataAccessMode.External, k.dataSource.accessMode);
+		}
+	}
+
+	[Fact]
+	public void VersioningThatGetsNoAnswerWaitsInFramesAndItsErrorLetsTheLoadGoOn()
+	{
+		using (LocalServer server = new LocalServer())
+		{
+			StartTests.StartScene(600);
+			// The host's service points the versioning request at a server that takes it and never answers.
+			TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
+			silent.Start();
+			InternalData host = RenderPlayer.renderPlayer.internalDataService;
+			host.internalFiles.service = new TextAsset(host.internalFiles.service.text.Replace("http://127.0.0.1", "http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port));
+
+			System.Diagnostics.Stopwatch waited = System.Diagnostics.Stopwatch.StartNew();
+			GameObject.Find("RENDERPLAYER_MANAGER").SendMessage("RunAsValdatroApp", "{\"bundleUrl\":\"" + server.url + "/MOZ/tool/proj\",\"globals\":{}}");
+			StartTests.RunUntil(() => false, 30);
+			Assert.True(waited.Elapsed.TotalSeconds < 5, "the frames stopped for " + waited.Elapsed);
+			Assert.Empty(server.Requests());
+
+			// The server goes away: the request ends in its error, and the load goes on to the bundle.
+			silent.Stop();
+			StartTests.RunUntil(() => server.Requests().Count > 0, 600);
+			Assert.Contains("GET /MOZ/tool/proj/bundle/desktop/MainBundle/proj.d3d.txt", server.Requests());
 		}
 	}
 
@@ -221,11 +248,9 @@ public class ShellTests
 			host.SendMessage("ExecuteTelriLiaRequest", "{\"OnRequestForFullScreen\":{\"fullScreen\":1}}");
 			Frames(60);
 			host.SendMessage("ExecuteTelriLiaRequest", "{\"OnRequestForUpdateState\":{}}");
-			host.SendMessage("ExecuteTelriLiaRequest", "{\"OnGetSavedState\":{\"state\":\"s1\"}}");
 		});
 		Assert.True(kGlobals.fullScreen);
 		Assert.Equal(ControlBarState.Closed, k.controlBar.GetState());
-		Assert.Contains("THE STATE: s1", log);
 
 		// The state goes to the host as Base64 JSON: the player's globals, the language among them.
 		string prefix = "TelriLia<< {\"OnUpdateState\":{\"state\":\"";
@@ -349,6 +374,7 @@ public class ShellTests
 			// With settings saved, a proxy error reloads the scene with them instead of showing the error.
 			int posts = server.Requests().FindAll(r => r == "POST /versioning").Count;
 			RenderPlayer.renderPlayer.BundleLoadFailedDisplay(false, "errorProxyAuthenticationRequired");
+			StartTests.RunUntil(() => server.Requests().FindAll(r => r == "POST /versioning").Count > posts, 300);
 			Assert.Equal(posts + 1, server.Requests().FindAll(r => r == "POST /versioning").Count);
 		}
 	}
@@ -359,7 +385,7 @@ public class ShellTests
 	}
 
 	[Fact]
-	public void DevelopmentBrowserListsProjectsFromTheListServerAndWalksIntoThem()
+	public void DevelopmentBrowserWalksIntoTheListAndLoadsTheChosenProjectWhichEscCancels()
 	{
 		using (LocalServer server = new LocalServer())
 		{
@@ -384,7 +410,35 @@ public class ShellTests
 			Assert.Equal(1, RenderPlayer.devGUI.GetMenuLevel());
 			Assert.Equal(2, server.Requests().Count);
 
-			// The quit button quits.
+			// Into a category: a click on one of its projects loads the project's bundles from the development bundle
+			// address, and the loader's progress bar fills as the main bundle downloads.
+			server.Answer("/m3d/MOZ/BIO/MOZ/bundle/desktop/MainBundle/MOZ.d3d.txt", "3\n0");
+			server.Answer("/m3d/MOZ/BIO/MOZ/bundle/desktop/MainBundle/MOZ.d3d", "bundle bytes");
+			Vector2 bio = StartTests.Control("BIO");
+			StartTests.Click(bio.x, bio.y);
+			StartTests.RunUntil(() => RenderPlayer.devGUI.levelUpdated && HasControl("MOZ"), 300);
+			moz = StartTests.Control("MOZ");
+			StartTests.Click(moz.x, moz.y);
+			StartTests.RunUntil(() => server.Requests().Contains("GET /m3d/MOZ/BIO/MOZ/bundle/desktop/MainBundle/MOZ.d3d") && !player.loadingInProgress, 600);
+			Assert.Contains("GET /m3d/MOZ/BIO/MOZ/bundle/desktop/MainBundle/MOZ.d3d.txt", server.Requests());
+			Assert.True(RenderPlayer.loadingProgress.GetLoaderObject().GetComponent<RenderPlayerLoadingProgressData>().progressBarImage.fillAmount > 0f);
+
+			// Another project, from an address that never answers: Esc cancels its load (in this mode the player then quits).
+			TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
+			silent.Start();
+			RenderPlayer.devGUI.developmentBundleBaseUrl = "http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port + "/m3d/";
+			bio = StartTests.Control("BIO");
+			StartTests.Click(bio.x, bio.y);
+			Assert.True(player.loadingInProgress);
+			Input.QueueKey(KeyCode.Escape, true);
+			Input.QueueKey(KeyCode.Escape, false, 1);
+			StartTests.RunUntil(() => false, 2);
+			silent.Stop();
+			Assert.False(player.loadingInProgress);
+			Assert.True(Application.quitRequested);
+
+			// The browser lists again; its quit button quits.
+			Application.quitRequested = false;
 			StartTests.RunUntil(() => HasControl("Kilépés!"), 600);
 			Vector2 quit = StartTests.Control("Kilépés!");
 			StartTests.Click(quit.x, quit.y);

@@ -66,7 +66,7 @@ public class StartTests
 		Assert.False(k.loader.Exists());
 		Assert.Equal("start", kJson.JsonToString(kData.dbinit["id"]));
 		Assert.Equal("en", kGlobals.languageId);
-		Assert.Same(GameObject.Find("jelenet/Camera Orbit").GetComponent<kCameraOrbit>(), k.cameraManager.GetCurrentCamera());
+		Assert.Same(GameObject.Find("jelenet/CameraOrbit").GetComponent<kCameraOrbit>(), k.cameraManager.GetCurrentCamera());
 		// The start button named by dbinit is made current.
 		Assert.Equal("intro", k.controlButtons.GetCurrentButton().id);
 	}

@@ -23,7 +23,7 @@ public class TemplateEventTests
 		Application.quitRequested = false;
 		EngineLoop.Suspend();
 		GameObject scene = new GameObject("jelenet2");
-		GameObject cam = new GameObject("Camera Orbit 2");
+		GameObject cam = new GameObject("CameraOrbit2");
 		cam.transform.SetParent(scene.transform, false);
 		cam.transform.position = new Vector3(10f, 5f, 0f);
 		cam.AddComponent<Camera>();
@@ -122,13 +122,13 @@ public class TemplateEventTests
 		StartWithTemplates(out flight);
 		Assert.True(kGlobals.sceneStarted);
 		Assert.Equal("intro", Current());
-		Assert.Equal("Camera Orbit", k.cameraManager.GetCurrentCamera().name);
+		Assert.Equal("CameraOrbit", k.cameraManager.GetCurrentCamera().name);
 
 		Key(KeyCode.Alpha1);
 		Assert.Equal("tour", Current());
 		Assert.True(flight.IsActive());
 		Frames(200);
-		Assert.Equal("Camera Orbit 2", k.cameraManager.GetCurrentCamera().name);
+		Assert.Equal("CameraOrbit2", k.cameraManager.GetCurrentCamera().name);
 		Assert.False(flight.IsActive());
 
 		ClickControl("Intro");
@@ -185,7 +185,7 @@ public class TemplateEventTests
 		Frames(30);
 		Assert.True(flight.IsActive());
 		Frames(200);
-		Assert.Equal("Camera Orbit 2", k.cameraManager.GetCurrentCamera().name);
+		Assert.Equal("CameraOrbit2", k.cameraManager.GetCurrentCamera().name);
 
 		Key(KeyCode.Alpha1);
 		SceneDemoManager demo = tem.gameObject.AddComponent<SceneDemoManager>();
@@ -252,7 +252,7 @@ public class TemplateEventTests
 		Assert.True(flight.IsActive());
 		Frames(100);
 		Assert.False(player.IsPlaying());
-		Assert.Equal("Camera Orbit 2", k.cameraManager.GetCurrentCamera().name);
+		Assert.Equal("CameraOrbit2", k.cameraManager.GetCurrentCamera().name);
 	}
 
 	/// <summary>

@@ -468,7 +468,7 @@ public class ToolTests
 		return System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(text));
 	}
 
-	/// <summary>Turns the orbit camera by a drag, then asks for the state as the host does: the scene state (buttons, menus, camera) of the answer.</summary>
+	/// <summary>Turns the orbit camera by a drag, then asks for the state as the host does: the state of the answer (Base64 JSON).</summary>
 	private static string TurnAndSaveState(float dragX, out Vector3 position)
 	{
 		CameraTests.Drag(0, new Vector2(512f, 384f), new Vector2(512f + dragX, 384f), 10);
@@ -477,38 +477,28 @@ public class ToolTests
 		kLog.log.Clear();
 		GameObject.Find(kConstants.RENDERPLAYER_UNIQUE_NAME).SendMessage("ExecuteTelriLiaRequest", "{\"OnRequestForUpdateState\":{}}");
 		string answer = Assert.Single(HostMessages(), m => m.StartsWith("{\"OnUpdateState\""));
-		LitJson.JsonData state = LitJson.JsonMapper.ToObject(FromBase64((string)LitJson.JsonMapper.ToObject(answer)["OnUpdateState"]["state"]));
-		return (string)state["locals"]["sceneState"];
+		return (string)LitJson.JsonMapper.ToObject(answer)["OnUpdateState"]["state"];
 	}
 
 	[Fact]
-	public void SceneStateIsSavedForTheHostAndRestoredFromItsJson()
+	public void SceneStateIsSavedForTheHostAndRestoredWhenTheHostSendsItBack()
 	{
 		CameraTests.StartPlayer();
-		k.service.telriLiaCommunicationMode = TelriLiaCommunicationMode.InternalService;
 		kCameraControl orbit = k.cameraManager.GetCurrentCamera();
-		// The host's copy of the state drops every space (camera names too), so the scene's camera is named without one.
-		orbit.name = "OrbitCamera";
-		Vector3 saved, elsewhere;
-		string savedState = TurnAndSaveState(140f, out saved);
-		Assert.Contains("\"savedCamera\":\"" + orbit.name + "\"", FromBase64(savedState));
+		Vector3 first, saved, elsewhere;
+		TurnAndSaveState(140f, out first);
+		// Each answer holds the camera as it is then, not as the request before found it.
+		string state = TurnAndSaveState(-300f, out saved);
+		Assert.True(Vector3.Distance(first, saved) > 1f);
+		string sceneState = FromBase64((string)LitJson.JsonMapper.ToObject(FromBase64(state))["locals"]["sceneState"]);
+		Assert.Contains("\"savedCamera\":\"" + orbit.name + "\"", sceneState);
 
-		// The scene keeps named states; the host's book JSON names one (initButton "button;state") and may carry its own
-		// saved state (locals.sceneState), which is applied after the named one.
-		SceneStateContainer container = new GameObject("Scene States").AddComponent<SceneStateContainer>();
-		container.serializedData = (SerializableSceneStateContainer)ScriptableObject.CreateInstance(typeof(SerializableSceneStateContainer));
-		container.serializedData.AddData("blank", "{\"sceneState\":{}}");
-		container.serializedData.AddData("saved", "{\"sceneState\":{" + FromBase64(savedState) + "}}");
-		foreach (string locals in new string[] { "\"initButton\":\"start;blank\",\"sceneState\":\"" + savedState + "\"", "\"initButton\":\"start;saved\"" })
-		{
-			TurnAndSaveState(-300f, out elsewhere);
-			Frames(1);
-			Assert.True(Vector3.Distance(saved, elsewhere) > 1f);
-			string book = "{\"bundleUrl\":\"file:///book\",\"locals\":{" + locals + "}}";
-			k.jsonDataConverter.ParseTelriLiaJsonIntoService(LitJson.JsonMapper.ToObject(book), RenderPlayer.renderPlayer.serviceJson.text);
-			Frames(240);
-			Assert.True(Vector3.Distance(saved, orbit.transform.position) < 0.05f, locals + ": at " + orbit.transform.position + ", saved " + saved);
-		}
+		// Turned elsewhere, then the host sends the state back: the camera returns to where it was saved.
+		TurnAndSaveState(200f, out elsewhere);
+		Assert.True(Vector3.Distance(saved, elsewhere) > 1f);
+		GameObject.Find(kConstants.RENDERPLAYER_UNIQUE_NAME).SendMessage("ExecuteTelriLiaRequest", "{\"OnGetSavedState\":{\"state\":\"" + state + "\"}}");
+		Frames(240);
+		Assert.True(Vector3.Distance(saved, orbit.transform.position) < 0.05f, "at " + orbit.transform.position + ", saved " + saved);
 	}
 
 	private static RectTransform Rect(GameObject parent, string name)

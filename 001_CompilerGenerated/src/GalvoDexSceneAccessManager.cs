@@ -307,8 +307,8 @@ public class GalvoDexSceneAccessManager : MonoBehaviour
 
     /// <summary>
     /// Checks access to the scene of a load request (its lexikonID, else the last part of its
-    /// bundleUrl) and, when it is granted, loads it through the player with the API check passed.
-    /// When it is not, HasSceneAccess shows its dialog and nothing loads.
+    /// bundleUrl) and, when it is granted, loads it through the player, telling it that this load's
+    /// access is granted. When it is not, HasSceneAccess shows its dialog and nothing loads.
     /// </summary>
     public virtual IEnumerator RequestLoadFromMozajson(string _mozaJson)
     {
@@ -320,12 +320,7 @@ public class GalvoDexSceneAccessManager : MonoBehaviour
         yield return StartCoroutine(GetSceneAccess());
 
         if (HasSceneAccess(new object[] { bundleUrl, openedSceneId }, SceneOpenMode.Default))
-        {
-            bool usedGalvodexApi = useGalvodexApi;
-            useGalvodexApi = false;
-            yield return StartCoroutine(RenderPlayer.renderPlayer.LoadBundleFromTelriLia(_mozaJson));
-            useGalvodexApi = usedGalvodexApi;
-        }
+            yield return StartCoroutine(RenderPlayer.renderPlayer.LoadBundleFromTelriLia(_mozaJson, true));
     }
 
     /// <summary>

@@ -221,8 +221,10 @@ public  class JsonDataConverter : MonoBehaviour
             {
                 if (sceneStateManager == null)
                     sceneStateManager = (SceneStateManager)FindObjectOfType(typeof(SceneStateManager));
-                // This applies only when the initButton branch above already found
-                // sceneStateContainer. Otherwise a non-empty sceneState is silently ignored.
+                // Applies only in a scene that keeps states (one with a SceneStateContainer), with or
+                // without a named state in initButton.
+                if (sceneStateContainer == null)
+                    sceneStateContainer = (SceneStateContainer)FindObjectOfType(typeof(SceneStateContainer));
                 if (sceneStateManager != null && sceneStateContainer != null){
 
                     // sceneState holds base64 of the inner state JSON. It is wrapped in a

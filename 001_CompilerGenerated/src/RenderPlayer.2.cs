@@ -58,6 +58,16 @@ public partial class RenderPlayer
     }
 
     /// <summary>
+    /// Called by the asset bundle loader as each download of a load's main bundle starts: it is
+    /// the download that Esc (CancelBundleLoading) disposes.
+    /// </summary>
+    public virtual void SetMainBundleDownload(DownloadStruct download)
+    {
+        if (!mainBundle) mainBundle = RenderPlayerBundleWWW.GetWWW(mainBundleName, bundleUrl);
+        mainBundle.SetDownload(download);
+    }
+
+    /// <summary>
     /// Loads the main bundle at path (below localDriveModePath, with the platform's extension) and
     /// starts it as the other loads do, or shows the load error.
     /// </summary>

@@ -826,7 +826,7 @@ public partial class RenderPlayer : MonoBehaviour
     }
 
 
-    public virtual IEnumerator LoadBundleFromTelriLia(string telriLiaJson)
+    public virtual IEnumerator LoadBundleFromTelriLia(string telriLiaJson, bool sceneAccessGranted = false)
     {
         if (FindObjectOfType<kCameraLoader>())
         {
@@ -842,7 +842,7 @@ public partial class RenderPlayer : MonoBehaviour
             yield break;
         }
 
-        if (!kGlobals.telrilia && k.galvoDexSceneAccessManager.GetUsingGalvodexApi() && IsInternetConnectionAvailable())
+        if (!sceneAccessGranted && !kGlobals.telrilia && k.galvoDexSceneAccessManager.GetUsingGalvodexApi() && IsInternetConnectionAvailable())
         {
             yield return StartCoroutine(k.galvoDexSceneAccessManager.RequestLoadFromMozajson(telriLiaJson));
             yield break;
@@ -862,7 +862,7 @@ public partial class RenderPlayer : MonoBehaviour
             string m_versionIdValue = renderPlayer.versionNumberPrefix + "." + renderPlayer.versionNumber + "." + renderPlayer.buildNumber;
             m_form.AddField(kConstants.RENDERPLAYER_URL_PARAMETER_VERSIONID, kConstants.RENDERPLAYER_VERSION_ID + "=" + m_versionIdValue);
 
-            downloadManager.PostUrl(delegate (UnityWebRequest response)
+            yield return downloadManager.PostUrl(delegate (UnityWebRequest response)
             {
                 ERR Err = new ERR();
 
@@ -1400,6 +1400,16 @@ public partial class RenderPlayer : MonoBehaviour
 
     public virtual IEnumerator LoadFromTestServer(string bundleID)
     {
+        loadingInProgress = true;
+        assetBundleLoader.LoadAssets(GetProjectAssetBundleContainers(devGUI.developmentBundleBaseUrl + directory + bundleID), delegate ()
+        {
+            WriteLog("  <b>Project bundle (test server) loaded.</b>");
+            EndSuccessfullBundleLoadProcess(bundleGameObject, mainBundleName);
+
+            needMenu3DIconHack = IsBundleTool();
+            if (k.transition)
+                k.transition.LoadLevel(kConstants.EMPTY_SCENE_NAME);
+        });
         yield break;
     }
 

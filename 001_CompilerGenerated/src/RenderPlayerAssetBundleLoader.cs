@@ -16,12 +16,15 @@ public class RenderPlayerAssetBundleLoader : MonoBehaviour
     }
     
     /// <summary>
-    /// Loads the containers one after the other. When the main bundle's instance is made, it
-    /// becomes the player's running bundle and onSuccess runs; otherwise onFail runs, or, without
-    /// one, the player shows the load error (the main bundle's download error, which names it).
+    /// Prepares the player for the load (its loader and progress bar, for the first container's
+    /// project), then loads the containers one after the other. When the main bundle's instance is
+    /// made, it becomes the player's running bundle and onSuccess runs; otherwise onFail runs, or,
+    /// without one, the player shows the load error (the main bundle's download error, which
+    /// names it).
     /// </summary>
     public virtual void LoadAssets (AssetBundleContainer[] containers, System.Action onSuccess, System.Action onFail = null)
     {
+        RenderPlayer.renderPlayer.Prepare3DLoading (RenderPlayer.renderPlayer.GetBaseUrl (), null, containers[0].id);
         StartCoroutine (DoLoadAssets (containers, onSuccess, onFail));
     }
     
@@ -32,6 +35,9 @@ public class RenderPlayerAssetBundleLoader : MonoBehaviour
         foreach (AssetBundleContainer container in containers)
         {
             yield return StartCoroutine (LoadRenderPlayerBundle (container));
+            // A main download disposed by Esc (RenderPlayer.CancelBundleLoading) ends the load.
+            if (container.type == AssetBundleType.ProjectBundleMain && container.GetDownload () != null && container.GetDownload ().GetIsAborted ())
+                yield break;
             if (container.type == AssetBundleType.ProjectBundleMain && !container.loadFailed)
                 mainInstance = container.bundleInstance;
             else if (container.type == AssetBundleType.ProjectBundleMain && container.GetDownload () != null && !string.IsNullOrEmpty (container.GetDownload ().error))
@@ -241,7 +247,10 @@ public class RenderPlayerAssetBundleLoader : MonoBehaviour
 
 
         if (container.type == AssetBundleType.ProjectBundleMain)
+        {
             RenderPlayer.loadingProgress.StartBundleLoadingPhase (container.GetDownload ());
+            RenderPlayer.renderPlayer.SetMainBundleDownload (container.GetDownload ());
+        }
 
 
         yield return StartCoroutine (container.GetDownload ().WaitForDownload ());
@@ -252,6 +261,9 @@ public class RenderPlayerAssetBundleLoader : MonoBehaviour
     IEnumerator DoVersionTxtYieldTimeCounted (AssetBundleContainer container)
     {
         float startTime = Time.realtimeSinceStartup;
+        
+        if (container.type == AssetBundleType.ProjectBundleMain)
+            RenderPlayer.renderPlayer.SetMainBundleDownload (container.GetDownload ());
         
         yield return StartCoroutine (container.GetDownload ().WaitForDownload ());
         

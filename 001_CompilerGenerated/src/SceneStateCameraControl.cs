@@ -103,9 +103,14 @@ public class SceneStateCameraControl : SceneStateBase
 		public override void  SetState ()
 		{
 				base.SetState();
-				// Only picks the camera here; the originals are read on the next Update through
-				// SetState(kCameraControl).
-				setState = k.cameraManager.GetCurrentCamera();		
+				// The current camera's originals are read at once, as the other states read theirs,
+				// so a caller that writes the state right after (JsonDataConverter) writes this one.
+				kCameraControl current = k.cameraManager.GetCurrentCamera();
+				if(current)
+				{
+						SetState(current);
+						savedCamera = current;
+				}
 		}
 		
 		public override void  SetState (kCameraControl cameraControl)

@@ -200,8 +200,13 @@ public class TelriLiaRequestForGetSavedStateFunctionStruct : TelriLiaRequestFunc
 
     public override void ExecuteRequest () {
         base.ExecuteRequest ();
-        if (isvalidRequest && isProcessed) {
-            RenderSharp.Debug.Log ("THE STATE: " + state);
+        // The state is one the player sent the host (OnUpdateState: Base64 of its globals and
+        // locals); it is applied as the book JSON of the running bundle.
+        if (isvalidRequest && isProcessed && k.service) {
+            JsonData saved = JsonMapper.ToObject (kJson.CleanJsonDataString (kConverter.DecodeBase64 (state)));
+            saved["bundleUrl"] = k.dataSource.GetBundlePath ();
+            k.jsonDataConverter.ParseTelriLiaJsonIntoService (saved, RenderPlayer.renderPlayer.serviceJson.text);
+            isExecuted = true;
         }
     }
 }

@@ -135,17 +135,19 @@ public class kDownloadManager : kAsset  {
 	}
 	/// <summary>
 	/// Posts the form (an empty one when none is given) to the url and calls back with the
-	/// finished request, failed or not, before it returns: callers read what the callback sets
-	/// right after the call (RenderPlayer's versioning check reads openIsDenied).
+	/// finished request, failed or not, in the frame it finishes. A caller that reads what the
+	/// callback sets waits for the returned coroutine (RenderPlayer's versioning check reads
+	/// openIsDenied); the frames go on meanwhile.
 	/// </summary>
-	public virtual void PostUrl (Action<UnityEngine.Networking.UnityWebRequest> _callback, string _url, WWWForm form = null)
+	public virtual Coroutine PostUrl (Action<UnityEngine.Networking.UnityWebRequest> _callback, string _url, WWWForm form = null)
+	{
+		return StartCoroutine(DoPostUrl(_callback, _url, form));
+	}
+	private System.Collections.IEnumerator DoPostUrl (Action<UnityEngine.Networking.UnityWebRequest> _callback, string _url, WWWForm form)
 	{
 		UnityEngine.Networking.UnityWebRequest request = UnityEngine.Networking.UnityWebRequest.Post(_url, form != null ? form : new WWWForm());
-		request.SendWebRequest();
-		while (!request.isDone) System.Threading.Thread.Sleep(1);
-		// A failing callback is logged and ends there, as it would in the coroutine the request used to wait in.
-		try { if (_callback != null) _callback(request); }
-		catch (Exception e) { Debug.LogException(e); }
+		yield return request.SendWebRequest();
+		if (_callback != null) _callback(request);
 	}
 	
 	public override void AddDownload (DownloadStruct _download)

@@ -1147,7 +1147,9 @@ public class kService : kAsset {
 
 	public virtual	IEnumerator OnCameraChanged( object[] @params ) {
 		int index = cameraManager.GetCameraIndex( @params[0] as kCameraControl );
-		if ( index > -1 && index == loaderCameraIndex && loader.Exists() ) {
+		// A change from the loader camera to itself (a fade out to the loader while it shows) has
+		// not left it.
+		if ( index > -1 && index == loaderCameraIndex && loader.Exists() && @params[1] != @params[0] ) {
 			// The loader is destroyed once the view has left the loader camera, so this runs at
 			// most once per loader.
 			loader.DestroyObjects();
