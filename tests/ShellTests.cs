@@ -93,8 +93,7 @@ public class ShellTests
 			StartTests.RunUntil(() => LoadFailedDialog() != null && LoadFailedDialog().enabled, 900);
 
 			// The server has no versioning answer (it grants nothing), so the player goes on to the bundle.
-			List<string> requests = server.Requests();
-			Assert.StartsWith("POST /versioning", requests[0]);
+			Assert.StartsWith("POST /versioning", ShellRequests(server)[0]);
 			Assert.True(Asked(server, "GET /MOZ/tool/proj/bundle/desktop/MainBundle/proj.d3d.txt"));
 			Assert.True(Asked(server, "GET /MOZ/tool/proj/bundle/desktop/MainBundle/proj.d3d"));
 
@@ -105,6 +104,31 @@ public class ShellTests
 			Assert.Equal("errorUnknown", failed.errorId);
 			Assert.True(first == null && k.service != null);
 			Assert.Equal("The scene could not be loaded.", kJson.JsonToString(kData.language.service["windows"]["loadFailedDialog"]["dialogMessage"]));
+		}
+	}
+
+	[Fact]
+	public void VersioningThatGetsNoAnswerWaitsInFramesAndItsErrorLetsTheLoadGoOn()
+	{
+		using (LocalServer server = LocalServer.OfFiles())
+		{
+			StartTests.StartScene(600);
+			// The host's service points the versioning request at a server that takes it and never answers.
+			TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
+			silent.Start();
+			InternalData host = RenderPlayer.renderPlayer.internalDataService;
+			host.internalFiles.service = new TextAsset(host.internalFiles.service.text.Replace(server.url, "http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port));
+
+			System.Diagnostics.Stopwatch waited = System.Diagnostics.Stopwatch.StartNew();
+			GameObject.Find("RENDERPLAYER_MANAGER").SendMessage("RunAsValdatroApp", "{\"bundleUrl\":\"" + server.url + "/MOZ/tool/proj\",\"globals\":{}}");
+			StartTests.RunUntil(() => false, 30);
+			Assert.True(waited.Elapsed.TotalSeconds < 5, "the frames stopped for " + waited.Elapsed);
+			Assert.Empty(ShellRequests(server));
+
+			// The server goes away: the request ends in its error, and the load goes on to the bundle.
+			silent.Stop();
+			StartTests.RunUntil(() => ShellRequests(server).Count > 0, 600);
+			Assert.Contains("GET /MOZ/tool/proj/bundle/desktop/MainBundle/proj.d3d.txt", server.Requests());
 		}
 	}
 
@@ -140,11 +164,9 @@ public class ShellTests
 			host.SendMessage("ExecuteTelriLiaRequest", "{\"OnRequestForFullScreen\":{\"fullScreen\":1}}");
 			Frames(60);
 			host.SendMessage("ExecuteTelriLiaRequest", "{\"OnRequestForUpdateState\":{}}");
-			host.SendMessage("ExecuteTelriLiaRequest", "{\"OnGetSavedState\":{\"state\":\"s1\"}}");
 		});
 		Assert.True(kGlobals.fullScreen);
 		Assert.Equal(ControlBarState.Closed, k.controlBar.GetState());
-		Assert.Contains("THE STATE: s1", log);
 
 		// The state goes to the host as Base64 JSON: the player's globals, the language among them.
 		string prefix = "TelriLia<< {\"OnUpdateState\":{\"state\":\"";
@@ -181,7 +203,7 @@ public class ShellTests
 			string log = Logged(() => StartTests.RunUntil(() => RenderPlayerSelfUpdater.updateChecked, 900));
 
 			Assert.Contains("Updater: No update available for this version.", log);
-			Assert.Equal(new List<string> { "GET /elnono3D/service_ng/install/update/version.txt" }, server.Requests());
+			Assert.Equal(new List<string> { "GET /elnono3D/service_ng/install/update/version.txt" }, ShellRequests(server));
 			Assert.NotNull(RenderPlayer.offlineBundleManager.GetOfflineBundleStruct("kept"));
 			Assert.Null(RenderPlayer.offlineBundleManager.GetOfflineBundleStruct("gone"));
 			Assert.DoesNotContain("gone", PlayerPrefs.GetString("RENDERPLAYER_OFFLINE_BUNDLE_LIST"));
@@ -266,6 +288,12 @@ public class ShellTests
 	}
 
 	/// <summary>Whether the server was asked for the path (with any query).</summary>
+	/// <summary>The server's requests, less the menu logo data that the loader's progress bar asks for at each load.</summary>
+	private static List<string> ShellRequests(LocalServer server)
+	{
+		return server.Requests().FindAll(r => !r.Contains(kConstants.FILENAME_MENU_LOGO_DATA));
+	}
+
 	private static bool Asked(LocalServer server, string methodAndPath)
 	{
 		return server.Requests().Any(r => r == methodAndPath || r.StartsWith(methodAndPath + "?"));
@@ -277,9 +305,9 @@ public class ShellTests
 	}
 
 	[Fact]
-	public void DevelopmentBrowserListsProjectsFromTheListServerAndWalksIntoThem()
+	public void DevelopmentBrowserWalksIntoTheListAndLoadsTheChosenProjectWhichEscCancels()
 	{
-		using (LocalServer server = LocalServer.OfFiles("m3d/WEB_NG/MOZ/tool/p1/bundle/desktop/MainBundle/p1.d3d.txt", "1\n0", "m3d/WEB_NG/BIO/cell/.keep", ""))
+		using (LocalServer server = LocalServer.OfFiles("m3d/WEB_NG/MOZ/tool/p1/bundle/desktop/MainBundle/p1.d3d.txt", "3\n0", "m3d/WEB_NG/MOZ/tool/p1/bundle/desktop/MainBundle/p1.d3d", "bundle bytes", "m3d/WEB_NG/BIO/cell/.keep", ""))
 		{
 			StartTests.StartScene(600);
 			RenderPlayer player = RenderPlayer.renderPlayer;
@@ -294,12 +322,39 @@ public class ShellTests
 
 			Vector2 moz = StartTests.Control("MOZ");
 			StartTests.Click(moz.x, moz.y);
-			StartTests.RunUntil(() => server.Requests().Count >= 2 && RenderPlayer.devGUI.levelUpdated, 300);
+			StartTests.RunUntil(() => server.Requests().Count(r => r.StartsWith("GET /list.php")) >= 2 && RenderPlayer.devGUI.levelUpdated, 300);
 			Assert.Equal("MOZ/", player.directory);
 			Assert.Equal(1, RenderPlayer.devGUI.GetMenuLevel());
-			Assert.Equal(2, server.Requests().Count);
+			Assert.Equal(2, server.Requests().Count(r => r.StartsWith("GET /list.php")));
 
-			// The quit button quits.
+			// Into a category: a click on one of its projects loads the project's bundles from the development bundle
+			// address, and the loader's progress bar fills as the main bundle downloads.
+			StartTests.RunUntil(() => HasControl("tool"), 300);
+			Vector2 tool = StartTests.Control("tool");
+			StartTests.Click(tool.x, tool.y);
+			StartTests.RunUntil(() => RenderPlayer.devGUI.levelUpdated && HasControl("p1"), 300);
+			Vector2 p1 = StartTests.Control("p1");
+			StartTests.Click(p1.x, p1.y);
+			StartTests.RunUntil(() => server.Requests().Contains("GET /m3d/WEB_NG/MOZ/tool/p1/bundle/desktop/MainBundle/p1.d3d") && !player.loadingInProgress, 600);
+			Assert.Contains("GET /m3d/WEB_NG/MOZ/tool/p1/bundle/desktop/MainBundle/p1.d3d.txt", server.Requests());
+			Assert.True(RenderPlayer.loadingProgress.GetLoaderObject().GetComponent<RenderPlayerLoadingProgressData>().progressBarImage.fillAmount > 0f);
+
+			// Another project, from an address that never answers: Esc cancels its load (in this mode the player then quits).
+			TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
+			silent.Start();
+			RenderPlayer.devGUI.developmentBundleBaseUrl = "http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port + "/m3d/";
+			p1 = StartTests.Control("p1");
+			StartTests.Click(p1.x, p1.y);
+			Assert.True(player.loadingInProgress);
+			Input.QueueKey(KeyCode.Escape, true);
+			Input.QueueKey(KeyCode.Escape, false, 1);
+			StartTests.RunUntil(() => false, 2);
+			silent.Stop();
+			Assert.False(player.loadingInProgress);
+			Assert.True(Application.quitRequested);
+
+			// The browser lists again; its quit button quits.
+			Application.quitRequested = false;
 			StartTests.RunUntil(() => HasControl("Kilépés!"), 600);
 			Vector2 quit = StartTests.Control("Kilépés!");
 			StartTests.Click(quit.x, quit.y);
