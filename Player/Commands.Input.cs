@@ -6,8 +6,8 @@ using UnityEngine.EventSystems;
 namespace Player
 {
 	/// <summary>
-	/// The input commands: mouse, click, key, type, gui. Each queues its input for the coming frames and runs
-	/// those frames (with the frames command), so the code sees it as the engine would deliver it.
+	/// The input commands: mouse, click, press, move, release, key, scroll, type, gui. Each queues its input for the
+	/// coming frames and runs those frames (with the frames command), so the code sees it as the engine would deliver it.
 	/// </summary>
 	public partial class Commands
 	{
@@ -25,7 +25,8 @@ namespace Player
 		}
 
 		/// <summary>
-		/// click X Y: moves the pointer there, presses the left button in one frame and releases it in the next.
+		/// click X Y: moves the pointer there (in a frame of its own when it is elsewhere), presses the left button in one
+		/// frame and releases it in the next.
 		/// click PATH: sends a uGUI click to the object at that path (pointer down, a frame, pointer up and click).
 		/// </summary>
 		private void Click(string arg)
@@ -33,7 +34,7 @@ namespace Player
 			Vector2 p;
 			if (TryPoint(arg, out p))
 			{
-				Input.QueueMouseMove(p, 0);
+				Reach(p);
 				Input.QueueMouseButton(0, true, 0);
 				Input.QueueMouseButton(0, false, 1);
 				Frames("2");
@@ -46,6 +47,16 @@ namespace Player
 				return;
 			}
 			ClickObject(target);
+		}
+
+		/// <summary>Moves the pointer to the point in a frame of its own when it is elsewhere, as a pointer comes to a place before a button is pressed there.</summary>
+		private void Reach(Vector2 p)
+		{
+			if (new Vector2(Input.mousePosition.x, Input.mousePosition.y) != p)
+			{
+				Input.QueueMouseMove(p, 0);
+				Frames("1");
+			}
 		}
 
 		/// <summary>The events the engine's input module sends for a click on a UI object, each to the nearest handler up the hierarchy: enter and down, a frame, then up and click.</summary>
@@ -77,6 +88,133 @@ namespace Player
 				ExecuteEvents.Execute(clickHandler, data, ExecuteEvents.pointerClickHandler);
 			}
 			Frames("1");
+		}
+
+		/// <summary>The uGUI pointer while a button is held (press to release): its event data, the object pressed and the object dragged.</summary>
+		private PointerEventData pointer;
+		private GameObject pointerPressed;
+		private GameObject pointerDrag;
+		private bool dragging;
+
+		/// <summary>
+		/// press X Y [left|right|middle]: moves the pointer there (as click does) and presses the button (left when left out),
+		/// which stays held until release; the uGUI object under the pointer gets pointer down, and its drag handler is readied.
+		/// </summary>
+		private void Press(string arg)
+		{
+			string[] words = arg.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			int button = words.Length > 2 ? Array.IndexOf(new string[] { "left", "right", "middle" }, words[2]) : 0;
+			Vector2 p;
+			if (words.Length > 3 || button < 0 || !TryPoint(words.Length > 2 ? words[0] + " " + words[1] : arg, out p))
+			{
+				output.WriteLine("usage: press X Y [left|right|middle]");
+				return;
+			}
+			Reach(p);
+			Input.QueueMouseButton(button, true, 0);
+			pointer = new PointerEventData(EventSystem.current);
+			pointer.button = (PointerEventData.InputButton)button;
+			pointer.position = p;
+			pointer.pressPosition = p;
+			dragging = false;
+			GameObject target = UiObjectAt(p);
+			pointerPressed = target == null ? null : ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerDownHandler) ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
+			pointerDrag = target == null ? null : ExecuteEvents.GetEventHandler<IDragHandler>(target);
+			if (pointerDrag != null)
+			{
+				ExecuteEvents.Execute(pointerDrag, pointer, ExecuteEvents.initializePotentialDrag);
+			}
+			Frames("1");
+		}
+
+		/// <summary>move X Y: moves the pointer there in one frame; with a button held, the move is a drag (the IMGUI MouseDrag event, and the uGUI drag of the object pressed: begin drag on the first move, then drag).</summary>
+		private void Move(string arg)
+		{
+			Vector2 p;
+			if (!TryPoint(arg, out p))
+			{
+				output.WriteLine("usage: move X Y");
+				return;
+			}
+			Input.QueueMouseMove(p, 0);
+			if (pointer != null)
+			{
+				pointer.delta = p - pointer.position;
+				pointer.position = p;
+				if (pointerDrag != null)
+				{
+					if (!dragging)
+					{
+						dragging = true;
+						ExecuteEvents.Execute(pointerDrag, pointer, ExecuteEvents.beginDragHandler);
+					}
+					ExecuteEvents.Execute(pointerDrag, pointer, ExecuteEvents.dragHandler);
+				}
+			}
+			Frames("1");
+		}
+
+		/// <summary>release X Y: moves the pointer there (as move does, when it is elsewhere), then releases the held button in a frame; the uGUI object pressed gets pointer up, the dragged one end drag, and an undragged press released over its own object a click.</summary>
+		private void Release(string arg)
+		{
+			Vector2 p;
+			if (!TryPoint(arg, out p))
+			{
+				output.WriteLine("usage: release X Y");
+				return;
+			}
+			if (new Vector2(Input.mousePosition.x, Input.mousePosition.y) != p)
+			{
+				Move(arg);
+			}
+			int button = pointer != null ? (int)pointer.button : 0;
+			Input.QueueMouseButton(button, false, 0);
+			if (pointer != null)
+			{
+				pointer.delta = Vector2.zero;
+				GameObject target = UiObjectAt(p);
+				if (pointerPressed != null)
+				{
+					ExecuteEvents.Execute(pointerPressed, pointer, ExecuteEvents.pointerUpHandler);
+				}
+				if (dragging)
+				{
+					ExecuteEvents.Execute(pointerDrag, pointer, ExecuteEvents.endDragHandler);
+				}
+				else if (pointerPressed != null && target != null && ExecuteEvents.GetEventHandler<IPointerClickHandler>(target) == pointerPressed)
+				{
+					ExecuteEvents.Execute(pointerPressed, pointer, ExecuteEvents.pointerClickHandler);
+				}
+				pointer = null;
+				pointerPressed = null;
+				pointerDrag = null;
+			}
+			Frames("1");
+		}
+
+		/// <summary>
+		/// The uGUI object under the screen point: of the active, enabled graphics whose rectangle (its world corners, taken as
+		/// screen coordinates, as on a screen-space canvas) holds the point, the one drawn last (last in the hierarchy).
+		/// </summary>
+		private static GameObject UiObjectAt(Vector2 point)
+		{
+			GameObject found = null;
+			Vector3[] corners = new Vector3[4];
+			foreach (GameObject root in EngineLoop.RootGameObjects())
+			{
+				foreach (UnityEngine.UI.Graphic graphic in root.GetComponentsInChildren<UnityEngine.UI.Graphic>())
+				{
+					if (graphic.enabled && graphic.rectTransform != null)
+					{
+						graphic.rectTransform.GetWorldCorners(corners);
+						if (point.x >= corners[0].x && point.x <= corners[2].x && point.y >= corners[0].y && point.y <= corners[2].y)
+						{
+							found = graphic.gameObject;
+						}
+					}
+				}
+			}
+			return found;
 		}
 
 		/// <summary>key KEYCODE[+KEYCODE...]: presses the keys (KeyCode names or the engine's key names, e.g. LeftControl+C) in one frame and releases them in the next.</summary>

@@ -7,12 +7,10 @@ using UnityEngine;
 namespace Player
 {
 	/// <summary>
-	/// The scene commands: frames, send, add, set, tree. A path or value with spaces is written in double quotes.
+	/// The scene commands: frames, send, add, set, get, active, tree. A path or value with spaces is written in double quotes.
 	/// </summary>
 	public partial class Commands
 	{
-		private const BindingFlags MemberFlags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-
 		/// <summary>frames N: runs N frames (one when N is left out); none once the application has quit.</summary>
 		private void Frames(string arg)
 		{
@@ -28,7 +26,7 @@ namespace Player
 			}
 		}
 
-		/// <summary>send PATH METHOD [ARG]: SendMessage to the object, ARG converted to the receiving method's parameter type.</summary>
+		/// <summary>send PATH METHOD [ARG]: SendMessage to the object, ARG converted to the receiving method's parameter type (an array's elements separated by ';', "" for none).</summary>
 		private void Send(string arg)
 		{
 			List<string> words = Words(arg, 3);
@@ -86,7 +84,10 @@ namespace Player
 			ScenePath.Make(words[0]).AddComponent(type);
 		}
 
-		/// <summary>set PATH TYPE FIELD VALUE: sets a field or property of the object's component, from text.</summary>
+		/// <summary>
+		/// set PATH TYPE FIELD VALUE: sets a public or serialized field (or a settable property) of the object's component, from
+		/// text; FIELD may go into nested fields and elements (a.b[1].c); a static field needs no object (PATH is not read).
+		/// </summary>
 		private void Set(string arg)
 		{
 			List<string> words = Words(arg, 4);
@@ -95,54 +96,86 @@ namespace Player
 				output.WriteLine("usage: set PATH TYPE FIELD VALUE");
 				return;
 			}
+			object target;
+			Type type;
+			string error;
+			if (Target("set", words[0], words[1], words[2], out target, out type) && !MemberPath.TrySet(target, type, words[2], words[3], out error))
+			{
+				output.WriteLine("set: " + error);
+			}
+		}
+
+		/// <summary>get PATH TYPE FIELD: prints the value of the field (reached as set reaches it) in the text set reads.</summary>
+		private void Get(string arg)
+		{
+			List<string> words = Words(arg, 3);
+			if (words.Count < 3)
+			{
+				output.WriteLine("usage: get PATH TYPE FIELD");
+				return;
+			}
+			object target;
+			Type type;
+			object value;
+			string error;
+			if (!Target("get", words[0], words[1], words[2], out target, out type))
+			{
+				return;
+			}
+			if (!MemberPath.TryGet(target, type, words[2], out value, out error))
+			{
+				output.WriteLine("get: " + error);
+				return;
+			}
+			output.WriteLine(words[2] + " = " + ValueText.Text(value));
+		}
+
+		/// <summary>The component of the type on the object at the path (none for a static field); false, with a message written, when there is none.</summary>
+		private bool Target(string command, string path, string typeName, string field, out object target, out Type type)
+		{
+			target = null;
+			type = EngineLoop.FindType(typeName);
+			if (type == null)
+			{
+				output.WriteLine(command + ": no type " + typeName);
+				return false;
+			}
+			if (MemberPath.IsStatic(type, field))
+			{
+				return true;
+			}
+			GameObject go = ScenePath.Find(path);
+			if (go == null)
+			{
+				output.WriteLine(command + ": no GameObject " + path);
+				return false;
+			}
+			target = typeof(Component).IsAssignableFrom(type) ? go.GetComponent(type) : null;
+			if (target == null)
+			{
+				output.WriteLine(command + ": " + path + " has no " + typeName);
+				return false;
+			}
+			return true;
+		}
+
+		/// <summary>active PATH true|false: switches the object on or off.</summary>
+		private void Active(string arg)
+		{
+			List<string> words = Words(arg, 2);
+			bool value;
+			if (words.Count < 2 || !bool.TryParse(words[1], out value))
+			{
+				output.WriteLine("usage: active PATH true|false");
+				return;
+			}
 			GameObject go = ScenePath.Find(words[0]);
 			if (go == null)
 			{
-				output.WriteLine("set: no GameObject " + words[0]);
+				output.WriteLine("active: no GameObject " + words[0]);
 				return;
 			}
-			Type type = EngineLoop.FindType(words[1]);
-			Component component = type == null ? null : go.GetComponent(type);
-			if (component == null)
-			{
-				output.WriteLine("set: " + words[0] + " has no " + words[1]);
-				return;
-			}
-			FieldInfo field = null;
-			PropertyInfo property = null;
-			for (Type t = component.GetType(); t != null && field == null && property == null; t = t.BaseType)
-			{
-				field = t.GetField(words[2], MemberFlags | BindingFlags.DeclaredOnly);
-				property = field == null ? t.GetProperty(words[2], MemberFlags | BindingFlags.DeclaredOnly) : null;
-			}
-			if (field != null && !field.IsPublic && !field.IsDefined(typeof(SerializeField), false))
-			{
-				field = null;
-			}
-			if (property != null && (!property.CanWrite || !property.GetSetMethod(true).IsPublic))
-			{
-				property = null;
-			}
-			if (field == null && property == null)
-			{
-				output.WriteLine("set: " + words[1] + " has no public or serialized field or settable property " + words[2]);
-				return;
-			}
-			object value;
-			string error;
-			if (!ValueText.TryConvert(words[3], field != null ? field.FieldType : property.PropertyType, out value, out error))
-			{
-				output.WriteLine("set: " + error);
-				return;
-			}
-			if (field != null)
-			{
-				field.SetValue(component, value);
-			}
-			else
-			{
-				property.SetValue(component, value, null);
-			}
+			go.SetActive(value);
 		}
 
 		/// <summary>tree: the hierarchy, one object a line, indented, with its components and active state.</summary>

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using UnityEngine;
 
 namespace Player
 {
@@ -36,6 +37,9 @@ namespace Player
 			return 0;
 		}
 
+		/// <summary>The commands that run a frame or give input: the first of them wakes the first scene.</summary>
+		private static readonly string[] WakingCommands = { "frames", "mouse", "click", "key", "scroll", "type", "press", "move", "release" };
+
 		/// <summary>
 		/// Runs one command; false when the program should stop.
 		/// </summary>
@@ -43,6 +47,10 @@ namespace Player
 		{
 			string[] words = line.Split(' ', 2);
 			string arg = words.Length > 1 ? words[1].Trim() : string.Empty;
+			if (Array.IndexOf(WakingCommands, words[0]) >= 0)
+			{
+				EngineLoop.Wake();
+			}
 			switch (words[0])
 			{
 				case "quit":
@@ -59,6 +67,12 @@ namespace Player
 				case "set":
 					Set(arg);
 					break;
+				case "get":
+					Get(arg);
+					break;
+				case "active":
+					Active(arg);
+					break;
 				case "tree":
 					Tree();
 					break;
@@ -67,6 +81,15 @@ namespace Player
 					break;
 				case "click":
 					Click(arg);
+					break;
+				case "press":
+					Press(arg);
+					break;
+				case "move":
+					Move(arg);
+					break;
+				case "release":
+					Release(arg);
 					break;
 				case "key":
 					Key(arg);

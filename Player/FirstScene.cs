@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 
 namespace Player
@@ -23,21 +22,24 @@ namespace Player
 		public const string BlankAssetScene = "BlankAssetScene";
 
 		/// <summary>
-		/// Builds the prefabs, the host and the content, in the order Unity wakes them, then joins the content to the host
-		/// as the shell joins a loaded bundle's instance: the project's bundles are named for the data folder's address (the
-		/// bundle address the content's data is read from), the content becomes the running bundle, and
-		/// EndSuccessfullBundleLoadProcess hands the service its start and quit actions, makes the host a receiver of its
-		/// events and initializes it.
+		/// Builds the prefabs, the host and the content, in the order Unity wakes them (at once, or at the start's first frame
+		/// when the engine holds the wake), then, once awake, joins the content to the host as the shell joins a loaded
+		/// bundle's instance: the project's bundles are named for the data folder's address (the bundle address the content's
+		/// data is read from), the content becomes the running bundle, and EndSuccessfullBundleLoadProcess hands the service
+		/// its start and quit actions, makes the host a receiver of its events and initializes it.
 		/// </summary>
 		public static void Build(string dataFolder)
 		{
 			RegisterPrefabs();
 			List<GameObject> roots = Wake(() => BuildHost(dataFolder), () => BuildMainService(dataFolder, DataAccessMode.External), BuildSceneContent);
-			RenderPlayer player = RenderPlayer.renderPlayer;
-			string bundleUrl = "file://" + Path.GetFullPath(dataFolder).Replace('\\', '/').TrimEnd('/');
-			player.GetProjectAssetBundleContainers(bundleUrl);
-			player.SetBundleGameObject(roots[1]);
-			player.EndSuccessfullBundleLoadProcess(roots[1], Path.GetFileName(bundleUrl));
+			EngineLoop.WhenAwake(() =>
+			{
+				RenderPlayer player = RenderPlayer.renderPlayer;
+				string bundleUrl = "file://" + Path.GetFullPath(dataFolder).Replace('\\', '/').TrimEnd('/');
+				player.GetProjectAssetBundleContainers(bundleUrl);
+				player.SetBundleGameObject(roots[1]);
+				player.EndSuccessfullBundleLoadProcess(roots[1], Path.GetFileName(bundleUrl));
+			});
 		}
 
 		/// <summary>
@@ -146,10 +148,6 @@ namespace Player
 			Asset(kConstants.SKIN_FONTS + "/" + prefix + kConstants.SKIN_FONTNAME_REGULAR, new Font());
 			Asset(kConstants.SKIN_FONTS + "/" + prefix + kConstants.SKIN_FONTNAME_BOLD, new Font());
 			Asset(kConstants.CONTRAST_MATERIAL, new Material((Shader)null));
-			foreach (GameObject prefab in EngineLoop.Prefabs.Values)
-			{
-				SceneValues(prefab);
-			}
 
 			GameObject joystick = EngineLoop.CreatePrefab(kConstants.JOYSTICK_PREFAB, kConstants.JOYSTICK_OBJECT);
 			// The joystick's textures are sized by their pixel insets alone (a zero scale).
@@ -193,7 +191,6 @@ namespace Player
 			player.serviceJson = service;
 			player.bundleLoadFailedDisplay = failedDisplay;
 			player.keepTheseObjects = new GameObject[] { host };
-			SceneValues(host);
 			return host;
 		}
 
@@ -238,7 +235,6 @@ namespace Player
 			root.AddComponent<kControl>();
 			root.AddComponent<kVersionInfo>();
 			service.startAction = ServiceStartAction.Wait;
-			SceneValues(root);
 			return root;
 		}
 
@@ -250,7 +246,6 @@ namespace Player
 			camera.transform.position = new Vector3(0f, 2f, -10f);
 			camera.AddComponent<Camera>();
 			camera.AddComponent<kCameraOrbit>().target = Child(scene, "Camera Orbit Target").transform;
-			SceneValues(scene);
 			return scene;
 		}
 
@@ -290,63 +285,6 @@ namespace Player
 			}
 			files.languages = languages.ToArray();
 			return files;
-		}
-
-		/// <summary>
-		/// Gives the serialized fields of the project's components under the object the values a scene or prefab file
-		/// gives them where the code left them null: an empty string, an empty array or list, a new instance of a
-		/// serializable class (its own fields treated the same way). References to engine objects stay null.
-		/// </summary>
-		public static void SceneValues(GameObject go)
-		{
-			foreach (Component c in go.GetComponents<Component>())
-			{
-				if (c is MonoBehaviour && c.GetType().Assembly != typeof(MonoBehaviour).Assembly)
-				{
-					FillSerialized(c, c.GetType(), 0);
-				}
-			}
-			foreach (Transform child in go.transform)
-			{
-				SceneValues(child.gameObject);
-			}
-		}
-
-		private static void FillSerialized(object target, Type type, int depth)
-		{
-			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
-			{
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false) || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)))
-					{
-						continue;
-					}
-					if (f.GetValue(target) != null)
-					{
-						continue;
-					}
-					Type ft = f.FieldType;
-					if (ft == typeof(string))
-					{
-						f.SetValue(target, string.Empty);
-					}
-					else if (ft.IsArray && ft.GetArrayRank() == 1)
-					{
-						f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
-					}
-					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
-					{
-						f.SetValue(target, Activator.CreateInstance(ft));
-					}
-					else if (depth < 7 && ft.IsClass && !ft.IsAbstract && !typeof(UnityEngine.Object).IsAssignableFrom(ft) && ft.IsDefined(typeof(SerializableAttribute), false) && ft.GetConstructor(Type.EmptyTypes) != null)
-					{
-						object value = Activator.CreateInstance(ft);
-						FillSerialized(value, ft, depth + 1);
-						f.SetValue(target, value);
-					}
-				}
-			}
 		}
 
 		/// <summary>

@@ -18,7 +18,10 @@ namespace Player
 			return new Commands(Console.Out).Run(input);
 		}
 
-		/// <summary>Points the engine at the data folder (Player/data), sets the screen, and builds the first scene.</summary>
+		/// <summary>
+		/// Points the engine at the data folder (Player/data), sets the screen, and builds the first scene, which wakes at the
+		/// first frame or input (EngineLoop.Wake), so that the objects joined to it before then wake with it, as a scene file's do.
+		/// </summary>
 		public static void Start()
 		{
 			string data = DataFolder();
@@ -35,6 +38,7 @@ namespace Player
 				}
 			}
 			Application.SetLoadedLevel(FirstLevel);
+			EngineLoop.HoldWake();
 			BuildScene(FirstLevel);
 		}
 

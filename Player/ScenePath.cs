@@ -27,6 +27,13 @@ namespace Player
 			return null;
 		}
 
+		/// <summary>The path of the object from its root.</summary>
+		internal static string Of(GameObject go)
+		{
+			Transform parent = go.transform.parent;
+			return parent == null ? go.name : Of(parent.gameObject) + "/" + go.name;
+		}
+
 		/// <summary>The object at the path, made (with the objects above it that are missing) when there is none.</summary>
 		internal static GameObject Make(string path)
 		{

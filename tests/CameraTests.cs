@@ -45,29 +45,17 @@ public class CameraTests
 
 	/// <summary>
 	/// The start, run until the scene is ready (the loader camera has handed the view to the scene's camera). Scene objects
-	/// a job needs beside the start's are built first, held back from Awake until the start's objects are built, as one scene.
+	/// a job needs beside the start's are built after the start, before its first frame wakes them with its own, as one scene.
 	/// </summary>
 	internal static void StartPlayer(Func<GameObject> sceneContent = null)
 	{
 		EngineLoop.Reset();
-		GameObject content = null;
+		Player.Program.Start();
 		if (sceneContent != null)
 		{
-			EngineLoop.Suspend();
-			try
-			{
-				content = sceneContent();
-			}
-			finally
-			{
-				EngineLoop.Resume();
-			}
+			sceneContent();
 		}
-		Player.Program.Start();
-		if (content != null)
-		{
-			EngineLoop.RefreshTree(content.transform);
-		}
+		EngineLoop.Wake();
 		for (int i = 0; i < 600 && !kGlobals.sceneStarted; i++)
 		{
 			EngineLoop.RunFrame();
@@ -255,7 +243,6 @@ public class CameraTests
 		target.transform.SetParent(eye.transform, false);
 		target.transform.localPosition = new Vector3(0f, 0f, 1f);
 		camera.target = target.transform;
-		Player.FirstScene.SceneValues(scene);
 		return scene;
 	}
 
@@ -297,7 +284,6 @@ public class CameraTests
 		target.transform.SetParent(scene.transform, false);
 		target.transform.localPosition = new Vector3(0f, 1.7f, 31f);
 		camera.target = target.transform;
-		Player.FirstScene.SceneValues(scene);
 		return scene;
 	}
 
@@ -351,7 +337,6 @@ public class CameraTests
 		target.transform.SetParent(scene.transform, false);
 		target.transform.localPosition = new Vector3(5f, 0f, 50f);
 		camera.target = target.transform;
-		Player.FirstScene.SceneValues(scene);
 		return scene;
 	}
 

@@ -336,6 +336,8 @@ public class CatalogTests : IDisposable
 		local.serverPrefix = "127.0.0.1:" + server.Port + "/";
 		local.serverPostfix = "test";
 		appServer.servers = new Server[] { local };
+		// The core server the prefab names for the addresses that must reach it (the QR data).
+		appServer.forcedCoreID = "eu";
 
 		GalvoDexAppLogin login = canvas.AddComponent<GalvoDexAppLogin>();
 		login.loginErrorText = Child<Text>(Child(canvas, "LoginError"), "LoginErrorText").gameObject;

@@ -28,6 +28,7 @@ internal static class GameScene
 		Reset();
 		Application.quitRequested = false;
 		Player.Program.Start();
+		EngineLoop.Wake();
 		for (int frames = 0; !kGlobals.sceneStarted && frames < 600; frames++)
 		{
 			EngineLoop.RunFrame();
@@ -376,7 +377,6 @@ public class GameTests : IDisposable
 		cameraObject.AddComponent<Camera>();
 		kCameraFirstPerson walker = cameraObject.AddComponent<kCameraFirstPerson>();
 		walker.controller = controller;
-		Player.FirstScene.SceneValues(character);
 
 		GameObject zone = GameScene.Cube("zone", origin + new Vector3(0f, 1f, 6f));
 		zone.transform.localScale = new Vector3(4f, 2f, 2f);

@@ -136,7 +136,6 @@ public class MediaWindowTests : IDisposable
 
 		GameObject menuObject = GameScene.Inactive("EventGUI", Vector3.zero);
 		EventGUI eventGUI = menuObject.AddComponent<EventGUI>();
-		Player.FirstScene.SceneValues(menuObject);
 		EventGUIMenuData menu = new EventGUIMenuData();
 		menu.settings.menuHandlerObject = switcher;
 		menu.settings.menuHandlerFunction = "SwitchOrgansMessage";
@@ -246,7 +245,6 @@ public class MediaWindowTests : IDisposable
 		GameObject windowObject = GameScene.Inactive("WindowImages", Vector3.zero);
 		windowObject.AddComponent<ImageLoader>().internalImages = new Texture[] { first, second };
 		WindowImages window = windowObject.AddComponent<WindowImages>();
-		Player.FirstScene.SceneValues(windowObject);
 		windowObject.SetActive(true);
 		k.windowManager.Awake();
 		window.Initialize();
@@ -288,7 +286,6 @@ public class MediaWindowTests : IDisposable
 		kData.language.dataXML = kXML.Parse("<waves title=\"Waves\"><t nolang_text_id=\"propagationSpeed\" text=\"Speed\" /><t nolang_text_id=\"frequency\" text=\"Frequency\" /><t nolang_text_id=\"waveLength\" text=\"Wavelength\" /><t nolang_text_id=\"amplitude\" text=\"Amplitude\" /><t nolang_text_id=\"hz0\" text=\"440 Hz\" /><t nolang_text_id=\"hz1\" text=\"880 Hz\" /></waves>");
 		GameObject windowObject = GameScene.Inactive("WindowWavesParameters", Vector3.zero);
 		WindowWavesParameters window = windowObject.AddComponent<WindowWavesParameters>();
-		Player.FirstScene.SceneValues(windowObject);
 		WindowWavesParameterControlStruct control = window.control;
 		control.wavesParametersLineManager = GameScene.Inactive("lines", Vector3.zero).AddComponent<WavesParametersLineManager>();
 		control.baseSinusArrowMeshRenderer = GameScene.Cube("arrow", Vector3.zero).GetComponent<Renderer>();
@@ -395,7 +392,6 @@ public class MediaWindowTests : IDisposable
 		kData.language.dataXML = kXML.Parse("<notes cim=\"Notes\"><page><r nolang_id=\"acid\" text=\"Acid\" /><r nolang_id=\"salt\" text=\"Salt\" /></page><page><r nolang_id=\"base\" text=\"Base\" /></page></notes>");
 		GameObject windowObject = GameScene.Inactive("NotationWindow", Vector3.zero);
 		NotationWindow window = windowObject.AddComponent<NotationWindow>();
-		Player.FirstScene.SceneValues(windowObject);
 		Texture2D acid = new Texture2D(64, 32);
 		acid.name = "acid";
 		Texture2D salt = new Texture2D(32, 32);
@@ -440,7 +436,6 @@ public class MediaWindowTests : IDisposable
 		GameObject windowObject = GameScene.Inactive("VideoPlayerWindow", Vector3.zero);
 		VideoPlayerWindow window = windowObject.AddComponent<VideoPlayerWindow>();
 		windowObject.AddComponent<VideoPlayerBar>();
-		Player.FirstScene.SceneValues(windowObject);
 		window.videoGameObject = video;
 		windowObject.SetActive(true);
 		k.windowManager.Awake();
@@ -521,7 +516,6 @@ public class MediaWindowTests : IDisposable
 
 		GameObject gameObject = GameScene.Inactive("ChemGame", Vector3.zero);
 		ChemGame game = gameObject.AddComponent<ChemGame>();
-		Player.FirstScene.SceneValues(gameObject);
 		game.gameCamera = k.cameraManager.GetCurrentCamera();
 		game.cursorObj = cursor;
 		game.menuHandler.items = new IconHandler[0];
@@ -594,7 +588,6 @@ public class MediaWindowTests : IDisposable
 		GameObject sliderObject = new GameObject("ReconPhotosAlphaSlider");
 		sliderObject.transform.parent = recon.transform;
 		ReconPhotosAlphaSlider slider = sliderObject.AddComponent<ReconPhotosAlphaSlider>();
-		Player.FirstScene.SceneValues(sliderObject);
 		recon.SetActive(true);
 		k.windowManager.Awake();
 		slider.Initialize();
@@ -652,7 +645,6 @@ public class MediaWindowTests : IDisposable
 		GameObject windowObject = GameScene.Inactive("WindowImagesLabeled", Vector3.zero);
 		windowObject.AddComponent<ImageLoader>().internalImages = pictures;
 		WindowImagesLabeled window = windowObject.AddComponent<WindowImagesLabeled>();
-		Player.FirstScene.SceneValues(windowObject);
 		windowObject.SetActive(true);
 		k.windowManager.Awake();
 		window.Initialize();

@@ -346,7 +346,7 @@ public class Menu3DTests
 		Frames(120);
 		Assert.Equal(Menu3DImageTravelState.None, imageScene.travelState);
 		Assert.True(preview.gameObject.activeSelf);
-		Assert.Null((Object.FindObjectOfType(typeof(LoaderObjectManager)) as LoaderObjectManager).projectId);
+		Assert.Empty((Object.FindObjectOfType(typeof(LoaderObjectManager)) as LoaderObjectManager).projectId);
 	}
 
 	[Fact]

@@ -19,6 +19,7 @@ internal sealed class LogicScene
 		EngineLoop.Reset();
 		Application.quitRequested = false;
 		Player.Program.Start();
+		EngineLoop.Wake();
 		for (int i = 0; i < 600 && !kGlobals.sceneStarted; i++)
 		{
 			EngineLoop.RunFrame();
@@ -50,12 +51,11 @@ internal sealed class LogicScene
 	}
 
 	/// <summary>
-	/// Gives the template's fields their scene values, wakes it, joins its windows to the window manager,
+	/// Wakes the template, joins its windows to the window manager,
 	/// registers it for events and hands it the ready message it missed, then runs a few frames.
 	/// </summary>
 	public void Load()
 	{
-		Player.FirstScene.SceneValues(template);
 		template.SetActive(true);
 		foreach (kCustomWindow window in template.GetComponentsInChildren<kCustomWindow>())
 		{

@@ -6,12 +6,13 @@ using Xunit;
 [Collection("Engine")]
 public class StartTests
 {
-	/// <summary>Empties the engine, builds the first scene as the program does, and runs frames until the scene is ready (at most limit).</summary>
+	/// <summary>Empties the engine, builds the first scene as the program does, wakes it (as the first frame does), and runs frames until the scene is ready (at most limit).</summary>
 	internal static int StartScene(int limit)
 	{
 		EngineLoop.Reset();
 		Application.quitRequested = false;
 		Player.Program.Start();
+		EngineLoop.Wake();
 		return RunUntil(() => kGlobals.sceneStarted, limit);
 	}
 

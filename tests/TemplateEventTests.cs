@@ -21,7 +21,7 @@ public class TemplateEventTests
 	{
 		EngineLoop.Reset();
 		Application.quitRequested = false;
-		EngineLoop.Suspend();
+		Player.Program.Start();
 		GameObject scene = new GameObject("jelenet2");
 		GameObject cam = new GameObject("Camera Orbit 2");
 		cam.transform.SetParent(scene.transform, false);
@@ -43,10 +43,7 @@ public class TemplateEventTests
 		{
 			content(scene);
 		}
-		EngineLoop.Resume();
-		Player.Program.Start();
-		EngineLoop.RefreshTree(scene.transform);
-		EngineLoop.RefreshTree(manager.transform);
+		EngineLoop.Wake();
 		// The camera links the editor saves with the scene: an entry per camera, the first flying (matching) to the second.
 		CameraLinkManager links = manager.GetComponent<CameraLinkManager>();
 		links.UpdateLinkData();

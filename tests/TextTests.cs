@@ -80,6 +80,7 @@ public class TextTests
 	{
 		EngineLoop.Reset();
 		Player.Program.Start();
+		EngineLoop.Wake();
 		RegisterLabelAssets();
 		for (int i = 0; i < 300 && !(k.service.IsInitialized() && k.cameraManager.GetCurrentTransition() == null); i++)
 		{

@@ -287,7 +287,6 @@ public class ToolTests
 		top.transform.eulerAngles = new Vector3(90f, 0f, 0f);
 		top.AddComponent<Camera>();
 		kCameraFixed fixedCamera = top.AddComponent<kCameraFixed>();
-		Player.FirstScene.SceneValues(top);
 		k.cameraManager.cameras = new kCameraControl[] { k.cameraManager.cameras[0], fixedCamera };
 		Frames(2);
 		Assert.False(k.testMode.enabled);
@@ -413,8 +412,6 @@ public class ToolTests
 		GameObject exportManager = new GameObject("Export Manager");
 		exportManager.SetActive(false);
 		ExportManager manager = exportManager.AddComponent<ExportManager>();
-		Player.FirstScene.SceneValues(exportManager);
-		Player.FirstScene.SceneValues(models);
 		models.SetActive(true);
 		exportManager.SetActive(true);
 		Frames(2);
@@ -551,7 +548,6 @@ public class ToolTests
 		take.canvasScaler = scaler;
 		take.screenshotPanel = panel;
 		take.screenshotCropInterfaceManager = crop;
-		Player.FirstScene.SceneValues(canvas);
 		return canvas;
 	}
 

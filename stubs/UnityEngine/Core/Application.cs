@@ -240,7 +240,11 @@ namespace UnityEngine
 			Console.Out.WriteLine("Application.Quit");
 			foreach (Object o in EngineLoop.FindObjects(typeof(MonoBehaviour), false))
 			{
-				Messages.Call((Behaviour)o, "OnApplicationQuit");
+				// Only to behaviours still alive: an earlier one's OnApplicationQuit may have destroyed it.
+				if (Object.IsAlive(o))
+				{
+					Messages.Call((Behaviour)o, "OnApplicationQuit");
+				}
 			}
 		}
 

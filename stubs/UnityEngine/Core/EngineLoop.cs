@@ -39,6 +39,7 @@ namespace UnityEngine
 		private static readonly List<PendingDestroy> pendingDestroys = new List<PendingDestroy>();
 		private static readonly Dictionary<string, Type> typesByName = new Dictionary<string, Type>();
 		private static int suspended;
+		private static List<Action> heldWake;
 
 		/// <summary>Set by the start: builds the named level's objects when a level is loaded.</summary>
 		internal static Action<string> SceneBuilder;
@@ -205,6 +206,49 @@ namespace UnityEngine
 			suspended--;
 		}
 
+		/// <summary>
+		/// Holds back Awake until Wake (the start's first scene, until its first frame or input): the objects made meanwhile
+		/// wait, as a scene file's objects do while it loads.
+		/// </summary>
+		internal static void HoldWake()
+		{
+			Suspend();
+			heldWake = new List<Action>();
+		}
+
+		/// <summary>Runs the action once the held scene has woken; at once when none is held.</summary>
+		internal static void WhenAwake(Action action)
+		{
+			if (heldWake != null)
+			{
+				heldWake.Add(action);
+			}
+			else
+			{
+				action();
+			}
+		}
+
+		/// <summary>Wakes the held scene as a scene load does: every root object's tree in scene order, then the actions that waited for it.</summary>
+		internal static void Wake()
+		{
+			if (heldWake == null)
+			{
+				return;
+			}
+			List<Action> actions = heldWake;
+			heldWake = null;
+			Resume();
+			foreach (GameObject root in RootGameObjects())
+			{
+				RefreshTree(root.transform);
+			}
+			foreach (Action action in actions)
+			{
+				action();
+			}
+		}
+
 		internal static void ComponentAdded(Component c)
 		{
 			Behaviour b = c as Behaviour;
@@ -352,9 +396,10 @@ namespace UnityEngine
 			pendingAdditive = additive;
 		}
 
-		/// <summary>Runs one frame: input, mouse messages, Start, FixedUpdate, Update, LateUpdate, OnGUI, end of frame.</summary>
+		/// <summary>Runs one frame (waking a held scene first): input, mouse messages, Start, FixedUpdate, Update, LateUpdate, OnGUI, end of frame.</summary>
 		internal static void RunFrame()
 		{
+			Wake();
 			Time.Advance();
 			Input.BeginFrame();
 			MouseEvents.Run();
@@ -607,6 +652,8 @@ namespace UnityEngine
 			Prefabs.Clear();
 			Resources.Registered.Clear();
 			pendingLevel = null;
+			heldWake = null;
+			suspended = 0;
 			Time.Reset();
 		}
 	}

@@ -5,7 +5,8 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	/// <summary>
-	/// A node of the scene: active state, tag, layer, its Transform and its components.
+	/// A node of the scene: active state, tag, layer, its Transform and its components (a script added gets the values the
+	/// serializer gives its fields).
 	/// </summary>
 	public sealed partial class GameObject : Object
 	{
@@ -139,6 +140,7 @@ namespace UnityEngine
 			}
 			RequireComponents(componentType);
 			Component c = (Component)Activator.CreateInstance(componentType, true);
+			Instantiator.SerializedDefaults(c);
 			AttachComponent(c);
 			EngineLoop.ComponentAdded(c);
 			return c;

@@ -1,4 +1,4 @@
-// Stand-in for the engine's Instantiate: copies a GameObject tree with its components' serialized fields (nothing is rendered).
+// Stand-in for the engine's Instantiate and serializer: copies a GameObject tree with its components' serialized fields, and gives a new script the values its serialized fields get (nothing is rendered).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,7 +10,8 @@ namespace UnityEngine
 	/// <summary>
 	/// Makes the copies of Object.Instantiate: a GameObject's whole tree with copies of its components, whose serialized
 	/// fields (public or [SerializeField]) are copied, references inside the tree pointing to the copies; then Awake
-	/// and OnEnable run on the copy, as in Unity.
+	/// and OnEnable run on the copy, as in Unity. A new or copied script's serialized fields that are null get the values the
+	/// serializer gives them (SerializedDefaults).
 	/// </summary>
 	internal static class Instantiator
 	{
@@ -46,6 +47,7 @@ namespace UnityEngine
 					if (pair.Key is Component && !(pair.Key is Transform))
 					{
 						CopyFields(pair.Key, pair.Value, map);
+						SerializedDefaults((Component)pair.Value);
 					}
 				}
 				clone.name = source.name + "(Clone)";
@@ -175,6 +177,81 @@ namespace UnityEngine
 			return t.IsDefined(typeof(SerializableAttribute), false);
 		}
 
+		/// <summary>
+		/// Gives a script's serialized fields that are null the values the engine's serializer gives them: an empty string, an
+		/// empty array or list, a new instance of a [Serializable] class (its own fields treated the same way), also for each
+		/// null element of an array or list of one. References to engine objects stay null; engine components are left as made.
+		/// </summary>
+		internal static void SerializedDefaults(Component c)
+		{
+			if (c is MonoBehaviour && c.GetType().Assembly != typeof(Object).Assembly)
+			{
+				FillSerialized(c, 0);
+			}
+		}
+
+		private static void FillSerialized(object target, int depth)
+		{
+			for (Type t = target.GetType(); t != null && !IsCoreType(t) && t != typeof(object); t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(Fields))
+				{
+					if (!f.IsLiteral && IsSerialized(f))
+					{
+						f.SetValue(target, SerializedValue(f.GetValue(target), f.FieldType, depth));
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// The value the serializer gives a field of the type that holds value: "" for a null string, an empty array or list for
+		/// a null one (its null [Serializable] elements made), a new instance for a null [Serializable] class (its fields filled
+		/// the same way); other values as they are.
+		/// </summary>
+		internal static object SerializedValue(object value, Type type, int depth)
+		{
+			if (type == typeof(string))
+			{
+				return value ?? string.Empty;
+			}
+			if (type.IsArray || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)))
+			{
+				Type element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
+				IList list = (IList)value ?? (type.IsArray ? Array.CreateInstance(element, 0) : (IList)Activator.CreateInstance(type));
+				for (int i = 0; i < list.Count && IsSerializableClass(element); i++)
+				{
+					list[i] = SerializedValue(list[i], element, depth);
+				}
+				return list;
+			}
+			if (!IsSerializableClass(type) || depth >= MaxDepth)
+			{
+				return value;
+			}
+			object instance = value ?? NewInstance(type);
+			FillSerialized(instance, depth + 1);
+			return instance;
+		}
+
+		/// <summary>A class or struct of the serializer's own kind (marked [Serializable]), not an engine object or a plain value.</summary>
+		private static bool IsSerializableClass(Type t)
+		{
+			return !t.IsPrimitive && !t.IsEnum && !t.IsAbstract && !t.IsGenericType && !typeof(Object).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false);
+		}
+
+		private static object NewInstance(Type t)
+		{
+			try
+			{
+				return Activator.CreateInstance(t, true);
+			}
+			catch (MissingMethodException)
+			{
+				return RuntimeHelpers.GetUninitializedObject(t);
+			}
+		}
+
 		private static object CopyValue(object value, Dictionary<Object, Object> map, int depth)
 		{
 			if (value == null)
@@ -215,15 +292,7 @@ namespace UnityEngine
 			{
 				return null;
 			}
-			object instance;
-			try
-			{
-				instance = Activator.CreateInstance(t, true);
-			}
-			catch (MissingMethodException)
-			{
-				instance = RuntimeHelpers.GetUninitializedObject(t);
-			}
+			object instance = NewInstance(t);
 			for (Type bt = t; bt != null && bt != typeof(object); bt = bt.BaseType)
 			{
 				foreach (FieldInfo f in bt.GetFields(Fields))
