@@ -14,7 +14,7 @@ namespace Player
 	/// assets the code loads from Resources are registered blank: prefabs holding only the components the code reads, and
 	/// the development skin's GUISkins and fonts (the skin the code loads from Resources when it is given no skin bundle).
 	/// </summary>
-	public static class FirstScene
+	public static partial class FirstScene
 	{
 		/// <summary>The host's player mode: the desktop player driven by its host application.</summary>
 		public static RenderPlayerMode PlayerMode = RenderPlayerMode.TelriLia_Windows;
@@ -122,7 +122,6 @@ namespace Player
 			leadClip.name = "lead";
 			lead.AddClip(leadClip, leadClip.name);
 			lead.clip = leadClip;
-			EngineLoop.CreatePrefab(kConstants.TEXT2D_PREFAB_SELECTION, kConstants.TEXT2D_OBJECT_SELECTION).AddComponent<GUITexture>();
 
 			GameObject vr = EngineLoop.CreatePrefab(kConstants.VR_UI_PREFAB, "VR_UI");
 			Child(vr, "VrHelpUI").AddComponent<CanvasGroup>();
@@ -146,6 +145,7 @@ namespace Player
 			Asset(kConstants.SKIN_FONTS + "/" + prefix + kConstants.SKIN_FONTNAME_REGULAR, new Font());
 			Asset(kConstants.SKIN_FONTS + "/" + prefix + kConstants.SKIN_FONTNAME_BOLD, new Font());
 			Asset(kConstants.CONTRAST_MATERIAL, new Material((Shader)null));
+			RegisterJobAssets();
 			foreach (GameObject prefab in EngineLoop.Prefabs.Values)
 			{
 				SceneValues(prefab);
@@ -193,6 +193,7 @@ namespace Player
 			player.serviceJson = service;
 			player.bundleLoadFailedDisplay = failedDisplay;
 			player.keepTheseObjects = new GameObject[] { host };
+			BuildHostParts(host, dataFolder);
 			SceneValues(host);
 			return host;
 		}
@@ -213,6 +214,7 @@ namespace Player
 			kDataSource dataSource = data.AddComponent<kDataSource>();
 			dataSource.accessMode = accessMode;
 			dataSource.internalFiles = InternalFiles(dataFolder, accessMode == DataAccessMode.Internal);
+			Add(Child(root, kConstants.MAIN_DEPRECATED), typeof(kAnimations), typeof(kObjects), typeof(kRender), typeof(kSounds));
 
 			GameObject gui = Child(root, kConstants.MAIN_GUI);
 			Add(gui,
@@ -382,6 +384,8 @@ namespace Player
 			styles.Add(Style("Popup Menu Item", 0f, 24f));
 			styles.Add(Style("Submenu", 150f, 0f));
 			styles.Add(Style("Submenu Item", 120f, 24f));
+			// The related page's thumbnail: its height is the height of an entry's title and description.
+			styles.Add(Style("Related Image", 64f, 64f));
 			skin.customStyles = styles.ToArray();
 			return skin;
 		}

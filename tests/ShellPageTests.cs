@@ -41,7 +41,7 @@ public class ShellPageTests
 		TemplateEventCamera flight;
 		TemplateEventTests.StartWithTemplates(out flight);
 		TemplateEventTests.Frames(10);
-		Assert.Equal(6, kToolButtons.buttons.Length);
+		Assert.Equal(10, kToolButtons.buttons.Length);
 		bool rotating = kGlobals.rotating;
 		ClickTool("Rotating");
 		Assert.Equal(!rotating, kGlobals.rotating);

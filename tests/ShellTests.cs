@@ -173,8 +173,9 @@ public class ShellTests
 			GameObject.Find("RENDERPLAYER_MANAGER").SendMessage("RunAsValdatroApp", "{\"bundleUrl\":\"" + server.url + "/MOZ/tool/proj\",\"globals\":{}}");
 			StartTests.RunUntil(() => false, 30);
 
-			// Only the versioning request went out; the player runs without the bundle, its content started again from the bundle's address.
-			Assert.Equal(new List<string> { "POST /versioning" }, server.Requests());
+			// Only the versioning request and the restarted content's loader (its menu logo data) went out; the player runs
+			// without the bundle, its content started again from the bundle's address.
+			Assert.Equal(new List<string> { "POST /versioning", "GET /service_ng/js/" + kConstants.FILENAME_MENU_LOGO_DATA }, server.Requests());
 			Assert.True(RenderPlayer.renderPlayer.IsProjectRun());
 			Assert.False(RenderPlayer.renderPlayer.loadingInProgress);
 			Assert.Same(running, k.service);
@@ -313,10 +314,8 @@ public class ShellTests
 			PlayerPrefs.DeleteKey(kConstants.PLAYERPREFS_PROXY_USERNAME);
 			PlayerPrefs.DeleteKey(kConstants.PLAYERPREFS_PROXY_PASSWORD);
 			PointHostAt(server);
-			// The proxy window as the shell scene holds it, beside the load-failed display.
-			GameObject proxy = new GameObject("proxySettings");
-			proxy.transform.SetParent(GameObject.Find("RENDERPLAYER_MANAGER").transform);
-			WindowProxySettings window = proxy.AddComponent<WindowProxySettings>();
+			// The start's proxy window, beside the load-failed display.
+			WindowProxySettings window = GameObject.Find("RENDERPLAYER_MANAGER/proxySettings").GetComponent<WindowProxySettings>();
 			server.Answer("/versioning", "{\"hash\":\"h\",\"myUrl\":\"\"}");
 			server.Answer("/MOZ/tool/proj/bundle/desktop/MainBundle/proj.d3d.txt", "proxy", 407);
 			GameObject host = GameObject.Find("RENDERPLAYER_MANAGER");

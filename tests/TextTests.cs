@@ -80,34 +80,10 @@ public class TextTests
 	{
 		EngineLoop.Reset();
 		Player.Program.Start();
-		RegisterLabelAssets();
 		for (int i = 0; i < 300 && !(k.service.IsInitialized() && k.cameraManager.GetCurrentTransition() == null); i++)
 		{
 			EngineLoop.RunFrame();
 		}
-	}
-
-	/// <summary>
-	/// The engine assets the labels load from Resources (the start's job; see the report): the 2D label's GUI parts, the
-	/// 3D label's flag, hint and link planes, and its background material.
-	/// </summary>
-	internal static void RegisterLabelAssets()
-	{
-		EngineLoop.CreatePrefab(kConstants.TEXT2D_PREFAB_TEXT, "Text2D Text").AddComponent<GUIText>();
-		foreach (string path in new[] { kConstants.TEXT2D_PREFAB_BACKGROUND, kConstants.TEXT2D_PREFAB_SELECTION, kConstants.TEXT2D_PREFAB_FLAG, kConstants.TEXT2D_PREFAB_HINT, kConstants.TEXT2D_PREFAB_LINK })
-		{
-			// A GUI texture sized by its pixel inset alone has a zero scale.
-			GameObject texture = EngineLoop.CreatePrefab(path, Path.GetFileName(path));
-			texture.transform.localScale = Vector3.zero;
-			texture.AddComponent<GUITexture>();
-		}
-		foreach (string path in new[] { kConstants.TEXT3D_PREFAB_FLAG, kConstants.TEXT3D_PREFAB_HINT, kConstants.TEXT3D_PREFAB_LINK })
-		{
-			GameObject plane = EngineLoop.CreatePrefab(path, Path.GetFileName(path));
-			plane.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
-			plane.AddComponent<BoxCollider>();
-		}
-		Resources.Registered[kConstants.TEXT3D_MATERIAL_BACKGROUND] = new Material((Shader)null);
 	}
 
 	private static void Frames(int n)

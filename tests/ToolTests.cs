@@ -511,54 +511,10 @@ public class ToolTests
 		}
 	}
 
-	private static RectTransform Rect(GameObject parent, string name)
-	{
-		RectTransform rect = Child(parent, name, Vector3.zero).AddComponent<RectTransform>();
-		rect.anchorMin = Vector2.zero;
-		rect.anchorMax = Vector2.zero;
-		return rect;
-	}
-
-	/// <summary>The scene's screenshot panel: the crop frame with its corner handle, borders, navigation buttons and the take button.</summary>
-	private static GameObject ScreenshotPanel()
-	{
-		GameObject canvas = new GameObject("Screenshot Canvas");
-		canvas.AddComponent<Canvas>();
-		UnityEngine.UI.CanvasScaler scaler = canvas.AddComponent<UnityEngine.UI.CanvasScaler>();
-		GameObject panel = Child(canvas, "Screenshot Panel", Vector3.zero);
-		panel.SetActive(false);
-		RectTransform frame = Rect(panel, "Crop Frame");
-		ScreenshotCropInterfaceManager crop = frame.gameObject.AddComponent<ScreenshotCropInterfaceManager>();
-		crop.rectTransform = frame;
-		crop.aspectRatioFitter = frame.gameObject.AddComponent<UnityEngine.UI.AspectRatioFitter>();
-		crop.canvasScaler = scaler;
-		crop.screenshotPanel = panel;
-		crop.leftBorder = Rect(panel, "Left");
-		crop.rightBorder = Rect(panel, "Right");
-		crop.topBorder = Rect(panel, "Top");
-		crop.bottomBorder = Rect(panel, "Bottom");
-		crop.navigationPanel = Rect(frame.gameObject, "Navigation");
-		crop.buttonList = new List<RectTransform> { Rect(crop.navigationPanel.gameObject, "Take"), Rect(crop.navigationPanel.gameObject, "Ratio") };
-		ScreenshotSkinChanger skin = panel.AddComponent<ScreenshotSkinChanger>();
-		skin.oneByOneButtonImg = Child(panel, "1x1", Vector3.zero).AddComponent<UnityEngine.UI.Image>();
-		skin.fourByThreeButtonImg = Child(panel, "4x3", Vector3.zero).AddComponent<UnityEngine.UI.Image>();
-		skin.threeByTwoButtonImg = Child(panel, "3x2", Vector3.zero).AddComponent<UnityEngine.UI.Image>();
-		skin.sixteenByNineButtonImg = Child(panel, "16x9", Vector3.zero).AddComponent<UnityEngine.UI.Image>();
-		crop.screenshotSkinChanger = skin;
-		crop.bottomRightCornerHandle = Child(frame.gameObject, "Handle", Vector3.zero).AddComponent<ScreenshotCropHandle>();
-		crop.bottomRightCornerHandle.screenshotCropInterfaceManager = crop;
-		TakeScreenshotButton take = canvas.AddComponent<TakeScreenshotButton>();
-		take.canvasScaler = scaler;
-		take.screenshotPanel = panel;
-		take.screenshotCropInterfaceManager = crop;
-		Player.FirstScene.SceneValues(canvas);
-		return canvas;
-	}
-
 	[Fact]
 	public void ScreenshotCropsTheViewAndSendsItToTheHostAsAPng()
 	{
-		CameraTests.StartPlayer(ScreenshotPanel);
+		CameraTests.StartPlayer();
 		k.service.telriLiaCommunicationMode = TelriLiaCommunicationMode.InternalService;
 		GameObject panel = GameObject.Find("Screenshot Canvas").transform.Find("Screenshot Panel").gameObject;
 		ScreenshotCropInterfaceManager crop = panel.GetComponentInChildren<ScreenshotCropInterfaceManager>(true);
@@ -599,7 +555,6 @@ public class ToolTests
 	{
 		TemplateEventCamera flight;
 		TemplateEventTests.StartWithTemplates(out flight);
-		TextTests.RegisterLabelAssets();
 		TextTests.Labels("Heart", "Lung", "Liver");
 		WindowExerciseExport window = k.windowExerciseExport;
 
