@@ -117,14 +117,6 @@ namespace Player
 			GameObject loaderCamera = Child(loader, kConstants.LOADER_CAMERA_OBJECT);
 			loaderCamera.AddComponent<Camera>();
 			loaderCamera.AddComponent<kCameraFixed>();
-			// The shell's loader with its progress bar (RenderPlayerLoadingProgress.CreateLoader), with and without the logo.
-			foreach (string progressPrefab in new string[] { "RenderPlayerLoadingProgressDefault", "RenderPlayerLoadingProgressDefaultLogo" })
-			{
-				GameObject progress = EngineLoop.CreatePrefab("RenderPlayerLoadingScene/Prefabs/" + progressPrefab, progressPrefab);
-				Child(progress, kConstants.LOADER_OBJECT_OBJECT);
-				Child(progress, kConstants.LOADER_CAMERA_OBJECT).AddComponent<Camera>().gameObject.AddComponent<kCameraFixed>();
-				progress.AddComponent<RenderPlayerLoadingProgressData>().progressBarImage = Child(progress, "Progress Bar").AddComponent<UnityEngine.UI.Image>();
-			}
 
 			EngineLoop.CreatePrefab(kConstants.FPS_CLICK_ARROW_PREFAB, kConstants.FPS_CLICK_ARROW_OBJECT).AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
 			// The first-person camera's auto walk icon (a renderer under the walker) and its two materials.
@@ -137,7 +129,6 @@ namespace Player
 			leadClip.name = "lead";
 			lead.AddClip(leadClip, leadClip.name);
 			lead.clip = leadClip;
-			EngineLoop.CreatePrefab(kConstants.TEXT2D_PREFAB_SELECTION, kConstants.TEXT2D_OBJECT_SELECTION).AddComponent<GUITexture>();
 
 			GameObject vr = EngineLoop.CreatePrefab(kConstants.VR_UI_PREFAB, "VR_UI");
 			Child(vr, "VrHelpUI").AddComponent<CanvasGroup>();
@@ -161,6 +152,7 @@ namespace Player
 			Asset(kConstants.SKIN_FONTS + "/" + prefix + kConstants.SKIN_FONTNAME_REGULAR, new Font());
 			Asset(kConstants.SKIN_FONTS + "/" + prefix + kConstants.SKIN_FONTNAME_BOLD, new Font());
 			Asset(kConstants.CONTRAST_MATERIAL, new Material((Shader)null));
+			RegisterJobAssets();
 
 			GameObject joystick = EngineLoop.CreatePrefab(kConstants.JOYSTICK_PREFAB, kConstants.JOYSTICK_OBJECT);
 			// The joystick's textures are sized by their pixel insets alone (a zero scale).
@@ -204,6 +196,7 @@ namespace Player
 			player.serviceJson = service;
 			player.bundleLoadFailedDisplay = failedDisplay;
 			player.keepTheseObjects = new GameObject[] { host };
+			BuildHostParts(host, dataFolder);
 			return host;
 		}
 
@@ -223,6 +216,7 @@ namespace Player
 			kDataSource dataSource = data.AddComponent<kDataSource>();
 			dataSource.accessMode = accessMode;
 			dataSource.internalFiles = InternalFiles(dataFolder, accessMode == DataAccessMode.Internal);
+			Add(Child(root, kConstants.MAIN_DEPRECATED), typeof(kAnimations), typeof(kObjects), typeof(kRender), typeof(kSounds));
 
 			GameObject gui = Child(root, kConstants.MAIN_GUI);
 			Add(gui,
@@ -337,6 +331,8 @@ namespace Player
 			styles.Add(Style("Popup Menu Item", 0f, 24f));
 			styles.Add(Style("Submenu", 150f, 0f));
 			styles.Add(Style("Submenu Item", 120f, 24f));
+			// The related page's thumbnail: its height is the height of an entry's title and description.
+			styles.Add(Style("Related Image", 64f, 64f));
 			skin.customStyles = styles.ToArray();
 			return skin;
 		}

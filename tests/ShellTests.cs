@@ -248,10 +248,8 @@ public class ShellTests
 			PlayerPrefs.DeleteKey(kConstants.PLAYERPREFS_PROXY_SERVER);
 			PlayerPrefs.DeleteKey(kConstants.PLAYERPREFS_PROXY_USERNAME);
 			PlayerPrefs.DeleteKey(kConstants.PLAYERPREFS_PROXY_PASSWORD);
-			// The proxy window as the shell scene holds it, beside the load-failed display.
-			GameObject proxy = new GameObject("proxySettings");
-			proxy.transform.SetParent(GameObject.Find("RENDERPLAYER_MANAGER").transform);
-			WindowProxySettings window = proxy.AddComponent<WindowProxySettings>();
+			// The start's proxy window, beside the load-failed display.
+			WindowProxySettings window = GameObject.Find("RENDERPLAYER_MANAGER/proxySettings").GetComponent<WindowProxySettings>();
 			GameObject host = GameObject.Find("RENDERPLAYER_MANAGER");
 
 			// A bundle load fails as a proxy asks for authentication (no proxy is here): the load-failed display opens the proxy
