@@ -112,7 +112,13 @@ namespace Player
 			skin.threeByTwoButtonImg = Child(panel, "3x2").AddComponent<Image>();
 			skin.sixteenByNineButtonImg = Child(panel, "16x9").AddComponent<Image>();
 			crop.screenshotSkinChanger = skin;
-			crop.bottomRightCornerHandle = Child(frame.gameObject, "Handle").AddComponent<ScreenshotCropHandle>();
+			// The corner grip: an image on the frame's bottom right corner, pressed and dragged by the pointer.
+			RectTransform handle = Rect(frame.gameObject, "Handle");
+			handle.anchorMin = new Vector2(1f, 0f);
+			handle.anchorMax = handle.anchorMin;
+			handle.sizeDelta = new Vector2(32f, 32f);
+			handle.gameObject.AddComponent<Image>();
+			crop.bottomRightCornerHandle = handle.gameObject.AddComponent<ScreenshotCropHandle>();
 			crop.bottomRightCornerHandle.screenshotCropInterfaceManager = crop;
 			TakeScreenshotButton take = canvas.AddComponent<TakeScreenshotButton>();
 			take.canvasScaler = scaler;

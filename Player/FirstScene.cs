@@ -162,6 +162,9 @@ namespace Player
 				texture.transform.localScale = Vector3.zero;
 				texture.AddComponent<GUITexture>();
 			}
+			// Its development skin textures, which size the stick and the background it is pressed on.
+			Asset(kConstants.SKIN_TEXTURES_JOYSTICK + "/" + prefix + kConstants.JOYSTICK_STICK_TEXTURE, new Texture2D(32, 32));
+			Asset(kConstants.SKIN_TEXTURES_JOYSTICK + "/" + prefix + kConstants.JOYSTICK_BACKGROUND_TEXTURE, new Texture2D(96, 96));
 		}
 
 		/// <summary>RENDERPLAYER_MANAGER: the shell's components, its InternalData holding the service settings.</summary>

@@ -51,6 +51,12 @@ namespace Player
 					}
 					return true;
 				}
+				// A LayerMask as the scene holds it: its bit mask.
+				if (type == typeof(LayerMask))
+				{
+					value = (LayerMask)int.Parse(text, inv);
+					return true;
+				}
 				if (type == typeof(Vector2) || type == typeof(Vector3) || type == typeof(Color))
 				{
 					string[] parts = text.Split(',');
@@ -151,7 +157,7 @@ namespace Player
 			return false;
 		}
 
-		/// <summary>A blank asset of the type, named as its Resources path ends.</summary>
+		/// <summary>A blank asset of the type, named as its Resources path ends; a shader is the one of that whole name.</summary>
 		private static UnityEngine.Object Blank(Type type, string name)
 		{
 			UnityEngine.Object asset;
@@ -166,6 +172,10 @@ namespace Player
 			else if (type == typeof(AudioClip))
 			{
 				asset = AudioClip.Create(name, 44100, 1, 44100, false, false);
+			}
+			else if (type == typeof(Shader))
+			{
+				return Shader.Find(name);
 			}
 			else if (type == typeof(Sprite))
 			{
