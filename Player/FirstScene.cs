@@ -225,6 +225,8 @@ namespace Player
 				typeof(kRelatedPage), typeof(kSettingsPage), typeof(kWindowManager), typeof(kControlButtons), typeof(kControlIcons),
 				typeof(kInfos), typeof(kSubmenu), typeof(kTextHint), typeof(kTextGameWindow), typeof(kThumbnail), typeof(kToolButtons));
 
+			// The text game's window is saved off: the text game shows it when it plays.
+			gui.GetComponent<kTextGameWindow>().enabled = false;
 			kSkinManager skinManager = gui.GetComponent<kSkinManager>();
 			skinManager.developmentSkin = true;
 			skinManager.developmentSkinId = kConstants.SKIN_DEFAULT_ID;

@@ -151,11 +151,11 @@ namespace Player
 			return false;
 		}
 
-		/// <summary>A blank asset of the type, named as its Resources path ends.</summary>
+		/// <summary>A blank asset of the type, named as its Resources path ends (a texture a 2D one, a sound or an animation clip a second long).</summary>
 		private static UnityEngine.Object Blank(Type type, string name)
 		{
 			UnityEngine.Object asset;
-			if (type == typeof(Texture2D))
+			if (type == typeof(Texture2D) || type == typeof(Texture))
 			{
 				asset = new Texture2D(2, 2);
 			}
@@ -166,6 +166,11 @@ namespace Player
 			else if (type == typeof(AudioClip))
 			{
 				asset = AudioClip.Create(name, 44100, 1, 44100, false, false);
+			}
+			else if (type == typeof(AnimationClip))
+			{
+				// A second with no curves, as the blank sound is a second of silence.
+				asset = new AnimationClip().Range(0, 60);
 			}
 			else if (type == typeof(Sprite))
 			{

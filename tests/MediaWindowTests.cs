@@ -126,10 +126,10 @@ public class MediaWindowTests : IDisposable
 		OrganIser organIser = switcher.AddComponent<OrganIser>();
 		organIser.testMode = new TestMode();
 		organIser.organGroups = new OrganGroup[] { Group("organs", xray, null, heart) };
-		kData.language.dataXML = kXML.Parse("<switch><switch0 title=\"Organs\"><button button=\"Heart\" nolang_id=\"heart\" /></switch0></switch>");
 
 		GameObject menuObject = GameScene.Inactive("EventGUI", Vector3.zero);
 		EventGUI eventGUI = menuObject.AddComponent<EventGUI>();
+		eventGUI.xmlChildNum = 7;
 		EventGUIMenuData menu = new EventGUIMenuData();
 		menu.settings.menuHandlerObject = switcher;
 		menu.settings.menuHandlerFunction = "SwitchOrgansMessage";
@@ -229,10 +229,10 @@ public class MediaWindowTests : IDisposable
 		first.name = "a.png";
 		Texture2D second = new Texture2D(100, 100);
 		second.name = "b.png";
-		kData.language.dataXML = kXML.Parse("<images><group cim=\"Pictures\"><img nolang_file=\"a.png\" cim=\"First\" /><img nolang_file=\"b.png\" cim=\"Second\" /></group></images>");
 		GameObject windowObject = GameScene.Inactive("WindowImages", Vector3.zero);
 		windowObject.AddComponent<ImageLoader>().internalImages = new Texture[] { first, second };
 		WindowImages window = windowObject.AddComponent<WindowImages>();
+		window.xmlChildIndex = 2;
 		Open(windowObject, window);
 		Assert.Contains(GUIUtility.LastFrameControls, c => c.text == "First");
 		Assert.Contains(GUIUtility.LastFrameControls, c => c.kind == "DrawTexture");
@@ -265,9 +265,9 @@ public class MediaWindowTests : IDisposable
 	public void WavesWindowSlidersSetFrequencyAndWavelength()
 	{
 		GameScene.Start();
-		kData.language.dataXML = kXML.Parse("<waves title=\"Waves\"><t nolang_text_id=\"propagationSpeed\" text=\"Speed\" /><t nolang_text_id=\"frequency\" text=\"Frequency\" /><t nolang_text_id=\"waveLength\" text=\"Wavelength\" /><t nolang_text_id=\"amplitude\" text=\"Amplitude\" /><t nolang_text_id=\"hz0\" text=\"440 Hz\" /><t nolang_text_id=\"hz1\" text=\"880 Hz\" /></waves>");
 		GameObject windowObject = GameScene.Inactive("WindowWavesParameters", Vector3.zero);
 		WindowWavesParameters window = windowObject.AddComponent<WindowWavesParameters>();
+		window.xmlChildIndex = 5;
 		WindowWavesParameterControlStruct control = window.control;
 		control.wavesParametersLineManager = GameScene.Inactive("lines", Vector3.zero).AddComponent<WavesParametersLineManager>();
 		control.baseSinusArrowMeshRenderer = GameScene.Cube("arrow", Vector3.zero).GetComponent<Renderer>();
@@ -365,9 +365,9 @@ public class MediaWindowTests : IDisposable
 	public void NotationWindowDrawsTheRowsOfTheChosenPage()
 	{
 		GameScene.Start();
-		kData.language.dataXML = kXML.Parse("<notes cim=\"Notes\"><page><r nolang_id=\"acid\" text=\"Acid\" /><r nolang_id=\"salt\" text=\"Salt\" /></page><page><r nolang_id=\"base\" text=\"Base\" /></page></notes>");
 		GameObject windowObject = GameScene.Inactive("NotationWindow", Vector3.zero);
 		NotationWindow window = windowObject.AddComponent<NotationWindow>();
+		window.xmlChildIndex = 6;
 		Texture2D acid = new Texture2D(64, 32);
 		acid.name = "acid";
 		Texture2D salt = new Texture2D(32, 32);
@@ -413,10 +413,10 @@ public class MediaWindowTests : IDisposable
 		VideoPlayerWindow window = windowObject.AddComponent<VideoPlayerWindow>();
 		windowObject.AddComponent<VideoPlayerBar>();
 		window.videoGameObject = video;
+		window.xmlChildIndex = 4;
 		Open(windowObject, window);
 		Assert.Equal(16f / 9f, window.videoAspectRatio, 3);
 		// The title comes from the language's video section (its content child) when the language is (re)loaded.
-		kData.language.dataXML = kXML.Parse("<video cim=\"Film\"><clip cim=\"Clip\" /></video>");
 		windowObject.SendMessage("OnLanguageChanged", new object[0]);
 		GameScene.Frames(2);
 		Assert.Contains(GUIUtility.LastFrameControls, c => c.text == "Clip");
@@ -586,10 +586,7 @@ public class MediaWindowTests : IDisposable
 		Assert.True(photos.photos[1].image.enabled);
 		Assert.False(photos.photos[0].image.enabled);
 
-		// The alpha slider (full photo at its right end) dragged to its middle fades the shown photo halfway. (The
-		// first scene's empty text-game window, enabled at the start, lies over the player's corner and would take
-		// the click: it is put away first.)
-		((kTextGameWindow)UnityEngine.Object.FindObjectOfType(typeof(kTextGameWindow))).enabled = false;
+		// The alpha slider (full photo at its right end) dragged to its middle fades the shown photo halfway.
 		GameScene.Frames(30);
 		GUIUtility.RecordedControl fade = System.Linq.Enumerable.Last(GUIUtility.LastFrameControls, c => c.kind == "HorizontalSlider" && c.text == "4");
 		Input.QueueMouseMove(new Vector2(fade.rect.center.x, Screen.height - fade.rect.center.y));
@@ -606,7 +603,6 @@ public class MediaWindowTests : IDisposable
 	public void LabelledImageWindowJumpsToThePictureOfTheClickedLabel()
 	{
 		GameScene.Start();
-		kData.language.dataXML = kXML.Parse("<images cim=\"Pictures\"><img nolang_file=\"a.png\" button=\"One\" /><img nolang_file=\"b.png\" button=\"Two\" /><img nolang_file=\"c.png\" cim=\"Third\" button=\"Three\" /></images>");
 		Texture[] pictures = new Texture[3];
 		string[] names = { "a.png", "b.png", "c.png" };
 		for (int i = 0; i < 3; i++)
@@ -617,6 +613,7 @@ public class MediaWindowTests : IDisposable
 		GameObject windowObject = GameScene.Inactive("WindowImagesLabeled", Vector3.zero);
 		windowObject.AddComponent<ImageLoader>().internalImages = pictures;
 		WindowImagesLabeled window = windowObject.AddComponent<WindowImagesLabeled>();
+		window.xmlChildIndex = 3;
 		Open(windowObject, window);
 		Assert.Contains(GUIUtility.LastFrameControls, c => c.kind == "Button" && c.text == "One");
 		Assert.Contains(GUIUtility.LastFrameControls, c => c.kind == "Button" && c.text == "Two");
