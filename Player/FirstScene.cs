@@ -320,7 +320,9 @@ namespace Player
 			styles.Add(Style("Window Header", 0f, 24f));
 			styles.Add(Style("Window Dialog Separator Horizontal", 0f, 2f));
 			styles.Add(Style("Window Dialog Separator Vertical", 2f, 0f));
-			// A quiz window's footer (where it keeps its state button), its answer rows and its restart button.
+			// A window's footer (the text game's score, a task window's button), a quiz window's footer (where it keeps its
+			// state button), its answer rows and its restart button.
+			styles.Add(Style("Window Footer", 0f, 16f));
 			styles.Add(Style("Window Footer Quiz", 0f, 40f));
 			styles.Add(Style("Quiz State Button", 40f, 40f));
 			styles.Add(Style("Quiz Game Button", 0f, 32f));
