@@ -24,6 +24,8 @@ namespace Player
 				texture.transform.localScale = Vector3.zero;
 				texture.AddComponent<GUITexture>();
 			}
+			// The 2D label's hint icon in the development skin (its size makes the icon's pixel inset, which a click hits).
+			Asset(kConstants.SKIN_TEXTURES_TEXT2D + "/(" + kConstants.SKIN_DEFAULT_ID + ") " + kConstants.TEXT2D_HINT, new Texture2D(24, 24));
 			// The 3D label's flag, hint and link planes, and its background material.
 			foreach (string path in new string[] { kConstants.TEXT3D_PREFAB_FLAG, kConstants.TEXT3D_PREFAB_HINT, kConstants.TEXT3D_PREFAB_LINK })
 			{

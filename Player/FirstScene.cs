@@ -224,6 +224,10 @@ namespace Player
 				typeof(kWatermark), typeof(kContrastBar), typeof(kZoomBar), typeof(kPageManager), typeof(kHelpPage), typeof(kInfoPage),
 				typeof(kRelatedPage), typeof(kSettingsPage), typeof(kWindowManager), typeof(kControlButtons), typeof(kControlIcons),
 				typeof(kInfos), typeof(kSubmenu), typeof(kTextHint), typeof(kTextGameWindow), typeof(kThumbnail), typeof(kToolButtons));
+			// The label quiz's window as the editor makes it (a header and the scores' footer), off until the quiz shows it.
+			kTextGameWindow textGameWindow = gui.GetComponent<kTextGameWindow>();
+			textGameWindow.Reset();
+			textGameWindow.enabled = false;
 
 			kSkinManager skinManager = gui.GetComponent<kSkinManager>();
 			skinManager.developmentSkin = true;

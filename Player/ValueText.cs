@@ -167,6 +167,11 @@ namespace Player
 			{
 				asset = AudioClip.Create(name, 44100, 1, 44100, false, false);
 			}
+			else if (type == typeof(RenderTexture))
+			{
+				// The size and depth the editor gives a new render texture asset.
+				asset = new RenderTexture(256, 256, 24);
+			}
 			else if (type == typeof(Sprite))
 			{
 				asset = Sprite.Create(new Texture2D(2, 2), new Rect(0f, 0f, 2f, 2f), new Vector2(0.5f, 0.5f));

@@ -112,16 +112,36 @@ public class TextTests
 		Assert.Null(k.textManager.GetSelectedText2D());
 	}
 
+	/// <summary>Job: a click on a label's hint icon shows its hint beside the label.</summary>
+	[Fact]
+	public void HintIconShowsTheHintAtItsLabel()
+	{
+		Start();
+		kText2D label = Labels("Heart")[0];
+		label.SetHint("It pumps the blood.");
+		k.textManager.ActivateTexts(k.cameraManager.GetCurrentCamera(), true);
+		Frames(2);
+		Rect icon = label.GetGUIHintComponent().GetScreenRect();
+		// The pointer reaches the icon before it is pressed (a jump while pressed would turn the camera).
+		Input.QueueMouseMove(icon.center, 0);
+		Frames(1);
+		StartTests.Click(icon.center.x, icon.center.y);
+		Frames(30);
+		// Drawn where the label is (the screen rect in GUI coordinates, y down).
+		Rect at = kUtils.ReverseY(label.GetScreenRect());
+		Assert.Contains(GUIUtility.LastFrameControls, c => c.text == "It pumps the blood." && Mathf.Abs(c.rect.x - at.x) < at.width && Mathf.Abs(c.rect.y - at.y) < at.height);
+	}
+
 	private static TextGameButton[] Buttons()
 	{
 		return (TextGameButton[])typeof(kTextGameWindow).GetField("buttons", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(k.textGameWindow);
 	}
 
-	/// <summary>A click on an answer button of the quiz window: the window selects it and has it checked.</summary>
+	/// <summary>A click on an answer button where the quiz window draws it.</summary>
 	private static void ClickButton(TextGameButton button)
 	{
-		k.textGameWindow.SelectButton(button);
-		k.textGame.DoCheckButtonWithItem();
+		Vector2 at = StartTests.Control(button.GetText());
+		StartTests.Click(at.x, at.y);
 	}
 
 	private static kText2D LabelOf(kText2D[] labels, string text)

@@ -434,7 +434,7 @@ public class kTextGameWindow : kWindow {
 						// Converts the GUI rect into screen coordinates with a bottom-left origin
 						// so it can be tested against Input.mousePosition, whose y axis points up,
 						// unlike GUI's.
-						buttonRect = new Rect(windowRect.x + button.rect.x, Screen.height - (windowRect.y + headerRect.y + headerRect.height + contentRect.y + button.rect.y), button.rect.width, button.rect.height);
+						buttonRect = new Rect(windowRect.x + button.rect.x, Screen.height - (windowRect.y + button.rect.height + contentRect.y + button.rect.y), button.rect.width, button.rect.height);
 						if (buttonRect.Contains(Input.mousePosition)) {
 							if (Event.current.type == EventType.MouseDown && !button.dragged) {
 								// Offset of the cursor from the button's top-left corner, kept so
@@ -466,7 +466,7 @@ public class kTextGameWindow : kWindow {
 					for (; j < buttons.Length; j++) {
 						button = buttons[j];
 						button.rect = new Rect(0, heightOffset, rect.width, button.height);
-						buttonRect = new Rect(windowRect.x + button.rect.x, Screen.height - (windowRect.y + headerRect.y + headerRect.height + contentRect.y + button.rect.y), button.rect.width, button.rect.height);
+						buttonRect = new Rect(windowRect.x + button.rect.x, Screen.height - (windowRect.y + button.rect.height + contentRect.y + button.rect.y), button.rect.width, button.rect.height);
 						if (buttonRect.Contains(Input.mousePosition)) {
 							if (Event.current.type == EventType.MouseDown && !button.dragged) {
 								button.dragPosition = new Vector2(Input.mousePosition.x - buttonRect.x, Input.mousePosition.y - buttonRect.y - buttonRect.height);

@@ -427,7 +427,7 @@ namespace UnityEngine
 			state.view = viewRect;
 			state.scroll = scrollPosition;
 			scrolls.Add(state);
-			GUIClip.Push(position, new Vector2(scrollPosition.x - viewRect.x, scrollPosition.y - viewRect.y));
+			GUIClip.Push(position, new Vector2(scrollPosition.x + viewRect.x, scrollPosition.y + viewRect.y));
 			return scrollPosition;
 		}
 
