@@ -227,9 +227,10 @@ namespace Player
 				typeof(kWatermark), typeof(kContrastBar), typeof(kZoomBar), typeof(kPageManager), typeof(kHelpPage), typeof(kInfoPage),
 				typeof(kRelatedPage), typeof(kSettingsPage), typeof(kWindowManager), typeof(kControlButtons), typeof(kControlIcons),
 				typeof(kInfos), typeof(kSubmenu), typeof(kTextHint), typeof(kTextGameWindow), typeof(kThumbnail), typeof(kToolButtons));
-
-			// The text game's window is saved off: the text game shows it when it plays.
-			gui.GetComponent<kTextGameWindow>().enabled = false;
+			// The label quiz's window as the editor makes it (a header and the scores' footer), off until the quiz shows it.
+			kTextGameWindow textGameWindow = gui.GetComponent<kTextGameWindow>();
+			textGameWindow.Reset();
+			textGameWindow.enabled = false;
 			kSkinManager skinManager = gui.GetComponent<kSkinManager>();
 			skinManager.developmentSkin = true;
 			skinManager.developmentSkinId = kConstants.SKIN_DEFAULT_ID;
