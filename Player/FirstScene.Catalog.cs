@@ -60,8 +60,9 @@ namespace Player
 		}
 
 		/// <summary>
-		/// The catalog's prefabs: a scene tile (projectContainer_big) for each view, the dialog box, and the canvas
-		/// (RenderPlayer/Prefabs/galvoDexFreeViewCanvas), saved inactive so that it wakes once RenderPlayer has named it.
+		/// The catalog's prefabs: a scene tile (projectContainer_big) for each view and the related list, a language picker
+		/// row, a screenshot, the dialog box, and the canvas (RenderPlayer/Prefabs/galvoDexFreeViewCanvas), saved inactive so
+		/// that it wakes once RenderPlayer has named it.
 		/// </summary>
 		private static void RegisterCatalog(string serverAddress)
 		{
@@ -77,6 +78,14 @@ namespace Player
 			project.giftImage.SetActive(false);
 			project.favImage = Child<Image>(tile, "Fav");
 			project.container = new GalvoDex3DContainer();
+			// The related list's tile: the same.
+			Resources.Registered["Prefabs/Containers/projectContainer_list_basic"] = tile;
+			// A row of the language picker (its panel, caption and flag), named for its language as it is made.
+			GameObject language = EngineLoop.CreatePrefab("Prefabs/Picker/language_%id%", "language_%id%");
+			language.AddComponent<Image>();
+			GalvoDexAppLanguagePickerItem languageItem = language.AddComponent<GalvoDexAppLanguagePickerItem>();
+			languageItem.text = Child<Text>(language, "Caption");
+			languageItem.flagImage = Child<Image>(language, "Flag");
 			GameObject dialog = EngineLoop.CreatePrefab(GalvoDexAppDialog.ELNONO_STYLE_PREFAB_PATH, "Dialog");
 			dialog.AddComponent<GalvoDexAppDialogEntity>();
 			dialog.AddComponent<CanvasGroup>();
@@ -90,6 +99,9 @@ namespace Player
 			GameObject canvas = EngineLoop.CreatePrefab("RenderPlayer/Prefabs/galvoDexFreeViewCanvas", "galvoDexFreeViewCanvas");
 			GalvoDexFreeViewManager manager = canvas.AddComponent<GalvoDexFreeViewManager>();
 			manager.numberOfTilesPerPage = 20;
+			// The app's languages: the one the start's data holds.
+			manager.appSupportedLanguages = new SupportedLanguage[] { new SupportedLanguage() };
+			manager.appSupportedLanguages[0].id = "en";
 			manager.playQueue = new GalvoDex3DContainer[0];
 			GalvoDexAppController controller = canvas.AddComponent<GalvoDexAppController>();
 			controller.scriptHolder = Child(canvas, "Scripts");
@@ -178,9 +190,18 @@ namespace Player
 			utilities.about_version = Child<Text>(canvas, "about_version");
 			utilities.about_version.gameObject.AddComponent<GalvoDexAppTextItem>().element = new GalvoDexAppTextElement(TextGroup.None, utilities.about_version, "about_version");
 			GameObject registration = Child(canvas, "Registration");
-			canvas.AddComponent<GalvoDexAppRegistration>();
+			// The registration form: its fields, notification panel and button, and its error lines (the online one a button).
+			GalvoDexAppRegistration register = canvas.AddComponent<GalvoDexAppRegistration>();
 			Child<Text>(registration, "register_error");
-			Child<Text>(registration, "register_online");
+			Child<Text>(registration, "register_online").gameObject.AddComponent<Button>();
+			foreach (string name in new string[] { "REmail", "RPassword", "RName" })
+			{
+				Child<InputField>(registration, name);
+			}
+			register.notificationPanel = Child<Image>(registration, "NotificationPanel").gameObject;
+			GameObject registerButton = Child(registration, "RegisterButton");
+			registerButton.AddComponent<CanvasGroup>();
+			registerButton.AddComponent<GalvoDexAppButtonToLoading>().text = Child<Text>(registerButton, "Text").gameObject;
 			Child(canvas, "Language Picker Holder");
 			foreach (string name in new string[] { "Corusel", "ExtrasScroll", "RelatedsScroll" })
 			{
@@ -226,10 +247,10 @@ namespace Player
 			group.predefinedSizeOnTablet = 28;
 			texts.groups = new GalvoDexAppTextGroup[] { group };
 
-			// The panels: login (with its fields), book code, QR and registration; then the profile.
+			// The panels: login (with its fields), book code, QR, registration and the details sheet; then the profile.
 			GalvoDexAppPanels panels = canvas.AddComponent<GalvoDexAppPanels>();
 			List<_Panel> stored = new List<_Panel>();
-			foreach (string name in new string[] { "Login", "BookCode", "QRMain", "Registration" })
+			foreach (string name in new string[] { "Login", "BookCode", "QRMain", "Registration", "DetailsSheet" })
 			{
 				_Panel panel = new _Panel(name == "Registration" ? registration : Child(canvas, name), AnimType.Fade, AnimDirection.None, 0.1f, false, false, 0);
 				panel.@object.AddComponent<CanvasGroup>().alpha = 0f;
@@ -269,6 +290,23 @@ namespace Player
 			{
 				canvas.AddComponent(type);
 			}
+			// The details sheet: the scene's picture, texts, play state and favourite icon, its extras and screenshots (each
+			// from the screenshot prefab), and the grid of its related scenes.
+			GameObject sheet = stored[4].@object;
+			GalvoDexAppDetails details = canvas.GetComponent<GalvoDexAppDetails>();
+			Child<Image>(sheet, "MainImage").rectTransform.sizeDelta = new Vector2(960f, 540f);
+			Child<Image>(sheet, "FavoriteImage");
+			Child<GridLayoutGroup>(sheet, "RelatedsHolder");
+			Child<RectTransform>(sheet, "ExtrasNewContent");
+			Child<RectTransform>(sheet, "CoruselHolder").gameObject.AddComponent<GridLayoutGroup>();
+			GameObject screenshot = EngineLoop.CreatePrefab("Prefabs/CoruselImage", "CoruselImage");
+			screenshot.AddComponent<RectTransform>().sizeDelta = new Vector2(980f, 610f);
+			screenshot.AddComponent<Image>();
+			screenshot.AddComponent<ScreenshotHolder>();
+			details.title = Child<Text>(sheet, "DetailsTitle").gameObject;
+			details.description = Child<Text>(sheet, "DetailsDescription").gameObject;
+			details.play = Child(sheet, "DetailsPlay");
+			details.played = Child(sheet, "DetailsPlayed");
 			canvas.SetActive(false);
 		}
 	}

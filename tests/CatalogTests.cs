@@ -225,6 +225,36 @@ public class CatalogTests : IDisposable
 	}
 
 	[Fact]
+	public void RegistrationIsRefusedAndItsErrorShows()
+	{
+		Open();
+		GameObject form = m3D.m3DStatic.FindObject(canvas, "Registration");
+		form.SetActive(true);
+		m3D.m3DStatic.FindObject(form, "REmail").GetComponent<InputField>().text = "anna@example.org";
+		m3D.m3DStatic.FindObject(form, "RPassword").GetComponent<InputField>().text = "secret123";
+		m3D.m3DStatic.FindObject(form, "RName").GetComponent<InputField>().text = "Anna Kovacs";
+		app.register.RegisterWrapper();
+		Assert.True(RunUntil(() => Seen("/Mobile/api/register").Length == 1 && !app.register.registrationInProgress), "the registration did not end");
+		Assert.Contains("reg_email=anna%40example.org", Seen("/Mobile/api/register").Single());
+		Assert.Equal("The registration failed", m3D.m3DStatic.FindObject(form, "register_error").GetComponent<Text>().text);
+		Assert.True(m3D.m3DStatic.FindObject(form, "register_online").activeSelf);
+	}
+
+	[Fact]
+	public void DetailsShowTheSceneWithItsScreenshotsAndRelatedScenes()
+	{
+		Open();
+		Tile("Heart").CallDetailsSetup();
+		Assert.True(RunUntil(() => app.panels.IsPanelActive("DetailsSheet") && Idle()), "the details did not open");
+		Assert.Equal("Heart", app.details.title.GetComponent<Text>().text);
+		// The scene's dbinit names its screenshots (one for each control button); its related scenes are those of its subject.
+		Assert.Equal(2, Seen("/elnono3D/BIO/Human/101/preview/").Length);
+		Assert.Single(Seen("related_json&azon=101"));
+		GalvoDexAppProject[] related = m3D.m3DStatic.FindObject(canvas, "RelatedsHolder").GetComponentsInChildren<GalvoDexAppProject>();
+		Assert.Equal(new[] { "Cell" }, related.Select(p => p.container.title).ToArray());
+	}
+
+	[Fact]
 	public void TheStoredUserIsRefusedAtTheStart()
 	{
 		Open(new UserData("anna", "secret", true, "eu", "en"));

@@ -6,17 +6,14 @@ using Xunit;
 [Collection("Engine")]
 public class Menu3DTests
 {
-	// The menu's sources as the authoring scene holds them (semicolon CSV, quoted cells; the export ends each
-	// title row with one more cell).
-	private const string TitleCsv =
-		"\"id\";\"priority\";\"hu\";\"en\";\"x\"\n" +
-		"\"nat/water/p1\";\"1\";\"Víz körforgása\";\"Water cycle\";\"\"\n" +
-		"\"nat/water/p2\";\"3\";\"Folyók\";\"Rivers (water)\";\"\"\n" +
-		"\"hist/old/p3\";\"2\";\"Ókori Róma\";\"Ancient Rome\";\"\"\n";
-	private const string LanguageCsv = "\"id\";\"hu\";\"en\"\np1;1;2\np2;1;0\np3;1;2\n";
-	private const string M3dCsv = "\"id\";\"hu\";\"en\";\"video\";\"quiz\"\np1;1;1;1;0\np2;1;0;0;1\np3;1;1;1;1\n";
-	private const string KeywordCsv = "\"id\";\"hu\";\"en\"\np1;eső, felhő;rain, cloud\np3;birodalom;empire\n";
-	private const string CategoryCsv = "p1;termeszetismeret;foldrajz\np2;termeszetismeret\np3;okor\n";
+	/// <summary>
+	/// A source of the menu as the start's data holds it (Player/data/menu3d: semicolon CSV, quoted cells; the export
+	/// ends each title row with one more cell).
+	/// </summary>
+	private static TextAsset Source(string file)
+	{
+		return Player.FirstScene.Text(Player.Program.DataFolder(), "menu3d/" + file);
+	}
 
 	internal static RenderPlayerMenuDataManager BuildMenuData()
 	{
@@ -29,11 +26,11 @@ public class Menu3DTests
 	{
 		GameObject go = new GameObject("3dmenuData");
 		RenderPlayerMenuDataManager manager = go.AddComponent<RenderPlayerMenuDataManager>();
-		manager.source.titleExport = new RenderPlayerMenuTitleSourceStruct { sourceCsv = new TextAsset(TitleCsv) };
-		manager.source.languageState = new RenderPlayerMenuLanguageSourceStruct { sourceCsv = new TextAsset(LanguageCsv) };
-		manager.source.m3dData = new RenderPlayerMenuM3dSourceStruct { sourceCsv = new TextAsset(M3dCsv) };
-		manager.source.keywordExport = new RenderPlayerMenuKeywordSourceStruct { sourceCsv = new TextAsset(KeywordCsv) };
-		manager.source.category = new RenderPlayerMenuCategorySourceStruct { sourceCsv = new TextAsset(CategoryCsv) };
+		manager.source.titleExport = new RenderPlayerMenuTitleSourceStruct { sourceCsv = Source("title.csv") };
+		manager.source.languageState = new RenderPlayerMenuLanguageSourceStruct { sourceCsv = Source("languages.csv") };
+		manager.source.m3dData = new RenderPlayerMenuM3dSourceStruct { sourceCsv = Source("m3d.csv") };
+		manager.source.keywordExport = new RenderPlayerMenuKeywordSourceStruct { sourceCsv = Source("keywords.csv") };
+		manager.source.category = new RenderPlayerMenuCategorySourceStruct { sourceCsv = Source("categories.csv") };
 		EngineLoop.RunFrame();
 		manager.generate = true;
 		EngineLoop.RunFrame();
@@ -375,8 +372,9 @@ public class Menu3DTests
 		Frames(60);
 		Assert.True(page.enabled);
 
-		// A keyword longer than the field takes (as pasted) is cut to 20 characters, then searched.
-		search.keyword = "water cycle and rivers of the world";
+		// A keyword typed longer than the field takes (the field keeps the keyboard focus) is cut to 20 characters,
+		// then searched.
+		Input.QueueText("water cycle and rivers of the world", 0);
 		Frames(3);
 		Assert.Equal("water cycle and rive", search.keyword);
 		Assert.Equal(new[] { "p2", "p1" }, System.Array.ConvertAll(search.searchResults, p => p.id));
@@ -398,21 +396,15 @@ public class Menu3DTests
 	[Fact]
 	public void PreviewImagesNearTheCameraAreLoadedFromTheImageFolder()
 	{
-		// The images, named by project id, in a local folder the menu's image directory points at.
-		string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "j2-menu3d-images");
-		System.IO.Directory.CreateDirectory(folder);
-		foreach (string id in new[] { "p1", "p2", "p3" })
-		{
-			System.IO.File.WriteAllBytes(System.IO.Path.Combine(folder, id + ".jpg"), new Texture2D(16, 9).EncodeToPNG());
-		}
-		imageDirectory = "file://" + folder.Replace('\\', '/');
+		// The images, named by project id, in the start's data (Player/data/menu3d/images), read through the data source.
+		imageDirectory = "/menu3d/images";
 		try
 		{
 			Menu3DManager manager = BuildWall();
 			Frames(120);
 			RenderPlayerMenuProjectData p1 = manager.renderPlayerMenuDataManager.GetProject("p1");
 			Assert.Equal(RenderPlayerMenuProjectDataImageState.Done, p1.imageState);
-			Assert.Equal(16, p1.image.width);
+			Assert.Equal(64, p1.image.width);
 			Menu3DImageBase preview = manager.mainWall.rows[0].imageObjects[0];
 			Assert.Same(p1.image, preview.GetTexture());
 		}

@@ -1,4 +1,4 @@
-// Stand-in for the catalog's server (the GalvoDex API) and the content server, on 127.0.0.1: the catalog's list, detail, thumbnail and QR calls answered from a scenes file, sign-in, registration, licences, book codes and scene access always refused, the files of a folder served, the development browser's list and today's date.
+// Stand-in for the catalog's server (the GalvoDex API) and the content server, on 127.0.0.1: the catalog's list, detail, related, thumbnail, scene dbinit and QR calls answered from a scenes file, sign-in, registration, licences, book codes and scene access always refused, the files of a folder served, the development browser's list and today's date.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -122,6 +122,22 @@ namespace CatalogServer
 			{
 				return Bytes(Path.Combine("catalog", "thumbnail.png"));
 			}
+			else if (path.EndsWith("/dbinit.txt") && scenes.Any(s => path.Contains("/" + SceneFolder(s) + "/")))
+			{
+				// The scenes' content is the folder's own (its dbinit.txt), as their picture is the thumbnail.
+				return Bytes("dbinit.txt");
+			}
+			else if (path.EndsWith("/lexikon.php") && query["acmd"] == "related_json")
+			{
+				// A scene's related scenes: the others of its subject.
+				string id = query["azon"] ?? string.Empty;
+				JsonObject related = new JsonObject();
+				foreach (KeyValuePair<string, JsonNode> scene in scenes.Where(s => scenes.ContainsKey(id) && s.Key != id && Subject(s.Value) == Subject(scenes[id])))
+				{
+					related[scene.Key] = Item(scene);
+				}
+				text = related.ToJsonString();
+			}
 			else if (path.EndsWith("/service_ng/js/qr_data.txt"))
 			{
 				JsonObject codes = new JsonObject();
@@ -172,7 +188,7 @@ namespace CatalogServer
 			string subject = query["subject_id"];
 			List<KeyValuePair<string, JsonNode>> found = scenes.Where(s => search != null
 				? ((string)s.Value["title"]).IndexOf(search, StringComparison.OrdinalIgnoreCase) >= 0 || (s.Value["tags"] != null && s.Value["tags"].AsArray().Any(t => (string)t == search))
-				: string.IsNullOrEmpty(subject) || subject == "ALL" || ((string)s.Value["category"]).Split('/')[0] == subject).ToList();
+				: string.IsNullOrEmpty(subject) || subject == "ALL" || Subject(s.Value) == subject).ToList();
 			int perPage;
 			int page;
 			if (!int.TryParse(query["items_per_page"], out perPage) || perPage < 1)
@@ -202,6 +218,12 @@ namespace CatalogServer
 			}
 			item["fileUrl"] = "/" + SceneFolder(scene) + "?PHPSESSID=" + session + "&SID=" + session;
 			return item;
+		}
+
+		/// <summary>The scene's subject: the first part of its category.</summary>
+		private static string Subject(JsonNode scene)
+		{
+			return ((string)scene["category"]).Split('/')[0];
 		}
 
 		/// <summary>The scene's lexikon id: the last "-" part of its url.</summary>

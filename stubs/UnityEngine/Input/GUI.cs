@@ -304,7 +304,7 @@ namespace UnityEngine
 		/// <summary>A press inside gives the field the keyboard focus; while focused it takes typed characters (Backspace deletes the last), setting GUI.changed.</summary>
 		internal static string DoText(string kind, Rect position, string text, int maxLength, GUIStyle style, bool multiline, char mask)
 		{
-			int id = GUIUtility.GetControlID();
+			int id = GUIUtility.GetControlID(true);
 			text = text ?? string.Empty;
 			Event e = Event.current;
 			if (e.type == EventType.MouseDown && enabled && GUIClip.Hit(position, e.mousePosition))

@@ -38,10 +38,11 @@ namespace UnityEngine
 			get { return lastFrame.AsReadOnly(); }
 		}
 
-		internal static int GetControlID()
+		/// <summary>The next control's id; the name set for the next control goes to a control that takes the keyboard focus (a text field), as the engine names only keyboard controls.</summary>
+		internal static int GetControlID(bool keyboard = false)
 		{
 			int id = ++nextId;
-			if (nextName != null)
+			if (keyboard && nextName != null)
 			{
 				namedIds[nextName] = id;
 				nextName = null;
