@@ -28,9 +28,15 @@ namespace Player
 				return false;
 			}
 			MemberInfo m = steps[0] is string ? Find(type, (string)steps[0]) : null;
+			return m != null && IsStatic(m);
+		}
+
+		/// <summary>Whether the field or property is static.</summary>
+		private static bool IsStatic(MemberInfo m)
+		{
 			FieldInfo f = m as FieldInfo;
 			PropertyInfo p = m as PropertyInfo;
-			return (f != null && f.IsStatic) || (p != null && (p.GetGetMethod(true) ?? p.GetSetMethod(true)).IsStatic);
+			return f != null ? f.IsStatic : (p.GetGetMethod(true) ?? p.GetSetMethod(true)).IsStatic;
 		}
 
 		/// <summary>Sets the value at the path inside the target (null for a static path), read from text as ValueText reads it.</summary>
@@ -135,7 +141,7 @@ namespace Player
 			if (f != null)
 			{
 				valueType = f.FieldType;
-				return f.GetValue(f.IsStatic ? null : container);
+				return f.GetValue(container);
 			}
 			PropertyInfo p = (PropertyInfo)m;
 			MethodInfo getter = p.GetGetMethod(false);
@@ -144,7 +150,7 @@ namespace Player
 				throw new ArgumentException(containerType.Name + "." + step + " cannot be read");
 			}
 			valueType = p.PropertyType;
-			return getter.Invoke(getter.IsStatic ? null : container, null);
+			return getter.Invoke(container, null);
 		}
 
 		/// <summary>Sets the value at steps[i..] inside the container; a struct on the way is written back to its holder.</summary>
@@ -184,7 +190,7 @@ namespace Player
 			FieldInfo f = m as FieldInfo;
 			if (f != null)
 			{
-				f.SetValue(f.IsStatic ? null : container, value);
+				f.SetValue(container, value);
 				return;
 			}
 			MethodInfo setter = ((PropertyInfo)m).GetSetMethod(false);
@@ -192,7 +198,7 @@ namespace Player
 			{
 				throw new ArgumentException(containerType.Name + "." + step + " cannot be set");
 			}
-			setter.Invoke(setter.IsStatic ? null : container, new object[] { value });
+			setter.Invoke(container, new object[] { value });
 		}
 
 		private static MemberInfo Member(object container, Type containerType, string name)
@@ -202,10 +208,7 @@ namespace Player
 			{
 				throw new ArgumentException(containerType.Name + " has no public or serialized field or property " + name);
 			}
-			FieldInfo f = m as FieldInfo;
-			PropertyInfo p = m as PropertyInfo;
-			bool isStatic = f != null ? f.IsStatic : (p.GetGetMethod(true) ?? p.GetSetMethod(true)).IsStatic;
-			if (container == null && !isStatic)
+			if (container == null && !IsStatic(m))
 			{
 				throw new ArgumentException(containerType.Name + "." + name + " is not static");
 			}
