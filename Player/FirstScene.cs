@@ -176,9 +176,10 @@ namespace Player
 			internalData.internalFiles = InternalFiles(dataFolder, false);
 			TextAsset service = internalData.internalFiles.service;
 			RenderPlayerDevGUI devGUI = host.AddComponent<RenderPlayerDevGUI>();
-			devGUI.developmentBundleBaseUrlReleaseMode = ServerAddress(service) + "/m3d/WEB_NG/";
-			devGUI.developmentBundleBaseUrlTestMode = ServerAddress(service) + "/teszt/";
-			devGUI.developmentProjectListApiUrlBase = ServerAddress(service) + "/list.php?testmode=";
+			string server = ServerAddress(service);
+			devGUI.developmentBundleBaseUrlReleaseMode = server + "/m3d/WEB_NG/";
+			devGUI.developmentBundleBaseUrlTestMode = server + "/teszt/";
+			devGUI.developmentProjectListApiUrlBase = server + "/list.php?testmode=";
 			host.AddComponent<kDownloadManager>();
 			RenderPlayerExternalCommunication external = host.AddComponent<RenderPlayerExternalCommunication>();
 			host.AddComponent<RenderPlayerOfflineBundleManager>();
