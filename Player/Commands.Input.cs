@@ -40,7 +40,7 @@ namespace Player
 				Frames("2");
 				return;
 			}
-			GameObject target = arg.Length > 0 ? GameObject.Find(arg.Trim('"')) : null;
+			GameObject target = arg.Length > 0 ? GameObject.Find(Words(arg, 1)[0]) : null;
 			if (target == null)
 			{
 				output.WriteLine("click: no object at " + arg);
