@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json.Nodes;
+using UnityEditor.Events;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
@@ -12,7 +14,8 @@ namespace Player
 	/// The catalog app's part of the first scene: in a GalvoDex mode the scene holds the host and the EventSystem alone
 	/// (RenderPlayer opens the catalog itself when no content was opened), and Resources holds the catalog's canvas, a scene
 	/// tile and the dialog box as their prefabs would: every app component on the canvas, the uGUI parts the code finds by
-	/// name under it. The addresses of the shell and the catalog's server are the service's baseUrl (service.txt).
+	/// name under it, each control a Button whose click calls what the prefab's would. The addresses of the shell and the
+	/// catalog's server are the service's baseUrl (service.txt).
 	/// </summary>
 	public static partial class FirstScene
 	{
@@ -59,10 +62,26 @@ namespace Player
 			return Child(parent, name).AddComponent<T>();
 		}
 
+		/// <summary>Gives the control a Button whose click calls the method, a call saved with the prefab as the editor saves it.</summary>
+		private static void Clicked(GameObject control, UnityAction call)
+		{
+			UnityEventTools.AddPersistentListener(control.AddComponent<Button>().onClick, call);
+		}
+
+		private static void Clicked(GameObject control, UnityAction<string> call, string argument)
+		{
+			UnityEventTools.AddStringPersistentListener(control.AddComponent<Button>().onClick, call, argument);
+		}
+
+		private static void Clicked(GameObject control, UnityAction<int> call, int argument)
+		{
+			UnityEventTools.AddIntPersistentListener(control.AddComponent<Button>().onClick, call, argument);
+		}
+
 		/// <summary>
 		/// The catalog's prefabs: a scene tile (projectContainer_big) for each view and the related list, a language picker
-		/// row, a screenshot, the dialog box, and the canvas (RenderPlayer/Prefabs/galvoDexFreeViewCanvas), saved inactive so
-		/// that it wakes once RenderPlayer has named it.
+		/// row, the country picker's holder and row, a screenshot, the dialog box, and the canvas
+		/// (RenderPlayer/Prefabs/galvoDexFreeViewCanvas), saved inactive so that it wakes once RenderPlayer has named it.
 		/// </summary>
 		private static void RegisterCatalog(string serverAddress)
 		{
@@ -72,11 +91,16 @@ namespace Player
 			project.mainImage = project.thumbnail;
 			project.title = Child<Text>(tile, "Title");
 			project.description = Child<Text>(tile, "Description");
-			project.play = Child(tile, "Play");
-			project.played = Child(tile, "Played");
+			// The play and played marks sit on the play button, where the access check turns it back on.
+			GameObject playButton = Child(tile, "PlayButton");
+			Clicked(playButton, project.Play);
+			project.play = Child(playButton, "Play");
+			project.played = Child(playButton, "Played");
 			project.giftImage = Child(tile, "Gift");
 			project.giftImage.SetActive(false);
 			project.favImage = Child<Image>(tile, "Fav");
+			Clicked(project.favImage.gameObject, project.Favorites);
+			Clicked(Child(tile, "Details"), project.CallDetailsSetup);
 			project.container = new GalvoDex3DContainer();
 			// The related list's tile: the same.
 			Resources.Registered["Prefabs/Containers/projectContainer_list_basic"] = tile;
@@ -86,13 +110,19 @@ namespace Player
 			GalvoDexAppLanguagePickerItem languageItem = language.AddComponent<GalvoDexAppLanguagePickerItem>();
 			languageItem.text = Child<Text>(language, "Caption");
 			languageItem.flagImage = Child<Image>(language, "Flag");
+			Clicked(language, languageItem.ChangeToId);
+			// The country picker's holder and row, filled from the country list (Resources Data/country).
+			EngineLoop.CreatePrefab("Prefabs/Picker/PickerHolderCountry", "PickerHolderCountry").AddComponent<RectTransform>();
+			GameObject countryRow = EngineLoop.CreatePrefab("Prefabs/PickerPrefab", "PickerPrefab");
+			Clicked(countryRow, countryRow.AddComponent<GalvoDexAppPickerItem>().PickerCallback);
+			Child<Text>(countryRow, "picker_text");
 			GameObject dialog = EngineLoop.CreatePrefab(GalvoDexAppDialog.ELNONO_STYLE_PREFAB_PATH, "Dialog");
 			dialog.AddComponent<GalvoDexAppDialogEntity>();
 			dialog.AddComponent<CanvasGroup>();
 			Child<Text>(dialog, "Title");
 			Child<Text>(dialog, "Description");
 			GameObject button = Child(Child(dialog, "Buttons"), "Button");
-			button.AddComponent<GalvoDexAppDialogEntityButton>();
+			Clicked(button, button.AddComponent<GalvoDexAppDialogEntityButton>().OnButtonClicked);
 			Child<Text>(button, "Name");
 			button.SetActive(false);
 
@@ -173,7 +203,7 @@ namespace Player
 			// Login asks the server's config (mw_config) first; a refused login is tried again until that check is done.
 			GalvoDexAppLogin login = canvas.AddComponent<GalvoDexAppLogin>();
 			login.useValdatroCore = true;
-			login.loginErrorText = Child<Text>(Child(canvas, "LoginError"), "LoginErrorText").gameObject;
+			login.loginErrorText = Child<Text>(Child(canvas, "LoginError"), "login_error").gameObject;
 			login.loginErrorText.transform.parent.gameObject.SetActive(false);
 			GalvoDexAppLoading loading = canvas.AddComponent<GalvoDexAppLoading>();
 			loading.loadingPanel = Child<Image>(canvas, "LoadingPanel").gameObject;
@@ -185,13 +215,20 @@ namespace Player
 			Child(finder, "FinderFader");
 			search.searchInputField = Child<InputField>(finder, "SearchInputField");
 			search.searchButton = Child(finder, "SearchButton");
+			Clicked(search.searchButton, search.Search);
 			search.cancelSearchButton = Child(finder, "CancelSearchButton");
 			GalvoDexAndroidUtilities utilities = canvas.AddComponent<GalvoDexAndroidUtilities>();
 			utilities.about_version = Child<Text>(canvas, "about_version");
 			utilities.about_version.gameObject.AddComponent<GalvoDexAppTextItem>().element = new GalvoDexAppTextElement(TextGroup.None, utilities.about_version, "about_version");
-			GameObject registration = Child(canvas, "Registration");
-			// The registration form: its fields, notification panel and button, and its error lines (the online one a button).
+			// The registration panel: its age question, parent panel and form; the form's fields, notification panel and button,
+			// and its error lines (the online one a button).
+			GameObject registerPanel = Child(canvas, "Register");
+			GameObject registration = Child(registerPanel, "Registration");
 			GalvoDexAppRegistration register = canvas.AddComponent<GalvoDexAppRegistration>();
+			register.registrationPanel = registration;
+			register.agePanel = Child(registerPanel, "AgePanel");
+			register.parentPanel = Child(registerPanel, "ParentPanel");
+			Clicked(Child(register.agePanel, "Over16"), register.Over16Button);
 			Child<Text>(registration, "register_error");
 			Child<Text>(registration, "register_online").gameObject.AddComponent<Button>();
 			foreach (string name in new string[] { "REmail", "RPassword", "RName" })
@@ -202,6 +239,7 @@ namespace Player
 			GameObject registerButton = Child(registration, "RegisterButton");
 			registerButton.AddComponent<CanvasGroup>();
 			registerButton.AddComponent<GalvoDexAppButtonToLoading>().text = Child<Text>(registerButton, "Text").gameObject;
+			Clicked(registerButton, register.RegisterWrapper);
 			Child(canvas, "Language Picker Holder");
 			foreach (string name in new string[] { "Corusel", "ExtrasScroll", "RelatedsScroll" })
 			{
@@ -210,22 +248,18 @@ namespace Player
 			Child(canvas, "KeywordsHolder");
 			canvas.AddComponent<GalvoDexAppQR>().backgroundImage = Child<RawImage>(canvas, "QRBackground");
 			Child<Image>(canvas, "HSearchImage");
-			Child<Text>(registration, "RCountryInput");
+			Clicked(Child<Text>(registration, "RCountryInput").gameObject, register.CountryPicker);
+			// The country picker: the registration puts its rows in the scroll and opens it; it is hidden after a pick.
 			GameObject picker = Child(canvas, "Country Picker");
 			picker.AddComponent<CanvasGroup>().alpha = 0f;
-			ScrollRect pickerScroll = Child<ScrollRect>(picker, "Country Picker Scroll");
-			pickerScroll.content = Child<RectTransform>(pickerScroll.gameObject, "PickerHolder");
-			foreach (string country in new string[] { "AT", "HU" })
-			{
-				GameObject row = Child(pickerScroll.content.gameObject, "Row" + country);
-				row.AddComponent<GalvoDexAppPickerItem>();
-				Child<Text>(row, "picker_text").text = country;
-			}
-			picker.AddComponent<GalvoDexAppPickerPanel>();
+			Child<ScrollRect>(picker, "Country Picker Scroll");
+			picker.AddComponent<GalvoDexAppPickerPanel>().isDestroy = false;
 			picker.SetActive(false);
-			GameObject toggle = Child(canvas, "SaveEnergyToggle");
-			toggle.SetActive(false);
+			// The options page: the energy and stay-logged-in switches, deleting the favourites, the web pages and the server picker.
+			GameObject optionsPage = Child(canvas, "Options");
+			GameObject toggle = Child(optionsPage, "SaveEnergyToggle");
 			GalvoDexAppToggle energy = toggle.AddComponent<GalvoDexAppToggle>();
+			Clicked(toggle, energy.ToggleAnimation);
 			energy.optionToChange = "isSaveEnergy";
 			energy.knob = Child<RectTransform>(toggle, "Knob").gameObject;
 			energy.knob.transform.localPosition = new Vector3(-20f, 0f, 0f);
@@ -247,20 +281,26 @@ namespace Player
 			group.predefinedSizeOnTablet = 28;
 			texts.groups = new GalvoDexAppTextGroup[] { group };
 
-			// The panels: login (with its fields), book code, QR, registration and the details sheet; then the profile.
+			// The panels: login (with its fields), book code, QR, registration, the details sheet and the options; then the
+			// profile. The QR panel's code starts the QR data and the AR camera, the registration's sets up its form.
 			GalvoDexAppPanels panels = canvas.AddComponent<GalvoDexAppPanels>();
 			List<_Panel> stored = new List<_Panel>();
-			foreach (string name in new string[] { "Login", "BookCode", "QRMain", "Registration", "DetailsSheet" })
+			foreach (GameObject @object in new GameObject[] { Child(canvas, "Login"), Child(canvas, "BookCode"), Child(canvas, "QRMain"), registerPanel, Child(canvas, "DetailsSheet"), optionsPage })
 			{
-				_Panel panel = new _Panel(name == "Registration" ? registration : Child(canvas, name), AnimType.Fade, AnimDirection.None, 0.1f, false, false, 0);
+				_Panel panel = new _Panel(@object, AnimType.Fade, AnimDirection.None, 0.1f, false, false, 0);
 				panel.@object.AddComponent<CanvasGroup>().alpha = 0f;
 				panel.@object.SetActive(false);
 				stored.Add(panel);
 			}
+			stored[2].hasInit = true;
+			stored[2].hasTransitionFinishedCallback = true;
+			stored[3].hasInit = true;
 			panels.storedPanels = stored.ToArray();
 			foreach (string name in new string[] { "LLogin", "LPassword" })
 			{
-				Child<InputField>(stored[0].@object, name).gameObject.AddComponent<NativeEdit.NativeEditBox>();
+				InputField field = Child<InputField>(stored[0].@object, name);
+				field.gameObject.AddComponent<NativeEdit.NativeEditBox>();
+				field.contentType = name == "LPassword" ? InputField.ContentType.Password : InputField.ContentType.Standard;
 			}
 			GameObject profile = Child(canvas, "Profile");
 			GameObject dataHolder = Child(profile, "DataHolder");
@@ -283,19 +323,50 @@ namespace Player
 				bookCode.fields[i].fieldLength = 4;
 			}
 			canvas.AddComponent<GalvoDexAppBackButton>().statusHistoryStack = new AppStatus[0];
-			canvas.AddComponent<GalvoDexAppOptions>().options = new Option[0];
+			Option stayLoggedIn = new Option();
+			stayLoggedIn.name = "StayLoggedIn";
+			stayLoggedIn.optionToSet = "isStayLoggedIn";
+			GameObject stay = Child(optionsPage, stayLoggedIn.name);
+			stay.AddComponent<Toggle>();
+			stayLoggedIn.toggle = stay.AddComponent<AppToggle>();
+			GalvoDexAppOptions options = canvas.AddComponent<GalvoDexAppOptions>();
+			options.options = new Option[] { stayLoggedIn };
+			Clicked(Child(optionsPage, "DeleteFavorites"), options.SetOption, "deleteFavorites");
 			foreach (Type type in new Type[] { typeof(GalvoDexAppAccess), typeof(GalvoDexAppLang), typeof(GalvoDexAppDetails), typeof(ValdatroPrefs), typeof(GalvoDexAppModel),
 				typeof(GalvoDexAppCategory), typeof(GalvoDexAppAnimation), typeof(GalvoDexAppState), typeof(GalvoDexAppWebView), typeof(GalvoDexAppWebViewController),
-				typeof(GalvoDexAppDev), typeof(GalvoDexAppObjectManager), typeof(GalvoDexAppCountry), typeof(GalvoDexAppNative) })
+				typeof(GalvoDexAppDev), typeof(GalvoDexAppObjectManager), typeof(GalvoDexAppCountry), typeof(GalvoDexAppNative), typeof(GalvoDexAppLocationServices) })
 			{
 				canvas.AddComponent(type);
 			}
+			canvas.GetComponent<GalvoDexAppQR>().easyARObject = CatalogAR(canvas);
+			// The controls' calls: the categories, reload, book code, QR, options and login buttons, the login panel's and the
+			// book code's buttons, the web pages and the server picker.
+			foreach (string name in new string[] { "BIO", "MAT", "FIZ", "FAV", "REC" })
+			{
+				Clicked(m3D.m3DStatic.FindObject(categories, name + "Image"), canvas.GetComponent<GalvoDexAppCategory>().CallCategoryPicker, name);
+			}
+			Clicked(Child(canvas, "Reload"), manager.CallReloadPage);
+			Clicked(Child(canvas, "BookCodeButton"), bookCode.BookCodePanel);
+			Clicked(Child(stored[1].@object, "Connect"), bookCode.CallConnectCode);
+			Clicked(Child(canvas, "QRButton"), panels.PanelTransitionByName, "QRMain");
+			Clicked(Child(canvas, "OptionsButton"), panels.PanelTransitionByName, "Options");
+			Clicked(login.loginButton, panels.PanelTransitionByName, "Login");
+			Clicked(Child(stored[0].@object, "LoginSubmit"), login.LoginFromButton);
+			GalvoDexAppWebView webView = canvas.GetComponent<GalvoDexAppWebView>();
+			Clicked(Child(optionsPage, "Eula"), webView.ShowWebViewEula);
+			Clicked(Child(optionsPage, "Privacy"), webView.ShowWebViewPrivacy);
+			Clicked(Child(optionsPage, "UserSettings"), webView.ShowWebViewUserSettings);
+			GalvoDexAppDev dev = canvas.GetComponent<GalvoDexAppDev>();
+			Clicked(Child(optionsPage, "ServerPrevious"), dev.ChangeServer, -1);
+			Clicked(Child(optionsPage, "ServerNext"), dev.ChangeServer, 1);
+			Clicked(Child(optionsPage, "ServerEu"), dev.ChangeServerToEu);
 			// The details sheet: the scene's picture, texts, play state and favourite icon, its extras and screenshots (each
 			// from the screenshot prefab), and the grid of its related scenes.
 			GameObject sheet = stored[4].@object;
 			GalvoDexAppDetails details = canvas.GetComponent<GalvoDexAppDetails>();
 			Child<Image>(sheet, "MainImage").rectTransform.sizeDelta = new Vector2(960f, 540f);
-			Child<Image>(sheet, "FavoriteImage");
+			Clicked(Child<Image>(sheet, "FavoriteImage").gameObject, details.DetailsFavorite);
+			Clicked(Child(sheet, "DetailsBack"), details.DetailsBackButton);
 			Child<GridLayoutGroup>(sheet, "RelatedsHolder");
 			Child<RectTransform>(sheet, "ExtrasNewContent");
 			Child<RectTransform>(sheet, "CoruselHolder").gameObject.AddComponent<GridLayoutGroup>();
@@ -308,6 +379,15 @@ namespace Player
 			details.play = Child(sheet, "DetailsPlay");
 			details.played = Child(sheet, "DetailsPlayed");
 			canvas.SetActive(false);
+		}
+
+		/// <summary>The catalog's AR object (GalvoDexAppQR.easyARObject), off until the QR panel turns it on: its RenderCamera.</summary>
+		private static GameObject CatalogAR(GameObject canvas)
+		{
+			GameObject ar = Child(canvas, "EasyAR");
+			Child(ar, "RenderCamera");
+			ar.SetActive(false);
+			return ar;
 		}
 	}
 }

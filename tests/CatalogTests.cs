@@ -15,7 +15,8 @@ public class CatalogCollection
 /// The GalvoDex catalog app (notes §3 jobs 7–11) from the start in GalvoDex_Android mode: RenderPlayer opens the
 /// start's catalog canvas, which works against the one server stand-in (stubs/CatalogServer) serving Player/data and its
 /// scenes file. Sign-in is not rebuilt, so every login, book code and scene access is refused: each job begins behind
-/// those checks. The collection runs alone: it shares the engine and the persistent data folder.
+/// those checks. The controls are clicked as the start's `click PATH` does. The collection runs alone: it shares the engine
+/// and the persistent data folder.
 /// </summary>
 [Collection("Catalog")]
 public class CatalogTests : IDisposable
@@ -23,6 +24,7 @@ public class CatalogTests : IDisposable
 	readonly LocalServer server = new LocalServer(Player.Program.DataFolder());
 	readonly StringWriter console = new StringWriter();
 	readonly TextWriter oldOut;
+	readonly Player.Commands player = new Player.Commands(TextWriter.Null);
 	GameObject canvas;
 
 	public CatalogTests()
@@ -111,6 +113,19 @@ public class CatalogTests : IDisposable
 		Assert.True(RunUntil(() => (canvas = GameObject.Find("galvoDexFreeViewCanvas")) != null && Manager.containersSet && Idle()), "the catalog did not load");
 	}
 
+	/// <summary>Clicks the control at the path (a uGUI click, as the start's click command gives it).</summary>
+	void Click(string path)
+	{
+		Assert.True(GameObject.Find(path) != null, "no control at " + path);
+		player.Execute("click \"" + path + "\"");
+	}
+
+	/// <summary>The path of a control of the first tile of the page.</summary>
+	string FirstTile(string control)
+	{
+		return "galvoDexFreeViewCanvas/Scroll/" + Manager.pageHolder.name + "/projectContainer_big(Clone)/" + control;
+	}
+
 	static GalvoDexAppProject Tile(string title)
 	{
 		return UnityEngine.Object.FindObjectsOfType<GalvoDexAppProject>().Single(p => p.container.title == title);
@@ -121,20 +136,22 @@ public class CatalogTests : IDisposable
 		return app.manager.containers.Select(c => c.title).ToArray();
 	}
 
-	/// <summary>Picks a category as its button does and waits for the list.</summary>
+	/// <summary>Clicks a category's button and waits for the list.</summary>
 	void Pick(CatType category)
 	{
-		app.category.CategoryPicker(category);
+		Click("galvoDexFreeViewCanvas/Categories/" + category + "Image");
 		Assert.True(RunUntil(() => app.category.currentCategory == category && Idle()), "category " + category + " did not load");
 	}
 
-	/// <summary>Types the name and password into the login panel's fields, presses its button and waits until the login has ended.</summary>
+	/// <summary>Opens the login panel, types the name and password into its fields, clicks its button and waits until the login has ended.</summary>
 	void LogIn(string name, string password)
 	{
+		Click("galvoDexFreeViewCanvas/LoginButton");
+		Assert.True(RunUntil(() => app.panels.IsPanelActive("Login")), "the login panel did not open");
 		m3D.m3DStatic.FindObject(canvas, "LLogin").GetComponent<InputField>().text = name;
 		m3D.m3DStatic.FindObject(canvas, "LPassword").GetComponent<InputField>().text = password;
 		int before = Seen("/Mobile/api/auth").Length;
-		app.login.LoginFromButton();
+		Click("galvoDexFreeViewCanvas/Login/LoginSubmit");
 		Assert.True(RunUntil(() => Seen("/Mobile/api/auth").Length > before && !app.manager.IsLoading("Login") && Idle()), "the login did not end");
 	}
 
@@ -142,13 +159,13 @@ public class CatalogTests : IDisposable
 	public void CatalogOpensFromTheStartAndATapAsksAGuestToLogIn()
 	{
 		Open();
-		Assert.Equal(new[] { "Heart", "Cell", "Pyramid", "Lever" }, Titles());
-		Assert.Equal(4, UnityEngine.Object.FindObjectsOfType<GalvoDexAppProject>().Length);
+		Assert.Equal(new[] { "Heart", "Cell", "Kidney stones", "Pyramid", "Lever" }, Titles());
+		Assert.Equal(5, UnityEngine.Object.FindObjectsOfType<GalvoDexAppProject>().Length);
 		Assert.True(Tile("Heart").giftImage.activeSelf);
 		Assert.False(Tile("Cell").giftImage.activeSelf);
 
 		// The server refuses the scene: a guest is asked to log in or register, and no scene starts.
-		Tile("Heart").Play();
+		Click(FirstTile("PlayButton"));
 		Assert.True(RunUntil(() => GalvoDexAppDialog.activateDialog != null), "no dialog came");
 		Assert.Equal("Registration", GalvoDexAppDialog.activateDialog.name);
 		Assert.Single(Seen("/Lexikon/api/open3D"));
@@ -156,6 +173,13 @@ public class CatalogTests : IDisposable
 		Assert.True(canvas.activeSelf);
 		Assert.Empty(app.manager.playQueue);
 		Assert.False(Logged("internals="));
+
+		// "Log in" opens the login panel, to play the scene after it, and the tiles' play buttons work again.
+		Click("galvoDexFreeViewCanvas/Registration/Buttons/Registration Yes");
+		Assert.Null(GalvoDexAppDialog.activateDialog);
+		Assert.True(RunUntil(() => app.panels.IsPanelActive("Login")), "the login panel did not open");
+		Assert.Equal("Heart", app.login.containerToPlay.title);
+		Assert.True(Tile("Heart").play.transform.parent.GetComponent<Button>().interactable);
 	}
 
 	[Fact]
@@ -163,22 +187,22 @@ public class CatalogTests : IDisposable
 	{
 		Open();
 		Pick(CatType.BIO);
-		Assert.Equal(new[] { "Heart", "Cell" }, Titles());
+		Assert.Equal(new[] { "Heart", "Cell", "Kidney stones" }, Titles());
 		Assert.Contains("subject_id=BIO", Seen("/Media/api/list").Last());
 
 		// A star toggles the favourite and stores it for the user; the favourites list is read back by id.
-		Tile("Cell").Favorites();
-		Assert.Equal("102#1020", app.controller.favorites);
-		Assert.Equal("102#1020", DataManager.Load().dataSet.Single(u => u.GetUsername() == "guest").favorites);
+		Click(FirstTile("Fav"));
+		Assert.Equal("101#1010", app.controller.favorites);
+		Assert.Equal("101#1010", DataManager.Load().dataSet.Single(u => u.GetUsername() == "guest").favorites);
 		Pick(CatType.FAV);
-		Assert.Equal(new[] { "Cell" }, Titles());
-		Assert.Contains("lexikon_id=1020", Seen("/Media/api/detail").Last());
+		Assert.Equal(new[] { "Heart" }, Titles());
+		Assert.Contains("lexikon_id=1010", Seen("/Media/api/detail").Last());
 
 		// Recently played is empty: picking it only tells so and keeps the list.
-		app.category.CategoryPicker(CatType.REC);
+		Click("galvoDexFreeViewCanvas/Categories/RECImage");
 		Assert.True(RunUntil(() => Logged("Toast: Nothing played yet")));
 		Assert.Equal(CatType.FAV, app.category.currentCategory);
-		Tile("Cell").Favorites();
+		Click(FirstTile("Fav"));
 		Assert.Equal(string.Empty, app.controller.favorites.Trim());
 
 		// A reload straight into a category is kept in the history, so the back key returns to it.
@@ -194,17 +218,17 @@ public class CatalogTests : IDisposable
 	public void SearchListsTheMatchingScenes()
 	{
 		Open();
-		app.search.searchInputField.text = "ram";
-		app.search.Search();
+		app.search.searchInputField.text = "kidney stones";
+		Click("galvoDexFreeViewCanvas/Finder/SearchButton");
 		Assert.True(RunUntil(() => app.controller.isSearchActive && Idle() && Titles().Length == 1), "the search did not list");
-		Assert.Equal(new[] { "Pyramid" }, Titles());
-		Assert.Contains("search=ram", Seen("/Media/api/list").Last());
+		Assert.Equal(new[] { "Kidney stones" }, Titles());
+		Assert.Contains("search=kidney%2Bstones", Seen("/Media/api/list").Last());
 		Assert.True(Logged("Toast: Results: 1"));
 
 		// One character starts no search.
 		int lists = Seen("/Media/api/list").Length;
 		app.search.searchInputField.text = "r";
-		app.search.Search();
+		Click("galvoDexFreeViewCanvas/Finder/SearchButton");
 		Frames(30);
 		Assert.Equal(lists, Seen("/Media/api/list").Length);
 	}
@@ -228,14 +252,34 @@ public class CatalogTests : IDisposable
 	public void RegistrationIsRefusedAndItsErrorShows()
 	{
 		Open();
+		// A refused scene's "Register" opens the registration panel; past its age question, the form shows the first country.
+		Click(FirstTile("PlayButton"));
+		Assert.True(RunUntil(() => GalvoDexAppDialog.activateDialog != null), "no dialog came");
+		Click("galvoDexFreeViewCanvas/Registration/Buttons/Registration No");
+		Assert.True(RunUntil(() => app.panels.IsPanelActive("Register")), "the registration did not open");
+		Click("galvoDexFreeViewCanvas/Register/AgePanel/Over16");
 		GameObject form = m3D.m3DStatic.FindObject(canvas, "Registration");
-		form.SetActive(true);
+		Text country = m3D.m3DStatic.FindObject(form, "RCountryInput").GetComponent<Text>();
+		Assert.Equal("Austria", country.text);
+
+		// A one-word name is refused by the form; a full name goes to the server with the picked country's code.
 		m3D.m3DStatic.FindObject(form, "REmail").GetComponent<InputField>().text = "anna@example.org";
 		m3D.m3DStatic.FindObject(form, "RPassword").GetComponent<InputField>().text = "secret123";
+		m3D.m3DStatic.FindObject(form, "RName").GetComponent<InputField>().text = "Anna";
+		Click("galvoDexFreeViewCanvas/Register/Registration/RegisterButton");
+		Assert.True(RunUntil(() => !app.register.registrationInProgress));
+		Assert.Equal("Give your first and last name", m3D.m3DStatic.FindObject(form, "register_online").GetComponent<Text>().text);
 		m3D.m3DStatic.FindObject(form, "RName").GetComponent<InputField>().text = "Anna Kovacs";
-		app.register.RegisterWrapper();
+		country.text = string.Empty;
+		Click("galvoDexFreeViewCanvas/Register/Registration/RCountryInput");
+		Assert.True(RunUntil(() => m3D.m3DStatic.FindObject(canvas, "Country Picker").activeSelf));
+		Assert.Equal(4, m3D.m3DStatic.FindObject(canvas, "PickerHolderCountry(Clone)").transform.childCount);
+		Click("galvoDexFreeViewCanvas/Country Picker/Country Picker Scroll/PickerHolderCountry(Clone)/PickerPrefab(Clone)");
+		Assert.True(RunUntil(() => country.text == "Austria"));
+		Click("galvoDexFreeViewCanvas/Register/Registration/RegisterButton");
 		Assert.True(RunUntil(() => Seen("/Mobile/api/register").Length == 1 && !app.register.registrationInProgress), "the registration did not end");
 		Assert.Contains("reg_email=anna%40example.org", Seen("/Mobile/api/register").Single());
+		Assert.Contains("reg_country_id=AT", Seen("/Mobile/api/register").Single());
 		Assert.Equal("The registration failed", m3D.m3DStatic.FindObject(form, "register_error").GetComponent<Text>().text);
 		Assert.True(m3D.m3DStatic.FindObject(form, "register_online").activeSelf);
 	}
@@ -244,14 +288,14 @@ public class CatalogTests : IDisposable
 	public void DetailsShowTheSceneWithItsScreenshotsAndRelatedScenes()
 	{
 		Open();
-		Tile("Heart").CallDetailsSetup();
+		Click(FirstTile("Details"));
 		Assert.True(RunUntil(() => app.panels.IsPanelActive("DetailsSheet") && Idle()), "the details did not open");
 		Assert.Equal("Heart", app.details.title.GetComponent<Text>().text);
 		// The scene's dbinit names its screenshots (one for each control button); its related scenes are those of its subject.
 		Assert.Equal(2, Seen("/elnono3D/BIO/Human/101/preview/").Length);
 		Assert.Single(Seen("related_json&azon=101"));
 		GalvoDexAppProject[] related = m3D.m3DStatic.FindObject(canvas, "RelatedsHolder").GetComponentsInChildren<GalvoDexAppProject>();
-		Assert.Equal(new[] { "Cell" }, related.Select(p => p.container.title).ToArray());
+		Assert.Equal(new[] { "Cell", "Kidney stones" }, related.Select(p => p.container.title).ToArray());
 	}
 
 	[Fact]
@@ -268,11 +312,11 @@ public class CatalogTests : IDisposable
 	public void BookCodeSendsAGuestToLogInAndSendsNoCodeForAGuest()
 	{
 		Open();
-		app.bookcode.BookCodePanel();
+		Click("galvoDexFreeViewCanvas/BookCodeButton");
 		Assert.True(RunUntil(() => app.panels.IsPanelActive("Login")));
 		Assert.True(Logged("Toast: Log in to enter a book code"));
 
-		// Only a logged-in user's code goes to the server.
+		// Only a logged-in user's code goes to the server (a guest is never shown the book code panel).
 		GalvoDexAppBookCodePanel panel = app.bookcode;
 		panel.fields[0].field.text = "ab12";
 		panel.fields[1].field.text = "cd34";
@@ -285,8 +329,9 @@ public class CatalogTests : IDisposable
 	public void QRCodesComeFromTheServerAndAScanAsksAGuestToLogIn()
 	{
 		Open();
-		app.manager.StartCoroutine(app.qr.LoadQRData());
-		Assert.True(RunUntil(() => app.qr.qrData != null));
+		// The QR panel loads the codes and turns the AR object on.
+		Click("galvoDexFreeViewCanvas/QRButton");
+		Assert.True(RunUntil(() => app.qr.qrData != null && app.qr.easyARObject.activeSelf));
 		Assert.Contains("/galvodex.local/service_ng/js/qr_data.txt", Seen("qr_data").Single());
 		Assert.Equal("102", app.qr.qrData["B12"]["sceneId"].ToString());
 
@@ -297,7 +342,7 @@ public class CatalogTests : IDisposable
 	}
 
 	[Fact]
-	public void ServerCheckEnergySwitchAndCountryPicker()
+	public void ServerCheckAndEnergySwitch()
 	{
 		Open();
 		// The server picker builds each server's address from its own settings; a server that does not answer its ping is offline.
@@ -313,20 +358,15 @@ public class CatalogTests : IDisposable
 		app.manager.StartCoroutine(app.server.CheckInternetConnection(app.server.CreateUrl()));
 		Assert.True(RunUntil(() => app.server.internet.online && !app.manager.IsLoading("Internet")), "the catalog did not find the server again");
 
-		// The energy-saving switch stores its option for the user and slows the idle frame rate.
+		// The options page's energy-saving switch stores its option for the user and slows the idle frame rate.
+		Click("galvoDexFreeViewCanvas/OptionsButton");
+		Assert.True(RunUntil(() => app.panels.IsPanelActive("Options")), "the options did not open");
 		GameObject toggle = m3D.m3DStatic.FindObject(canvas, "SaveEnergyToggle");
-		toggle.SetActive(true);
-		toggle.GetComponent<GalvoDexAppToggle>().ToggleAnimation();
+		Click("galvoDexFreeViewCanvas/Options/SaveEnergyToggle");
 		Assert.True(RunUntil(() => toggle.GetComponent<GalvoDexAppToggle>().knob.transform.localPosition.x == 20f));
 		Assert.True(DataManager.Load().dataSet.Single(u => u.GetUsername() == "guest").isSaveEnergy);
 		Assert.Equal((Color)new Color32(30, 214, 96, 255), m3D.m3DStatic.FindObject(toggle, "BaseColor").GetComponent<Image>().color);
 		Frames(2);
 		Assert.Equal(25, Application.targetFrameRate);
-
-		// The country picker hands the picked row to the registration form.
-		app.register.CountryPicker();
-		Assert.True(RunUntil(() => m3D.m3DStatic.FindObject(canvas, "Country Picker").activeSelf));
-		m3D.m3DStatic.FindObject(canvas, "RowHU").GetComponent<GalvoDexAppPickerItem>().PickerCallback();
-		Assert.True(RunUntil(() => m3D.m3DStatic.FindObject(canvas, "RCountryInput").GetComponent<Text>().text == "HU"));
 	}
 }

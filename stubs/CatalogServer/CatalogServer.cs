@@ -180,11 +180,12 @@ namespace CatalogServer
 
 		/// <summary>
 		/// The list API: the scenes of a subject (the first part of their category; ALL for every one), or those a search
-		/// finds (the text in their title, or one of their tags), a page of them as the request asks.
+		/// finds (its words, which the app joins with "+", in their title, or one of their tags), a page of them as the
+		/// request asks.
 		/// </summary>
 		private string List(NameValueCollection query)
 		{
-			string search = query["search"];
+			string search = query["search"] == null ? null : query["search"].Replace('+', ' ');
 			string subject = query["subject_id"];
 			List<KeyValuePair<string, JsonNode>> found = scenes.Where(s => search != null
 				? ((string)s.Value["title"]).IndexOf(search, StringComparison.OrdinalIgnoreCase) >= 0 || (s.Value["tags"] != null && s.Value["tags"].AsArray().Any(t => (string)t == search))

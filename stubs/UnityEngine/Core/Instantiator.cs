@@ -306,7 +306,7 @@ namespace UnityEngine
 			return instance;
 		}
 
-		/// <summary>An engine component's own state: references into the tree mapped, arrays and lists copied, the rest shared.</summary>
+		/// <summary>An engine component's own state: references into the tree mapped, arrays and lists copied, an event's saved calls pointed at the copies, the rest shared.</summary>
 		private static object CopyEngineValue(object value, Dictionary<Object, Object> map)
 		{
 			Object o = value as Object;
@@ -314,6 +314,10 @@ namespace UnityEngine
 			{
 				Object mapped;
 				return map.TryGetValue(o, out mapped) ? mapped : o;
+			}
+			if (value is Events.UnityEventBase)
+			{
+				return ((Events.UnityEventBase)value).CopySaved(map);
 			}
 			return CopyCollection(value);
 		}
