@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json.Nodes;
+using EasyAR;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -307,7 +308,35 @@ namespace Player
 			details.description = Child<Text>(sheet, "DetailsDescription").gameObject;
 			details.play = Child(sheet, "DetailsPlay");
 			details.played = Child(sheet, "DetailsPlayed");
+			CatalogAR(canvas, stored[2]);
 			canvas.SetActive(false);
+		}
+
+		/// <summary>
+		/// The QR panel's AR object (GalvoDexAppQR.easyARObject), inactive until the panel turns it on: the camera device and
+		/// the RenderCamera, whose Camera renders the device's picture into the Resources render texture `render_texture` (the
+		/// panel's background) and whose QRCodeReader hands the codes it reads to the canvas; the panel's callbacks, and the
+		/// "not valid" toast on.
+		/// </summary>
+		private static void CatalogAR(GameObject canvas, _Panel qrPanel)
+		{
+			RenderTexture texture = new RenderTexture(640, 360, 24);
+			Asset("render_texture", texture);
+			GameObject ar = Child(canvas, "EasyAR");
+			ar.SetActive(false);
+			CameraDeviceBehaviour device = Child<CameraDeviceBehaviour>(ar, "CameraDevice");
+			device.CameraSize = new Vector2(texture.width, texture.height);
+			GameObject render = Child(ar, "RenderCamera");
+			render.AddComponent<Camera>().targetTexture = texture;
+			device.renderCam = render.AddComponent<RenderCameraBehaviour>();
+			device.renderCam.camDevice = device;
+			device.renderCam.scanRecImg = Child<RawImage>(ar, "ScanRecImage");
+			render.AddComponent<QRCodeReader>().targetObject = canvas;
+			GalvoDexAppQR qr = canvas.GetComponent<GalvoDexAppQR>();
+			qr.easyARObject = ar;
+			qr.showQrPop = true;
+			qrPanel.hasInit = true;
+			qrPanel.hasTransitionFinishedCallback = true;
 		}
 	}
 }

@@ -281,19 +281,73 @@ public class CatalogTests : IDisposable
 		Assert.Empty(Seen("redeem_book_code"));
 	}
 
-	[Fact]
-	public void QRCodesComeFromTheServerAndAScanAsksAGuestToLogIn()
+	/// <summary>Names the camera's picture in the setting (Player/data/camera.txt): a file under Player/data, or a QR code of the text made here.</summary>
+	static void CameraSees(string file, string code = null)
 	{
-		Open();
-		app.manager.StartCoroutine(app.qr.LoadQRData());
-		Assert.True(RunUntil(() => app.qr.qrData != null));
-		Assert.Contains("/galvodex.local/service_ng/js/qr_data.txt", Seen("qr_data").Single());
-		Assert.Equal("102", app.qr.qrData["B12"]["sceneId"].ToString());
+		if (code != null)
+		{
+			ZXing.Rendering.PixelData data = new ZXing.BarcodeWriterPixelData { Format = ZXing.BarcodeFormat.QR_CODE, Options = { Width = 640, Height = 360 } }.Write(code);
+			Texture2D picture = new Texture2D(data.Width, data.Height);
+			picture.SetPixels32(Enumerable.Range(0, data.Width * data.Height).Select(i => new Color32(data.Pixels[i * 4 + 2], data.Pixels[i * 4 + 1], data.Pixels[i * 4], 255)).ToArray());
+			File.WriteAllBytes(Path.Combine(Application.persistentDataPath, file), picture.EncodeToPNG());
+			file = "persistent/" + file;
+		}
+		File.WriteAllText(Path.Combine(Player.Program.DataFolder(), "camera.txt"), file);
+	}
 
-		app.manager.StartCoroutine(app.qr.ScanQR("https://qr.example/qr/B12"));
-		Assert.True(RunUntil(() => app.panels.IsPanelActive("Login")));
-		Assert.True(canvas.activeSelf);
-		Assert.False(Logged("internals="));
+	/// <summary>Opens the QR panel (as its button does) and runs until the toast shows; whether the reader's box showed the text meanwhile.</summary>
+	bool ScanShows(string text, string toast)
+	{
+		bool shown = false;
+		app.panels.PanelTransitionByName("QRMain");
+		Assert.True(RunUntil(() => (shown |= GUIUtility.LastFrameControls.Any(c => c.kind == "Box" && c.text == text)) && Logged("Toast: " + toast)));
+		return shown;
+	}
+
+	[Fact]
+	public void TheQRPanelReadsASceneCodeFromTheCameraAndAsksAGuestToLogIn()
+	{
+		try
+		{
+			Open();
+			CameraSees("qr.png", "https://qr.example/qr/B12");
+			Assert.True(ScanShows("https://qr.example/qr/B12", "Log in to open this scene"));
+			Assert.Contains("/galvodex.local/service_ng/js/qr_data.txt", Seen("qr_data").Single());
+			Assert.Equal("102", app.qr.qrData["B12"]["sceneId"].ToString());
+			Assert.Single(Seen("/Lexikon/api/open3D"));
+			Assert.True(app.panels.IsPanelActive("Login"));
+			Assert.False(Logged("internals="));
+		}
+		finally
+		{
+			File.Delete(Path.Combine(Player.Program.DataFolder(), "camera.txt"));
+		}
+	}
+
+	[Fact]
+	public void APictureWithNoCodeShowsNothingAndACodeOfNoSceneIsNotValid()
+	{
+		try
+		{
+			Open();
+			CameraSees("catalog/thumbnail.png");
+			app.panels.PanelTransitionByName("QRMain");
+			Assert.True(RunUntil(() => app.qr.qrData != null));
+			Frames(150);
+			Assert.DoesNotContain(GUIUtility.LastFrameControls, c => c.kind == "Box");
+			Assert.False(Logged("Toast: "));
+
+			// The panel closed and opened again: the camera opens the new picture.
+			app.panels.PanelTransitionByName("QRMain");
+			Assert.True(RunUntil(() => !app.qr.easyARObject.activeSelf));
+			CameraSees("qr.png", "https://qr.example/qr/X9");
+			Assert.True(ScanShows("https://qr.example/qr/X9", "Not a valid code"));
+			Assert.Empty(Seen("/Lexikon/api/open3D"));
+		}
+		finally
+		{
+			File.Delete(Path.Combine(Player.Program.DataFolder(), "camera.txt"));
+		}
 	}
 
 	[Fact]

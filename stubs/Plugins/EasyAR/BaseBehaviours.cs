@@ -1,5 +1,6 @@
-// Stand-in for the EasyAR SDK 2.x base behaviours: scene components with no native engine behind them; none renders, captures or tracks anything.
+// Stand-in for the EasyAR SDK 2.x base behaviours: scene components with no native engine behind them; none renders or tracks anything, and the camera device's one frame is a picture file named by a setting.
 using System;
+using System.IO;
 using UnityEngine;
 
 namespace EasyAR
@@ -29,11 +30,28 @@ namespace EasyAR
 	}
 
 	/// <summary>
-	/// The camera device; CameraSize is the capture size asked for.
+	/// The camera device; CameraSize is the capture size asked for. There is no device camera: as it is enabled, it opens
+	/// the picture that the setting file camera.txt of the data folder names (a PNG or JPG file, its path under that
+	/// folder) as its frame, and gives no frame when none is named.
 	/// </summary>
 	public class CameraDeviceBaseBehaviour : MonoBehaviour
 	{
 		public Vector2 CameraSize = new Vector2(1280, 720);
+
+		/// <summary>The camera's frame: the named picture, or null.</summary>
+		public Texture2D Frame { get; private set; }
+
+		protected virtual void OnEnable()
+		{
+			string setting = Path.Combine(Application.dataPath, "camera.txt");
+			string picture = File.Exists(setting) ? File.ReadAllText(setting).Trim() : string.Empty;
+			Frame = null;
+			if (picture.Length > 0)
+			{
+				Frame = new Texture2D(2, 2);
+				Frame.LoadImage(File.ReadAllBytes(Path.Combine(Application.dataPath, picture)));
+			}
+		}
 	}
 
 	/// <summary>
@@ -100,10 +118,19 @@ namespace EasyAR
 	}
 
 	/// <summary>
-	/// The camera that draws the camera image.
+	/// The camera that draws the camera image: as its camera renders, the frame of the scene's camera device is drawn into
+	/// the camera's target texture (nothing else is drawn).
 	/// </summary>
 	public class RenderCameraBaseBehaviour : MonoBehaviour
 	{
+		protected virtual void OnPreRender()
+		{
+			CameraDeviceBaseBehaviour device = FindObjectOfType<CameraDeviceBaseBehaviour>();
+			if (device != null && device.Frame != null)
+			{
+				Graphics.Blit(device.Frame, GetComponent<Camera>().targetTexture);
+			}
+		}
 	}
 
 	/// <summary>

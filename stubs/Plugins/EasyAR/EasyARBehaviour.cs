@@ -1,4 +1,4 @@
-// Stand-in for the EasyAR SDK 2.x (the licence key, the builder and the targets): there is no native AR engine, so no key is accepted, no camera opens and no target is ever found.
+// Stand-in for the EasyAR SDK 2.x (the licence key, the builder and the targets): there is no native AR engine, so no key is accepted and no target is ever found.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -15,7 +15,7 @@ namespace EasyAR
 		/// <summary>
 		/// Starts the SDK with Key and gathers the AR behaviours of the scene. The key is checked by
 		/// EasyAR's native engine, which is not here: no key passes, so the engine stays off and no
-		/// camera frame, target or text message ever arrives.
+		/// target or text message ever arrives.
 		/// </summary>
 		public void Initialize()
 		{

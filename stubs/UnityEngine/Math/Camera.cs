@@ -1,4 +1,4 @@
-// Stand-in for the engine's Camera: real projection maths from its transform and settings; renders nothing.
+// Stand-in for the engine's Camera: real projection maths from its transform and settings; renders nothing (a render clears its target texture).
 using System;
 using System.Collections.Generic;
 
@@ -239,9 +239,18 @@ namespace UnityEngine
 			return ViewportPointToRay(ScreenToViewportPoint(position));
 		}
 
-		/// <summary>Nothing is drawn; the scripts on the camera's object get OnPreRender and OnPostRender, as for a render.</summary>
+		/// <summary>
+		/// Nothing is drawn: the target texture is cleared (unless the clear flags keep it), and the scripts on the camera's
+		/// object get OnPreRender and OnPostRender, as for a render, with the target texture the active render target.
+		/// </summary>
 		public void Render()
 		{
+			if (targetTexture != null && clearFlags != CameraClearFlags.Depth && clearFlags != CameraClearFlags.Nothing)
+			{
+				targetTexture.pixels = null;
+			}
+			RenderTexture active = RenderTexture.active;
+			RenderTexture.active = targetTexture;
 			foreach (string message in new string[] { "OnPreRender", "OnPostRender" })
 			{
 				foreach (MonoBehaviour script in GetComponents<MonoBehaviour>())
@@ -252,6 +261,7 @@ namespace UnityEngine
 					}
 				}
 			}
+			RenderTexture.active = active;
 		}
 
 		/// <summary>Takes the other camera's settings, its transform's place and its layer.</summary>

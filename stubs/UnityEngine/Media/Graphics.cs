@@ -1,4 +1,4 @@
-// Stand-in for the engine: the drawing calls (Graphics, GL, Gizmos) draw nothing; Gizmos keeps its colour.
+// Stand-in for the engine: the drawing calls (Graphics, GL, Gizmos) draw nothing but a 2D texture blitted into a render texture; Gizmos keeps its colour.
 using System;
 
 namespace UnityEngine
@@ -8,9 +8,24 @@ namespace UnityEngine
 	/// </summary>
 	public sealed class Graphics
 	{
-		/// <summary>Copies a texture into a render target (nothing is drawn).</summary>
+		/// <summary>Copies a 2D texture's pixels into a render texture, stretched to its size (other sources and the screen: nothing is drawn).</summary>
 		public static void Blit(Texture source, RenderTexture dest)
 		{
+			Texture2D picture = source as Texture2D;
+			if (picture == null || dest == null || picture.width == 0 || picture.height == 0)
+			{
+				return;
+			}
+			Color32[] from = picture.GetPixels32();
+			Color32[] to = new Color32[dest.width * dest.height];
+			for (int y = 0; y < dest.height; y++)
+			{
+				for (int x = 0; x < dest.width; x++)
+				{
+					to[y * dest.width + x] = from[y * picture.height / dest.height * picture.width + x * picture.width / dest.width];
+				}
+			}
+			dest.pixels = to;
 		}
 
 		/// <summary>Copies a texture into a render target through a material (nothing is drawn).</summary>

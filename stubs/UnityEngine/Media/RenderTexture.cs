@@ -1,4 +1,4 @@
-// Stand-in for the engine: a render texture keeps its size and format; nothing is rendered into it.
+// Stand-in for the engine: a render texture keeps its size and format, and the pixels blitted into it; nothing is rendered into it.
 
 namespace UnityEngine
 {
@@ -14,10 +14,14 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// A texture that cameras render into (nothing is rendered here).
+	/// A texture that cameras render into (nothing is rendered here): it holds what Graphics.Blit copies into it, and
+	/// reads as cleared (opaque black) otherwise.
 	/// </summary>
 	public class RenderTexture : Texture
 	{
+		/// <summary>The pixels blitted in, row 0 at the bottom; null when cleared.</summary>
+		internal Color32[] pixels;
+
 		/// <summary>A render texture of the given size and depth buffer bits.</summary>
 		public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default)
 		{

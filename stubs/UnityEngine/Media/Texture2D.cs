@@ -224,24 +224,32 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Reads a block of the active render target into the texture. Nothing is ever rendered here, so the
-		/// block reads as a cleared (opaque black) target.
+		/// Reads a block of the active render target into the texture: a render texture's blitted pixels; the screen and a
+		/// cleared render texture read as opaque black, as nothing is rendered.
 		/// </summary>
 		public void ReadPixels(Rect source, int destX, int destY)
 		{
 			ReadPixels(source, destX, destY, true);
 		}
 
-		/// <summary>Reads a block of the active render target (opaque black: nothing is rendered).</summary>
+		/// <summary>Reads a block of the active render target (opaque black where nothing was blitted).</summary>
 		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
 		{
+			RenderTexture target = RenderTexture.active;
+			Color32[] drawn = target != null ? target.pixels : null;
 			int w = (int)source.width;
 			int h = (int)source.height;
 			for (int j = 0; j < h; j++)
 			{
 				for (int i = 0; i < w; i++)
 				{
-					SetPixel(destX + i, destY + j, new Color(0f, 0f, 0f, 1f));
+					int x = (int)source.x + i;
+					int y = (int)source.y + j;
+					bool inside = drawn != null && x >= 0 && y >= 0 && x < target.width && y < target.height;
+					if (destX + i >= 0 && destY + j >= 0 && destX + i < texWidth && destY + j < texHeight)
+					{
+						pixels[(destY + j) * texWidth + destX + i] = Store(inside ? drawn[y * target.width + x] : new Color32(0, 0, 0, 255));
+					}
 				}
 			}
 		}
