@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json.Nodes;
+using EasyAR;
 using UnityEditor.Events;
 using UnityEngine;
 using UnityEngine.Events;
@@ -381,12 +382,26 @@ namespace Player
 			canvas.SetActive(false);
 		}
 
-		/// <summary>The catalog's AR object (GalvoDexAppQR.easyARObject), off until the QR panel turns it on: its RenderCamera.</summary>
+		/// <summary>
+		/// The QR panel's AR object (GalvoDexAppQR.easyARObject), inactive until the panel turns it on: the camera device and
+		/// the RenderCamera, whose Camera renders the device's picture into the Resources render texture `render_texture` (the
+		/// panel's background) and whose QRCodeReader hands the codes it reads to the canvas; the "not valid" toast on.
+		/// </summary>
 		private static GameObject CatalogAR(GameObject canvas)
 		{
+			RenderTexture texture = new RenderTexture(640, 360, 24);
+			Asset("render_texture", texture);
 			GameObject ar = Child(canvas, "EasyAR");
-			Child(ar, "RenderCamera");
 			ar.SetActive(false);
+			CameraDeviceBehaviour device = Child<CameraDeviceBehaviour>(ar, "CameraDevice");
+			device.CameraSize = new Vector2(texture.width, texture.height);
+			GameObject render = Child(ar, "RenderCamera");
+			render.AddComponent<Camera>().targetTexture = texture;
+			device.renderCam = render.AddComponent<RenderCameraBehaviour>();
+			device.renderCam.camDevice = device;
+			device.renderCam.scanRecImg = Child<RawImage>(ar, "ScanRecImage");
+			render.AddComponent<QRCodeReader>().targetObject = canvas;
+			canvas.GetComponent<GalvoDexAppQR>().showQrPop = true;
 			return ar;
 		}
 	}
