@@ -17,7 +17,7 @@ namespace Player
 		}
 
 		/// <summary>
-		/// Runs every command of the input until it ends or says quit; returns the exit code.
+		/// Runs every command of the input until it ends, says quit or the application quits; returns the exit code.
 		/// </summary>
 		public int Run(TextReader input)
 		{
@@ -29,7 +29,7 @@ namespace Player
 				{
 					continue;
 				}
-				if (!Execute(line))
+				if (!Execute(line) || Application.quitRequested)
 				{
 					break;
 				}

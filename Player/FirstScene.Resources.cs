@@ -64,6 +64,20 @@ namespace Player
 				progress.AddComponent<RenderPlayerLoadingProgressData>().progressBarImage = Child(progress, "Progress Bar").AddComponent<Image>();
 			}
 
+			// The VR control's help and warning, each fading as a canvas group: the help's buttons back to the warning and closing
+			// it, the warning's text and its accept button with its label, which their managers fill from the language's texts.
+			GameObject vr = EngineLoop.CreatePrefab(kConstants.VR_UI_PREFAB, "VR_UI");
+			GameObject help = Child(vr, "VrHelpUI");
+			help.AddComponent<CanvasGroup>();
+			VRHelpManager helpManager = help.AddComponent<VRHelpManager>();
+			helpManager.vrHelpShowWarningButton = UiButton(Child(help, "Show Warning"), helpManager.ShowWarning);
+			UiButton(Child(help, "Hide Help"), helpManager.HideHelp);
+			GameObject warning = Child(vr, "VrWarningUI");
+			warning.AddComponent<CanvasGroup>();
+			VRWarningManager warningManager = warning.AddComponent<VRWarningManager>();
+			warningManager.vrWarningText = Child(warning, "Warning Text").AddComponent<Text>();
+			warningManager.vrWarningAcceptButton = UiButton(Child(warning, "Accept"), warningManager.AcceptWarning);
+			warningManager.vrWarningAcceptLabel = Child(warningManager.vrWarningAcceptButton.gameObject, "Text").AddComponent<Text>();
 			// The VR headset's camera rig: nothing of it is read.
 			EngineLoop.CreatePrefab("FibrumResources/VR_Camera", "VR_Camera");
 		}
@@ -88,7 +102,7 @@ namespace Player
 			host.GetComponent<RenderPlayer>().dbInitOverrides = new TextAsset[] { dbinit };
 		}
 
-		/// <summary>The screenshot canvas: the take button, and its inactive panel with the crop frame, its corner handle, borders, navigation buttons and ratio buttons.</summary>
+		/// <summary>The screenshot canvas: the take button, and its inactive panel with the crop frame, its corner handle, borders, and its navigation's take, exit and ratio buttons.</summary>
 		private static void ScreenshotCanvas(GameObject parent)
 		{
 			GameObject canvas = Child(parent, "Screenshot Canvas");
@@ -107,12 +121,17 @@ namespace Player
 			crop.topBorder = Rect(panel, "Top");
 			crop.bottomBorder = Rect(panel, "Bottom");
 			crop.navigationPanel = Rect(frame.gameObject, "Navigation");
-			crop.buttonList = new List<RectTransform> { Rect(crop.navigationPanel.gameObject, "Take"), Rect(crop.navigationPanel.gameObject, "Ratio") };
+			// The navigation's two rows: the takes and the exit, and the ratio buttons (hidden when the frame is too narrow for them).
+			RectTransform takes = Rect(crop.navigationPanel.gameObject, "Take");
+			takes.sizeDelta = new Vector2(96f, 32f);
+			RectTransform ratios = Rect(crop.navigationPanel.gameObject, "Ratio");
+			ratios.sizeDelta = new Vector2(128f, 32f);
+			crop.buttonList = new List<RectTransform> { takes, ratios };
 			ScreenshotSkinChanger skin = panel.AddComponent<ScreenshotSkinChanger>();
-			skin.oneByOneButtonImg = Child(panel, "1x1").AddComponent<Image>();
-			skin.fourByThreeButtonImg = Child(panel, "4x3").AddComponent<Image>();
-			skin.threeByTwoButtonImg = Child(panel, "3x2").AddComponent<Image>();
-			skin.sixteenByNineButtonImg = Child(panel, "16x9").AddComponent<Image>();
+			skin.oneByOneButtonImg = RatioButton(ratios, "1x1", 1f, 1f, crop);
+			skin.fourByThreeButtonImg = RatioButton(ratios, "4x3", 4f, 3f, crop);
+			skin.threeByTwoButtonImg = RatioButton(ratios, "3x2", 3f, 2f, crop);
+			skin.sixteenByNineButtonImg = RatioButton(ratios, "16x9", 16f, 9f, crop);
 			crop.screenshotSkinChanger = skin;
 			// The corner grip: an image on the frame's bottom right corner, pressed and dragged by the pointer.
 			RectTransform handle = Rect(frame.gameObject, "Handle");
@@ -126,6 +145,39 @@ namespace Player
 			take.canvasScaler = scaler;
 			take.screenshotPanel = panel;
 			take.screenshotCropInterfaceManager = crop;
+			// The take buttons call the canvas's take button: the framed part, the whole screen, or leaving without a shot.
+			skin.screenshotCropButtonImg = TakeButton(takes, "Crop", () => take.CallTakeScreenshot(1));
+			skin.screenshotFullButtonImg = TakeButton(takes, "Full", () => take.CallTakeScreenshot(0));
+			skin.screenshotExitButtonImg = TakeButton(takes, "Exit", take.ExitScreenshotMode);
+		}
+
+		/// <summary>Makes the object a uGUI button whose click calls the action.</summary>
+		private static Button UiButton(GameObject go, UnityEngine.Events.UnityAction action)
+		{
+			Button button = go.AddComponent<Button>();
+			button.onClick.AddListener(action);
+			return button;
+		}
+
+		/// <summary>A button of the crop panel's navigation: its image, and a click calling the action.</summary>
+		private static Image TakeButton(RectTransform row, string name, UnityEngine.Events.UnityAction action)
+		{
+			RectTransform button = Rect(row.gameObject, name);
+			button.sizeDelta = new Vector2(32f, 32f);
+			UiButton(button.gameObject, action);
+			return button.gameObject.AddComponent<Image>();
+		}
+
+		/// <summary>A ratio button of the crop panel: a click gives the crop frame its width to height ratio.</summary>
+		private static Image RatioButton(RectTransform row, string name, float width, float height, ScreenshotCropInterfaceManager crop)
+		{
+			RectTransform button = Rect(row.gameObject, name);
+			button.sizeDelta = new Vector2(32f, 32f);
+			ScreenshotAspectRatioButton ratio = button.gameObject.AddComponent<ScreenshotAspectRatioButton>();
+			ratio.widthRatio = width;
+			ratio.heightRatio = height;
+			ratio.screenshotCropInterfaceManager = crop;
+			return button.gameObject.AddComponent<Image>();
 		}
 
 		/// <summary>A child laid out from the canvas's lower left corner.</summary>

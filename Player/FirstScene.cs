@@ -130,9 +130,6 @@ namespace Player
 			lead.AddClip(leadClip, leadClip.name);
 			lead.clip = leadClip;
 
-			GameObject vr = EngineLoop.CreatePrefab(kConstants.VR_UI_PREFAB, "VR_UI");
-			Child(vr, "VrHelpUI").AddComponent<CanvasGroup>();
-			Child(vr, "VrWarningUI").AddComponent<CanvasGroup>();
 			string prefix = "(" + kConstants.SKIN_DEFAULT_ID + ") ";
 			Asset(kConstants.SKIN_GUI_SKINS + "/" + prefix + kConstants.SKIN_SKINNAME_LTR, DevelopmentSkin());
 			Asset(kConstants.SKIN_GUI_SKINS + "/" + prefix + kConstants.SKIN_SKINNAME_RTL, DevelopmentSkin());
@@ -334,6 +331,14 @@ namespace Player
 			styles.Add(Style("Quiz State Button", 40f, 40f));
 			styles.Add(Style("Quiz Game Button", 0f, 32f));
 			styles.Add(Style("Evaluate Button Restart", 0f, 32f));
+			styles.Add(Style("Text Game Restart Button", 0f, 32f));
+			// The header icon buttons: a window's and a page's close button, the quiz window's inspector (eye) button, the
+			// label quiz window's mode and help buttons.
+			foreach (string icon in new string[] { "Window Close Button", kConstants.PAGE_STYLE_LIGHT + " Close Button", kConstants.PAGE_STYLE_DARK + " Close Button",
+				"Window Icon Eye", "Text Game Window Button Full", "Text Game Window Button Compact", "Text Game Window Button Help" })
+			{
+				styles.Add(Style(icon, 16f, 16f));
+			}
 			styles.Add(Style(kConstants.PAGE_STYLE_LIGHT, 300f, 0f));
 			styles.Add(Style(kConstants.PAGE_STYLE_DARK, 300f, 0f));
 			styles.Add(Style("Popup Menu", 200f, 0f));

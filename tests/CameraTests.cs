@@ -185,30 +185,28 @@ public class CameraTests
 		{
 			Assert.Same(k.cameraSensorInterface.cameraInputTransform, camera.GetCameraInputTransform());
 		}
-		k.control.SetVRVisible(true);
 		PlayerPrefs.DeleteKey(kConstants.VR_WARNING_ACCEPTED);
 		CanvasGroup warning = GameObject.Find("VrWarningUI").GetComponent<CanvasGroup>();
 		CanvasGroup help = GameObject.Find("VrHelpUI").GetComponent<CanvasGroup>();
 
-		// Entering VR mode goes full screen and fades the warning in until it is accepted.
-		k.vr.ActivateVRMode();
-		Frames(90);
+		// The VR control icon (drawn in the control bar) enters VR mode: full screen, and the warning fades in until it is accepted.
+		Rect icon = k.controlIcons.GetIcon(kConstants.CI_TYPE_VR).rect;
+		Rect drawn = System.Linq.Enumerable.First(GUIUtility.LastFrameControls, c => c.rect.x == icon.x && c.rect.width == icon.width).rect;
+		Run("click " + drawn.center.x + " " + (Screen.height - drawn.center.y), "frames 90");
 		Assert.True(kGlobals.fullScreen);
 		Assert.Equal(1f, warning.alpha);
 		Assert.True(warning.blocksRaycasts);
 		Assert.False(kGlobals.vr);
 
-		// Accepting it is remembered, the warning fades out and the help fades in: head-tracked mode is on.
-		k.vr.AcceptWarning();
-		Frames(90);
+		// Its accept button: accepting is remembered, the warning fades out and the help fades in: head-tracked mode is on.
+		Run("click \"Main Service/Temporary/VR_UI(Clone)/VrWarningUI/Accept\"", "frames 90");
 		Assert.Equal(1, PlayerPrefs.GetInt(kConstants.VR_WARNING_ACCEPTED));
 		Assert.Equal(0f, warning.alpha);
 		Assert.Equal(1f, help.alpha);
 		Assert.True(kGlobals.vr);
 
-		// When the help has faded out the split stereo view starts.
-		k.vr.HideHelp();
-		Frames(90);
+		// The help's close button: when the help has faded out the split stereo view starts.
+		Run("click \"Main Service/Temporary/VR_UI(Clone)/VrHelpUI/Hide Help\"", "frames 90");
 		Assert.Equal(0f, help.alpha);
 		Assert.False(help.interactable);
 		Assert.True(k.anaglyph.IsActivated());

@@ -181,9 +181,11 @@ public class QuizTests
 		LogicQuiz quiz = BuildQuiz(scene, "0,0,0", out window);
 		LogicControl control = scene.control;
 
-		// The window's header button sends DoStartQueue to the quiz object.
-		quiz.gameObject.SendMessage("DoStartQueue");
-		LogicScene.Frames(2);
+		// The window shown (as a control button's window event shows it): its header button (top right) starts the queue.
+		window.Show();
+		LogicScene.Frames(30);
+		Rect shown = window.GetWindowRect();
+		new Player.Commands(new System.IO.StringWriter()).Execute("click " + (shown.xMax - 8f) + " " + (Screen.height - shown.y - 8f));
 		Assert.Equal(3, control.scores.maxQuestion);
 		Assert.True(quiz.IsActive());
 		string first = window.GetRawQuestion();

@@ -523,10 +523,9 @@ public class ToolTests
 		UnityEngine.EventSystems.ExecuteEvents.Execute(crop.bottomRightCornerHandle.gameObject, drag, UnityEngine.EventSystems.ExecuteEvents.dragHandler);
 		Assert.Equal(size, crop.rectTransform.sizeDelta);
 
-		// The crop button takes the framed part and sends it to the host as a PNG; the panel closes and time runs again.
+		// A click on the crop button takes the framed part and sends it to the host as a PNG; the panel closes and time runs again.
 		kLog.log.Clear();
-		panel.transform.parent.GetComponent<TakeScreenshotButton>().CallTakeScreenshot(1);
-		Frames(5);
+		Run("click \"RENDERPLAYER_MANAGER/Screenshot Canvas/Screenshot Panel/Crop Frame/Navigation/Take/Crop\"", "frames 3");
 		Assert.False(panel.activeSelf || kGlobals.screenshot);
 		Assert.Equal(1f, Time.timeScale);
 		string drop = Assert.Single(HostMessages(), m => m.Contains("mageDrop"));

@@ -306,9 +306,13 @@ namespace UnityEngine
 			return instance;
 		}
 
-		/// <summary>An engine component's own state: references into the tree mapped, arrays and lists copied, the rest shared.</summary>
+		/// <summary>An engine component's own state: references into the tree mapped, arrays, lists and events copied, the rest shared.</summary>
 		private static object CopyEngineValue(object value, Dictionary<Object, Object> map)
 		{
+			if (value is Events.UnityEventBase)
+			{
+				return ((Events.UnityEventBase)value).Copy(target => CopyEngineValue(target, map));
+			}
 			Object o = value as Object;
 			if (o != null)
 			{

@@ -1,4 +1,5 @@
 // Stand-in for the engine's UnityEvent and UnityAction family (listeners added in code, invoked in order).
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
@@ -9,6 +10,17 @@ namespace UnityEngine.Events
 	/// <summary>The listener list shared by the UnityEvent types.</summary>
 	public abstract class UnityEventBase
 	{
+		/// <summary>
+		/// The event of an instantiated copy: a list of its own, each listener whose target is an object of the copied tree
+		/// calling that object's copy, as the engine's persistent calls do.
+		/// </summary>
+		internal abstract UnityEventBase Copy(Func<object, object> map);
+
+		protected static T Rebind<T>(T call, Func<object, object> map) where T : Delegate
+		{
+			object target = call.Target == null ? null : map(call.Target);
+			return target == call.Target ? call : (T)Delegate.CreateDelegate(typeof(T), target, call.Method);
+		}
 	}
 
 	/// <summary>An event with no argument: Invoke calls each listener in the order added.</summary>
@@ -27,6 +39,13 @@ namespace UnityEngine.Events
 				call();
 			}
 		}
+
+		internal override UnityEventBase Copy(Func<object, object> map)
+		{
+			UnityEvent copy = (UnityEvent)Activator.CreateInstance(GetType());
+			listeners.ForEach(call => copy.listeners.Add(Rebind(call, map)));
+			return copy;
+		}
 	}
 
 	/// <summary>An event with one argument.</summary>
@@ -44,6 +63,13 @@ namespace UnityEngine.Events
 			{
 				call(arg0);
 			}
+		}
+
+		internal override UnityEventBase Copy(Func<object, object> map)
+		{
+			UnityEvent<T0> copy = (UnityEvent<T0>)Activator.CreateInstance(GetType());
+			listeners.ForEach(call => copy.listeners.Add(Rebind(call, map)));
+			return copy;
 		}
 	}
 }
