@@ -64,9 +64,11 @@ namespace Player
 		}
 
 		/// <summary>Gives the control a Button whose click calls the method, a call saved with the prefab as the editor saves it.</summary>
-		private static void Clicked(GameObject control, UnityAction call)
+		private static Button Clicked(GameObject control, UnityAction call)
 		{
-			UnityEventTools.AddPersistentListener(control.AddComponent<Button>().onClick, call);
+			Button button = control.AddComponent<Button>();
+			UnityEventTools.AddPersistentListener(button.onClick, call);
+			return button;
 		}
 
 		private static void Clicked(GameObject control, UnityAction<string> call, string argument)
