@@ -79,7 +79,7 @@ namespace Player
 			return roots;
 		}
 
-		/// <summary>A text file of the data folder as the TextAsset a scene would reference; null when it is missing.</summary>
+		/// <summary>A file of the data folder (text, or binary as a movie) as the TextAsset a scene would reference, keeping its bytes; null when it is missing.</summary>
 		public static TextAsset Text(string dataFolder, string relativePath)
 		{
 			string path = Path.Combine(dataFolder, relativePath);
@@ -87,9 +87,7 @@ namespace Player
 			{
 				return null;
 			}
-			TextAsset asset = new TextAsset(File.ReadAllText(path));
-			asset.name = Path.GetFileNameWithoutExtension(path);
-			return asset;
+			return TextAsset.FromBytes(Path.GetFileNameWithoutExtension(path), File.ReadAllBytes(path));
 		}
 
 		/// <summary>The engine assets the code instantiates from Resources: blank, with the components the code reads.</summary>

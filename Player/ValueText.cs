@@ -10,8 +10,9 @@ namespace Player
 	/// Converts a command's text to a field's or parameter's type: text, numbers, bool, enums, Vector2/3 and
 	/// Color as "x,y,z", a GameObject or component by its path, null, an array or list with ';' between its elements
 	/// (each read as one value), "new" for a new instance of a [Serializable] class (as the serializer makes one), a
-	/// TextAsset from a file under the data folder by its relative path, another asset (AnimationClip, Texture2D,
-	/// Material, AudioClip, Sprite...) by its Resources name, a blank one of that name where Resources holds none. Text
+	/// TextAsset from a file under the data folder by its relative path, an AnimationCurve as its keys ("time,value"
+	/// with ';' between them), a Mesh named as a built-in mesh (Cube, Sphere...) that mesh, another asset (AnimationClip,
+	/// Texture2D, Material, AudioClip, Sprite...) by its Resources name, a blank one of that name where Resources holds none. Text
 	/// writes a value back in that form.
 	/// </summary>
 	internal static class ValueText
@@ -109,6 +110,24 @@ namespace Player
 					value = Instantiator.SerializedValue(null, type, 0);
 					error = value == null ? type.Name + " is not a serializable class" : null;
 					return value != null;
+				}
+				// A curve as the editor holds it: its keys, "time,value" each, with ';' between them.
+				if (type == typeof(AnimationCurve) && TryConvert(text, typeof(Vector2[]), out value, out error))
+				{
+					AnimationCurve curve = new AnimationCurve();
+					foreach (Vector2 key in (Vector2[])value)
+					{
+						curve.AddKey(key.x, key.y);
+					}
+					value = curve;
+					return true;
+				}
+				// A mesh named as one of the engine's built-in meshes is that mesh.
+				PrimitiveType shape;
+				if (type == typeof(Mesh) && Enum.TryParse(text, out shape) && Enum.IsDefined(typeof(PrimitiveType), shape))
+				{
+					value = Primitives.MeshOf(shape);
+					return true;
 				}
 				if (type == typeof(TextAsset))
 				{

@@ -483,6 +483,34 @@ public class GameTests : IDisposable
 	}
 
 	/// <summary>
+	/// The colour test (job 34), started from its logic control, steps through its images by its own "<<" and ">>"
+	/// buttons (drawn when the scene has no corner buttons), one step a click, wrapping at the ends.
+	/// </summary>
+	[Fact]
+	public void ColorTestStepsThroughItsImagesByItsArrowButtons()
+	{
+		GameScene.Start();
+		GameObject logicObject = GameScene.Inactive("colorTest", Vector3.zero);
+		LogicColorTest test = logicObject.AddComponent<LogicColorTest>();
+		test.data = new LogicColorTestData[] { new LogicColorTestData(), new LogicColorTestData(), new LogicColorTestData() };
+		logicObject.SetActive(true);
+		GameScene.Control("0", test).DoStartLogicByIndex(0);
+		GameScene.Frames(2);
+		foreach (string arrow in new string[] { ">>", "<<", "<<" })
+		{
+			Rect button = System.Linq.Enumerable.Last(GUIUtility.LastFrameControls, c => c.kind == "Button" && c.text == arrow).rect;
+			Input.QueueMouseMove(new Vector2(button.center.x, Screen.height - button.center.y));
+			Input.QueueMouseButton(0, true, 1);
+			Input.QueueMouseButton(0, false, 2);
+			// (separate clicks: two quick ones make a double click, whose release the engine stand-in loses)
+			GameScene.Frames(20);
+		}
+		// 0, then 1, back to 0, and from the first image back to the last.
+		Assert.Equal(2, test.testIndexPointer);
+		Assert.Equal(test.testIndexes[2], test.testIndex);
+	}
+
+	/// <summary>
 	/// The odd-one-out game (job 34): a click on an item that is not the odd one is not taken; a click on the odd one
 	/// scores it, hides it and switches every item's collider off, so no second answer is taken, and the quiz window
 	/// (found by the LogicControl) turns to the evaluation.

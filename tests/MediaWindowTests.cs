@@ -394,20 +394,21 @@ public class MediaWindowTests : IDisposable
 	}
 	/// <summary>
 	/// Job 38: the video window sizes itself to half the screen at the video's aspect ratio and draws its player bar
-	/// while the pointer is over it; the bar's button pauses the movie; a double click on the video grows the
-	/// window to full screen. An in-scene movie surface plays its movie from its start.
+	/// while the pointer is over it, with the movie file's length; the bar's button pauses the movie and its slider
+	/// seeks; a double click on the video grows the window to full screen. An in-scene movie surface plays its movie
+	/// from its start.
 	/// </summary>
 	[Fact]
 	public void VideoWindowPausesByItsBarAndGoesFullScreenOnDoubleClick()
 	{
 		GameScene.Start();
 		GameObject video = GameScene.Cube("video", Vector3.zero);
-		video.GetComponent<Renderer>().material.mainTexture = new Texture2D(160, 90);
+		video.SetActive(false);
 		MoviePlayer player = video.AddComponent<MoviePlayer>();
-		// As the movie asset, once loaded, would give it (the first commit has no movie file).
-		player.movie = new Movie();
-		player.movie.demux.videoStreamInfo.lengthSeconds = 10f;
+		// The movie file as a scene holds it (160x90, 250 frames of 40 ms), loaded as the player wakes.
+		player.source = Player.FirstScene.Text(Player.Program.DataFolder(), "movie/clip.avi");
 		player.play = true;
+		video.SetActive(true);
 
 		GameObject windowObject = GameScene.Inactive("VideoPlayerWindow", Vector3.zero);
 		VideoPlayerWindow window = windowObject.AddComponent<VideoPlayerWindow>();
@@ -439,6 +440,16 @@ public class MediaWindowTests : IDisposable
 		Assert.True(paused > 0f);
 		GameScene.Frames(5);
 		Assert.Equal(paused, player.videoTime);
+		Assert.Contains(drawn, c => c.kind == "Label" && c.text == "0:10");
+
+		// A click three quarters along the bar's slider seeks there (the clicks well apart, not a double click).
+		Rect slider = drawn.FindLast(c => c.kind == "HorizontalSlider").rect;
+		GameScene.Frames(20);
+		Input.QueueMouseMove(new Vector2(slider.x + slider.width * 0.75f, Screen.height - slider.center.y));
+		Input.QueueMouseButton(0, true, 1);
+		Input.QueueMouseButton(0, false, 2);
+		GameScene.Frames(20);
+		Assert.InRange(player.videoTime, 7f, 8f);
 
 		// A double click on the video: the window grows to the screen's width.
 		Input.QueueMouseMove(new Vector2(box.center.x, Screen.height - box.center.y - 20f));

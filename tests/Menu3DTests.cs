@@ -379,6 +379,14 @@ public class Menu3DTests
 		Assert.Equal("water cycle and rive", search.keyword);
 		Assert.Equal(new[] { "p2", "p1" }, System.Array.ConvertAll(search.searchResults, p => p.id));
 
+		// The field's clear button (drawn inside the page, after the field) empties the keyword; typed again, it is searched again.
+		List<GUIUtility.RecordedControl> drawn = new List<GUIUtility.RecordedControl>(GUIUtility.LastFrameControls);
+		Rect clear = drawn.Find(c => c.kind == "Button" && drawn.IndexOf(c) > drawn.FindIndex(f => f.kind == "TextField")).rect;
+		Click(new Vector3(clear.center.x, Screen.height - clear.center.y, 0f));
+		Assert.Equal(string.Empty, search.keyword);
+		Input.QueueText("water cycle", 0);
+		Frames(3);
+
 		// A click on a result's thumbnail row starts its scene, as the wall's start button does.
 		Rect title = new Rect(0f, 0f, 0f, 0f);
 		foreach (GUIUtility.RecordedControl c in GUIUtility.LastFrameControls)

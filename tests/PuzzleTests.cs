@@ -212,6 +212,36 @@ public class PuzzleTests
 		Object.DestroyImmediate(logic.gameObject);
 	}
 
+	/// <summary>
+	/// Job 33: the blueprint game, entered from its logic control, shows its level window; a level's button starts the
+	/// game at that level, with a shape of that level.
+	/// </summary>
+	[Fact]
+	public void BlueprintLevelButtonStartsTheGameAtThatLevel()
+	{
+		LogicScene scene = new LogicScene("<levels cim=\"Levels\" szint1=\"Easy\" szint2=\"Medium\" szint3=\"Hard\"/>");
+		BlueprintLogic logic = scene.Child("blueprint").AddComponent<BlueprintLogic>();
+		logic.gameObject.AddComponent<MatchBackgroundColorBlueprint>();
+		logic.item = LogicScene.Box("item", Vector3.zero);
+		logic.item.transform.SetParent(scene.Child("pivot").transform);
+		logic.item.AddComponent<MeshFilter>();
+		logic.demoRotationVectors = new Vector3[] { Vector3.up };
+		logic.meshes = new BlueprintMeshClass[] { new BlueprintMeshClass { mesh = new Mesh { name = "easy" } }, new BlueprintMeshClass { mesh = new Mesh { name = "medium" }, difficulty = 1 } };
+		scene.Child("windowSzint").AddComponent<WindowDifficulty>().logic = logic;
+		scene.AddControl("0", logic);
+		scene.Load();
+		scene.control.DoStartLogicByIndex(0);
+		LogicScene.Frames(3);
+		Rect medium = System.Linq.Enumerable.Last(GUIUtility.LastFrameControls, c => c.kind == "Button" && c.text == "Medium").rect;
+		Input.QueueMouseMove(new Vector2(medium.center.x, Screen.height - medium.center.y));
+		Input.QueueMouseButton(0, true, 1);
+		Input.QueueMouseButton(0, false, 2);
+		LogicScene.Frames(5);
+		Assert.Equal(1, logic.difficulty);
+		Assert.True(logic.gameIsOn);
+		Assert.StartsWith("medium", logic.item.GetComponent<MeshFilter>().sharedMesh.name);
+	}
+
 	/// <summary>A pan of the scale: a flat collider that the drop's downward ray finds.</summary>
 	private static ScalePositionHandler Pan(LogicScene scene, string name, Vector3 place)
 	{

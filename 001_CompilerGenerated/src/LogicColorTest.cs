@@ -256,8 +256,8 @@ public class LogicColorTest : Logic
 			GUIStyle style = new GUIStyle();
 			// GUI.Button is true only in the event where the click happens. Update then turns it
 			// into a single pointer step and clears the flag.
-			prev = GUI.Button(leftRect, (!leftButton ? new GUIContent("<<") : new GUIContent(leftButton)), style);
-			next = GUI.Button(rightRect, (!rightButton ? new GUIContent(">>") : new GUIContent(rightButton)), style);
+			prev |= GUI.Button(leftRect, (!leftButton ? new GUIContent("<<") : new GUIContent(leftButton)), style);
+			next |= GUI.Button(rightRect, (!rightButton ? new GUIContent(">>") : new GUIContent(rightButton)), style);
 		}
 	}
 }

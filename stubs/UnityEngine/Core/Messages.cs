@@ -69,6 +69,23 @@ namespace UnityEngine
 			return found;
 		}
 
+		/// <summary>The one-parameter overload of that name (on the type or a base type) whose parameter takes the value, as the engine picks it; null when none does.</summary>
+		private static MethodInfo Taking(Type type, string name, object value)
+		{
+			for (Type t = type; t != null; t = t.BaseType)
+			{
+				foreach (MethodInfo m in t.GetMethods(Flags))
+				{
+					ParameterInfo[] ps = m.GetParameters();
+					if (m.Name == name && !m.IsGenericMethodDefinition && ps.Length == 1 && ps[0].ParameterType.IsInstanceOfType(value))
+					{
+						return m;
+					}
+				}
+			}
+			return null;
+		}
+
 		/// <summary>Calls the method, logging an exception it throws (as the engine does) and returning null then.</summary>
 		internal static object Invoke(MethodInfo m, object target, object[] args)
 		{
@@ -132,7 +149,8 @@ namespace UnityEngine
 					{
 						arg = Activator.CreateInstance(ps[0].ParameterType);
 					}
-					else if (arg != null && !ps[0].ParameterType.IsInstanceOfType(arg))
+					// A value the first overload does not take goes to the one that takes it, if any.
+					else if (arg != null && !ps[0].ParameterType.IsInstanceOfType(arg) && (m = Taking(c.GetType(), methodName, arg)) == null)
 					{
 						Debug.LogError("Failed to call function " + methodName + " of class " + c.GetType().Name + "\nCalling function " + methodName + " with the wrong type of argument.");
 						continue;

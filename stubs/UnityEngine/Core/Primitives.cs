@@ -1,4 +1,4 @@
-// Stand-in for the engine's primitive shapes: the mesh, renderer and collider CreatePrimitive attaches (nothing is rendered).
+// Stand-in for the engine's primitive shapes: the built-in meshes, and the mesh, renderer and collider CreatePrimitive attaches (nothing is rendered).
 namespace UnityEngine
 {
 	/// <summary>
@@ -8,6 +8,30 @@ namespace UnityEngine
 	internal static class Primitives
 	{
 		internal static void Build(GameObject go, PrimitiveType type)
+		{
+			Mesh mesh = MeshOf(type);
+			go.AddComponent<MeshFilter>().sharedMesh = mesh;
+			go.AddComponent<MeshRenderer>();
+			switch (type)
+			{
+				case PrimitiveType.Cube:
+					go.AddComponent<BoxCollider>();
+					break;
+				case PrimitiveType.Sphere:
+					go.AddComponent<SphereCollider>();
+					break;
+				case PrimitiveType.Capsule:
+				case PrimitiveType.Cylinder:
+					go.AddComponent<CapsuleCollider>();
+					break;
+				default:
+					go.AddComponent<MeshCollider>().sharedMesh = mesh;
+					break;
+			}
+		}
+
+		/// <summary>The shape's built-in mesh (the cube and quad with their vertices), as a scene or CreatePrimitive refers to it.</summary>
+		internal static Mesh MeshOf(PrimitiveType type)
 		{
 			Mesh mesh = new Mesh();
 			mesh.name = type.ToString();
@@ -28,24 +52,7 @@ namespace UnityEngine
 				mesh.triangles = new int[] { 0, 2, 1, 2, 3, 1 };
 			}
 			mesh.RecalculateBounds();
-			go.AddComponent<MeshFilter>().sharedMesh = mesh;
-			go.AddComponent<MeshRenderer>();
-			switch (type)
-			{
-				case PrimitiveType.Cube:
-					go.AddComponent<BoxCollider>();
-					break;
-				case PrimitiveType.Sphere:
-					go.AddComponent<SphereCollider>();
-					break;
-				case PrimitiveType.Capsule:
-				case PrimitiveType.Cylinder:
-					go.AddComponent<CapsuleCollider>();
-					break;
-				default:
-					go.AddComponent<MeshCollider>().sharedMesh = mesh;
-					break;
-			}
+			return mesh;
 		}
 	}
 }

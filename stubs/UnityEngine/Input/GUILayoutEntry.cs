@@ -284,7 +284,7 @@ namespace UnityEngine
 			PlaceAlong(entries, top, inner, true);
 		}
 
-		/// <summary>Places the entries one after another along the axis: each gets its least size, and what is left goes to the stretching ones by weight (or, when none stretches, toward each one's largest size).</summary>
+		/// <summary>Places the entries one after another along the axis, as the engine does: each goes from its least size toward its largest by the same share of the room, and only room beyond every largest size goes to the stretching ones by weight.</summary>
 		private static void PlaceAlong(List<GUILayoutEntry> entries, float start, float length, bool vertical)
 		{
 			float minTotal = 0f;
@@ -303,6 +303,7 @@ namespace UnityEngine
 			maxTotal += EndGap(previous, vertical);
 			float extra = Math.Max(0f, length - minTotal);
 			float t = maxTotal > minTotal ? Math.Min(1f, extra / (maxTotal - minTotal)) : 0f;
+			float stretch = weights > 0 ? Math.Max(0f, length - maxTotal) / weights : 0f;
 			float pos = start;
 			previous = null;
 			foreach (GUILayoutEntry e in entries)
@@ -311,7 +312,7 @@ namespace UnityEngine
 				float min = vertical ? e.minHeight : e.minWidth;
 				float max = vertical ? e.maxHeight : e.maxWidth;
 				int weight = vertical ? e.stretchHeight : e.stretchWidth;
-				float size = weights > 0 ? min + (weight > 0 ? extra * weight / weights : 0f) : min + (max - min) * t;
+				float size = min + (max - min) * t + stretch * weight;
 				if (vertical)
 				{
 					e.SetVertical(pos, size);
