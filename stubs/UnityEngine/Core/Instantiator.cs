@@ -288,6 +288,11 @@ namespace UnityEngine
 				}
 				return list;
 			}
+			// A style keeps its values in properties: its copy constructor copies them, as the serializer does.
+			if (value is GUIStyle)
+			{
+				return new GUIStyle((GUIStyle)value);
+			}
 			if (depth >= MaxDepth)
 			{
 				return null;

@@ -30,7 +30,7 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>The shape's built-in mesh (the cube and quad with their vertices), as a scene or CreatePrimitive refers to it.</summary>
+		/// <summary>The shape's built-in mesh (the cube and quad with their vertices, the others with their size), as a scene or CreatePrimitive refers to it.</summary>
 		internal static Mesh MeshOf(PrimitiveType type)
 		{
 			Mesh mesh = new Mesh();
@@ -52,6 +52,11 @@ namespace UnityEngine
 				mesh.triangles = new int[] { 0, 2, 1, 2, 3, 1 };
 			}
 			mesh.RecalculateBounds();
+			// The other shapes keep no vertices here, only their size: a sphere one across, a capsule and a cylinder two high, a plane ten square.
+			if (type == PrimitiveType.Sphere || type == PrimitiveType.Capsule || type == PrimitiveType.Cylinder || type == PrimitiveType.Plane)
+			{
+				mesh.bounds = new Bounds(Vector3.zero, type == PrimitiveType.Sphere ? Vector3.one : type == PrimitiveType.Plane ? new Vector3(10f, 0f, 10f) : new Vector3(1f, 2f, 1f));
+			}
 			return mesh;
 		}
 	}

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	/// <summary>The look and spacing of a GUI control. Text is measured with a width of half the font size per character and a line height of 1.2 times the font size.</summary>
+	[Serializable]
 	public class GUIStyle
 	{
 		internal const int DefaultFontSize = 13;

@@ -56,7 +56,7 @@ namespace UnityEngine
 
 		public static bool GetMouseButton(int button)
 		{
-			return button >= 0 && button < 3 && buttonsHeld[button];
+			return !axesReset && button >= 0 && button < 3 && buttonsHeld[button];
 		}
 
 		public static bool GetMouseButtonDown(int button)
@@ -72,7 +72,7 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode key)
 		{
 			int button = MouseButtonOf(key);
-			return button >= 0 ? GetMouseButton(button) : keysHeld.Contains(key);
+			return button >= 0 ? GetMouseButton(button) : !axesReset && keysHeld.Contains(key);
 		}
 
 		public static bool GetKeyDown(KeyCode key)
@@ -147,12 +147,14 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Zeroes the axes until the next frame and releases what is held.</summary>
+		/// <summary>Zeroes the axes and the buttons and keys until the next frame; what is held stays held, so its release still comes.</summary>
 		public static void ResetInputAxes()
 		{
 			axesReset = true;
-			keysHeld.Clear();
-			Array.Clear(buttonsHeld, 0, 3);
+			keysDown.Clear();
+			keysUp.Clear();
+			Array.Clear(buttonsDown, 0, 3);
+			Array.Clear(buttonsUp, 0, 3);
 		}
 
 		/// <summary>The start: moves the pointer (screen coordinates, y up) in the given frame from now (0: the next frame).</summary>
@@ -357,7 +359,7 @@ namespace UnityEngine
 		{
 			if (which == 0)
 			{
-				return (button >= 0 && buttonsHeld[button]) || keysHeld.Contains(key);
+				return !axesReset && ((button >= 0 && buttonsHeld[button]) || keysHeld.Contains(key));
 			}
 			if (which == 1)
 			{
