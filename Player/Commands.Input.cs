@@ -27,7 +27,7 @@ namespace Player
 		/// <summary>
 		/// click X Y: moves the pointer there (in a frame of its own when it is elsewhere), presses the left button in one
 		/// frame and releases it in the next.
-		/// click PATH: sends a uGUI click to the object at that path (pointer down, a frame, pointer up and click).
+		/// click PATH: sends a uGUI click to the active object at that path (pointer down, a frame, pointer up and click).
 		/// </summary>
 		private void Click(string arg)
 		{
@@ -40,8 +40,8 @@ namespace Player
 				Frames("2");
 				return;
 			}
-			GameObject target = arg.Length > 0 ? GameObject.Find(Words(arg, 1)[0]) : null;
-			if (target == null)
+			GameObject target = arg.Length > 0 ? ScenePath.Find(Words(arg, 1)[0]) : null;
+			if (target == null || !target.activeInHierarchy)
 			{
 				output.WriteLine("click: no object at " + arg);
 				return;

@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 namespace Player
@@ -8,7 +9,7 @@ namespace Player
 	/// </summary>
 	internal static class ScenePath
 	{
-		/// <summary>The object at the path, or null.</summary>
+		/// <summary>The object at the path, or null. A part "name[i]" is the i-th child of that name (from 0), as the rows made from one prefab share their name.</summary>
 		internal static GameObject Find(string path)
 		{
 			string[] parts = path.Trim('/').Split('/');
@@ -18,10 +19,33 @@ namespace Player
 				{
 					continue;
 				}
-				Transform t = parts.Length == 1 ? root.transform : root.transform.Find(string.Join("/", parts, 1, parts.Length - 1));
+				Transform t = root.transform;
+				for (int i = 1; i < parts.Length && t != null; i++)
+				{
+					t = Child(t, parts[i]);
+				}
 				if (t != null)
 				{
 					return t.gameObject;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>The child of that name, or for "name[i]" the i-th child of that name; null when there is none.</summary>
+		private static Transform Child(Transform parent, string part)
+		{
+			Match indexed = Regex.Match(part, @"^(.*)\[(\d+)\]$");
+			if (!indexed.Success)
+			{
+				return parent.Find(part);
+			}
+			int index = int.Parse(indexed.Groups[2].Value);
+			foreach (Transform child in parent)
+			{
+				if (child.name == indexed.Groups[1].Value && index-- == 0)
+				{
+					return child;
 				}
 			}
 			return null;

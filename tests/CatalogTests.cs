@@ -270,16 +270,15 @@ public class CatalogTests : IDisposable
 		Assert.True(RunUntil(() => !app.register.registrationInProgress));
 		Assert.Equal("Give your first and last name", m3D.m3DStatic.FindObject(form, "register_online").GetComponent<Text>().text);
 		m3D.m3DStatic.FindObject(form, "RName").GetComponent<InputField>().text = "Anna Kovacs";
-		country.text = string.Empty;
 		Click("galvoDexFreeViewCanvas/Register/Registration/RCountryInput");
 		Assert.True(RunUntil(() => m3D.m3DStatic.FindObject(canvas, "Country Picker").activeSelf));
 		Assert.Equal(4, m3D.m3DStatic.FindObject(canvas, "PickerHolderCountry(Clone)").transform.childCount);
-		Click("galvoDexFreeViewCanvas/Country Picker/Country Picker Scroll/PickerHolderCountry(Clone)/PickerPrefab(Clone)");
-		Assert.True(RunUntil(() => country.text == "Austria"));
+		player.Execute("click \"galvoDexFreeViewCanvas/Country Picker/Country Picker Scroll/PickerHolderCountry(Clone)/PickerPrefab(Clone)[1]\"");
+		Assert.True(RunUntil(() => country.text == "Germany"));
 		Click("galvoDexFreeViewCanvas/Register/Registration/RegisterButton");
 		Assert.True(RunUntil(() => Seen("/Mobile/api/register").Length == 1 && !app.register.registrationInProgress), "the registration did not end");
 		Assert.Contains("reg_email=anna%40example.org", Seen("/Mobile/api/register").Single());
-		Assert.Contains("reg_country_id=AT", Seen("/Mobile/api/register").Single());
+		Assert.Contains("reg_country_id=DE", Seen("/Mobile/api/register").Single());
 		Assert.Equal("The registration failed", m3D.m3DStatic.FindObject(form, "register_error").GetComponent<Text>().text);
 		Assert.True(m3D.m3DStatic.FindObject(form, "register_online").activeSelf);
 	}
