@@ -513,15 +513,23 @@ public class ToolTests
 		Assert.Equal(0f, Time.timeScale);
 		Assert.Equal(new Vector2(Screen.width * 0.6f, Screen.height * 0.6f), crop.rectTransform.sizeDelta);
 
-		// Dragging the corner handle resizes the frame, never below its minimum size.
+		// Dragging the corner handle resizes the frame at its ratio, never below its minimum size.
 		UnityEngine.EventSystems.PointerEventData drag = new UnityEngine.EventSystems.PointerEventData(null);
 		drag.delta = new Vector2(-100f, 0f);
 		UnityEngine.EventSystems.ExecuteEvents.Execute(crop.bottomRightCornerHandle.gameObject, drag, UnityEngine.EventSystems.ExecuteEvents.dragHandler);
+		Frames(1);
 		Vector2 size = crop.rectTransform.sizeDelta;
 		Assert.Equal(Screen.width * 0.6f - 100f, size.x, 1);
+		Assert.Equal(size.x * Screen.height / Screen.width, size.y, 1);
 		drag.delta = new Vector2(-5000f, 0f);
 		UnityEngine.EventSystems.ExecuteEvents.Execute(crop.bottomRightCornerHandle.gameObject, drag, UnityEngine.EventSystems.ExecuteEvents.dragHandler);
+		Frames(1);
 		Assert.Equal(size, crop.rectTransform.sizeDelta);
+
+		// A ratio button gives the frame its ratio.
+		Run("click \"RENDERPLAYER_MANAGER/Screenshot Canvas/Screenshot Panel/Crop Frame/Navigation/Ratio/16x9\"", "frames 1");
+		size = crop.rectTransform.sizeDelta;
+		Assert.Equal(16f / 9f, size.x / size.y, 2);
 
 		// A click on the crop button takes the framed part and sends it to the host as a PNG; the panel closes and time runs again.
 		kLog.log.Clear();

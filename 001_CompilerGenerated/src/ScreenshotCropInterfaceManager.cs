@@ -244,9 +244,9 @@ public class ScreenshotCropInterfaceManager : MonoBehaviour, UnityEngine.EventSy
                 break;
             default:
                 if (Mathf.Abs(delta.x) >= Mathf.Abs(delta.y))
-                    aspectRatioFitter.aspectMode = AspectRatioFitter.AspectMode.HeightControlsWidth;
-                else
                     aspectRatioFitter.aspectMode = AspectRatioFitter.AspectMode.WidthControlsHeight;
+                else
+                    aspectRatioFitter.aspectMode = AspectRatioFitter.AspectMode.HeightControlsWidth;
                 break;
         }
 

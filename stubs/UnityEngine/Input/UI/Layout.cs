@@ -1,4 +1,4 @@
-// Stand-in for the engine's UI layout components: CanvasScaler, AspectRatioFitter, LayoutElement, GridLayoutGroup (values kept).
+// Stand-in for the engine's UI layout components: CanvasScaler, AspectRatioFitter (its width or height follows the other), LayoutElement, GridLayoutGroup (values kept).
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -23,6 +23,20 @@ namespace UnityEngine.UI
 
 		public AspectMode aspectMode { get; set; }
 		public float aspectRatio { get; set; } = 1f;
+
+		/// <summary>The layout pass at the end of the frame: the height follows the width, or the width the height, at the ratio.</summary>
+		private void LateUpdate()
+		{
+			RectTransform rect = (RectTransform)transform;
+			if (aspectMode == AspectMode.WidthControlsHeight)
+			{
+				rect.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, rect.rect.width / aspectRatio);
+			}
+			else if (aspectMode == AspectMode.HeightControlsWidth)
+			{
+				rect.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, rect.rect.height * aspectRatio);
+			}
+		}
 	}
 
 	/// <summary>The sizes a layout should give an element.</summary>
