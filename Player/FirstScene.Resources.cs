@@ -154,7 +154,7 @@ namespace Player
 			Clicked(skin.screenshotExitButtonImg.gameObject, take.ExitScreenshotMode);
 		}
 
-		/// <summary>A button of the crop panel's navigation: its image.</summary>
+		/// <summary>A button of the crop panel's navigation (a take or a ratio): its image.</summary>
 		private static Image TakeButton(RectTransform row, string name)
 		{
 			RectTransform button = Rect(row.gameObject, name);
@@ -165,13 +165,12 @@ namespace Player
 		/// <summary>A ratio button of the crop panel: a click gives the crop frame its width to height ratio.</summary>
 		private static Image RatioButton(RectTransform row, string name, float width, float height, ScreenshotCropInterfaceManager crop)
 		{
-			RectTransform button = Rect(row.gameObject, name);
-			button.sizeDelta = new Vector2(32f, 32f);
+			Image button = TakeButton(row, name);
 			ScreenshotAspectRatioButton ratio = button.gameObject.AddComponent<ScreenshotAspectRatioButton>();
 			ratio.widthRatio = width;
 			ratio.heightRatio = height;
 			ratio.screenshotCropInterfaceManager = crop;
-			return button.gameObject.AddComponent<Image>();
+			return button;
 		}
 
 		/// <summary>A child laid out from the canvas's lower left corner.</summary>

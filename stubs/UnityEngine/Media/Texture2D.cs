@@ -246,10 +246,7 @@ namespace UnityEngine
 					int x = (int)source.x + i;
 					int y = (int)source.y + j;
 					bool inside = drawn != null && x >= 0 && y >= 0 && x < target.width && y < target.height;
-					if (destX + i >= 0 && destY + j >= 0 && destX + i < texWidth && destY + j < texHeight)
-					{
-						pixels[(destY + j) * texWidth + destX + i] = Store(inside ? drawn[y * target.width + x] : new Color32(0, 0, 0, 255));
-					}
+					SetPixel(destX + i, destY + j, inside ? drawn[y * target.width + x] : new Color(0f, 0f, 0f, 1f));
 				}
 			}
 		}
