@@ -337,6 +337,9 @@ namespace Player
 			{
 				styles.Add(Style(icon, 16f, 16f));
 			}
+			// The full screen's watermark: its logo button leaves full screen (the split view, VR).
+			styles.Add(Style("Watermark", 32f, 32f));
+			styles.Add(Style("Watermark Logo", 32f, 32f));
 			styles.Add(Style(kConstants.PAGE_STYLE_LIGHT, 300f, 0f));
 			styles.Add(Style(kConstants.PAGE_STYLE_DARK, 300f, 0f));
 			styles.Add(Style("Popup Menu", 200f, 0f));

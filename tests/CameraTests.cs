@@ -212,8 +212,9 @@ public class CameraTests
 		Assert.True(k.anaglyph.IsActivated());
 		Assert.NotNull(GameObject.Find("leftCamera"));
 
-		// Leaving full screen turns head-mounted mode off.
-		k.vr.OnFullScreen(new object[] { false });
+		// The full screen's watermark (top left) leaves full screen, which turns head-mounted mode off.
+		Run("click 16 " + (Screen.height - 16), "frames 2");
+		Assert.False(kGlobals.fullScreen);
 		Assert.False(kGlobals.vr);
 		Assert.False(k.anaglyph.activated);
 	}
