@@ -20,7 +20,7 @@ namespace Player
 	/// </summary>
 	public static partial class FirstScene
 	{
-		/// <summary>The port given in place of the one the service's addresses name (0: as service.txt says).</summary>
+		/// <summary>The port given in place of the one the service's addresses and hosts.txt name (0: as the files say).</summary>
 		public static int ServerPort;
 
 		/// <summary>Whether the player mode is one of the catalog app's (GalvoDex_*).</summary>

@@ -30,6 +30,7 @@ namespace Player
 		/// </summary>
 		public static void Build(string dataFolder)
 		{
+			WebFetch.HostsPort = ServerPort;
 			RegisterPrefabs();
 			if (CatalogMode)
 			{

@@ -285,13 +285,16 @@ public class ShellTests
 		}
 	}
 
-	/// <summary>Whether the server was asked for the path (with any query).</summary>
-	/// <summary>The server's requests, less the menu logo data that the loader's progress bar asks for at each load.</summary>
+	/// <summary>
+	/// The server's requests, less the menu logo data that the loader's progress bar asks for at each load and the probe of
+	/// the text-to-speech voice host (its root, which hosts.txt points here) that the content's start sends.
+	/// </summary>
 	private static List<string> ShellRequests(LocalServer server)
 	{
-		return server.Requests().FindAll(r => !r.Contains(kConstants.FILENAME_MENU_LOGO_DATA));
+		return server.Requests().FindAll(r => !r.Contains(kConstants.FILENAME_MENU_LOGO_DATA) && r != "GET /");
 	}
 
+	/// <summary>Whether the server was asked for the path (with any query).</summary>
 	private static bool Asked(LocalServer server, string methodAndPath)
 	{
 		return server.Requests().Any(r => r == methodAndPath || r.StartsWith(methodAndPath + "?"));

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -27,34 +28,54 @@ public class TextTests
 		}
 	}
 
+	/// <summary>A held right click opens the popup menu; then a click on its item of that text.</summary>
+	private static void ClickPopupItem(string text)
+	{
+		Input.QueueMouseMove(new Vector2(400f, 400f), 0);
+		Input.QueueMouseButton(1, true, 0);
+		Input.QueueMouseButton(1, false, 25);
+		Frames(40);
+		TemplateEventTests.ClickControl(text);
+	}
+
+	/// <summary>
+	/// Job: hosts.txt points the voice service's names at the server stand-in, so the start's probe of the voice host
+	/// lets the popup offer speech; switched on there, a control button's text is asked for chunk by chunk, in order, and
+	/// the answers play on the speaker; switched off again, the playing stops and nothing more is asked for.
+	/// </summary>
 	[Fact]
 	public void ControlButtonTextIsAskedForChunkByChunk()
 	{
-		Start();
-		// The popup's text-to-speech toggle.
-		k.control.SetTextToSpeech(true);
-		kData.language.id = "en";
-		kTextToSpeech tts = k.textToSpeech;
+		using (LocalServer server = new LocalServer(Player.Program.DataFolder()))
+		{
+			Start();
+			StartTests.RunUntil(() => kGlobals.textToSpeechVisible, 300);
+			ClickPopupItem("Read aloud");
+			Assert.True(kGlobals.textToSpeech);
+			kTextToSpeech tts = k.textToSpeech;
+			AudioSource speaker = tts.GetSpeaker();
 
-		ControlButtonStruct button = new ControlButtonStruct();
-		button.rawText = "The heart pumps blood. It has 4 chambers";
-		tts.OnControlButtonClick(new object[] { button });
+			ControlButtonStruct button = new ControlButtonStruct();
+			button.rawText = "The heart pumps blood. It has 4 chambers";
+			tts.OnControlButtonClick(new object[] { button });
 
-		// One request per chunk: language, chunk count, index, length and the chunk in Base64. (The speech server is
-		// a fixed host in the code, not a setting, so no frame runs to fetch it.)
-		Assert.Equal(2, tts.speechData.Length);
-		Assert.Equal("The heart pumps blood. ", tts.speechData[0].chunk);
-		Assert.EndsWith("/en/2/0/23/" + kConverter.EncodeBase64("The heart pumps blood. "), tts.speechData[0].GetDownload().url);
-		Assert.False(tts.speechData[0].cropEndSilence);
-		Assert.True(tts.speechData[1].cropEndSilence);
-		AudioSource speaker = tts.GetSpeaker();
+			// One request per chunk: language, chunk count, index, length and the chunk in Base64.
+			Assert.Equal(2, tts.speechData.Length);
+			Assert.Equal("The heart pumps blood. ", tts.speechData[0].chunk);
+			Assert.EndsWith("/en/2/0/23/" + kConverter.EncodeBase64("The heart pumps blood. "), tts.speechData[0].GetDownload().url);
+			Assert.False(tts.speechData[0].cropEndSilence);
+			Assert.True(tts.speechData[1].cropEndSilence);
+			StartTests.RunUntil(() => tts.speechData[1].isPlaying, 300);
+			Assert.True(speaker.isPlaying);
+			Assert.Equal(0.5f, speaker.clip.length, 2);
+			Assert.Equal(new[] { "speech en: The heart pumps blood. ", "speech en: It has 4 chambers " }, server.Requests().Where(r => r.StartsWith("speech ")));
 
-		// Speech is off: nothing is asked for.
-		k.control.SetTextToSpeech(false);
-		tts.StopAudio();
-		tts.OnControlButtonClick(new object[] { button });
-		Assert.Empty(tts.speechData);
-		Assert.False(speaker.gameObject.activeSelf);
+			ClickPopupItem("Read aloud");
+			Assert.False(speaker.isPlaying);
+			Assert.False(speaker.gameObject.activeSelf);
+			tts.OnControlButtonClick(new object[] { button });
+			Assert.Empty(tts.speechData);
+		}
 	}
 
 	/// <summary>Scene labels in front of the current camera, registered with the text manager as labels made after its Awake are.</summary>

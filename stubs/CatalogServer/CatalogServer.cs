@@ -1,4 +1,4 @@
-// Stand-in for the catalog's server (the GalvoDex API) and the content server, on 127.0.0.1: the catalog's list, detail, related, thumbnail, scene dbinit and QR calls answered from a scenes file, sign-in, registration, licences, book codes and scene access always refused, the files of a folder served, the development browser's list and today's date.
+// Stand-in for the catalog's server (the GalvoDex API) and the content server, on 127.0.0.1: the catalog's list, detail, related, thumbnail, scene dbinit and QR calls answered from a scenes file, sign-in, registration, licences, book codes and scene access always refused, the files of a folder served, the development browser's list and today's date; and for the text-to-speech voice service (which hosts.txt points here), its probe and a fixed clip for each chunk of speech (no voice is made).
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -16,13 +16,17 @@ namespace CatalogServer
 	/// puts its server's name before them) from the scenes file `catalog/scenes.txt` of its folder: each scene by its id,
 	/// with the fields the list API gives (url, title, description, isFree, category) and the tags and QR code it is found
 	/// by. Sign-in is not rebuilt: every login, registration, book code and scene access is refused. Other paths are the
-	/// files of the folder; the development browser's list and today's date are answered too. Each request is written to
-	/// the log as "METHOD PATH?QUERY".
+	/// files of the folder; the development browser's list and today's date are answered too. It stands in for the
+	/// text-to-speech voice service as well: its root answers the probe, and each chunk of speech is logged and answered
+	/// with the clip `tts/voice.ogg`. Each request is written to the log as "METHOD PATH?QUERY".
 	/// </summary>
 	public sealed class Server : IDisposable
 	{
 		/// <summary>Scenes on a page when the request names no number.</summary>
 		private const int DefaultItemsPerPage = 20;
+
+		/// <summary>The voice service's path for a chunk of speech.</summary>
+		private const string ConvertPath = "/api/convert/";
 
 		private readonly HttpListener listener = new HttpListener();
 		private readonly string folder;
@@ -82,9 +86,18 @@ namespace CatalogServer
 				{
 					log.WriteLine(request.HttpMethod + " " + request.Url.PathAndQuery);
 				}
-				byte[] body = Answer(request.Url.AbsolutePath, request.QueryString);
-				context.Response.StatusCode = body == null ? 404 : 200;
-				body = body ?? Encoding.UTF8.GetBytes("not found");
+				byte[] body;
+				try
+				{
+					body = Answer(request.Url.AbsolutePath, request.QueryString);
+					context.Response.StatusCode = body == null ? 404 : 200;
+					body = body ?? Encoding.UTF8.GetBytes("not found");
+				}
+				catch (FormatException)
+				{
+					context.Response.StatusCode = 400;
+					body = Encoding.UTF8.GetBytes("bad request");
+				}
 				try
 				{
 					context.Response.OutputStream.Write(body, 0, body.Length);
@@ -96,11 +109,20 @@ namespace CatalogServer
 			}
 		}
 
-		/// <summary>The answer to a path, or null when there is none (404).</summary>
+		/// <summary>The answer to a path, or null when there is none (404); a FormatException for a request that is malformed (400).</summary>
 		private byte[] Answer(string path, NameValueCollection query)
 		{
 			string text = null;
-			if (path.EndsWith("/ping.php"))
+			if (path == "/")
+			{
+				// The voice host's root: the text-to-speech probe.
+				text = "ok";
+			}
+			else if (path.StartsWith(ConvertPath))
+			{
+				return Speech(path);
+			}
+			else if (path.EndsWith("/ping.php"))
 			{
 				text = "ok";
 			}
@@ -176,6 +198,26 @@ namespace CatalogServer
 				return Bytes(Uri.UnescapeDataString(path).TrimStart('/'));
 			}
 			return text == null ? null : Encoding.UTF8.GetBytes(text);
+		}
+
+		/// <summary>
+		/// The voice service's convert call, CONVERT/LANG/COUNT/INDEX/LENGTH/BASE64 (the Base64 of a chunk's UTF-8 text, which
+		/// may hold "/"): the chunk's language and text are logged, and the clip tts/voice.ogg answers, the same for any text.
+		/// A FormatException when there is no text or it does not decode.
+		/// </summary>
+		private byte[] Speech(string path)
+		{
+			string[] parts = path.Substring(ConvertPath.Length).Split('/', 5);
+			if (parts.Length < 5)
+			{
+				throw new FormatException("no text");
+			}
+			string text = Encoding.UTF8.GetString(Convert.FromBase64String(parts[4]));
+			if (log != null)
+			{
+				log.WriteLine("speech " + parts[0] + ": " + text);
+			}
+			return Bytes(Path.Combine("tts", "voice.ogg"));
 		}
 
 		/// <summary>

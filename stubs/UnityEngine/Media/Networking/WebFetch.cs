@@ -1,4 +1,4 @@
-// Stand-in for the engine: the transfer behind WWW and UnityWebRequest (file:// read from disk, http(s):// fetched with HttpClient); nothing is rendered.
+// Stand-in for the engine: the transfer behind WWW and UnityWebRequest (file:// read from disk, http(s):// fetched with HttpClient, a name the data folder's hosts.txt lists at its address on this machine); nothing is rendered.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -27,6 +27,9 @@ namespace UnityEngine
 	internal static class WebFetch
 	{
 		static readonly HttpClient client = new HttpClient(new HttpClientHandler { UseCookies = false, AllowAutoRedirect = true });
+
+		/// <summary>The port given in place of the one hosts.txt names (0: as the file says); the start sets it.</summary>
+		internal static int HostsPort;
 
 		public static Task<FetchResult> Start(string url, string method, byte[] body, IDictionary<string, string> headers, CancellationToken cancel)
 		{
@@ -88,6 +91,7 @@ namespace UnityEngine
 				result.networkError = "<url> malformed";
 				return result;
 			}
+			uri = Listed(uri);
 			try
 			{
 				using (HttpRequestMessage request = new HttpRequestMessage(new HttpMethod(method), uri))
@@ -137,6 +141,27 @@ namespace UnityEngine
 				result.networkError = e.Message;
 			}
 			return result;
+		}
+
+		/// <summary>
+		/// Where a transfer to the address connects, as a hosts file says: the data folder's hosts.txt lists names, each
+		/// with the address on this machine that answers for it ("NAME HOST:PORT", one a line). A name not listed, or no
+		/// file, changes nothing.
+		/// </summary>
+		static Uri Listed(Uri uri)
+		{
+			string file = Path.Combine(Application.DataFolder ?? string.Empty, "hosts.txt");
+			foreach (string line in File.Exists(file) ? File.ReadAllLines(file) : new string[0])
+			{
+				string[] parts = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+				if (parts.Length == 2 && string.Equals(parts[0], uri.Host, StringComparison.OrdinalIgnoreCase))
+				{
+					Uri address = new Uri("http://" + parts[1]);
+					UriBuilder listed = new UriBuilder(uri) { Host = address.Host, Port = HostsPort != 0 ? HostsPort : address.Port };
+					return listed.Uri;
+				}
+			}
+			return uri;
 		}
 	}
 }
