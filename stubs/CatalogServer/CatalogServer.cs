@@ -113,18 +113,14 @@ namespace CatalogServer
 		private byte[] Answer(string path, NameValueCollection query)
 		{
 			string text = null;
-			if (path == "/")
+			// The content server's ping, and the voice host's root (the text-to-speech probe).
+			if (path.EndsWith("/ping.php") || path == "/")
 			{
-				// The voice host's root: the text-to-speech probe.
 				text = "ok";
 			}
 			else if (path.StartsWith(ConvertPath))
 			{
 				return Speech(path);
-			}
-			else if (path.EndsWith("/ping.php"))
-			{
-				text = "ok";
 			}
 			else if (path.EndsWith("/Mobile/api/mw_config"))
 			{
