@@ -105,6 +105,10 @@ public class AnaglyphFocusManager : MonoBehaviour
 		}
 		for (int j = 0; j < cameraDepthMaskManager.cameraData.Length; j++)
 		{
+			if (!(cameraDepthMaskManager.cameraData[j].camera))
+			{
+				continue;
+			}
 			currentCameraData = cameraDepthMaskManager.cameraData[j];
 			// currentCameraData is switched temporarily per camera here, since the update methods
 			// read only that field.
@@ -320,7 +324,7 @@ public class AnaglyphFocusManager : MonoBehaviour
 	public virtual Vector3 GetCenterFocalPointPosition(Vector3 focalPointPosition, bool insideOutScan)
 	{
 		Vector3 originalTargetPosition = currentCameraData.camera.GetOriginals().targetTransform.position;
-		Vector3 cameraPosition = default(Vector3);
+		Vector3 cameraPosition = ((Component)currentCameraData.camera).transform.position;
 		Color color = default(Color);
 		if (currentCameraData != null && (bool)currentCameraData.depthImage && (bool)currentCameraData.camera.target && !Vector3Approximately(currentCameraData.camera.target.position, originalTargetPosition) && !currentCameraData.cameraFreeview)
 		{
