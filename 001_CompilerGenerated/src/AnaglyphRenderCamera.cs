@@ -38,11 +38,18 @@ public class AnaglyphRenderCamera : MonoBehaviour
             }
             GL.PopMatrix();
         }
+    }
 
+    public virtual void OnRenderImage(RenderTexture source, RenderTexture destination)
+    {
         if (kGlobals.contrastVisible && (contrastMaterial != null))
         {
-            // Runs on the same active target as source and destination, after the anaglyph quads.
-            Graphics.Blit(RenderTexture.active, RenderTexture.active, contrastMaterial);
+            // Runs on the rendered image, which already includes the anaglyph quads.
+            Graphics.Blit(source, destination, contrastMaterial);
+        }
+        else
+        {
+            Graphics.Blit(source, destination);
         }
     }
 }

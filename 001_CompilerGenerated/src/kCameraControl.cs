@@ -939,8 +939,6 @@ public class kCameraControl : kModifiedInput
 			GL.End();
 			GL.PopMatrix();
 		}
-		if (kGlobals.contrastVisible && (bool)this.contrastMaterial)
-			Graphics.Blit(RenderTexture.active, RenderTexture.active, this.contrastMaterial);
         if (kGlobals.useLocalFogSettings && this.fogSettings.overrideRenderSettings && this.GetComponent<Camera>().enabled)
 		{
 			RenderSettings.fog = this.globalFog;
@@ -950,6 +948,14 @@ public class kCameraControl : kModifiedInput
 			RenderSettings.fogStartDistance = this.globalLinearFogStart;
 			RenderSettings.fogEndDistance = this.globalLinearFogEnd;
 		}
+	}
+
+	public virtual void OnRenderImage(RenderTexture source, RenderTexture destination)
+	{
+		if (kGlobals.contrastVisible && (bool)this.contrastMaterial)
+			Graphics.Blit(source, destination, this.contrastMaterial);
+		else
+			Graphics.Blit(source, destination);
 	}
 
 	public override void OnSetAnaglyph(object[] @params)
