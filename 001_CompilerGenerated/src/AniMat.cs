@@ -88,9 +88,9 @@ public class AniMat : MonoBehaviour
     public virtual void UpdatePropertyValues()
     {
         Material[] materials = null;
-        // Renderer.materials hands back per-object instances, so these writes never touch the
-        // shared material asset.
-        materials = gameObject.GetComponent<Renderer>().materials;
+        // In play mode Renderer.materials hands back per-object instances, so these writes never
+        // touch the shared material asset; in the editor the shared materials are written directly.
+        materials = Application.isPlaying ? gameObject.GetComponent<Renderer>().materials : gameObject.GetComponent<Renderer>().sharedMaterials;
         Color color;
         color = new Color();
         for (int i = 0; i < AniMatCurveControlItems.Length; i++)
