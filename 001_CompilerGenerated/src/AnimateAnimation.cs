@@ -416,7 +416,8 @@ public class AnimateAnimation : MonoBehaviour
 									if (fadeFromPrevKeyValue >= 0 && 
 									    fadeFromPrevKeyValue < clips.Length &&
 									    fadeFromNextKeyValue >= 0 && 
-									    fadeFromNextKeyValue < clips.Length)
+									    fadeFromNextKeyValue < clips.Length &&
+									    fadeFromNextKeyTime != fadeFromPrevKeyTime)
 									{
 										animations[i][clips[(int)fadeFromPrevKeyValue].name].enabled = true;
 										animations[i][clips[(int)fadeFromPrevKeyValue].name].weight = 1 - currentWeight;
