@@ -32,7 +32,9 @@ public class AnimateAnimationFactory : MonoBehaviour {
 		if(player) {
 			for(i = 0; i<player.animationList.Length; i++) {
 				if(!IsPlayerListNameRegistered(i)) {
-					data = data.Concat(new AnimateAnimationFactoryData[] { new AnimateAnimationFactoryData(player.animationList[i].animations) }).ToArray();
+					AnimateAnimationFactoryData entry = new AnimateAnimationFactoryData(player.animationList[i].animations);
+					entry.name = player.animationList[i].id;
+					data = data.Concat(new AnimateAnimationFactoryData[] { entry }).ToArray();
 				}
 			}
 		} else {
