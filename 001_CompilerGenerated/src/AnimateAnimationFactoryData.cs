@@ -243,7 +243,7 @@ public class AnimateAnimationFactoryData {
 	public virtual void Init(AnimateAnimationFactory _factory)
 	{
 		factory = _factory;
-		if (clips.Length == 0 && animations.Length > 0)
+		if (clips.Length == 0 && animations.Length > 0 && animations[0].clip)
 		{
 			clips = (AnimationClip[])RuntimeServices.AddArrays(typeof(AnimationClip), clips,
 				new AnimationClip[] { animations[0].clip });
