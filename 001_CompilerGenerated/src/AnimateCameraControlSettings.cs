@@ -153,15 +153,14 @@ public class AnimateCameraControlSettings : MonoBehaviour {
 					lastCullingMaskValue = cullingMaskValue;
 				}
 				if(layerMaskIndex != lastLayerMaskIndex || updateCullingMaskValue) {
-					// Negative indices are skipped; an index at or past the array length is not
-					// checked here.
-					if(GetComponent<Camera>() && Mathf.Floor(layerMaskIndex) >= 0) {
+					// Negative indices and indices at or past the array length are skipped.
+					if(GetComponent<Camera>() && Mathf.Floor(layerMaskIndex) >= 0 && Mathf.Floor(layerMaskIndex) < layerMasks.Length) {
 						GetComponent<Camera>().cullingMask = layerMasks[(int)Mathf.Floor(layerMaskIndex)].value;
 					}
 					lastLayerMaskIndex = layerMaskIndex;
 				}
 				if(fogSettingIndex != lastFogSettingIndex || updateFogSettings) {
-					if(GetComponent<Camera>() && Mathf.Floor(fogSettingIndex) >= 0) {
+					if(GetComponent<Camera>() && Mathf.Floor(fogSettingIndex) >= 0 && Mathf.Floor(fogSettingIndex) < fogSettings.Length) {
 						UseFogSettings(fogSettings[(int)Mathf.Floor(fogSettingIndex)]);
 					}
 					lastFogSettingIndex = fogSettingIndex;
