@@ -435,8 +435,8 @@ public class AnimationAvatarManager : MonoBehaviour {
 		
 		UpdateKeys();
 		
-		// Assumes UpdateKeys found all six curves with matching key counts.
-		for(i=0; i<cameraTransformCurveX.keys.Length; i++) {
+		// Assumes UpdateKeys found all six curves; only indices present on every target curve are read.
+		for(i=0; i<cameraTransformCurveX.keys.Length && i<targetTransformCurveX.keys.Length && i<targetTransformCurveY.keys.Length && i<targetTransformCurveZ.keys.Length; i++) {
 			AnimationAvatarCameraKey key	= GetKeyByTime(cameraTransformCurveX.keys[i].time);
 			
 			// Update key position
