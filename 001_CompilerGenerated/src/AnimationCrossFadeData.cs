@@ -54,9 +54,14 @@ public class AnimationCrossFadeData
         }
         else
         {
-            // Also reached when anim has been destroyed, and the indexers then fail. Otherwise
+            // Also reached when anim has been destroyed, and then only done is set. Otherwise
             // this ends on the target clip, which also becomes the default clip; done tells the
             // caller to stop updating.
+            if (!this.anim)
+            {
+                this.done = true;
+                return;
+            }
             this.anim[this.clipFrom].enabled = false;
             this.anim[this.clipFrom].weight = 0f;
             this.anim[this.clipTo].weight = 1;
