@@ -373,18 +373,20 @@ public class AnimationCrossFadeManager : MonoBehaviour
 			int j = 0;
 			int i = 0;
 			int accuracy = 50;
+			int segmentIndex = 0;
 			for (i = 0; i < transitionData.transitionSmoothCurve.keys.Length - 1; ++ i)
 			{
 				Keyframe startKey = transitionData.transitionSmoothCurve.keys[i];
 				Keyframe endKey = transitionData.transitionSmoothCurve.keys[i + 1];
 				if (startKey.value < endKey.value)
 				{
-					// Key span i maps to segment i. Spans beyond the segment count are ignored.
-					if (i < transitionData.transitionSegments.Length)
+					// Each rising key span maps to the next segment in order, so flat gap spans
+					// between segments are skipped. Spans beyond the segment count are ignored.
+					if (segmentIndex < transitionData.transitionSegments.Length)
 					{
 						// The height is never zero here because the span is only used when
-						// startKey.value < endKey.value. A flat or falling span leaves that
-						// segment's curve unchanged.
+						// startKey.value < endKey.value. A flat or falling span is not assigned
+						// to any segment.
 						float heigth = endKey.value - startKey.value;
 						float length = endKey.time - startKey.time;
 						AnimationCurve timeCurve = new AnimationCurve();
@@ -402,8 +404,9 @@ public class AnimationCrossFadeManager : MonoBehaviour
 						// we just need to ensure a key to be add at the end.
 						timeCurve.AddKey(1, 1);
 						
-						transitionData.transitionSegments[i].timeSmoothCurve = timeCurve;
+						transitionData.transitionSegments[segmentIndex].timeSmoothCurve = timeCurve;
 					}
+					++ segmentIndex;
 				}
 			}
 		}
