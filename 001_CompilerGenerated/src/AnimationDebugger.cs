@@ -120,6 +120,8 @@ public class AnimationDebugger : MonoBehaviour {
 	
 	public virtual void  Awake (){
 		
+		lastDataCount = data.Length;
+		
 	}
 	
 	public virtual void  Update (){
