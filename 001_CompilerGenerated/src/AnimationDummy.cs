@@ -33,7 +33,7 @@ public class AnimationDummy : MonoBehaviour
     }
 
     /// <summary>
-    /// Rebuilds the list from scratch, including this object itself, since GetComponentsInChildren
+    /// Rebuilds the list from scratch, skipping this object itself, since GetComponentsInChildren
     /// returns the root's transform too.
     /// </summary>
     public virtual void GetGameObjectChildren()
@@ -42,6 +42,10 @@ public class AnimationDummy : MonoBehaviour
         this.gameObjectFollowers = new GameObject[0];
         for (int i = 0; i < transforms.Length; i++)
         {
+            if (transforms[i].gameObject == gameObject)
+            {
+                continue;
+            }
             gameObjectFollowers = (GameObject[])RuntimeServices.AddArrays(typeof(GameObject), gameObjectFollowers, new GameObject[] { transforms[i].gameObject });
         }
     }
