@@ -19,7 +19,7 @@ public class AnimationDummyConverter : MonoBehaviour
 
     /// <summary>
     /// Rescans every dummy under the animated root on each call and matches by relative path. It
-    /// returns null if none matches, which AddNewCurve does not handle.
+    /// returns null if none matches, and Convert skips such curves.
     /// </summary>
     public virtual AnimationDummy GetAnimationDummyByPath(string path)
     {
@@ -66,6 +66,10 @@ public class AnimationDummyConverter : MonoBehaviour
                     type = string.Empty;
                     propertyName = string.Empty;
                     animationDummy = GetAnimationDummyByPath(animationAssembler.curves[i].path);
+                    if (animationDummy == null)
+                    {
+                        continue;
+                    }
                     curve = null;
                     if (animationAssembler.curves[i].propertyName == "rendererEnabled")
                     {
