@@ -13,6 +13,8 @@ public class AppOffline : MonoBehaviour
 	
 	private string currentlyPlayedLanguageID;
 	
+	private bool offlineBundleFailed = false;
+	
 	public List<OfflineContainer> containers = new List<OfflineContainer>();
 	
 	public virtual void Start()
@@ -71,12 +73,14 @@ public class AppOffline : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Fills container.bundle.files in place. Failed downloads are skipped silently, so a saved
-	/// bundle can be partial. The file list is always requested with lang_id=hu, and language
+	/// Fills container.bundle.files in place. Failed downloads set offlineBundleFailed, so a
+	/// partial bundle is not saved. The file list is always requested with lang_id=hu, and language
 	/// filtering happens per file in IsCurrentLanguageFolder.
 	/// </summary>
 	public virtual IEnumerator GetOfflineBundle(OfflineContainer container, GalvoDex3DContainer _container, string url)
 	{
+		offlineBundleFailed = false;
+		
 		string bundleFolderUrl = PrepareUrlForBundleDownloads(url, _container);
 		
 		string apiUrl = app.server.CreateUrl(true) + "/" + "Mobile/api/lexikonFileList?lexikon_id=" + _container.lexikonID + "&lang_id=hu";
@@ -106,6 +110,8 @@ public class AppOffline : MonoBehaviour
 				
 					if (String.IsNullOrEmpty(fileData.error))
 						container.bundle.files.Add(new OfflineFileInfo(pathPostfix, fileData.GetWWW().bytes));
+					else
+						offlineBundleFailed = true;
 					
 					// Unloads any asset bundle the request produced, because only the raw bytes
 					// are kept. Leaving it loaded would hold memory and could block a later load
@@ -115,6 +121,8 @@ public class AppOffline : MonoBehaviour
 				}
 			}
 		}
+		else
+			offlineBundleFailed = true;
 	}
 	
 	private bool IsCurrentLanguageFolder(string path)
@@ -138,6 +146,12 @@ public class AppOffline : MonoBehaviour
 		
 		// The bundle must be fully filled before the container is added to the list and saved.
 		yield return StartCoroutine_Auto(GetOfflineBundle(container, _container, url));
+		
+		if (offlineBundleFailed)
+		{
+			app.manager.SetLoading(false, "SavingOfflineContainer");
+			yield break;
+		}
 		
 		containers.Add(container);
 		
