@@ -188,9 +188,9 @@ public class AudioManager : MonoBehaviour
                     }
                     j++;
                 }
-                // playerIndex is the first animation in any player whose sound list contains one
-                // of this group's sounds, or -1 when none does. Later, Update matches it only
-                // against the animation index of the first player found.
+                // playerIndex is the first animation in the player field's list whose sound list
+                // contains one of this group's sounds, or -1 when none does. Later, Update matches
+                // it against that player's animation index.
                 soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].playerIndex = (int)-1;
                 soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].soundFadeSpeed = 0.5f;
                 soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].fromSoundVolumes = new float[((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds).Length];
@@ -205,11 +205,10 @@ public class AudioManager : MonoBehaviour
                     w = 0;
                     while (w < ((System.Array)players).Length)
                     {
-                        // This overwrites the player field that Update uses with each player
-                        // visited. After Awake it holds the last one visited, not the
-                        // FindObjectOfType result.
-                        player = players[RuntimeServices.NormalizeArrayIndex(players, w)];
-                        if (player)
+                        // Only the player field that Update uses is searched, so playerIndex
+                        // always refers to its animation list.
+                        kAnimationPlayer candidate = players[RuntimeServices.NormalizeArrayIndex(players, w)];
+                        if (player && candidate == player)
                         {
                             if (soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].playerIndex < 0)
                             {
@@ -284,7 +283,7 @@ public class AudioManager : MonoBehaviour
 
     /// <summary>
     /// Instantiates a copy of the source and appends it to the first group that contains the
-    /// original. The group's volume arrays are not grown here.
+    /// original. The group's volume arrays grow with it.
     /// </summary>
     public virtual AudioSource GetClone(AudioSource _audioSource, string _name)
     {
@@ -301,6 +300,12 @@ public class AudioManager : MonoBehaviour
                 if (_audioSource == soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds, j)])
                 {
                     soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds = (AudioSource[])RuntimeServices.AddArrays(typeof(AudioSource), soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds, new AudioSource[]{clone});
+                    AudioManagerStruct group = soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)];
+                    group.fromSoundVolumes = (float[])RuntimeServices.AddArrays(typeof(float), group.fromSoundVolumes, new float[]{clone.volume});
+                    group.desiredSoundVolumes = (float[])RuntimeServices.AddArrays(typeof(float), group.desiredSoundVolumes, new float[]{clone.volume});
+                    group.currentSoundVolumes = (float[])RuntimeServices.AddArrays(typeof(float), group.currentSoundVolumes, new float[]{clone.volume});
+                    group.originalSoundVolumes = (float[])RuntimeServices.AddArrays(typeof(float), group.originalSoundVolumes, new float[]{clone.volume});
+                    group.appliedScales = (AudioManagerAppliedScalesStruct[])RuntimeServices.AddArrays(typeof(AudioManagerAppliedScalesStruct), group.appliedScales, new AudioManagerAppliedScalesStruct[]{new AudioManagerAppliedScalesStruct()});
                     return clone;
                 }
                 j++;
@@ -708,6 +713,11 @@ public class AudioManager : MonoBehaviour
                         j = 0;
                         while (j < ((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers).Length)
                         {
+                            if (!soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objects[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objects, j)])
+                            {
+                                j++;
+                                continue;
+                            }
                             if (((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers, j)].renderers).Length > 0)
                             {
                                 x = 0;
@@ -723,9 +733,8 @@ public class AudioManager : MonoBehaviour
                             }
                             else
                             {
-                                // This reads @object, which stays null for null entries in
-                                // objects, so a null object slot in the list makes this line
-                                // throw.
+                                // This reads @object, which is set for every slot that reaches
+                                // this point, since empty object slots are skipped above.
                                 soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].isSoundAudibleByObject = soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers, j)].@object.activeSelf;
                             }
                             if (soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].isSoundAudibleByObject)
@@ -786,9 +795,9 @@ public class AudioManager : MonoBehaviour
                                 // Outside transitions the live volume is eased toward the target
                                 // by deltaTime × 5 × soundFadeSpeed each frame. At 60 fps with
                                 // speed 0.5 that is about 4% of the remaining gap per frame.
-                                // Because masterVolume multiplies the eased value, a master volume
-                                // below 1 keeps pulling the volume down each frame.
-                                volume = Mathf.Lerp(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds, j)].volume, soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].desiredSoundVolumes[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].desiredSoundVolumes, j)], Time.deltaTime * fadeSpeed * soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].soundFadeSpeed) * masterVolume;
+                                // The target is scaled by masterVolume, so the eased volume
+                                // settles at that scaled target.
+                                volume = Mathf.Lerp(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds, j)].volume, soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].desiredSoundVolumes[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].desiredSoundVolumes, j)] * masterVolume, Time.deltaTime * fadeSpeed * soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].soundFadeSpeed);
                             }
                             soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds, j)].volume = volume;
                             // A slowed fade (0.1 from auto-play or music loading) returns to the
