@@ -167,7 +167,7 @@ public class AudioTimeManager : MonoBehaviour
 		
 		for(i = 0; i < data.Length; i++)
 		{
-			if(IsBeingPlayed())
+			if(IsBeingPlayed() && data[i].audio)
 			{
 				if(GetComponent<AudioSource>().isPlaying)
 				{
