@@ -33,10 +33,11 @@ public class AutoSceneSwitchOpenSceneTest : MonoBehaviour
 	{
 		WWW www = new WWW(sceneListURL);
 		yield return www;
-		// There is one entry per line, so a trailing newline leaves an empty last entry.
-		bundles = www.text.Split(new char[] {'\n'});
+		// There is one entry per line; empty lines are skipped.
+		bundles = www.text.Split(new char[] {'\n', '\r'}, StringSplitOptions.RemoveEmptyEntries);
 		currentBundle = 0;
 		tempTime = Time.time;
+		stopSceneSwitch = bundles.Length == 0;
 
 		isSceneListLoaded = true;
 	}
