@@ -355,13 +355,13 @@ public class BattleTitle : MonoBehaviour
 	{
 		usedSize = 1.0f;
 		
-		if(changeSize)
+		if(changeSize && titleTexture)
 			usedSize *= ((float)Screen.width / titleTexture.width);
 		else
 			usedSize =  kGlobals.skinSize;
 		
 		// The banner never exceeds 90% of the screen width.
-		if(usedSize * titleTexture.width > Screen.width * 0.9f)
+		if(titleTexture && usedSize * titleTexture.width > Screen.width * 0.9f)
 			usedSize =  (Screen.width * 0.9f) / (titleTexture.width * 1.0f);
 
 		GUI.skin = k.skinManager.GetCurrentGUISkin();
