@@ -154,8 +154,7 @@ public class BezierCurveStruct
     }
 
     /// <summary>
-    /// The weights argument is not copied into the new points, so every anchor ends up using
-    /// defaultWeight.
+    /// The weights argument is copied into the new points; zero entries fall back to defaultWeight.
     /// </summary>
     public virtual void CalculateCurvePoints(Vector3[] pathPointPositions, Vector2[] weights)
     {
@@ -165,6 +164,7 @@ public class BezierCurveStruct
         {
             curvePoints[i] = new BezierCurvePointStruct();
             curvePoints[i].anchorPosition = pathPointPositions[i];
+            curvePoints[i].weights = weights[i];
         }
         CalculateControlPoints(curvePoints);
     }
@@ -455,7 +455,10 @@ public class BezierCurveStruct
                 else
                 {
                     Vector3 vector1 = curveSegmentPoints[i1] - curveSegmentPoints[i2];
-                    up = Vector3.Cross(vector1, vector1 - curveSegmentPoints[i]).normalized;
+                    Vector3 bend = Vector3.Cross(vector1, curveSegmentPoints[i] - curveSegmentPoints[i2]).normalized;
+                    // Straight stretches span no plane; they keep the previous up.
+                    if (bend != Vector3.zero)
+                        up = bend;
 
                     if (Vector3.Distance(up, Vector3.up) > Vector3.Distance(-up, Vector3.up))
                         up *= -1;
