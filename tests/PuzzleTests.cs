@@ -223,10 +223,13 @@ public class PuzzleTests
 		BlueprintLogic logic = scene.Child("blueprint").AddComponent<BlueprintLogic>();
 		logic.gameObject.AddComponent<MatchBackgroundColorBlueprint>();
 		logic.item = LogicScene.Box("item", Vector3.zero);
+		logic.item.GetComponent<Collider>().enabled = false;
 		logic.item.transform.SetParent(scene.Child("pivot").transform);
 		logic.item.AddComponent<MeshFilter>();
 		logic.demoRotationVectors = new Vector3[] { Vector3.up };
 		logic.meshes = new BlueprintMeshClass[] { new BlueprintMeshClass { mesh = new Mesh { name = "easy" } }, new BlueprintMeshClass { mesh = new Mesh { name = "medium" }, difficulty = 1 } };
+		logic.aimTarget = LogicScene.Box("aimTarget", new Vector3(0, 10, 0));
+		logic.aimTargetUpward = LogicScene.Box("aimTargetUpward", new Vector3(0, 0, 10));
 		scene.Child("windowSzint").AddComponent<WindowDifficulty>().logic = logic;
 		scene.AddControl("0", logic);
 		scene.Load();
@@ -240,6 +243,15 @@ public class PuzzleTests
 		Assert.Equal(1, logic.difficulty);
 		Assert.True(logic.gameIsOn);
 		Assert.StartsWith("medium", logic.item.GetComponent<MeshFilter>().sharedMesh.name);
+
+		// Both axes on their targets start the solved countdown; turning the forward axis away cancels it.
+		logic.item.transform.rotation = Quaternion.identity;
+		LogicScene.Frames(2);
+		Assert.True(logic.countDownStarted);
+		logic.item.transform.rotation = Quaternion.Euler(0, 90, 0);
+		LogicScene.Frames(40);
+		Assert.True(logic.gameIsOn);
+		Assert.False(logic.countDownStarted);
 	}
 
 	/// <summary>A pan of the scale: a flat collider that the drop's downward ray finds.</summary>

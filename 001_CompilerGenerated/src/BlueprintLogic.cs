@@ -348,6 +348,10 @@ public class BlueprintLogic : Logic {
 							if (!countDownStarted)
 								StartCoroutine("StartCountdown", 0.5f);
 						}
+						else if (countDownStarted) {
+							StopCoroutine("StartCountdown");
+							countDownStarted		= false;
+						}
 					}
 					else {
 						if (countDownStarted) {
