@@ -266,6 +266,11 @@ public class CameraDepthMaskManager : MonoBehaviour
 		this.SetCollidersEnabled(this.otherColliders, false);
 		Color[] depthImagePixels = null;
 		depthImagePixels = this.GetDepthImage(data, false);
+		if (depthImagePixels.Length == 0)
+		{
+			this.SetCollidersEnabled(this.otherColliders, true);
+			return;
+		}
 		// Alpha8 keeps only the alpha channel, which is where the normalised depth is stored.
 		data.depthImage = new Texture2D(this.depthImageWidth, this.depthImageHeight, TextureFormat.Alpha8, false);
 		data.depthImage.SetPixels(depthImagePixels);
@@ -452,9 +457,9 @@ public class CameraDepthMaskManager : MonoBehaviour
 		}
 		else
 		{
-			// A ray that passes through transparency and then hits nothing reports depth 0, not
-			// the maximum distance.
-			return 0;
+			// A ray that passes through transparency and then hits nothing reports the maximum
+			// distance.
+			return maxTargetDistance;
 		}
 	}
 	public virtual Texture2D GetDepthImage(kCameraControl camera)
