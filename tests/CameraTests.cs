@@ -405,4 +405,28 @@ public class CameraTests
 		Assert.True(Quaternion.Angle(rotation, orbit.transform.rotation) < 0.5f);
 		Assert.True(k.zoomBar.enabled);
 	}
+
+	/// <summary>A camera-view fade set up again mid-fade shows the new clone's view: the old clone goes, the new one stays.</summary>
+	[Fact]
+	public void ACameraViewFadeSetUpAgainKeepsItsNewClone()
+	{
+		StartPlayer();
+		kCameraControl camera = k.cameraManager.GetCurrentCamera();
+		CameraFader fader = k.cameraManager.CreateCameraFader();
+		fader.Setup(camera, camera, FadingMethod.CameraView, 1f);
+		Frames(2);
+		fader.Setup(camera, camera, FadingMethod.CameraView, 1f);
+		Frames(2);
+		List<kCameraControl> clones = new List<kCameraControl>();
+		foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(kCameraControl)))
+		{
+			if (o.name.StartsWith(kConstants.FADER_CAMERA_OBJ))
+			{
+				clones.Add((kCameraControl)o);
+			}
+		}
+		Assert.Single(clones);
+		Assert.NotNull(fader.GetComponent<GUITexture>().texture);
+		Assert.Same(fader.GetComponent<GUITexture>().texture, clones[0].GetComponent<Camera>().targetTexture);
+	}
 }

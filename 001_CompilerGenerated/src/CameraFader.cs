@@ -546,29 +546,37 @@ public virtual bool IsFading()
 
 public virtual IEnumerator DestroyTemporaryCamera()
 {
-	if (temporaryCamera)
+	kCameraControl cameraToDestroy = temporaryCamera;
+
+	if (cameraToDestroy)
 	{
 		// Waiting for end of frame lets this frame's render into the texture finish before the
 		// camera and its target texture are released.
 		yield return new WaitForEndOfFrame();
 
-		temporaryCamera.GetComponent<Camera>().enabled = false;
+		if (!cameraToDestroy) yield break;
 
-		temporaryCamera.enabled = false;
+		cameraToDestroy.GetComponent<Camera>().enabled = false;
 
-		followSourceCamera = false;
+		cameraToDestroy.enabled = false;
 
-		followTargetCamera = false;
+		// A fade set up since then keeps its own follow flags.
+		if (cameraToDestroy == temporaryCamera)
+		{
+			followSourceCamera = false;
 
-		k.cameraManager.DestroyTargetTexture(temporaryCamera);
+			followTargetCamera = false;
+		}
 
-		temporaryCamera.gameObject.SetActive(false);
+		k.cameraManager.DestroyTargetTexture(cameraToDestroy);
+
+		cameraToDestroy.gameObject.SetActive(false);
 
 		bool destroyTemporaryCamera = true;
 
 		if (destroyTemporaryCamera)
 		{
-			Destroy(temporaryCamera.gameObject);
+			Destroy(cameraToDestroy.gameObject);
 		}
 	}
 }
