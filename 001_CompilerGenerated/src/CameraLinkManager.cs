@@ -42,7 +42,7 @@ public class CameraLinkManager : MonoBehaviour {
         if( Application.isPlaying ){
             for( i = 0;i < k.cameraManager.cameras.Length;i++ ){
                 for( int j=0;j < data.Length; j++ ){
-                    if( k.cameraManager.cameras[i] == data[j].camera ){
+                    if( k.cameraManager.cameras[i] && k.cameraManager.cameras[i].GetComponent<Camera>() == data[j].camera ){
                         data[j].SetCameraIndex(i);
                         if( k.cameraManager.cameraIndex == i ){
                             SetCurrentCamera( data[j].camera.name );
@@ -257,9 +257,12 @@ public class CameraLinkManager : MonoBehaviour {
                 selfLink = GetCameraData( groupData[i].cameras[ 0 ] );
                 if( selfLink != null ){
                     for( j = 1;j < groupData[i].cameras.Length;j++ ){
-                        // GetCameraData returns null for a camera with no entry, which is not
-                        // checked here.
+                        // GetCameraData returns null for a camera with no entry; such cameras are
+                        // skipped.
                         CameraLinkManagerData cameraData = GetCameraData( groupData[i].cameras[ j ] );
+                        if( cameraData == null ){
+                            continue;
+                        }
                         cameraData.matchWidth = selfLink.matchWidth;
                         cameraData.reverseMaskSwitch = selfLink.reverseMaskSwitch;
                         cameraData.linearMaskSwitch = selfLink.linearMaskSwitch;
@@ -269,8 +272,8 @@ public class CameraLinkManager : MonoBehaviour {
                         cameraData.textureFade = selfLink.textureFade;
                     }
                 }
-                // selfLink is used here even when it was null above.
-                for( j = 0;j < data.Length;j++ ){
+                // This step is skipped when selfLink was null above.
+                for( j = 0;selfLink != null && j < data.Length;j++ ){
                     data[j].matchWidth = AddCameraArray( data[j].matchWidth, selfLink.camera,  groupData[i].cameras );
                     data[j].reverseMaskSwitch = AddCameraArray( data[j].reverseMaskSwitch, selfLink.camera,  groupData[i].cameras );
                     data[j].linearMaskSwitch = AddCameraArray( data[j].linearMaskSwitch, selfLink.camera,  groupData[i].cameras );
