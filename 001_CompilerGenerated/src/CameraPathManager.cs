@@ -318,7 +318,7 @@ public class CameraPathManager : MonoBehaviour
         // Only objects whose names contain POINT_NAME are destroyed, so the caller's own from and
         // to transforms survive. The list is still cleared entirely afterwards.
         for (int i = 0; i < pathData.points.Length; i++)
-            if (pathData.points[i].name.IndexOf(POINT_NAME) > -1)//Any point that didnt's have point name in it, is not point
+            if (pathData.points[i] && pathData.points[i].name.IndexOf(POINT_NAME) > -1)//Any point that didnt's have point name in it, is not point
                 DestroyImmediate(pathData.points[i].gameObject);
         
         pathData.points = new Transform[0];
