@@ -211,7 +211,6 @@ public class CameraRestrictionManager : MonoBehaviour
     /// </summary>
     public virtual void Awake()
     {
-        MaximizeDefaultRestrictions();
         // The camera is looked up first on this object and then on the parent. Later code uses cam
         // without a null check.
         if (!cam)
@@ -220,6 +219,7 @@ public class CameraRestrictionManager : MonoBehaviour
             else
             if (transform.parent && transform.parent.gameObject.GetComponent<Camera>())
                 cam = ((kCameraOrbit)transform.parent.gameObject.GetComponent(typeof(kCameraOrbit)));
+        MaximizeDefaultRestrictions();
         // Points must be sorted before Update reads pointsAngles and indexes them as neighbours.
         UpdatePoints();
         MAXHULLCOUNT = 5;
@@ -379,7 +379,7 @@ public class CameraRestrictionManager : MonoBehaviour
     public virtual void Update()
     {
         Vector3 thisDesiredPosition = Vector3.zero;
-        if (!originalTarget)
+        if (!originalTarget && cam)
             originalTarget = GameObject.Find("" + cam.name + "/Temporary Target");
         if (update)
         {
