@@ -80,12 +80,12 @@ public class CameraViewChangeData  {
 			{
 				// An in target and an out target together give Both, whatever order they come in.
 				if(targets[i].targetActivationType == CameraViewChangeTargetActivationType.ZoomingIn)
-					if(cameraOrbitZoomSpeedModifierType == CameraOrbitZoomSpeedModifierType.ZoomingOut)
+					if(cameraOrbitZoomSpeedModifierType == CameraOrbitZoomSpeedModifierType.ZoomingOut || cameraOrbitZoomSpeedModifierType == CameraOrbitZoomSpeedModifierType.Both)
 						cameraOrbitZoomSpeedModifierType = CameraOrbitZoomSpeedModifierType.Both;
 					else
 						cameraOrbitZoomSpeedModifierType = CameraOrbitZoomSpeedModifierType.ZoomingIn;
 				if(targets[i].targetActivationType == CameraViewChangeTargetActivationType.ZoomingOut)
-					if(cameraOrbitZoomSpeedModifierType == CameraOrbitZoomSpeedModifierType.ZoomingIn)
+					if(cameraOrbitZoomSpeedModifierType == CameraOrbitZoomSpeedModifierType.ZoomingIn || cameraOrbitZoomSpeedModifierType == CameraOrbitZoomSpeedModifierType.Both)
 						cameraOrbitZoomSpeedModifierType = CameraOrbitZoomSpeedModifierType.Both;
 					else
 						cameraOrbitZoomSpeedModifierType = CameraOrbitZoomSpeedModifierType.ZoomingOut;
