@@ -30,14 +30,14 @@ public class CameraViewChangeTargetData  {
 
 	/// <summary>
 	/// Acts only when the value changes, so StartEvent fires once on each false-to-true change. The
-	/// log line reads targetColliderClickHandler without a null check.
+	/// log line falls back to name when targetColliderClickHandler is not set.
 	/// </summary>
 	public virtual void SetActive (bool _active)
 	{
 		active = _active;
 		if(lastActive != active)
 		{
-			Debug.Log((targetColliderClickHandler.name + "<color="+(_active?"blue":"red")+"> - SetActive </color> " + active));
+			Debug.Log(((targetColliderClickHandler != null ? targetColliderClickHandler.name : name) + "<color="+(_active?"blue":"red")+"> - SetActive </color> " + active));
 			if(active)
 			{
 				StartEvent();
