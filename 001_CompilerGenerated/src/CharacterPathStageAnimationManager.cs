@@ -149,6 +149,7 @@ public class CharacterPathStageAnimationManager : MonoBehaviour
 				if (standingAnimationIndex == -1 || nextStandingAnimationIndex == -1) {
 					SetMovingAnimation ();
 					characterPathManager.moving = true;
+					standingAnimationIndex = -1;
 				} else {
 					float clipLength = stageAnimationData [closestCurvePointIndex].standAnimationData [nextStandingAnimationIndex].clip.length;
 					float clipSpeed = characterWalk.anim[stageAnimationData [closestCurvePointIndex].standAnimationData [nextStandingAnimationIndex].clip.name].speed;
@@ -188,7 +189,7 @@ public class CharacterPathStageAnimationManager : MonoBehaviour
 				if (newCurvePointFound) // check if characterPosition is equal to new characterPathManager.curvePoint
 				if (stageAnimationData [closestCurvePointIndex] && stageAnimationData [closestCurvePointIndex].standAnimationData.Length > 0)
 					StartStandingAnimations ();
-				else
+				else if (stageAnimationData [closestCurvePointIndex])
 					SetMovingAnimation ();
 				
 			}
