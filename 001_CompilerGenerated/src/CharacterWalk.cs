@@ -35,7 +35,7 @@ public class CharacterWalk : MonoBehaviour
 
     private FootstepHandler compFootstepHandler;
     private int currentZone;
-    private int lastZone;
+    private int lastZone = -1;
 
     private float footstepsVolume = 1;
     private float volumeScale = 0.5f;
