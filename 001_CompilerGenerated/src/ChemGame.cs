@@ -1420,9 +1420,9 @@ public class ChemGame : BasicQuizLogic
 							
 							for(m=0; m<temp2.Length; m++)
 							{
-								// rodObj is set only if it is already non-null, so this loop fills
-								// nothing on a fresh container.
-								if(temp2[m].parent == temp[j] && atomContainer.rodObj)
+								// rodObj is set only while it is still null, so the first direct
+								// child of the atom becomes its rod.
+								if(temp2[m].parent == temp[j] && !atomContainer.rodObj)
 								{
 									atomContainer.rodObj = ((UnityEngine.GameObject) temp2[m].gameObject);
 								}
