@@ -176,7 +176,7 @@ public class ColliderGridManager : MonoBehaviour
 		}
 		// The ray uses the current camera's culling mask, so only layers that camera draws can be
 		// hit.
-		hits = Physics.RaycastAll(activeCamera.GetComponent<Camera>().ScreenPointToRay(Input.mousePosition), float.PositiveInfinity, activeCamera.GetComponent<Camera>().cullingMask);
+		hits = (!activeCamera) ? new RaycastHit[0] : Physics.RaycastAll(activeCamera.GetComponent<Camera>().ScreenPointToRay(Input.mousePosition), float.PositiveInfinity, activeCamera.GetComponent<Camera>().cullingMask);
 		minDistance = float.PositiveInfinity;
 		minIndex = -1;
 		for (i = 0; i < hits.Length; i++)
