@@ -46,8 +46,8 @@ public class ControlButtonEvents : MonoBehaviour
 
     public virtual void Awake()
     {
-        // If no VirtualCameraMenu is in the scene, the link is skipped, but DoNextEvent and
-        // DoPreviousEvent still set followY on it.
+        // If no VirtualCameraMenu is in the scene, the link is skipped, and DoNextEvent and
+        // DoPreviousEvent do not set followY.
         virtualCameraMenu = (VirtualCameraMenu)FindObjectOfType(typeof(VirtualCameraMenu));
         if (virtualCameraMenu != null) virtualCameraMenu.SetControlButtonEvents(this);
     }
@@ -83,7 +83,7 @@ public class ControlButtonEvents : MonoBehaviour
             }
         }
 
-        virtualCameraMenu.followY = true;
+        if (virtualCameraMenu != null) virtualCameraMenu.followY = true;
     }
 
     public virtual bool HasPreviousEvent()
@@ -109,7 +109,7 @@ public class ControlButtonEvents : MonoBehaviour
                 controlButtonEvents[x].templateEvents[controlButtonEventId].SendMessage("StartEvent", new object[] { true, null } , SendMessageOptions.DontRequireReceiver);
             }
         }
-        virtualCameraMenu.followY = true;
+        if (virtualCameraMenu != null) virtualCameraMenu.followY = true;
     }
 
     public virtual void SetControlButtonEvent( bool _state )
