@@ -25,17 +25,18 @@ public class CornerCamera : MonoBehaviour
 	}
 
 	/// <summary>
-	/// After rendering, the contrast material is applied in place to the same target.
+	/// After rendering, the contrast material is applied from the rendered image into the target
+	/// (a render texture or the screen).
 	/// </summary>
-	public virtual void OnPostRender()
+	public virtual void OnRenderImage(RenderTexture source, RenderTexture destination)
 	{
-		if ((bool)k.contrast)
+		if ((bool)k.contrast && (bool)k.contrast.GetMaterial())
 		{
-			Material material = k.contrast.GetMaterial();
-			if ((bool)material)
-			{
-				Graphics.Blit(RenderTexture.active, RenderTexture.active, material);
-			}
+			Graphics.Blit(source, destination, k.contrast.GetMaterial());
+		}
+		else
+		{
+			Graphics.Blit(source, destination);
 		}
 	}
 
