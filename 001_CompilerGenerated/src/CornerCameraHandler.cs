@@ -336,6 +336,11 @@ public class CornerCameraHandler  : MonoBehaviour {
 		foreach (CornerCameraClass cornerCamerasItem in cameras) {
 			// A new texture is made for every inset on each resize, all with the same pixel size;
 			// depth 24 and 8x MSAA.
+			if (cornerCamerasItem.renderTexture != null) {
+				if (cornerCamerasItem.renderCamera != null && cornerCamerasItem.renderCamera.targetTexture == cornerCamerasItem.renderTexture) cornerCamerasItem.renderCamera.targetTexture = null;
+				cornerCamerasItem.renderTexture.Release();
+				Destroy(cornerCamerasItem.renderTexture);
+			}
 			cornerCamerasItem.renderTexture = new RenderTexture((int)pixelSizeVector.x, (int)pixelSizeVector.y, 24, RenderTextureFormat.Default);
 			cornerCamerasItem.renderTexture.antiAliasing = 8;
 			
@@ -367,7 +372,8 @@ public class CornerCameraHandler  : MonoBehaviour {
 		Rect cameraRect;
 		
 		// Unity's Rect is a struct, so each edit needs read, change, write back on the camera.
-		if (useRenderTexture) {
+		if (camerasItem.renderCamera == null) {
+		} else if (useRenderTexture) {
 			cameraRect = camerasItem.renderCamera.rect;
 			cameraRect.x = 0;
 			camerasItem.renderCamera.rect = cameraRect;
