@@ -59,9 +59,9 @@ public class CubeHandlerAlakzatokKirakasa : MonoBehaviour
 				return;
 			}
 			
-			// Only a press held longer than delay seconds fires; ResetInputAxes keeps the same
+			// Only a press released within delay seconds fires; ResetInputAxes keeps the same
 			// release from reaching other handlers.
-			if (!(distanceDrag >= distance) && !(Time.time - clickTime <= delay))
+			if (!(distanceDrag >= distance) && (Time.time - clickTime <= delay))
 			{
 				clicked = false;
 				Input.ResetInputAxes();
