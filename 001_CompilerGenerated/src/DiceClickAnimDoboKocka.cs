@@ -155,7 +155,8 @@ public class DiceClickAnimDobokocka : MonoBehaviour {
 			
 			Ray  ray2  = k.cameraManager.GetCurrentCamera().GetComponent<Camera>().ScreenPointToRay ( Input.mousePosition );
 
-			if(Physics.Raycast(ray2, 100)){
+			RaycastHit hit;
+			if(Physics.Raycast(ray2, out hit, 100) && hit.transform.IsChildOf(dobokocka.transform)){
 				
 				// Cycles through material sets, e.g. with 3 sets the index goes 0,1,2,0.
 				diceIndex = (diceIndex + 1) % materials.Length;

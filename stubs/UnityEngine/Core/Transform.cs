@@ -226,6 +226,19 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>Whether this is the parent or lies under it.</summary>
+		public bool IsChildOf(Transform parent)
+		{
+			for (Transform t = this; t != null; t = t.parentTransform)
+			{
+				if (t == parent)
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
 		private static float Divide(float a, float b)
 		{
 			return b == 0f ? a : a / b;
