@@ -404,7 +404,7 @@ public class DownloadStruct  {
 					if (downloadType == DownloadType.Text) text = www.text;
 					if (downloadType == DownloadType.Image) if (www.texture && www.texture.width == 8 && www.texture.height == 8) texture = null; else texture = www.texture;
 					if (downloadType == DownloadType.Movie) movie = www.movie;
-					if (downloadType == DownloadType.Audio) audioClip = www.GetAudioClip(false, name.IndexOf("music")>-1, AudioType.OGGVORBIS);
+					if (downloadType == DownloadType.Audio) audioClip = www.GetAudioClip(false, name.IndexOf("music")>-1, kUtils.ExtractExtension(name).ToLower() == "mp3" ? AudioType.MPEG : AudioType.OGGVORBIS);
 				}
 			}
 			if (downloadManager == null) SetDownloadManager();
