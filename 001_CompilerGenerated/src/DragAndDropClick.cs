@@ -311,8 +311,8 @@ public class DragAndDropClick : MonoBehaviour
 					distanceToCurrent = Vector3.Distance(posScreen, transformPosition);
 					// Progress is 1 minus screen distance to target over screen distance from the
 					// start position to target, so 0 at the start and 1 on the target; if the
-					// start sits on the target the division by zero gives a non-finite value.
-					moveProgress = ((float[]) Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(float), moveProgress, new float[] { 1 - (distanceToCurrent / distanceToRandom) }));
+					// start sits on the target, progress is 1 on the target and negative infinity elsewhere.
+					moveProgress = ((float[]) Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(float), moveProgress, new float[] { distanceToCurrent > 0 ? 1 - (distanceToCurrent / distanceToRandom) : 1 }));
 					// Keeps the largest progress over all target positions, so the closest target
 					// drives the rotation; the name says minimum but it holds the maximum.
 					if (!(moveProgress[i] <= moveProgressMinium)) moveProgressMinium = moveProgress[i];
