@@ -125,7 +125,7 @@ public class DragAndDropHierarchy : MonoBehaviour {
 			if (this.clickParent) {
 				clickParent.SetActive(true);
 				// A mesh with no matching click template leaves a null entry here, and the final
-				// loop calls GetReferences on every entry.
+				// loop skips such entries.
 				clickObjects = new DragAndDropClick[meshObjects.Length];
 				Component[] components1 = clickParent.GetComponentsInChildren(typeof(Transform));
 				foreach (var component1 in components1) {
@@ -202,8 +202,10 @@ GameObject p = new GameObject(RuntimeServices.op_Addition(baseName, parentObject
 		// Runs after grouping and renaming, so each click object sees its final parent and names.
 		i = 0;
 		while (i < clickObjects.Length) {
-			clickObjects[i].GetReferences();
-			clickObjects[i].GetMeshBounds();
+			if (clickObjects[i]) {
+				clickObjects[i].GetReferences();
+				clickObjects[i].GetMeshBounds();
+			}
 			++i;
 		}
 	}
