@@ -48,9 +48,9 @@ public class DragAndDropInventoryCameraManager : MonoBehaviour {
 			// If no layer was found, inventoryLayer stays -1 and the shift by -1 uses only the low
 			// five bits, giving layer 31.
 			inventoryCamera.cullingMask = 1 << inventoryLayer;
-			// Draws over the main camera's image without clearing it, with depth one higher so it
-			// renders afterwards.
-			inventoryCamera.clearFlags = CameraClearFlags.Nothing;
+			// Draws over the main camera's image, clearing only the depth buffer, with depth one higher
+			// so it renders afterwards.
+			inventoryCamera.clearFlags = CameraClearFlags.Depth;
 			inventoryCamera.depth = dragAndDropCamera.GetComponent<Camera>().depth + 1;
 			inventoryCamera.enabled = false;
 		}
