@@ -367,9 +367,9 @@ public class DragAndDropInventoryManager : MonoBehaviour, IDragHandler, IScrollH
 						// The mask is kept to one of the 32 Unity layers.
 						inventoryCamera.cullingMask = 1 << (inventoryLayer & 31);
 
-						// Draws over the main camera's image without clearing it, so tray items
+						// Draws over the main camera's image, clearing only depth, so tray items
 						// appear on top of the scene.
-						inventoryCamera.clearFlags = CameraClearFlags.Nothing;
+						inventoryCamera.clearFlags = CameraClearFlags.Depth;
 					}
 				
 					// Update inventory camera
