@@ -460,6 +460,56 @@ public class ToolTests
 		Assert.DoesNotContain(HostMessages(), m => m.Contains("MeshDrop"));
 	}
 
+	/// <summary>
+	/// A model whose drag files are stored in Resources (Drags/NAME/1 the drag count, then a name and a content a drag,
+	/// from Drags/NAME/2 on): dragged out of the window, it sends those files to the host, not an export.
+	/// </summary>
+	[Fact]
+	public void DraggingAModelWithStoredDragFilesSendsThoseFiles()
+	{
+		CameraTests.StartPlayer();
+		k.service.telriLiaCommunicationMode = TelriLiaCommunicationMode.InternalService;
+		Resources.Registered["Drags/Model Two/1"] = new TextAsset("1");
+		Resources.Registered["Drags/Model Two/2"] = new TextAsset("Stored.obj");
+		Resources.Registered["Drags/Model Two/3"] = new TextAsset("g stored");
+		GameObject models = new GameObject("Models");
+		models.SetActive(false);
+		GameObject model = Child(models, "Model Two", Vector3.zero);
+		GameObject part = Child(model, "part", Vector3.zero);
+		part.AddComponent<MeshFilter>().sharedMesh = new Mesh();
+		part.GetComponent<MeshFilter>().sharedMesh.vertices = new Vector3[] { new Vector3(-1f, -1f, 0f), new Vector3(1f, -1f, 0f), new Vector3(1f, 1f, 0f) };
+		part.GetComponent<MeshFilter>().sharedMesh.triangles = new int[] { 0, 1, 2 };
+		part.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
+		DragComponent drag = model.AddComponent<DragComponent>();
+		drag.dragIkon = new Texture2D(8, 8);
+		GameObject exportManager = new GameObject("Export Manager");
+		exportManager.SetActive(false);
+		exportManager.AddComponent<ExportManager>();
+		models.SetActive(true);
+		exportManager.SetActive(true);
+		Frames(2);
+		Assert.True(ExportManager.SetDragDropEnabled(true, true));
+		Frames(5);
+		Vector3 onModel = k.cameraManager.GetCurrentCamera().GetComponent<Camera>().WorldToScreenPoint(part.transform.position + new Vector3(0.3f, -0.3f, 0f));
+		kLog.log.Clear();
+		Input.QueueMouseMove(new Vector2(onModel.x, onModel.y));
+		Frames(2);
+		Input.QueueMouseButton(0, true);
+		for (int i = 1; i <= 10; i++)
+		{
+			Input.QueueMouseMove(new Vector2(onModel.x + i * 60f, onModel.y), i);
+		}
+		Frames(11);
+		Input.QueueMouseMove(new Vector2(Screen.width + 5f, onModel.y));
+		Input.QueueMouseButton(0, false, 1);
+		Frames(3);
+
+		string drop = Assert.Single(HostMessages(), m => m.Contains("MeshDrop"));
+		Assert.Contains("Stored.obj", drop);
+		Assert.DoesNotContain("ModelTwo.obj", drop);
+		Assert.Contains("StopDrag", HostMessages()[HostMessages().Count - 1]);
+	}
+
 	private static string FromBase64(string text)
 	{
 		return System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(text));

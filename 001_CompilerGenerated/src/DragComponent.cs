@@ -200,7 +200,7 @@ public class DragComponent : MonoBehaviour
 			
 			for(int i = 0; i < drags.Length; i++)
 			{
-				res = Resources.Load("Drags/" + gameObject.name + "/" + i + 2) as TextAsset;
+				res = Resources.Load("Drags/" + gameObject.name + "/" + (i + 2)) as TextAsset;
 				
 		    	drags[i] = res.text;
 			}
