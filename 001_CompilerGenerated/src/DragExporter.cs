@@ -10,7 +10,7 @@ public class DragExporter
     /// <summary>
     /// Running totals of vertices, normals and UVs written so far, so that face indices of later
     /// meshes point into the one shared 1-based OBJ lists. They are static, and only Clear resets
-    /// them after an export.
+    /// them, before and after an export.
     /// </summary>
     [System.NonSerialized]
     static int vertexOffset = 0;
@@ -42,6 +42,8 @@ public class DragExporter
         // Maps an output file name to its content: OBJ text, MTL text, or a base64 PNG.
         objects = new Dictionary<string,string>();
         ArrayList materialList = new ArrayList();
+        Clear();
+        usedMaterialList.Clear();
         
         // Spaces in Telrilia is not allowed
         filename = filename.Replace(" ", string.Empty);
@@ -350,7 +352,10 @@ public class DragExporter
             int[] triangleList = m.GetTriangles(materialID);
             for (int i = 0; i < triangleList.Length; i += 3) {
                 // Because we inverted the x-component, we also needed to alter the triangle winding.
-                meshString.Append(string.Format("f {1}/{1}/{1} {0}/{0}/{0} {2}/{2}/{2}\n", triangleList[i] + 1 + vertexOffset, triangleList[i + 1] + 1 + normalOffset, triangleList[i + 2] + 1 + uvOffset));
+                meshString.Append(string.Format("f {3}/{4}/{5} {0}/{1}/{2} {6}/{7}/{8}\n",
+                    triangleList[i] + 1 + vertexOffset, triangleList[i] + 1 + uvOffset, triangleList[i] + 1 + normalOffset,
+                    triangleList[i + 1] + 1 + vertexOffset, triangleList[i + 1] + 1 + uvOffset, triangleList[i + 1] + 1 + normalOffset,
+                    triangleList[i + 2] + 1 + vertexOffset, triangleList[i + 2] + 1 + uvOffset, triangleList[i + 2] + 1 + normalOffset));
             }
         }
 
