@@ -127,9 +127,9 @@ public class TemplateEventCaseAnimation : TemplateEvent {
 			}
 			else isCurrentCaseIndexValid = false;
 			if (condintion.checkIsPlaying){
-				// With checkIsPlaying, this check replaces the clip result entirely: the case is
-				// valid only when isPlaying is set and the animation is playing.
-				if (condintion.animation.isPlaying && condintion.isPlaying) isCurrentCaseIndexValid = true;
+				// With checkIsPlaying, the case is valid only when the clip result holds (or no clips
+				// are listed) and the animation's playing state equals isPlaying.
+				if ((condintion.clips.Length == 0 || isCurrentCaseIndexValid) && condintion.animation.isPlaying == condintion.isPlaying) isCurrentCaseIndexValid = true;
 				else isCurrentCaseIndexValid = false;
 			}
 		}
