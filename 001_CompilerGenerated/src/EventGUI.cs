@@ -361,12 +361,12 @@ public class EventGUI : kWindow
 				}
 				menu[i].menuItems[n].settings.subMenuSettings.expanded = false;
 			}
-			if ( menu[i].settings.actionAtMenuChange )
+			if ( menu[i].menuItems[n].settings.subMenuSettings.enabled && menu[i].settings.actionAtMenuChange )
 			{
 				for ( int l = 0; l < menu[j].menuItems.Length; l++ )
 					menu[j].menuItems[l].lastActive = !menu[j].menuItems[l].active;
 			}
-			else
+			else if ( menu[i].menuItems[n].settings.subMenuSettings.enabled )
 			{
 				for ( int l = 0; l < menu[j].menuItems.Length; l++ )
 					menu[j].menuItems[l].lastActive = menu[j].menuItems[l].active;
