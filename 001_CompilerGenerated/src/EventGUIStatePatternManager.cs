@@ -199,7 +199,7 @@ public class	EventGUIStatePatternManager : MonoBehaviour
 			{
 				i = eventGUI.menuIndex;
 
-				if ( i<menu.Length )
+				if ( i>=0 && i<menu.Length )
 				{
 					// For each pattern
 					for(k=0; k<menu[i].menuItemStatePatterns.Length; k++)
