@@ -134,9 +134,10 @@ public class EventPopupMenu : kGUIBase
 			{
 				int scrollSpace = 0;
 				// When the control bar scrolls, the menu shifts left by the scroll area's width.
-				// shadowStyle is assigned only in OnClickedAnywhere, so this path relies on a
-				// click having happened first.
-				if (k.controlBar.IsScrollable())
+				// shadowStyle is loaded here when no click has assigned it yet.
+				if (k.controlBar.IsScrollable() && shadowStyle == null && k.skinManager != null && k.skinManager.GetCurrentGUISkin() != null)
+					shadowStyle = k.skinManager.GetCurrentGUISkin().GetStyle("Control Bar Scroll Space Left");
+				if (k.controlBar.IsScrollable() && shadowStyle != null)
 					scrollSpace = Mathf.FloorToInt(shadowStyle.fixedWidth);
 				
 				if (k.data.IsRightToLeft()) 
