@@ -91,7 +91,7 @@ public class ExportManager : MonoBehaviour
 		// parents are activated so the FindObjectsOfType calls in Start can see them.
 		foreach(DragComponent _dragObject in Resources.FindObjectsOfTypeAll(typeof(DragComponent)))
 		{
-			if(!_dragObject.transform.parent.gameObject.activeSelf)
+			if(_dragObject.transform.parent != null && !_dragObject.transform.parent.gameObject.activeSelf)
 				_dragObject.transform.parent.gameObject.SetActive(true);
 		}
 	}
@@ -153,6 +153,8 @@ public class ExportManager : MonoBehaviour
 		if(!isDragDropActive)
 		{
 			dragDropState = DragDropState.disabled;
+			
+			temporaryDisabled = false;
 			
 			GameObject toDie = GameObject.Find("dragIkon");
 			if(toDie)
@@ -312,8 +314,9 @@ public class ExportManager : MonoBehaviour
 		SetColliders(true);
 		
 		for(int i = 0; i < rens.Length; i++)
-			for(int y = 0; y < rens[i].materials.Length; y++)
-				rens[i].materials[y].shader = tempShaders[i,y];
+			if(rens[i] != null)
+				for(int y = 0; y < rens[i].materials.Length; y++)
+					rens[i].materials[y].shader = tempShaders[i,y];
 		
 		for(int i = 0; i < drags.Length; i++)
 		{
@@ -350,6 +353,8 @@ public class ExportManager : MonoBehaviour
 		
 		int width = Screen.width;
 		int height = Screen.height;
+		if(renderTex)
+			Destroy(renderTex);
 		renderTex = new Texture2D(width,height,TextureFormat.RGB24,false);
 		renderTex.ReadPixels(new Rect(0,0,width,height),0,0);
 		renderTex.Apply();
