@@ -137,7 +137,8 @@ public class Facing : MonoBehaviour
                 // renderer's own height.
                 if (YAxisOnly)
                 {
-                    (renderers[i] as Renderer).transform.LookAt(new Vector3(cam.transform.position.x, (renderers[i] as Renderer).transform.position.y, cam.transform.position.z));
+                    Vector3 t = new Vector3(cam.transform.position.x, (renderers[i] as Renderer).transform.position.y, cam.transform.position.z);
+                    (renderers[i] as Renderer).transform.LookAt(reverseOrientation ? 2f * (renderers[i] as Renderer).transform.position - t : t);
                 }
                 else
                 {
@@ -149,7 +150,7 @@ public class Facing : MonoBehaviour
                     }
                     else
                     {
-                        (renderers[i] as Renderer).transform.LookAt(cam.transform.position, (cam.transform.rotation) * Vector3.up);
+                        (renderers[i] as Renderer).transform.LookAt(reverseOrientation ? 2f * (renderers[i] as Renderer).transform.position - cam.transform.position : cam.transform.position, (cam.transform.rotation) * Vector3.up);
                     }
                 }
             }

@@ -200,9 +200,10 @@ public class FacingGlobal : MonoBehaviour
                 // and does not tilt.
                 if (this.YAxisOnly)
                 {
-                    this.objects[index].transform.LookAt(new Vector3(cam.transform.position.x,
-                                                                     this.objects[index].transform.position.y,
-                                                                     cam.transform.position.z));
+                    Vector3 target = new Vector3(cam.transform.position.x,
+                                                 this.objects[index].transform.position.y,
+                                                 cam.transform.position.z);
+                    this.objects[index].transform.LookAt(this.reverseOrientation ? 2f * this.objects[index].transform.position - target : target);
                 }
                 else if (cam.GetComponent<Camera>().orthographic)
                 {
@@ -212,7 +213,7 @@ public class FacingGlobal : MonoBehaviour
                 }
                 else
                 {
-                    this.objects[index].transform.LookAt(cam.transform.position,
+                    this.objects[index].transform.LookAt(this.reverseOrientation ? 2f * this.objects[index].transform.position - cam.transform.position : cam.transform.position,
                                                          cam.transform.rotation*Vector3.up);
                 }
                 index = index + 1;
