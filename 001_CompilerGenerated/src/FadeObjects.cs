@@ -263,6 +263,7 @@ public class FadeObjects : MonoBehaviour
 			              views[state].objects[o].items[i].GetComponent<Renderer>().material.color.b,
 			              0);
 			                views[state].objects[o].items[i].GetComponent<Renderer>().enabled = true;
+			                views[state].objects[o].originalColors[i] = views[state].objects[o].items[i].GetComponent<Renderer>().material.color;
 			            }
 			        }
 			    }
@@ -324,9 +325,12 @@ public class FadeObjects : MonoBehaviour
 							views[state].changeAnim.animation.clip = views[state].changeAnim.clip;
 						
 						//ha nincs sajat animacio, a regi animaciot jatsszuk vissza
+						bool borrowedAnim = false;
+						float ownAnimSpeed = views[state].changeAnim.speed;
 						if (!views[state].changeAnim.animation && currentChangeAnim)
 						{
 							views[state].changeAnim.animation = currentChangeAnim;
+							borrowedAnim = true;
 							
 							//regi animatonak negativnak kellesz lennie, ha fordra akarjuk lejatszani
 							views[state].changeAnim.speed = -1 * Mathf.Abs(currentChangeAnimSpeed);
@@ -367,6 +371,12 @@ public class FadeObjects : MonoBehaviour
 							views[state].changeAnim.animation[views[state].changeAnim.animation.clip.name].speed = views[state].changeAnim.speed;
 
                             views[state].changeAnim.animation.Play();
+						}
+						
+						if (borrowedAnim)
+						{
+							views[state].changeAnim.animation = null;
+							views[state].changeAnim.speed = ownAnimSpeed;
 						}
 						
 						viewSwitched = true;
