@@ -45,6 +45,8 @@ public class FadeScreen : MonoBehaviour
 
     private float MAX_ALPHA;
 
+    private Texture2D capturedView;
+
     public FadeScreen()
     {
         this.color = new Color(0f, 0f, 0f, 0f);
@@ -129,7 +131,7 @@ public class FadeScreen : MonoBehaviour
             switch ((GetComponent<GUITexture>().color.a >= 0.001f && flag ? 0 : 1))
             {
                 case 0:
-                    if (GetComponent<GUITexture>().enabled)
+                    if (GetComponent<GUITexture>().enabled && !attachToCamera)
                     {
                         break;
                     }
@@ -297,6 +299,11 @@ public class FadeScreen : MonoBehaviour
         tex.ReadPixels(new Rect(0f, 0f, num, num2), 0, 0);
         tex.Apply();
         ((GUITexture) gameObject.GetComponent(typeof (GUITexture))).texture = tex;
+        if (capturedView)
+        {
+            Destroy(capturedView);
+        }
+        capturedView = tex;
     }
 
     public virtual void Main()
