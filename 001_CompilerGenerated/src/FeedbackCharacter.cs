@@ -207,8 +207,8 @@ public class FeedbackCharacter : Feedback {
 	public override void EndFeedback(){
 		base.EndFeedback();
 		// Only a Correct or Wrong state advances to Next; Waiting and other states are left alone.
-		if (windowQuiz.GetButtonState()==QuizButtonState.Correct 
-		|| windowQuiz.GetButtonState()==QuizButtonState.Wrong)
+		if (windowQuiz && (windowQuiz.GetButtonState()==QuizButtonState.Correct 
+		|| windowQuiz.GetButtonState()==QuizButtonState.Wrong))
 			windowQuiz.SetButtonState(QuizButtonState.Next);
 	}
 	public override void StartFeedback(QuizRating rating){
@@ -235,12 +235,12 @@ public class FeedbackCharacter : Feedback {
 				Debug.DrawLine(neck.transform.position,neck.transform.position+(neckForward*100));
 				float lookRotationY=Quaternion.LookRotation(neckForward).eulerAngles.y;
 				float lookTargetY=Quaternion.LookRotation(targetPosition).eulerAngles.y;
-				// Euler differences are not wrapped, so an angle near 0 and one near 360 give a
-				// difference near 360 and exceed the limits.
-				float neckAngleY=Mathf.Abs(lookRotationY-lookTargetY);
+				// The yaw and pitch differences are wrapped, so an angle near 0 and one near 360
+				// give the short angle between them.
+				float neckAngleY=Mathf.Abs(Mathf.DeltaAngle(lookRotationY,lookTargetY));
 				float lookRotationX=Quaternion.LookRotation(neckForward).eulerAngles.x;
 				float lookTargetX=Quaternion.LookRotation(targetPosition).eulerAngles.x;
-				float neckAngleX=Mathf.Abs(lookRotationX-lookTargetX);
+				float neckAngleX=Mathf.Abs(Mathf.DeltaAngle(lookRotationX,lookTargetX));
 				// This value is overwritten below whenever the camera has been still for 0.15 s.
 				cameraMoving=!currentCamera.IsFlying();
 				if (currentCamera.transform.position!=lastCurrentCameraPosition){

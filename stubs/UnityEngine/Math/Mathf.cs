@@ -179,6 +179,13 @@ namespace UnityEngine
 			return Clamp(t - Floor(t / length) * length, 0f, length);
 		}
 
+		/// <summary>The shortest signed difference from current to target, in degrees.</summary>
+		public static float DeltaAngle(float current, float target)
+		{
+			float delta = Repeat(target - current, 360f);
+			return delta > 180f ? delta - 360f : delta;
+		}
+
 		public static float PingPong(float t, float length)
 		{
 			t = Repeat(t, length * 2f);
