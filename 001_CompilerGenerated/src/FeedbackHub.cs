@@ -89,6 +89,7 @@ public class FeedbackHub : Feedback
 		reseted = false;
 		
 		// set the AH clip
+		test = feedbacks[feedbackIndex] as FeedbackCharacter != null;
 		if (test) {
 			// Stores the clip the character had, so the next preparation can cross-fade back to it
 			// before switching feedback.
