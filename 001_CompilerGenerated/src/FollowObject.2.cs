@@ -57,12 +57,13 @@ public class FollowObject : MonoBehaviour {
 					}
 				}else{
 
-					// The offset is added in world space, yet in local mode this sum is still
-					// copied into local coordinates.
+					// The offset is added in world space; in local mode this sum is converted
+					// into the space of the moved transform's parent.
 					desiredPosition = setPosition.@object.transform.position + setPosition.offset;
 
 					if(moveParent){
 						if(setPosition.local){
+							if(transform.parent.parent) desiredPosition = transform.parent.parent.InverseTransformPoint(desiredPosition);
 							targetPosition = transform.parent.localPosition;
 							if(setPosition.moveX) targetPosition.x = desiredPosition.x;
 							if(setPosition.moveY) targetPosition.y = desiredPosition.y;
@@ -89,6 +90,7 @@ public class FollowObject : MonoBehaviour {
 
 					}else{
 						if(setPosition.local){
+							if(transform.parent) desiredPosition = transform.parent.InverseTransformPoint(desiredPosition);
 							targetPosition = transform.localPosition;
 							if(setPosition.moveX) targetPosition.x = desiredPosition.x;
 							if(setPosition.moveY) targetPosition.y = desiredPosition.y;
