@@ -107,9 +107,12 @@ public class FootstepHandler : MonoBehaviour {
 
 			// The three arrays are filled in step, so index i in each refers to the same
 			// character.
-			FPSCharacters = FPSCharacters.Concat(new CharacterController[]{thisCollider}).ToArray();
-
 			kCameraFirstPerson thisCam = thisCollider.gameObject.GetComponentInChildren(typeof(kCameraFirstPerson)) as kCameraFirstPerson;
+
+			if(thisCam == null)
+				continue;
+
+			FPSCharacters = FPSCharacters.Concat(new CharacterController[]{thisCollider}).ToArray();
 
 			walkCameras = walkCameras.Concat(new kCameraFirstPerson[]{thisCam}).ToArray();
 			defaultWalkSpeeds = defaultWalkSpeeds.Concat(new float[]{thisCam.walkSpeed}).ToArray();
