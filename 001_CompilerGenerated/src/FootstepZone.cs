@@ -26,7 +26,7 @@ public class FootstepZone : MonoBehaviour {
 	/// </summary>
 	public void SetVisible(bool _visible){
 
-		FootstepCollider[] switchNodes = GetComponentsInChildren(typeof(FootstepCollider)) as FootstepCollider[];
+		FootstepCollider[] switchNodes = GetComponentsInChildren<FootstepCollider>();
 
 		for(int i = 0; i < switchNodes.Length; i++){
 
