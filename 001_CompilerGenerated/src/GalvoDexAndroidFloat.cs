@@ -125,11 +125,11 @@ public class GalvoDexAndroidFloat : MonoBehaviour
             StartCoroutine(MoveToPosition(timeToFade));
             this.isVisible = true;
         }
-        else if(isUpSide){
+        else if(isVerticalFloat && isUpSide){
             this.transform.localPosition = new Vector3(this.transform.localPosition.x, 1200f, this.transform.localPosition.z);
             this.startYPosition = 1200f;
         }
-        else{
+        else if(isVerticalFloat){
             this.transform.localPosition = new Vector3(this.transform.localPosition.x, -1500f, this.transform.localPosition.z);
             this.startYPosition = -1500f;
         }
@@ -200,9 +200,9 @@ public class GalvoDexAndroidFloat : MonoBehaviour
 
     private void  checkIfItsVisible (){
 
-        // Only the rounded x is compared, so vertical floats count as visible only when their x
-        // equals visiblePosition.
-        if(Mathf.Round(this.transform.localPosition.x) == this.visiblePosition){
+        // Horizontal floats compare the rounded x with visiblePosition; vertical floats compare the
+        // rounded y with their shown position.
+        if(isVerticalFloat ? Mathf.Round(this.transform.localPosition.y) == Mathf.Round(this.endYPositionSave) : Mathf.Round(this.transform.localPosition.x) == this.visiblePosition){
             this.isVisible = true;
 
         }
