@@ -327,7 +327,7 @@ public class GalvoDexAppAccess : MonoBehaviour {
         //Search text string using the language id
         string text = string.Empty;
         // Returns an empty string and logs when no text is found. Callers get "" rather than null.
-        if (kJson.JsonContainsKey (kData.language.service, textId)) text = kJson.JsonToString (kData.language.service [catId] [textId]);                         // Language Text
+        if (kJson.JsonContainsKey (kData.language.service, catId + "/" + textId)) text = kJson.JsonToString (kData.language.service [catId] [textId]);                         // Language Text
 
         if (text != string.Empty) {
             //Return the text string
