@@ -26,6 +26,7 @@ public class GalvoDexAppAnimation : MonoBehaviour
     float fadeEndValue;
 
     bool turnItOff;
+    bool floatTurnItOff;
     bool destroy;
     bool selfDestroy;
 
@@ -80,13 +81,13 @@ public class GalvoDexAppAnimation : MonoBehaviour
             // becomes 0, so callers must always pass a time.
             if(!(perc < 1))
             {
-                if(turnItOff)
+                if(floatTurnItOff)
                 {
                     if(floatObject != null)
                     {
                         floatObject.SetActive(false);
                     }
-                    turnItOff = false;
+                    floatTurnItOff = false;
                 }
                 isFloating = false;
                 floatStartPosition = 0;
@@ -159,7 +160,7 @@ public class GalvoDexAppAnimation : MonoBehaviour
             // Sliding anywhere but the visible position hides the object once it arrives.
             if(floatEndPosition != visiblePosition)
             {
-                turnItOff = true;
+                floatTurnItOff = true;
             }
         }
     }
@@ -182,7 +183,7 @@ public class GalvoDexAppAnimation : MonoBehaviour
             isFloating = true;
             if(floatEndPosition != visiblePosition)
             {
-                turnItOff = true;
+                floatTurnItOff = true;
             }
             if(_selfDestroy)
             {
