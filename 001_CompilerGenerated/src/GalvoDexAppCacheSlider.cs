@@ -16,6 +16,8 @@ public class GalvoDexAppCacheSlider : MonoBehaviour
 
     public GalvoDexAppController appController;
 
+    private bool rtlSwapped;
+
     /// <summary>
     /// Swipes stay off while the slider is alive and come back on in OnDisable.
     /// </summary>
@@ -30,9 +32,13 @@ public class GalvoDexAppCacheSlider : MonoBehaviour
 
     public void OnEnable()
     {
+        if (app.controller)
+            app.controller.detectSwipes = false;
+
         // For right-to-left layouts, the title and value label swap places and their alignments.
-        if (app.language.isRTLLayoutActive)
+        if (app.language.isRTLLayoutActive && !rtlSwapped)
         {
+            rtlSwapped = true;
             var temp = title.transform.position;
             title.transform.position = textField.gameObject.transform.position;
             title.GetComponent<Text>().alignment = TextAnchor.MiddleLeft;
