@@ -11,6 +11,7 @@ using System.Collections.Generic;
 public class GalvoDexAppCountry : MonoBehaviour
 {
 	public CountryInfo[] countryList = new CountryInfo[0];
+	private bool countryDataLoaded = false;
 	
 	public virtual void Start ()
 	{
@@ -95,7 +96,11 @@ public class GalvoDexAppCountry : MonoBehaviour
 	{
 		// StartCoroutine runs the coroutine synchronously up to its first yield, so countryList is
 		// already filled when the next lines read it.
-		StartCoroutine_Auto (LoadCountryData());
+		if(!countryDataLoaded)
+		{
+			countryDataLoaded = true;
+			StartCoroutine_Auto (LoadCountryData());
+		}
 		
 		var countries = new string[0];
 		
@@ -128,6 +133,7 @@ public class GalvoDexAppCountry : MonoBehaviour
 				// we need to remove some
 				for(var i = countries.Length; i < children.Length; i++)
 				{
+					children[i].transform.SetParent(null, false);
 					Object.Destroy(children[i]);
 				}
 			}
