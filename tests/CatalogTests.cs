@@ -298,6 +298,18 @@ public class CatalogTests : IDisposable
 	}
 
 	[Fact]
+	public void DetailsOfASceneWithNoRelatedScenesFinishLoading()
+	{
+		Open();
+		// The pyramid is the only scene of its subject, so its related list comes back empty.
+		Pick(CatType.MAT);
+		Click(FirstTile("Details"));
+		Assert.True(RunUntil(() => app.panels.IsPanelActive("DetailsSheet") && Idle()), "the details did not finish loading");
+		Assert.Equal("Pyramid", app.details.title.GetComponent<Text>().text);
+		Assert.Single(Seen("related_json&azon=201"));
+	}
+
+	[Fact]
 	public void TheStoredUserIsRefusedAtTheStart()
 	{
 		Open(new UserData("anna", "secret", true, "eu", "en"));

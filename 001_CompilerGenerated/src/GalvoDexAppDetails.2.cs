@@ -183,8 +183,13 @@ public class GalvoDexAppDetails : MonoBehaviour
 				// starts downloading in parallel.
 				if (container.screenshotTitleArray.Length > 0)
 					StartCoroutine(LoadAndSetupScreenshotImages(container, loading));
-				else Debug.Log("Hiba: üres a screenshot titles");
+				else
+				{
+					Debug.Log("Hiba: üres a screenshot titles");
+					loading.screenshots = true;
+				}
 			}
+			else loading.screenshots = true;
 				
 			RTLize(app.language.isRTL);
 			
@@ -227,7 +232,7 @@ public class GalvoDexAppDetails : MonoBehaviour
 			bool isTablet = app.utilities.IsDeviceTablet();
 			// The width per child is taken before any children are hidden. For example, a width of
 			// 500 with 5 children gives 100, and 3 active children then give 300.
-			float holderSizePerChild = holder.GetComponent<RectTransform>().rect.x / holder.transform.childCount;
+			float holderSizePerChild = holder.GetComponent<RectTransform>().rect.width / holder.transform.childCount;
 
 			SetObjectActiveState("Details Extras Free", container.isFree);
 			SetObjectActiveState("Details Extras VR", !isTablet);
@@ -719,9 +724,9 @@ public class GalvoDexAppDetails : MonoBehaviour
 					project.SetImage();
 				}
 				
-				loading.relateds = true;
 			}
 		}
+		loading.relateds = true;
 	}
 
 	public virtual void DetailsPlay()
