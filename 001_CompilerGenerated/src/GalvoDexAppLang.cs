@@ -274,6 +274,7 @@ public class GalvoDexAppLang : MonoBehaviour
 	private IEnumerator GetJSON()
 	{		
 		InternalFileStruct iFiles = RenderPlayer.renderPlayer.internalDataService.internalFiles;
+		this.service = null;
 		
 		for (int i = 0; i < iFiles.languages.Length; i++)
 		{
@@ -401,7 +402,8 @@ public class GalvoDexAppLang : MonoBehaviour
 		{
 			try
 			{
-				result = kJson.JsonToString(this.json["windows"][parent][id]);
+				JsonData serviceDefaultJSON = JsonMapper.ToObject<JsonData>(kJson.CleanJsonDataString(this.serviceDefault));
+				result = kJson.JsonToString(serviceDefaultJSON["windows"][parent][id]);
 			}
 			catch ( Exception )
 			{
@@ -432,7 +434,8 @@ public class GalvoDexAppLang : MonoBehaviour
 		{
 			try
 			{
-				result = kJson.JsonToString(this.json[parent][id]);
+				JsonData serviceDefaultJSON = JsonMapper.ToObject<JsonData>(kJson.CleanJsonDataString(this.serviceDefault));
+				result = kJson.JsonToString(serviceDefaultJSON[parent][id]);
 			}
 			catch ( Exception )
 			{
