@@ -189,13 +189,24 @@ public class GalvoDexAppLogin : MonoBehaviour {
 			app.manager.SetSessionID(loginData.GetSessionID());
 
 			// Login data exists
+			bool loginParsed = false;
 			if (!kUtils.StringEmpty(loginData.text))
-				currentLoginInfo.loginJSON = JsonMapper.ToObject(kJson.CleanJsonDataString(loginData.text));
+			{
+				try
+				{
+					currentLoginInfo.loginJSON = JsonMapper.ToObject(kJson.CleanJsonDataString(loginData.text));
+					loginParsed = true;
+				}
+				catch (Exception)
+				{
+					RenderSharp.Debug.Log("Login response is not JSON");
+				}
+			}
 
 			// Check if there is no download error
 			if (string.IsNullOrEmpty(loginData.error))
 			{
-				if (!kUtils.StringEmpty(loginData.text) && loginData.text.Contains("307 Temporary Redirect") == false)
+				if (!kUtils.StringEmpty(loginData.text) && loginParsed && loginData.text.Contains("307 Temporary Redirect") == false)
 				{
 					if (kJson.JsonContainsKey(currentLoginInfo.loginJSON, "session_id") && kJson.JsonToString(currentLoginInfo.loginJSON["session_id"]) != app.manager.GetSessionID())
 						app.manager.SetSessionID(kJson.JsonToString(currentLoginInfo.loginJSON["session_id"]));
