@@ -185,7 +185,7 @@ public class GalvoDexAppObjectManager : MonoBehaviour
 	
 	void ClearCache()
 	{
-		if(cache.ContainsValue(null))
+		if(cache.Count > 0)
 		{
 			// Keys are collected first, because removing from a Dictionary while enumerating it
 			// throws.
