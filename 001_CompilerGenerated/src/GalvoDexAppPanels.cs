@@ -526,7 +526,7 @@ public class GalvoDexAppPanels : MonoBehaviour
 	/// </summary>
 	private IEnumerator PrePanelTransition(_Panel _panel)
 	{
-		if (_panel != null && (bool)_panel.@object)
+		if (_panel != null && (bool)_panel.@object && !_panel.anim)
 		{
 			GameObject animObject = new GameObject();
 			animObject.name = "galvoDexAnim";
