@@ -117,7 +117,11 @@ public class GalvoDexAppProject : MonoBehaviour
                     app.server.ShowNetDialog(container);
                 }
                 else
+                {
+                    if (app.manager.IsLoading("Play"))
+                        app.manager.SetLoading(false, "Play");
                     RenderSharp.Debug.Log(app.server.internet.internetType.ToString());
+                }
             }
             else
             {
@@ -195,7 +199,9 @@ public class GalvoDexAppProject : MonoBehaviour
             float aspect = mainrect.height/mainrect.width;
             // Example: a 1000 px wide texture in a 200x400 rect gives aspect 0.5, so the crop
             // starts at y 250 and is 950 by 475.
-            var newRect = new Rect(0, _texture.width * aspect * 0.5f, _texture.width * zoom, _texture.width * aspect * zoom);
+            float cropWidth = Mathf.Min(_texture.width, _texture.height / aspect) * zoom;
+            float cropHeight = cropWidth * aspect;
+            var newRect = new Rect(0, Mathf.Min(_texture.width * aspect * 0.5f, _texture.height - cropHeight), cropWidth, cropHeight);
             _texture.wrapMode = TextureWrapMode.Clamp;
             mainImage.sprite = Sprite.Create(_texture, newRect, new Vector2(0.5f, 0.5f));
         }
