@@ -453,13 +453,15 @@ public class GalvoDexAppServer : MonoBehaviour{
 				WaitForServerTestToFinish( download, downloadServer.responseTime);
 
 				yield return StartCoroutine( download.WaitForDownload() );
-				// The neighbour is timed only when its ping errored or was aborted, and it is
-				// charged a 100 second penalty; for example, an abort after 0.4 s records 100.4.
-				if( !string.IsNullOrEmpty( download.error ) || download.GetIsAborted() ){
+				// The neighbour is timed on every ping; an errored or aborted ping is charged a
+				// 100 second penalty; for example, an abort after 0.4 s records 100.4.
+				if( string.IsNullOrEmpty( download.error ) && !download.GetIsAborted() ){
+					server.responseTime = Time.time - timeAtStart;
+				} else {
 					server.responseTime = (Time.time - timeAtStart) + 100;
-					if( server.responseTime < downloadServer.responseTime ){
-						SetDownloadServer(server);
-					}
+				}
+				if( server.responseTime < downloadServer.responseTime ){
+					SetDownloadServer(server);
 				}
 			}
 		} else {
