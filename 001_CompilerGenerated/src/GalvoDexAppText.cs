@@ -41,9 +41,9 @@ public class GalvoDexAppText : MonoBehaviour {
 							text.field.fontSize = GetGroup(text).predefinedSizeOnMobile;
 						else
 							Debug.Log(text.field.name + " missing a text group");
-					} else if(GetGroup(text).predefinedSizeOnTablet != 0 && !useGlobalDivider){
+					} else if(GetGroup(text) != null && GetGroup(text).predefinedSizeOnTablet != 0 && !useGlobalDivider){
 						text.field.fontSize = GetGroup(text).predefinedSizeOnTablet;
-					} else if(app.views.activeView.textDivider != 0) {
+					} else if(GetGroup(text) != null && app.views.activeView.textDivider != 0) {
 						// Example: mobile size 30 with divider 1.3 gives (int)39.0 = 39; the cast
 						// truncates, so 1.25 gives 37, not 38.
 						text.field.fontSize = (int)(GetGroup(text).predefinedSizeOnMobile * app.views.activeView.textDivider);
