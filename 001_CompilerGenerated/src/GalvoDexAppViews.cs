@@ -253,7 +253,7 @@ public class GalvoDexAppViews : MonoBehaviour {
 			float newY = o.sizeDelta.y + lastHeaderSize;
 			o.sizeDelta = new Vector2(o.sizeDelta.x, newY);
 			
-			float newPos = 0 - headerSizeY;
+			float newPos = o.sizeDelta.y - headerSizeY;
 			o.sizeDelta = new Vector2(o.sizeDelta.x, newPos);
 			
 			lastHeaderSize = headerSizeY;
