@@ -99,10 +99,13 @@ public class GalvoDexAppWebViewController : MonoBehaviour {
                     switch (RenderPlayer.renderPlayer.playerMode)
                     {
                         case RenderPlayerMode.GalvoDex_Ios:
-                            // Android does nothing here: its pages went to the browser above.
                             StartCoroutine(InitIOSWebView(@params.url));
                         break;
                         case RenderPlayerMode.GalvoDex_Android:
+                            // Android has no in-app web view: pages other than the in-app shop
+                            // open in the browser once the login check above has passed.
+                            if (siteType != SiteType.paypal)
+                                app.webview.OpenURL(@params.url, refreshLogin);
                         break;
                     }
                 }
