@@ -277,14 +277,13 @@ public class GalvoDexAppLoading : GalvoDexAppLoadingSharp
 	}
 
 	/// <summary>
-	/// Sets the thresholds to absolute times (Time.time plus the modifier), while Update compares
-	/// them with timer, which counts from zero since the last reset. Example: restarting at
-	/// Time.time 500 with modifier 10 puts netCheckingTime at 510, so timer must pass 510 seconds.
+	/// Sets the thresholds relative to timer (current timer plus the modifier), which Update
+	/// compares with timer, so the checks fire the modifier's seconds after the restart.
 	/// </summary>
 	public override void OnRestartLoading(){
 		// Seconds = delta + time
-		netCheckingTime = Time.time + netCheckingTimeModifier;
-		loadingTimeTreshold = Time.time + loadingTimeTresholdModifier;
+		netCheckingTime = timer + netCheckingTimeModifier;
+		loadingTimeTreshold = timer + loadingTimeTresholdModifier;
 
 		loadingCircle.SetActive (true);
 
