@@ -189,12 +189,16 @@ public class GameDataAlphabet : MonoBehaviour
 			if (createRestrictionDatabase && !Application.isPlaying)
 			{
 				int i;
+				GameObject[] allLetters = restriction.letters;
+				SetRestriction();
 				for (i = selectedIndex; i >= 0; i--)
 				{
-					SetRestriction();
+					restriction.letters = restrictionList[i].letters;
+					restriction.update = true;
 					selectedIndex--;
 					UpdateGame();
 				}
+				restriction.letters = allLetters;
 				createRestrictionDatabase = false;
 			}
 			if (setAllWordsToMaxRestrictionEnabled)
@@ -500,6 +504,10 @@ public class GameDataAlphabet : MonoBehaviour
 				string empty = string.Empty;
 				for (j = 0; j < letters[array[i]].wordList.Length; j++)
 				{
+					if (letters[array[i]].wordList[j] == null)
+					{
+						continue;
+					}
 					for (k = 0; k < letters[array[i]].wordList[j].wordIndexes.Length; k++)
 					{
 						array2 = (int[])RuntimeServices.AddArrays(typeof(int), array2, new int[] { letters[array[i]].wordList[j].wordIndexes[k] });
@@ -553,6 +561,7 @@ public class GameDataAlphabet : MonoBehaviour
 		if (setRestrictionEnabled)
 		{
 			SetRestriction();
+			setRestrictionEnabled = false;
 		}
 		if (restriction.ready && logicDragAndDropAlphabet)
 		{
