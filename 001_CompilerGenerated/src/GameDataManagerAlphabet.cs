@@ -188,6 +188,10 @@ public class GameDataManagerAlphabet : MonoBehaviour
 		{
 			menuText.textColor.a = Mathf.Lerp(menuText.textColor.a, (hits.Length <= 0) ? 0 : 1, Time.deltaTime);
 		}
+		if (!GetCurrentGameData())
+		{
+			return;
+		}
 		for (int i = 0; i < hits.Length; i++)
 		{
 			int num = -1;
@@ -215,7 +219,7 @@ public class GameDataManagerAlphabet : MonoBehaviour
 
 	public void UpdateClick()
 	{
-		if (gameDataIndex == 0)
+		if (gameDataIndex == 0 && (bool)GetCurrentGameData())
 		{
 			float num = float.PositiveInfinity;
 			for (int i = 0; i < hits.Length; i++)
