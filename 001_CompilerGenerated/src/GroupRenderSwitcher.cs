@@ -124,6 +124,15 @@ public class GroupRenderSwitcher : UnityEngine.MonoBehaviour {
 									// SetObjectVisibility restores them from here when the object
 									// is shown again.
 									settingsTable[GetObjectPath(groupData[j].objects[k])] = setting2;
+									
+									// Renderers on child objects are stored under their own paths as well.
+									UnityEngine.Renderer[] childRenderers = groupData[j].objects[k].GetComponentsInChildren<UnityEngine.Renderer>();
+									for (int r = 0; r < childRenderers.Length; r++)
+									{
+										GroupSwitchRendererSettings childSetting = new GroupSwitchRendererSettings();
+										childSetting.materials = childRenderers[r].materials;
+										settingsTable[GetObjectPath(childRenderers[r].gameObject)] = childSetting;
+									}
 								}
 							}
 							
@@ -997,7 +1006,7 @@ public class GroupRenderSwitcher : UnityEngine.MonoBehaviour {
 							}
 							
 							// Check if the objects layer is rendered in the target camera
-							if(ExclusiveLayerMasks(objectData[i].layerMask.value, transition.toCamera.GetComponent<UnityEngine.Camera>().cullingMask))
+							if(!ExclusiveLayerMasks(objectData[i].layerMask.value, transition.toCamera.GetComponent<UnityEngine.Camera>().cullingMask))
 								visible = true;
 						}
 						
