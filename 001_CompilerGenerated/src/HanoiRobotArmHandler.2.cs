@@ -1042,6 +1042,7 @@ public class HanoiRobotArmHandler : MonoBehaviour
 			AddCurve(handCurveStruct);
 			AddCurve(elbowCurveStruct);
 			AddCurve(shoulderCurveStruct);
+			AddCurve(hipCurveStruct);
 			animationAssembler.SetTangents();
 			animationAssembler.SmoothTangents();
 			animationAssembler.CreateAnimation();
