@@ -113,7 +113,7 @@ public class HanoiRobotArmHandlerAnimationControl {
                     handler.robotAnimation[handler.rodTo.clip.name].weight = 0f;
                 }
                 if (turnState > 1) {
-                    handler.robotAnimation[handler.rodTemp.clip.name].weight = 2 - turnState;
+                    handler.robotAnimation[handler.rodTemp.clip.name].weight = Mathf.Min(maxWeight, 2 - turnState);
                 }
                 handler.robotAnimation[handler.rodTemp.clip.name].time = heightState;
             }
