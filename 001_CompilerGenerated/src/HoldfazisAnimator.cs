@@ -54,7 +54,7 @@ public class AnimatedTimeDisplayMuholdasNavigacio : MonoBehaviour
 		// Rounds to decimalPrecision places. With 4, f is 10000 and 1.23456 becomes 1.2346.
 		float f = Mathf.Pow(10f, decimalPrecision);
 		float f1 = Mathf.Round(time * f) / f;
-		string s = f1.ToString();
+		string s = f1.ToString(System.Globalization.CultureInfo.InvariantCulture);
 		int decimalIndex = s.IndexOf(".");
 		// ToString gives a whole number without a point, so one is added for the padding below to
 		// count from.
@@ -84,7 +84,8 @@ public class AnimatedTimeDisplayMuholdasNavigacio : MonoBehaviour
 					str = prefixText[i].GetText() + str + postfixText[i].GetText();
 
 				numberText[i].SetText(str);
-				numberText[i].SetHint(prefixText[i].GetHint());
+				if(prefixText[i])
+					numberText[i].SetHint(prefixText[i].GetHint());
 			}
 		}
 	}
