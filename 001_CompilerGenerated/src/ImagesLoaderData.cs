@@ -31,13 +31,15 @@ public class ImagesLoaderData
 		language = String.Empty;	
 		loadingState = ImageLoadingState.None;
 		// The path argument is ignored; the texture's name becomes the path.
-		path = _texture.name;
+		if (_texture)
+			path = _texture.name;
 		RegisterImage(_texture);
 	}
 	public ImagesLoaderData (String _path, Texture _texture){
 		language = String.Empty;	
 		loadingState = ImageLoadingState.None;
-		path = _texture.name;
+		if (_texture)
+			path = _texture.name;
 		RegisterImage(_texture);
 	}
 	public ImagesLoaderData (String _path, String _language){
@@ -50,14 +52,16 @@ public class ImagesLoaderData
 	public ImagesLoaderData (String _path, Texture2D _texture, String _language){
 		language = String.Empty;	
 		loadingState = ImageLoadingState.None;
-		path = _texture.name;
+		if (_texture)
+			path = _texture.name;
 		RegisterLanguage(_language);
 		RegisterImage(_texture);
 	}
 	public ImagesLoaderData (String _path, Texture _texture, String _language){
 		language = String.Empty;	
 		loadingState = ImageLoadingState.None;
-		path = _texture.name;
+		if (_texture)
+			path = _texture.name;
 		RegisterLanguage(_language);
 		RegisterImage(_texture);
 	}
