@@ -55,6 +55,8 @@ public class kInfoPage : kPage {
 	// Erases the current html text.
 	public override void ClearInfo() {
 		htmlBlocks = new HTMLBlock[0];
+		unwrappedHtmlBlocks = htmlBlocks;
+		infoPageBlockStates = new InfoPageBlockState[0];
 		currentInfo = null;
 		
 		ResetScrollPosition();
@@ -131,8 +133,7 @@ public class kInfoPage : kPage {
 	
 	// Parses the html string to htmltext blocks and updates the GUI.
 	private void SetHtmlText(string htmlString) {
-		// ClearInfo resets only htmlBlocks; unwrappedHtmlBlocks and the block states keep the old
-		// page when the new string is empty.
+		// ClearInfo resets all block arrays, so an empty string leaves an empty page.
 		ClearInfo();
 		if (!kUtils.StringEmpty(htmlString)) {
 			
@@ -140,7 +141,7 @@ public class kInfoPage : kPage {
 			// that WordWrapBlocks can rewrap from on every skin change.
 			htmlBlocks = kHTML.Parse(htmlString, k.data.IsRightToLeft());
 			if (k.data.IsRightToLeft()) // RTL parser REMOVES punctation etc. so we need another false parse for non-wordwrapped texts
-				unwrappedHtmlBlocks = kHTML.Parse(htmlString, k.data.IsRightToLeft());
+				unwrappedHtmlBlocks = kHTML.Parse(htmlString, false);
 			else
 				unwrappedHtmlBlocks = htmlBlocks;
 				
@@ -240,20 +241,26 @@ public class kInfoPage : kPage {
 	
 	/// <summary>
 	/// _index counts only text blocks. For example, with heading, text, image, text, an _index of 1
-	/// selects block 3. If _index is out of range, block 0 is selected.
+	/// selects block 3. If _index is out of range, the first text block is selected, if any.
 	/// </summary>
 	public override void SelectInfoPageBlockText(int _index) {
 		int i = 0;
 		int j = -1;
-		int index = 0;
+		int index = -1;
+		int first = -1;
 		for (i = 0; i < infoPageBlockStates.Length; i++) {
 			if (infoPageBlockStates[i].htmlBlock.GetType() == typeof(HTMLText)) {
 				j++;
+				if (j == 0)
+					first = i;
 				if (j == _index)
 					index = i;
 			}
 		}
-		infoPageBlockStates[index].selected = true;
+		if (index < 0)
+			index = first;
+		if (index >= 0)
+			infoPageBlockStates[index].selected = true;
 	}
 	
 	// Click-function for Skill Tutorial
