@@ -51,6 +51,9 @@ public class InternalClickManager : MonoBehaviour {
 	/// other groups' colliders are switched off.
 	/// </summary>
 	public virtual  void Update () {
+		for (int i = 0; i<cameraData.Length; i++) {
+			cameraData[i].Update();
+		}
 		if (Application.isPlaying) {
 			currentCamera = k.cameraManager.GetCurrentCamera();
 			for (int i = 0; i<cameraData.Length; i++) {
