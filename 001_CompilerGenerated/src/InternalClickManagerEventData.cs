@@ -84,8 +84,8 @@ public class InternalClickManagerEventData {
 			if (internalClickManager != null) {
 				newPrimitive.transform.SetParent(internalClickManager.transform);
 			}
-			// Runs over every collider, not just the new one, so existing handlers get another
-			// click message appended each time a collider is added.
+			// Runs over every collider, not just the new one; handlers that already carry the
+			// click message are not given another.
 			SetEvents();
 			addCollider = false;
 		}
@@ -93,16 +93,19 @@ public class InternalClickManagerEventData {
 
 	/// <summary>
 	/// Each collider's click handler is named and given a message that calls OnColliderHandlerClick
-	/// on the manager, passing the collider's own GameObject as the first parameter. Every slot
-	/// must be non-null here.
+	/// on the manager, passing the collider's own GameObject as the first parameter. Empty slots
+	/// are skipped.
 	/// </summary>
 	public virtual  void SetEvents () {
 		for (int i = 0; i<colliderHandlers.Length; i++) {
+			if (colliderHandlers[i] == null) {
+				continue;
+			}
 			if (templateEvent != null) {
 				((ColliderClickHandler)colliderHandlers[i]).gameObject.name = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("collider_", templateEvent.id), "_"), i);
 			}
 			((ColliderClickHandler)colliderHandlers[i]).gameObject.name = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("collider_", name), "_"), i);
-			if (internalClickManager != null) {
+			if (internalClickManager != null && !HasClickMessage((ColliderClickHandler)colliderHandlers[i])) {
 				newColliderClickHandlerMessageData = new ColliderClickHandlerMessageData();
 				newColliderClickHandlerMessageData.@object = ((Component)internalClickManager).gameObject;
 				newColliderClickHandlerMessageData.functionName = "OnColliderHandlerClick";
@@ -111,5 +114,18 @@ public class InternalClickManagerEventData {
 				colliderHandlers[i].onClickEvents = (ColliderClickHandlerMessageData[])RuntimeServices.AddArrays(typeof(ColliderClickHandlerMessageData), colliderHandlers[i].onClickEvents, new ColliderClickHandlerMessageData[]{newColliderClickHandlerMessageData});
 			}
 		}
+	}
+
+	private bool HasClickMessage (ColliderClickHandler handler) {
+		if (handler.onClickEvents == null) {
+			return false;
+		}
+		for (int j = 0; j<handler.onClickEvents.Length; j++) {
+			ColliderClickHandlerMessageData existing = handler.onClickEvents[j];
+			if (existing != null && existing.@object == ((Component)internalClickManager).gameObject && existing.functionName == "OnColliderHandlerClick") {
+				return true;
+			}
+		}
+		return false;
 	}
 }
