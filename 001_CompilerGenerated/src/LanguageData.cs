@@ -20,6 +20,8 @@ public class LanguageData : kAsset {
 	private bool doLoadNextLanguage;
 	private bool languageChangeInbound;
 	private bool secondaryLanguageChangeInbound;
+	private string languageChangeId;
+	private string secondaryLanguageChangeId;
 	
 	public LanguageData() {
 		this.pendingLanguageDataLoad = new PendingLanguageDataLoad[0];
@@ -170,9 +172,11 @@ public class LanguageData : kAsset {
 			this.doLoadNextLanguage = true;
 			if (primaryLanguage) {
 				this.languageChangeInbound = true;
+				this.languageChangeId = this.pendingLanguageDataLoad[pendingExistentIndex].langId;
 			}
 			else {
 				this.secondaryLanguageChangeInbound = true;
+				this.secondaryLanguageChangeId = this.pendingLanguageDataLoad[pendingExistentIndex].langId;
 			}
 		}
 	}
@@ -423,18 +427,18 @@ public class LanguageData : kAsset {
 	
 	/// <summary>
 	/// Marks entry i finished and applies any queued language switch to it. The inbound flags are
-	/// not tied to an id, so they are applied to whichever entry finishes next, which
-	/// DoLoadLanguage made the requested one. The next load is granted only when
+	/// paired with the requested id, so a switch is applied only when that entry finishes.
+	/// The next load is granted only when
 	/// autoLoadNextLanguage is set.
 	/// </summary>
 	private void EndLanguageDataLoad(int i) {
 		this.pendingLanguageDataLoad[i].stage = PendingLanguageDataLoadStage.Done;
 		this.pendingLanguageDataLoad[i].name = RuntimeServices.op_Addition(this.pendingLanguageDataLoad[i].langId, (" - Done!"));
-		if (this.languageChangeInbound) {
+		if (this.languageChangeInbound && this.pendingLanguageDataLoad[i].langId == this.languageChangeId) {
 			k.control.SetLanguage(this.pendingLanguageDataLoad[i].langId);
 			this.languageChangeInbound = false;
 		}
-		if (this.secondaryLanguageChangeInbound) {
+		if (this.secondaryLanguageChangeInbound && this.pendingLanguageDataLoad[i].langId == this.secondaryLanguageChangeId) {
 			k.control.SetSecondaryLanguage(this.pendingLanguageDataLoad[i].langId);
 			this.secondaryLanguageChangeInbound = false;
 		}
