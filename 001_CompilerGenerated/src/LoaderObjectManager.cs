@@ -230,7 +230,9 @@ public class LoaderObjectManager : MonoBehaviour
                                     distanceCount++;
                                 }
                             }
-                            averageTargetDistance = distanceSum / distanceCount * 0.001f;
+                            if (distanceCount > 0) {
+                                averageTargetDistance = distanceSum / distanceCount;
+                            }
                         }
                     }
                     fromCamera.target.position = fromCamera.transform.position + fromCamera.transform.forward * averageTargetDistance;
@@ -371,7 +373,7 @@ public class LoaderObjectManager : MonoBehaviour
                 // The loader camera is swapped out of the running flight and fader for a disabled
                 // dummy that renders nothing. This lets the loader camera's field of view be reset
                 // to 60 without disturbing the transition still in progress.
-                if (t.flyingStruct != null && t.flyingStruct.interpolatedCamera == fadeOutCamera) {
+                if (t != null && t.flyingStruct != null && t.flyingStruct.interpolatedCamera == fadeOutCamera) {
                     GameObject dummyCamera = new GameObject ("_dummy_camera");
                     dummyCamera.AddComponent (typeof(Camera));
                     dummyCamera.GetComponent<Camera> ().enabled = false;
