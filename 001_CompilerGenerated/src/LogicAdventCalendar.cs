@@ -166,7 +166,12 @@ public class LogicAdventCalendar : Logic {
         base.Start();
 
         SetDayTexts();
-        StartCoroutine(SetActiveDays());
+        StartCoroutine(LoadSceneTexturesWhenReady());
+    }
+
+    private IEnumerator LoadSceneTexturesWhenReady(){
+        yield return StartCoroutine(SetActiveDays());
+        while(!datasLoaded) yield return null;
         LoadSceneTextures();
     }
 
