@@ -1620,8 +1620,8 @@ public class LogicAlakzatokKirakasa1 : LogicAlakzatokKirakasa
 
 	/// <summary>
 	/// The message depends on whether this was the last task: with 11 tasks, index 10 gets "vege"
-	/// and any earlier index gets "kesz". The language data is read here without the null check
-	/// used in DoShowCurrentQuestion.
+	/// and any earlier index gets "kesz". The language data is read only when it is loaded, as in
+	/// DoShowCurrentQuestion.
 	/// </summary>
 	public override void DoCurrentQuestionDone()
 	{
@@ -1629,11 +1629,11 @@ public class LogicAlakzatokKirakasa1 : LogicAlakzatokKirakasa
 		this.SetPositionsOcclusion(false);
 		this.SetFloorOcclusion(false);
 		string answerMessage = string.Empty;
-		if (this.current < (this.maxQuestion - 1))
+		if (kData.language.dataXML != null && this.current < (this.maxQuestion - 1))
 		{
 			answerMessage = kData.language.dataXML.children[0].children[1].attributes["kesz"];
 		}
-		else
+		else if (kData.language.dataXML != null)
 		{
 			answerMessage = kData.language.dataXML.children[0].children[1].attributes["vege"];
 		}

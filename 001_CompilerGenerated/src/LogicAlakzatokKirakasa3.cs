@@ -1593,9 +1593,9 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
         message = String.Empty;
         // The same rule as DoWhatNext: the message for the last question differs from the one for
         // the others.
-        if ((current < (maxQuestion - 1))) {
+        if (kData.language.dataXML != null && (current < (maxQuestion - 1))) {
             message = kData.language.dataXML.children[0].children[1].attributes["kesz"];
-        } else {
+        } else if (kData.language.dataXML != null) {
             message = kData.language.dataXML.children[0].children[1].attributes["vege"];
         }
         if (((bool)(((UnityEngine.Object)(windowFeladat))))) {

@@ -1564,7 +1564,7 @@ public class LogicAlakzatokKirakasaKocka : LogicAlakzatokKirakasa
 
     /// <summary>
     /// Runs when the build matches the target. The last question shows the closing text instead of
-    /// the per-question text, and the language data must be loaded here.
+    /// the per-question text; the language data is read only when it is loaded.
     /// </summary>
     public override void DoCurrentQuestionDone()
     {
@@ -1573,11 +1573,11 @@ public class LogicAlakzatokKirakasaKocka : LogicAlakzatokKirakasa
         this.SetFloorOcclusion(false);
         System.String sentence = string.Empty;
         // current counts from 0, so the last question is maxQuestion - 1.
-        if (this.current < this.maxQuestion - 1)
+        if (kData.language.dataXML != null && this.current < this.maxQuestion - 1)
         {
             sentence = ((string) kData.language.dataXML.children[0].children[1].attributes["kesz"]);
         }
-        else
+        else if (kData.language.dataXML != null)
         {
             sentence = ((string) kData.language.dataXML.children[0].children[1].attributes["vege"]);
         }
