@@ -1226,9 +1226,9 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
             object currentKey = enumerator.Current;
             if (!(currentKey is UnityEngine.GameObject)) currentKey = RuntimeServices.Coerce(currentKey, typeof(UnityEngine.GameObject));
             key = ((UnityEngine.GameObject)(currentKey));
-            // Matches on x and y only. The first position found in the cube's column is returned,
-            // whatever its z, and the search goes in hashtable order.
-            if (((((PositionLogicAlakzatokKirakasa)(positions[key] as PositionLogicAlakzatokKirakasa)).index.x == ((CubeLogicAlakzatokKirakasa)(cubes[cube] as CubeLogicAlakzatokKirakasa)).index.x) && (((PositionLogicAlakzatokKirakasa)(positions[key] as PositionLogicAlakzatokKirakasa)).index.y == ((CubeLogicAlakzatokKirakasa)(cubes[cube] as CubeLogicAlakzatokKirakasa)).index.y))) {
+            // Matches on x, y and z, so the position in the cube's own cell is returned. The
+            // search goes in hashtable order.
+            if (((PositionLogicAlakzatokKirakasa)(positions[key] as PositionLogicAlakzatokKirakasa)).index.IsEqual(((CubeLogicAlakzatokKirakasa)(cubes[cube] as CubeLogicAlakzatokKirakasa)).index.x, ((CubeLogicAlakzatokKirakasa)(cubes[cube] as CubeLogicAlakzatokKirakasa)).index.y, ((CubeLogicAlakzatokKirakasa)(cubes[cube] as CubeLogicAlakzatokKirakasa)).index.z)) {
                 r = key;
                 UnityRuntimeServices.Update(enumerator, key);
                 break;
