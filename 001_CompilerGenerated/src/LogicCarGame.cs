@@ -47,11 +47,15 @@ public class LogicCarGame
 	public override void DoExitLogic(bool needReset)
 	{
 		base.DoExitLogic(needReset);
-		ResetGame();
+		StopGame();
 	}
 	
 	public override void DoContinueLogic()
-	{ base.DoContinueLogic(); }
+	{
+		base.DoContinueLogic();
+		// An exit stops the game, so continuing starts it again.
+		if (!gameRunning) StartGame();
+	}
 	
 	public override void DoGetCurrentQuestion()
 	{ base.DoGetCurrentQuestion(); }
