@@ -158,6 +158,9 @@ public class LogicChameleon : Logic
                 while (randomPositionIndex == lastRandomPositionIndex && layouts[layoutIndex].kameleonData.Length > 1) {
                     randomPositionIndex = UnityEngine.Random.Range(0, layouts[layoutIndex].kameleonData.Length);
                 }
+                if (layouts[layoutIndex].kameleonData.Length < 2) {
+                    randomPositionIndex = 0;
+                }
                 if (!(layouts[layoutIndex].kameleonData[randomPositionIndex].seen)) {
                     break;
                 }
