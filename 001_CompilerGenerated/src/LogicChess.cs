@@ -798,6 +798,7 @@ public class LogicChess : Logic
                 ResetCounters();
 
                 examineChechMate = false;
+                findingMyEnemyCurrentPositionInProgress = true;
                 Debug.Log("Vége a játéknak!");
 
                 // Checkmate outcome: hands over to the evaluation component.
