@@ -507,7 +507,7 @@ public class LogicChessPiece : MonoBehaviour {
 		
 			LogicChessPosition position = null;
 			if (highLight > 0) {
-				foreach (object p in stepPositions) { position = ((LogicChessPosition)p); if (!position.piece) position.SetColor (positionManager.positionStepColor);}
+				foreach (object p in stepPositions) { position = ((LogicChessPosition)p); if (position && !position.piece) position.SetColor (positionManager.positionStepColor);}
 				foreach (object p in castlingPositions) { position = ((LogicChessPosition)p); if (!position.piece) position.SetColor (positionManager.positionCastlingColor);}
 			}
 			if (highLight > 1) {
@@ -602,7 +602,7 @@ public class LogicChessPiece : MonoBehaviour {
 						// the square beside a king and drops the rook as soon as any other piece
 						// is met.
 						if (rook.position.left && !rook.position.right) {
-							position = rook.position.left;
+							position = rook.position.left.piece ? null : rook.position.left;
 							while (position){
 								if (position.left){
 									if (position.left.piece){
@@ -642,7 +642,7 @@ public class LogicChessPiece : MonoBehaviour {
 								}
 							}
 						}else if (!rook.position.left && rook.position.right) {
-							position = rook.position.right;
+							position = rook.position.right.piece ? null : rook.position.right;
 							while (position){
 								if (position.right){
 									if (position.right.piece){
