@@ -111,14 +111,19 @@ public class LogicChessTableLayout : MonoBehaviour
 
 			for(j=0; j<piecePositions.Length; j++)
 				if(piecePositions[j].position == positionManager.positions[index]){
-					piecePositions[j].piece = GetPieceByFENCode(fenCode.Substring(i, 1));
+					LogicChessPiece foundPiece = GetPieceByFENCode(fenCode.Substring(i, 1));
+
+					if(foundPiece != null)
+						piecePositions[j].piece = foundPiece;
 					found = true;
 
 					break;
 				}
 
-			if(!found && fenCode.Substring(i, 1) != "_")
-				piecePositions = (LogicChessPiecePositionStruct[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(LogicChessPiecePositionStruct), piecePositions, new LogicChessPiecePositionStruct[]{new LogicChessPiecePositionStruct(GetPieceByFENCode(fenCode.Substring(i, 1)), positionManager.positions[index])});
+			LogicChessPiece newPiece = (!found && fenCode.Substring(i, 1) != "_") ? GetPieceByFENCode(fenCode.Substring(i, 1)) : null;
+
+			if(newPiece != null)
+				piecePositions = (LogicChessPiecePositionStruct[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(LogicChessPiecePositionStruct), piecePositions, new LogicChessPiecePositionStruct[]{new LogicChessPiecePositionStruct(newPiece, positionManager.positions[index])});
 		}
 	}
 
