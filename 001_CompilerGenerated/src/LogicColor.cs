@@ -486,8 +486,9 @@ public class LogicColor : Logic {
     // Update the debug texture for the seen color
     public override void UpdatePerceptionTexture()
     {
-        // A new 1x1 texture is created every frame to hold the seen colour.
-        perceptionTexture = new Texture2D(1, 1, TextureFormat.ARGB32, false);
+        // A 1x1 texture is created once and reused to hold the seen colour.
+        if (!perceptionTexture)
+            perceptionTexture = new Texture2D(1, 1, TextureFormat.ARGB32, false);
         perceptionTexture.SetPixel(0, 0, GetSeenColor());
         perceptionTexture.Apply();
         if (windowLogicColor)
