@@ -68,8 +68,8 @@ public class LogicControl : MonoBehaviour
 		public virtual void  Awake (){
 			//build arrays to store whether we already activeted the logic scripts, the logics themselves and the data
 			lastLogicIndex = logicIndex;
-			// Awake remembers the inspector's startOption here and then clears startOption, so the
-			// first Update sees a change and starts the chosen mode.
+			// Awake remembers the inspector's startOption here, so the first Update sees no change
+			// and the auto-start starts the chosen mode.
 			lastStartOption = startOption;
 			gameQueueArray = GameQueueStringToArray(gameQueue);
 			// The three flag arrays must have the same length as logics; resizing logics after
@@ -78,7 +78,6 @@ public class LogicControl : MonoBehaviour
 			logicsReseted = new bool[logics.Length];
 			logicsDataLoaded = new bool[logics.Length];
 			
-			startOption = StartOption.None;
 			//try to auto-assign quiz window
 			if(!windowQuiz)
 				windowQuiz = (WindowQuiz) FindObjectOfType(typeof(WindowQuiz));
@@ -133,7 +132,7 @@ public class LogicControl : MonoBehaviour
 		/// component.
 		/// </summary>
 		public virtual void  SetLogicScript ( GameObject obj, Type type){
-			for(int i=0; i<logics.Length; i++) if((UnityEngine.Object)obj == (UnityEngine.Object)logics[i]){
+			for(int i=0; i<logics.Length; i++) if(logics[i] && obj == logics[i].gameObject){
 				logics[i] = (Logic)logics[i].GetComponent(type);
 				logicsLoaded[i] = true;
 				break;
@@ -141,8 +140,8 @@ public class LogicControl : MonoBehaviour
 		}
 		
 		/// <summary>
-		/// Returns false on the first logic that is not ready or was already reset, so once every
-		/// entry is flagged it keeps returning false; Update stops calling it after the first true.
+		/// Returns false on the first logic that is not yet reset and not ready; already reset
+		/// logics are skipped, so once every entry is flagged it returns true.
 		/// </summary>
 		public virtual bool  ResetLogicAtStart (){
 			
@@ -152,7 +151,7 @@ public class LogicControl : MonoBehaviour
 					logics[j].ResetLogicAtStart(); //reset logic
 					logicsReseted[j] = true;
 					
-				}else{
+				}else if(!logicsReseted[j]){
 					// Logics before this index stay flagged as reset, so the next call does not
 					// reset them again.
 					return false; //if at least one logic wasn't reseted, then we return false for wait until they get ready
@@ -373,10 +372,10 @@ public class LogicControl : MonoBehaviour
 			logics[index].DoEnterLogic(needReset);
 		}
 		public virtual void  DoEnterLogic ( bool needReset,  bool exitFromLast ){
-			DoEnterLogic(logicIndex, needReset, exitFromLast);
+			DoEnterLogic(Mathf.Clamp(logicIndex, 0, logics.Length-1), needReset, exitFromLast);
 		}
 		public virtual void  DoEnterLogic (){
-			DoEnterLogic(logicIndex, true, true);
+			DoEnterLogic(Mathf.Clamp(logicIndex, 0, logics.Length-1), true, true);
 		}
 		
 		public virtual void  DoExitLogic ( int index,  bool needReset ){
