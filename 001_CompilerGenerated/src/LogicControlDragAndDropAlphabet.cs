@@ -65,10 +65,9 @@ public class LogicControlDragAndDropAlphabet : LogicDragAndDrop
 		for (int i = 0; i < items.Length; i++)
 		if (items[i] != null)
 		{		
-			// The length is read once, so removing a position inside the loop can shift later
-			// positions past the checked range or skip one.
+			// Positions are walked from the end, so removing one only shifts positions already checked.
 			int length = items[i].GetOriginalPositionsLength();
-			for (int j = 0; j < length; j ++)
+			for (int j = length - 1; j >= 0; j --)
 			{
 				Vector3 position = items[i].GetOriginalPosition(j);
 				// it can happen that two items stays on the same original position
@@ -198,9 +197,9 @@ public class LogicControlDragAndDropAlphabet : LogicDragAndDrop
 		{
 			itemToAdd = Arrays.AddArrays(itemToAdd, new DragAndDropClick[]{randomItems[i]});
 			ind ++;
-			// Cubes fill one bound until its share is reached; leftover cubes after the last full
-			// bound are never added, and a zero share still takes one cube before moving on.
-			if (ind >= itemsCount[indSize])
+			// Cubes fill one bound until its share is reached; the last bound takes all remaining
+			// cubes, and a zero share still takes one cube before moving on.
+			if ((indSize < itemsCount.Length - 1) && (ind >= itemsCount[indSize]))
 			{
 				settings.bounds[indSize].AddItems(itemToAdd);
 				itemToAdd = new DragAndDropClick[0];
@@ -208,6 +207,7 @@ public class LogicControlDragAndDropAlphabet : LogicDragAndDrop
 				ind = 0;
 			}
 		}
+		if ((itemToAdd.Length > 0) && (indSize < settings.bounds.Length)) settings.bounds[indSize].AddItems(itemToAdd);
 		for (int i = 0; i < randomItems.Length; i ++) if (randomItems[i] != null)
 		{
 			randomItems[i].SetOcclusion(true);
