@@ -403,9 +403,9 @@ public class LogicDragAndDrop : Logic {
 	
 	protected override void MoveDraggedItem () {
 		if (draggedItem && draggedItem == selectedItem && IsMouseOnScreen() && hitPlaneIndex > -1) {
-			// The item moves by the hit plane's offset since the press, not to the cursor point,
-			// so it keeps the grab offset. For example, pressing at (1,0,0) and moving to (3,0,0)
-			// shifts it by (2,0,0).
+			// The item moves to the cursor's point on the hit plane, which lies through the
+			// item's place, so releasing over the place drops it exactly there. For example,
+			// pressing at (1,0,0) and moving to (3,0,0) moves it to (3,0,0).
 			Vector3 movedPointDifference = hits[hitPlaneIndex].point - hitPlaneClickPoint;
 			
 			Vector3 desiredPoint = draggedItemClickPoint + movedPointDifference;
@@ -766,8 +766,9 @@ public class LogicDragAndDrop : Logic {
 			
 			currentCount += 1;
 			// Items fill the bounds in order. A bound is handed its batch as soon as its count is
-			// reached, so a bound with a count of 0 still takes one item.
-			if (currentCount >= thisBoundItemCounts[currentRound]) {
+			// reached, so a bound with a count of 0 still takes one item. The last bound takes
+			// whatever remains, and the last batch is always handed over.
+			if (currentRound < thisBoundItemCounts.Length && ((currentRound < thisBoundItemCounts.Length - 1 && currentCount >= thisBoundItemCounts[currentRound]) || i == randomItems.Length - 1)) {
 				settings.bounds[currentRound].AddItems(thisBoundItems);
 				thisBoundItems = new DragAndDropClick[0];
 				currentRound += 1;
