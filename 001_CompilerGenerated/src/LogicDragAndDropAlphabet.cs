@@ -65,6 +65,8 @@ public class LogicDragAndDropAlphabet : Logic
 
 	private int debugIndex;
 	
+	private GameDataAlphabet questionsGameData;
+	
 	public override void Start()
 	{}
 	
@@ -161,6 +163,8 @@ public class LogicDragAndDropAlphabet : Logic
 			DestroyElements();
 			
 			GetQuestions();
+			if (randomQuestionWords.Length == 0)
+				return;
 			StartCoroutine(DoSwitchCamera(puzzleFeladatGameCamera.gameObject.name, 0f));
 			logicControlDragAndDrop.DoEnterLogic(false);
 			SetImageName();
@@ -264,10 +268,11 @@ public class LogicDragAndDropAlphabet : Logic
 		// The pools are rebuilt only when empty, when the game data has changed, or when fewer
 		// than 10 words remain outside test mode; otherwise the shrinking pools from earlier
 		// quizzes are reused.
-		if(availableWords == null || availableWords.Length == 0 || gameData != gameDataManager.GetCurrentGameData() || 
+		if(availableWords == null || availableWords.Length == 0 || questionsGameData != gameDataManager.GetCurrentGameData() || 
 			(!testMode && availableWords.Length < 10) || (testMode && availableWords.Length == 0))
 		{
 			gameData = gameDataManager.GetCurrentGameData();
+			questionsGameData = gameData;
 			availableWords = new GameDataAlphabetWordClass[0];
 			availableWordIndexes = new int[0];
 			for(int i = 0; i < gameData.restriction.words.Length; i++)
