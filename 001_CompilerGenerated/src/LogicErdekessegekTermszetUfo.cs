@@ -112,9 +112,9 @@ public class LogicErdekessegekTermszetUfo : LogicQuiz
 			ufoAnim.transform.rotation = Quaternion.Lerp(ufoAnim.transform.rotation, ufoAnimTargetRotation, Time.deltaTime * rotationSpeed);
 			float angle = Quaternion.Angle(ufoAnim.transform.rotation, ufoAnimTargetRotation);
 			// The Lerp approaches the target but never quite reaches it, so once within 0.1° the
-			// rotation snaps and fires the beam. An angle of exactly 0 does not fire again, so the
-			// beam plays once per target.
-			if (angle < 0.1f && angle > 0)
+			// rotation snaps and fires the beam. It fires only while the clip is still parked at
+			// zero speed, so the beam plays once per target.
+			if (angle < 0.1f && ufoAnim[ufoAnim.clip.name].speed == 0f)
 			{
 				ufoAnim.transform.rotation = ufoAnimTargetRotation;
 				ufoAnim[ufoAnim.clip.name].time = 0f;
