@@ -239,6 +239,7 @@ public class LogicKockaKifestese : LogicQuiz {
 					
 				// Reads valasz1, valasz2 and so on, stopping at the first missing number, so
 				// numbering must have no gaps.
+				int addedCount = 0;
 				for (i = 1; i < 100; i++)  {
 					string attributeName = "valasz"+i;
 					if (currentNode.HasAttribute(attributeName))  {
@@ -247,7 +248,8 @@ public class LogicKockaKifestese : LogicQuiz {
 							bool right = IsIntInArray(i, rightAnswersInt);
 							windowQuiz.AddAnswer(text);
 							if (right)
-								windowQuiz.SetCorrectAnswer(i-1);
+								windowQuiz.SetCorrectAnswer(addedCount);
+							addedCount++;
 						}
 					}  else  {
 						break;
