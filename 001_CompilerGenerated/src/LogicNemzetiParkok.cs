@@ -273,8 +273,8 @@ public class LogicNemzetiParkok : LogicQuiz
             SwitchContent(type == LogicNemzetiParkokGameType.Info);
             hideAndShow = false;
          }
-         // Unlike line 232 this has no null check on windowInfo.
-         if (windowInfo.enabled != true)  {
+         // Like the check above, this skips a missing windowInfo.
+         if (windowInfo!=null && windowInfo.enabled != true)  {
             windowInfo.UpdateImages();
          }
       }
@@ -367,7 +367,7 @@ public class LogicNemzetiParkok : LogicQuiz
 
    public override  void GetInfo()  {
       if (type == LogicNemzetiParkokGameType.Game)  {
-         int toCheck = 0;
+         int toCheck = (int)UnityEngine.Random.Range((int)(0), clicks.Length);
          int tryWhile = 100;
          {
             // Redraws while the id was used, up to 100 tries; after that the last draw is kept
