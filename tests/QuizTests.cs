@@ -174,6 +174,19 @@ public class QuizTests
 	}
 
 	[Fact]
+	public void QuizMarksTheRightAnswerAfterABlankOne()
+	{
+		LogicScene scene = new LogicScene("<quiz kerdes=\"Q\"><item kerdes=\"1\" valasz1=\"\" valasz2=\"R\" valasz3=\"w\" nolang_helyes=\"2\"/></quiz>");
+		WindowQuiz window;
+		BuildQuiz(scene, "0", out window);
+		scene.control.DoStartQueue();
+		LogicScene.Frames(2);
+		Answer(window, true);
+		Assert.Equal(1f, scene.control.scores.scoreRight);
+		Assert.Empty(scene.Errors());
+	}
+
+	[Fact]
 	public void QuizAsksRatesAndEvaluates()
 	{
 		LogicScene scene = new LogicScene(QuizXml);

@@ -158,6 +158,7 @@ public class LogicQuiz : Logic
 				var rightAnswers = currentNode.attributes["nolang_helyes"].Split(','); //"1,2,3" or "1"
 				var rightAnswersInt = new int[rightAnswers.Length];
 				for (i = 0; i < rightAnswers.Length; i++) rightAnswersInt[i] = System.Int32.Parse(rightAnswers[i]);
+				var added = 0;
 				
 				// Answers must be numbered from 1 without gaps; the first missing "valasz"
 				// attribute ends the list.
@@ -171,10 +172,10 @@ public class LogicQuiz : Logic
 						{
 							var right = this.IsIntInArray(i, rightAnswersInt);
 							windowQuiz.AddAnswer(text);
-							// Correct answers are marked by 1-based attribute number minus one, so
-							// an empty answer that is skipped shifts later answers out of line
-							// with their marks.
-							if (right) windowQuiz.SetCorrectAnswer(i - 1);
+							// Correct answers are marked by their position among the answers
+							// actually added, so skipped empty answers do not shift the marks.
+							if (right) windowQuiz.SetCorrectAnswer(added);
+							added++;
 						}
 					}
 					else
