@@ -118,6 +118,7 @@ public class LogicQuizCameraMatch : LogicQuiz
             }
             // Answers run valasz1 upward; the first missing number ends the list, so a gap drops
             // every later answer.
+            int added = 0;
             for (i = 1; i <= 99; ++i) {
                string attributeName = RuntimeServices.op_Addition("valasz", i);
                if (currentNode.HasAttribute(attributeName))
@@ -128,10 +129,11 @@ public class LogicQuizCameraMatch : LogicQuiz
                      bool bRight = IsIntInArray(i, rightAnswers);
                      windowQuiz.AddAnswer(text);
                      if (bRight)  {
-                        // Uses i-1, not the count added, so a skipped blank answer marks the wrong
-                        // slot for later correct answers.
-                        windowQuiz.SetCorrectAnswer(i - 1);
+                        // Uses the count added, so a skipped blank answer does not shift the slot
+                        // of later correct answers.
+                        windowQuiz.SetCorrectAnswer(added);
                      }
+                     ++added;
                   }
                } else {
                   break;
