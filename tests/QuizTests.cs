@@ -265,6 +265,7 @@ public class QuizTests
 			data[i].@object = boxes[i];
 			data[i].click = boxes[i].GetComponent<Collider>();
 		}
+		GameObject scenery = LogicScene.Box("scenery", new Vector3(0, -2.5f, 0));
 		GameObject quizObject = scene.Child("clickQuiz");
 		LogicQuizClick quiz = quizObject.AddComponent<LogicQuizClick>();
 		quiz.windowQuiz = window;
@@ -278,6 +279,11 @@ public class QuizTests
 		Assert.Matches("^Click [AB]$", question);
 		bool askedA = question.EndsWith("A");
 		Assert.Equal(askedA, boxes[3].GetComponent<Renderer>().enabled);
+
+		// A click on scenery that is no click entry grades nothing and leaves the question open.
+		scene.ClickAt(scenery.transform.position);
+		Assert.Equal(0f, control.scores.scoreWrong);
+		Assert.Equal(question, window.GetRawQuestion().Trim());
 
 		// A click on a wrong box: counted wrong, the right box flashes in rightColor, the clicked one in
 		// wrongColor, the colliders go off and the question names the right box.

@@ -330,9 +330,11 @@ public class LogicQuizClick : LogicQuiz
                         if (((Array)rightClickObjects).Length == 1 && rightClickObjects[0].queue)
                         {
                             // The sequence is graded against the nearest hit only. If that
-                            // collider is not a click entry the index is -1, and indexing
-                            // clickObjects with it would throw.
+                            // collider is not a click entry the index is -1, and the click is
+                            // ignored.
                             clickedObjectIndex = GetClickObjectIndexByCollider(hits[minDistanceIndex].collider);
+                            if (clickedObjectIndex > -1)
+                            {
                             clickedObject = clickObjects[clickedObjectIndex];
                             queueClickObject = rightClickObjects[0];
                             queueIndex = 0;
@@ -402,6 +404,7 @@ public class LogicQuizClick : LogicQuiz
                                 questionIndexes = ((int[])(RuntimeServices.AddArrays(typeof(int), (Array)questionIndexes, (Array)(new int[]{i + 1}))));
                             }
                             windowQuiz.SetQuestion(((verticalSpace) ? "\n" : string.Empty) + GetQuestion(allNodes, currentNode, true, questionIndexes) + ((verticalSpace) ? "\n" : string.Empty));
+                            }
                         }
                         else
                         {
@@ -442,8 +445,11 @@ public class LogicQuizClick : LogicQuiz
                                     StartCoroutine_Auto(DoSwitchCamera(rightClickObjects[0].camera.name, cameraSwitchDelay));
                                 }
                             }
-                            windowQuiz.SetQuestion(((verticalSpace) ? "\n" : string.Empty) + GetQuestion(allNodes, currentNode, true) + ((verticalSpace) ? "\n" : string.Empty));
-                            SetCollidersEnabled(false);
+                            if (doRight || doWrong)
+                            {
+                                windowQuiz.SetQuestion(((verticalSpace) ? "\n" : string.Empty) + GetQuestion(allNodes, currentNode, true) + ((verticalSpace) ? "\n" : string.Empty));
+                                SetCollidersEnabled(false);
+                            }
                         }
                     }
                 }
@@ -726,6 +732,10 @@ public class LogicQuizClick : LogicQuiz
                 // every later click only refreshes the question text.
                 LogicQuizClickObjectData queueClickObject = new LogicQuizClickObjectData();
                 queueClickObject.queue = true;
+                for (int i = 0; i < ((Array)clickObjects).Length; ++i)
+                {
+                    clickObjects[i].hidden = false;
+                }
                 for (int i = 1; i < 100; ++i)
                 {
                     if (currentNode.HasAttribute(clickAttributeName + i))
