@@ -165,7 +165,7 @@ public class LogicQuizClickIdozonak : LogicQuizClick {
 						// the list stays empty.
 						queueClickObject.queueIndexes = AddArrays(queueClickObject.queueIndexes, new LogicQuizClickObjectQueueIndexData[1]{ new LogicQuizClickObjectQueueIndexData() } );
 						for(int indexObject = 0; indexObject < clickObjects.Length; indexObject++){
-							if( clickObjects[indexObject].click && IsStringInArray(clickObjects[indexObject].click.name, queuedClickNameFields) ){
+							if( clickObjects[indexObject] != null && clickObjects[indexObject].click && IsStringInArray(clickObjects[indexObject].click.name, queuedClickNameFields) ){
 								queueClickObject.queueIndexes[ queueClickObject.queueIndexes.Length - 1 ].list = AddArrays(queueClickObject.queueIndexes[ queueClickObject.queueIndexes.Length - 1 ].list, new int[1]{ indexObject } );
 							}
 						}
