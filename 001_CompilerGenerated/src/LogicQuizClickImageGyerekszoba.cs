@@ -254,6 +254,7 @@ public class LogicQuizClickImageGyerekszoba : LogicQuiz
                                     if (((Array)queue.queueIndexes[i].list).Length > 0)
                                     {
                                         queueStep = i;
+                                        this.currentIndex = queue.queueIndexes[queueStep].list[0];
                                         LogicQuizClickObjectDataGyerekszoba[] stepObjects = new LogicQuizClickObjectDataGyerekszoba[0];
                                         for (j = 0; (j < ((Array)queue.queueIndexes[queueStep].list).Length); j = j + 1)
                                         {
