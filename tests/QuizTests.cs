@@ -422,4 +422,42 @@ public class QuizTests
 		Assert.Equal(0f, control.scores.scoreRight);
 		Assert.Empty(scene.Errors());
 	}
+
+	private const string PrefixClickXml =
+		"<click kerdes=\"Click \">" +
+		"<item kerdes=\"A or B\" nolang_click=\"A;B\"/>" +
+		"</click>";
+
+	/// <summary>
+	/// The bicycle-safety click quiz, in a scene without a fade handler: every right object named in the question
+	/// takes the click prefix, so a click on the second one counts right.
+	/// </summary>
+	[Fact]
+	public void PrefixedClickQuizAcceptsEveryRightObject()
+	{
+		LogicScene scene = new LogicScene(PrefixClickXml);
+		WindowQuiz window = scene.Child("windowQuiz").AddComponent<WindowQuiz>();
+		GameObject[] boxes = new GameObject[3];
+		LogicQuizClickObjectData[] data = new LogicQuizClickObjectData[3];
+		for (int i = 0; i < 3; i++)
+		{
+			boxes[i] = LogicScene.Box("p_" + (char)('A' + i), new Vector3(i * 3 - 3, 0, 0));
+			data[i] = new LogicQuizClickObjectData();
+			data[i].@object = boxes[i];
+			data[i].click = boxes[i].GetComponent<Collider>();
+		}
+		LogicQuizClickKerekparbiztonsag quiz = scene.Child("clickQuiz").AddComponent<LogicQuizClickKerekparbiztonsag>();
+		quiz.windowQuiz = window;
+		quiz.clickObjects = data;
+		quiz.clickPrefix = "p_";
+		quiz.gameType = LogicQuizClickKerekparbiztonsagGameType.ClickQuiz;
+		LogicControl control = scene.AddControl("0", quiz);
+		scene.Load();
+		control.DoStartLogicByIndex(0);
+		LogicScene.Frames(2);
+		scene.ClickAt(boxes[1].transform.position);
+		Assert.Equal(1f, control.scores.scoreRight);
+		Assert.Equal(0f, control.scores.scoreWrong);
+		Assert.Empty(scene.Errors());
+	}
 }

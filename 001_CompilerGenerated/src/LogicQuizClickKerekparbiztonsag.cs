@@ -38,7 +38,10 @@ public class LogicQuizClickKerekparbiztonsag : LogicQuizClick
             SetInfoObjectVisibility(true);
         }
         // Refreshed after the visibility changes above so fading uses the current renderer states.
-        objectFadeHandler.UpdateFadeObjects();
+        if (objectFadeHandler)
+        {
+            objectFadeHandler.UpdateFadeObjects();
+        }
     }
 
     public override void SetInfoObjectVisibility(bool _enabled)
@@ -86,8 +89,7 @@ public class LogicQuizClickKerekparbiztonsag : LogicQuizClick
 
         base.Awake();
 
-        // Can be null if the scene has none. ShowInfoObject checks for that, but DoEnterLogic does
-        // not.
+        // Can be null if the scene has none. ShowInfoObject and DoEnterLogic check for that.
         objectFadeHandler = (ObjectFadeHandler)FindObjectOfType(typeof(ObjectFadeHandler));
     }
 
@@ -463,15 +465,14 @@ public class LogicQuizClickKerekparbiztonsag : LogicQuizClick
                 rightClickObjects = new LogicQuizClickObjectData[] {};
                 if (currentNode.HasAttribute(clickAttributeName))
                 {
-                    clickName = clickPrefix + currentNode.attributes[clickAttributeName];
+                    clickName = currentNode.attributes[clickAttributeName];
                     Debug.Log(clickName);
                     // Only the first character of clickAttributeNameDelimiter is used to split.
-                    // clickPrefix is added to the whole attribute string, so only the first field
-                    // carries it.
+                    // clickPrefix is added to each field when the fields are compared.
                     string[] clickNameFields = clickName.Split(clickAttributeNameDelimiter[0]);
                     for (i = 0; i < clickObjects.Length; i++)
                     {
-                        if (clickObjects[i] != null && clickObjects[i].click && IsStringInArray(clickObjects[i].click.name, clickNameFields))
+                        if (clickObjects[i] != null && clickObjects[i].click && IsStringInArray(clickObjects[i].click.name, clickNameFields, clickPrefix))
                         {
                             rightClickObjects = rightClickObjects.Concat(new LogicQuizClickObjectData[] {clickObjects[i]}).ToArray();
                         }
