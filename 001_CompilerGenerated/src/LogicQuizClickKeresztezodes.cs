@@ -75,7 +75,7 @@ public class LogicQuizClickKeresztezodes : LogicQuizClick {
 			// With no right click objects this loop body never runs, so sound ranges keep their
 			// previous values.
 			for (var b = 0; b < rightClickObjects.Length; b++) {
-				if (rightClickObjects[b].click.name == sounds[a].name) {
+				if (rightClickObjects[b].click && rightClickObjects[b].click.name == sounds[a].name) {
 					sounds[a].maxDistance = 200.0f;
 					
 					break;
