@@ -116,7 +116,7 @@ public class LogicQuizClickMennyiAzIdo : LogicQuizClick {
 			if (currentNode.HasAttribute(clickAttributeName)) {
 				string clickedObjectNames = currentNode.attributes[clickAttributeName];
 				string[] clickedSplit = clickedObjectNames.Split(new char[] { clickAttributeNameDelimiter[0] });
-				int ci = -1;
+				bool[] matched = new bool[clocks.Length];
 				for (i = 0; i < clocks.Length; i++) {
 					// Each clock randomly shows either its parent mesh or its alternative mesh,
 					// and only the visible one's click object stays rendered.
@@ -142,9 +142,9 @@ public class LogicQuizClickMennyiAzIdo : LogicQuizClick {
 					}
 					for (z = 0; z < clocks[i].children.Length; z++) {
 						if (IsStringInArray(clocks[i].children[z].name, clickedSplit)) {
-							// Only the last clock holding a matching hand is remembered, so with
-							// several matches just that one skips the random hands below.
-							ci = i;
+							// Every clock holding a matching hand is remembered, so each of them
+							// skips the random hands below.
+							matched[i] = true;
 							GameObject activeParent = !clocks[i].useAltMesh ? clocks[i].parent : clocks[i].altMesh;
 							for (j = 0; j < clickObjects.Length; j++) {
 								if (clickObjects[j].@object == activeParent)
@@ -157,7 +157,7 @@ public class LogicQuizClickMennyiAzIdo : LogicQuizClick {
 					}
 				}
 				for (i = 0; i < clocks.Length; i++) {
-					if (i != ci) {
+					if (!matched[i]) {
 						// Clocks without the asked time get one random hand shown so they still
 						// look like valid clock faces; this may coincide with the asked time.
 						clocks[i].children[UnityEngine.Random.Range(0, clocks[i].children.Length)].GetComponent<Renderer>().enabled = true;
