@@ -70,14 +70,14 @@ public class LogicQuizClickNapNapiJarasa : LogicQuizClick
 			rightClickObjects[0].click.gameObject.SetActive(true);
 			rightClickObjects[0].click.transform.position = positions[0].position;
 		}
-		// Wrong objects start from index 1, so allWrongObjects[0] is never shown; with 4 positions
-		// and 1 right object, indexes 1 to 3 are used, so allWrongObjects needs at least 4
-		// entries.
+		// Wrong objects fill positions from index 1, taking allWrongObjects from index 0; with 4
+		// positions and 1 right object, positions 1 to 3 are used, so allWrongObjects needs at
+		// least 3 entries.
 		i = 1;
 		while (i <= Extensions.get_length(positions) - Extensions.get_length(rightClickObjects))
 		{
-			allWrongObjects[i].click.gameObject.SetActive(true);
-			allWrongObjects[i].click.transform.position = positions[i].position;
+			allWrongObjects[i - 1].click.gameObject.SetActive(true);
+			allWrongObjects[i - 1].click.transform.position = positions[i].position;
 			i++;
 		}
 	}
