@@ -311,7 +311,7 @@ public class LogicQuizClickOrszagJelkepek : LogicQuizClick
 				{
 					if (type == LogicQuizClickOrszagJelkepekGameType.Info)
 					{
-						if (hitIndex > -1) infoId = GetInfoId(currentNode);
+						if (hitIndex > -1) infoId = GetInfoId(hits[hitIndex].collider);
 						else infoId = -1;
 						
 						SwitchContent();
