@@ -349,7 +349,7 @@ public partial class LogicQuizCube : LogicQuiz
                 }
                 // For static cubes, a hit on a table cube only blocks the face if that cube is in
                 // the show list.
-                if (!isHit || (hit.collider != null && !this.IsStringInArray(hit.collider.name, this.cubeNamesToShow) && !this.IsGameObjectInArray(hit.collider.gameObject, this.staticCubes)))
+                if (!isHit || (hit.collider != null && !this.IsStringInArray(hit.collider.name, this.cubeNamesToShow) && !this.IsGameObjectInArray(hit.collider.gameObject, this.extraCubes) && !this.IsGameObjectInArray(hit.collider.gameObject, this.staticCubes)))
                 {
                     staticSides++;
                     if (this.debug)
