@@ -22,8 +22,8 @@ public class LogicQuizIroasztal : LogicQuizClick {
 		// gather the wrong objects beforehand
 		for (var i = 0 ; i < clickObjects.Length; i++) {
 			// An object counts as wrong when its name does not contain the right object's name;
-			// with rightClickName still null, IndexOf throws.
-			if(clickObjects[i].click.name.IndexOf(rightClickName) < 0){
+			// without a right object name, every object counts as wrong.
+			if(rightClickName == null || clickObjects[i].click.name.IndexOf(rightClickName) < 0){
 				allWrongObjects = allWrongObjects.Concat(new LogicQuizClickObjectData[]{clickObjects[i]}).ToArray();
 			}
 		}
@@ -40,7 +40,7 @@ public class LogicQuizIroasztal : LogicQuizClick {
 		}
 	
 		// ones with right click show
-		if(rightClickObjects.Length > 0) {
+		if(rightClickObjects.Length > 0 && rightClickObjects[0].click != null) {
 			rightClickObjects[0].click.gameObject.SetActive(true);	
 
 			// and show correct positions, correct rotations
@@ -202,6 +202,7 @@ public class LogicQuizIroasztal : LogicQuizClick {
 			SetCurrentImage(imageName);
 			
 			rightClickObjects = new LogicQuizClickObjectData[]{};
+			rightClickName = null;
 			
 			// if normal case
 			if(currentNode.HasAttribute(clickAttributeName)){
