@@ -82,6 +82,7 @@ public class LogicQuizKeresztezodes : LogicQuiz {
                 // Options are read as valasz1, valasz2, ... and stop at the first missing number,
                 // so a gap hides every later option. Blank options are skipped but still count
                 // toward the numbering.
+                int answerIndex = 0;
                 for (int i=1;i<=99;i++) {
                     string attributeName = "valasz" + i;
                     if (currentNode.HasAttribute(attributeName)) {
@@ -89,9 +90,9 @@ public class LogicQuizKeresztezodes : LogicQuiz {
                         if (!string.IsNullOrEmpty(attribute) && attribute.Trim() != string.Empty) {
                             bool right = IsIntInArray(i, rightAnswersInt);
                             windowQuiz.AddAnswer(attribute);
-                            // i - 1 assumes no earlier option was skipped as blank; otherwise the
-                            // window's index and the option number differ.
-                            if (right) windowQuiz.SetCorrectAnswer(i - 1);
+                            // The window's index counts only the options actually added.
+                            if (right) windowQuiz.SetCorrectAnswer(answerIndex);
+                            answerIndex++;
                         }
                     }
                     else {
