@@ -105,6 +105,7 @@ public class LogicQuizKockaElei : LogicQuiz {
 
                 for (int i = 0; i < rightAnswers.Length; i++) rightAnswersInt[i] = int.Parse(rightAnswers[i]);
 
+                int answerIndex = 0;
                 for (int i = 1; i <= 99; i++) {
                     // Option attributes here carry the "nolang_" prefix, unlike the other quiz
                     // step.
@@ -114,7 +115,8 @@ public class LogicQuizKockaElei : LogicQuiz {
                         if (!string.IsNullOrEmpty(attribute) && attribute.Trim() != string.Empty) {
                             bool right = IsIntInArray(i, rightAnswersInt);
                             windowQuiz.AddAnswer(attribute);
-                            if (right) windowQuiz.SetCorrectAnswer(i - 1);
+                            if (right) windowQuiz.SetCorrectAnswer(answerIndex);
+                            answerIndex++;
                         }
                     }
                     else {
