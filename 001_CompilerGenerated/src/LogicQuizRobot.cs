@@ -211,7 +211,7 @@ public class LogicQuizRobot : LogicQuiz
     /// </summary>
     public override void ResetAnim(Animation anim, float time)
     {
-        if (anim)
+        if (anim && anim.clip)
         {
             anim.Play();
             anim[anim.clip.name].time = time;
@@ -227,7 +227,7 @@ public class LogicQuizRobot : LogicQuiz
     /// </summary>
     public override void StartAnim(Animation anim, float time)
     {
-        if (anim)
+        if (anim && anim.clip)
         {
             anim.Play();
             anim[anim.clip.name].time = time;
@@ -304,6 +304,7 @@ public class LogicQuizRobot : LogicQuiz
                 }
                 // Answers are read as valasz1, valasz2 and so on up to valasz99, stopping at the
                 // first missing number. Blank answers are skipped but still use up their number.
+                int answerCount = 0;
                 for (i = (int)1; i <= 99; i++)
                 {
                     string attributeName = RuntimeServices.op_Addition("valasz", i);
@@ -315,7 +316,8 @@ public class LogicQuizRobot : LogicQuiz
                             bool right = IsIntInArray(i, rightAnswersInt);
                             windowQuiz.AddAnswer(valasz);
                             if (right)
-                                windowQuiz.SetCorrectAnswer(i - 1);
+                                windowQuiz.SetCorrectAnswer(answerCount);
+                            answerCount++;
                         }
                     }
                     else
