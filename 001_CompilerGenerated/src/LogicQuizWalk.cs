@@ -267,6 +267,7 @@ public class LogicQuizWalk : LogicQuiz
 		mainCamera.transform.parent = characterController.transform;
 		mainCamera.transform.localPosition = Vector3.zero;
 		moveStruct.ResetData();
+		flying = false;
 	}
 
 	public override void InitGameItems ()
