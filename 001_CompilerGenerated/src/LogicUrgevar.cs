@@ -134,6 +134,7 @@ public class LogicUrgevar : Logic  {
 				critters[i].stayBeginTime = Time.time;
 				critters[i].catched = false;
 				critters[i].startAnim = false;
+				critters[i].stopAnim = false;
 				critters[i].animationUp = true;
 				crittersCurrentCycle[i] = 0;
 
@@ -310,10 +311,10 @@ public class LogicUrgevar : Logic  {
 		stayTimeMaxLerp = Mathf.Lerp(stayTimeMaxLerp, settings.difficulty[crntDifficulty].stayTimeMax, Time.deltaTime * settings.difficultySettingsLerpSpeed);
 		waitTimeMinLerp = Mathf.Lerp(waitTimeMinLerp, settings.difficulty[crntDifficulty].waitTimeMin, Time.deltaTime * settings.difficultySettingsLerpSpeed);
 		waitTimeMaxLerp = Mathf.Lerp(waitTimeMaxLerp, settings.difficulty[crntDifficulty].waitTimeMax, Time.deltaTime * settings.difficultySettingsLerpSpeed);
-		// Casting to int drops the fraction each frame, so a rising cycle count can stop short of
-		// its target, while a falling one still reaches it.
-		stayCycleMinLerp = (int)Mathf.Lerp(stayCycleMinLerp, settings.difficulty[crntDifficulty].stayCycleMin, Time.deltaTime * settings.difficultySettingsLerpSpeed);
-		stayCycleMaxLerp = (int)Mathf.Lerp(stayCycleMaxLerp, settings.difficulty[crntDifficulty].stayCycleMax, Time.deltaTime * settings.difficultySettingsLerpSpeed);
+		// Cycle counts are whole numbers, so a rising count rounds up and a falling one rounds
+		// down, which lets both reach their target.
+		stayCycleMinLerp = LerpCycle(stayCycleMinLerp, settings.difficulty[crntDifficulty].stayCycleMin, Time.deltaTime * settings.difficultySettingsLerpSpeed);
+		stayCycleMaxLerp = LerpCycle(stayCycleMaxLerp, settings.difficulty[crntDifficulty].stayCycleMax, Time.deltaTime * settings.difficultySettingsLerpSpeed);
 		moveSpeedUpMinLerp = Mathf.Lerp(moveSpeedUpMinLerp, settings.difficulty[crntDifficulty].moveSpeedUpMin, Time.deltaTime * settings.difficultySettingsLerpSpeed);
 		moveSpeedUpMaxLerp = Mathf.Lerp(moveSpeedUpMaxLerp, settings.difficulty[crntDifficulty].moveSpeedUpMax, Time.deltaTime * settings.difficultySettingsLerpSpeed);
 		moveSpeedIdleMinLerp = Mathf.Lerp(moveSpeedIdleMinLerp, settings.difficulty[crntDifficulty].moveSpeedIdleMin, Time.deltaTime * settings.difficultySettingsLerpSpeed);
@@ -459,6 +460,11 @@ public class LogicUrgevar : Logic  {
 		}
 	}
 
+
+	private int LerpCycle (int from, int to, float t) {
+		float v = Mathf.Lerp(from, to, t);
+		return to > from ? Mathf.CeilToInt(v) : (int)v;
+	}
 
 	public override void Main () {
 	}
