@@ -157,6 +157,9 @@ public class MainMenuKifesto : MonoBehaviour{
 					logic.sheets[i].GetRenderCamera().fieldOfView = currentFieldOfView;
 				}
 
+				if(logic.sheets[i].GetRenderCamera() == null)
+					continue;
+
 				// View height at the near plane is 2·tan(fov/2)·near. For 35° and near 0.3, that
 				// is 2·0.3153·0.3 ≈ 0.189.
 				viewHeight = 2f * Mathf.Tan(defaultFieldOfView * 0.5f * Mathf.PI / 180f) * logic.sheets[i].GetRenderCamera().nearClipPlane;
@@ -212,9 +215,9 @@ public class MainMenuKifesto : MonoBehaviour{
 			// A texture is rebuilt when the menu is shown, when it is missing, or when the screen
 			// size changes. The old RenderTexture is released first.
 			for(i = 0; i < logic.sheets.Length; i++)
-				if(refreshScale ||
+				if(logic.sheets[i].GetRenderCamera() != null && (refreshScale ||
 				  logic.sheets[i].GetTexture() == null ||
-				  logic.sheets[i].GetTexture().width != imageWidth || logic.sheets[i].GetTexture().height != imageHeight){
+				  logic.sheets[i].GetTexture().width != imageWidth || logic.sheets[i].GetTexture().height != imageHeight)){
 					logic.sheets[i].GetRenderCamera().enabled = true;
 					
 					//release previous texture
