@@ -148,6 +148,7 @@ public override void Update()
 		// In edit mode it always runs so the inspector preview follows the rail.
 		if(railTarget &&
 			!IsFlying() &&
+			k.cameraManager.GetCurrentCamera() &&
 			k.cameraManager.GetCurrentCamera().gameObject == gameObject)
 			UpdateTransform();
 	}
