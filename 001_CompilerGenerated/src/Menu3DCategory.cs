@@ -202,7 +202,7 @@ public class Menu3DCategory : Menu3DElement {
 			manager = (Menu3DManager) GameObject.FindObjectOfType(typeof(Menu3DManager));
 		// A scene in a secondary segment is removed from both its parent's and its own main
 		// segment so it appears only between them. GetCategoryNeighbourSegmentParent returns null
-		// for a category with no main segment, which would throw here.
+		// for a category with no main segment, which is skipped here.
 		for(i = 0; i < categoryNeighbourSegments.Length; i++) {
 			if(categoryNeighbourSegments[i].segmentedCategoryNeighbourDataParent != null) {
 				Menu3DCategoryNeighbourSegment parentCategoryNeighbourSegment;
@@ -218,12 +218,13 @@ public class Menu3DCategory : Menu3DElement {
 				Menu3DCategoryNeighbourSegment selfCategoryNeighbourSegment;
 				selfCategoryNeighbourSegment = GetCategoryNeighbourSegmentParent(categoryNeighbourSegments[i].segmentedCategoryNeighbourData.category);
 				leftoverScenes = new Menu3DScene[0];
-				for(j = 0; j < selfCategoryNeighbourSegment.scenes.Length; j++) {
+				for(j = 0; selfCategoryNeighbourSegment != null && j < selfCategoryNeighbourSegment.scenes.Length; j++) {
 					if(!manager.IsSceneInArray(selfCategoryNeighbourSegment.scenes[j], categoryNeighbourSegments[i].scenes)) {
 						leftoverScenes = (Menu3DScene[]) ArrayUtility.AddInArray(leftoverScenes, selfCategoryNeighbourSegment.scenes[j]);
 					}
 				}
-				selfCategoryNeighbourSegment.scenes = leftoverScenes;
+				if(selfCategoryNeighbourSegment != null)
+					selfCategoryNeighbourSegment.scenes = leftoverScenes;
 				
 			}
 		}
@@ -262,7 +263,8 @@ public class Menu3DCategory : Menu3DElement {
 		}
 		
 		// Leftovers spread evenly over the gaps, at least one per gap: 7 leftovers over 3 gaps
-		// gives 3, 3, 1. With no gaps the division gives infinity and leftovers are lost.
+		// gives 3, 3, 1. With no gaps the division gives infinity and leftovers go into one
+		// segment at the end.
 		int segmentSize = Mathf.FloorToInt(Mathf.Max(Mathf.Ceil((leftoverScenes.Length) / (float) insertOtherSceneIndexes.Length), 1));
 		Menu3DCategoryNeighbourSegment[] tmpCategoryNeighbourSegments = new Menu3DCategoryNeighbourSegment[0];
 		int tmpLeftoverSceneIndex = 0;
@@ -286,6 +288,12 @@ public class Menu3DCategory : Menu3DElement {
 				
 			}
 
+		}
+		if(tmpLeftoverSceneIndex < leftoverScenes.Length) {
+			Menu3DCategoryNeighbourSegment restCategoryNeighbourSegment = new Menu3DCategoryNeighbourSegment();
+			for(; tmpLeftoverSceneIndex < leftoverScenes.Length; tmpLeftoverSceneIndex++)
+				restCategoryNeighbourSegment.scenes = (Menu3DScene[]) ArrayUtility.AddInArray(restCategoryNeighbourSegment.scenes, leftoverScenes[tmpLeftoverSceneIndex]);
+			tmpCategoryNeighbourSegments = (Menu3DCategoryNeighbourSegment[]) ArrayUtility.AddInArray(tmpCategoryNeighbourSegments, restCategoryNeighbourSegment);
 		}
 		categoryNeighbourSegments = tmpCategoryNeighbourSegments;
 		// Runs after insertion so a scene in several segments keeps only its first place in ring
