@@ -61,12 +61,10 @@ public class Menu3DElement : MonoBehaviour {
 	
 		int i;
 	
-		// Caches the index of the last language found; title and tags share it, so it is only
-		// right if both arrays list languages in the same order.
-		if(languageId == _languageId) {
-			if(languageIndex < title.Length)
-				return title[languageIndex].text;
-		}
+		// Caches the index of the last language found; title and tags share it, so the cached
+		// entry's language is checked before it is used.
+		if(languageId == _languageId && languageIndex >= 0 && languageIndex < title.Length && title[languageIndex].languageId == _languageId)
+			return title[languageIndex].text;
 		else {
 			for(i = 0; i < title.Length; i++) {
 				if(title[i].languageId == _languageId) {
@@ -82,7 +80,7 @@ public class Menu3DElement : MonoBehaviour {
 	
 	public virtual string GetTags(string _languageId) {
 		int i;
-		if(languageId == _languageId)
+		if(languageId == _languageId && languageIndex >= 0 && languageIndex < tags.Length && tags[languageIndex].languageId == _languageId)
 			return tags[languageIndex].text;
 		else {
 			for(i = 0; i < tags.Length; i++) {
