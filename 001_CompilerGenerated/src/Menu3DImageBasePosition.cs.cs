@@ -195,7 +195,7 @@ public class Menu3DImageBasePosition : MonoBehaviour {
 				
 				// Past the end, the exact target is set and the transition stops; during it the
 				// index is wrapped onto the curve length.
-				if(segmentIndexTransitionTime >= 0 && segmentIndexTransitionTime <= 1){
+				if(segmentIndexTransitionTime >= 0 && segmentIndexTransitionTime < 1){
 					curveSegmentIndex = Mathf.Lerp(segmentIndexTransitionFrom,segmentIndexTransitionTo,segmentIndexTransitionTime);
 					curveSegmentIndex = manager.GetModuloIndex(curveSegmentIndex, menu3DCamera.railCurve.data.curveSegmentPoints.Length);
 				}else{
