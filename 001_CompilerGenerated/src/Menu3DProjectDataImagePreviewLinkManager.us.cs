@@ -83,7 +83,9 @@ public class Menu3DProjectDataImagePreviewLinkManager : UnityEngine.MonoBehaviou
 				if (!RuntimeServices.EqualityOperator(links, null) && !RuntimeServices.EqualityOperator(links.previews, null)) {
 					int i = 0;
 					for (; i < ((System.Array)links.previews).Length; i++) {
-						links.previews[i].UpdateImagePlane();
+						if (links.previews[i] != null) {
+							links.previews[i].UpdateImagePlane();
+						}
 					}
 				}
 			}
