@@ -78,7 +78,7 @@ public class Menu3DSearchData : MonoBehaviour
 			bool succes = AddSearchData(searchData[i]);
 			// A skipped entry extends the batch by one, so each call tries to expand a full batch
 			// of entries.
-			if (!succes)
+			if (!succes && searchDataEnd < searchDataLength)
 				searchDataEnd++;
 		}
 		
