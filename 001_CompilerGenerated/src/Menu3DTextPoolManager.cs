@@ -74,7 +74,7 @@ public class Menu3DTextPoolManager : MonoBehaviour
     num = 0;
     while (num < text2Ds.Length)
     {
-      if (textBackgrounds[num] != null)
+      if (num < textBackgrounds.Length && textBackgrounds[num] != null)
       {
         // Slots without a 3D text follow the 2D caption's colour.
         if (text2Ds[num] != null && num >= text3Ds.Length)
@@ -296,8 +296,8 @@ public class Menu3DTextPoolManager : MonoBehaviour
 
   public virtual void CreateTextBackgrounds()
   {
-    // Without a prototype no backgrounds are made, and UpdateAlpha then reads an empty
-    // textBackgrounds array.
+    // Without a prototype no backgrounds are made; UpdateAlpha and AssignText skip the missing
+    // ones.
     if (!(textBackgroundPrototype != null))
       return;
     var num = default(int);
@@ -373,9 +373,11 @@ public class Menu3DTextPoolManager : MonoBehaviour
         text3Ds[assingIndex].gameObject.layer = menu3DImageBase.gameObject.layer;
       }
 
-      SetTextPivot(textPivots[assingIndex], menu3DFilterDisplayManager.HasFilterOn());
+      SetTextPivot(textPivots[assingIndex],
+        menu3DFilterDisplayManager != null && menu3DFilterDisplayManager.HasFilterOn());
       text2Ds[assingIndex].gameObject.layer = menu3DImageBase.gameObject.layer;
-      textBackgrounds[assingIndex].gameObject.layer = menu3DImageBase.gameObject.layer;
+      if (assingIndex < textBackgrounds.Length)
+        textBackgrounds[assingIndex].gameObject.layer = menu3DImageBase.gameObject.layer;
       menu3DImageBases[assingIndex] = menu3DImageBase;
       ++assingIndex;
       // Wraps around, so after the whole pool is used the oldest captions are reused.
