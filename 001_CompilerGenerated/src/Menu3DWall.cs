@@ -322,6 +322,7 @@ public class Menu3DWall : MonoBehaviour
     {
         ResetRows();
         categoryImageObjects = new Menu3DImageCategory[0];
+        categoryElementsIndexDistances = new float[0];
         int index = 0;
         if (sceneData.dataRow.Length > 0) 
         for (int i = 0; i < sceneData.fullColumnCount; i++) 
@@ -544,7 +545,7 @@ public class Menu3DWall : MonoBehaviour
                 if (i % 2 == 0) offsetYOffset = 0;
                 else offsetYOffset = imageObjectScale.x*0.5f + imageObjectGapScale * 0.5f;
                 rows[i].SetPositionOffset(new Vector2(offsetYOffset, offsetZ));
-                offsetZ -= (imageObjectPreviewScale.y + imageObjectGapScale);
+                offsetZ -= (imageObjectScale.y + imageObjectGapScale);
             }
         }
         }
