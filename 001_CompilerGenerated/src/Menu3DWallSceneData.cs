@@ -44,9 +44,6 @@ public class Menu3DWallSceneData
       for (num = 0; num < categoryPriorityData.Length; ++num)
         categoryPriorityData[num].priorityData = new Menu3DWallScenePriorityData[0];
     CreatePriorityData(syntheticCategories);
-    // dataRow holds the wall cells, with the row index varying fastest, so cell i is in row i %
-    // rows.Length.
-    dataRow = new RenderPlayerMenuData[fullColumnCount * wall.rows.Length];
     sceneIndex = 0;
     projectIndex = 0;
     if (flag)
@@ -57,7 +54,7 @@ public class Menu3DWallSceneData
         // cells, at a time until the cells fit the scene count plus one header. For example, with
         // 3 rows and 10 scenes it goes 21→18→15→12, leaving a gap of 4.
         categoryPriorityData[num].usedElementCount = categoryElementGap * wall.rows.Length;
-        while (categoryPriorityData[num].usedElementCount - 1 >
+        while (categoryPriorityData[num].usedElementCount - wall.rows.Length - 1 >=
                categoryPriorityData[num].GetSceneCount())
         {
           categoryPriorityData[num].usedElementCount = categoryPriorityData[num].usedElementCount -
@@ -73,6 +70,10 @@ public class Menu3DWallSceneData
       for (num = 0; num < categoryPriorityData.Length; ++num)
         fullColumnCount += categoryPriorityData[num].categoryElementGap;
     }
+
+    // dataRow holds the wall cells, with the row index varying fastest, so cell i is in row i %
+    // rows.Length.
+    dataRow = new RenderPlayerMenuData[fullColumnCount * wall.rows.Length];
 
     // With multiple categories, each one fills exactly its own cells, with one header. A single
     // category fills the whole wall and its header count is derived in CreateProjectRow.
@@ -121,6 +122,13 @@ public class Menu3DWallSceneData
       for (num2 = 0; num2 < _category.priorityData.Length; ++num2)
         _category.priorityData[num2].name = _category.priorityData[num2].priority + " (" +
                                             _category.priorityData[num2].projects.Length + ")";
+      var existing = Array.FindIndex(categoryPriorityData, c => c.syntheticCategory == categories[num1]);
+      if (existing >= 0)
+      {
+        categoryPriorityData[existing].priorityData = _category.priorityData;
+        continue;
+      }
+
       var data = categoryPriorityData;
       var destinationArray = new Menu3DWallCategoryPriorityData[1];
       destinationArray[0] = _category;
