@@ -61,7 +61,7 @@ public class MultiLanguageLoaderAlphabet : MonoBehaviour {
 
 		allWordStrings = String.Empty;
 
-		wordTranslates = wordsToMultiLanguage.text.Split('\n');
+		wordTranslates = wordsToMultiLanguage.text.Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
 		tempWordString = new String[wordTranslates.Length];
 
 		for(n = 0; n < wordTranslates.Length; n++) {
@@ -145,7 +145,7 @@ public class MultiLanguageLoaderAlphabet : MonoBehaviour {
 		szoHangokSplits = szoHangok.text.Split('\n');
 
 		for(i = 0; i < szoHangokSplits.Length; i++) {
-			szoHangNameSplits = szoHangokSplits[i].Split(';');
+			szoHangNameSplits = szoHangokSplits[i].Replace("\r", String.Empty).Split(';');
 
 			// Copies are siblings of the prototype, so they land under the same sound parent that
 			// SettingUp searches.
@@ -154,8 +154,8 @@ public class MultiLanguageLoaderAlphabet : MonoBehaviour {
 			currentSound.transform.position = Vector3.zero;
 			currentSound.transform.localScale = soundProto.transform.localScale;
 
-			// The name keeps any trailing "\r", which would stop SettingUp's name match. Only
-			// soundNames is stripped.
+			// Carriage returns are removed before the split, so the name can match in SettingUp
+			// and the file name resolves.
 			currentSound.name = szoHangNameSplits[0];
 
 			extAudioComponent = currentSound.GetComponent<ExternalAudio>();
