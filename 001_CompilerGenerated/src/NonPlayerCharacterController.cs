@@ -624,7 +624,7 @@ public class NonPlayerCharacterController : MonoBehaviour {
 			// A pitch correction that grows as the target gets closer. The neck is tilted less and
 			// the eyes make up the difference. This needs tempLookTarget, which is still null on
 			// the first frame.
-			neckRotationOffset = Mathf.Atan( eyeHeight / Vector3.Distance( tempLookTarget.position, lookTarget.position ) * 0.017453292f );
+			neckRotationOffset = Mathf.Atan( eyeHeight / Vector3.Distance( tempLookTarget.position, lookTarget.position ) ) * Mathf.Rad2Deg;
 			neckRotation.y -= neckRotationOffset;
 			eyeRotation.y += neckRotationOffset;
 			rotationYScale = Mathf.Abs( targetRotation.y ) / ( neckRotationMaximum.y + eyeRotationMaximum.y );
