@@ -250,7 +250,7 @@ public class NonPlayerCharacterControllerAttentionSettings{
 				
 		UpdateDynamicLookTarget();
 
-		if(nonPlayerCharacterController!=null && nonPlayerCharacterController.neck!=null && dynamicLookObject!=null){
+		if(nonPlayerCharacterController!=null && nonPlayerCharacterController.neck!=null && dynamicLookObject!=null && characterCamera!=null){
 
 			Debug.DrawLine(nonPlayerCharacterController.neck.position,dynamicLookObject.position,new Color(1,1,1,0.5f));
 			Debug.DrawLine(characterCamera.transform.position,dynamicLookObject.position,new Color(1,1,1,0.5f));
