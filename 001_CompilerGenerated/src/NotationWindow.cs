@@ -121,10 +121,10 @@ public class NotationWindow : kWindow
 		NotationWindowData notationWindowData = new NotationWindowData();
 		if (node.HasAttribute(this.ATTRIBUTE_TITLE))
 		{
-			// Reads the title from the first child, not from the node whose attribute was checked.
+			// Reads the title from the node whose attribute was checked.
 			// When the attribute is absent, the page inherits whatever title was last set on the
 			// window.
-			this.title = node.children[i].attributes[this.ATTRIBUTE_TITLE];
+			this.title = node.attributes[this.ATTRIBUTE_TITLE];
 			if (k.data.IsRightToLeft())
 			{
 				this.title = kConverter.TextToRTL(this.title);
@@ -211,7 +211,7 @@ public class NotationWindow : kWindow
 			{
 				// Icon width scaled to iconSize height keeping aspect, e.g. a 64x32 texture at
 				// iconSize 32 gives 64, then times skinSize.
-				float num6 = (float)this.contentData[this.contentIndex].rows[i].icon.width * (((float)this.iconSize + 0f) / (float)this.contentData[this.contentIndex].rows[i].icon.height);
+				float num6 = (this.contentData[this.contentIndex].rows[i].icon == null) ? 0f : (float)this.contentData[this.contentIndex].rows[i].icon.width * (((float)this.iconSize + 0f) / (float)this.contentData[this.contentIndex].rows[i].icon.height);
 				num7 = num6 * (float)kGlobals.skinSize;
 				Rect position;
 				Rect position2;
