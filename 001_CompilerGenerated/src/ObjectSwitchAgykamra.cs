@@ -42,7 +42,7 @@ public class ObjectSwitchAgykamraData
 		// True when any listed cover object has a disabled renderer; those without a renderer are
 		// ignored.
 		for (int i = 0; i < noShadowIfHidden.Length; i++){
-			if ((bool)noShadowIfHidden[i].GetComponent<Renderer>() && !noShadowIfHidden[i].GetComponent<Renderer>().enabled) {
+			if ((bool)noShadowIfHidden[i] && noShadowIfHidden[i].GetComponent<Renderer>() && !noShadowIfHidden[i].GetComponent<Renderer>().enabled) {
 				return true;
 			}
 		}
