@@ -201,6 +201,8 @@ public class OrganIser : MonoBehaviour
 		
 		//switch materials
 		for (int r = 0; r < organGroups[g].organStruct[o].renderers.Length; r++) {
+			if (!organGroups[g].organStruct[o].renderers[r])
+				continue;
 			// Renderer.materials returns a copy, so the array is edited and assigned back in one
 			// step.
 			Material[] activeMaterials = organGroups[g].organStruct[o].renderers[r].materials;
@@ -249,9 +251,11 @@ public class OrganIser : MonoBehaviour
 				// most 10 materials each; more raises an index error here and in SwitchOrgans.
 				organGroup.organStruct[o].tempMaterials = (Material[,])(object)Array.CreateInstance(typeof(Material), new int[] {20, 10});
 				for (int r = 0; r < organGroup.organStruct[o].renderers.Length; r++) {
-					// A missing renderer is only logged; the next line then fails on it.
-					if (!organGroup.organStruct[o].renderers[r])
+					// A missing renderer is only logged and then skipped.
+					if (!organGroup.organStruct[o].renderers[r]) {
 						Debug.Log ("missing renderer - " + organGroup.organStruct[o].name);
+						continue;
+					}
 					for (int m = 0; m < organGroup.organStruct[o].renderers[r].materials.Length; m++) {
 						organGroup.organStruct[o].tempMaterials[r, m] = organGroup.organStruct[o].renderers[r].materials[m];
 					}
@@ -266,6 +270,8 @@ public class OrganIser : MonoBehaviour
 		for (int x = 0; x < organGroups.Length; x++) {
 			for (int i = 0; i < organGroups[x].organStruct.Length; i++) {
 				for (int j = 0; j < organGroups[x].organStruct[i].renderers.Length; j++) {
+					if (!organGroups[x].organStruct[i].renderers[j])
+						continue;
 					Material[] activeMaterials = organGroups[x].organStruct[i].renderers[j].materials;
 					for (int m = 0; m < organGroups[x].organStruct[i].renderers[j].materials.Length; m++) {
 						// Groups whose groupState is false keep their current materials.
