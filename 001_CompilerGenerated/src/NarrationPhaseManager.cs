@@ -1,6 +1,7 @@
 using Boo.Lang.Runtime;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System;
 using LitJson;
 using UnityEngine;
@@ -757,7 +758,7 @@ public class NarrationPhaseManager : MonoBehaviour
 						
 						//create dummy audioclip
 						float audioClipLength = 0;
-						if (languageNode.HasAttribute("length")) float.TryParse(languageNode.attributes["length"] + string.Empty, out audioClipLength);
+						if (languageNode.HasAttribute("length")) float.TryParse(languageNode.attributes["length"] + string.Empty, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out audioClipLength);
 						
 						int samplingFrequency = 100;
 						// The dummy clip uses 100 samples per second, so its length matches the
@@ -795,7 +796,7 @@ public class NarrationPhaseManager : MonoBehaviour
 						var phaseNode = languageNode.children[j] as XMLNode;
 						
 						// Missing or unparsable attributes leave the existing value unchanged.
-						if (phaseNode.HasAttribute ("from") && !string.IsNullOrEmpty (phaseNode.attributes["from"])) float.TryParse (phaseNode.attributes["from"] + string.Empty, out languageData[index].phaseData[j].from);
+						if (phaseNode.HasAttribute ("from") && !string.IsNullOrEmpty (phaseNode.attributes["from"])) float.TryParse (phaseNode.attributes["from"] + string.Empty, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out languageData[index].phaseData[j].from);
 						if (phaseNode.HasAttribute ("skip") && !string.IsNullOrEmpty (phaseNode.attributes["skip"])) languageData[index].phaseData[j].skip = phaseNode.attributes["skip"] == "1";
 						if (phaseNode.HasAttribute ("type") && !string.IsNullOrEmpty (phaseNode.attributes["type"])) {
 							var segmentType = phaseNode.attributes["type"] as string;

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Linq;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using LitJson;
 
@@ -341,12 +342,12 @@ public class NarrationPhaseManagerConfigLanguagePhaseStruct
 
 	public virtual float StringToFloat(String s)
 	{
-		// Null, empty or unparsable text yields 0; TryParse uses the current culture, so the
-		// decimal separator follows the system settings.
+		// Null, empty or unparsable text yields 0; TryParse uses the invariant culture, so the
+		// decimal separator is always a point.
 		if (!String.IsNullOrEmpty(s))
 		{
 			float retVal;
-			if (float.TryParse(s, out retVal))
+			if (float.TryParse(s, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out retVal))
 				return retVal;
 		}
 		return 0;
