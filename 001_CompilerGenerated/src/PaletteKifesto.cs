@@ -200,8 +200,7 @@ public class PaletteKifesto : MonoBehaviour{
 			
 			if(Event.current.type == EventType.MouseDown && rect.Contains(Event.current.mousePosition)){
 				Color color = GetPixelColorFromMask(Event.current.mousePosition, rect);
-				if(color != COLOR_NULL){
-					selection = GetSelectionByPosition(Event.current.mousePosition, rect);
+				if(color != COLOR_NULL && (selection = GetSelectionByPosition(Event.current.mousePosition, rect)) != null){
 					selectionTexture = selection.texture;
 					SetColor(selection.color);
 				}
