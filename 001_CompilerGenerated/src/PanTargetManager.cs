@@ -48,6 +48,7 @@ public class PanTargetManager:MonoBehaviour{
 		}
 		if(Application.isPlaying){
 			originalScale=transform.localScale;
+			if(cameraOrbit==null)return;
 			if(tempCube==null){
 				tempCube=GameObject.CreatePrimitive(PrimitiveType.Cube).GetComponent<Renderer>();
 				tempCube.name="tempCube";
