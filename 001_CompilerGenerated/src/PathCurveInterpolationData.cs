@@ -155,7 +155,7 @@ public class PathCurveInterpolationData
     }
 
     /// <summary>
-    /// Sets tangents from neighbouring key slopes. A flat or vertical step gets an infinite
+    /// Sets tangents from neighbouring key slopes. A vertical step gets an infinite
     /// tangent, which AnimationCurve treats as a constant step. With segmentCount above 1 in and
     /// out are averaged, so any infinite side makes the average infinite too.
     /// </summary>
@@ -175,7 +175,7 @@ public class PathCurveInterpolationData
                 keyframeB = new Vector2(keys[i].time, keys[i].value);
                 keyframeTmp = keyframeB - keyframeA;
 
-                if (keyframeTmp.x == 0 || keyframeTmp.y == 0)
+                if (keyframeTmp.x == 0)
                     keys[i].inTangent = Mathf.Infinity;
                 else
                     keys[i].inTangent = keyframeTmp.y / keyframeTmp.x;
@@ -187,7 +187,7 @@ public class PathCurveInterpolationData
                 keyframeB = new Vector2(keys[i].time, keys[i].value);
                 keyframeTmp = keyframeC - keyframeB;
 
-                if (keyframeTmp.x == 0 || keyframeTmp.y == 0)
+                if (keyframeTmp.x == 0)
                     keys[i].outTangent = Mathf.Infinity;
                 else
                     keys[i].outTangent = keyframeTmp.y / keyframeTmp.x;
