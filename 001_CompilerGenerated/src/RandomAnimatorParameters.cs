@@ -44,4 +44,10 @@ public class RandomAnimatorParameters : MonoBehaviour
             StartCoroutine(GenerateRandomParameter());
     }
 
+    public virtual void OnDisable()
+    {
+        // Deactivation stops the coroutine, so let the next Update start a new one.
+        isWaiting = false;
+    }
+
 }
