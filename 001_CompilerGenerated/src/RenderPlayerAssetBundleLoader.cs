@@ -134,7 +134,7 @@ public class RenderPlayerAssetBundleLoader : MonoBehaviour
         
         // A container that already holds a loaded bundle skips downloading and only instantiates.
         // In that case no timings or result log are written below.
-        if (container.createInstance && !container.loadFailed && !container.assetBundle)
+        if (container.createInstance && !container.loadFailed && container.assetBundle)
         {
             yield return StartCoroutine (CreateInstance (container));
             onlyCreate = true;
