@@ -90,9 +90,9 @@ public class RenderPlayerBundleLoadFailed : MonoBehaviour
         RenderSharp.Debug.Log("ShowLoadFailedDialogShow - errorId: " + errorId);
 
         // Proxy authentication failures open the proxy window only when one was found; a not-found
-        // error is also routed there whenever downloads go through a proxy, since a bad proxy can
-        // surface as a missing file.
-        if ((kUtils.StringsEqual(errorId, "errorProxyAuthenticationRequired") && windowProxy) || (RenderPlayer.downloadManager.useProxy && kUtils.StringsEqual(errorId, "errorNotFound")))
+        // error is also routed there, when one was found, whenever downloads go through a proxy,
+        // since a bad proxy can surface as a missing file.
+        if ((kUtils.StringsEqual(errorId, "errorProxyAuthenticationRequired") && windowProxy) || (RenderPlayer.downloadManager.useProxy && kUtils.StringsEqual(errorId, "errorNotFound") && windowProxy))
             windowProxy.Show();
         else
         {
