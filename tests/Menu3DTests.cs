@@ -22,7 +22,7 @@ public class Menu3DTests
 		return BuildMenuDataInScene();
 	}
 
-	internal static RenderPlayerMenuDataManager BuildMenuDataInScene()
+	internal static RenderPlayerMenuDataManager BuildMenuDataInScene(RenderPlayerMenuCategorySourceStruct category = null)
 	{
 		GameObject go = new GameObject("3dmenuData");
 		RenderPlayerMenuDataManager manager = go.AddComponent<RenderPlayerMenuDataManager>();
@@ -30,7 +30,7 @@ public class Menu3DTests
 		manager.source.languageState = new RenderPlayerMenuLanguageSourceStruct { sourceCsv = Source("languages.csv") };
 		manager.source.m3dData = new RenderPlayerMenuM3dSourceStruct { sourceCsv = Source("m3d.csv") };
 		manager.source.keywordExport = new RenderPlayerMenuKeywordSourceStruct { sourceCsv = Source("keywords.csv") };
-		manager.source.category = new RenderPlayerMenuCategorySourceStruct { sourceCsv = Source("categories.csv") };
+		manager.source.category = category ?? new RenderPlayerMenuCategorySourceStruct { sourceCsv = Source("categories.csv") };
 		EngineLoop.RunFrame();
 		manager.generate = true;
 		EngineLoop.RunFrame();
@@ -57,6 +57,29 @@ public class Menu3DTests
 		Assert.Equal(new[] { "hu", "en" }, manager.GetProject("p1").languages);
 		Assert.Equal(new[] { "Termeszetismeret", "Foldrajz", "Okor" }, System.Array.ConvertAll(manager.syntheticCategories, c => c.id));
 		Assert.Equal(new[] { "p1", "p2" }, System.Array.ConvertAll(manager.syntheticCategories[0].projects, p => p.id));
+	}
+
+	/// <summary>
+	/// Group ids that are aliases of one group (tortenelem_okor, muveszetek_okor: okor), the same alias on two rows,
+	/// make one group of that type holding the projects of every row, and its titles are read from the group title CSV.
+	/// </summary>
+	[Fact]
+	public void AliasedGroupIdsMakeOneGroupWithTheTitlesOfItsCsv()
+	{
+		EngineLoop.Reset();
+		new GameObject("Data").AddComponent<kData>();
+		RenderPlayerMenuDataManager manager = BuildMenuDataInScene(new RenderPlayerMenuCategorySourceStruct
+		{
+			sourceCsv = new TextAsset("p1;tortenelem_okor\np3;tortenelem_okor\np2;muveszetek_okor\n"),
+			titleCsv = new TextAsset("\"id\";\"title(hu)\";\"title(en)\"\nokor;Ókor;Antiquity\n")
+		});
+
+		Assert.Equal(new[] { "Okor" }, System.Array.ConvertAll(manager.syntheticCategories, c => c.id));
+		RenderPlayerMenuSyntheticCategoryData okor = manager.syntheticCategories[0];
+		Assert.Equal(RenderPlayerMenuSyntheticCategoryType.Okor, okor.type);
+		Assert.Equal(new[] { "p1", "p3", "p2" }, Ids(okor.projects));
+		Assert.Equal("Antiquity", okor.GetTitle("en"));
+		Assert.Equal("Ókor", okor.GetTitle("hu"));
 	}
 
 	/// <summary>The menu data with the search index built and serialized for English, as the authoring flags do.</summary>

@@ -177,6 +177,7 @@ public class RenderPlayerMenuDataManager : MonoBehaviour
 		// Drops destroyed entries first, so the fallback scans in the Get methods never read a
 		// dead object.
 		ClearBrokenReferences();
+		InitSearchTable();
 
 		CreateParents();
 		
@@ -231,6 +232,16 @@ public class RenderPlayerMenuDataManager : MonoBehaviour
 			if( data != null )
 				tempMainCategories		= tempMainCategories.AddArrays( data );
 		mainCategories					= tempMainCategories;
+		foreach( RenderPlayerMenuMainCategoryData mainCategory in mainCategories )
+			foreach( RenderPlayerMenuSubCategoryData subCategory in mainCategory.subCategories )
+				if( subCategory != null )
+				{
+					RenderPlayerMenuProjectData[] tempSubProjects	= new RenderPlayerMenuProjectData[0];
+					foreach( RenderPlayerMenuProjectData project in subCategory.projects )
+						if( project != null )
+							tempSubProjects		= tempSubProjects.AddArrays( project );
+					subCategory.projects		= tempSubProjects;
+				}
 		
 		RenderPlayerMenuProjectData[] tempProjects						= new RenderPlayerMenuProjectData[0];
 		foreach( RenderPlayerMenuProjectData data in projects )
@@ -730,15 +741,15 @@ public class RenderPlayerMenuDataManager : MonoBehaviour
 								if( secondaryCategory == null )
 								{
 									GameObject go								= new GameObject();
-									go.name										= syntheticCategoryId;
+									go.name										= GetSyntheticCategoryKey( syntheticCategoryId );
 									secondaryCategory							= go.AddComponent( typeof( RenderPlayerMenuSyntheticCategoryData ) ) as RenderPlayerMenuSyntheticCategoryData;
 									go.transform.parent							= syntheticCategoriesObject.transform;
 
-									SetSyntheticCategory( syntheticCategoryId, secondaryCategory );
+									SetSyntheticCategory( go.name, secondaryCategory );
 								}
 								// Category objects are created on first use, and each link is
 								// added only once in both directions.
-								secondaryCategory.SetType( syntheticCategoryId );
+								secondaryCategory.SetType( GetSyntheticCategoryKey( syntheticCategoryId ) );
 								
 								if( System.Array.IndexOf( secondaryCategory.projects, projectData ) < 0 )
 									secondaryCategory.projects					= secondaryCategory.projects.AddArrays( projectData );
@@ -774,6 +785,12 @@ public class RenderPlayerMenuDataManager : MonoBehaviour
 								for( int n = 0; n < source.languages.Length; n++ )
 								{
 									GUITextLanguageData title					= new GUITextLanguageData( source.languages[n], new GUITextData() );
+									for( int i = 0; i < source.category.languageIds.Length; i++ )
+										if( source.category.languageIds[i].id == title.id && source.category.languageIds[i].columnIndex < datas.Length )
+										{
+											title.label.rawText					= datas[source.category.languageIds[i].columnIndex];
+											title.label.text					= IsRTL( title.id ) ? kConverter.TextToRTL( title.label.rawText ) : title.label.rawText;
+										}
 									
 									secondaryCategory.AddTitle( title );
 									if( title.id == kConstants.LANGUAGE_SR )
@@ -914,7 +931,7 @@ public class RenderPlayerMenuDataManager : MonoBehaviour
 	/// Some incoming ids are aliases. For example, both the "tortenelem_okor" and "muveszetek_okor"
 	/// ids resolve to the single "okor" category, so projects tagged with either end up together.
 	/// </summary>
-	public new virtual RenderPlayerMenuSyntheticCategoryData GetSyntheticCategory( string _id )
+	private string GetSyntheticCategoryKey( string _id )
 	{
 		switch( _id )
 		{
@@ -948,6 +965,12 @@ public class RenderPlayerMenuDataManager : MonoBehaviour
 				_id			= "modernkor";
 				break;
 		}
+		return _id;
+	}
+
+	public new virtual RenderPlayerMenuSyntheticCategoryData GetSyntheticCategory( string _id )
+	{
+		_id			= GetSyntheticCategoryKey( _id );
 		
 		RenderPlayerMenuSyntheticCategoryData data		= null;
 		if( datas != null )
