@@ -214,7 +214,7 @@ public class RenderPlayerMenuProjectData : RenderPlayerMenuData {
 	/// into the local titles under langId, so the next call finds it in the first lookup.
 	/// </summary>
 	public override string GetTitleText(string langId, bool ignoreSerializedData, GUIStyle labelStyle, int maxWidth) {		
-		GUITextData text = GetTitle(langId, true);
+		GUITextData text = (serializedData == null || titles.Any(t => t.id == langId && t.label.text != string.Empty)) ? GetTitle(langId, true) : null;
 		if(text == null) {
 			text = GetTitle(langId, false);
 			if(text != null) titles = titles.Concat(new GUITextLanguageData[] { new GUITextLanguageData(langId, text) }).ToArray();
