@@ -118,10 +118,8 @@ public class RenderPlayerMenuProjectLogoManager : MonoBehaviour {
 				RenderPlayerMenuProjectData magicProject = null;
 				int magicProjectCount=0;
 				int magicProjectIndex=-1;
-				// The chosen project is only read back at the start of the next loop step, so the
-				// priority comparison uses the previous best. After the last index, the final best
-				// is loaded by the step that follows this loop only if it was chosen before that
-				// last index.
+				// The chosen project is loaded as soon as it is picked, so the priority comparison
+				// and the step that follows this loop always use the current best.
 				for(i=0; (i<optimalSyntheticCategory.projects.Length); i++){
 					if((magicProjectIndex > (-1)))
 						magicProject=optimalSyntheticCategory.projects[magicProjectIndex];
@@ -134,6 +132,7 @@ public class RenderPlayerMenuProjectLogoManager : MonoBehaviour {
 						if(((magicProject == null) || !(optimalSyntheticCategory.projects[i].priority < magicProject.priority))){
 							magicProjectIndex=i;
 							magicProjectCount=projectCount;
+							magicProject=optimalSyntheticCategory.projects[i];
 						}
 					}
 				}
