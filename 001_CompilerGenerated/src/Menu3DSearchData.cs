@@ -66,10 +66,9 @@ public class Menu3DSearchData : MonoBehaviour
 		searchDataLength = searchData.Length;
 		int searchDataEnd = searchDataIndex + searchDataExpansionSize;
 		
-		// Past the end, the cursor and end are clamped so the loop below does not run.
+		// Past the end, the batch end is clamped to the array end.
 		if (searchDataEnd > searchDataLength)
 		{
-			searchDataIndex = searchDataEnd;
 			searchDataEnd = searchDataLength;
 		}
 		

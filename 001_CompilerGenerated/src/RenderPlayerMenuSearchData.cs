@@ -193,7 +193,6 @@ public class RenderPlayerMenuSearchData : MonoBehaviour
 		// The window is clamped to the array end. Example: with index 95, size 10 and length 100,
 		// this batch covers entries 95 to 99.
 		if(i > searchDataLength) {
-			searchDataIndex = i;
 			i = searchDataLength;
 		}
 		
@@ -201,7 +200,7 @@ public class RenderPlayerMenuSearchData : MonoBehaviour
 			addIndex = AddSearchData(searchDataContainer.searchData[n]);
 			// An entry that was not expanded does not count toward the batch, so the window grows
 			// by one to keep about ten real expansions per call.
-			if(!addIndex) {
+			if(!addIndex && i < searchDataContainer.searchData.Length) {
 				i = i+1;
 			}
 		}
@@ -285,11 +284,9 @@ public class RenderPlayerMenuSearchData : MonoBehaviour
 	
 	public virtual RenderPlayerMenuProjectData[] FindProject(string keyword, RenderPlayerMenuSearchDataStruct[] _searchData)
 	{
-		// The index table used here always belongs to the main container, whichever array is
-		// passed in. Its indexes are positions in the array that filled it last.
-		if(searchDataContainer.searchDataIndexTable.Count == 0) {
-			InitSearchTable();
-		}
+		// The index table used here always belongs to the main container. It is rebuilt from the
+		// array passed in, so its indexes are positions in that array.
+		InitSearchTable(_searchData);
 		
 		// Space-separated keywords are combined with AND: each known word narrows the list by
 		// intersection. Unknown words are ignored. If no word is known, the result is empty.
