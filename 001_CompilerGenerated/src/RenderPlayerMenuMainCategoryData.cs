@@ -66,14 +66,14 @@ public class RenderPlayerMenuMainCategoryData : RenderPlayerMenuData {
 	}
 
 	/// <summary>
-	/// If langId is "", "en" or "hu", the first entry in titles wins whatever its id. Any other
-	/// langId needs an exact id match. With no match, title stays unchanged.
+	/// An exact langId match wins, then "", "en" and "hu" in that order. With no match, title
+	/// stays unchanged.
 	/// </summary>
 	public override void SetTitle(string langId) {
-		string[] allowedLangIds = new string[] { "", "en", "hu" };
+		string[] allowedLangIds = new string[] { langId, "", "en", "hu" };
 		for(var i=0; i < allowedLangIds.Length; i++) {
 			for(var j=0; j < titles.Length; j++) {
-				if(kUtils.StringsEqual(titles[j].id, langId) ||  kUtils.StringsEqual(allowedLangIds[i], langId)) {
+				if(kUtils.StringsEqual(titles[j].id, allowedLangIds[i])) {
 					title.Set(titles[j].label);
 					title.GetText();
 					return;

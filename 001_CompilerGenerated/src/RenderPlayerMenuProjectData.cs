@@ -262,14 +262,14 @@ public class RenderPlayerMenuProjectData : RenderPlayerMenuData {
 	}
 
 	/// <summary>
-	/// If langId is "", "en" or "hu", the first entry is taken whatever its id. Other languages
-	/// need an exact id match. With no match, title stays as it was.
+	/// An exact langId match is taken, then "", "en" and "hu" in that order. With no match, title
+	/// stays as it was.
 	/// </summary>
 	public override void SetTitle(string langId, GUITextLanguageData[] _titles) {
-		string[] allowedLangIds = new string[] { "", "en", "hu" };
+		string[] allowedLangIds = new string[] { langId, "", "en", "hu" };
 		for(var i=0; i < allowedLangIds.Length; i++) {
 			for(var j=0; j < _titles.Length; j++) {
-				if(kUtils.StringsEqual(_titles[j].id, langId) ||  kUtils.StringsEqual(allowedLangIds[i], langId)) {
+				if(kUtils.StringsEqual(_titles[j].id, allowedLangIds[i])) {
 					title.Set(_titles[j].label);
 					title.GetText();
 					return;
@@ -291,10 +291,10 @@ public class RenderPlayerMenuProjectData : RenderPlayerMenuData {
 	/// Same selection rule as SetTitle. A match also rebuilds keywordList.
 	/// </summary>
 	public override void SetKeyword(string langId, GUITextLanguageData[] _keywords) {
-		string[] allowedLangIds = new string[] { "", "en", "hu" };
+		string[] allowedLangIds = new string[] { langId, "", "en", "hu" };
 		for(var i=0; i < allowedLangIds.Length; i++) {
 			for(var j=0; j < _keywords.Length; j++) {
-				if(kUtils.StringsEqual(_keywords[j].id, langId) ||  kUtils.StringsEqual(allowedLangIds[i], langId)) {
+				if(kUtils.StringsEqual(_keywords[j].id, allowedLangIds[i])) {
 					keyword = _keywords[j].label;
 					SplitKeyword();
 					return;

@@ -81,9 +81,17 @@ public class RenderPlayerMenuSubCategoryData : RenderPlayerMenuData
 		int j;
 		string[] defaultlanguages = new string[]{ "", "en", "hu" };
 
+		for (j = 0; j < titles.Length; j++) {
+			if (kUtils.StringsEqual(titles[j].id, langId)) {
+				title.Set (titles[j].label);
+				title.GetText ();
+				return;
+			}
+		}
+
 		for (int i = 0; i < defaultlanguages.Length; i++){
 			for (j = 0; j < titles.Length; j++) {
-				if (kUtils.StringsEqual(titles[j].id, langId) || kUtils.StringsEqual(defaultlanguages[i], langId)) {
+				if (kUtils.StringsEqual(titles[j].id, defaultlanguages[i])) {
 					title.Set (titles[j].label);
 					title.GetText ();
 					return;
