@@ -146,11 +146,11 @@ public class RenderPlayerMenuSyntheticCategoryData : RenderPlayerMenuData
 	public override void SetTitle (string langId)
 	{
 		int j;
-		string[] defaultlanguages = new string[]{ "", "en", "hu" };
+		string[] defaultlanguages = new string[]{ langId, "", "en", "hu" };
 
 		for (int i = 0; i < defaultlanguages.Length; i++){
 			for (j = 0; j < titles.Length; j++) {
-				if (kUtils.StringsEqual(titles[j].id, langId) || kUtils.StringsEqual(defaultlanguages[i], langId)) {
+				if (kUtils.StringsEqual(titles[j].id, defaultlanguages[i])) {
 					title.Set (titles[j].label);
 					title.GetText ();
 					return;
