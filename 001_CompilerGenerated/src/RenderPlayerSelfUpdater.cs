@@ -119,6 +119,7 @@ public class RenderPlayerSelfUpdater : MonoBehaviour {
 					if (p.Id != p1.Id)
 						count++;
 			} catch (InvalidOperationException) {
+			} catch (System.ComponentModel.Win32Exception) {
 			}
 		}
 		if (count > 0) {
