@@ -542,7 +542,7 @@ public class SceneDemoManager : MonoBehaviour{
 
 		// Runs before the startEvent check, so without a startEvent the rotation is still sped up
 		// while the state stays unchanged.
-		SetRotationSpeed();
+		if(state != SceneDemoManagerState.Demo) SetRotationSpeed();
 
 		if(startEvent){
 
