@@ -174,6 +174,19 @@ public class QuizTests
 	}
 
 	[Fact]
+	public void QuizMarksTheRightAnswerAfterABlankOne()
+	{
+		LogicScene scene = new LogicScene("<quiz kerdes=\"Q\"><item kerdes=\"1\" valasz1=\"\" valasz2=\"R\" valasz3=\"w\" nolang_helyes=\"2\"/></quiz>");
+		WindowQuiz window;
+		BuildQuiz(scene, "0", out window);
+		scene.control.DoStartQueue();
+		LogicScene.Frames(2);
+		Answer(window, true);
+		Assert.Equal(1f, scene.control.scores.scoreRight);
+		Assert.Empty(scene.Errors());
+	}
+
+	[Fact]
 	public void QuizAsksRatesAndEvaluates()
 	{
 		LogicScene scene = new LogicScene(QuizXml);
@@ -252,6 +265,7 @@ public class QuizTests
 			data[i].@object = boxes[i];
 			data[i].click = boxes[i].GetComponent<Collider>();
 		}
+		GameObject scenery = LogicScene.Box("scenery", new Vector3(0, -2.5f, 0));
 		GameObject quizObject = scene.Child("clickQuiz");
 		LogicQuizClick quiz = quizObject.AddComponent<LogicQuizClick>();
 		quiz.windowQuiz = window;
@@ -265,6 +279,11 @@ public class QuizTests
 		Assert.Matches("^Click [AB]$", question);
 		bool askedA = question.EndsWith("A");
 		Assert.Equal(askedA, boxes[3].GetComponent<Renderer>().enabled);
+
+		// A click on scenery that is no click entry grades nothing and leaves the question open.
+		scene.ClickAt(scenery.transform.position);
+		Assert.Equal(0f, control.scores.scoreWrong);
+		Assert.Equal(question, window.GetRawQuestion().Trim());
 
 		// A click on a wrong box: counted wrong, the right box flashes in rightColor, the clicked one in
 		// wrongColor, the colliders go off and the question names the right box.
@@ -401,6 +420,44 @@ public class QuizTests
 		scene.ClickAt(boxes[1].transform.position);
 		Assert.Equal(1f, control.scores.scoreWrong);
 		Assert.Equal(0f, control.scores.scoreRight);
+		Assert.Empty(scene.Errors());
+	}
+
+	private const string PrefixClickXml =
+		"<click kerdes=\"Click \">" +
+		"<item kerdes=\"A or B\" nolang_click=\"A;B\"/>" +
+		"</click>";
+
+	/// <summary>
+	/// The bicycle-safety click quiz, in a scene without a fade handler: every right object named in the question
+	/// takes the click prefix, so a click on the second one counts right.
+	/// </summary>
+	[Fact]
+	public void PrefixedClickQuizAcceptsEveryRightObject()
+	{
+		LogicScene scene = new LogicScene(PrefixClickXml);
+		WindowQuiz window = scene.Child("windowQuiz").AddComponent<WindowQuiz>();
+		GameObject[] boxes = new GameObject[3];
+		LogicQuizClickObjectData[] data = new LogicQuizClickObjectData[3];
+		for (int i = 0; i < 3; i++)
+		{
+			boxes[i] = LogicScene.Box("p_" + (char)('A' + i), new Vector3(i * 3 - 3, 0, 0));
+			data[i] = new LogicQuizClickObjectData();
+			data[i].@object = boxes[i];
+			data[i].click = boxes[i].GetComponent<Collider>();
+		}
+		LogicQuizClickKerekparbiztonsag quiz = scene.Child("clickQuiz").AddComponent<LogicQuizClickKerekparbiztonsag>();
+		quiz.windowQuiz = window;
+		quiz.clickObjects = data;
+		quiz.clickPrefix = "p_";
+		quiz.gameType = LogicQuizClickKerekparbiztonsagGameType.ClickQuiz;
+		LogicControl control = scene.AddControl("0", quiz);
+		scene.Load();
+		control.DoStartLogicByIndex(0);
+		LogicScene.Frames(2);
+		scene.ClickAt(boxes[1].transform.position);
+		Assert.Equal(1f, control.scores.scoreRight);
+		Assert.Equal(0f, control.scores.scoreWrong);
 		Assert.Empty(scene.Errors());
 	}
 }
