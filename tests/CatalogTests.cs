@@ -102,6 +102,8 @@ public class CatalogTests : IDisposable
 	void Open(UserData stored = null)
 	{
 		EngineLoop.Reset();
+		// The start points the engine at the data folder, so the user is stored after it (the scene wakes at the first frame).
+		Player.Program.Start();
 		DataManager.Delete();
 		if (stored != null)
 		{
@@ -109,7 +111,6 @@ public class CatalogTests : IDisposable
 			set.dataSet.Add(stored);
 			DataManager.Save(set);
 		}
-		Player.Program.Start();
 		Assert.True(RunUntil(() => (canvas = GameObject.Find("galvoDexFreeViewCanvas")) != null && Manager.containersSet && Idle()), "the catalog did not load");
 	}
 
