@@ -90,7 +90,9 @@ public class ShellTests
 			// The host asks for the bundle as it does right after it has started the player.
 			GameObject.Find("RENDERPLAYER_MANAGER").SendMessage("RunAsValdatroApp", "{\"bundleUrl\":\"" + server.url + "/MOZ/tool/proj\",\"globals\":{}}");
 			RenderPlayerBundleLoadFailed failed = RenderPlayer.renderPlayer.bundleLoadFailedDisplay;
-			StartTests.RunUntil(() => LoadFailedDialog() != null && LoadFailedDialog().enabled, 900);
+			// Frames 10 ms apart, so the bundle's downloads keep pace with the content's own start (simulated time, 20 ms a
+			// frame): the content must not become ready before the load fails, or the failure is not shown.
+			StartTests.RunUntil(() => LoadFailedDialog() != null && LoadFailedDialog().enabled, 900, 10);
 
 			// The server has no versioning answer (it grants nothing), so the player goes on to the bundle.
 			Assert.StartsWith("POST /versioning", ShellRequests(server)[0]);

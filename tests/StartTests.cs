@@ -16,14 +16,14 @@ public class StartTests
 		return RunUntil(() => kGlobals.sceneStarted, limit);
 	}
 
-	/// <summary>Runs frames until the condition holds (at most limit), a millisecond apart so that downloads can answer; the number of frames run.</summary>
-	internal static int RunUntil(System.Func<bool> done, int limit)
+	/// <summary>Runs frames until the condition holds (at most limit), sleep milliseconds apart so that downloads can answer; the number of frames run.</summary>
+	internal static int RunUntil(System.Func<bool> done, int limit, int sleep = 1)
 	{
 		int frames = 0;
 		while (!done() && frames < limit)
 		{
 			EngineLoop.RunFrame();
-			System.Threading.Thread.Sleep(1);
+			System.Threading.Thread.Sleep(sleep);
 			frames++;
 		}
 		return frames;
