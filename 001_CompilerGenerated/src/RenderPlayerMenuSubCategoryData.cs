@@ -79,15 +79,7 @@ public class RenderPlayerMenuSubCategoryData : RenderPlayerMenuData
 	public override void SetTitle (string langId)
 	{
 		int j;
-		string[] defaultlanguages = new string[]{ "", "en", "hu" };
-
-		for (j = 0; j < titles.Length; j++) {
-			if (kUtils.StringsEqual(titles[j].id, langId)) {
-				title.Set (titles[j].label);
-				title.GetText ();
-				return;
-			}
-		}
+		string[] defaultlanguages = new string[]{ langId, "", "en", "hu" };
 
 		for (int i = 0; i < defaultlanguages.Length; i++){
 			for (j = 0; j < titles.Length; j++) {
