@@ -390,6 +390,21 @@ public class QuizTests
 		Assert.Equal("Q1", window.GetRawQuestion());
 	}
 
+	/// <summary>Three boxes named prefix + A, B and C, 3 apart along x, each a click object of its own.</summary>
+	private static LogicQuizClickObjectData[] ClickBoxes(string prefix, out GameObject[] boxes)
+	{
+		boxes = new GameObject[3];
+		LogicQuizClickObjectData[] data = new LogicQuizClickObjectData[3];
+		for (int i = 0; i < 3; i++)
+		{
+			boxes[i] = LogicScene.Box(prefix + (char)('A' + i), new Vector3(i * 3 - 3, 0, 0));
+			data[i] = new LogicQuizClickObjectData();
+			data[i].@object = boxes[i];
+			data[i].click = boxes[i].GetComponent<Collider>();
+		}
+		return data;
+	}
+
 	private const string QueueClickXml =
 		"<click kerdes=\"\">" +
 		"<item kerdes=\"In order\" nolang_click1=\"A\" nolang_click2=\"B;C\" nev1=\"first\" nev2=\"second\"/>" +
@@ -400,15 +415,8 @@ public class QuizTests
 	{
 		LogicScene scene = new LogicScene(QueueClickXml);
 		WindowQuiz window = scene.Child("windowQuiz").AddComponent<WindowQuiz>();
-		GameObject[] boxes = new GameObject[3];
-		LogicQuizClickObjectData[] data = new LogicQuizClickObjectData[3];
-		for (int i = 0; i < 3; i++)
-		{
-			boxes[i] = LogicScene.Box(((char)('A' + i)).ToString(), new Vector3(i * 3 - 3, 0, 0));
-			data[i] = new LogicQuizClickObjectData();
-			data[i].@object = boxes[i];
-			data[i].click = boxes[i].GetComponent<Collider>();
-		}
+		GameObject[] boxes;
+		LogicQuizClickObjectData[] data = ClickBoxes("", out boxes);
 		LogicQuizClick quiz = scene.Child("clickQuiz").AddComponent<LogicQuizClick>();
 		quiz.windowQuiz = window;
 		quiz.clickObjects = data;
@@ -437,15 +445,8 @@ public class QuizTests
 	{
 		LogicScene scene = new LogicScene(PrefixClickXml);
 		WindowQuiz window = scene.Child("windowQuiz").AddComponent<WindowQuiz>();
-		GameObject[] boxes = new GameObject[3];
-		LogicQuizClickObjectData[] data = new LogicQuizClickObjectData[3];
-		for (int i = 0; i < 3; i++)
-		{
-			boxes[i] = LogicScene.Box("p_" + (char)('A' + i), new Vector3(i * 3 - 3, 0, 0));
-			data[i] = new LogicQuizClickObjectData();
-			data[i].@object = boxes[i];
-			data[i].click = boxes[i].GetComponent<Collider>();
-		}
+		GameObject[] boxes;
+		LogicQuizClickObjectData[] data = ClickBoxes("p_", out boxes);
 		LogicQuizClickKerekparbiztonsag quiz = scene.Child("clickQuiz").AddComponent<LogicQuizClickKerekparbiztonsag>();
 		quiz.windowQuiz = window;
 		quiz.clickObjects = data;
