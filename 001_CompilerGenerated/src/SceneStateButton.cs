@@ -79,9 +79,9 @@ public class SceneStateButton : SceneStateBase
 				// act on it a second time.
 				if(k.controlButtons.GetCurrentButton() != CB)
 				{
-					// A saved "on" button is always clicked; a toggle is clicked only when its
+					// A saved "on" plain button is always clicked; a toggle is clicked only when its
 					// live state differs, so reapplying a matching state makes no change.
-					if(this.controlButtons[i].state || (this.controlButtons[i].toggle && CB.state != this.controlButtons[i].state))
+					if((!this.controlButtons[i].toggle && this.controlButtons[i].state) || (this.controlButtons[i].toggle && CB.state != this.controlButtons[i].state))
 					{
 						k.events.DoControlButtonClick(CB, k.controlButtons.GetCurrentButton());
 						UnityEngine.Debug.Log(this.gameObject.name + " - DoControlButtonClick " + this.controlButtons[i].id);
