@@ -546,6 +546,21 @@ public class ToolTests
 		GameObject.Find(kConstants.RENDERPLAYER_UNIQUE_NAME).SendMessage("ExecuteTelriLiaRequest", "{\"OnGetSavedState\":{\"state\":\"" + state + "\"}}");
 		Frames(240);
 		Assert.True(Vector3.Distance(saved, orbit.transform.position) < 0.05f, "at " + orbit.transform.position + ", saved " + saved);
+
+		// Under a culture that writes decimal commas the camera's numbers still make valid JSON.
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("hu-HU");
+		try
+		{
+			state = TurnAndSaveState(100f, out saved);
+			LitJson.JsonData camera = LitJson.JsonMapper.ToObject("{" + FromBase64((string)LitJson.JsonMapper.ToObject(FromBase64(state))["locals"]["sceneState"]) + "}")["cameraControlState"];
+			Assert.Equal(3, camera["cameraTransform"]["position"].Count);
+			Assert.Equal(saved.x, (double)camera["cameraTransform"]["position"][0], 3);
+		}
+		finally
+		{
+			System.Globalization.CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using System.Runtime.Remoting;
 using Boo.Lang;
@@ -156,16 +157,16 @@ public class SceneStateCameraControl : SceneStateBase
 				return GetJson(2);					
 		}		
 		/// <summary>
-		/// Floats are joined with default ToString, so the output depends on the current culture; a
-		/// comma decimal separator would break the JSON arrays.
+		/// Floats are written with the invariant culture, so the output does not depend on the
+		/// current culture and the JSON arrays stay valid.
 		/// </summary>
 		public override String GetJsonVector3 (Vector3 vector3)
 		{
-				return "[" + vector3.x + ", " + vector3.y + ", " + vector3.z + "]";
+				return "[" + vector3.x.ToString(CultureInfo.InvariantCulture) + ", " + vector3.y.ToString(CultureInfo.InvariantCulture) + ", " + vector3.z.ToString(CultureInfo.InvariantCulture) + "]";
 		}		
 		public override String GetJsonQuaternion (Quaternion quaternion)
 		{
-				return "[" + quaternion.x + ", " + quaternion.y + ", " + quaternion.z + ", " + quaternion.w + "]";
+				return "[" + quaternion.x.ToString(CultureInfo.InvariantCulture) + ", " + quaternion.y.ToString(CultureInfo.InvariantCulture) + ", " + quaternion.z.ToString(CultureInfo.InvariantCulture) + ", " + quaternion.w.ToString(CultureInfo.InvariantCulture) + "]";
 		}
 		
 		/// <summary>
@@ -241,14 +242,14 @@ public class SceneStateCameraControl : SceneStateBase
 						_json += GetJsonTargetTransform(depth + 2);
 						_json += tabs + "\t" + "}" + ",\n";
 						
-						_json += tabs + "\t" + "\"fieldOfView\": " + originals.fieldOfView + ",\n";
-						_json += tabs + "\t" + "\"orthographicSize\": " + originals.orthographicSize + ",\n";
-						_json += tabs + "\t" + "\"cullingMask\": " + originals.cullingMask + ",\n";
-						_json += tabs + "\t" + "\"shadowDistance\": " + originals.shadowDistance + ",\n";
-						_json += tabs + "\t" + "\"eyeDistance\": " + originals.eyeDistance + ",\n";
-						_json += tabs + "\t" + "\"focalPointDistance\": " + originals.focalPointDistance + ",\n";
-						_json += tabs + "\t" + "\"nearClipPlane\": " + originals.nearClipPlane + ",\n";
-						_json += tabs + "\t" + "\"farClipPlane\": " + originals.farClipPlane + "\n";
+						_json += tabs + "\t" + "\"fieldOfView\": " + originals.fieldOfView.ToString(CultureInfo.InvariantCulture) + ",\n";
+						_json += tabs + "\t" + "\"orthographicSize\": " + originals.orthographicSize.ToString(CultureInfo.InvariantCulture) + ",\n";
+						_json += tabs + "\t" + "\"cullingMask\": " + originals.cullingMask.ToString(CultureInfo.InvariantCulture) + ",\n";
+						_json += tabs + "\t" + "\"shadowDistance\": " + originals.shadowDistance.ToString(CultureInfo.InvariantCulture) + ",\n";
+						_json += tabs + "\t" + "\"eyeDistance\": " + originals.eyeDistance.ToString(CultureInfo.InvariantCulture) + ",\n";
+						_json += tabs + "\t" + "\"focalPointDistance\": " + originals.focalPointDistance.ToString(CultureInfo.InvariantCulture) + ",\n";
+						_json += tabs + "\t" + "\"nearClipPlane\": " + originals.nearClipPlane.ToString(CultureInfo.InvariantCulture) + ",\n";
+						_json += tabs + "\t" + "\"farClipPlane\": " + originals.farClipPlane.ToString(CultureInfo.InvariantCulture) + "\n";
 				}				
 				_json += tabs + "}" + "\n";
 				return _json;
