@@ -200,7 +200,7 @@ public class SceneStateEventGUI : SceneStateBase
 	
 	public virtual string GetJsonMenu (int depth)
 	{
-		string line = base.GetJson();
+		string line = string.Empty;
 		
 		string jsonTab = string.Empty;
 		for (int i=0; i<depth; i++)
@@ -224,7 +224,7 @@ public class SceneStateEventGUI : SceneStateBase
 	
 	public virtual string GetJsonMenuItems (EventGUIStateMenuData menu, int depth)
 	{
-		string line = base.GetJson();
+		string line = string.Empty;
 		
 		string jsonTab = string.Empty;
 		for (int i=0; i<depth; i++)
