@@ -75,9 +75,8 @@ public class ScreenshotCropInterfaceManager : MonoBehaviour, UnityEngine.EventSy
 
         rectTransform.anchoredPosition = new Vector2(res.x * .5f, res.y * .5f);
         rectTransform.sizeDelta = new Vector2(res.x * .6f, res.y * .6f);
-        // The reset size is stored already divided by scaleFactor, while the reset position is
-        // not.
-        rectOrgSize = rectTransform.sizeDelta / scaleFactor;
+        // The reset size and position are stored in canvas units, like the frame itself.
+        rectOrgSize = rectTransform.sizeDelta;
         rectOrgPos = rectTransform.anchoredPosition;
 
         // The skin scale is applied after the frame is laid out, so Update sees the scale change
