@@ -211,14 +211,14 @@ public class SeekSteer : MonoBehaviour
 
                 // Arriving needs the distance to be within waypointMagnitude. Any speed whose step
                 // per frame goes past it can still arrive over later frames, because the step
-                // always points at the target.
+                // points at the target and never exceeds the distance left.
                 if (dir.magnitude < waypointMagnitude)
                 {
                     SendMessage("OnWaypointReached", waypoints[currentWaypoint], SendMessageOptions.DontRequireReceiver);
                     currentWaypoint++;
                 }
                 else
-                    delta = dir.normalized * Time.deltaTime * speed;
+                    delta = dir.normalized * Mathf.Min(Time.deltaTime * speed, dir.magnitude);
             }
             else
             {
