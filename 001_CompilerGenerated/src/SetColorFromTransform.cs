@@ -12,7 +12,7 @@ public class SetColorFromTransform : MonoBehaviour {
 	
 	private Color thisColor;
 	void  Start (){
-		thisColor = this.renderer.material.color;
+		thisColor = this.renderer.materials[matID].color;
 	}
 	void  Update (){
 		float x=0,y=0,z=0;
