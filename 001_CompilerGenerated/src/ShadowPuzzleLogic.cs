@@ -244,15 +244,18 @@ public class ShadowPuzzleLogic : Logic {
     }
     // When every layout of this difficulty has been seen, the history is cleared down to the most
     // recent entry, so the layout just played does not come straight back, and the pick is
-    // retried. This requires seenLayouts to be non-empty here, and at least one layout of this
-    // difficulty to exist apart from that entry; otherwise the retry recurses without end.
+    // retried. If the history holds at most one entry, it is cleared fully, so a sole layout may
+    // return. At least one layout of this difficulty must exist; otherwise the retry recurses
+    // without end.
     if ( !found ) {
       line += "all seen ...";
+      if ( seenLayouts.Length > 1 ) {
       int lastIndex = seenLayouts[seenLayouts.Length-1];
       seenLayouts = new int[0];
       seenLayouts = (int[])Boo.Lang.Runtime.RuntimeServices.AddArrays(
         typeof(int), seenLayouts, new int[] { lastIndex }
       );
+      } else seenLayouts = new int[0];
       GetNewlayout();
     }
     Debug.Log(line);
@@ -549,7 +552,7 @@ public class ShadowPuzzleLogic : Logic {
             field.scatterPoint.transform.position.x + randomOffset1,
             field.scatterPoint.transform.position.y, 
             Mathf.Lerp(
-              trayWidth / 2.0f, 
+              field.scatterPoint.transform.position.z + trayWidth / 2.0f, 
               field.scatterPoint.transform.position.z - trayWidth / 2.0f, 
               ( currentIndex + 0.0f ) / ( itemCount * 0.5f )
             )
@@ -558,7 +561,7 @@ public class ShadowPuzzleLogic : Logic {
           puzzleElement.transform.position = new Vector3(
             Mathf.Lerp(
               field.scatterPoint.transform.position.x - trayWidth / 2.0f, 
-              trayWidth / 2.0f, 
+              field.scatterPoint.transform.position.x + trayWidth / 2.0f, 
               ( currentIndex - itemCount / 2 + 0.0f ) / ( itemCount * 0.5f )
             ),
             field.scatterPoint.transform.position.y, 
