@@ -412,8 +412,7 @@ public class ShapeGameLogic : LogicQuiz
 				DoNext();
 			}
 			// The question is shown once the camera transition's smoothTime reaches 0.5. With no
-			// transition, it is shown on every frame while the flag stays set, because that branch
-			// never clears doShowQuestionInbound.
+			// transition, it is shown at once and the flag is cleared.
 			if (doShowQuestionInbound)
 			{
 				currentTransition = global::k.cameraManager.GetCurrentTransition();
@@ -428,6 +427,7 @@ public class ShapeGameLogic : LogicQuiz
 				else
 				{
 					ReallyDoShowQuestion();
+					doShowQuestionInbound = false;
 				}
 			}
 		}
