@@ -496,7 +496,7 @@ public class SlideshowManager : MonoBehaviour
 				if(transitionData.active)
 				{
 					// During a fade, every image except the two being blended is hidden.
-					if(i != imageQueue[transitionData.indexFrom] && i != imageQueue[transitionData.indexTo])
+					if(i != transitionData.indexFrom && i != transitionData.indexTo)
 					{
 						imageData[i].SetAlpha(0);
 						imageData[i].text2D.textColor.a	= 0;
