@@ -80,6 +80,6 @@ public class SomaConstructData : MonoBehaviour
             foreach(SomaShapeData tempSSD in tempComponents) shapes = (SomaShapeData[])RuntimeServices.AddArrays(typeof(SomaShapeData), shapes, new SomaShapeData[]{tempSSD} );
         }
 
-        while(order.Length < shapes.Length) order = (int[])RuntimeServices.AddArrays(typeof(int), order, new int[1]);        
+        while(order.Length < shapes.Length) order = (int[])RuntimeServices.AddArrays(typeof(int), order, new int[]{order.Length});        
     }	
 }
