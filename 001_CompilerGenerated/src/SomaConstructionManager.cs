@@ -342,6 +342,7 @@ public class SomaConstructionManager : MonoBehaviour
 						if (!constructionData[index].testCubeClone.activeSelf && constructionData[index].progress == 1)
 							constructionData[index].testCubeClone.SetActive(true);
 					}
+				}
 
 					// A smoothing curve needs at least two keys to shape the rotation; otherwise
 					// rotation follows progress linearly.
@@ -362,12 +363,13 @@ public class SomaConstructionManager : MonoBehaviour
 					}
 					else
 					{
-						// At progress 0 the piece falls back to its local transform rather than a
-						// world position.
-						subject.GetShape(index, target.order).animatedPosition = subject.GetShape(index, target.order).transform.localPosition;
-						subject.GetShape(index, target.order).animatedRotation = subject.GetShape(index, target.order).transform.localRotation;
+						// At progress 0 the piece stays at its own world transform.
+						subject.GetShape(index, target.order).animatedPosition = subject.GetShape(index, target.order).transform.position;
+						subject.GetShape(index, target.order).animatedRotation = subject.GetShape(index, target.order).transform.rotation;
 					}
 
+				if (testCube != null)
+				{
 					testCube.transform.position = constructionData[index].pathCurve.interpolation.GetPosition(constructionData[index].progress);
 					testCube.transform.rotation = Quaternion.Lerp(startRotation, endRotation, rotationProgress);
 				}
