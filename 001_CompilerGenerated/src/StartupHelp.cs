@@ -106,6 +106,7 @@ public class StartupHelp : MonoBehaviour
 			kGlobals.windowsVisible = true;
 			destroy = false;
 			Destroy(gameObject);
+			return;
 		}
 		
 		if (toolBarShown)
