@@ -63,7 +63,7 @@ public class TangramCellManager : MonoBehaviour
 	{
 		// Square is 5, empty is 0, a triangle is 1 to 4 from its y angle, for example 180 degrees
 		// gives 3.
-		return rectangle.GetComponent<Renderer>().enabled ? 5 : !triangle.GetComponent<Renderer>().enabled ? 0 : ((int) ((triangle.transform.eulerAngles.y / 90) + 1));
+		return rectangle.GetComponent<Renderer>().enabled ? 5 : !triangle.GetComponent<Renderer>().enabled ? 0 : ((Mathf.RoundToInt(triangle.transform.eulerAngles.y / 90) % 4) + 1);
 	}
 	
 	public virtual void  SetCombinationNumber(int number)
