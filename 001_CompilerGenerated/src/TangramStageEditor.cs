@@ -495,11 +495,10 @@ public class TangramStageEditor : MonoBehaviour
    public virtual void ResetGameLayerMask ()
    {
       Camera cam = k.cameraManager.GetCurrentCamera().GetComponent<Camera>();
-      // Only the current camera's mask is restored; the other cameras keep their stripped masks.
+      // Every stored camera gets back the culling mask it had before its game layers were stripped.
       for (int i = 0; i < cameras.Length; ++i) {
-         if (cam == cameras[i]) {
-            cam.cullingMask = this.cameraCullingMasks[i];
-            break;
+         if (cameras[i]) {
+            cameras[i].cullingMask = this.cameraCullingMasks[i];
          }
       }
    }
