@@ -302,6 +302,28 @@ public class TemplateEventTests
 		Assert.InRange(scenery["scenery"].time, 3f + (player.GetTime() - 1.1f) / 3f, 3f + (player.GetTime() - 1f) / 3f);
 	}
 
+	/// <summary>An animations event whose list holds an unset slot beside its animation ends once that animation reaches its end.</summary>
+	[Fact]
+	public void AnimationsEventWithAnUnsetSlotEnds()
+	{
+		TemplateEventCamera flight;
+		TemplateEventManager tem = StartWithTemplates(out flight);
+		GameObject go = new GameObject("[Anim]");
+		go.transform.SetParent(tem.transform, false);
+		Animation animation = go.AddComponent<Animation>();
+		animation.clip = Clip("door", 0.5f);
+		animation.clip.wrapMode = WrapMode.ClampForever;
+		animation.AddClip(animation.clip, "door");
+		TemplateEventAnimations anim = go.AddComponent<TemplateEventAnimations>();
+		anim.settings.animations = new Animation[] { animation, null };
+		Frames(1);
+		anim.StartEvent();
+		Frames(5);
+		Assert.True(anim.IsActive());
+		Frames(40);
+		Assert.False(anim.IsActive());
+	}
+
 	private static AnimationClip Clip(string name, float length)
 	{
 		AnimationClip clip = new AnimationClip();

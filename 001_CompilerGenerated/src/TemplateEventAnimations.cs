@@ -76,7 +76,9 @@ public class TemplateEventAnimationsSettingsStruct
 		clips = settings.clips;
 		crossFade = settings.crossFade;
 		setTime = settings.setTime;
+		setTimeMode = settings.setTimeMode;
 		time = settings.time;
+		timePositions = settings.timePositions;
 		setSpeed = settings.setSpeed;
 		speed = settings.speed;
 	}
@@ -167,7 +169,7 @@ public class TemplateEventAnimationsSettingsStruct
 						num = num5 + timePositions[num3];
 					}
 				}
-				else if (anim[clipName].wrapMode == WrapMode.Loop && setTimeMode == TemplateEventAnimationsSetTimeMode.ToNextTimePosition && !(num6 >= 0))
+				else if (anim[clipName].wrapMode == WrapMode.Loop && setTimeMode == TemplateEventAnimationsSetTimeMode.ToNextTimePosition && !(num6 >= 0) && !(num6 + anim[clipName].length >= num2))
 				{
 					// On a looping clip in next mode, a position behind the current time wraps
 					// into the next loop. For example, position 0.5 at loop time 2 on a 3 s clip
@@ -340,6 +342,11 @@ public class TemplateEventAnimations : ProgressEvent
 			for (; num < settings.animations.Length; num++)
 			{
 				animation = settings.animations[num];
+				if (animation == null)
+				{
+					array[num] = true;
+					continue;
+				}
 				animationClip = ((settings.clips.Length <= num) ? null : settings.clips[num]);
 				clipName = ((animationClip != null) ? animationClip.name : animation.clip.name);
 				num2 = Mathf.Clamp(animation[clipName].time, 0f, animation[clipName].length);
@@ -490,6 +497,10 @@ public class TemplateEventAnimations : ProgressEvent
 			for (int i = 0; i < settings.animations.Length; i++)
 			{
 				Animation animation = settings.animations[i];
+				if (animation == null)
+				{
+					continue;
+				}
 				AnimationClip animationClip = ((settings.clips.Length <= i) ? null : settings.clips[i]);
 				clipName = ((animationClip != null) ? animationClip.name : animation.clip.name);
 				if (!(Time.time >= interpolatedSettingsTimeEnd))
