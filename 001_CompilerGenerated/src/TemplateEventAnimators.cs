@@ -209,7 +209,7 @@ public class TemplateEventAnimatorsParameterSettingsStruct
 						AnimatorTransitionInfo transition = animator.GetAnimatorTransitionInfo(l);
 						if(transition.IsName(this.freezeInTransition[i].name) == true)
 						{
-							freezeProgress = this.freezeInState[i].IsFrozenByProgress(transition.normalizedTime);
+							freezeProgress = this.freezeInTransition[i].IsFrozenByProgress(transition.normalizedTime);
 							
 							if(freezeProgress == TemplateEventAnimatorCrossFadeFreezeType.InsideRange ||
 								freezeProgress == TemplateEventAnimatorCrossFadeFreezeType.Any)
