@@ -187,7 +187,7 @@ public class TemplateEventCamera : ProgressEvent {
 			}
 			
 			// Avoid glitch switchCamera when skipSwitchToIdenticalPosition: Camera doesn't move but I can't find the reason.
-			if (cameraCurrent as kCameraOrbit != null && isSameCameraCurrentAndTemplateEvent != false && isPositionSameAsCamera != false && cameraLinkManager.IsCameraMatching(cameraCurrent.GetComponent<Camera>(), cameraTo.GetComponent<Camera>())) registerEventEnd = true;
+			if (cameraCurrent as kCameraOrbit != null && isSameCameraCurrentAndTemplateEvent != false && isPositionSameAsCamera != false && cameraLinkManager && cameraLinkManager.IsCameraMatching(cameraCurrent.GetComponent<Camera>(), cameraTo.GetComponent<Camera>())) registerEventEnd = true;
 			else SwitchCamera();
 		}
 		else ResetEventLaunchTimeStamp();
