@@ -324,6 +324,34 @@ public class TemplateEventTests
 		Assert.False(anim.IsActive());
 	}
 
+	/// <summary>A case event polling the manager's global state starts its case's events (the camera flight) once the state changes to that case's value.</summary>
+	[Fact]
+	public void GlobalStateCaseStartsItsEventsOnAChange()
+	{
+		TemplateEventCaseGlobalState caseEvent = null;
+		TemplateEventCamera flight;
+		TemplateEventManager tem = StartWithTemplates(out flight, scene =>
+		{
+			GameObject go = new GameObject("[Case Global State]");
+			go.transform.SetParent(GameObject.Find("templateManager").transform, false);
+			go.transform.parent.GetComponent<TemplateEventManager>().globalStates = new int[] { 0 };
+			caseEvent = go.AddComponent<TemplateEventCaseGlobalState>();
+			caseEvent.type = TemplateEventCaseGlobalStateType.TemplateManager;
+			caseEvent.updateCase = true;
+			TemplateEventCaseGlobalStateCase one = new TemplateEventCaseGlobalStateCase();
+			one.value = 1;
+			caseEvent.templateManagerGlobalState.caseEvent = new TemplateEventCaseGlobalStateCase[] { one };
+		});
+		caseEvent.templateManagerGlobalState.caseEvent[0].events = new TemplateEvent[] { flight };
+		Frames(10);
+		Assert.False(flight.IsActive());
+		tem.globalStates[0] = 1;
+		Frames(10);
+		Assert.True(flight.IsActive());
+		Frames(200);
+		Assert.Equal("CameraOrbit2", k.cameraManager.GetCurrentCamera().name);
+	}
+
 	private static AnimationClip Clip(string name, float length)
 	{
 		AnimationClip clip = new AnimationClip();

@@ -174,17 +174,18 @@ public class TemplateEventCaseGlobalState : TemplateEvent
     }
   }
   /// <summary>
-  /// In TemplateManager mode a match is queued on every call while the state holds. The other modes
-  /// queue only when the flag flips.
+  /// In TemplateManager mode a match is queued only when the state changes to its value, as the other
+  /// modes queue only when the flag flips.
   /// </summary>
   public override void UpdateGlobalState() {
     if (type == TemplateEventCaseGlobalStateType.TemplateManager) {
       for (int i=0; i<templateManagerGlobalState.caseEvent.Length; i++) {
         if (templateManagerGlobalState.caseEvent[i].value == templateEventManager.globalStates[templateManagerGlobalState.index]) {
-          DoStartLinkedEvents(templateManagerGlobalState.caseEvent[i].events, doStartLinkedEventsStartCounter);
+          if (templateManagerGlobalState.caseEvent[i].value != templateManagerGlobalState.lastValue) DoStartLinkedEvents(templateManagerGlobalState.caseEvent[i].events, doStartLinkedEventsStartCounter);
           break;
         } 
       }
+      templateManagerGlobalState.lastValue = templateEventManager.globalStates[templateManagerGlobalState.index];
     } else {
       bool globalState = GetGlobalState();     
       if (globalState != lastGlobalState) {        
