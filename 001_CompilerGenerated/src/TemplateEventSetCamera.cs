@@ -105,11 +105,11 @@ public class TemplateEventSetCamera : TemplateEvent{
 
 	public override void SetCameraControl(Camera camera){
 		kCameraControl cam = (kCameraControl)camera.GetComponent(typeof(kCameraControl));
-		if(settings.setFreezed == true) cam.freezed = settings.freezed;
-		if(settings.setFog == true) cam.fogSettings.fog = settings.fog;
+		if(settings.setFreezed == true && cam) cam.freezed = settings.freezed;
+		if(settings.setFog == true && cam) cam.fogSettings.fog = settings.fog;
 		// A null texture is ignored even when its flag is set, so this never clears the
 		// background.
-		if(settings.setBackgroundTexture == true && settings.backgroundTexture) cam.backgroundTexture = settings.backgroundTexture;
+		if(settings.setBackgroundTexture == true && settings.backgroundTexture && cam) cam.backgroundTexture = settings.backgroundTexture;
 		if(settings.setClearFlags == true) camera.clearFlags = settings.clearFlags;
 
 		if(settings.setLayerMask == true){
