@@ -44,6 +44,12 @@ public class ProgressEvent : TemplateEvent
 	[HideInInspector]
 	public float progress;
 	
+	/// <summary>
+	/// True only between RegisterEventStart and RegisterEventEnd. eventStartTime cannot tell, as a
+	/// start at Time.time 0 stores 0, and isActive is already set while a delayed start waits.
+	/// </summary>
+	private bool eventRunning;
+	
 	public ProgressEvent() : base()
 	{
 		linkedEventTimings = new TemplateEventTiming[0];
@@ -70,9 +76,8 @@ public class ProgressEvent : TemplateEvent
 		
 		int i;
 		
-		// eventStartTime is nonzero only between RegisterEventStart and RegisterEventEnd, so timed
-		// links fire only while the event runs.
-		if(eventStartTime > 0 && startLinkedEvents && !interrupted)
+		// Timed links fire only while the event runs.
+		if(eventRunning && startLinkedEvents && !interrupted)
 		for(i = 0; i < linkedEventTimings.Length; i++)
 		{
 			if(startLinkedEvents && linkedEventTimings[i] != null && !linkedEventTimings[i].startedAlready && linkedEvents.Length > i && linkedEvents[i])
@@ -249,6 +254,7 @@ public class ProgressEvent : TemplateEvent
 		if(templateEventManager) templateEventManager.RegisterEventStart(this);
 		
 		eventStartTime = Time.time;
+		eventRunning = true;
 		
 		for(int i = 0; i < linkedEventTimings.Length; i++)
 		{
@@ -281,6 +287,7 @@ public class ProgressEvent : TemplateEvent
 		if(templateEventManager) templateEventManager.RegisterEventEnd(this);
 		
 		eventStartTime = 0;
+		eventRunning = false;
 		
 		isActive = false;
 		ResetEventLaunchTimeStamp();
