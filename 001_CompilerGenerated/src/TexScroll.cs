@@ -43,7 +43,7 @@ public class TexScroll : MonoBehaviour
         // When addmode is false, offsets are divided by the active span. For example, 1.0 over 10
         // s scrolls 0.1 per second, covering the whole offset across the window.
         this.nettotime = this.end_time - this.start_time;
-        if (this.addmode == false)
+        if (this.addmode == false && this.nettotime != 0f)
         {
             this.offset_U = this.offset_U/nettotime;
             this.offset_V = this.offset_V/nettotime;
@@ -105,9 +105,9 @@ public class TexScroll : MonoBehaviour
         {
             if (objArray[this.material_ID].HasProperty(prop))
             {
-                // Here the offset is set to this frame's step rather than added to, so it does not
-                // build up over time.
-                objArray[this.material_ID].SetTextureOffset(prop, new Vector2(num, num2));
+                // Here this frame's step is added to the offset, so it builds up over time.
+                var textureOffset = objArray[this.material_ID].GetTextureOffset(prop);
+                objArray[this.material_ID].SetTextureOffset(prop, new Vector2(textureOffset.x + num, textureOffset.y + num2));
             }
         }
     }
