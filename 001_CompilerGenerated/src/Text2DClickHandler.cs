@@ -58,15 +58,14 @@ public class Text2DClickHandler : ColliderClickHandler {
 		if ((bool)k.input) {
 			currentText = k.input.GetText2DUnderMouse();
 			// Enter fires only when the text under the mouse becomes this label, exit only when it
-			// leaves this label. Stay fires whenever the text is unchanged, even when it is not
-			// this label.
+			// leaves this label. Stay fires while the text under the mouse remains this label.
 			if (currentText != lastText) {
 				if (currentText == textComponent) {
 					OnText2DEnter();
 				} else if (lastText == textComponent) {
 					OnText2DExit();
 				}
-			} else {
+			} else if (currentText == textComponent) {
 				OnText2DStay();
 			}
 			lastText = currentText;
