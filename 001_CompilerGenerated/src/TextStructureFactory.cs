@@ -236,21 +236,21 @@ public class TextStructureFactory : MonoBehaviour {
 	public virtual void WriteDataXML() {
 		string path = "Assets/External Data/languages/hu/data/data.xml";
 		string content = GetDataXMLString();
-		if (textStructureManager != null) textStructureManager.WriteData(path, content);
+		// With no scene of sceneId nothing is written, so the file is not emptied.
+		if (textStructureManager != null && sceneData != null) textStructureManager.WriteData(path, content);
 	}
 	
 	/// <summary>
-	/// Writes one &lt;textN&gt; block per view, starting at 1. Text values are inserted without
-	/// escaping.
+	/// Writes one &lt;textN&gt; block per view, starting at 1. Text values are XML-escaped.
 	/// </summary>
 	public virtual string GetDataXMLString() {
 		string returnStr = "";
 		if (textStructureManager != null) {
 			sceneData = GetSceneById(sceneId);
-			for (int i = 0; i < sceneData.views.Length; i++) {
+			for (int i = 0; sceneData != null && i < sceneData.views.Length; i++) {
 				returnStr += "<text" + (i + 1) + ">" + "\n";
 				for (int j = 0; j < sceneData.views[i].texts.Length; j++) {
-					returnStr += "\t" + "<text text=\"" + sceneData.views[i].texts[j].text + "\" />" + "\n";
+					returnStr += "\t" + "<text text=\"" + System.Security.SecurityElement.Escape(sceneData.views[i].texts[j].text) + "\" />" + "\n";
 				}
 				returnStr += "</text" + (i + 1) + ">" + "\n";
 			}
