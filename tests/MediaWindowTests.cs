@@ -108,6 +108,16 @@ public class MediaWindowTests : IDisposable
 		GameScene.Frames(2);
 		Assert.Single(tool.scenes);
 		Assert.Equal(tool.GetCurrentSceneId(), tool.scenes[0].id);
+
+		// A saved layout reloads with a label's quotes kept; one whose camera this scene lacks still gets its view's controls.
+		string view = "{\"cameraName\": \"CAM\", \"cameraData\": {\"cameraPosition\": {\"x\": 0, \"y\": 0, \"z\": -5}, \"targetPosition\": {\"x\": 0, \"y\": 0, \"z\": 0}}, \"texts\": [{\"text\": \"the \\\"left\\\" lung\"}]}";
+		string layout = "{\"scenes\": {\"" + tool.GetCurrentSceneId() + "\": [" + view + "]}}";
+		tool.LoadData(layout.Replace("CAM", k.cameraManager.GetCurrentCamera().name));
+		tool.LoadData(tool.GetJsonText());
+		Assert.Equal("the \"left\" lung", tool.scenes[0].views[0].texts[0].text);
+		tool.LoadData(layout.Replace("CAM", "missing"));
+		GameScene.Frames(2);
+		Assert.Contains(GUIUtility.LastFrameControls, c => c.text == "SAVE cam");
 	}
 
 	/// <summary>

@@ -389,7 +389,7 @@ public class TextStructureManager : MonoBehaviour {
 					if(GUI.Button(viewRects[i], buttonText)) {
 						// The camera is switched only if it differs from the current one, so
 						// clicking the active view just re-places it.
-						if(k.cameraManager.GetCurrentCamera() != currentScene.views[i].cameraControl) k.cameraManager.Switch(currentScene.views[i].cameraControl.name);
+						if(currentScene.views[i].cameraControl != null && k.cameraManager.GetCurrentCamera() != currentScene.views[i].cameraControl) k.cameraManager.Switch(currentScene.views[i].cameraControl.name);
 						currentScene.views[i].placeCamera = true;
 						currentScene.viewIndex = i;
 					}
@@ -400,7 +400,7 @@ public class TextStructureManager : MonoBehaviour {
 			if(currentView != null) {
 				// The field-of-view slider writes straight to the live camera, limited to 10-70
 				// degrees; "SAVE cam" is what stores it in cameraData.
-				currentScene.views[currentScene.viewIndex].cameraControl.GetComponent<Camera>().fieldOfView = GUI.HorizontalSlider( textDepthSliderRect, currentScene.views[currentScene.viewIndex].cameraControl.GetComponent<Camera>().fieldOfView, 10.0f, 70.0f );
+				if(currentScene.views[currentScene.viewIndex].cameraControl != null) currentScene.views[currentScene.viewIndex].cameraControl.GetComponent<Camera>().fieldOfView = GUI.HorizontalSlider( textDepthSliderRect, currentScene.views[currentScene.viewIndex].cameraControl.GetComponent<Camera>().fieldOfView, 10.0f, 70.0f );
 				FreezeCamOnHover(textDepthSliderRect);
 				guiColor = GUI.color;
 				// The save button is dimmed while the camera already matches its saved data,
@@ -461,7 +461,7 @@ public class TextStructureManager : MonoBehaviour {
 		if( currentScene != null && currentScene.viewIndex < currentScene.views.Length ) {
 			// The freeze flag changes only while Fire1 is released, so a drag that started over a
 			// button, or over the scene, keeps its state until release.
-			if(!Input.GetButton("Fire1")) currentScene.views[currentScene.viewIndex].cameraControl.freezed = gotHover;
+			if(!Input.GetButton("Fire1") && currentScene.views[currentScene.viewIndex].cameraControl != null) currentScene.views[currentScene.viewIndex].cameraControl.freezed = gotHover;
 		}
 	}
 	
@@ -499,6 +499,8 @@ public class TextStructureManager : MonoBehaviour {
 	}
 	
 	public virtual bool CloseEnough(kCameraControl cameraControl, CameraOriginalsStruct cameraData) {
+		// A view loaded without its camera never matches its saved data.
+		if(cameraControl == null) return false;
 		var nearClipPlane = cameraControl.GetComponent<Camera>().nearClipPlane;
 		var cameraControlPosition = cameraControl.transform.position;
 		var cameraDataCameraTransformPosition = cameraData.cameraTransform.position;
@@ -543,6 +545,11 @@ public class TextStructureManager : MonoBehaviour {
 		return positionString;
 	}
 	
+	private static string EscapeJsonString(string value) {
+		if(value == null) return string.Empty;
+		return value.Replace("\\", "\\\\").Replace("\"", "\\\"");
+	}
+	
 	public virtual string PrintTexts(TextStructureManagerViewData view, int tabCount) {
 		var textString = string.Empty;
 		var tabs = string.Empty;
@@ -551,9 +558,9 @@ public class TextStructureManager : MonoBehaviour {
 		}
 		for(var i = 0; i < view.texts.Length; i++) {
 			textString = textString + tabs + "{" +"\n";
-			// Text is inserted between quotes with no escaping, so a quote or backslash in a label
-			// makes the output unreadable as JSON.
-			textString = textString + tabs + "\t" + "\"text\": \"" + view.texts[i].text + "\"," + "\n";
+			// Text is inserted between quotes with backslashes and quotes escaped, so the output
+			// stays readable as JSON.
+			textString = textString + tabs + "\t" + "\"text\": \"" + EscapeJsonString(view.texts[i].text) + "\"," + "\n";
 			textString = textString + tabs + "\t" + "\"text3DPosition\": " + PrintPosition(view.texts[i].text3DPosition) + "," + "\n";
 			textString = textString + tabs + "\t" + "\"text2DPosition\": " + PrintPosition(view.texts[i].text2DPosition) + "," + "\n";
 			textString = textString + tabs + "\t" + "\"textDepth\": " + view.texts[i].textDepth + "," + "\n";
@@ -660,7 +667,8 @@ public class TextStructureManager : MonoBehaviour {
 			streamWriter.WriteLine(text);
 			//Close the file
 			streamWriter.Close ();
-		} catch (Exception) {
+		} catch (Exception e) {
+			Debug.LogWarning(e);
 			
 		}
 	}
