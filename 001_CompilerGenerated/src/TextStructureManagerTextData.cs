@@ -166,7 +166,7 @@ public class TextStructureManagerTextData
 			removeButtonText.text = "X";
 		}
 
-		if (textStructureManager.IsDepthSliderVisible())
+		if (textStructureManager != null && textStructureManager.IsDepthSliderVisible())
 		{
 			Rect textDepthField = new Rect (field.x, field.y - field.height * 0.5f, 60, field.height * 0.5f);
 			textDepth = GUI.HorizontalSlider (textDepthField, textDepth, 0.2f, 1);
@@ -177,11 +177,11 @@ public class TextStructureManagerTextData
 				view.PlaceCamera();
 		}
 		text = GUI.TextField (field, text, Mathf.FloorToInt(sizeText.x));
-		textStructureManager.FreezeCamOnHover(field);
+		if (textStructureManager != null) textStructureManager.FreezeCamOnHover(field);
 
 		if (GUI.Button (posButton, posButtonText))
 			setTextPosition = true;
-		textStructureManager.FreezeCamOnHover(posButton);
+		if (textStructureManager != null) textStructureManager.FreezeCamOnHover(posButton);
 
 		// This keeps one flag per line button; a resize clears any pending placement.
 		if (setLinePositions.Length != lineButtons.Length)
@@ -190,27 +190,27 @@ public class TextStructureManagerTextData
 		{
 			if (GUI.Button (lineButtons[i], lineButtonText))
 				setLinePositions[i] = true;
-			textStructureManager.FreezeCamOnHover(lineButtons[i]);
+			if (textStructureManager != null) textStructureManager.FreezeCamOnHover(lineButtons[i]);
 		}
 
 		if (GUI.Button (lineAddButton, lineAddButtonText))
 			addLinePosition = true;
-		textStructureManager.FreezeCamOnHover(lineAddButton);
+		if (textStructureManager != null) textStructureManager.FreezeCamOnHover(lineAddButton);
 		// The short-circuit hides the "-" button when only one endpoint remains.
 		if (line3DPositions.Length > 1 && GUI.Button (lineRemoveButton, lineRemoveButtonText))
 			removeLinePosition = true;
-		textStructureManager.FreezeCamOnHover(lineRemoveButton);
+		if (textStructureManager != null) textStructureManager.FreezeCamOnHover(lineRemoveButton);
 
 		if (GUI.Button (removeButton, removeButtonText))
 			remove = true;
-		textStructureManager.FreezeCamOnHover(removeButton);
+		if (textStructureManager != null) textStructureManager.FreezeCamOnHover(removeButton);
 	}
 
 	public virtual void CreateLineRenderer ()
 	{
 		// A line object is reused only if it is already a child of this manager, so an object of
 		// the same name elsewhere is not taken over.
-		GameObject line = GameObject.Find ("line_"+textStructureManager.GetPostfix(this));
+		GameObject line = textStructureManager != null ? GameObject.Find ("line_"+textStructureManager.GetPostfix(this)) : null;
 		if (line != null && line.transform.parent == textStructureManager.transform)
 			lineRenderer = (LineRenderer)line.GetComponent(typeof(LineRenderer));
 		else if (textStructureManager != null)
@@ -228,13 +228,18 @@ public class TextStructureManagerTextData
 		if (lineRenderer != null)
 		{
 			// The lines are drawn as pairs of vertices, label then endpoint; pairs for unset
-			// endpoints are left unassigned.
+			// endpoints collapse onto the label.
 			lineRenderer.SetVertexCount (line3DPositions.Length*2);
 			for (var i = 0; i < line3DPositions.Length; ++i)
 				if (line3DPositions[i] != Vector3.zero)
 				{
 					lineRenderer.SetPosition (i*2, text3DPosition);
 					lineRenderer.SetPosition (i*2+1, line3DPositions[i]);
+				}
+				else
+				{
+					lineRenderer.SetPosition (i*2, text3DPosition);
+					lineRenderer.SetPosition (i*2+1, text3DPosition);
 				}
 
 			peakDistance = Vector3.Distance(_cameraControl.transform.position, text3DPosition);
