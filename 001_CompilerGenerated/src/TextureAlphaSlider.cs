@@ -128,6 +128,7 @@ public class TextureAlphaSlider : kPlayer
 			{
 				time = currentFade;
 				lastTime = time;
+				SetAlpha();
 			}
 		}
 		// The end of the fade pauses playback; with autorewind, time returns to 0 first.
