@@ -58,8 +58,8 @@ public class TimingTextureScroll : MonoBehaviour
 		}
 		nettotime = end_time - start_time;
 		// Outside add mode the offsets are totals spread over the timed window, e.g. 0.1 over 5
-		// seconds gives 0.02 per second; start and end times must differ.
-		if (!addmode)
+		// seconds gives 0.02 per second; when start and end times are equal the offsets are used as given.
+		if (!addmode && nettotime != 0f)
 		{
 			offset_U /= nettotime;
 			offset_V /= nettotime;
