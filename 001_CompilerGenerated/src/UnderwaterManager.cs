@@ -124,7 +124,7 @@ public class UnderwaterManager : MonoBehaviour {
 				GameObject currentCameraobject = null;
 				for(var j=0;j<includedCameras[i].soundAbove.Length;j++){
 					currentCameraobject=includedCameras[i].soundAbove[j];
-					if(includedCameras[currentCam].soundAbove.Length>=i && currentCameraobject!=includedCameras[currentCam].soundAbove[j]){
+					if(includedCameras[currentCam].soundAbove.Length<=j || currentCameraobject!=includedCameras[currentCam].soundAbove[j]){
 						includedCameras[i].soundAbove[j].audio.Stop();
 					}
 					if(includedCameras[currentCam].soundAbove.Length==0){
@@ -137,7 +137,7 @@ public class UnderwaterManager : MonoBehaviour {
 				
 				for(var j=0;j<includedCameras[i].soundUnder.Length;j++){
 					currentCameraobject=includedCameras[i].soundUnder[j];
-					if(includedCameras[currentCam].soundUnder.Length>=i && currentCameraobject!=includedCameras[currentCam].soundUnder[j]){
+					if(includedCameras[currentCam].soundUnder.Length<=j || currentCameraobject!=includedCameras[currentCam].soundUnder[j]){
 						includedCameras[i].soundUnder[j].audio.Stop();
 					}
 					if(includedCameras[currentCam].soundUnder.Length==0){
