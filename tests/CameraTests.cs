@@ -406,6 +406,18 @@ public class CameraTests
 		Assert.True(k.zoomBar.enabled);
 	}
 
+	/// <summary>A target-camera animation whose phase is outside its data leaves the camera be and throws nothing.</summary>
+	[Fact]
+	public void TargetCameraAnimationOutsideItsPhasesThrowsNothing()
+	{
+		StartPlayer();
+		List<string> errors = new List<string>();
+		Application.RegisterLogCallback((text, stack, type) => { if (type == LogType.Exception) errors.Add(text); });
+		new GameObject("Target Camera Animation").AddComponent<UseTargetCameraAnimation>().animationCamera = k.cameraManager.GetCurrentCamera().GetComponent<Camera>();
+		Frames(3);
+		Assert.Empty(errors);
+	}
+
 	/// <summary>A camera-view fade set up again mid-fade shows the new clone's view: the old clone goes, the new one stays.</summary>
 	[Fact]
 	public void ACameraViewFadeSetUpAgainKeepsItsNewClone()

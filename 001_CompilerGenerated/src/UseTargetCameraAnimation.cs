@@ -72,8 +72,11 @@ public class UseTargetCameraAnimation : MonoBehaviour
 		}
 		if (((Behaviour)animationCamera).enabled)
 		{
-			// Runs every frame while the camera is enabled, even if the phase has not changed.
-			ApplyAnimationTime(num);
+			// Runs every frame while the camera is enabled and the phase is in range, even if the phase has not changed.
+			if ((int)num > -1 && (int)num < ((Array)targetAnimationData).Length)
+			{
+				ApplyAnimationTime(num);
+			}
 			if (flag2 || flag)
 			{
 				SetPhase(num);
