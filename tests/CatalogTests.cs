@@ -98,13 +98,17 @@ public class CatalogTests : IDisposable
 		return server.Requests().Where(r => r.Contains(part)).ToArray();
 	}
 
-	/// <summary>Starts as the program does with no user stored (or the one given), and runs until the catalog shows its first page.</summary>
-	void Open(UserData stored = null)
+	/// <summary>Starts as the program does with no user stored (or the one given, or an older version's favourites), and runs until the catalog shows its first page.</summary>
+	void Open(UserData stored = null, string oldFavourites = null)
 	{
 		EngineLoop.Reset();
 		// The start points the engine at the data folder, so the user is stored after it (the scene wakes at the first frame).
 		Player.Program.Start();
 		DataManager.Delete();
+		if (oldFavourites != null)
+		{
+			PlayerPrefs.SetString("Favorites", oldFavourites);
+		}
 		if (stored != null)
 		{
 			UserDataSet set = new UserDataSet();
@@ -308,6 +312,20 @@ public class CatalogTests : IDisposable
 		Assert.True(RunUntil(() => app.panels.IsPanelActive("DetailsSheet") && Idle()), "the details did not finish loading");
 		Assert.Equal("Pyramid", app.details.title.GetComponent<Text>().text);
 		Assert.Single(Seen("related_json&azon=201"));
+	}
+
+	[Fact]
+	public void AnOlderVersionsFavouritesAreAllMovedToTheGuest()
+	{
+		Open(null, "101#1010 1#1010");
+		Assert.Equal("101#1010 1#1010", DataManager.Load().dataSet.Single(u => u.GetUsername() == "guest").favorites.Trim());
+		Assert.False(PlayerPrefs.HasKey("Favorites"));
+
+		// An entry that holds the Heart's id inside it is not the Heart's: the Heart's star adds it and leaves that entry whole.
+		Pick(CatType.BIO);
+		app.controller.favorites = "1101#1010";
+		Click(FirstTile("Fav"));
+		Assert.Equal("1101#1010 101#1010", app.controller.favorites);
 	}
 
 	[Fact]

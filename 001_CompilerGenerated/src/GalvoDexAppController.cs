@@ -377,12 +377,11 @@ public class GalvoDexAppController : MonoBehaviour{
 	}
 	
 	/// <summary>
-	/// Favourites are stored as a space-separated list of "sceneId#lexikonID" entries. The check is
-	/// a substring test, so an id that is contained in an existing entry is treated as already
-	/// present.
+	/// Favourites are stored as a space-separated list of "sceneId#lexikonID" entries; an id counts
+	/// as present only as a whole entry.
 	/// </summary>
 	public virtual void AddFavorite( GalvoDex3DContainer cs ){
-		if ( !favorites.Contains((cs.sceneId + "#" + cs.lexikonID) ) ){
+		if ( !(" " + favorites + " ").Contains(" " + cs.sceneId + "#" + cs.lexikonID + " ") ){
 			favorites = favorites + " " + cs.sceneId + "#" + cs.lexikonID;
 			favorites = favorites.Trim();
 
@@ -394,9 +393,8 @@ public class GalvoDexAppController : MonoBehaviour{
 		
 	public virtual void RemoveFavorite( string extraItemName ){ 
  
-		// Removes every occurrence of the text, including inside longer entries, and leaves the
-		// separating spaces behind.
-		favorites = favorites.Replace(extraItemName, string.Empty); 
+		// Removes the whole entry, not the text inside longer entries.
+		favorites = (" " + favorites + " ").Replace(" " + extraItemName + " ", " ").Trim(); 
 
 		UserData prefs = app.prefs.GetData(app.manager.galvodexLoginInfo.GetOriginalUsername());
 		prefs.favorites = favorites;

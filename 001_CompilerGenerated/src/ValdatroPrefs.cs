@@ -205,7 +205,7 @@ public class ValdatroPrefs : MonoBehaviour
         }
         foreach(UserData u in data)
         {
-            if(u.GetUsername() == userName)
+            if(u.GetUsername() == userName.ToLower())
             {
                 u.played = String.Empty;
                 u.favorites = String.Empty;
@@ -419,12 +419,12 @@ public class ValdatroPrefs : MonoBehaviour
 
     public virtual UserData AddFavorites(String s, UserData userData)
     {
-        // Ids are space-separated; the Contains test is on the whole string, so "12" counts as
-        // present when "123" is, and an empty id from "" or doubled spaces is always skipped.
+        // Ids are space-separated; an id counts as present only as a whole entry, and an empty id
+        // from "" or doubled spaces is always skipped.
         String[] gameIds = s.Split(new char[]{' '});
         foreach(String g in gameIds)
         {
-            if(!userData.favorites.Contains(g))
+            if(g.Length > 0 && !(" " + userData.favorites + " ").Contains(" " + g + " "))
             {
                 userData.favorites = userData.favorites + " " + g;
             }
@@ -438,7 +438,7 @@ public class ValdatroPrefs : MonoBehaviour
         String[] gameIds = s.Split(new char[]{' '});
         foreach(String g in gameIds)
         {
-            if(!userData.played.Contains(g))
+            if(g.Length > 0 && !(" " + userData.played + " ").Contains(" " + g + " "))
             {
                 userData.played = userData.played + " " + g;
             }
