@@ -51,7 +51,10 @@ public class VelletiaProFacing : MonoBehaviour
     {
         VelletiaProFacing self_2 = this;
         int a;
-        // cam is only filled when it is null, so the first matching camera stays chosen.
+        // The current camera is preferred when it renders these layers; otherwise the last
+        // matching camera is kept, or the first matching one is chosen.
+        currentCamera = kService.cameraManager.GetCurrentCamera();
+        if ((bool)currentCamera && k.cameraManager.IsLayerOnLayerMask(allLayers, currentCamera.camera.cullingMask)) cam = currentCamera;
         if (cam == null)
         {
             for (a = 0; a < k.cameraManager.cameras.Length; a++) if (k.cameraManager.IsLayerOnLayerMask(allLayers, k.cameraManager.cameras[a].camera.cullingMask))
@@ -60,8 +63,8 @@ public class VelletiaProFacing : MonoBehaviour
                     break;
                 }
         }
-        // Facing always aims at the current camera, whichever camera was matched above.
-        kCameraControl target = kService.cameraManager.GetCurrentCamera();
+        // Facing aims at the camera matched above.
+        kCameraControl target = cam;
         if ((bool)target && enableFacing) self_2.DoFacing(target.transform.position);
     }
     private void DoFacing(Vector3 lookAtTarget)
