@@ -30,7 +30,7 @@ public virtual void Update()
 			UnityEngine.Color arrowColor = arrowImage.color;
 			// The arrow is the inverse of the target's alpha: target at 0.25 alpha, visibility 1
 			// and menu alpha 0.8 give 0.75 * 1 * 0.8 = 0.6.
-			arrowColor.a = (1f - UnityEngine.Mathf.Clamp(targetImage.color.a, 0f, 1f)) * arrowImageVisibility * virtualCameraMenu.uiAlpha;
+			arrowColor.a = (1f - UnityEngine.Mathf.Clamp(targetImage.color.a, 0f, 1f)) * arrowImageVisibility * (virtualCameraMenu != null ? virtualCameraMenu.uiAlpha : 1f);
 			arrowImage.color = arrowColor;
 		}
 	}
