@@ -132,13 +132,16 @@ public class WalkQuizIconHandler : MonoBehaviour
 			if(fading)
 			{
 				SetAlpha(Mathf.Lerp(GetAlpha(), desiredAlpha, Time.deltaTime * fadingSpeed));
-				// Fading finishes within 0.01 of the goal. Any completed fade, including FadeIn,
+				// Fading finishes within 0.01 of the goal. A completed fade-out
 				// hides the icon and disables clicks.
 				if(CloseEnough(GetAlpha(), desiredAlpha))
 				{
 					SetAlpha(desiredAlpha);
-					SetVisible(false);
-					SetOcclusion(false);
+					if(desiredAlpha == 0)
+					{
+						SetVisible(false);
+						SetOcclusion(false);
+					}
 					fading = false;
 				}
 			}
