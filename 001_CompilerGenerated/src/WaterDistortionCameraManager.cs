@@ -273,7 +273,7 @@ public class WaterDistortionCameraManager : MonoBehaviour
 					this.currentTransition.flyingStruct.toFogColor = this.currentTransition.flyingStruct.fromFogColor;
 					this.currentTransition.flyingStruct.toLinearFogStart = this.currentTransition.flyingStruct.fromLinearFogStart;
 					this.currentTransition.flyingStruct.toLinearFogEnd = this.currentTransition.flyingStruct.fromLinearFogEnd;
-					if (((bool)this.currentTransition.flyingStruct.interpolatedCamera))
+					if (((bool)this.currentTransition.flyingStruct.interpolatedCamera) && this.currentFog != null)
 					{
 						// currentFog is only set in UpdateCameraData, so it is null until a
 						// distorted camera with matching data has been seen.
@@ -293,8 +293,8 @@ public class WaterDistortionCameraManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The distortion camera is placed at the highest depth of all other cameras, but never below
-	/// 0, so it renders on top.
+	/// The distortion camera is placed one above the highest depth of all other cameras, and never
+	/// below 1, so it renders on top.
 	/// </summary>
 	public virtual void UpdateDistortionCameraDepth()
 	{
@@ -304,7 +304,7 @@ public class WaterDistortionCameraManager : MonoBehaviour
 			int i = 0;
 			float depth = 0;
 			for (i = 0; i < cameras.Length; i++) if (cameras[i] != this.distortionCamera) depth = Mathf.Max(depth, cameras[i].depth);
-			this.distortionCamera.depth = depth;
+			this.distortionCamera.depth = depth + 1;
 		}
 
 	}
