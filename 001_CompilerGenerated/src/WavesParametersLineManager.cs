@@ -149,9 +149,9 @@ public class WavesParametersLineManager : MonoBehaviour
 				wavePosition.x = waveTransformPositionX;
 				this.waveTransforms[this.waveTransformIndex].position = wavePosition;
 				// When the second transform passes the limit, the offset resets, and further
-				// offset shifts are suppressed until the first front's target is ahead of it
-				// again. Each toggle waits at least skipOffsetCorrectionInterval seconds.
-				if ((this.waveTransforms.Length < this.waveTransformIndexOffset)) this.waveTransformIndexOffset = 0; else if ((this.waveTransforms[1].position.x > this.maxPositionX && this.SkipOffsetCorrectionToggleInTime()))
+				// offset shifts are suppressed until the first front's target falls behind it
+				// again (the next wrap). Each toggle waits at least skipOffsetCorrectionInterval seconds.
+				if ((this.waveTransforms.Length < this.waveTransformIndexOffset)) this.waveTransformIndexOffset = 0; else if ((this.waveTransforms.Length > 1 && this.waveTransforms[1].position.x > this.maxPositionX && this.SkipOffsetCorrectionToggleInTime()))
 				{
 					this.waveTransformIndexOffset = 0;
 					this.SetSkipOffsetCorrection(true);
