@@ -145,6 +145,9 @@ public class WindowData : kWindow
 				}
 			}
 		}
+		Color defaultColor1 = gUIStyle.normal.textColor;
+		Color defaultColor2 = gUIStyle2.normal.textColor;
+		Color defaultColor3 = gUIStyle3.normal.textColor;
 		int num = 0;
 		WindowDataStruct[] array = data;
 		int length = array.GetLength(0);
@@ -153,8 +156,11 @@ public class WindowData : kWindow
 			WindowDataStruct windowDataStruct = array[num];
 			if (windowDataStruct.HasData())
 			{
-				// A row's custom colour is written into the shared style and is not reset
-				// afterwards, so it carries over to later rows that have no colour of their own.
+				// The shared styles are set back to the column defaults before a row's own custom
+				// colour is written into them, so it does not carry over to later rows.
+				gUIStyle.normal.textColor = defaultColor1;
+				gUIStyle2.normal.textColor = defaultColor2;
+				gUIStyle3.normal.textColor = defaultColor3;
 				if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(windowDataStruct.color1, null) && windowDataStruct.hasCustomColor1)
 				{
 					gUIStyle.normal.textColor = windowDataStruct.color1;
