@@ -92,7 +92,7 @@ public class WindowDragAndDrop : WindowQuiz
 		UpdateItemName();
 		
 		// Speech is only requested while help is open and the name holds more than whitespace.
-		if(helpVisible && !String.IsNullOrEmpty(rawItemName) && rawItemName.Trim()!=String.Empty)
+		if(helpVisible && k.textToSpeech && !String.IsNullOrEmpty(rawItemName) && rawItemName.Trim()!=String.Empty)
 			k.textToSpeech.GetSpeechByType(rawItemName, typeof(WindowQuiz).Name);
 	}
 	
@@ -196,6 +196,8 @@ public class WindowDragAndDrop : WindowQuiz
 		if(Event.current.type==EventType.MouseDown && rLabel.Contains(Event.current.mousePosition))
 		{
 			helpVisible = !helpVisible;
+			if(helpVisible)
+				helpWasVisible = true;
 			// Showing or hiding the item name changes the content height, so the window is resized
 			// on this pass.
 			heightUpdated = false;
