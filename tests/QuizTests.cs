@@ -243,6 +243,20 @@ public class QuizTests
 		Assert.Empty(scene.Errors());
 	}
 
+	[Fact]
+	public void EvaluateWindowDrawsTheTextsItsNodeLacksAsDots()
+	{
+		LogicScene scene = new LogicScene(QuizXml);
+		WindowEvaluate evaluate = scene.Child("windowEvaluate").AddComponent<WindowEvaluate>();
+		evaluate.xmlChildIndex = 0;
+		scene.Load();
+		evaluate.SetScores(2, 1, 3, 3);
+		evaluate.Show();
+		LogicScene.Frames(10);
+		Assert.Contains(GUIUtility.LastFrameControls, c => c.text == kConstants.STRING_TRIPLE_DOTS);
+		Assert.DoesNotContain(scene.log, e => e.StartsWith("Exception:"));
+	}
+
 	private const string ClickXml =
 		"<click kerdes=\"Click \">" +
 		"<item kerdes=\"A\" nolang_click=\"A\" nev=\"the A box\"/>" +

@@ -144,8 +144,8 @@ public class WindowEvaluate : kWindow
 		GUILayout.Space(8 * kGlobals.skinSize);
 		GUILayout.BeginHorizontal();
 		GUILayout.FlexibleSpace();
-		// The texts dictionary is filled by GetWindowTexts above; an id missing from it throws
-		// KeyNotFoundException here.
+		// The texts dictionary is filled by GetWindowTexts above, with triple dots for a text
+		// the language data lacks.
 		GUILayout.Label(texts["done"]);
 		GUILayout.FlexibleSpace();
 		GUILayout.EndHorizontal();
@@ -285,8 +285,7 @@ public class WindowEvaluate : kWindow
 		if (xmlChildIndex > -1)
 		{
 			try {
-				// When this attribute is missing, neither dictionary gets the id, and later
-				// lookups of it throw.
+				// When this attribute is missing, both dictionaries get triple dots for the id.
 				currentText = string.Empty + kData.language.dataXML.children[xmlChildIndex].attributes[id];
 				// The raw text is stored before right-to-left conversion so speech receives the
 				// unconverted string.
@@ -296,6 +295,8 @@ public class WindowEvaluate : kWindow
 				texts.Add(id, currentText);
 			} catch (Exception) {
 				RenderSharp.Debug.LogError(kLogMessages.ERR_DATA_MISSINGATTR_DATA_XML);
+				texts[id] = kConstants.STRING_TRIPLE_DOTS;
+				rawTexts[id] = kConstants.STRING_TRIPLE_DOTS;
 			}
 		}
 		else if (!kUtils.StringEmpty(id))
