@@ -624,7 +624,8 @@ public class ToolTests
 		Assert.Equal(ExerciseExportType.Choice, window.GetSelectedType());
 		Assert.False(Array.Find(window.exerciseExportItems, i => i.type == ExerciseExportType.Quiz).visible);
 
-		// Place, then Generate: the exercise (brackets swapped, Base64) and a PNG of the screen go to the host.
+		// Place, then Generate: the exercise (brackets swapped, Base64) and a PNG of the screen go to the host; its question (a text with quotes) stays a JSON string.
+		kData.language.service["external"] = LitJson.JsonMapper.ToObject("{\"exercise\":[{\"type\":\"Text\",\"question\":\"Name the \\\"organs\\\"\"}]}");
 		kLog.log.Clear();
 		Vector2 place = StartTests.Control("Place");
 		StartTests.Click(place.x, place.y);
@@ -637,6 +638,7 @@ public class ToolTests
 		Assert.True(new Texture2D(2, 2).LoadImage(Convert.FromBase64String((string)drop["imageData"])));
 		LitJson.JsonData exercise = LitJson.JsonMapper.ToObject(kConverter.SwapBrackets(System.Text.Encoding.UTF8.GetString(Convert.FromBase64String((string)drop["stateData"]))));
 		Assert.Equal(3, (int)exercise["num_of_answers"]);
+		Assert.Equal("Name the \"organs\"", (string)exercise["question_text"]);
 		List<string> answers = new List<string>();
 		for (int i = 0; i < 3; i++)
 		{

@@ -1222,7 +1222,7 @@ WindowExerciseExport : kWindow
 				{
 					if(kJson.JsonContainsKey(externalExerciseJsonData[i], "type") && kJson.JsonContainsKey(externalExerciseJsonData[i], "question") && kUtils.StringsEqual(kJson.JsonToString(externalExerciseJsonData[i]["type"]), "Text"))
 					{
-						textPartOpen = textPartOpen + "\"question_text\":\"" + kJson.JsonToString(externalExerciseJsonData[i]["question"]) + "\",";
+						textPartOpen = textPartOpen + "\"question_text\":\"" + kConverter.ReplaceQuoteMarks(kJson.JsonToString(externalExerciseJsonData[i]["question"])) + "\",";
 						textPartOpen = textPartOpen + "\"question_text_trans_id\":\"external.exercise." + i + ".question\",";
 						break;
 					}
@@ -1347,7 +1347,7 @@ WindowExerciseExport : kWindow
 				{
 					if(kJson.JsonContainsKey(externalExerciseJsonData[i], "type") && kJson.JsonContainsKey(externalExerciseJsonData[i], "question") && kUtils.StringsEqual(kJson.JsonToString(externalExerciseJsonData[i]["type"]), "Hint"))
 					{
-						textPartOpen = textPartOpen + "\"question_text\":\"" + kJson.JsonToString(externalExerciseJsonData[i]["question"]) + "\",";
+						textPartOpen = textPartOpen + "\"question_text\":\"" + kConverter.ReplaceQuoteMarks(kJson.JsonToString(externalExerciseJsonData[i]["question"])) + "\",";
 						textPartOpen = textPartOpen + "\"question_text_trans_id\":\"external.exercise." + i + ".question\",";
 						break;
 					}
@@ -1425,10 +1425,10 @@ WindowExerciseExport : kWindow
 
 			var index = 0;
 
-			// Trims pairs to maximumAnswerCount at random but never removes the shown hint. With
-			// three or more copies of that hint text the loop never ends, because only
-			// non-matching entries can be removed.
-			while(selectedHints.Length > maximumAnswerCount)
+			// Trims pairs to maximumAnswerCount at random but never removes the shown hint. It
+			// stops once only entries matching the shown hint remain, since those cannot be
+			// removed.
+			while(selectedHints.Length > maximumAnswerCount && Array.Exists(selectedHints, hint => kUtils.StringsEqual(hint, k.textHint.GetHint().rawText) == false))
 			{
 				index = Random.Range(0, selectedHints.Length);
 				
@@ -1540,7 +1540,7 @@ WindowExerciseExport : kWindow
             textPartOpen = textPartOpen + "\"question_text\":\"";
 
             if(kJson.JsonContainsKey(kData.language.service, "windows/exerciseExportItems/items/Choice/question"))
-                textPartOpen = textPartOpen + kJson.JsonToString(kData.language.service["windows"]["exerciseExportItems"]["items"]["Choice"]["question"]);
+                textPartOpen = textPartOpen + kConverter.ReplaceQuoteMarks(kJson.JsonToString(kData.language.service["windows"]["exerciseExportItems"]["items"]["Choice"]["question"]));
             
 			textPartOpen = textPartOpen + "\",";
             textPartOpen = textPartOpen + "\"question_text_trans_id\":\"windows.exerciseExportItems.items.Choice.question\",";
@@ -1580,7 +1580,7 @@ WindowExerciseExport : kWindow
 				{
 					if(kJson.JsonContainsKey(externalExerciseJsonData[i], "type") && kJson.JsonContainsKey(externalExerciseJsonData[i], "question") && kUtils.StringsEqual(kJson.JsonToString(externalExerciseJsonData[i]["type"]), "Info"))
 					{
-						textPartOpen = textPartOpen + "\"question_text\":\"" + kJson.JsonToString(externalExerciseJsonData[i]["question"]) + "\",";
+						textPartOpen = textPartOpen + "\"question_text\":\"" + kConverter.ReplaceQuoteMarks(kJson.JsonToString(externalExerciseJsonData[i]["question"])) + "\",";
 						textPartOpen = textPartOpen + "\"question_text_trans_id\":\"external.exercise." + i + ".question\",";
 						break;
 					}
@@ -1615,7 +1615,7 @@ WindowExerciseExport : kWindow
                         // Leading separator characters after "b>" are moved out of the gap into
                         // the body, so "<b>, word" yields ", " in the text and "word" as the
                         // answer. Skipped for the first part, where no text precedes it.
-                        while(i > 0 && kUtils.IsStringInArray("" + partsSub[j][2], charSeparater, false))
+                        while(i > 0 && partsSub[j].Length > 2 && kUtils.IsStringInArray("" + partsSub[j][2], charSeparater, false))
 						{
 							completionBody += partsSub[j][2];
 							// Removes the character at index 2, just after the "b>" prefix,

@@ -270,7 +270,7 @@ public class kImageDrop : kAsset
 						kJson.JsonContainsKey(answerItems[i], "question") && 
 						kUtils.StringsEqual(kJson.JsonToString(answerItems[i]["type"]), "Text")) 
 					{
-						ret += "\"question_text\":\""+ kJson.JsonToString(answerItems[i]["question"]) +"\",";
+						ret += "\"question_text\":\""+ kConverter.ReplaceQuoteMarks(kJson.JsonToString(answerItems[i]["question"])) +"\",";
 						ret += "\"question_text_trans_id\":\"external.exercise."+ i +".question\",";
 						break;
 					}	
@@ -396,7 +396,7 @@ public class kImageDrop : kAsset
 						kJson.JsonContainsKey(answerItems[i], "question") && 
 						kUtils.StringsEqual(kJson.JsonToString(answerItems[i]["type"]), "Hint")) 
 					{
-						ret += "\"question_text\":\""+ kJson.JsonToString(answerItems[i]["question"]) +"\",";
+						ret += "\"question_text\":\""+ kConverter.ReplaceQuoteMarks(kJson.JsonToString(answerItems[i]["question"])) +"\",";
 						ret += "\"question_text_trans_id\":\"external.exercise."+ i +".question\",";
 						break;
 					}	
@@ -572,7 +572,7 @@ public class kImageDrop : kAsset
 						kJson.JsonContainsKey(answerItems[i], "question") && 
 						kUtils.StringsEqual(kJson.JsonToString(answerItems[i]["type"]), "Info")) 
 					{
-						ret += "\"question_text\":\""+ kJson.JsonToString(answerItems[i]["question"]) +"\",";
+						ret += "\"question_text\":\""+ kConverter.ReplaceQuoteMarks(kJson.JsonToString(answerItems[i]["question"])) +"\",";
 						ret += "\"question_text_trans_id\":\"external.exercise."+ i +".question\",";
 						break;
 					}	
