@@ -70,7 +70,7 @@ public class WindowFeladatDobokocka : kWindow
         XMLNode dataXML = kData.language.dataXML;
         // The title is read from the fourth child node. The guard leaves the title unchanged when
         // fewer than four children exist.
-        if ((dataXML.children[CHILDNUM].children).Length >= 4)
+        if (dataXML != null && (dataXML.children[CHILDNUM].children).Length >= 4)
         {
             rawTitle = dataXML.children[CHILDNUM].children[3].attributes["cim"];
             if (k.data.IsRightToLeft()) title = kConverter.TextToRTL(rawTitle);
