@@ -518,14 +518,15 @@ public class WindowImages : kWindow
 				{
 					imagePositionX = (contentSizeWidth - imageBorder * 2 - Mathf.Round(imageHeight * (imageGroupData[imageGroupIndex].imageData[desiredImageIndex].image.width * 1.0f) / (imageGroupData[imageGroupIndex].imageData[desiredImageIndex].image.height * 1.0f))) * 0.5f;
 					
-					lastImagePositionX = (contentSizeWidth - imageBorder * 2 - Mathf.Round(imageHeight * (imageGroupData[lastImageGroupIndex].imageData[lastImageIndex].image.width * 1.0f) / (imageGroupData[lastImageGroupIndex].imageData[lastImageIndex].image.height * 1.0f))) * 0.5f;
+					Texture lastTexture = imageGroupData[lastImageGroupIndex].imageData[lastImageIndex].image ? (Texture) imageGroupData[lastImageGroupIndex].imageData[lastImageIndex].image : internalImages[imageGroupData[lastImageGroupIndex].imageData[lastImageIndex].internalImageIndex];
+					lastImagePositionX = (contentSizeWidth - imageBorder * 2 - Mathf.Round(imageHeight * (lastTexture.width * 1.0f) / (lastTexture.height * 1.0f))) * 0.5f;
 					
 					contentSizeWidth = Mathf.Max(minimumHeaderWidth, imageWidth + imageBorder * 2, Mathf.Round(imageHeight * (imageGroupData[imageGroupIndex].imageData[desiredImageIndex].image.width * 1.0f) / (imageGroupData[imageGroupIndex].imageData[desiredImageIndex].image.height * 1.0f)) + imageBorder * 2);
 					contentSizeHeight = imageHeight + imageBorder * 2 + buttonOffset;
 				
 					if(imageFadingState == WindowImagesFadingState.Fading)
 					{
-						imageRect = new Rect(imageBorder + lastImagePositionX, imageBorder, Mathf.Round(imageHeight * (imageGroupData[lastImageGroupIndex].imageData[lastImageIndex].image.width * 1.0f) / (imageGroupData[lastImageGroupIndex].imageData[lastImageIndex].image.height * 1.0f)), imageHeight);
+						imageRect = new Rect(imageBorder + lastImagePositionX, imageBorder, Mathf.Round(imageHeight * (lastTexture.width * 1.0f) / (lastTexture.height * 1.0f)), imageHeight);
 						desiredImageRect = new Rect(imageBorder + imagePositionX, imageBorder, Mathf.Round(imageHeight * (imageGroupData[imageGroupIndex].imageData[desiredImageIndex].image.width * 1.0f) / (imageGroupData[imageGroupIndex].imageData[desiredImageIndex].image.height * 1.0f)), imageHeight);
 					}
 					else
