@@ -76,6 +76,9 @@ public class WindowKockaKifestese : WindowQuiz
 			if(Event.current.type == EventType.MouseDown && palleteRc.Contains(Event.current.mousePosition)) colorIndex = i;
 		}
 		
+		// finish a partly filled last row
+		if(brushColors.Length % lineSize != 0) y = (int) (y + colorOffsetY);
+		
 		// question
 		var fixedWidth = (int) (rect.width - border * 2);
 		var fixedHeight = questionStyle.CalcHeight(new GUIContent(question), questionWidth);
