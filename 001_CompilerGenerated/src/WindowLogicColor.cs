@@ -84,9 +84,9 @@ public class WindowLogicColor : kWindow {
 	// xml
 
 	public override void LoadkXMLData() {
-		// Marks the current index as handled so Update does not reset the title right after a
+		// Clears the handled index so Update applies the title of the current content after a
 		// reload.
-		lastContentIndex = contentIndex;
+		lastContentIndex = -1;
 		if (kData.language.dataXML != null) {
 			rootNode = kData.language.dataXML;
 			// xmlChildIndex selects this window's node among the root's children; an out-of-range
@@ -235,7 +235,9 @@ public class WindowLogicColor : kWindow {
 				(ArraysAreIdentical(events[i].buttonStates, buttonStates))
 			) {
 				// Every matching event fires, not just the first.
-				events[i].@event.StartEvent(new object[] { true, null });
+				if (events[i].@event != null) {
+					events[i].@event.StartEvent(new object[] { true, null });
+				}
 			}
 		}
 	}
