@@ -62,8 +62,8 @@ public class WindowMapDallebex : kPanelWindow {
 			Rect placeholder_rect = new Rect(
 				((0 - imageOffsetRect.x) * imageScale * scale),
 				((0 - imageOffsetRect.y) * imageScale * scale),
-				(image.width - imageOffsetRect.x) * imageScale * scale,
-				(image.height - imageOffsetRect.y) * imageScale * scale
+				image.width * imageScale * scale,
+				image.height * imageScale * scale
 			);
 			GUI.DrawTexture(placeholder_rect, image);
 			// The window size comes from imageOffsetRect with its x and y subtracted, not from the
