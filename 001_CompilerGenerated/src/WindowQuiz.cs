@@ -527,6 +527,10 @@ public class WindowQuiz : kWindow
 
 	public override void SetButtonState(QuizButtonState state)
 	{
+		if ((state == QuizButtonState.Evaluate) && (state != buttonState))
+		{
+			textsUpdated = false;
+		}
 		buttonState = state;
 		return;
 	}
