@@ -262,7 +262,7 @@ public class WindowQuizAlphabet : WindowQuiz
 	{
 		if (usedImage)
 		{	
-			imageStyle = GUI.skin.GetStyle("box");
+			imageStyle = new GUIStyle(GUI.skin.GetStyle("box"));
 			imageStyle.normal.background = usedImage;
 
 			// The image is drawn at its native pixel size scaled by kGlobals.skinSize.
@@ -347,6 +347,7 @@ public class WindowQuizAlphabet : WindowQuiz
 						if (externalAudio) externalAudio.GetComponent<AudioSource>().Play();
 						else if(audioSource) audioSource.Play();
 					}
+					else if (buttonState == QuizButtonState.Next) DoNextClick();
 					else if (buttonState == QuizButtonState.Evaluate) DoRestartClick();
 				}
 			}
