@@ -177,10 +177,10 @@ public class WindowTangram : WindowQuiz
 
    protected override void GetWindowTitle ()
    {
-      // Falls back to three dots when the node has no "cim" attribute.
+      // Falls back to three dots when there is no node or the node has no "cim" attribute.
       this.title = kConstants.STRING_TRIPLE_DOTS; /*Triple dots*/
 
-      if (this.logicNode.HasAttribute("cim")) {
+      if (this.logicNode != null && this.logicNode.HasAttribute("cim")) {
          if (k.data.IsRightToLeft()) this.title = kConverter.TextToRTL(this.logicNode.attributes["cim"], this.GetType().Name + this.logicNode.attributes["cim"]);
          else this.title = this.logicNode.attributes["cim"];
       }
