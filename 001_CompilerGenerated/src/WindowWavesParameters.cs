@@ -231,7 +231,7 @@ public class WindowWavesParameterControlStruct {
 		// A change in the line manager's skip state is taken over only after it has stayed the
 		// same for three consecutive frames. If the states match again, the counter is reset to
 		// -1.
-		if (skipOffsetCorrection != wavesParametersLineManager.SkipOffsetCorrection()) {
+		if (wavesParametersLineManager != null && skipOffsetCorrection != wavesParametersLineManager.SkipOffsetCorrection()) {
 			skipOffsetCorrectionTarget = wavesParametersLineManager.SkipOffsetCorrection ();
 			if (skipOffsetCorrectionCounter == -1)
 				skipOffsetCorrectionCounter = 0;
@@ -271,10 +271,10 @@ public class WindowWavesParameterControlStruct {
 		}
 		for (int i = 0; i < sinusArrowMeshRenderers.Length; i++) {
 			// An arrow is shown only if its index is below waveFrontCount and it lies left of the
-			// line manager's maximum X.
+			// line manager's maximum X, when there is a line manager.
 			sinusArrowMeshRenderers [i].enabled =
 				autoActive &&
-				sinusArrowMeshRenderers [i].transform.position.x < wavesParametersLineManager.GetMaxPositionX () &&
+				(wavesParametersLineManager == null || sinusArrowMeshRenderers [i].transform.position.x < wavesParametersLineManager.GetMaxPositionX ()) &&
 				i < contentSetup.waveFrontCount;
 		}
 		if (sinusArrowMeshRenderers.Length > 1) {
