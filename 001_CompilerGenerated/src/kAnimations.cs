@@ -70,7 +70,7 @@ public class kAnimations : kAsset
                 // A negative speed or a start frame past the end frame both mean reverse play;
                 // e.g. (40, 10, 1) and (10, 40, -1) both play frames 40 down to 10.
                 bool reversed = (startFrame > endFrame) || (speed < 0);
-                if (reversed)
+                if (startFrame > endFrame)
                 {
                     int tempFrame = startFrame;
                     startFrame = endFrame;
