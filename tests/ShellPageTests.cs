@@ -47,8 +47,13 @@ public class ShellPageTests
 		Assert.Equal(!rotating, kGlobals.rotating);
 		ClickTool("Texts");
 		Assert.False(kGlobals.texts);
+		// Muted and unmuted while the master level is off (as a camera change can fade it out): the sound comes back with the master level.
+		k.audioListener.SetMasterVolume(0f);
 		ClickTool("Volume");
 		Assert.Equal(0f, kGlobals.volume);
+		ClickTool("Volume");
+		k.audioListener.SetMasterVolume(1f);
+		Assert.True(AudioListener.volume > 0f, "volume " + AudioListener.volume);
 
 		ClickTool("Help");
 		TemplateEventTests.Frames(40);

@@ -108,8 +108,8 @@ public class kAudioListener : kAsset
 		if (listener)
 		{
 			// Stores the unscaled level so Unmute can reapply the master level; for example 0.3
-			// over a master of 0.5 stores 0.6. A master of zero divides by zero here.
-			originalVolume = AudioListener.volume / masterVolume;
+			// over a master of 0.5 stores 0.6. With a master of zero, the volume field is stored instead.
+			originalVolume = (masterVolume != 0) ? AudioListener.volume / masterVolume : volume;
 			AudioListener.volume = 0;
 			volume = 0;
 			lastVolume = 0;
