@@ -371,7 +371,7 @@ public class kCameraFirstPerson : kCameraControl{
 							// controller is already at the target.
 							if (distance <= 0) distance = 0.0001f;
 					
-							moveDirection = controller.transform.TransformDirection(walkingStruct.toPosition - controller.transform.position);
+							moveDirection = walkingStruct.toPosition - controller.transform.position;
 							moveDirection.y = 0;
 							// Dividing by distance normalizes the offset. Speed is then
 							// clickSettings.walkSpeed, doubled when running, whatever the
