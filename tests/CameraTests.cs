@@ -308,6 +308,24 @@ public class CameraTests
 		Assert.True(Turn(yaw, free.transform.eulerAngles.y) > 5f, "yaw " + free.transform.eulerAngles.y);
 		Assert.Equal(place, free.transform.position);
 
+		// Two long sideways drags turn the view past a full turn, never back the other way.
+		for (int d = 0; d < 2; d++)
+		{
+			Input.QueueMouseMove(new Vector2(100f, 400f));
+			Input.QueueMouseButton(0, true, 1);
+			for (int i = 1; i <= 10; i++)
+			{
+				Input.QueueMouseMove(new Vector2(100f + 90f * i, 400f), 1 + i);
+			}
+			Input.QueueMouseButton(0, false, 12);
+			for (int f = 0; f < 13; f++)
+			{
+				float before = free.transform.eulerAngles.y;
+				Frames(1);
+				Assert.True(Mathf.DeltaAngle(before, free.transform.eulerAngles.y) > -1f, "turned back from " + before);
+			}
+		}
+
 		// A long upward drag tilts the view no further than the 20 degree limit.
 		Drag(0, new Vector2(500f, 100f), new Vector2(500f, 700f), 30);
 		Frames(120);

@@ -157,11 +157,13 @@ public class kCameraFreeview : kCameraControl
                         // Wrapping is applied to both the desired and current angles together so
                         // the gap between them stays the same. Only one 360-degree step is removed
                         // per frame.
-                        this.desiredRotationX = this.KeepAngleInRange(this.desiredRotationX);
-                        this.currentRotationX = this.KeepAngleInRange(this.currentRotationX);
+                        float _wrappedX = this.KeepAngleInRange(this.desiredRotationX);
+                        this.currentRotationX += _wrappedX - this.desiredRotationX;
+                        this.desiredRotationX = _wrappedX;
 
-                        this.unconstrainedDesiredRotationX = this.KeepAngleInRange(this.unconstrainedDesiredRotationX);
-                        this.unconstrainedRotationX = this.KeepAngleInRange(this.unconstrainedRotationX);
+                        float _wrappedUnconstrainedX = this.KeepAngleInRange(this.unconstrainedDesiredRotationX);
+                        this.unconstrainedRotationX += _wrappedUnconstrainedX - this.unconstrainedDesiredRotationX;
+                        this.unconstrainedDesiredRotationX = _wrappedUnconstrainedX;
 
                         if (this.lookMinimumX != -360 && this.lookMaximumX != 360)
                         {
