@@ -636,7 +636,7 @@ public class kCameraManager : kAsset
 			kCameraControl toCamera = GetCamera(toIndex);
 			if (fromCamera && toCamera)
 			{
-				CreateTransitionStruct(fromCamera, toCamera, TransitionType.Switch, method, speed);
+				CreateTransitionStruct(fromCamera, toCamera, TransitionType.Switch, CreateFadingStruct(fromCamera, toCamera, method, speed, texture), null);
 			}
 		}
 	}
@@ -1127,7 +1127,7 @@ public class kCameraManager : kAsset
 	
 	public override UnityEngine.Vector3 GetPathPoistion(UnityEngine.Vector3[] pathPoints, UnityEngine.Vector3[] pathPointsReference, float smoothTime)
 	{
-		float adaptMultiplier = 0.0F;
+		float adaptMultiplier = 1.0F;
 		float angleThreshold = 10.0F;
 		int segmentSpan = 3;
 		if (pathPoints.Length > 0 && pathPointsReference.Length > 0)
@@ -1151,7 +1151,7 @@ public class kCameraManager : kAsset
 					int pathIndexTo = i + segmentSpan;
 					pathIndexFrom = UnityEngine.Mathf.Clamp(pathIndexFrom, 1, pathPoints.Length - 1);
 					pathIndexTo = UnityEngine.Mathf.Clamp(pathIndexTo, 1, pathPoints.Length - 1);
-					adaptMultiplier = 0.0F;
+					adaptMultiplier = 1.0F;
 					for (int j = pathIndexFrom; j < pathIndexTo; j++)
 					{
 						// The angle at point j is measured between its two neighbours. Only angles
