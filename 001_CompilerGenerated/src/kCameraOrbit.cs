@@ -440,7 +440,7 @@ public class kCameraOrbit : kCameraControl
 			rotationTargetPivot.position = rotationTargetAxisReference.position;
 			// The pivot faces the camera with only its yaw kept. Pitch and roll are zeroed so the
 			// Y axis stays upright.
-			rotationTargetPivot.transform.rotation = Quaternion.LookRotation(base.transform.position - rotationTargetAxisY.position, Vector3.up);
+			rotationTargetPivot.transform.rotation = Quaternion.LookRotation(base.transform.position - rotationTargetPivot.position, Vector3.up);
 			Quaternion rotation = rotationTargetPivot.transform.rotation;
 			Vector3 eulerAngles = rotation.eulerAngles;
 			eulerAngles.x = 0f;
