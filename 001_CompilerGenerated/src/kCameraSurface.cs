@@ -108,7 +108,7 @@ public class kCameraSurface : kCameraControl
 			self.desiredCamera.rotation = self.transform.rotation;
 			kService.temporary.Attach(self.desiredCamera, ((UnityEngine.Object)self.gameObject).name);
 			self.desiredTarget = new GameObject("Desired Target Transform").transform;
-			self.desiredTarget.position = self.transform.position;
+			self.desiredTarget.position = self.target.position;
 			self.desiredTarget.rotation = self.transform.rotation;
 			kService.temporary.Attach(self.desiredTarget, ((UnityEngine.Object)self.gameObject).name);
 			self.panningTransform = new GameObject("Panning Transform").transform;
