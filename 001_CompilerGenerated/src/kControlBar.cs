@@ -175,7 +175,7 @@ public class kControlBar : kGUIBase {
                 // has a thumbnail, it is not already shown for this button, the button is not the
                 // current one, and the mouse is inside the screen. Inactive buttons qualify only
                 // when thumbnailOnActiveButton is false.
-                if ( thumbnailDelay > 0 && buttonUnder != null ) if ( thumbnailOnActiveButton || !buttonUnder.state ) if ( buttonUnder.thumbnail ) if ( !k.thumbnail.enabled || k.thumbnail.GetThumbnail().parent != buttonUnder ) if ( buttonUnder.id != k.controlButtons.GetCurrentButton().id ) if ( new Rect(0,0,Screen.width,Screen.height).Contains(Input.mousePosition) ) {
+                if ( thumbnailDelay > 0 && buttonUnder != null ) if ( thumbnailOnActiveButton || !buttonUnder.state ) if ( buttonUnder.thumbnail ) if ( !k.thumbnail.enabled || k.thumbnail.GetThumbnail().parent != buttonUnder ) if ( k.controlButtons.GetCurrentButton() == null || buttonUnder.id != k.controlButtons.GetCurrentButton().id ) if ( new Rect(0,0,Screen.width,Screen.height).Contains(Input.mousePosition) ) {
 					currentTime += Time.deltaTime;
 					if ( currentTime - startTime >= thumbnailDelay ) ShowThumbnail(buttonUnder);
 				}
