@@ -144,9 +144,8 @@ public class kControlButtons : kGUIBase {
                         foreach (KeyValuePair<string,JsonData> infoPair in jsonData["infos"]) {
                             JsonData infoData = infoPair.Value;
                             string infoKey = infoPair.Key;
-                            // The info entry is looked up by the button id, not by its infoId;
-                            // infoId only has to be non-empty for the lookup to happen.
-                            if (kUtils.StringsEqual(id, infoKey, true)) {
+                            // The info entry is looked up by the button's infoId.
+                            if (kUtils.StringsEqual(cb.infoId, infoKey, true)) {
                                 result = kJson.JsonToString(infoData["text"]);
                                 break;
                             }
