@@ -265,6 +265,15 @@ public class MediaWindowTests : IDisposable
 		Assert.Contains(GUIUtility.LastFrameControls, c => c.text == "Second");
 		Assert.Contains(GUIUtility.LastFrameControls, c => c.kind == "Button" && c.text == "\u00ab");
 		Assert.DoesNotContain(GUIUtility.LastFrameControls, c => c.text == "\u00bb");
+
+		// Aligned to the right edge, the window follows that edge when the screen widens.
+		window.SetAlign(HorizontalAlign.Right, VerticalAlign.Top);
+		GameScene.Frames(2);
+		int left = window.left;
+		Screen.SetResolution(Screen.width + 200, Screen.height, false);
+		GameScene.Frames(2);
+		Assert.Equal(left + 200, window.left);
+		Screen.SetResolution(Screen.width - 200, Screen.height, false);
 	}
 	/// <summary>
 	/// Job 36: the waves window's sliders edit the simulation: dragging the frequency slider sets the frequency and

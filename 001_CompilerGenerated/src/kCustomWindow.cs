@@ -404,6 +404,9 @@ public class kCustomWindow : kGUIBase {
 			verticalStick = VerticalStick.None;
 		}
 
+		lastLeft = left;
+		lastTop = top;
+
 		UpdateWindowRect();
 	}
 
