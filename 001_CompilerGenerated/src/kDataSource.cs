@@ -523,7 +523,7 @@ public class kDataSource : kAsset
                 }
             } else {
                 if (kUtils.HasProtocol (relativePath))
-                    extRelativePath = PrepareFileUrl (this.RemoveLastDirectoryFromPath(relativePath));
+                    extRelativePath = PrepareFileUrl (relativePath);
                 else
                     extRelativePath = this.PrepareFileUrl(this.RemoveLastDirectoryFromPath(Application.dataPath) + "/" + relativePath);
             }
@@ -555,10 +555,10 @@ public class kDataSource : kAsset
 		
 		langId = langId.Trim ().ToLower ();
 		if (kUtils.StringEmpty (langId))
-			result = GetFileUrl (relativePath, useOnlineUrl);
+			result = GetFileUrl (GetProjectRelativePath (relativePath), useOnlineUrl);
 		else
-			result = GetFileUrl (kConstants.DIRECTORY_EXTERNAL_LANGUAGES + "/" + LanguageData.GetUppercaseLanguageId (
-                langId.Trim ()) + "/" + relativePath, useOnlineUrl);
+			result = GetFileUrl (GetProjectRelativePath (kConstants.DIRECTORY_EXTERNAL_LANGUAGES + "/" + LanguageData.GetUppercaseLanguageId (
+                langId.Trim ()) + "/" + relativePath), useOnlineUrl);
 		
 		return result;
 	}
