@@ -127,7 +127,7 @@ public class kDownloadManager : kAsset  {
         
 		for (int i = 0;i<downloads.Length;i++)
 		{
-			if (downloads[i].url == _url) return downloads[i];
+			if (downloads[i].url == _url && !downloads[i].GetIsAborted() && string.IsNullOrEmpty(downloads[i].error)) return downloads[i];
 		}
 		DownloadStruct dwn = new DownloadStruct(_url, _version, _crc, _downloadsToWait);
         dwn.SetForceSecureProtocol(doReplaceUrl);
