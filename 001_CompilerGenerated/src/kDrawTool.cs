@@ -659,8 +659,8 @@ public class kDrawTool : kGUIBase
 
 	/// <summary>
 	/// In full screen, draw mode switches immediately. Otherwise full screen is requested first and
-	/// drawing is queued until OnControlBarHide. With a false _state in windowed mode the queue
-	/// flag is still set.
+	/// drawing is queued until OnControlBarHide. With a false _state in windowed mode any queued
+	/// request is cleared.
 	/// </summary>
 	public override void SetDrawMode(bool _state)
 	{
@@ -679,11 +679,11 @@ public class kDrawTool : kGUIBase
 					k.menuButtonBar.Show();
 				}
 			}
-			DoSettingDrawMode(true);
+			DoSettingDrawMode(_state);
 		}
 		else
 		{
-			queuedDrawMode = true;
+			queuedDrawMode = _state;
 			if (k.control != null)
 			{
 				k.control.SetFullScreen(_state);
