@@ -1665,7 +1665,7 @@ public class kEvents : kAsset {
     public override void DoExecuteMenu3D() { DoExecuteMenu3D(null); }
 
     public override void DoExecuteWebMenu(UnityEngine.GameObject toObject) {
-        string methodName = "OnExecuteMenu3D";
+        string methodName = "OnExecuteWebMenu";
         object[] @params = new object[ ] { null };
         if (toObject)
             BroadcastMsg(toObject, methodName, @params);
