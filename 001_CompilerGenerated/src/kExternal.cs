@@ -16,10 +16,13 @@ public class kExternal : kAsset
 {
 	/// <summary>
 	/// Static, so every kExternal instance shares one id-to-file map. An id stays here from the
-	/// start of its download until Unload or a failed load removes it.
+	/// start of its download until Unload, a failed load or CancelAllLoads removes it.
 	/// </summary>
 	[NonSerialized]
 	public static Dictionary<string, ExternalFileStruct> files = new Dictionary<string, ExternalFileStruct>();
+
+	[NonSerialized]
+	private HashSet<string> loadingIds = new HashSet<string>();
 
 	/// <summary>
 	/// Coroutine behind every LoadRaw overload. The entry is added to the shared map before the
@@ -44,6 +47,7 @@ public class kExternal : kAsset
 		}
 		else
 		{
+			loadingIds.Add(id);
 			// A path that already carries a protocol is used as given. Otherwise it is resolved
 			// against the project for the requested language.
 			string url = !kUtils.HasProtocol(relativePath) ? kService.dataSource.GetProjectRelativeFileUrl(relativePath, langId) : relativePath;
@@ -85,6 +89,7 @@ public class kExternal : kAsset
 					Debug.LogError(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(kLogMessages.ERR_EXTERNAL_LOADERROR, " ("), url), ")"), this);
 				}
 			}
+			loadingIds.Remove(id);
 		}
 	}
 
@@ -123,6 +128,7 @@ public class kExternal : kAsset
 		}
 		else
 		{
+			loadingIds.Add(id);
 			string url = !kUtils.HasProtocol(relativePath) ? kService.dataSource.GetProjectRelativeFileUrl(relativePath, langId) : relativePath;
 			ExternalFileStruct externalFileStruct2 = new ExternalFileStruct();
 			externalFileStruct2.id = id;
@@ -157,6 +163,7 @@ public class kExternal : kAsset
 					Debug.LogError(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(kLogMessages.ERR_EXTERNAL_LOADERROR, " ("), url), ")"), this);
 				}
 			}
+			loadingIds.Remove(id);
 		}
 	}
 
@@ -195,6 +202,7 @@ public class kExternal : kAsset
 		}
 		else
 		{
+			loadingIds.Add(id);
 			string url = !kUtils.HasProtocol(relativePath) ? k.dataSource.GetProjectRelativeFileUrl(relativePath, langId) : relativePath;
 			ExternalFileStruct externalFileStruct2 = new ExternalFileStruct();
 			externalFileStruct2.id = id;
@@ -229,6 +237,7 @@ public class kExternal : kAsset
 					Debug.LogError(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(kLogMessages.ERR_EXTERNAL_LOADERROR, " ("), url), ")"), this);
 				}
 			}
+			loadingIds.Remove(id);
 		}
 	}
 
@@ -274,6 +283,7 @@ public class kExternal : kAsset
 		}
 		else
 		{
+			loadingIds.Add(id);
 			string url = !kUtils.HasProtocol(relativePath) ? k.dataSource.GetProjectRelativeFileUrl(relativePath, langId) : relativePath;
 			ExternalFileStruct externalFileStruct2 = new ExternalFileStruct();
 			externalFileStruct2.id = id;
@@ -412,7 +422,7 @@ public class kExternal : kAsset
 						Debug.LogError(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(kLogMessages.ERR_EXTERNAL_LOADERROR, " ("), url), ")"), this);
 					}
 				}
-				else
+				else if (!fileLoaded)
 				{
 					// Reached when no alternate list exists or the bundle load failed. The
 					// reported url is the most recent one tried.
@@ -421,6 +431,7 @@ public class kExternal : kAsset
 					Debug.LogError(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(kLogMessages.ERR_EXTERNAL_LOADERROR, " ("), url), ")"), this);
 				}
 			}
+			loadingIds.Remove(id);
 		}
 	}
 
@@ -459,6 +470,11 @@ public class kExternal : kAsset
 		// This stops only coroutines started on this component. Coroutines run on other instances
 		// keep going even though they share the same map.
 		StopAllCoroutines();
+		foreach (string loadingId in loadingIds)
+		{
+			files.Remove(loadingId);
+		}
+		loadingIds.Clear();
 	}
 
 	public override void Main()
