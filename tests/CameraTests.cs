@@ -406,6 +406,23 @@ public class CameraTests
 		Frames(400);
 		Assert.InRange(walker.position.z, spot.z - camera.clickSettings.triggerDistance - 0.5f, spot.z - 1f);
 		Assert.Equal(0f, walker.position.x, 1);
+
+		// A click while the arrow fades out after a walk: the arrow stays at the new spot.
+		Input.QueueMouseMove(new Vector2(screen.x, screen.y));
+		Frames(1);
+		StartTests.Click(screen.x, screen.y);
+		for (int i = 0; i < 400 && !k.fpsClickArrow.IsFading(); i++)
+		{
+			Frames(1);
+		}
+		Vector3 next = new Vector3(0f, 0f, 45f);
+		screen = camera.GetComponent<Camera>().WorldToScreenPoint(next);
+		Input.QueueMouseMove(new Vector2(screen.x, screen.y));
+		Frames(1);
+		StartTests.Click(screen.x, screen.y);
+		Frames(90);
+		Assert.True(arrow.activeSelf);
+		Assert.True(Mathf.Abs(arrow.transform.position.z - next.z) < 0.5f, "arrow at " + arrow.transform.position);
 	}
 
 	[Fact]

@@ -221,7 +221,14 @@ public class kFpsClickArrow : kAsset
     public override void MoveTo(Vector3 position)
     {
         kFpsClickArrow self = this;
-        self.SetPosition(position);
+        if ((bool)obj)
+        {
+            self.SetPosition(position);
+        }
+        if (isFading)
+        {
+            DoSetActive(true);
+        }
         SetActive(true);
     }
 
@@ -241,7 +248,10 @@ public class kFpsClickArrow : kAsset
         else
         {
             SetActive(false);
-            self.SetPosition(originals.position);
+            if ((bool)obj)
+            {
+                self.SetPosition(originals.position);
+            }
         }
     }
 
