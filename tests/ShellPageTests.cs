@@ -63,6 +63,10 @@ public class ShellPageTests
 		TemplateEventTests.Frames(40);
 		Assert.Same(k.infoPage, k.pageManager.GetCurrentPage());
 		Assert.True(Drawn("Intro") && Drawn("The first chapter."));
+		// An image tag closed by ">" alone, in the middle of an info text: the text around it still shows.
+		k.infoPage.SetInfo("<p>Before</p><p><img src=\"a.png\"></p><p>After</p>");
+		TemplateEventTests.Frames(2);
+		Assert.True(Drawn("Before") && Drawn("After"));
 		ClickTool("Settings");
 		TemplateEventTests.Frames(100);
 		Assert.Same(k.settingsPage, k.pageManager.GetCurrentPage());

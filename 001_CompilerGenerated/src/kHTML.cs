@@ -46,9 +46,9 @@ public class kHTML : kAsset {
   		
   		int imgTagBegin = line.IndexOf("<img");
       if (imgTagBegin > -1) {
-	  		// This needs a "/>" after "<img" on the same line; without it IndexOf returns -1 and
-	  		// Substring throws.
-	  		string tag = line.Substring(imgTagBegin, line.IndexOf("/>", imgTagBegin) - imgTagBegin);
+	  		// The tag ends at the first ">" after "<img", or at the line's end when there is none.
+	  		int imgTagEnd = line.IndexOf(">", imgTagBegin);
+	  		string tag = line.Substring(imgTagBegin, (imgTagEnd > -1 ? imgTagEnd : line.Length) - imgTagBegin);
 				HTMLImage image = new HTMLImage();
 				
 				attributes = ParseAttributes(tag);
@@ -119,9 +119,10 @@ public class kHTML : kAsset {
 			  int pTagBegin = line.IndexOf("<p");
 
 			  if (pTagBegin > -1) {
-					// The closing bracket is searched from the start of the line, so an earlier
-					// '>' would give a wrong or negative length.
-					string tag = line.Substring(pTagBegin, line.IndexOf(">") - pTagBegin);
+					// The closing bracket is searched from the start of the paragraph tag, so an
+					// earlier '>' on the line is skipped; without one the tag runs to the line's end.
+					int pTagEnd = line.IndexOf(">", pTagBegin);
+					string tag = line.Substring(pTagBegin, (pTagEnd > -1 ? pTagEnd : line.Length) - pTagBegin);
 			    attributes = ParseAttributes(tag);
 					// A paragraph with this class is turned into an image caption block instead of
 					// text.
