@@ -113,7 +113,7 @@ public class kHelpPage : kPage {
                                     System.Collections.IDictionary contentDictionary = (System.Collections.IDictionary) contentData;
                                     if (!contentDictionary.Contains(kConstants.HELP_ITEM_LINK_POSTFIX_TEXT) && contentDictionary.Contains(kConstants.HELP_ITEM_LINK + "_" + kConstants.HELP_ITEM_LINK_POSTFIX_TEXT))
                                         contentDictionary.Add(kConstants.HELP_ITEM_LINK_POSTFIX_TEXT, contentsArray[kJson.JsonToString(contentData[kConstants.HELP_ITEM_LINK + "_" + kConstants.HELP_ITEM_LINK_POSTFIX_TEXT])][kConstants.HELP_ITEM_LINK_POSTFIX_TEXT]);
-                                    if (!contentDictionary.Contains(kConstants.HELP_ITEM_LINK_POSTFIX_IMAGE) && contentDictionary.Contains(kConstants.HELP_ITEM_LINK + "_" + kConstants.HELP_ITEM_LINK_POSTFIX_IMAGE))
+                                    if (!contentDictionary.Contains("nolang_" + kConstants.HELP_ITEM_LINK_POSTFIX_IMAGE) && contentDictionary.Contains(kConstants.HELP_ITEM_LINK + "_" + kConstants.HELP_ITEM_LINK_POSTFIX_IMAGE))
                                         contentDictionary.Add("nolang_" + kConstants.HELP_ITEM_LINK_POSTFIX_IMAGE, contentsArray[kJson.JsonToString(contentData[kConstants.HELP_ITEM_LINK + "_" + kConstants.HELP_ITEM_LINK_POSTFIX_IMAGE])]["nolang_" + kConstants.HELP_ITEM_LINK_POSTFIX_IMAGE]);
                                     contentObject.JsonToObject(contentData);
                                 }
