@@ -383,7 +383,7 @@ public class kHint : kGUIBase
                     if (_spaceForHintAbove > _rect.height)
                     {
                         this.hintSizeType = HintSizeType.UpperNormal;
-                        _rect.y = _parentRect.y - _rect.height - (float)kScreen.rect.top;
+                        _rect.y = _parentRect.y - _parentRect.height - _rect.height - (float)kScreen.rect.top;
                     }
                     else
                     {
@@ -412,7 +412,7 @@ public class kHint : kGUIBase
                 {
                     if (this.hintSizeType == HintSizeType.UpperNormal)
                     {
-                        _rect.y = _parentRect.y - _rect.height - (float)kScreen.rect.top;
+                        _rect.y = _parentRect.y - _parentRect.height - _rect.height - (float)kScreen.rect.top;
                     }
                     else
                     {
