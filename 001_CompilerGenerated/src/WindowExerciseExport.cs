@@ -1268,14 +1268,14 @@ WindowExerciseExport : kWindow
                             textPart = textPart + "\"answer_" + answerCounter + "\":{";
                             textPart = textPart + "\"text\":\"" + kConverter.ReplaceQuoteMarks(k.textManager.text2Ds[j].GetRawText().Replace("\n", " ").Replace("  ", " ")) + "\",";
                             textPart = textPart + "\"text_trans_id\":\"" + k.textManager.text2Ds[j].GetTranslationId() + ".text\",";
-                            textPart = textPart + "\"pinx1\":" + arrowPosition.x + ",";
+                            textPart = textPart + "\"pinx1\":" + arrowPosition.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
                             // Viewport y grows upward, while the exported coordinates grow
                             // downward, hence 1 - y.
-                            textPart = textPart + "\"piny1\":" + (1 - arrowPosition.y) + ",";
+                            textPart = textPart + "\"piny1\":" + (1 - arrowPosition.y).ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
                             // pinx2/piny2 are offsets from the pin to the label, not absolute
                             // positions.
-                            textPart = textPart + "\"pinx2\":" + (position.x - arrowPosition.x) + ",";
-                            textPart = textPart + "\"piny2\":" + (1 - position.y - (1 - arrowPosition.y));
+                            textPart = textPart + "\"pinx2\":" + (position.x - arrowPosition.x).ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
+                            textPart = textPart + "\"piny2\":" + (1 - position.y - (1 - arrowPosition.y)).ToString(System.Globalization.CultureInfo.InvariantCulture);
                             textPart = textPart + "},";
 
                             answerCounter++;
@@ -1307,8 +1307,8 @@ WindowExerciseExport : kWindow
                                     textPart = textPart + "\"answer_" + answerCounter + "\":{";
                                     textPart = textPart + "\"text\":\"" + kConverter.ReplaceQuoteMarks(k.textManager.text3Ds[j].GetRawText().Replace("\n", " ").Replace("  ", " ")) + "\",";
                                     textPart = textPart + "\"text_trans_id\":\"" + k.textManager.text3Ds[j].GetTranslationId() + ".text\",";
-                                    textPart = textPart + "\"pinx1\":" + positionViewport.x + ",";
-                                    textPart = textPart + "\"piny1\":" + (1 - positionViewport.y) + ",";
+                                    textPart = textPart + "\"pinx1\":" + positionViewport.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
+                                    textPart = textPart + "\"piny1\":" + (1 - positionViewport.y).ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
                                     textPart = textPart + "\"pinx2\":0,";
                                     textPart = textPart + "\"piny2\":0";
                                     textPart = textPart + "},";

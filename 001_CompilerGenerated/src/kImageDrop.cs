@@ -44,6 +44,10 @@ public class kImageDrop : kAsset
 			yield return new UnityEngine.WaitForSeconds(1);
 			yield return new UnityEngine.WaitForEndOfFrame();
 		}
+		else
+		{
+			yield return new UnityEngine.WaitForEndOfFrame();
+		}
 
 		UnityEngine.Texture2D sshot0 = new UnityEngine.Texture2D(UnityEngine.Screen.width, UnityEngine.Screen.height, UnityEngine.TextureFormat.ARGB32, true);
 		sshot0.ReadPixels(new UnityEngine.Rect(0, 0, sshot0.width, sshot0.height), 0, 0, true);
@@ -68,6 +72,7 @@ public class kImageDrop : kAsset
 		{
 			k.control.SetFullScreen(false);
 			k.menuButtonBar.Show();
+			switchToFullScreen = false;
 		}
 
 		SendPNG(sshot0);
@@ -325,10 +330,10 @@ public class kImageDrop : kAsset
                 answers += "\"answer_" + num + "\":{";
                 answers += "\"text\":\"" + kConverter.ReplaceQuoteMarks(text.GetRawText().Replace("\n", " ").Replace("  ", " ")) + "\",";
                 answers += "\"text_trans_id\":\"" + text.GetTranslationId() + ".text\",";
-                answers += "\"pinx1\":" + pin.x + ",";
-                answers += "\"piny1\":" + (1.0f - pin.y) + ",";
-                answers += "\"pinx2\":" + (v.x - pin.x) + ",";
-                answers += "\"piny2\":" + (1.0f - v.y - (1.0f - pin.y));
+                answers += "\"pinx1\":" + pin.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
+                answers += "\"piny1\":" + (1.0f - pin.y).ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
+                answers += "\"pinx2\":" + (v.x - pin.x).ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
+                answers += "\"piny2\":" + (1.0f - v.y - (1.0f - pin.y)).ToString(System.Globalization.CultureInfo.InvariantCulture);
                 answers += "},";
                 num++;
             }
@@ -360,8 +365,8 @@ public class kImageDrop : kAsset
                 answers += "\"answer_" + num + "\":{";
                 answers += "\"text\":\"" + kConverter.ReplaceQuoteMarks(text.GetRawText().Replace("\n", " ").Replace("  ", " ")) + "\",";
                 answers += "\"text_trans_id\":\"" + text.GetTranslationId() + ".text\",";
-                answers += "\"pinx1\":" + w.x + ",";
-                answers += "\"piny1\":" + (1.0f - w.y) + ",";
+                answers += "\"pinx1\":" + w.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
+                answers += "\"piny1\":" + (1.0f - w.y).ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
                 answers += "\"pinx2\":0,";
                 answers += "\"piny2\":0";
                 answers += "},";
@@ -469,9 +474,17 @@ public class kImageDrop : kAsset
 			}
 			
 			// Cuts the hinted pairs down to n (3) by removing random entries. Entries carrying the
-			// current hint are never removed. If more than n entries carry that hint, this loop
-			// never ends.
-			for (i = 0; extrText.Length > n; )
+			// current hint are never removed. If more than n entries carry that hint, they are all
+			// kept.
+			int removable = 0;
+			for (i = 0; i < extrHint.Length; i++)
+			{
+				if (!kUtils.StringsEqual(extrHint[i], ((kHint)k.textHint).GetHint().rawText))
+				{
+					removable++;
+				}
+			}
+			for (i = 0; extrText.Length > n && removable > 0; )
 			{
 				i = UnityEngine.Random.Range(0, extrText.Length);
 
@@ -480,6 +493,7 @@ public class kImageDrop : kAsset
 					extrText = kUtils.RemoveItemFromArrayAtIndex(extrText, i);
 					extrHint = kUtils.RemoveItemFromArrayAtIndex(extrHint, i);
 					extrHintTransId = kUtils.RemoveItemFromArrayAtIndex(extrHintTransId, i);
+					removable--;
 				}
 			}
 			
@@ -603,9 +617,8 @@ public class kImageDrop : kAsset
 						/* Move preceding spaces and punctuations into the completion text. */
 						string spaces = string.Empty;
 						// Needs i > 0 so the very first group never loses its leading characters.
-						// Indexing group[j][2] assumes at least three characters, so a group that
-						// is only "b>" would throw.
-						while (i > 0 && kUtils.IsStringInArray(string.Empty +group[j][2], splitChars, false))
+						// Stops once the group has no character after "b>".
+						while (i > 0 && group[j].Length > 2 && kUtils.IsStringInArray(string.Empty +group[j][2], splitChars, false))
 						{
 							completionText += string.Empty +group[j][2];
 							group[j] = group[j].Substring(0, 2) + group[j].Substring(3, group[j].Length - 3);
