@@ -124,6 +124,11 @@ public class CameraTests
 		Run("click 300 300", "click 305 300", "frames 30");
 		Assert.Equal(new[] { "double 300,300" }, probe.events);
 
+		// A lone click lets its double-click window close; a double click later is still one.
+		probe.events.Clear();
+		Run("click 400 400", "frames 30", "click 400 400", "click 405 400", "frames 30");
+		Assert.Equal(new[] { "double 400,400" }, probe.events);
+
 		// Two clicks further apart than 20 px are two single clicks.
 		probe.events.Clear();
 		Run("click 100 100", "click 150 100", "frames 30");

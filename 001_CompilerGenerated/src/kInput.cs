@@ -149,9 +149,9 @@ public class kInput : kAsset {
 			}
 			else if (distance < doubleClickDistance
 				&& Time.time - doubleClickTime > doubleClickDelay) {
-				// After 0.35 s without a second press, only the double-click window closes.
-				// leftClicked stays set, so a later press within 20 pixels still counts as a
-				// double click.
+				// After 0.35 s without a second press, the double-click window closes.
+				// leftClicked is cleared too, so a later press starts a new first click.
+				leftClicked		= false;
 				doubleClicked	= false;
 			}
 		}
