@@ -55,6 +55,8 @@ public class ShellPageTests
 		k.audioListener.SetMasterVolume(1f);
 		Assert.True(AudioListener.volume > 0f, "volume " + AudioListener.volume);
 
+		// An empty slot among the external pages (as the inspector leaves one) does not keep the pages from opening.
+		k.pageManager.externalPages = new kPage[] { null };
 		ClickTool("Help");
 		TemplateEventTests.Frames(40);
 		Assert.Same(k.helpPage, k.pageManager.GetCurrentPage());

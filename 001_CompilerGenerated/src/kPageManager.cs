@@ -123,8 +123,8 @@ public class kPageManager : kAsset {
 			page = GetPage(pageType);
 		}
 		for(int i=0;i<externalPages.Length;i++){
-			// Every slot is read here with no null check, unlike InitializeExternalPages.
-			if(externalPages[i].GetId() == id){
+			// Empty slots are skipped here, as in InitializeExternalPages.
+			if(externalPages[i] && externalPages[i].GetId() == id){
 				page = externalPages[i];
 			}
 		}
