@@ -75,6 +75,13 @@ public class ShellPageTests
 		ClickTool("Settings");
 		TemplateEventTests.Frames(100);
 		Assert.Null(k.pageManager.GetCurrentPage());
+
+		// The related list asked for again while it downloads (a language update): the language keeps the list.
+		k.relatedPage.UpdateRelated();
+		k.relatedPage.UpdateRelated();
+		TemplateEventTests.Frames(20);
+		k.relatedPage.UpdateRelated();
+		Assert.True(k.relatedPage.HasRelated());
 	}
 
 	/// <summary>

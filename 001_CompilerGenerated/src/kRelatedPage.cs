@@ -270,7 +270,7 @@ public class kRelatedPage : kPage
                 relatedUrl = k.dataSource.GetBaseUrl() + relatedUrl;
 
             // While a download is in progress, wwwRelatedData is non-null and this fetch is
-            // skipped. The current related array is still cached below for this language.
+            // skipped. The download already in progress caches its own result.
             if (wwwRelatedData == null)
             {
                 wwwRelatedData = k.downloadManager.CreateDownload(relatedUrl);
@@ -312,6 +312,8 @@ public class kRelatedPage : kPage
 
                 wwwRelatedData = null;
             }
+            else
+                yield break;
 
             // The result is cached even when empty. A later UpdateRelated for this language will
             // then reuse the empty list instead of fetching again.
