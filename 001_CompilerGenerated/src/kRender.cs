@@ -39,9 +39,8 @@ public class kRender : kAsset
     {
 	    if (!kGlobals.useLocalFogSettings)
 	    {
-	        // Color takes values from 0 to 1, so the ints are used as they are; 255 is over range
-	        // and 0 or 1 give a component fully off or on.
-	        RenderSettings.fogColor = new Color(r, g, b);
+	        // Color takes values from 0 to 1, so the 0-255 ints are scaled down by 255.
+	        RenderSettings.fogColor = new Color(r / 255f, g / 255f, b / 255f);
 	        RenderSettings.fogDensity = density;
 	        RenderSettings.fog = true;
 	    }
