@@ -228,7 +228,6 @@ public class kScreen : kAsset {
 	public override void TakeScreenshot(int width, int height) {
 		ClearScreenshotTexture();
 		StartCoroutine(CreateScreenshotTexture(width, height));
-		k.events.DoScreenshot(screenshotTexture);
 	}
 	
 	// Store screenshot //
@@ -254,8 +253,13 @@ public class kScreen : kAsset {
 		}
 		screenshotTexture.Apply(true);
 		if(width > 0 && height > 0) {
+			Texture2D unscaledTexture = screenshotTexture;
 			screenshotTexture = ScaleTexture(screenshotTexture, width, height);
+			if(screenshotTexture != unscaledTexture) {
+				UnityEngine.Object.Destroy(unscaledTexture);
+			}
 		}
+		k.events.DoScreenshot(screenshotTexture);
 	}
 	
 	// Store screenshot //
@@ -265,6 +269,9 @@ public class kScreen : kAsset {
 	
 	// Store screenshot //
 	public override void ClearScreenshotTexture() {
+		if(screenshotTexture != null) {
+			UnityEngine.Object.Destroy(screenshotTexture);
+		}
 		screenshotTexture = null;
 	}
 	
