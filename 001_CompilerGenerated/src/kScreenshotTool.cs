@@ -229,7 +229,7 @@ public class kScreenshotTool : kAsset
         }
         
         switchToFullScreen = false;
-        SetOriginalColors(type);
+        if (hasScreenshotColors) SetOriginalColors(type);
         k.events.DoScreenshotTaken();
     }
     
