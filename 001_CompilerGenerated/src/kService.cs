@@ -425,8 +425,7 @@ public class kService : kAsset {
 
 			if ( !kPlatform.IsWebPlatform() || kPlatform.IsEditor() || dataSource.accessMode == DataAccessMode.Internal ) {
 				InternalService _internalService = internalService;
-				internalService = null;
-				if ( internalService ) internalService.OnRequestForExternalInit();
+				if ( _internalService ) _internalService.OnRequestForExternalInit();
 				else {
 					CreateInitializationProcessData();
 					DoInitialize();
@@ -1166,19 +1165,20 @@ public class kService : kAsset {
 	}
 
 	protected override void DoReady() {
-		// The ready events fire only once per project and only after a start without errors.
-		if ( !kGlobals.sceneStartedWithErrors && !kGlobals.projectStarted ) {
+		// The ready event fires only once per project, and nothing here runs after a start with
+		// errors.
+		if ( !kGlobals.sceneStartedWithErrors ) {
 			kGlobals.sceneStarted = true;
-			kGlobals.projectStarted = true;
 
-			events.DoReady();
-
-			if ( kGlobals.projectStarted ) {
-				// The scene change event receives the previous and the current level index, and
-				// the current index is then stored for the next change.
-				events.DoSceneChanged( kGlobals.lastSceneIndex, Application.loadedLevel );
-				kGlobals.lastSceneIndex = Application.loadedLevel;
+			if ( !kGlobals.projectStarted ) {
+				kGlobals.projectStarted = true;
+				events.DoReady();
 			}
+
+			// The scene change event receives the previous and the current level index, and the
+			// current index is then stored for the next change.
+			events.DoSceneChanged( kGlobals.lastSceneIndex, Application.loadedLevel );
+			kGlobals.lastSceneIndex = Application.loadedLevel;
 		}
 	}
 
