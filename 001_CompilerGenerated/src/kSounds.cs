@@ -11,8 +11,8 @@ using UnityEngine;
 public class kSounds : kAsset
 {
     /// <summary>
-    /// Starting volumes are keyed by GameObject, so with two sources on one object, Add throws when
-    /// the second is stored.
+    /// Starting volumes are keyed by GameObject, so with two sources on one object, the last one
+    /// stored is kept for both.
     /// </summary>
     private Dictionary<GameObject, float> originalVolumes;
 
@@ -175,7 +175,7 @@ public class kSounds : kAsset
 		// FindObjectsOfType finds only active objects, so sources that are inactive at this point
 		// get no stored volume.
 		foreach (AudioSource source in FindObjectsOfType(typeof (AudioSource)))
-		    originalVolumes.Add(source.gameObject, source.volume);
+		    originalVolumes[source.gameObject] = source.volume;
 	}
 
     public override void Main()
