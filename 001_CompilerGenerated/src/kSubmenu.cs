@@ -441,7 +441,7 @@ public class kSubmenu : kGUIBase
 				pivotAlign = SubmenuPivotAlign.Left;
 			}
 			else if((rect.x - menuRect.width) < (kScreen.rect.left + alignOffset.left)) {
-				menuRect.x = rect.x + menuRect.width + menuBoxStyle.margin.right;
+				menuRect.x = rect.x + rect.width + menuBoxStyle.margin.right;
 				pivotAlign = SubmenuPivotAlign.Right;
 			}
 			else if(rtl) {
