@@ -587,7 +587,7 @@ Rect r;
 // This dereferences guiTextComponent before the null check below, so the text object must exist by
 // the time this runs.
 r = guiTextComponent.GetScreenRect();
-currentCamera = k.cameraManager.GetCurrentCamera();
+if (currentCamera == null) currentCamera = k.cameraManager.GetCurrentCamera();
 if (guiTextComponent != null && guiBackgroundComponent != null && currentCamera != null) 	{
 bool isRightToLeft = k.data.IsRightToLeft(languageMode);
 Vector3 visibilityVector = visibilityObject == null ? visibilityPoint			: visibilityObject.position - transform.position;
