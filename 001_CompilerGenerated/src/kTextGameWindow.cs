@@ -103,6 +103,8 @@ public class kTextGameWindow : kWindow {
 		for (int i = 0; i < buttons.Length; i++)
 			if (!RuntimeServices.EqualityOperator(button, buttons[i])) newButtons = (TextGameButton[])RuntimeServices.AddArrays(typeof(TextGameButton), newButtons, new TextGameButton[]{buttons[i]});
 		buttons = newButtons;
+		if (RuntimeServices.EqualityOperator(button, selectedButton)) selectedButton = null;
+		UpdateHeight();
 	}
 	public override void SelectButton(TextGameButton button) {
 		ResetButtonStates();
