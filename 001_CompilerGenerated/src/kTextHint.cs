@@ -338,9 +338,8 @@ public class kTextHint : kHint
                     }
                     else if (hintSizeType == HintSizeType.UpperNormal)
                     {
-                        // Unlike the UpperNormal case above, this subtracts the screen top rather
-                        // than the parent's height.
-                        rect.y = (parentScreenRect.y - rect.height) - kScreen.rect.top;
+                        // Same placement as the UpperNormal case above.
+                        rect.y = (parentScreenRect.y - rect.height) - parentScreenRect.height;
                     }
                     else if (hintSizeType == HintSizeType.LowerMinimized)
                     {
