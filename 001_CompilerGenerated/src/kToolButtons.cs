@@ -303,23 +303,27 @@ public class kToolButtons : kGUIBase
 	}
 	
 	/// <summary>
-	/// Pending entries are reapplied every frame until every id resolves; the queue is cleared only
-	/// when all of them are found, so one unknown id keeps all entries being reapplied, overriding
-	/// later direct calls.
+	/// Pending entries are retried every frame until their ids resolve; an entry is applied once
+	/// when its id is found and then removed, while entries with unknown ids stay queued.
 	/// </summary>
 	protected override void UpdatePendingButtonVisibilitySettings ()
 	{
 		if (pendingButtonVisibility.Length > 0) {
 			bool pendingAllSetted = true;
+			List<PendingButtonVisibilityStruct> remaining = new List<PendingButtonVisibilityStruct> ();
 			for (int i = 0, count = pendingButtonVisibility.Length; i < count; i++) {
 				button = GetButton (pendingButtonVisibility [i].id);
 				if (button != null)
 					button.SetVisible (pendingButtonVisibility [i].visibility);
-				else
+				else {
 					pendingAllSetted = false;
+					remaining.Add (pendingButtonVisibility [i]);
+				}
 			}
 			if (pendingAllSetted)
 				pendingButtonVisibility = new PendingButtonVisibilityStruct[0];
+			else
+				pendingButtonVisibility = remaining.ToArray ();
 		}
 	}
 	
@@ -327,15 +331,20 @@ public class kToolButtons : kGUIBase
 	{
 		if (pendingButtonState.Length > 0) {
 			bool pendingAllSetted = true;
+			List<PendingButtonStateStruct> remaining = new List<PendingButtonStateStruct> ();
 			for (int i = 0, count = pendingButtonState.Length; i < count; i++) {
 				button = GetButton (pendingButtonState [i].id);
 				if (button != null)
 					button.SetState (pendingButtonState [i].state);
-				else
+				else {
 					pendingAllSetted = false;
+					remaining.Add (pendingButtonState [i]);
+				}
 			}
 			if (pendingAllSetted)
 				pendingButtonState = new PendingButtonStateStruct[0];
+			else
+				pendingButtonState = remaining.ToArray ();
 		}
 	}
 	
