@@ -176,6 +176,7 @@ public class kUtils : kAsset
 		if(!StringEmpty(s) && (s.IndexOf("\n") > -1))
 		{
 			string[] lines = s.Split("\n"[0]);
+			longestLine = String.Empty;
 			for(int i = 0; i < lines.get_length(); i ++)
 			{
 				if(((string)lines[i]).get_length() > longestLine.get_length())
@@ -292,8 +293,8 @@ public class kUtils : kAsset
 			}
 			
 			int height = (int)style.CalcHeight(new GUIContent(_text), _maxWidth);
-			// Drops one token per pass until the text fits the height or only the dots remain.
-			while(height > _maxHeight && !StringsEqual(_text, "..."))
+			// Drops one token per pass until the text fits the height or only the dots or nothing remain.
+			while(height > _maxHeight && !StringsEqual(_text, "...") && !StringEmpty(_text))
 			{
 				int j = lines.get_length()-1;
 				if(rtlLanguage)
@@ -1102,7 +1103,7 @@ public class kUtils : kAsset
 		// cl 3.021,88
 		// ar ٣٫٠٢١٫٨٨
 		
-		string[] decimalPointEn = new string[]{"en", "zh", "ja", "ko", "es", "es_CL", "cl"};
+		string[] decimalPointEn = new string[]{"en", "zh", "ja", "ko"};
 		string decimalPointAr = "٫";
 		string decimalPointOthers = ",";
 
