@@ -162,16 +162,21 @@ public class GameTests : IDisposable
 		Assert.All(cards, c => Assert.True(c.enabled));
 
 		// Pair the cards by the picture the deal gave them.
-		List<int> order = new List<int>();
-		for (int i = 0; i < cards.Length; i++)
+		Func<List<int>> pairs = () =>
 		{
-			if (order.Contains(i))
+			List<int> found = new List<int>();
+			for (int i = 0; i < cards.Length; i++)
 			{
-				continue;
+				if (found.Contains(i))
+				{
+					continue;
+				}
+				found.Add(i);
+				found.Add(Array.FindIndex(cards, i + 1, c => c.material.mainTexture == cards[i].material.mainTexture));
 			}
-			order.Add(i);
-			order.Add(Array.FindIndex(cards, i + 1, c => c.material.mainTexture == cards[i].material.mainTexture));
-		}
+			return found;
+		};
+		List<int> order = pairs();
 		Assert.DoesNotContain(-1, order);
 
 		// A wrong pair first: both turn back and stay on the board.
@@ -183,6 +188,14 @@ public class GameTests : IDisposable
 		GameScene.Frames(60);
 		Assert.True(cards[order[0]].enabled && cards[other].enabled);
 		Assert.Equal(0f, control.scores.scoreRight);
+
+		// One pair matched, then the queue restarted: a fresh deal, whose whole board has to be cleared again.
+		GameScene.ClickAt(cards[order[0]].transform.position);
+		GameScene.Frames(3);
+		GameScene.ClickAt(cards[order[1]].transform.position);
+		GameScene.Frames(63);
+		control.DoRestartQueue();
+		order = pairs();
 
 		for (int n = 0; n < order.Count; n++)
 		{

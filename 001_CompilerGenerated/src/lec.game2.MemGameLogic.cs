@@ -112,6 +112,7 @@ public class MemGameLogic : LogicQuiz {
 
     public virtual void StartMiniGame(){
         miniGameEnabled = true;
+        flippedTotal = 0;
         foreach (Renderer c in cards) {
             // Uses this component's enabled flag, so cards reappear only while the logic itself is
             // enabled.
