@@ -372,6 +372,8 @@ public class TyrannoCollisionDetector : MonoBehaviour {
                 boxCollider.enabled = true;
                 thisAos.Reset();
                 thisAos.enabled = false;
+                dyingColor.a = 1;
+                thisSpriteRenderer.color = dyingColor;
                 if (cinder != null)
                 {
                     cinderCoolingColor.a = 1;
