@@ -124,6 +124,11 @@ public class CameraTests
 		Run("click 300 300", "click 305 300", "frames 30");
 		Assert.Equal(new[] { "double 300,300" }, probe.events);
 
+		// A lone click lets its double-click window close; a double click later is still one.
+		probe.events.Clear();
+		Run("click 400 400", "frames 30", "click 400 400", "click 405 400", "frames 30");
+		Assert.Equal(new[] { "double 400,400" }, probe.events);
+
 		// Two clicks further apart than 20 px are two single clicks.
 		probe.events.Clear();
 		Run("click 100 100", "click 150 100", "frames 30");
@@ -308,6 +313,24 @@ public class CameraTests
 		Assert.True(Turn(yaw, free.transform.eulerAngles.y) > 5f, "yaw " + free.transform.eulerAngles.y);
 		Assert.Equal(place, free.transform.position);
 
+		// Two long sideways drags turn the view past a full turn, never back the other way.
+		for (int d = 0; d < 2; d++)
+		{
+			Input.QueueMouseMove(new Vector2(100f, 400f));
+			Input.QueueMouseButton(0, true, 1);
+			for (int i = 1; i <= 10; i++)
+			{
+				Input.QueueMouseMove(new Vector2(100f + 90f * i, 400f), 1 + i);
+			}
+			Input.QueueMouseButton(0, false, 12);
+			for (int f = 0; f < 13; f++)
+			{
+				float before = free.transform.eulerAngles.y;
+				Frames(1);
+				Assert.True(Mathf.DeltaAngle(before, free.transform.eulerAngles.y) > -1f, "turned back from " + before);
+			}
+		}
+
 		// A long upward drag tilts the view no further than the 20 degree limit.
 		Drag(0, new Vector2(500f, 100f), new Vector2(500f, 700f), 30);
 		Frames(120);
@@ -388,6 +411,23 @@ public class CameraTests
 		Frames(400);
 		Assert.InRange(walker.position.z, spot.z - camera.clickSettings.triggerDistance - 0.5f, spot.z - 1f);
 		Assert.Equal(0f, walker.position.x, 1);
+
+		// A click while the arrow fades out after a walk: the arrow stays at the new spot.
+		Input.QueueMouseMove(new Vector2(screen.x, screen.y));
+		Frames(1);
+		StartTests.Click(screen.x, screen.y);
+		for (int i = 0; i < 400 && !k.fpsClickArrow.IsFading(); i++)
+		{
+			Frames(1);
+		}
+		Vector3 next = new Vector3(0f, 0f, 45f);
+		screen = camera.GetComponent<Camera>().WorldToScreenPoint(next);
+		Input.QueueMouseMove(new Vector2(screen.x, screen.y));
+		Frames(1);
+		StartTests.Click(screen.x, screen.y);
+		Frames(90);
+		Assert.True(arrow.activeSelf);
+		Assert.True(Mathf.Abs(arrow.transform.position.z - next.z) < 0.5f, "arrow at " + arrow.transform.position);
 	}
 
 	[Fact]
@@ -404,6 +444,18 @@ public class CameraTests
 		Assert.True(Math.Abs(Distance(orbit) - distance) > 0.5f, "distance " + distance + " -> " + Distance(orbit));
 		Assert.True(Quaternion.Angle(rotation, orbit.transform.rotation) < 0.5f);
 		Assert.True(k.zoomBar.enabled);
+	}
+
+	/// <summary>A target-camera animation whose phase is outside its data leaves the camera be and throws nothing.</summary>
+	[Fact]
+	public void TargetCameraAnimationOutsideItsPhasesThrowsNothing()
+	{
+		StartPlayer();
+		List<string> errors = new List<string>();
+		Application.RegisterLogCallback((text, stack, type) => { if (type == LogType.Exception) errors.Add(text); });
+		new GameObject("Target Camera Animation").AddComponent<UseTargetCameraAnimation>().animationCamera = k.cameraManager.GetCurrentCamera().GetComponent<Camera>();
+		Frames(3);
+		Assert.Empty(errors);
 	}
 
 	/// <summary>A camera-view fade set up again mid-fade shows the new clone's view: the old clone goes, the new one stays.</summary>

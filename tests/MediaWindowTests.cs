@@ -108,6 +108,16 @@ public class MediaWindowTests : IDisposable
 		GameScene.Frames(2);
 		Assert.Single(tool.scenes);
 		Assert.Equal(tool.GetCurrentSceneId(), tool.scenes[0].id);
+
+		// A saved layout reloads with a label's quotes kept; one whose camera this scene lacks still gets its view's controls.
+		string view = "{\"cameraName\": \"CAM\", \"cameraData\": {\"cameraPosition\": {\"x\": 0, \"y\": 0, \"z\": -5}, \"targetPosition\": {\"x\": 0, \"y\": 0, \"z\": 0}}, \"texts\": [{\"text\": \"the \\\"left\\\" lung\"}]}";
+		string layout = "{\"scenes\": {\"" + tool.GetCurrentSceneId() + "\": [" + view + "]}}";
+		tool.LoadData(layout.Replace("CAM", k.cameraManager.GetCurrentCamera().name));
+		tool.LoadData(tool.GetJsonText());
+		Assert.Equal("the \"left\" lung", tool.scenes[0].views[0].texts[0].text);
+		tool.LoadData(layout.Replace("CAM", "missing"));
+		GameScene.Frames(2);
+		Assert.Contains(GUIUtility.LastFrameControls, c => c.text == "SAVE cam");
 	}
 
 	/// <summary>
@@ -255,6 +265,15 @@ public class MediaWindowTests : IDisposable
 		Assert.Contains(GUIUtility.LastFrameControls, c => c.text == "Second");
 		Assert.Contains(GUIUtility.LastFrameControls, c => c.kind == "Button" && c.text == "\u00ab");
 		Assert.DoesNotContain(GUIUtility.LastFrameControls, c => c.text == "\u00bb");
+
+		// Aligned to the right edge, the window follows that edge when the screen widens.
+		window.SetAlign(HorizontalAlign.Right, VerticalAlign.Top);
+		GameScene.Frames(2);
+		int left = window.left;
+		Screen.SetResolution(Screen.width + 200, Screen.height, false);
+		GameScene.Frames(2);
+		Assert.Equal(left + 200, window.left);
+		Screen.SetResolution(Screen.width - 200, Screen.height, false);
 	}
 	/// <summary>
 	/// Job 36: the waves window's sliders edit the simulation: dragging the frequency slider sets the frequency and

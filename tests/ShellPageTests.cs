@@ -47,9 +47,16 @@ public class ShellPageTests
 		Assert.Equal(!rotating, kGlobals.rotating);
 		ClickTool("Texts");
 		Assert.False(kGlobals.texts);
+		// Muted and unmuted while the master level is off (as a camera change can fade it out): the sound comes back with the master level.
+		k.audioListener.SetMasterVolume(0f);
 		ClickTool("Volume");
 		Assert.Equal(0f, kGlobals.volume);
+		ClickTool("Volume");
+		k.audioListener.SetMasterVolume(1f);
+		Assert.True(AudioListener.volume > 0f, "volume " + AudioListener.volume);
 
+		// An empty slot among the external pages (as the inspector leaves one) does not keep the pages from opening.
+		k.pageManager.externalPages = new kPage[] { null };
 		ClickTool("Help");
 		TemplateEventTests.Frames(40);
 		Assert.Same(k.helpPage, k.pageManager.GetCurrentPage());
@@ -58,12 +65,23 @@ public class ShellPageTests
 		TemplateEventTests.Frames(40);
 		Assert.Same(k.infoPage, k.pageManager.GetCurrentPage());
 		Assert.True(Drawn("Intro") && Drawn("The first chapter."));
+		// An image tag closed by ">" alone, in the middle of an info text: the text around it still shows.
+		k.infoPage.SetInfo("<p>Before</p><p><img src=\"a.png\"></p><p>After</p>");
+		TemplateEventTests.Frames(2);
+		Assert.True(Drawn("Before") && Drawn("After"));
 		ClickTool("Settings");
 		TemplateEventTests.Frames(100);
 		Assert.Same(k.settingsPage, k.pageManager.GetCurrentPage());
 		ClickTool("Settings");
 		TemplateEventTests.Frames(100);
 		Assert.Null(k.pageManager.GetCurrentPage());
+
+		// The related list asked for again while it downloads (a language update): the language keeps the list.
+		k.relatedPage.UpdateRelated();
+		k.relatedPage.UpdateRelated();
+		TemplateEventTests.Frames(20);
+		k.relatedPage.UpdateRelated();
+		Assert.True(k.relatedPage.HasRelated());
 	}
 
 	/// <summary>

@@ -302,6 +302,56 @@ public class TemplateEventTests
 		Assert.InRange(scenery["scenery"].time, 3f + (player.GetTime() - 1.1f) / 3f, 3f + (player.GetTime() - 1f) / 3f);
 	}
 
+	/// <summary>An animations event whose list holds an unset slot beside its animation ends once that animation reaches its end.</summary>
+	[Fact]
+	public void AnimationsEventWithAnUnsetSlotEnds()
+	{
+		TemplateEventCamera flight;
+		TemplateEventManager tem = StartWithTemplates(out flight);
+		GameObject go = new GameObject("[Anim]");
+		go.transform.SetParent(tem.transform, false);
+		Animation animation = go.AddComponent<Animation>();
+		animation.clip = Clip("door", 0.5f);
+		animation.clip.wrapMode = WrapMode.ClampForever;
+		animation.AddClip(animation.clip, "door");
+		TemplateEventAnimations anim = go.AddComponent<TemplateEventAnimations>();
+		anim.settings.animations = new Animation[] { animation, null };
+		Frames(1);
+		anim.StartEvent();
+		Frames(5);
+		Assert.True(anim.IsActive());
+		Frames(40);
+		Assert.False(anim.IsActive());
+	}
+
+	/// <summary>A case event polling the manager's global state starts its case's events (the camera flight) once the state changes to that case's value.</summary>
+	[Fact]
+	public void GlobalStateCaseStartsItsEventsOnAChange()
+	{
+		TemplateEventCaseGlobalState caseEvent = null;
+		TemplateEventCamera flight;
+		TemplateEventManager tem = StartWithTemplates(out flight, scene =>
+		{
+			GameObject go = new GameObject("[Case Global State]");
+			go.transform.SetParent(GameObject.Find("templateManager").transform, false);
+			go.transform.parent.GetComponent<TemplateEventManager>().globalStates = new int[] { 0 };
+			caseEvent = go.AddComponent<TemplateEventCaseGlobalState>();
+			caseEvent.type = TemplateEventCaseGlobalStateType.TemplateManager;
+			caseEvent.updateCase = true;
+			TemplateEventCaseGlobalStateCase one = new TemplateEventCaseGlobalStateCase();
+			one.value = 1;
+			caseEvent.templateManagerGlobalState.caseEvent = new TemplateEventCaseGlobalStateCase[] { one };
+		});
+		caseEvent.templateManagerGlobalState.caseEvent[0].events = new TemplateEvent[] { flight };
+		Frames(10);
+		Assert.False(flight.IsActive());
+		tem.globalStates[0] = 1;
+		Frames(10);
+		Assert.True(flight.IsActive());
+		Frames(200);
+		Assert.Equal("CameraOrbit2", k.cameraManager.GetCurrentCamera().name);
+	}
+
 	private static AnimationClip Clip(string name, float length)
 	{
 		AnimationClip clip = new AnimationClip();

@@ -546,6 +546,21 @@ public class ToolTests
 		GameObject.Find(kConstants.RENDERPLAYER_UNIQUE_NAME).SendMessage("ExecuteTelriLiaRequest", "{\"OnGetSavedState\":{\"state\":\"" + state + "\"}}");
 		Frames(240);
 		Assert.True(Vector3.Distance(saved, orbit.transform.position) < 0.05f, "at " + orbit.transform.position + ", saved " + saved);
+
+		// Under a culture that writes decimal commas the camera's numbers still make valid JSON.
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("hu-HU");
+		try
+		{
+			state = TurnAndSaveState(100f, out saved);
+			LitJson.JsonData camera = LitJson.JsonMapper.ToObject("{" + FromBase64((string)LitJson.JsonMapper.ToObject(FromBase64(state))["locals"]["sceneState"]) + "}")["cameraControlState"];
+			Assert.Equal(3, camera["cameraTransform"]["position"].Count);
+			Assert.Equal(saved.x, (double)camera["cameraTransform"]["position"][0], 3);
+		}
+		finally
+		{
+			System.Globalization.CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]
@@ -609,7 +624,8 @@ public class ToolTests
 		Assert.Equal(ExerciseExportType.Choice, window.GetSelectedType());
 		Assert.False(Array.Find(window.exerciseExportItems, i => i.type == ExerciseExportType.Quiz).visible);
 
-		// Place, then Generate: the exercise (brackets swapped, Base64) and a PNG of the screen go to the host.
+		// Place, then Generate: the exercise (brackets swapped, Base64) and a PNG of the screen go to the host; its question (a text with quotes) stays a JSON string.
+		kData.language.service["external"] = LitJson.JsonMapper.ToObject("{\"exercise\":[{\"type\":\"Text\",\"question\":\"Name the \\\"organs\\\"\"}]}");
 		kLog.log.Clear();
 		Vector2 place = StartTests.Control("Place");
 		StartTests.Click(place.x, place.y);
@@ -622,6 +638,7 @@ public class ToolTests
 		Assert.True(new Texture2D(2, 2).LoadImage(Convert.FromBase64String((string)drop["imageData"])));
 		LitJson.JsonData exercise = LitJson.JsonMapper.ToObject(kConverter.SwapBrackets(System.Text.Encoding.UTF8.GetString(Convert.FromBase64String((string)drop["stateData"]))));
 		Assert.Equal(3, (int)exercise["num_of_answers"]);
+		Assert.Equal("Name the \"organs\"", (string)exercise["question_text"]);
 		List<string> answers = new List<string>();
 		for (int i = 0; i < 3; i++)
 		{
