@@ -381,7 +381,7 @@ public class GalvoDexAppController : MonoBehaviour{
 	/// as present only as a whole entry.
 	/// </summary>
 	public virtual void AddFavorite( GalvoDex3DContainer cs ){
-		if ( !(" " + favorites + " ").Contains(" " + cs.sceneId + "#" + cs.lexikonID + " ") ){
+		if ( !m3DStatic.ArrayContains(favorites.Split(' '), cs.sceneId + "#" + cs.lexikonID) ){
 			favorites = favorites + " " + cs.sceneId + "#" + cs.lexikonID;
 			favorites = favorites.Trim();
 

@@ -545,7 +545,7 @@ public class GalvoDexAppDetails : MonoBehaviour
 	private void SetDetailsPlay(GalvoDex3DContainer container)
 	{
 		if (typeof(app) != null && app.controller && app.om)
-			if ( (" " + app.controller.played + " ").Contains(" " + container.sceneId + "#" + container.lexikonID + " "))
+			if ( m3DStatic.ArrayContains(app.controller.played.Split(' '), container.sceneId + "#" + container.lexikonID))
 			{
 				play.SetActive(false);
 				played.SetActive(true);
@@ -560,7 +560,7 @@ public class GalvoDexAppDetails : MonoBehaviour
 	private void DetailsAddToPlayed()
 	{	
 		if( (typeof(app) != null && app.om) && (app.controller) )
-			if ( !(" " + app.controller.played + " ").Contains(" " + detailsContainer.sceneId + "#" + detailsContainer.lexikonID + " "))
+			if ( !m3DStatic.ArrayContains(app.controller.played.Split(' '), detailsContainer.sceneId + "#" + detailsContainer.lexikonID))
 			{
 				play.SetActive(false);
 				played.SetActive(true);
@@ -582,7 +582,7 @@ public class GalvoDexAppDetails : MonoBehaviour
 		{
 			Image image = app.om.GetObject("FavoriteImage").GetComponent<Image>();
 			
-			if ((" " + app.controller.favorites + " ").Contains(" " + container.sceneId + "#" + container.lexikonID + " "))
+			if (m3DStatic.ArrayContains(app.controller.favorites.Split(' '), container.sceneId + "#" + container.lexikonID))
 			{
 				image.color = new Color32(252, 154, 38, 255);
 			}
@@ -761,7 +761,7 @@ public class GalvoDexAppDetails : MonoBehaviour
 		if (typeof(app) != null && app.controller && app.om)
 		{
 			Image image = app.om.GetObject("FavoriteImage").GetComponent<Image>();
-			if ((" " + app.controller.favorites + " ").Contains(" " + detailsContainer.sceneId + "#" + detailsContainer.lexikonID + " "))
+			if (m3DStatic.ArrayContains(app.controller.favorites.Split(' '), detailsContainer.sceneId + "#" + detailsContainer.lexikonID))
 			{
 				app.controller.RemoveFavorite(detailsContainer.sceneId + "#" + detailsContainer.lexikonID);
 				image.color = new Color32(164, 164, 164, 255);

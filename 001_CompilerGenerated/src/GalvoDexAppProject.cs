@@ -210,7 +210,7 @@ public class GalvoDexAppProject : MonoBehaviour
     public virtual void SetPlayed()
     {
         // Played and favourite lists store keys as "sceneId#lexikonID".
-        if (container != null && container.title != string.Empty && app.controller && (" " + app.controller.played + " ").Contains(" " + container.sceneId + "#" + container.lexikonID + " ") && container.sceneId != string.Empty && container.lexikonID != string.Empty)
+        if (container != null && container.title != string.Empty && app.controller && m3DStatic.ArrayContains(app.controller.played.Split(' '), container.sceneId + "#" + container.lexikonID) && container.sceneId != string.Empty && container.lexikonID != string.Empty)
         {
             play.SetActive(false);
             played.SetActive(true);
@@ -227,7 +227,7 @@ public class GalvoDexAppProject : MonoBehaviour
         // Without both ids the favourite colour is left unchanged.
         if (container.sceneId != string.Empty && container.lexikonID != string.Empty)
         {
-            if ((" " + app.controller.favorites + " ").Contains(" " + container.sceneId + "#" + container.lexikonID + " "))
+            if (m3DStatic.ArrayContains(app.controller.favorites.Split(' '), container.sceneId + "#" + container.lexikonID))
                 favImage.color = new Color32(252, 154, 38, 255);
             else
                 favImage.color = new Color32(164, 164, 164, 255);
@@ -239,7 +239,7 @@ public class GalvoDexAppProject : MonoBehaviour
         // Ignored while anything is loading, so favourites change only when the UI is idle.
         if (!app.manager.IsLoading())
         {
-            if ((" " + app.controller.favorites + " ").Contains(" " + container.sceneId + "#" + container.lexikonID + " "))
+            if (m3DStatic.ArrayContains(app.controller.favorites.Split(' '), container.sceneId + "#" + container.lexikonID))
                 app.controller.RemoveFavorite(container.sceneId + "#" + container.lexikonID);
             else
                 app.controller.AddFavorite(container);

@@ -1597,7 +1597,7 @@ public class GalvoDexFreeViewManager : MonoBehaviour
     public virtual IEnumerator AddtoPlayed(GalvoDex3DContainer _container)
     {
         // Play markers on tiles change only the first time a scene is played.
-        if (!Convert.ToBoolean(((" " + app.controller.played + " ").Contains(" " + _container.sceneId + "#" + _container.lexikonID + " "))))
+        if (!Convert.ToBoolean((m3DStatic.ArrayContains(app.controller.played.Split(' '), _container.sceneId + "#" + _container.lexikonID))))
         {
             GalvoDexAppProject[] trs = base.gameObject.GetComponentsInChildren<GalvoDexAppProject>(true);
             for (int i = 0; Convert.ToInt32(i) < Convert.ToInt32(Convert.ToInt32(((GalvoDexAppProject[])trs).Length)); i++)

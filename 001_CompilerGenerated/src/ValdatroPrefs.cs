@@ -424,7 +424,7 @@ public class ValdatroPrefs : MonoBehaviour
         String[] gameIds = s.Split(new char[]{' '});
         foreach(String g in gameIds)
         {
-            if(g.Length > 0 && !(" " + userData.favorites + " ").Contains(" " + g + " "))
+            if(g.Length > 0 && !m3DStatic.ArrayContains(userData.favorites.Split(' '), g))
             {
                 userData.favorites = userData.favorites + " " + g;
             }
@@ -438,7 +438,7 @@ public class ValdatroPrefs : MonoBehaviour
         String[] gameIds = s.Split(new char[]{' '});
         foreach(String g in gameIds)
         {
-            if(g.Length > 0 && !(" " + userData.played + " ").Contains(" " + g + " "))
+            if(g.Length > 0 && !m3DStatic.ArrayContains(userData.played.Split(' '), g))
             {
                 userData.played = userData.played + " " + g;
             }
