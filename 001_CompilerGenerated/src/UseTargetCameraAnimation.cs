@@ -72,11 +72,8 @@ public class UseTargetCameraAnimation : MonoBehaviour
 		}
 		if (((Behaviour)animationCamera).enabled)
 		{
-			// Runs every frame while the camera is enabled and the phase is in range, even if the phase has not changed.
-			if ((int)num > -1 && (int)num < ((Array)targetAnimationData).Length)
-			{
-				ApplyAnimationTime(num);
-			}
+			// Runs every frame while the camera is enabled, even if the phase has not changed.
+			ApplyAnimationTime(num);
 			if (flag2 || flag)
 			{
 				SetPhase(num);
@@ -116,12 +113,16 @@ public class UseTargetCameraAnimation : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The rounded phase must index targetAnimationData, and that entry must have an anim with a
-	/// clip. There is no range check here.
+	/// A rounded phase outside targetAnimationData does nothing, as SetPhase tolerates such phases;
+	/// an entry in range must have an anim with a clip.
 	/// </summary>
 	public virtual void ApplyAnimationTime(float roundPhase)
 	{
 		int num = (int)roundPhase;
+		if (num <= -1 || num >= ((Array)targetAnimationData).Length)
+		{
+			return;
+		}
 		if (!targetAnimationData[num].anim.isPlaying)
 		{
 			targetAnimationData[num].anim.Play();

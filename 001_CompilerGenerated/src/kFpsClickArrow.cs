@@ -221,10 +221,7 @@ public class kFpsClickArrow : kAsset
     public override void MoveTo(Vector3 position)
     {
         kFpsClickArrow self = this;
-        if ((bool)obj)
-        {
-            self.SetPosition(position);
-        }
+        self.SetPosition(position);
         if (isFading)
         {
             DoSetActive(true);
@@ -248,10 +245,7 @@ public class kFpsClickArrow : kAsset
         else
         {
             SetActive(false);
-            if ((bool)obj)
-            {
-                self.SetPosition(originals.position);
-            }
+            self.SetPosition(originals.position);
         }
     }
 
@@ -283,6 +277,11 @@ public class kFpsClickArrow : kAsset
 
     private void SetPosition(Vector3 position)
     {
+        // Without the arrow object there is nothing to move.
+        if (!(bool)obj)
+        {
+            return;
+        }
         // Animation is switched off during the move and verticalTime cleared so the bob restarts
         // from the new height.
         bool oldAnimating = animating;

@@ -229,7 +229,7 @@ public class kScreenshotTool : kAsset
         }
         
         switchToFullScreen = false;
-        if (hasScreenshotColors) SetOriginalColors(type);
+        SetOriginalColors(type);
         k.events.DoScreenshotTaken();
     }
     
@@ -431,6 +431,11 @@ public class kScreenshotTool : kAsset
     
     public override void SetOriginalColors(ExerciseExportType type)
     {
+        // Nothing was restyled since the last restore, so there is nothing to put back.
+        if (!hasScreenshotColors)
+        {
+            return;
+        }
         int i = default(int);
         var textPos = default(Vector3);
         kText2D[] text2Ds = k.windowExerciseExport.GetText2DsByCurrentCamera();
