@@ -394,7 +394,6 @@ public class AnaglyphFocusManager : MonoBehaviour
 					}
 					else
 					{
-						cameraPosition = ((Component)currentCameraData.camera).transform.position;
 						intersection = GetIntersectionPoint(cameraPosition, originalTargetPosition, colliderPoint, outsideTargetPosition, insideOutScan);
 						if (!(Vector3.Distance(intersection, originalTargetPosition) <= maxDepth))
 						{

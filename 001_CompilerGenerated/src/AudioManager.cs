@@ -15,7 +15,6 @@ public class AudioManager : MonoBehaviour
     private float fadeInSpeed = 0.33f;
     private float fadeOutSpeed = 1f;
     private kAnimationPlayer player = default(kAnimationPlayer);
-    private kAnimationPlayer[] players = default(kAnimationPlayer[]);
     private kTextToSpeech textToSpeech = default(kTextToSpeech);
     private float cameraFaderVolumeScale = 1f;
     private float dampedCameraFaderVolumeScale = 1f;
@@ -35,10 +34,8 @@ public class AudioManager : MonoBehaviour
             int z = default(int);
             int x = default(int);
             int y = default(int);
-            int w = default(int);
             AudioManagerStruct manager = null;
             player = (kAnimationPlayer)UnityEngine.Object.FindObjectOfType(typeof(kAnimationPlayer));
-            players = (kAnimationPlayer[])UnityEngine.Object.FindObjectsOfType(typeof(kAnimationPlayer));
             textToSpeech = (kTextToSpeech)UnityEngine.Object.FindObjectOfType(typeof(kTextToSpeech));
             missingSounds = new AudioSource[(int)0];
             i = 0;
@@ -202,42 +199,29 @@ public class AudioManager : MonoBehaviour
                 while (j < ((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds).Length)
                 {
                     soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].appliedScales[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].appliedScales, j)] = new AudioManagerAppliedScalesStruct();
-                    w = 0;
-                    while (w < ((System.Array)players).Length)
+                    // Only the player field that Update uses is searched, so playerIndex
+                    // always refers to its animation list.
+                    if (player && soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].playerIndex < 0)
                     {
-                        // Only the player field that Update uses is searched, so playerIndex
-                        // always refers to its animation list.
-                        kAnimationPlayer candidate = players[RuntimeServices.NormalizeArrayIndex(players, w)];
-                        if (player && candidate == player)
+                        z = 0;
+                        while (z < ((System.Array)player.animationList).Length)
                         {
-                            if (soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].playerIndex < 0)
+                            x = 0;
+                            while (x < ((System.Array)player.animationList[RuntimeServices.NormalizeArrayIndex(player.animationList, z)].sounds).Length)
                             {
-                                z = 0;
-                                while (z < ((System.Array)player.animationList).Length)
+                                if (player.animationList[RuntimeServices.NormalizeArrayIndex(player.animationList, z)].sounds[RuntimeServices.NormalizeArrayIndex(player.animationList[RuntimeServices.NormalizeArrayIndex(player.animationList, z)].sounds, x)] == soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds, j)])
                                 {
-                                    x = 0;
-                                    while (x < ((System.Array)player.animationList[RuntimeServices.NormalizeArrayIndex(player.animationList, z)].sounds).Length)
-                                    {
-                                        if (player.animationList[RuntimeServices.NormalizeArrayIndex(player.animationList, z)].sounds[RuntimeServices.NormalizeArrayIndex(player.animationList[RuntimeServices.NormalizeArrayIndex(player.animationList, z)].sounds, x)] == soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds, j)])
-                                        {
-                                            soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].playerIndex = (int)z;
-                                            break;
-                                        }
-                                        x++;
-                                    }
-                                    if (soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].playerIndex > -1)
-                                    {
-                                        break;
-                                    }
-                                    z++;
+                                    soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].playerIndex = (int)z;
+                                    break;
                                 }
+                                x++;
                             }
+                            if (soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].playerIndex > -1)
+                            {
+                                break;
+                            }
+                            z++;
                         }
-                        if (soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].playerIndex > -1)
-                        {
-                            break;
-                        }
-                        w++;
                     }
                     soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].fromSoundVolumes[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].fromSoundVolumes, j)] = soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds, j)].volume;
                     soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].desiredSoundVolumes[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].desiredSoundVolumes, j)] = soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds, j)].volume;

@@ -360,16 +360,16 @@ public class EventGUI : kWindow
 						menu[j].menuItems[l].active = false;
 				}
 				menu[i].menuItems[n].settings.subMenuSettings.expanded = false;
-			}
-			if ( menu[i].menuItems[n].settings.subMenuSettings.enabled && menu[i].settings.actionAtMenuChange )
-			{
-				for ( int l = 0; l < menu[j].menuItems.Length; l++ )
-					menu[j].menuItems[l].lastActive = !menu[j].menuItems[l].active;
-			}
-			else if ( menu[i].menuItems[n].settings.subMenuSettings.enabled )
-			{
-				for ( int l = 0; l < menu[j].menuItems.Length; l++ )
-					menu[j].menuItems[l].lastActive = menu[j].menuItems[l].active;
+				if ( menu[i].settings.actionAtMenuChange )
+				{
+					for ( int l = 0; l < menu[j].menuItems.Length; l++ )
+						menu[j].menuItems[l].lastActive = !menu[j].menuItems[l].active;
+				}
+				else
+				{
+					for ( int l = 0; l < menu[j].menuItems.Length; l++ )
+						menu[j].menuItems[l].lastActive = menu[j].menuItems[l].active;
+				}
 			}
 		}
 		for ( n = 0; n < eventGUIPanels.Length; n++ )

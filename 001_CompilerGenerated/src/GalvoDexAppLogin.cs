@@ -206,7 +206,7 @@ public class GalvoDexAppLogin : MonoBehaviour {
 			// Check if there is no download error
 			if (string.IsNullOrEmpty(loginData.error))
 			{
-				if (!kUtils.StringEmpty(loginData.text) && loginParsed && loginData.text.Contains("307 Temporary Redirect") == false)
+				if (loginParsed && loginData.text.Contains("307 Temporary Redirect") == false)
 				{
 					if (kJson.JsonContainsKey(currentLoginInfo.loginJSON, "session_id") && kJson.JsonToString(currentLoginInfo.loginJSON["session_id"]) != app.manager.GetSessionID())
 						app.manager.SetSessionID(kJson.JsonToString(currentLoginInfo.loginJSON["session_id"]));

@@ -247,18 +247,14 @@ public class kInfoPage : kPage {
 		int i = 0;
 		int j = -1;
 		int index = -1;
-		int first = -1;
 		for (i = 0; i < infoPageBlockStates.Length; i++) {
 			if (infoPageBlockStates[i].htmlBlock.GetType() == typeof(HTMLText)) {
 				j++;
-				if (j == 0)
-					first = i;
-				if (j == _index)
+				// The first text block is taken until the asked one is found.
+				if (j == 0 || j == _index)
 					index = i;
 			}
 		}
-		if (index < 0)
-			index = first;
 		if (index >= 0)
 			infoPageBlockStates[index].selected = true;
 	}

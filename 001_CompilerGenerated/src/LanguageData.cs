@@ -18,8 +18,6 @@ public class LanguageData : kAsset {
 	/// </summary>
 	private int[] pendingLanguageDataLoadOrder;
 	private bool doLoadNextLanguage;
-	private bool languageChangeInbound;
-	private bool secondaryLanguageChangeInbound;
 	private string languageChangeId;
 	private string secondaryLanguageChangeId;
 	
@@ -171,11 +169,9 @@ public class LanguageData : kAsset {
 			this.pendingLanguageDataLoadOrder[pendingLoadOrderIndex] = pendingExistentIndex;
 			this.doLoadNextLanguage = true;
 			if (primaryLanguage) {
-				this.languageChangeInbound = true;
 				this.languageChangeId = this.pendingLanguageDataLoad[pendingExistentIndex].langId;
 			}
 			else {
-				this.secondaryLanguageChangeInbound = true;
 				this.secondaryLanguageChangeId = this.pendingLanguageDataLoad[pendingExistentIndex].langId;
 			}
 		}
@@ -426,21 +422,20 @@ public class LanguageData : kAsset {
 	}
 	
 	/// <summary>
-	/// Marks entry i finished and applies any queued language switch to it. The inbound flags are
-	/// paired with the requested id, so a switch is applied only when that entry finishes.
-	/// The next load is granted only when
-	/// autoLoadNextLanguage is set.
+	/// Marks entry i finished and applies any queued language switch to it. A queued switch holds
+	/// the requested id, so it is applied only when that entry finishes. The next load is granted
+	/// only when autoLoadNextLanguage is set.
 	/// </summary>
 	private void EndLanguageDataLoad(int i) {
 		this.pendingLanguageDataLoad[i].stage = PendingLanguageDataLoadStage.Done;
 		this.pendingLanguageDataLoad[i].name = RuntimeServices.op_Addition(this.pendingLanguageDataLoad[i].langId, (" - Done!"));
-		if (this.languageChangeInbound && this.pendingLanguageDataLoad[i].langId == this.languageChangeId) {
+		if (this.languageChangeId != null && this.pendingLanguageDataLoad[i].langId == this.languageChangeId) {
 			k.control.SetLanguage(this.pendingLanguageDataLoad[i].langId);
-			this.languageChangeInbound = false;
+			this.languageChangeId = null;
 		}
-		if (this.secondaryLanguageChangeInbound && this.pendingLanguageDataLoad[i].langId == this.secondaryLanguageChangeId) {
+		if (this.secondaryLanguageChangeId != null && this.pendingLanguageDataLoad[i].langId == this.secondaryLanguageChangeId) {
 			k.control.SetSecondaryLanguage(this.pendingLanguageDataLoad[i].langId);
-			this.secondaryLanguageChangeInbound = false;
+			this.secondaryLanguageChangeId = null;
 		}
 		if (this.autoLoadNextLanguage) {
 			this.doLoadNextLanguage = true;

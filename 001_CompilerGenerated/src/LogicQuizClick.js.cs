@@ -695,6 +695,12 @@ public class LogicQuizClick : LogicQuiz
         {
             windowQuiz.SetQuestion(((verticalSpace) ? "\n" : string.Empty) + GetQuestion(allNodes, currentNode) + ((verticalSpace) ? "\n" : string.Empty));
             rightClickObjects = new LogicQuizClickObjectData[0];
+            // The hidden flags are reset for every object before the hidden list is applied, so
+            // flags from the previous question do not carry over.
+            for (int i = 0; i < ((Array)clickObjects).Length; ++i)
+            {
+                clickObjects[i].hidden = false;
+            }
             if (currentNode.HasAttribute(clickAttributeName))
             {
                 string clickName = currentNode.attributes[clickAttributeName];
@@ -707,9 +713,6 @@ public class LogicQuizClick : LogicQuiz
                     {
                         rightClickObjects = ((LogicQuizClickObjectData[])(RuntimeServices.AddArrays(typeof(LogicQuizClickObjectData), (Array)rightClickObjects, (Array)(new LogicQuizClickObjectData[]{clickObjects[i]}))));
                     }
-                    // The hidden flags are reset for every object before the hidden list is
-                    // applied, so flags from the previous question do not carry over.
-                    clickObjects[i].hidden = false;
                 }
                 if (currentNode.HasAttribute(hiddenClickAttributeName))
                 {
@@ -732,10 +735,6 @@ public class LogicQuizClick : LogicQuiz
                 // every later click only refreshes the question text.
                 LogicQuizClickObjectData queueClickObject = new LogicQuizClickObjectData();
                 queueClickObject.queue = true;
-                for (int i = 0; i < ((Array)clickObjects).Length; ++i)
-                {
-                    clickObjects[i].hidden = false;
-                }
                 for (int i = 1; i < 100; ++i)
                 {
                     if (currentNode.HasAttribute(clickAttributeName + i))

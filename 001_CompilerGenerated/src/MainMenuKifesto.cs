@@ -149,16 +149,14 @@ public class MainMenuKifesto : MonoBehaviour{
 			for(i = 0; i < logic.sheets.Length; i++){
 				logic.sheets[i].Update();
 				
-				//handle camera rendering on toggle
-				if(logic.sheets[i].GetRenderCamera() != null){
-					if(logic.sheets[i].GetRenderCamera().enabled != logic.sheets[i].camera.enabled)
-						logic.sheets[i].SetRenderCameraEnabled(logic.sheets[i].camera.enabled);
-					
-					logic.sheets[i].GetRenderCamera().fieldOfView = currentFieldOfView;
-				}
-
 				if(logic.sheets[i].GetRenderCamera() == null)
 					continue;
+
+				//handle camera rendering on toggle
+				if(logic.sheets[i].GetRenderCamera().enabled != logic.sheets[i].camera.enabled)
+					logic.sheets[i].SetRenderCameraEnabled(logic.sheets[i].camera.enabled);
+				
+				logic.sheets[i].GetRenderCamera().fieldOfView = currentFieldOfView;
 
 				// View height at the near plane is 2·tan(fov/2)·near. For 35° and near 0.3, that
 				// is 2·0.3153·0.3 ≈ 0.189.

@@ -59,12 +59,10 @@ public class PanTargetManager:MonoBehaviour{
 			// The cube's edge is twice panRadius, so its bounds give the pan target's height in
 			// world units, scale included.
 			tempCube.transform.localScale=Vector3.one*cameraOrbit.panRadius*2;
-			if(cameraOrbit!=null){
-				if(tempCameraTransform==null)tempCameraTransform=new GameObject("tempCameraTransform").transform;
-				tempCameraTransform.SetParent(cameraOrbit.transform);
-				tempCameraTransform.localPosition=Vector3.zero;
-				tempCameraTransform.localEulerAngles=Vector3.zero;
-			}
+			if(tempCameraTransform==null)tempCameraTransform=new GameObject("tempCameraTransform").transform;
+			tempCameraTransform.SetParent(cameraOrbit.transform);
+			tempCameraTransform.localPosition=Vector3.zero;
+			tempCameraTransform.localEulerAngles=Vector3.zero;
 			// The cube is re-parented under a helper that sits at the cube's position and is reset
 			// to zero rotation. This leaves the cube unrotated, so bounds.size.y is its true
 			// height and not a rotated box's extent.

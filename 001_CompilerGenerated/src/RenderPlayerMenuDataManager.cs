@@ -734,22 +734,22 @@ public class RenderPlayerMenuDataManager : MonoBehaviour
 		
 						for( int n = 1; n < datas.Length; n++ )
 						{
-							string syntheticCategoryId							= datas[n];
+							string syntheticCategoryId							= GetSyntheticCategoryKey( datas[n] );
 							if( !kUtils.StringEmpty( syntheticCategoryId ) )
 							{
 								RenderPlayerMenuSyntheticCategoryData secondaryCategory		= GetSyntheticCategory( syntheticCategoryId );
 								if( secondaryCategory == null )
 								{
 									GameObject go								= new GameObject();
-									go.name										= GetSyntheticCategoryKey( syntheticCategoryId );
+									go.name										= syntheticCategoryId;
 									secondaryCategory							= go.AddComponent( typeof( RenderPlayerMenuSyntheticCategoryData ) ) as RenderPlayerMenuSyntheticCategoryData;
 									go.transform.parent							= syntheticCategoriesObject.transform;
 
-									SetSyntheticCategory( go.name, secondaryCategory );
+									SetSyntheticCategory( syntheticCategoryId, secondaryCategory );
 								}
 								// Category objects are created on first use, and each link is
 								// added only once in both directions.
-								secondaryCategory.SetType( GetSyntheticCategoryKey( syntheticCategoryId ) );
+								secondaryCategory.SetType( syntheticCategoryId );
 								
 								if( System.Array.IndexOf( secondaryCategory.projects, projectData ) < 0 )
 									secondaryCategory.projects					= secondaryCategory.projects.AddArrays( projectData );

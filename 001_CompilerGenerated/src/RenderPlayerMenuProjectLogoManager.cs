@@ -117,12 +117,9 @@ public class RenderPlayerMenuProjectLogoManager : MonoBehaviour {
 			if(optimalSyntheticCategory){
 				RenderPlayerMenuProjectData magicProject = null;
 				int magicProjectCount=0;
-				int magicProjectIndex=-1;
 				// The chosen project is loaded as soon as it is picked, so the priority comparison
 				// and the step that follows this loop always use the current best.
 				for(i=0; (i<optimalSyntheticCategory.projects.Length); i++){
-					if((magicProjectIndex > (-1)))
-						magicProject=optimalSyntheticCategory.projects[magicProjectIndex];
 					int projectCount;
 					projectCount = this.GetBaseProjectCount(optimalSyntheticCategory.projects[i].mainSyntheticCategory, renderPlayerMenuDataManager.syntheticCategories, projectCounts);
 					if((projectCount > magicProjectCount)){
@@ -130,7 +127,6 @@ public class RenderPlayerMenuProjectLogoManager : MonoBehaviour {
 						// even when its source category is larger. Equal priority is allowed to
 						// replace it.
 						if(((magicProject == null) || !(optimalSyntheticCategory.projects[i].priority < magicProject.priority))){
-							magicProjectIndex=i;
 							magicProjectCount=projectCount;
 							magicProject=optimalSyntheticCategory.projects[i];
 						}

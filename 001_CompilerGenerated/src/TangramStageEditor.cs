@@ -494,7 +494,6 @@ public class TangramStageEditor : MonoBehaviour
 
    public virtual void ResetGameLayerMask ()
    {
-      Camera cam = k.cameraManager.GetCurrentCamera().GetComponent<Camera>();
       // Every stored camera gets back the culling mask it had before its game layers were stripped.
       for (int i = 0; i < cameras.Length; ++i) {
          if (cameras[i]) {

@@ -127,9 +127,6 @@ public class UnderwaterManager : MonoBehaviour {
 					if(includedCameras[currentCam].soundAbove.Length<=j || currentCameraobject!=includedCameras[currentCam].soundAbove[j]){
 						includedCameras[i].soundAbove[j].audio.Stop();
 					}
-					if(includedCameras[currentCam].soundAbove.Length==0){
-						includedCameras[i].soundAbove[j].audio.Stop();
-					}
 					if(!isRegistered){
 						includedCameras[i].soundAbove[j].audio.Stop();
 					}
@@ -138,9 +135,6 @@ public class UnderwaterManager : MonoBehaviour {
 				for(var j=0;j<includedCameras[i].soundUnder.Length;j++){
 					currentCameraobject=includedCameras[i].soundUnder[j];
 					if(includedCameras[currentCam].soundUnder.Length<=j || currentCameraobject!=includedCameras[currentCam].soundUnder[j]){
-						includedCameras[i].soundUnder[j].audio.Stop();
-					}
-					if(includedCameras[currentCam].soundUnder.Length==0){
 						includedCameras[i].soundUnder[j].audio.Stop();
 					}
 					if(!isRegistered){

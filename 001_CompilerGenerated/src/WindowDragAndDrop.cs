@@ -60,10 +60,6 @@ public class WindowDragAndDrop : WindowQuiz
 	public override void SetScores(int _scoreCorrect, int _scoreWrong, int _currentQuestion, int _maxQuestion, bool showTextures)
 	{
 		base.SetScores(_scoreCorrect, _scoreWrong, _currentQuestion, _maxQuestion, showTextures);
-		// Help shown at any point before a score update is remembered, so the 90 percent cap holds
-		// even after the help is closed again.
-		if(helpVisible)
-			helpWasVisible = true;
 	}
 	
 	public override void ClearQuestion()
@@ -196,6 +192,8 @@ public class WindowDragAndDrop : WindowQuiz
 		if(Event.current.type==EventType.MouseDown && rLabel.Contains(Event.current.mousePosition))
 		{
 			helpVisible = !helpVisible;
+			// Help shown at any point is remembered, so the 90 percent cap holds even after the
+			// help is closed again.
 			if(helpVisible)
 				helpWasVisible = true;
 			// Showing or hiding the item name changes the content height, so the window is resized

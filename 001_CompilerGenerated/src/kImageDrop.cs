@@ -42,12 +42,8 @@ public class kImageDrop : kAsset
 			// Waits a second and then for the end of frame, so the layout settles before
 			// ReadPixels reads the back buffer.
 			yield return new UnityEngine.WaitForSeconds(1);
-			yield return new UnityEngine.WaitForEndOfFrame();
 		}
-		else
-		{
-			yield return new UnityEngine.WaitForEndOfFrame();
-		}
+		yield return new UnityEngine.WaitForEndOfFrame();
 
 		UnityEngine.Texture2D sshot0 = new UnityEngine.Texture2D(UnityEngine.Screen.width, UnityEngine.Screen.height, UnityEngine.TextureFormat.ARGB32, true);
 		sshot0.ReadPixels(new UnityEngine.Rect(0, 0, sshot0.width, sshot0.height), 0, 0, true);

@@ -424,8 +424,7 @@ public class kService : kAsset {
 			InitializeLoader();
 
 			if ( !kPlatform.IsWebPlatform() || kPlatform.IsEditor() || dataSource.accessMode == DataAccessMode.Internal ) {
-				InternalService _internalService = internalService;
-				if ( _internalService ) _internalService.OnRequestForExternalInit();
+				if ( internalService ) internalService.OnRequestForExternalInit();
 				else {
 					CreateInitializationProcessData();
 					DoInitialize();

@@ -309,42 +309,30 @@ public class kToolButtons : kGUIBase
 	protected override void UpdatePendingButtonVisibilitySettings ()
 	{
 		if (pendingButtonVisibility.Length > 0) {
-			bool pendingAllSetted = true;
 			List<PendingButtonVisibilityStruct> remaining = new List<PendingButtonVisibilityStruct> ();
 			for (int i = 0, count = pendingButtonVisibility.Length; i < count; i++) {
 				button = GetButton (pendingButtonVisibility [i].id);
 				if (button != null)
 					button.SetVisible (pendingButtonVisibility [i].visibility);
-				else {
-					pendingAllSetted = false;
+				else
 					remaining.Add (pendingButtonVisibility [i]);
-				}
 			}
-			if (pendingAllSetted)
-				pendingButtonVisibility = new PendingButtonVisibilityStruct[0];
-			else
-				pendingButtonVisibility = remaining.ToArray ();
+			pendingButtonVisibility = remaining.ToArray ();
 		}
 	}
 	
 	protected override void UpdatePendingButtonStateSettings ()
 	{
 		if (pendingButtonState.Length > 0) {
-			bool pendingAllSetted = true;
 			List<PendingButtonStateStruct> remaining = new List<PendingButtonStateStruct> ();
 			for (int i = 0, count = pendingButtonState.Length; i < count; i++) {
 				button = GetButton (pendingButtonState [i].id);
 				if (button != null)
 					button.SetState (pendingButtonState [i].state);
-				else {
-					pendingAllSetted = false;
+				else
 					remaining.Add (pendingButtonState [i]);
-				}
 			}
-			if (pendingAllSetted)
-				pendingButtonState = new PendingButtonStateStruct[0];
-			else
-				pendingButtonState = remaining.ToArray ();
+			pendingButtonState = remaining.ToArray ();
 		}
 	}
 	
