@@ -13,3 +13,18 @@ public enum HorzAlign {
 	Right,
 	None
 }
+
+
+[Serializable]
+
+public enum horzAlign
+{
+	/// <summary>
+	/// horzAlign has explicit values with None as 0, unlike HorzAlign, where None is 3. Converting
+	/// between the two needs a mapping, not a cast.
+	/// </summary>
+	None		=	0x00,
+	Left		=	0x01,
+	Center		=	0x02,
+	Right		=	0x03
+}

@@ -1,97 +1,289 @@
-using UnityEngine;
 using System;
-using System.Runtime.Remoting;
-using Boo.Lang;
+using System.Collections.Generic;
 using LitJson;
+using Boo.Lang;
+using UnityEngine;
 
-[System.Serializable]
-public class EventGUIStateMenuData
+
+/// <summary>
+/// Snapshot of one EventGUI window: the current menu index, whether the window is shown, and each
+/// menu's item states; written as JSON and reapplied over later frames.
+/// </summary>
+[Serializable]
+public class SceneStateEventGUI : SceneStateBase
 {
-		public String name;
-		public EventGUIStateMenuItemData[] menuItems;
-		private bool _initialized;
-
-		public EventGUIStateMenuData()
+	public bool getJson = false;
+	
+	public EventGUIStateMenuData[] menu = new EventGUIStateMenuData[0];
+	
+	public int menuIndex = 0;
+	public bool menuEnabled = true;
+	
+	
+	public EventGUI setState = null;
+	public EventGUI applyState = null;
+	
+	public EventGUI savedEventGUI = null;
+	
+	public EventGUI[] eventGUIs = new EventGUI[0];
+	
+	private EventGUI appliedEventGUI = null;
+	/// <summary>
+	/// Frames left before menus are reapplied; -1 means idle. ApplyState sets it to 2, so the menu
+	/// copy runs two Update calls later.
+	/// </summary>
+	private int applyStateCounter = -1;
+	
+	public override void Reset ()
+	{
+		menu = new EventGUIStateMenuData[0];	
+	}
+	
+	public override void Start ()
+	{
+		base.Start();
+	}
+	
+	public override void Update ()
+	{
+		base.Update ();
+		if (setState)
 		{
-				// _initialized is always false at this point in a constructor, so this guard never
-				// returns early.
-				if (_initialized)
-						return;
-				menuItems = new EventGUIStateMenuItemData[0];
-				_initialized = true;
+			SetState(setState);
+			savedEventGUI = setState;
+			setState = null;
 		}
 		
-		/// <summary>
-		/// The name shows one mark per item, "*" for active and "_" for inactive; for example a
-		/// menu "Main" with items on, off, on gives "Main *_*".
-		/// </summary>
-		public EventGUIStateMenuData(EventGUIMenuData menu)
+		if (applyState)
 		{
-				if (!_initialized)
+			ApplyState(applyState);
+			applyState = null;
+		}
+		
+		// Runs once when the counter reaches 0, then decrements to -1 and stops.
+		if (applyStateCounter >= 0)
+		{
+			if (applyStateCounter == 0)
+			{
+				// The selected menu is restored first and the window updated, so it is built
+				// before the other menus are restored and marked started.
+				menu[menuIndex].ApplyState(appliedEventGUI.menu[menuIndex]);	
+				appliedEventGUI.Update();
+				for (int i=0; i<menu.Length; i++)
 				{
-						menuItems = new EventGUIStateMenuItemData[0];
-						_initialized = true;
+					if (i != menuIndex)
+					{
+						menu[i].ApplyState(appliedEventGUI.menu[i]);
+						appliedEventGUI.menu[i].started = true;
+					}	
 				}
-				
-				menuItems = new EventGUIStateMenuItemData[menu.menuItems.Length];
-				String states = String.Empty;
-				for (var i = 0; i < menuItems.Length; i++)
-				{
-						menuItems [i] = new EventGUIStateMenuItemData(menu.menuItems [i]);
-						if (menuItems [i].active)
-								states += "*";
-						else
-								states += "_";
-				}
-				name = menu.name + " " + states;
+				appliedEventGUI.Update();	
+			}
+			applyStateCounter --;	
 		}
 		
-		/// <summary>
-		/// Items are matched by index, not id, so the menu must have at least as many items, in the
-		/// same order, as when the state was taken.
-		/// </summary>
-		public virtual void ApplyState(EventGUIMenuData menu)
+		if (getJson)
 		{
-				for (var i = 0; i < menuItems.Length; i++)
-				{
-						menuItems [i].ApplyState(menu.menuItems [i]);
-				}
-				
-				
+			Debug.Log(GetJson());
+			getJson = false;
 		}
-}
-
-[System.Serializable]
-public class EventGUIStateMenuItemData
-{
-		public String name;
-		public String id;
-		public bool active;
-		public bool activeByDefault;
-		private bool _initialized;
-
-		public EventGUIStateMenuItemData()
+	}
+	
+	public override void SetState ()
+	{
+		base.SetState();
+		
+		if (eventGUIs.Length == 0)
+			GetEventGUIs();
+		
+		// Only the first enabled EventGUI is captured; if none is enabled this stores null and
+		// Update skips it.
+		setState = GetActiveEventGUI();
+		
+		// Calls Update at once so the snapshot is taken now rather than on the next frame.
+		Update();
+	}
+	
+	public virtual void SetState (EventGUI eventGui)
+	{
+		menuIndex = eventGui.menuIndex;
+		menu = new EventGUIStateMenuData[eventGui.menu.Length];
+			
+		for (int i=0; i<menu.Length; i++)
 		{
-				if (_initialized)
-						return;
-				_initialized = true;
+			menu[i] = new EventGUIStateMenuData(eventGui.menu[i]);
 		}
 		
-		public EventGUIStateMenuItemData(EventGUIMenuItemData menuItem)
+		menuEnabled = eventGui.enabled;
+	}
+	 
+	public virtual EventGUI GetActiveEventGUI ()
+	{
+		for (int i=0; i<eventGUIs.Length; i++)
 		{
-				if (!_initialized)
-						_initialized = true;
-				
-				active = menuItem.active;
-				activeByDefault = menuItem.settings.activeByDefault;
-				// The name is the item id plus "*" when active or "_" when not, e.g. "Lights *".
-				name = menuItem.id + " " + ((!active) ? "_" : "*");
-				id = menuItem.id;
-								
+			if (eventGUIs[i] != null && eventGUIs[i].enabled) 
+				return eventGUIs[i];
 		}
 		
-		public virtual void ApplyState(EventGUIMenuItemData menuItem)
+		return null;
+	}
+	
+	public virtual void GetEventGUIs ()
+	{
+		eventGUIs = new EventGUI[0];
+		for (int i=0; i<kWindowManager.windows.Length; i++)
 		{
-				menuItem.active = active;
+			// Compares the exact runtime type name, so subclasses of EventGUI are not collected.
+			if (kWindowManager.windows[i].GetType().ToString() == "EventGUI")
+				eventGUIs = AppendToArray <EventGUI> (eventGUIs, kWindowManager.windows[i] as EventGUI);
+		}	
+	}
+	
+	public override void ApplyState ()
+	{
+		base.ApplyState();
+		if (savedEventGUI != null)
+			ApplyState(savedEventGUI);	
+	}
+	
+	public virtual void ApplyState (EventGUI eventGui)
+	{
+		// A state with no menus, or with an index past the end, is not applied at all.
+		if (menuIndex < menu.Length)
+		{
+			if (menuEnabled)
+				eventGui.Show();
+			else
+				eventGui.Hide();
+			
+			eventGui.menuIndex = menuIndex;
+			eventGui.OnGUIMenuChange();
+			
+			// Defers the per-menu copy, giving the window frames to react to Show/Hide and
+			// OnGUIMenuChange first.
+			applyStateCounter = 2;
+			appliedEventGUI = eventGui;
 		}
+	}
+	
+	public override void SetJson (string json)
+	{
+		base.SetJson(json);	
+	}
+	
+	public override string GetJson ()
+	{
+		return GetJson(2);
+	}
+	
+	/// <summary>
+	/// Writes "eventGUIState" as an array with one object per menu, indented by depth tabs, for
+	/// example depth 2 gives two leading tabs.
+	/// </summary>
+	public virtual string GetJson (int depth)
+	{
+		string line = base.GetJson();
+		
+		string jsonTab = string.Empty;
+		for (int i=0; i<depth; i++)
+			jsonTab += "\t";
+		
+		line += jsonTab + "\"eventGUIState\" : [" + "\n";
+		
+		
+		line += GetJsonMenu(depth + 1);
+		
+		line += jsonTab + "]" + "\n";
+		
+		return line;
+	}
+	
+	public virtual string GetJsonMenu (int depth)
+	{
+		string line = string.Empty;
+		
+		string jsonTab = string.Empty;
+		for (int i=0; i<depth; i++)
+			jsonTab += "\t";
+		
+		for (int i=0; i<menu.Length; i++)
+		{
+			line += jsonTab + "{" + "\n";
+			
+			
+			line += GetJsonMenuItems(menu[i], depth + 1);
+			
+			line += jsonTab + "}";
+			if (i<menu.Length -1 )
+				line += ",";
+			line += "\n";
+		}
+		
+		return line;
+	}
+	
+	public virtual string GetJsonMenuItems (EventGUIStateMenuData menu, int depth)
+	{
+		string line = string.Empty;
+		
+		string jsonTab = string.Empty;
+		for (int i=0; i<depth; i++)
+			jsonTab += "\t";
+		
+		for (int i=0; i<menu.menuItems.Length; i++)
+		{
+			
+			// Each item becomes "id" : { "active": true|false }; a comma goes on every entry
+			// except the last.
+			line += jsonTab + "\"" + menu.menuItems[i].id + "\" : {" + "\n";
+			line += jsonTab + "\t" + "\"active\": " + (menu.menuItems[i].active ? "true" :  "false") + string.Empty + "\n"; 
+			line += jsonTab + "}";
+			if (i<menu.menuItems.Length -1 )
+				line += ",";
+			line += "\n";
+		}
+		
+		return line;
+	}
+	
+	public override void SetJson (JsonData _jsonData)
+	{
+		base.SetJson(_jsonData);
+		
+		menu = new EventGUIStateMenuData[0];
+		
+		// Each array element of the JSON becomes one menu, in order, replacing all earlier menus.
+		for (int i=0; i<jsonData.Count; i++)
+			AddMenu(jsonData[i]);
+	}
+	
+	public virtual void AddMenu (JsonData _jsonData)
+	{
+		var menu = new EventGUIStateMenuData();
+		// The display name is the menu's position plus one mark per item, '*' for active and '_'
+		// for inactive, for example "0 *_*".
+		menu.name = this.menu.Length + " ";
+		
+		foreach (KeyValuePair<string, JsonData> kv in _jsonData)
+		{
+			EventGUIStateMenuItemData menuItem = new EventGUIStateMenuItemData();
+			
+			menuItem.id = kv.Key;
+			menuItem.active = kJson.JsonToBoolean(_jsonData[kv.Key]["active"]);
+			menuItem.name = menuItem.id + " " + (menuItem.active ? "*" : "_");
+			menu.name += (menuItem.active ? "*" : "_");
+			
+			menu.menuItems = AppendToArray <EventGUIStateMenuItemData> (menu.menuItems, menuItem);
+		}
+		
+		this.menu = AppendToArray <EventGUIStateMenuData> (this.menu, menu);
+	}
+	
+	private static T[] AppendToArray<T> (T[] array, T item)
+	{
+		T[] result = new T[array.Length + 1];
+		Array.Copy(array, result, array.Length);
+		result[array.Length] = item;
+		return result;
+	}
 }

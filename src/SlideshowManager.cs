@@ -1,297 +1,637 @@
+using System;
+using Boo.Lang.Runtime;
 using UnityEngine;
-using Boo.Lang;
 
+/// <summary>
+/// Runs in the editor too, so the queue is built and images are updated without entering play mode.
+/// </summary>
 [System.Serializable]
-public class SlideshowTransitionData
+[ExecuteInEditMode]
+public class SlideshowManager : MonoBehaviour
 {
-	public	bool				active;
-	public	int					indexFrom;
-	public	int					indexTo;
-	[Range( 0, 1)]
-	public	float				progress;
+	public kCameraControl		slideshowCamera;
 
-	private	SlideshowManager	manager;
+	// ---
 
-	public virtual void Update( SlideshowManager _manager)
+	[Range(0.0f, 1.0f)]
+    public float				imageLeanWeight					= 0.5f;
+
+	public Vector2				screenSize						= Vector2.zero;
+
+	// ---
+
+	public SlideshowImageData[]	imageData						= new SlideshowImageData[0];
+	public SlideshowTransitionData	transitionData;
+	public SlideshowMovementData[]	movementData					= new SlideshowMovementData[0];
+
+	/// <summary>
+	/// Holds a shuffled permutation of image indices; each queue slot names which image shows at
+	/// that point in the cycle.
+	/// </summary>
+	public int[]				imageQueue						= new int[0];
+
+	public int					previousQueueIndex				= 0;
+	public int					currentQueueIndex				= 0;
+	public int					nextQueueIndex					= 0;
+
+	public int					previousMovementIndex			= 0;
+	public int					currentMovementIndex			= 0;
+	public int					nextMovementIndex				= 0;
+
+	/// <summary>
+	/// Counts images: the integer part picks the queue slot and the fraction is how far through
+	/// that slot the slide is.
+	/// </summary>
+	public float				imageQueueProgress				= 0;
+	public float				animatedImageQueueProgress		= 0;
+	[Range(0.0f, 1.0f)]
+	public float				imageQueueProgressOffset		= 0;
+	[Range(0.0f, 1.0f)]
+	public float				transitionLength				= 0.2f;
+
+	public float				movementSpeed					= 0.1f;
+
+	public float				apparentSize					= 0.8f;
+
+	public kText2DGlobalSettings	text2DGlobalSettings;
+
+	public bool					printTextXml					= false;
+
+	// ---
+
+	private float				usedImageQueueProgress			= 0.0f;
+	private float				normalizedImageQueueProgress	= 0;
+	private float				lastImageQueueProgress			= 0;
+
+	/// <summary>
+	/// Holds 1 or -1 depending on whether progress rose or fell last frame; crossfades only switch
+	/// on while moving forward.
+	/// </summary>
+	private int					movementDirection				= 1;
+
+	private bool				transitionTime					= false;
+	/// <summary>
+	/// Goes positive once the current slide passes its fade-out threshold, i.e. 1 -
+	/// transitionLength/2.
+	/// </summary>
+	private float				tanstionRemainder				= 0;
+	private float				lastTanstionRemainder			= 0;
+	/// <summary>
+	/// True only on the frame the remainder crosses from non-positive to positive, so a crossfade
+	/// starts once per slide.
+	/// </summary>
+	private bool				transitionActiveSwitch			= false;
+
+	private ImageLoader			imageLoader						= null;
+	private ImageLoader[]		imageLoaders					= new ImageLoader[0];
+	/// <summary>
+	/// Parallel to imageData by index: true once that entry's texture has been replaced by a loaded
+	/// picture.
+	/// </summary>
+	private bool[]				imagesYoinked					= new bool[0];
+	private string[]			imagePathChunks					= new string[0];
+
+	public virtual void Awake()
 	{
-		if( _manager != null)
+		if(Application.isPlaying)
 		{
-			this.manager = _manager;
 
-			// Both indices are only checked against the upper bound; a negative index still
-			// reaches the array.
-			if( this.indexFrom < manager.imageData.Length && this.indexTo < manager.imageData.Length)
-			{
-				manager.imageData[ this.indexTo].SetAlpha( this.progress);
-				// Caption alpha stays 0 for the first half of the fade, then rises twice as fast:
-				// progress 0.75 gives (0.75-0.5)*2 = 0.5.
-				manager.imageData[ this.indexTo].text2D.textColor.a = Mathf.Max( 0, this.progress - 0.5f)*2;
-
-				manager.imageData[ this.indexFrom].SetAlpha( 1.0f - this.progress);
-				// Mirror of the incoming caption: the outgoing caption is gone once progress
-				// passes 0.5, so the two captions are never visible at once.
-				manager.imageData[ this.indexFrom].text2D.textColor.a = Mathf.Max( 0, (1.0f - this.progress) - 0.5f)*2;
-			}
+			
 		}
-	}
-}
 
-[System.Serializable]
-public class SlideshowMovementData
-{
-	[HideInInspector]
-	public	string				name;
-	public	bool				active;
-	public	int					index;
-	public	TextAnchor			anchorFrom;
-	public	TextAnchor			anchorTo;
-	public	float				zoom = 0.2f;
-	public	float				magnitude;
-	[Range( 0, 1)]
-	public	float				progress;
-	[Range( 0, 1)]
-	public	float				normalizedProgress;
-	private	Vector3				positionFrom;
-	private	Vector3				positionTo;
-	private	SlideshowManager	manager;
-	public	Vector3				scale;
-
-	public virtual void Update( SlideshowManager _manager)
-	{
-		// The name is a 50-cell progress bar for the inspector, e.g. progress 0.3 fills 15 cells
-		// with "|".
-		int h = 50;
-		this.name = this.index + " ] ";
-		for( int j=0; j<h; ++j)
-		{
-			if( j < this.progress*h)
-				this.name += "|";
-			else
-				this.name += "-";
-		}
-		this.name += " [";
-
-		manager = _manager;
-
-		if( active && manager != null)
-		{
-			if( this.index < manager.imageData.Length)
-				Update( manager.imageData[ this.index]);
-		}
+		imageLoaders	= (ImageLoader[])FindObjectsOfType(typeof(ImageLoader));
+		
 	}
 
 	/// <summary>
-	/// Offsets are in units of the image's half-extents times magnitude; an anchor not listed
-	/// leaves x and y at 0 and keeps only the depth.
+	/// An empty flag array counts as not done, so loading keeps being attempted until flags exist
+	/// and all are set.
 	/// </summary>
-	public virtual Vector3 GetPositionVector( TextAnchor textAnchor, Vector3 scale, float _magnitude, float _depth)
+	public virtual bool AllImagesYoinked()
 	{
-		Vector3	position = Vector3.zero;
-		position.z = _depth;
-
-		switch( textAnchor)
-		{
-			case TextAnchor.UpperLeft:
-				position.x = scale.x * -1 * _magnitude;
-				position.y = scale.y *  1 * _magnitude;
-				break;
-			case TextAnchor.UpperCenter:
-				position.x = 0;
-				position.y = scale.y *  1 * _magnitude;
-				break;
-			case TextAnchor.UpperRight:
-				position.x = scale.x *  1 * _magnitude;
-				position.y = scale.y *  1 * _magnitude;
-				break;
-			case TextAnchor.MiddleLeft:
-				position.x = scale.x * -1 * _magnitude;
-				position.y = 0;
-				break;
-			case TextAnchor.MiddleCenter:
-				position.x = 0;
-				position.y = 0;
-				break;
-			case TextAnchor.MiddleRight:
-				position.x = scale.x * 1 * _magnitude;
-				position.y = 0;
-				break;				
-			case TextAnchor.LowerLeft:
-				position.x = scale.x * -1 * _magnitude;
-				position.y = scale.y * -1 * _magnitude;
-				break;
-			case TextAnchor.LowerCenter:
-				position.x = 0;
-				position.y = scale.y * -1 * _magnitude;
-				break;
-			case TextAnchor.LowerRight:
-				position.x = scale.x *  1 * _magnitude;
-				position.y = scale.y * -1 * _magnitude;
-				break;
-		}
-		
-		return( position);
+		return imagesYoinked.Length > 0 && Array.TrueForAll(imagesYoinked, imageYoinked => imageYoinked);
 	}
 
-	public virtual void Update( SlideshowImageData imageData)
-	{
-		scale = Vector3.zero;
-
-		// In play mode the width-to-height ratio comes from kScreen once k.service is initialized;
-		// otherwise from manager.screenSize.
-		if( Application.isPlaying && k.service.IsInitialized())
-			scale.x = ( manager.screenSize.x + 0) / ( kScreen.rect.bottom - kScreen.rect.top);
-		else
-			scale.x = ( manager.screenSize.x + 0) / ( manager.screenSize.y);
-
-		// Multiplying by the plane's own x/y scale gives horizontal travel in the image's
-		// proportions; a zero scale on either axis skips this.
-		if( imageData.renderer.transform.localScale.x > 0)
-			if( imageData.renderer.transform.localScale.y > 0)
-				scale.x *= ( imageData.renderer.transform.localScale.x / imageData.renderer.transform.localScale.y);
-
-		scale.y = 1.0f;
-		scale.z = 1.0f;
+	/// <summary>
+	/// Prefers a loader holding at least as many pictures as imageData; if several qualify, one
+	/// with exactly that many wins.
+	/// </summary>
+	public virtual void UpdateImageLoader()
+	{		
 		
-		if( imageData != null)
+		int foundImageLoaders = 0;
+		for(int i = 0; i < imageLoaders.Length; i++)
 		{
-			positionFrom = GetPositionVector( anchorFrom, scale, magnitude, imageData.depth);
-			positionTo = GetPositionVector( anchorTo, scale, magnitude, imageData.depth);
-
-			imageData.renderer.transform.localPosition = Vector3.Lerp( positionFrom, positionTo, progress);
-
-			// Zoom is centred on the manager's size: apparentSize 0.8 with zoom 0.2 runs from 0.7
-			// at progress 0 to 0.9 at progress 1.
-			if( zoom > 0)
-				imageData.apparentSize = Mathf.Lerp( manager.apparentSize - zoom*0.5f, manager.apparentSize + zoom*0.5f, progress);
-			else
-				imageData.apparentSize = manager.apparentSize;
-
-			if( manager.slideshowCamera != null)
+			if(imageLoaders[i].data.Length >= imageData.Length)
 			{
-				// imageLeanWeight 0 keeps the image facing straight down the camera axis; 1 turns
-				// it fully toward the camera from its panned position.
-				Vector3	p = Vector3.Lerp( manager.slideshowCamera.transform.position + manager.slideshowCamera.transform.forward * imageData.depth, imageData.renderer.transform.position, manager.imageLeanWeight);
-				Debug.DrawLine( p, manager.slideshowCamera.transform.position, Color.red);
-				imageData.renderer.transform.rotation = Quaternion.LookRotation( p - manager.slideshowCamera.transform.position);
+				imageLoader = imageLoaders[i];
+				foundImageLoaders ++;
+			} 
+		}
+
+		if(foundImageLoaders > 1)
+		{
+			for(int i = 0; i < imageLoaders.Length; i++)
+			{
+				if(imageLoaders[i].data.Length == imageData.Length)
+				{
+					imageLoader = imageLoaders[i];
+				}
+			}	
+		}
+
+
+		if(AllImagesYoinked() == false && imageLoader != null && imageLoader.data.Length > 0)
+		{
+			// The flag array is sized from the loader's data but indexed by imageData position
+			// below, so both lengths are assumed to agree.
+			if(imagesYoinked.Length != imageLoader.data.Length) imagesYoinked = new bool[imageLoader.data.Length];
+			imagePathChunks = new string[0];
+			for(int i = 0; i < imageLoader.data.Length; i++)
+			{
+				if(imageLoader.data[i].image != null)
+				{
+					// Keeps the file name without folders or extension, e.g. "pics/sunset.jpg"
+					// gives "sunset", and matches it to the current texture name.
+					imagePathChunks = imageLoader.data[i].path.Split("/"[0]);
+					if(imagePathChunks.Length > 0)
+					{
+						imagePathChunks = imagePathChunks[imagePathChunks.Length-1].Split("."[0]);
+						if(imagePathChunks.Length > 0)
+						{
+							for(int j = 0; j < imageData.Length; j++)
+							{
+								if(imagesYoinked[j] == false && 
+								   imageData[j].material 					!= null && 
+								   imageData[j].material.mainTexture 		!= null && 
+								   imagePathChunks[0] == imageData[j].material.mainTexture.name && 
+								   imageLoader.data[i].image != null)
+								{
+									
+									imageData[j].image 						= (Texture2D)imageLoader.data[i].image;
+									imageData[j].material.mainTexture 		= imageLoader.data[i].image;
+									// The name is written back so later passes still match this
+									// picture after the texture is swapped.
+									imageData[j].material.mainTexture.name 	= imagePathChunks[0];
+
+									imagesYoinked[j] = true;
+								}
+							}
+						}
+					}
+				}
 			}
 		}
 	}
-}
-
-[System.Serializable]
-public class SlideshowImageData
-{
-	[HideInInspector]
-	public	string				name;
-	public	Renderer			renderer;
-	public	Texture2D			image;
-	public	Material			material;
-	public	float				depth;
-	public	float				apparentSize = 0.8f;
 	
-	public	kText2D				text2D;
-
-	private	float				imageAspectRatio;
-	private	kCameraControl		slideshowCamera;
-	private	Renderer[]			renderers = new Renderer[0];
-
-	public virtual void SetSlideshowCamera( kCameraControl _slideshowCamera)
+	/// <summary>
+	/// Adds four background-coloured quads around each image, scaled well past its edges, and
+	/// registers them so they fade with the image.
+	/// </summary>
+	public virtual void CreateBorders()
 	{
-		this.slideshowCamera = _slideshowCamera;
+		GameObject	pivotRight	= null;
+		GameObject	quadRight	= null;
+		GameObject	pivotLeft	= null;
+		GameObject	quadLeft	= null;
+		GameObject	pivotTop	= null;
+		GameObject	quadTop		= null;
+		GameObject	pivotBottom	= null;
+		GameObject	quadBottom	= null;
+
+		
+		for(int i = 0; i < imageData.Length; i ++)
+		{
+
+			pivotRight = new GameObject("pivotRight");
+			// Pivots sit on the image's edges at ±0.5 of its unit quad; the child quad is offset
+			// another half so it extends outward from the edge.
+			pivotRight.transform.SetParent(imageData[i].renderer.transform);
+			pivotRight.transform.localPosition 		= new Vector3(0.5f, 0, 0);
+			pivotRight.transform.localEulerAngles 	= new Vector3(0, 0, 0);
+			pivotRight.transform.localScale 		= new Vector3(10, 1, 1);
+
+			quadRight = GameObject.CreatePrimitive(PrimitiveType.Quad);
+			quadRight.GetComponent<Renderer>().material = new Material( Shader.Find("SYDALIO | Transparent/Alphablend | Unlit/Color") );
+			quadRight.GetComponent<Renderer>().material.color = slideshowCamera.GetComponent<Camera>().backgroundColor;
+			quadRight.name = "quadRight";
+			quadRight.transform.SetParent(pivotRight.transform);
+			quadRight.transform.localPosition 		= new Vector3(0.5f, 0, 0);
+			quadRight.transform.localEulerAngles 	= new Vector3(0, 0, 0);
+			quadRight.transform.localScale 			= new Vector3(1, 1, 1);
+
+
+
+			pivotLeft = new GameObject("pivotLeft");
+			pivotLeft.transform.SetParent(imageData[i].renderer.transform);
+			pivotLeft.transform.localPosition 		= new Vector3(-0.5f, 0, 0);
+			pivotLeft.transform.localEulerAngles 	= new Vector3(0, 0, 0);
+			pivotLeft.transform.localScale 			= new Vector3(10, 1, 1);
+
+			quadLeft = GameObject.CreatePrimitive(PrimitiveType.Quad);
+			quadLeft.GetComponent<Renderer>().material = new Material( Shader.Find("SYDALIO | Transparent/Alphablend | Unlit/Color") );
+			quadLeft.GetComponent<Renderer>().material.color = slideshowCamera.GetComponent<Camera>().backgroundColor;
+			quadLeft.name = "quadLeft";
+			quadLeft.transform.SetParent(pivotLeft.transform);
+			quadLeft.transform.localPosition 		= new Vector3(-0.5f, 0, 0);
+			quadLeft.transform.localEulerAngles 	= new Vector3(0, 0, 0);
+			quadLeft.transform.localScale 			= new Vector3(1, 1, 1);
+
+
+
+			pivotTop = new GameObject("pivotTop");
+			pivotTop.transform.SetParent(imageData[i].renderer.transform);
+			pivotTop.transform.localPosition 		= new Vector3(0, 0.5f, 0);
+			pivotTop.transform.localEulerAngles 	= new Vector3(0, 0, 0);
+			pivotTop.transform.localScale 			= new Vector3(7, 10, 1);
+
+			quadTop = GameObject.CreatePrimitive(PrimitiveType.Quad);
+			quadTop.GetComponent<Renderer>().material = new Material( Shader.Find("SYDALIO | Transparent/Alphablend | Unlit/Color") );
+			quadTop.GetComponent<Renderer>().material.color = slideshowCamera.GetComponent<Camera>().backgroundColor;
+			quadTop.name = "quadTop";
+			quadTop.transform.SetParent(pivotTop.transform);
+			quadTop.transform.localPosition 		= new Vector3(0, 0.5f, 0);
+			quadTop.transform.localEulerAngles 		= new Vector3(0, 0, 0);
+			quadTop.transform.localScale 			= new Vector3(3, 1, 1);
+
+
+
+			pivotBottom = new GameObject("pivotBottom");
+			pivotBottom.transform.SetParent(imageData[i].renderer.transform);
+			pivotBottom.transform.localPosition 	= new Vector3(0, -0.5f, 0);
+			pivotBottom.transform.localEulerAngles 	= new Vector3(0, 0, 0);
+			pivotBottom.transform.localScale 		= new Vector3(7, 10, 1);
+
+			quadBottom = GameObject.CreatePrimitive(PrimitiveType.Quad);
+			quadBottom.GetComponent<Renderer>().material = new Material( Shader.Find("SYDALIO | Transparent/Alphablend | Unlit/Color") );
+			quadBottom.GetComponent<Renderer>().material.color = slideshowCamera.GetComponent<Camera>().backgroundColor;
+			quadBottom.name = "quadBottom";
+			quadBottom.transform.SetParent(pivotBottom.transform);
+			quadBottom.transform.localPosition 		= new Vector3(0, -0.5f, 0);
+			quadBottom.transform.localEulerAngles 	= new Vector3(0, 0, 0);
+			quadBottom.transform.localScale 		= new Vector3(3, 1, 1);
+
+			imageData[i].AddRenderer(quadBottom.GetComponent<Renderer>());
+			imageData[i].AddRenderer(quadTop.GetComponent<Renderer>());
+			imageData[i].AddRenderer(quadLeft.GetComponent<Renderer>());
+			imageData[i].AddRenderer(quadRight.GetComponent<Renderer>());
+
+		}			
+		
 	}
 
-	public virtual void AddRenderer( Renderer _renderer)
+	public virtual void Start()
 	{
-		System.Array.Resize( ref renderers, renderers.Length + 1);
-		renderers[ renderers.Length - 1] = _renderer;
+		if(Application.isPlaying)
+		{
+		}
+
+		for(int i = 0; i < imageData.Length; i ++)
+		{
+			imageData[i].SetSlideshowCamera(slideshowCamera);
+		}
 	}
 
 	/// <summary>
-	/// A fully transparent image and its extra renderers are deactivated, and any alpha above 0
-	/// reactivates them.
+	/// Turns overall progress into previous, current and next queue slots, each wrapping around the
+	/// queue ends.
 	/// </summary>
-	public virtual void SetAlpha( float _alpha)
-	{
-		material.color = new Color( material.color.r, material.color.g, material.color.b, _alpha);
-
-		if( _alpha == 0 && renderer.gameObject.activeSelf)
-			renderer.gameObject.SetActive( false);
-		if( _alpha > 0 && renderer.gameObject.activeSelf == false)
-			renderer.gameObject.SetActive( true);
-
-		for( int i=0; i<renderers.Length; ++i)
-		{
-			if( _alpha == 0 && renderers[i].gameObject.activeSelf)
-				renderers[i].gameObject.SetActive( false);
-			if( _alpha > 0 && renderers[i].gameObject.activeSelf == false)
-				renderers[i].gameObject.SetActive( true);
-
-			// Renderer.material gives each extra renderer its own material instance, so fading one
-			// slide leaves others sharing the asset untouched.
-			renderers[i].material.color = new Color( renderers[i].material.color.r, renderers[i].material.color.g, renderers[i].material.color.b, _alpha);
+	public virtual void UpdateImageQueueProgress()
+	{       
+		// Example: with 5 images, progress 6.3 and offset 0 give 1.3, so slot 1 is current, 0 is
+		// previous, 2 is next.
+		usedImageQueueProgress	= (imageQueueProgress + imageQueueProgressOffset) % imageQueue.Length;
+		
+		currentQueueIndex 		= (int)Mathf.Floor(usedImageQueueProgress);
+		nextQueueIndex 			= currentQueueIndex + 1;
+		previousQueueIndex 		= currentQueueIndex - 1;
+		
+		if(nextQueueIndex 		>= imageQueue.Length) 	nextQueueIndex 		= 0;
+		if(previousQueueIndex 	< 0) 					previousQueueIndex 	= imageQueue.Length - 1;
+		
+		
+		// Reset to -1 so any slot without a matching movement entry stays marked as unassigned.
+		previousMovementIndex 	= -1;
+		currentMovementIndex 	= -1;
+		nextMovementIndex 		= -1;
+		for(int i = 0; i < movementData.Length; i++)
+		{	
+			if(previousQueueIndex 	> -1 && previousQueueIndex < imageQueue.Length 	&& movementData[i].index == imageQueue[previousQueueIndex]) previousMovementIndex 	= i;
+			if(currentQueueIndex 	> -1 && currentQueueIndex < imageQueue.Length 	&& movementData[i].index == imageQueue[currentQueueIndex]) 	currentMovementIndex 	= i;
+			if(nextQueueIndex 		< imageQueue.Length 	&& nextQueueIndex 		> -1 && movementData[i].index == imageQueue[nextQueueIndex]) 		nextMovementIndex 		= i;
 		}
-	}
+        
+        if(currentMovementIndex > -1)
+        {
+			normalizedImageQueueProgress			= usedImageQueueProgress - currentQueueIndex;
 
-	public virtual void Update()
-	{
-		// correct aspect rati of the plane to match the image on it
-		if( image != null)
-			imageAspectRatio = ((float) image.width + 0) / image.height;
-		else 
-			imageAspectRatio = 0;
+			movementData[currentMovementIndex].normalizedProgress	= normalizedImageQueueProgress;
+			
+			// Each movement spans its slide plus half a transition on each side, so progress is
+			// divided by 1 + transitionLength.
+			float longerTransitionLength = 1.0f + transitionLength * 1.0f;
+			if(currentMovementIndex > -1 && previousMovementIndex > -1 && nextMovementIndex > -1)
+        	{
+        		if(movementData[currentMovementIndex].normalizedProgress > (1.0f - transitionLength * 0.5f))
+        		{
+        			// Example: transitionLength 0.2 and fraction 0.95 give (0.95 - 0.9) / 1.2 ≈
+        			// 0.042 for the incoming movement.
+        			movementData[nextMovementIndex].progress		= (movementData[currentMovementIndex].normalizedProgress - (1.0f - transitionLength * 0.5f)) / (longerTransitionLength);
+        		}
+        		else if(movementData[currentMovementIndex].normalizedProgress < transitionLength * 0.5f)
+        		{
+        			// The outgoing movement continues past its own slide, reaching 1.0 when the
+        			// current fraction hits transitionLength/2.
+        			movementData[previousMovementIndex].progress	= (1.0f + movementData[currentMovementIndex].normalizedProgress + transitionLength * 0.5f) / (longerTransitionLength);
+        		}
 
-		if( material != null)
-		{
-			if( Application.isPlaying)
-				if( image == null)
-					image = (Texture2D) material.mainTexture;
+        		movementData[currentMovementIndex].progress			= (movementData[currentMovementIndex].normalizedProgress + transitionLength * 0.5f) / (longerTransitionLength);
+        	}
 
-			name = material.name;
-		}
-
-		if( renderer != null && slideshowCamera != null)
-		{
-			// clamp depth within camera range
-			depth = Mathf.Clamp( depth, slideshowCamera.GetComponent<Camera>().nearClipPlane + 0.01f, slideshowCamera.GetComponent<Camera>().farClipPlane - 0.01f);
-
-			// position image on the Z axis starting from camera
-			if( depth > 0)
+			tanstionRemainder 		= normalizedImageQueueProgress - (1.0f - transitionLength * 0.5f);
+			
+			
+			if(tanstionRemainder > 0 && lastTanstionRemainder <= 0)
 			{
-				Vector3	position = renderer.transform.localPosition;
-				position.z = depth;
-				renderer.transform.localPosition = position;
+				transitionActiveSwitch = true;
 			}
-
-			// determine view height at given distance from camera and scale image to match that
-			float h = 2.0f * Mathf.Tan( slideshowCamera.GetOriginals().fieldOfView * 0.5f * 3.1415927f / 180.0f)* depth;
-
-			Vector3	s = renderer.transform.localScale;
-			s.y = h;
-			renderer.transform.localScale = s;
-
-			// Height is scaled before width, so width follows the reduced height: 11.55*0.8 = 9.24
-			// high, times 16/9 gives about 16.4 wide.
-			if( apparentSize > 0)
-			{
-				float s2 = renderer.transform.localScale.y * apparentSize;
-				Vector3 p = renderer.transform.localScale;
-				p.y = s2;
-				renderer.transform.localScale = p;
-			}
-
-			if( imageAspectRatio > 0)
-			{
-				float s2 = renderer.transform.localScale.y * imageAspectRatio;
-				Vector3 p = renderer.transform.localScale;
-				p.x = s2;
-				renderer.transform.localScale = p;
-			}
-		}
-
-		if( renderer != null)
-			if( Application.isPlaying)
-				renderer.material = material;
 			else
-				renderer.sharedMaterial = material;
+			{
+				transitionActiveSwitch = false;
+			}
+			
+			
+			lastTanstionRemainder	= tanstionRemainder;
+			
+			// Transition time covers both the last half-transition of one slide and the first
+			// half-transition of the next.
+			transitionTime	= tanstionRemainder > 0 || normalizedImageQueueProgress < transitionLength * 0.5f;
+			
+			if(!transitionTime)
+			{
+				transitionData.active = false;
+			}
+			else if(transitionActiveSwitch && movementDirection > 0)
+			{
+				transitionData.active = true;
+			}
+			
+			// Transitiondata
+			if(transitionData.active)
+			{
+				if(tanstionRemainder > 0 && movementDirection > 0)
+				{
+					// Runs 0 to 0.5 over the tail of the old slide; line 330 carries it from 0.5
+					// up to 1 at the start of the new slide.
+					transitionData.progress = tanstionRemainder / transitionLength;
+				}
+				else if(normalizedImageQueueProgress < transitionLength * 0.5f && movementDirection > 0)
+				{
+					transitionData.progress = 0.5f + normalizedImageQueueProgress / transitionLength;
+				}
+				else
+				{
+					transitionData.progress = 0;
+				}
+			}
+			else
+			{
+				transitionData.progress		 = 0;
+			}
+			
+			// The from/to indices are captured only while no fade runs, so they stay fixed for the
+			// length of a crossfade.
+			if(!transitionData.active) transitionData.indexFrom = movementData[currentMovementIndex].index;
+        }
+        
+        if(nextMovementIndex > -1)
+        {
+			if(transitionData.progress == 0) movementData[nextMovementIndex].progress = 0;
+			
+			if(!transitionData.active) transitionData.indexTo = movementData[nextMovementIndex].index;
+        }        				
 	}
+
+	/// <summary>
+	/// Starts from the identity order and does ten passes of random swaps; the result is always a
+	/// permutation of 0..n-1.
+	/// </summary>
+	public virtual void InitializeImageQueue()
+	{
+		imageQueue			= new int[imageData.Length];
+		for(int i = 0; i < imageData.Length; i ++) imageQueue[i] = i;
+		
+		int j = 0;
+		int k = 0;
+		for(int h = 0; h < 10; h ++)
+		{
+			for(int i = 0; i < imageQueue.Length; i ++)
+			{
+				j = UnityEngine.Random.Range(0, imageQueue.Length);
+				k = imageQueue[j];
+				imageQueue[j] 	= imageQueue[i];
+				imageQueue[i] 	= k;
+			}
+		}
+	}
+	
+	public virtual bool IsMovementDataLinked(SlideshowMovementData movementData)
+	{
+		return movementData.index == previousMovementIndex || movementData.index == currentMovementIndex || movementData.index == nextMovementIndex;
+	}
+	
+	/// <summary>
+	/// Returns the first movement entry not tied to the previous, current or next image, or null if
+	/// all are in use.
+	/// </summary>
+	public virtual SlideshowMovementData GetFirstFreeMovementData()
+	{
+		int i = 0;
+		while(i < movementData.Length)
+		{
+			if(movementData[i].index != imageQueue[previousQueueIndex] && movementData[i].index != imageQueue[currentQueueIndex] && movementData[i].index != imageQueue[nextQueueIndex])
+			{	
+				return movementData[i];
+			}
+			i ++;
+		}
+		
+		return null;
+	}
+	
+	/// <summary>
+	/// Recycles free movement entries for any of the three slots that lacks one; this runs before
+	/// the indices are recomputed in the same frame.
+	/// </summary>
+	public virtual void UpdateMovementQueue()
+	{
+		SlideshowMovementData movementDataToUse = null;
+		
+		
+		if(previousMovementIndex == -1)
+		{
+			movementDataToUse = GetFirstFreeMovementData();
+			if(movementDataToUse != null) movementDataToUse.index = imageQueue[previousQueueIndex];
+		}
+		
+		if(currentMovementIndex == -1)
+		{
+			movementDataToUse = GetFirstFreeMovementData();
+			if(movementDataToUse != null) movementDataToUse.index = imageQueue[currentQueueIndex];
+		}
+		
+		if(nextMovementIndex == -1)
+		{
+			movementDataToUse = GetFirstFreeMovementData();
+			if(movementDataToUse != null) movementDataToUse.index = imageQueue[nextQueueIndex];
+		}
+	}
+	
+	public virtual void UpdateInactiveImages()
+	{
+		if(Application.isPlaying)
+		{
+			for(int i = 0; i < imageData.Length; i ++)
+			{
+				if(transitionData.active)
+				{
+					// During a fade, every image except the two being blended is hidden.
+					if(i != transitionData.indexFrom && i != transitionData.indexTo)
+					{
+						imageData[i].SetAlpha(0);
+						imageData[i].text2D.textColor.a	= 0;
+					}
+				}
+				else
+				{
+					if(currentMovementIndex > -1)
+					{
+						if(i == movementData[currentMovementIndex].index) 
+						{
+							imageData[i].SetAlpha(1.0f);
+							imageData[i].text2D.textColor.a	= 1.0f;
+						}
+						else
+						{
+							imageData[i].SetAlpha(0);
+							imageData[i].text2D.textColor.a	= 0;
+						}
+					}
+				}
+			}
+		}
+	}
+
+	public virtual void UpdateImageDepth()
+	{
+		if(slideshowCamera != null)
+		{
+			// Spreads images evenly between the clip planes, never exactly on them. Example: near
+			// 1, far 101, 4 images give depths 21, 41, 61, 81.
+			float imageDepth		= ( (slideshowCamera.GetComponent<Camera>().farClipPlane - slideshowCamera.GetComponent<Camera>().nearClipPlane) / ( imageData.Length + 1 ) );
+			float imageDepthCounter	= slideshowCamera.GetComponent<Camera>().nearClipPlane + imageDepth;
+			
+			for(int i = 0; i < imageData.Length; i ++)
+			{
+				imageData[i].depth	= imageDepthCounter;
+				imageDepthCounter	+= imageDepth;
+			}	
+		}
+	}
+
+	public virtual void AddImage(Texture2D addImage)
+	{
+		if(addImage != null)
+
+		{
+			SlideshowImageData imageDataAddition = new SlideshowImageData();
+			imageDataAddition.image			= addImage;
+			imageData = (SlideshowImageData[])RuntimeServices.AddArrays(typeof(SlideshowImageData), imageData, new SlideshowImageData[]{imageDataAddition});
+		}
+	}
+
+    public virtual void Update()
+    {
+
+    	if(imageQueue.Length == 0)
+    	{
+    		InitializeImageQueue();
+    	}
+
+        if(Application.isPlaying)
+        {
+
+            if(GetComponent<Animation>() != null)
+			{
+				// An attached animation drives progress: its normalised clip time times the image
+				// count.
+				imageQueueProgress 		 = imageData.Length * (GetComponent<Animation>()[GetComponent<Animation>().clip.name].time / GetComponent<Animation>()[GetComponent<Animation>().clip.name].length);
+			}
+			else
+			{
+                imageQueueProgress 		+= Time.deltaTime * movementSpeed;
+			}
+
+			if(imageQueueProgress 	> lastImageQueueProgress)	
+			{
+				movementDirection = 1;
+			}
+
+			if(imageQueueProgress 	< lastImageQueueProgress)
+			{	
+				movementDirection = -1;
+			}
+
+			lastImageQueueProgress = imageQueueProgress;
+
+        	UpdateImageLoader();
+        }
+
+        // Nothing is laid out while progress is zero, so in the editor the slide pipeline stays
+        // idle until progress is set.
+        if(imageQueueProgress > 0)
+        {
+			UpdateInactiveImages();
+			UpdateMovementQueue();
+			UpdateImageQueueProgress();
+			UpdateImageDepth();
+		}
+
+        screenSize.x = Screen.width;
+        screenSize.y = Screen.height;
+
+        for(int i = 0; i < imageData.Length; i ++)
+        {
+			imageData[i].SetSlideshowCamera(slideshowCamera);
+			imageData[i].Update();
+		}
+
+		transitionData.Update(this);
+		for(int i = 0; i < movementData.Length; i ++) movementData[i].Update(this);        
+
+
+		if(Application.isPlaying)
+		{
+
+		}
+
+    }
+
+    /// <summary>
+    /// Logs a translation XML stub with one entry per image, numbered from 1; it needs every image
+    /// to be set.
+    /// </summary>
+    public virtual void PrintTextXml()
+    {
+    	string xmlString = "<text[X] translation_id=\"text[X]\">" + "\n";
+
+    	for(int i = 0; i < imageData.Length; i ++)
+        {
+        	xmlString += "\t" + "<text text=\"" + imageData[i].image.name + "\" translation_id=\"text[X].text_" + (i + 1) + "\"/>" + "\n";
+        }
+
+        xmlString += "</text[X]>" + "\n";
+
+        Debug.Log(xmlString);
+    }
 }

@@ -1,332 +1,370 @@
+using System;
+using System.Linq;
 using UnityEngine;
 
-using Boo.Lang;
-
+/// <summary>
+/// Window with sliders for speed, frequency, wavelength and amplitude plus a play/pause button; all
+/// values live in control, and the window only mirrors them.
+/// </summary>
 [System.Serializable]
-public class WindowWavesParameterContentSetup {
-	public string name;
-	public bool soundEnabled;
-	public bool playButtonVisible;
-	public bool sinusWaveVisible;
-	public int waveFrontCount;
-	public bool propagationSpeedVisible;
-	public float propagationSpeedDefaultValue;
-	public bool frequencyVisible;
-	public float frequencyDefaultValue;
-	public bool amplitudeVisible;
-	public float amplitudeDefaultValue;
-	public bool waveLengthVisible;
-	public float waveLengthDefaultValue;
-	public WindowWavesParameterContentSetup () {
-		name = string.Empty;
-	}
-}
+public class WindowWavesParameters : kWindow {
+	public WindowWavesParameterControlStruct control = new WindowWavesParameterControlStruct();
+	public WindowWavesParameterContentSetup[] contentSetup = new WindowWavesParameterContentSetup[0];
+	public int contentIndex;
+	public int xmlChildIndex;
 
-[System.Serializable]
-public class WindowWavesParameterControlStruct {
-	[Range (0, 4)]
-	public float propagationSpeed;
-	[Range (0, 4)]
-	public float frequency;
-	[Range (0, 4)]
-	public float amplitude;
-	[Range (0, 4)]
-	public float waveLength;
-	public Animation animationPropagationSpeed;
-	public Animation animationFrequency;
-	public Animation animationAmplitude;
-	public Animation animationWaveLength;
-	public bool textsEnabled;
-	public bool paused = false;
-	public WavesParametersAnimationSpeedAnimator animationSpeedAnimator;
-	public WavesParametersLineManager wavesParametersLineManager;
-	public Renderer[] sinusMeshRenderers = new Renderer[0];
-	public Renderer[] sinusArrowMeshRenderers = new Renderer[0];
-	public Renderer waverLengthArrowMeshRenderer;
-	public kText2D[] waverLengthArrowText2Ds;
-	public Renderer baseSinusArrowMeshRenderer;
-	public WindowWavesParameterContentSetup contentSetup;
-	public AudioSource audioSource;
-	public float audioFrequency = 440;
-	public float audioSpeed = 170;
-	public float audioFrequencyMinimum = 20;
-	public float audioFrequencyMaximum = 6800;
-	public float targetFrequency;
-	public float targetWaveLength;
-	public float waveLengthMinimum;
-	public float waveLengthMaximum;
 	/// <summary>
-	/// Upper ends of the propagation speed and amplitude sliders, the top of their Range (0, 4).
+	/// Starts at -1 so the first Update always differs from contentIndex and reapplies the setup
+	/// once more after Awake.
 	/// </summary>
-	public float propagationSpeedMaximum = 4;
-	public float amplitudeMaximum = 4;
-	public float audioPitch = 1;
-	public float[] audioFrequencySamples = new float[0];
-	public int audioFrequencySampleIndex = -1;
-	private int lastAudioFrequencySampleIndex = -1;
-	private bool lastTextsEnabled = false;
-	private AnimateAnimation animationPropagationSpeedAnimateAnimation;
-	private AnimateAnimation animationFrequencyAnimateAnimation;
-	private AnimateAnimation animationAmplitudeAnimateAnimation;
-	private AnimateAnimation animationWaveLengthAnimateAnimation;
-	private float lastPropagationSpeed = -1;
-	private float lastFrequency = -1;
-	private float lastAmplitude = -1;
-	private float lastWaveLength = -1;
+	protected int lastContentIndex = -1;
+	
+	protected bool pausedValue;
+	
+	protected float frequencySliderValue;
+	protected float amplitudeSliderValue;
+	protected float waveLengthSliderValue;
+	protected float propagationSpeedSliderValue;
+	
+	protected XMLNode rootNode;
+	
+	protected Texture2D playIcon;
+	protected Texture2D pauseIcon;
+	
+	private GUIStyle leftLabelStyle;
+	private GUIStyle rightLabelStyle;
+	
+	private string baseTitle;
+	
+	private string frequencyRawText;
+	private string propagationSpeedRawText;
+	private string waveLengthRawText;
+	private string amplitudeRawText;
+	
+	private string frequencyText;
+	private string propagationSpeedText;
+	private string waveLengthText;
+	private string amplitudeText;
+	
+	private string[] frequencyListTexts = new string[0];
+	private string[] frequencyListRawTexts = new string[0];
+		
+	private string unitHzString = String.Empty;
+	private string unitMeterString = String.Empty;
 
-	private int resetFrequencySampleIndex;
+    /// <summary>
+    /// control must have its window and a first Update before SetContentIndex, because Setup hands
+    /// the content setup to control.
+    /// </summary>
+    public override void Awake() {
+    	base.Awake();
+    	
+    	control.SetWindow(this);
+    	control.Update();
+		
+		SetContentIndex(contentIndex);
+    }
 
-	private WindowWavesParameters windowWavesParameters;
+	public override void Update() {
+		base.Update();
+		
+		// Lets contentIndex be changed from outside, such as the inspector, and picks up the
+		// change on the next frame.
+		if (contentIndex != lastContentIndex) {
+			SetContentIndex(contentIndex);
+			lastContentIndex = contentIndex;
+		}
 
-
-	private bool skipOffsetCorrection;
-	private int skipOffsetCorrectionCounter = -1;
-	private bool skipOffsetCorrectionTarget;
-
-	public virtual void SetWindow (WindowWavesParameters _windowWavesParameters) {
-		windowWavesParameters = _windowWavesParameters;
+		control.Update();
 	}
-	public virtual void Update () {
-		if (windowWavesParameters) {
 
-			// Frequency and wavelength are kept complementary on the 0–4 slider scale, so their
-			// sum stays at 4. A changed frequency wins over a changed wavelength within the same
-			// frame. For example, a frequency of 1.5 gives a wavelength of 2.5.
-			if (frequency != lastFrequency) {
-				waveLength = 4 - frequency;
-			} else if (waveLength != lastWaveLength) {
-				frequency = 4 - waveLength;
-			}
+    /// <summary>
+    /// Index 0 shows no title, and any higher index shows the localized title. An index past the
+    /// end of contentSetup still sets the title but keeps the previous setup.
+    /// </summary>
+    public virtual void SetContentIndex(int _contentIndex) {
+    	if (_contentIndex > 0)
+    		title = baseTitle;
+    	else
+	    	title = String.Empty;
 
-			// The AnimateAnimation lookup is cached once per animation and retried every frame
-			// while it is still null.
-			if (animationPropagationSpeed != null) {
-				if (animationPropagationSpeedAnimateAnimation == null) {
-					animationPropagationSpeedAnimateAnimation = (AnimateAnimation)(animationPropagationSpeed.gameObject.GetComponent (typeof(AnimateAnimation)));
-				}
-			}
-			if (animationFrequency != null) {
-				if (animationFrequencyAnimateAnimation == null) {
-					animationFrequencyAnimateAnimation = (AnimateAnimation)(animationFrequency.gameObject.GetComponent (typeof(AnimateAnimation)));
-				}
-			}
-			if (animationAmplitude != null) {
-				if (animationAmplitudeAnimateAnimation == null) {
-					animationAmplitudeAnimateAnimation = (AnimateAnimation)(animationAmplitude.gameObject.GetComponent (typeof(AnimateAnimation)));
-				}
-			}
-			if (animationWaveLength != null) {
-				if (animationWaveLengthAnimateAnimation == null) {
-					animationWaveLengthAnimateAnimation = (AnimateAnimation)(animationWaveLength.gameObject.GetComponent (typeof(AnimateAnimation)));
-				}
-			}
+    	contentIndex = _contentIndex;
+    	
+    	if (contentIndex < contentSetup.Length)
+			Setup(contentSetup[contentIndex]);
+    }	
 
-			// When the line manager is paused, its objects are refreshed here so that a slider
-			// change is still shown.
-			if (propagationSpeed != lastPropagationSpeed) {
-				if (wavesParametersLineManager != null) {
-					if (wavesParametersLineManager.paused) {
-						wavesParametersLineManager.UpdateObjects ();
-					}
-				}
-				// A slider value is applied as a frozen time position on the animation, not as a
-				// playback speed.
-				SetTime (animationPropagationSpeedAnimateAnimation, propagationSpeed);
-			}
-			if (frequency != lastFrequency) {
-				if (wavesParametersLineManager != null) {
-					if (wavesParametersLineManager.paused) {
-						wavesParametersLineManager.UpdateObjects ();
-					}
-				}
-				SetTime (animationFrequencyAnimateAnimation, frequency);
-			}
-			// Wavefront arrows are shown only when the frequency is at least 1 and texts are
-			// enabled.
-			if (frequency >= 1) {
-				SetSinusArrowMeshRenderers (contentSetup.waveFrontCount > 0 && textsEnabled, 0.1f);
-				baseSinusArrowMeshRenderer.enabled = textsEnabled;
-			} else {
-				SetSinusArrowMeshRenderers (false, 0);
-			}
-			if (amplitude != lastAmplitude) {
-				SetTime (animationAmplitudeAnimateAnimation, amplitude);
-			}
-			if (waveLength != lastWaveLength) {
-				SetTime (animationWaveLengthAnimateAnimation, waveLength);
-			}
-
-			// These values must be recorded after every change check, or the same change would be
-			// applied again on the next frame.
-			lastPropagationSpeed = propagationSpeed;
-			lastFrequency = frequency;
-			lastAmplitude = amplitude;
-			lastWaveLength = waveLength;
-
-			if (wavesParametersLineManager != null) {
-				wavesParametersLineManager.paused = paused;
-			}
-
-			if (animationSpeedAnimator != null) {
-				animationSpeedAnimator.paused = paused;
-			}
-
-			textsEnabled = kGlobals.texts;
-			if (textsEnabled != lastTextsEnabled) {
-				lastTextsEnabled = textsEnabled;
-			}
-
-			if (audioSource != null) {
-				// Sound plays only while it is enabled in the setup, the window is enabled and the
-				// demo is not paused. Play is restarted only at the moment the source switches on.
-				if (audioSource.enabled != (contentSetup.soundEnabled && windowWavesParameters.enabled && !paused)) {
-					audioSource.enabled = (contentSetup.soundEnabled && windowWavesParameters.enabled && !paused);
-					if (audioSource.enabled) {
-						audioSource.Play ();
-					}
-				}
-				if (audioFrequencySampleIndex != lastAudioFrequencySampleIndex) {
-					if (audioFrequencySampleIndex < audioFrequencySamples.Length) {
-						if (audioFrequencySampleIndex > -1) {
-							targetFrequency = audioFrequencySamples [audioFrequencySampleIndex];
-							// A chosen sample frequency is mapped back to the 0–4 scale. For
-							// example, 3410 Hz with the default range of 20 to 6800 gives (3390 /
-							// 6780) × 4 = 2.
-							frequency = (targetFrequency - audioFrequencyMinimum) / (audioFrequencyMaximum - audioFrequencyMinimum) * 4;
-							lastAudioFrequencySampleIndex = audioFrequencySampleIndex;
-						}
-					}
-				}
-
-				audioFrequencySampleIndex = -1;
-				lastAudioFrequencySampleIndex = -1;
-				// The sample index is re-derived on every frame from the current targetFrequency.
-				// If no sample matches exactly, the index becomes -1.
-				for (int i = 0; i < audioFrequencySamples.Length; i++) {
-					if (audioFrequencySamples [i] == targetFrequency) {
-						audioFrequencySampleIndex = i;
-						lastAudioFrequencySampleIndex = i;
-						break;
-					}
-				}
-
-
-				// The source's local Y position (0–1) chooses the tone. With Y at 0.5, the
-				// frequency is 3410 Hz and the wavelength is 170 / 3410 ≈ 0.05. The pitch is 3410
-				// / 440 ≈ 7.75 relative to the 440 Hz clip.
-				targetFrequency = audioFrequencyMinimum + audioSource.transform.localPosition.y * (audioFrequencyMaximum - audioFrequencyMinimum);
-				targetWaveLength = audioSpeed / targetFrequency;
-				// The minimum frequency gives the largest wavelength, so the "minimum" holds the
-				// upper bound. With the defaults, 170 / 20 = 8.5 and 170 / 6800 = 0.025.
-				waveLengthMinimum = audioSpeed / audioFrequencyMinimum;
-				waveLengthMaximum = audioSpeed / audioFrequencyMaximum;
-				audioPitch = targetFrequency / audioFrequency;
-				audioSource.pitch = audioPitch;
-			}
-
-		} else {
-			Debug.LogWarning ("windowWavesParameters == null");
-		}
-
-		// A change in the line manager's skip state is taken over only after it has stayed the
-		// same for three consecutive frames. If the states match again, the counter is reset to
-		// -1.
-		if (wavesParametersLineManager != null && skipOffsetCorrection != wavesParametersLineManager.SkipOffsetCorrection()) {
-			skipOffsetCorrectionTarget = wavesParametersLineManager.SkipOffsetCorrection ();
-			if (skipOffsetCorrectionCounter == -1)
-				skipOffsetCorrectionCounter = 0;
-		} else {
-			skipOffsetCorrectionCounter = -1;
-		}
-
-		if (skipOffsetCorrectionCounter > -1) {
-			if (skipOffsetCorrectionCounter > 1) {
-				skipOffsetCorrection = skipOffsetCorrectionTarget;
-				skipOffsetCorrectionCounter = -1;
-			}
-			skipOffsetCorrectionCounter++;
-		}
+	public virtual void Setup(WindowWavesParameterContentSetup _contentSetup) {
+		control.Setup(_contentSetup);
 	}
-	public virtual void Setup (WindowWavesParameterContentSetup _contentSetup) {
-		contentSetup = _contentSetup;
-		Setup ();
-	}
-	public virtual void SetSinusMeshRenderers (bool _active) {
-		for (int i = 0; i < sinusMeshRenderers.Length; i++) {
-			sinusMeshRenderers [i].enabled = _active;
-		}
-	}
-	public virtual void SetSinusArrowMeshRenderers (bool _active, float delay) {
-		DoSetSinusArrowMeshRenderers (_active);
-	}
-	public virtual void DoSetSinusArrowMeshRenderers (bool _active) {
-		bool autoActive;
-		autoActive = _active;
-		// With exactly two wavefronts, all arrows are hidden while offset correction is being
-		// skipped.
-		if (contentSetup.waveFrontCount == 2) {
-			if (skipOffsetCorrection) {
-				autoActive = false;
-			}
-		}
-		for (int i = 0; i < sinusArrowMeshRenderers.Length; i++) {
-			// An arrow is shown only if its index is below waveFrontCount and it lies left of the
-			// line manager's maximum X, when there is a line manager.
-			sinusArrowMeshRenderers [i].enabled =
-				autoActive &&
-				(wavesParametersLineManager == null || sinusArrowMeshRenderers [i].transform.position.x < wavesParametersLineManager.GetMaxPositionX ()) &&
-				i < contentSetup.waveFrontCount;
-		}
-		if (sinusArrowMeshRenderers.Length > 1) {
+	
+    /// <summary>
+    /// Message form of SetContentIndex; the first parameter is converted to an int, so any value
+    /// Convert.ToInt32 accepts works.
+    /// </summary>
+    public override void SetContentIndex(object[] @params) {
+    	int contentIndex = Convert.ToInt32(@params[0]);
+		SetContentIndex(contentIndex);
+    }
+    
+    public override void SetXmlChildIndex(object[] @params) {
+    }
+    
+	/// <summary>
+	/// Styles are rebuilt on every OnGUI call because GUIStyle("label") reads the current skin.
+	/// Icons are fetched lazily from the skin, and the button is hidden until both exist.
+	/// </summary>
+	protected override void Content(Rect rect, bool isRTL, Event @event) {
+		leftLabelStyle = new GUIStyle("label");
+		leftLabelStyle.alignment = TextAnchor.UpperLeft;
+		
+		rightLabelStyle = new GUIStyle("label");
+		rightLabelStyle.alignment = TextAnchor.UpperRight;
+
+		if (playIcon == null)
+			playIcon = GUI.skin.GetStyle("Player Button Play").normal.background;
+
+		if (pauseIcon == null)
+			pauseIcon = GUI.skin.GetStyle("Player Button Pause").normal.background;
+		
+		if (control.contentSetup.playButtonVisible && playIcon != null && pauseIcon != null) {
+			GUILayout.BeginHorizontal();
+			// Copying from control before drawing and writing back only on change keeps pauses set
+			// elsewhere from being overwritten.
+			if (pausedValue != control.paused)
+				pausedValue = control.paused;
 			
-			if (waverLengthArrowMeshRenderer != null) {
-				// The wavelength arrow needs the first two wavefront arrows to be visible, because
-				// it spans the distance between them.
-				waverLengthArrowMeshRenderer.enabled =
-					sinusArrowMeshRenderers [0].enabled &&
-					sinusArrowMeshRenderers [1].enabled &&
-					!skipOffsetCorrection;
+			if (pausedValue) {
+				if (GUILayout.Button(new GUIContent(playIcon)))
+					pausedValue = false;
+			} else {
+				if (GUILayout.Button(new GUIContent(pauseIcon)))
+					pausedValue = true;
+			}
+			
+			if (pausedValue != control.paused)
+				control.paused = pausedValue;
+								
+			GUILayout.EndHorizontal();
+		}
+		
+		if (control.contentSetup.propagationSpeedVisible) {
+			GUILayout.BeginHorizontal();
+			GUILayout.Label(propagationSpeedText);
+			GUILayout.EndHorizontal();
+			
+			GUILayout.BeginHorizontal();
+			// Each slider uses the same pattern: pull the control value, let the slider edit it,
+			// and push it back only when it differs.
+			if (propagationSpeedSliderValue != control.propagationSpeed)
+				propagationSpeedSliderValue = control.propagationSpeed;
+				
+			propagationSpeedSliderValue = GUILayout.HorizontalSlider(propagationSpeedSliderValue, 0.0f, control.propagationSpeedMaximum);
+			if (propagationSpeedSliderValue != control.propagationSpeed)
+				control.propagationSpeed = propagationSpeedSliderValue;
 
-				for (int i = 0; i < waverLengthArrowText2Ds.Length; i++) {
-					// The wavelength texts also hide when the arrow material is fully transparent.
-					waverLengthArrowText2Ds [i].visible = waverLengthArrowMeshRenderer.enabled && (waverLengthArrowMeshRenderer.material.color.a > 0);
-					for (int ii = 0; ii < waverLengthArrowText2Ds [i].lines.Length; ii++) {
-						if (waverLengthArrowText2Ds [i].lines [ii] != null) {
-							waverLengthArrowText2Ds [i].lines [ii].visible = waverLengthArrowText2Ds [i].visible && autoActive;
-						}
+			GUILayout.EndHorizontal();
+		}
+		
+		if (control.contentSetup.frequencyVisible) {
+			GUILayout.BeginHorizontal();
+			// The label shows targetFrequency rounded to whole hertz, while the slider itself runs
+			// over a fixed 0 to 4 range and not in hertz.
+			GUILayout.Label(frequencyText + " (" + k.utils.ConvertDecimalPoint(Mathf.Round(control.targetFrequency)) + " " + unitHzString + ")");
+			GUILayout.EndHorizontal();
+			
+			GUILayout.BeginHorizontal();
+			GUILayout.Label(k.utils.ConvertDecimalPoint(control.audioFrequencyMinimum) + " " +  unitHzString, leftLabelStyle);
+			GUILayout.Label(k.utils.ConvertDecimalPoint(control.audioFrequencyMaximum) + " " + unitHzString, rightLabelStyle);
+			GUILayout.EndHorizontal();
+			
+			GUILayout.BeginHorizontal();
+			if (frequencySliderValue != control.frequency)
+				frequencySliderValue = control.frequency;
+				
+			frequencySliderValue = GUILayout.HorizontalSlider(frequencySliderValue, 0.0f, 4.0f);
+			if (frequencySliderValue != control.frequency)
+				control.frequency = frequencySliderValue;
+
+			GUILayout.EndHorizontal();
+		}
+		
+		if (control.contentSetup.waveLengthVisible) {
+			GUILayout.BeginHorizontal();
+			// Rounds to three decimals: 0.34567 becomes 345.67, then 346, then 0.346.
+			GUILayout.Label(waveLengthText + " (" + k.utils.ConvertDecimalPoint(Mathf.Round(control.targetWaveLength*1000)/1000) + " " + unitMeterString + ")");
+			GUILayout.EndHorizontal();
+			
+			GUILayout.BeginHorizontal();
+			// Maximum sits on the left and minimum on the right, because a longer wavelength means
+			// a lower frequency, which matches the frequency labels above.
+			GUILayout.Label(k.utils.ConvertDecimalPoint(control.waveLengthMaximum) + " " + unitMeterString, leftLabelStyle);
+			GUILayout.Label(k.utils.ConvertDecimalPoint(control.waveLengthMinimum) + " " + unitMeterString, rightLabelStyle);
+			GUILayout.EndHorizontal();
+			
+			GUILayout.BeginHorizontal();
+			if (waveLengthSliderValue != control.waveLength)
+				waveLengthSliderValue = control.waveLength;
+				
+			waveLengthSliderValue = GUILayout.HorizontalSlider(waveLengthSliderValue, 0.0f, 4.0f);
+			if (waveLengthSliderValue != control.waveLength)
+				control.waveLength = waveLengthSliderValue;
+
+			GUILayout.EndHorizontal();
+		}
+		
+		if (control.contentSetup.amplitudeVisible) {
+			GUILayout.BeginHorizontal();
+			GUILayout.Label(amplitudeText);
+			GUILayout.EndHorizontal();
+			
+			GUILayout.BeginHorizontal();
+			if (amplitudeSliderValue != control.amplitude)
+				amplitudeSliderValue = control.amplitude;
+				
+			amplitudeSliderValue = GUILayout.HorizontalSlider(amplitudeSliderValue, 0.0f, control.amplitudeMaximum);
+			if (amplitudeSliderValue != control.amplitude)
+				control.amplitude = amplitudeSliderValue;
+
+			GUILayout.EndHorizontal();
+		}
+		
+		// Sample frequency buttons make sense only with both frequency and wavelength shown; the
+		// unselected ones are drawn at half alpha.
+		if (control.contentSetup.frequencyVisible && control.contentSetup.waveLengthVisible) {
+			float defaultAlpha = GUI.color.a;
+			for (int i = 0; i < frequencyListTexts.Length; i++) {
+				GUILayout.BeginHorizontal();
+				
+				if (control.audioFrequencySampleIndex != i) {
+					Color c = GUI.color;
+					c.a = 0.5f;
+					GUI.color = c;
+				} else {
+					Color cc = GUI.color;
+					cc.a = 1.0f;
+					GUI.color = cc;
+				}
+			
+				if (GUILayout.Button(frequencyListTexts[i]))
+					control.audioFrequencySampleIndex = i;
+
+				GUILayout.EndHorizontal();
+			}
+			
+			// Restores the alpha found before the loop so later GUI drawing is not left faded.
+			Color ccc = GUI.color;
+			ccc.a = defaultAlpha;
+			GUI.color = ccc;
+		}	
+
+		ContentWindowResize(rect, isRTL, @event);
+	}
+	
+	protected override void ContentWindowResize(Rect rect, bool isRTL, Event @event) {
+		// GetLastRect is valid only during Repaint; the height is the bottom of the last drawn
+		// control, and the width never drops below minimumHeaderWidth.
+		if (@event.type == EventType.Repaint) {
+			Rect lastRect = GUILayoutUtility.GetLastRect();
+			ResizeToContentSize((int)Mathf.Max(minimumHeaderWidth, rect.width), (int)(lastRect.y+lastRect.height));
+		}
+	}
+	
+	/// <summary>
+	/// Rebuilds every label from the language XML child at xmlChildIndex; it runs when the window
+	/// is ready and on each language change.
+	/// </summary>
+	private void GetXMLData() {
+        rootNode = kData.language.dataXML.children[xmlChildIndex];
+        	
+        frequencyListTexts = new string[0];
+        frequencyListRawTexts = new string[0];
+
+		if (rootNode.HasAttribute("title")) {
+			if (k.data.IsRightToLeft())
+				baseTitle = kConverter.TextToRTL(rootNode.attributes["title"]);
+			else
+				baseTitle = rootNode.attributes["title"];
+		}
+
+		int i;
+		int j;
+		
+		// Defaults used when the data has no unit_hz or unit_m entry.
+		unitHzString = "Hz";
+		unitMeterString = "m";
+
+		for (i = 0; i < rootNode.children.Length; i++) {
+		
+			if (rootNode.children[i].HasAttribute("nolang_text_id")) {
+				
+				if (rootNode.children[i].attributes["nolang_text_id"] == "frequency")
+					frequencyRawText = rootNode.children[i].attributes["text"];
+
+				if (rootNode.children[i].attributes["nolang_text_id"] == "propagationSpeed")
+					propagationSpeedRawText = rootNode.children[i].attributes["text"];
+					
+				if (rootNode.children[i].attributes["nolang_text_id"] == "waveLength")
+					waveLengthRawText = rootNode.children[i].attributes["text"];
+					
+				if (rootNode.children[i].attributes["nolang_text_id"] == "amplitude")
+					amplitudeRawText = rootNode.children[i].attributes["text"];
+					
+				// Only the ids hz0 up to one less than the number of audio samples are picked up,
+				// in document order, so the button list can be shorter than the samples.
+				for (j = 0; j < control.audioFrequencySamples.Length; j++) {
+					if (rootNode.children[i].attributes["nolang_text_id"] == "hz" + j) {
+						frequencyListRawTexts = frequencyListRawTexts.Concat(new string[] { rootNode.children[i].attributes["text"] }).ToArray();
+						frequencyListTexts = frequencyListTexts.Concat(new string[] { String.Empty }).ToArray();
 					}
 				}
+				
+				if (rootNode.children[i].attributes["nolang_text_id"] == "unit_hz")
+					unitHzString = rootNode.children[i].attributes["text"];
+
+				if (rootNode.children[i].attributes["nolang_text_id"] == "unit_m")
+					unitMeterString = rootNode.children[i].attributes["text"];
+			}
+			
+			// Runs for every child, so after the loop the display texts reflect all raw texts
+			// gathered so far.
+			if (kService.data.IsRightToLeft()) {
+				frequencyText = kConverter.TextToRTL(frequencyRawText);
+				propagationSpeedText = kConverter.TextToRTL(propagationSpeedRawText);
+				waveLengthText = kConverter.TextToRTL(waveLengthRawText);
+				amplitudeText = kConverter.TextToRTL(amplitudeRawText);
+
+				for (j = 0; j < frequencyListTexts.Length; j++)
+					frequencyListTexts[j] = kConverter.TextToRTL(frequencyListRawTexts[j]);
+			} else {
+				frequencyText = frequencyRawText;
+				propagationSpeedText = propagationSpeedRawText;
+				waveLengthText = waveLengthRawText;
+				amplitudeText = amplitudeRawText;
+				
+				for (j = 0; j < frequencyListTexts.Length; j++)
+					frequencyListTexts[j] = frequencyListRawTexts[j];
 			}
 		}
 	}
-	public virtual void Setup () {
-		SetSinusMeshRenderers (contentSetup.sinusWaveVisible);
 
-		amplitude = contentSetup.amplitudeDefaultValue;
-		frequency = contentSetup.frequencyDefaultValue;
-		propagationSpeed = contentSetup.propagationSpeedDefaultValue;
-		waveLength = contentSetup.waveLengthDefaultValue;
-
-		// Running Update right away applies the new defaults to the animations and the sound
-		// without waiting for the next frame.
-		Update ();
+	public override void OnDisable() {
+        base.OnDisable();
 	}
-	public virtual void SetTime (Animation anim, float time) {
-		if (anim != null) {
-			anim.Play ();
-			// The animation is played with speed 0 and then positioned, so it holds still on the
-			// given time. A clip is required.
-			anim [anim.clip.name].speed = 0;
-			anim [anim.clip.name].time = time;
-		}
+	
+	public override void OnReady() {
+       	this.GetXMLData();
 	}
-	public virtual void SetTime (AnimateAnimation animateAnimation, float time) {
-		if (animateAnimation != null) {
-			SetTime (animateAnimation.GetComponent<Animation> (), time);
-			// Child animations are posed at the same time position as the owner's animation.
-			for (int i = 0; i < animateAnimation.animations.Length; i++) {
-				SetTime (animateAnimation.animations [i], time);
-			}
-		}
+	
+	/// <summary>
+	/// Setup is reapplied after reload so the title picks up the new baseTitle.
+	/// </summary>
+	public override void OnLanguageChanged(object[] @params) {
+		base.OnLanguageChanged(@params);
+       	this.GetXMLData();
+		SetContentIndex(contentIndex);
+	}
+	
+	public override void OnSkinChanged(object[] @params) {
 	}
 }
