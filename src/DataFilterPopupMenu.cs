@@ -60,12 +60,12 @@ public class DataFilterPopupMenu : kGUIBase {
 	private Vector2 switchToPosition = Vector2.zero; // position of the menu to be shown after current menu has been hidden
 	
 	// orders for sorting
-	CompilerGenerated.adk CompareItemOrders = delegate(System.Object item1, System.Object item2) {
+	System.Comparison<object> CompareItemOrders = delegate(System.Object item1, System.Object item2) {
 		// Three-way comparison on order: -1 when item1 sorts first, 1 when it sorts after, 0 on
 		// equal orders. Equal orders have no defined relative position after the sort.
 		return ((item1 as PopupMenuItemStruct).order >= (item2 as PopupMenuItemStruct).order ? ((item1 as PopupMenuItemStruct).order <= (item2 as PopupMenuItemStruct).order ? 0 : 1): -1);
 	};
-	CompilerGenerated.adk CompareSubmenuItemOrders = delegate(System.Object item1, System.Object item2) {
+	System.Comparison<object> CompareSubmenuItemOrders = delegate(System.Object item1, System.Object item2) {
 		return ((item1 as SubmenuItemStruct).order >= (item2 as SubmenuItemStruct).order ? ((item1 as SubmenuItemStruct).order <= (item2 as SubmenuItemStruct).order ? 0 : 1): -1);
 	};
 	

@@ -33,14 +33,14 @@ public class kWindowManager : kAsset
 	/// GetWindowRects alongside the window rects.
 	/// </summary>
 	private WindowManagerRectData[] rectData;
-	private CompilerGenerated.adk CompareWindowNames;
-	private CompilerGenerated.adk CompareWindowDepths;
+	private System.Comparison<object> CompareWindowNames;
+	private System.Comparison<object> CompareWindowDepths;
 
 	public kWindowManager()
 	{
 		rectData = new WindowManagerRectData[0];
-		CompareWindowNames = new CompilerGenerated.adk(CompareClassNames);
-		CompareWindowDepths = new CompilerGenerated.adk(CompareDepths);
+		CompareWindowNames = new System.Comparison<object>(CompareClassNames);
+		CompareWindowDepths = new System.Comparison<object>(CompareDepths);
 	}
 
 	public override void Awake()

@@ -969,19 +969,19 @@ public class kData : kAsset
 	/// <summary>
 	/// The comparer returns -1, 0 or 1 by ascending order. Equal orders compare as 0.
 	/// </summary>
-	CompilerGenerated.adk ComparePopupMenuLanguageOrders = delegate(object item1, object item2) {
+	System.Comparison<object> ComparePopupMenuLanguageOrders = delegate(object item1, object item2) {
 		return ((SubmenuItemStruct)item1).order >= ((SubmenuItemStruct)item2).order ? (((SubmenuItemStruct)item1).order <= ((SubmenuItemStruct)item2).order ? 0 : 1) : -1;
 	};
 
-	CompilerGenerated.adk CompareSettingsPageLanguageOrders = delegate(object item1, object item2) {
+	System.Comparison<object> CompareSettingsPageLanguageOrders = delegate(object item1, object item2) {
 		return ((SettingStruct)item1).order >= ((SettingStruct)item2).order ? (((SettingStruct)item1).order <= ((SettingStruct)item2).order ? 0 : 1) : -1;
 	};
 
-	CompilerGenerated.adk CompareSupportedLanguageOrders = delegate(object item1, object item2) {
+	System.Comparison<object> CompareSupportedLanguageOrders = delegate(object item1, object item2) {
 		return ((SupportedLanguageStruct)item1).order >= ((SupportedLanguageStruct)item2).order ? (((SupportedLanguageStruct)item1).order <= ((SupportedLanguageStruct)item2).order ? 0 : 1) : -1;
 	};
 
-	CompilerGenerated.adk CompareLanguageOrders = delegate(object item1, object item2) {
+	System.Comparison<object> CompareLanguageOrders = delegate(object item1, object item2) {
 		return ((LanguageStruct)item1).order >= ((LanguageStruct)item2).order ? (((LanguageStruct)item1).order <= ((LanguageStruct)item2).order ? 0 : 1) : -1;
 	};
 

@@ -570,8 +570,8 @@ public class kUtils : kAsset
 		}
 	}
 	/// <summary>
-	/// The same sort for a comparer given as a delegate (a Boo callable such as adk, a Func, a
-	/// Comparison or an anonymous method), which C# cannot pass as an ICallable.
+	/// The same sort for a comparer given as a delegate (a Func, a Comparison or an anonymous
+	/// method), which C# cannot pass as an ICallable.
 	/// </summary>
 	public static void SelectionSort(object[] o, Delegate compareFunction)
 	{
