@@ -20,9 +20,9 @@ public class ColliderGridCrossElement : MonoBehaviour {
 
 	public virtual  void SetScale (bool selected) {
 		if (selected) {
-			((Component)this).transform.localScale = Vector3.one * manager.gridScale * manager.crossScaleSelected;
+			transform.localScale = Vector3.one * manager.gridScale * manager.crossScaleSelected;
 		} else {
-			((Component)this).transform.localScale = Vector3.one * manager.gridScale * manager.crossScale;
+			transform.localScale = Vector3.one * manager.gridScale * manager.crossScale;
 		}
 	}
 

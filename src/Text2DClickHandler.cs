@@ -48,9 +48,9 @@ public class Text2DClickHandler : ColliderClickHandler {
 		base.Awake();
 		// Registers for broadcast events so OnText2DClick can be received.
 		if (typeof(k) != null && (bool)k.events) {
-			k.events.AddToReceivers(((Component)this).gameObject, MessageSendingMethod.Broadcast, false);
+			k.events.AddToReceivers(gameObject, MessageSendingMethod.Broadcast, false);
 		}
-		textComponent = (kText2D)((Component)this).GetComponent(typeof(kText2D));
+		textComponent = (kText2D)GetComponent(typeof(kText2D));
 	}
 
 	public override  void Update () {
@@ -73,25 +73,25 @@ public class Text2DClickHandler : ColliderClickHandler {
 	}
 
 	public virtual  void OnText2DEnter () {
-		if (((Behaviour)this).enabled) {
+		if (enabled) {
 			for (int i = 0; i<onText2dEnterEvents.Length; i++) {
-				DoSendMessage(GetMessageData(((ColliderClickHandlerMessageData)onText2dEnterEvents[i])));
+				DoSendMessage(GetMessageData(onText2dEnterEvents[i]));
 			}
 		}
 	}
 
 	public virtual  void OnText2DExit () {
-		if (((Behaviour)this).enabled) {
+		if (enabled) {
 			for (int i = 0; i<onText2dExitEvents.Length; i++) {
-				DoSendMessage(GetMessageData(((ColliderClickHandlerMessageData)onText2dExitEvents[i])));
+				DoSendMessage(GetMessageData(onText2dExitEvents[i]));
 			}
 		}
 	}
 
 	public virtual  void OnText2DStay () {
-		if (((Behaviour)this).enabled) {
+		if (enabled) {
 			for (int i = 0; i<onText2dOverEvents.Length; i++) {
-				DoSendMessage(GetMessageData(((ColliderClickHandlerMessageData)onText2dOverEvents[i])));
+				DoSendMessage(GetMessageData(onText2dOverEvents[i]));
 			}
 		}
 	}
@@ -103,22 +103,22 @@ public class Text2DClickHandler : ColliderClickHandler {
 	public virtual  void OnText2DClick (object[] _params) {
 		kText2D clicked = ((kText2D)_params[0]);
 		TextRegion region = ((TextRegion)_params[1]);
-		if (((Behaviour)this).enabled && region == TextRegion.Text) {
+		if (enabled && region == TextRegion.Text) {
 			for (int i = 0; i<onText2dClickEvents.Length; i++) {
 				if (textComponent == clicked) {
-					DoSendMessage(GetMessageData(((ColliderClickHandlerMessageData)onText2dClickEvents[i])));
+					DoSendMessage(GetMessageData(onText2dClickEvents[i]));
 				}
 			}
 			for (int i = 0; i<onText2dClickSelectedEvents.Length; i++) {
 				// Selected events fire when the label is in the Normal state, deselected events
 				// when in None.
 				if (textComponent == clicked && clicked.GetSelectedState() == TextSelectedState.Normal) {
-					DoSendMessage(GetMessageData(((ColliderClickHandlerMessageData)onText2dClickSelectedEvents[i])));
+					DoSendMessage(GetMessageData(onText2dClickSelectedEvents[i]));
 				}
 			}
 			for (int i = 0; i<onText2dClickDeselectedEvents.Length; i++) {
 				if (textComponent == clicked && clicked.GetSelectedState() == TextSelectedState.None) {
-					DoSendMessage(GetMessageData(((ColliderClickHandlerMessageData)onText2dClickDeselectedEvents[i])));
+					DoSendMessage(GetMessageData(onText2dClickDeselectedEvents[i]));
 				}
 			}
 		}

@@ -48,7 +48,7 @@ public class TimingTextureScroll : MonoBehaviour
 	/// </summary>
 	public virtual void Start()
 	{
-		Material[] materials = ((Component)this).GetComponent<Renderer>().sharedMaterials;
+		Material[] materials = GetComponent<Renderer>().sharedMaterials;
 		for (int i = 0; i < Extensions.get_length(materials); i++)
 		{
 			if (diffuse)
@@ -68,10 +68,10 @@ public class TimingTextureScroll : MonoBehaviour
 
 	public virtual void Reset()
 	{
-		Material[] materials = ((Component)this).GetComponent<Renderer>().sharedMaterials;
+		Material[] materials = GetComponent<Renderer>().sharedMaterials;
 		for (int i = 0; i < Extensions.get_length(materials); i++)
 		{
-			print((object)materials);
+			print(materials);
 			if (diffuse)
 			{
 				materials[i].SetTextureOffset("_MainTex", new Vector2(origOffset.x, origOffset.y));
@@ -120,7 +120,7 @@ public class TimingTextureScroll : MonoBehaviour
 
 	public virtual void do_scroll(string tex_prop)
 	{
-		Material[] materials = ((Component)this).GetComponent<Renderer>().sharedMaterials;
+		Material[] materials = GetComponent<Renderer>().sharedMaterials;
 		float num = Time.deltaTime * offset_U;
 		float num2 = Time.deltaTime * offset_V;
 		Vector2 textureOffset = default(Vector2);

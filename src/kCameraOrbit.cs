@@ -316,7 +316,7 @@ public class kCameraOrbit : kCameraControl
 		// are never set up.
 		if (!target)
 		{
-			Debug.LogError((object)kLogMessages.ERR_CAM_NOTARGET, (UnityEngine.Object)this);
+			Debug.LogError(kLogMessages.ERR_CAM_NOTARGET, this);
 			return;
 		}
 		// The camera faces the target before its Euler angles are read, so the starting yaw and
@@ -358,43 +358,43 @@ public class kCameraOrbit : kCameraControl
 		case ZoomMethod.Position:
 			if (zoomPositionMinimum > zoomDistance)
 			{
-				Debug.LogWarning((object)(kLogMessages.WRN_ZOOM_MINIMUM_DISTANCE + " (" + zoomPositionMinimum + " > " + zoomDistance + ")"), (UnityEngine.Object)this);
+				Debug.LogWarning(kLogMessages.WRN_ZOOM_MINIMUM_DISTANCE + " (" + zoomPositionMinimum + " > " + zoomDistance + ")", this);
 			}
 			if (zoomPositionMaximum < zoomDistance)
 			{
-				Debug.LogWarning((object)(kLogMessages.WRN_ZOOM_MAXIMUM_DISTANCE + " (" + zoomPositionMaximum + " < " + zoomDistance + ")"), (UnityEngine.Object)this);
+				Debug.LogWarning(kLogMessages.WRN_ZOOM_MAXIMUM_DISTANCE + " (" + zoomPositionMaximum + " < " + zoomDistance + ")", this);
 			}
 			if (zoomPositionMinimum >= zoomPositionMaximum)
 			{
-				Debug.LogWarning((object)kLogMessages.WRN_ZOOM_MAX_GREATER_THAN_MIN, (UnityEngine.Object)this);
+				Debug.LogWarning(kLogMessages.WRN_ZOOM_MAX_GREATER_THAN_MIN, this);
 			}
 			break;
 		case ZoomMethod.FieldOfView:
 			if (zoomFieldOfViewMinimum > GetComponent<Camera>().fieldOfView)
 			{
-				Debug.LogWarning((object)(kLogMessages.WRN_ZOOM_FOV_MINIMUM_DISTANCE + " (" + zoomFieldOfViewMinimum + " > " + GetComponent<Camera>().fieldOfView + ")"), (UnityEngine.Object)this);
+				Debug.LogWarning(kLogMessages.WRN_ZOOM_FOV_MINIMUM_DISTANCE + " (" + zoomFieldOfViewMinimum + " > " + GetComponent<Camera>().fieldOfView + ")", this);
 			}
 			if (zoomFieldOfViewMaximum < GetComponent<Camera>().fieldOfView)
 			{
-				Debug.LogWarning((object)(kLogMessages.WRN_ZOOM_FOV_MAXIMUM_DISTANCE + " (" + zoomFieldOfViewMaximum + " < " + GetComponent<Camera>().fieldOfView + ")"), (UnityEngine.Object)this);
+				Debug.LogWarning(kLogMessages.WRN_ZOOM_FOV_MAXIMUM_DISTANCE + " (" + zoomFieldOfViewMaximum + " < " + GetComponent<Camera>().fieldOfView + ")", this);
 			}
 			if (zoomFieldOfViewMinimum >= zoomFieldOfViewMaximum)
 			{
-				Debug.LogWarning((object)kLogMessages.WRN_ZOOM_FOV_MAX_GREATER_THAN_MIN, (UnityEngine.Object)this);
+				Debug.LogWarning(kLogMessages.WRN_ZOOM_FOV_MAX_GREATER_THAN_MIN, this);
 			}
 			break;
 		case ZoomMethod.Orthographic:
 			if (zoomOrthographicMinimum > GetComponent<Camera>().orthographicSize)
 			{
-				Debug.LogWarning((object)(kLogMessages.WRN_ZOOM_ORTHO_MINIMUM_DISTANCE + " (" + zoomOrthographicMinimum + " > " + GetComponent<Camera>().orthographicSize + ")"), (UnityEngine.Object)this);
+				Debug.LogWarning(kLogMessages.WRN_ZOOM_ORTHO_MINIMUM_DISTANCE + " (" + zoomOrthographicMinimum + " > " + GetComponent<Camera>().orthographicSize + ")", this);
 			}
 			if (zoomOrthographicMaximum < GetComponent<Camera>().orthographicSize)
 			{
-				Debug.LogWarning((object)(kLogMessages.WRN_ZOOM_ORTHO_MAXIMUM_DISTANCE + " (" + zoomOrthographicMaximum + " < " + GetComponent<Camera>().orthographicSize + ")"), (UnityEngine.Object)this);
+				Debug.LogWarning(kLogMessages.WRN_ZOOM_ORTHO_MAXIMUM_DISTANCE + " (" + zoomOrthographicMaximum + " < " + GetComponent<Camera>().orthographicSize + ")", this);
 			}
 			if (zoomOrthographicMinimum >= zoomOrthographicMaximum)
 			{
-				Debug.LogWarning((object)kLogMessages.WRN_ZOOM_ORTHO_MAX_GREATER_THAN_MIN, (UnityEngine.Object)this);
+				Debug.LogWarning(kLogMessages.WRN_ZOOM_ORTHO_MAX_GREATER_THAN_MIN, this);
 			}
 			break;
 		}
@@ -431,11 +431,11 @@ public class kCameraOrbit : kCameraControl
 		{
 			return;
 		}
-		rotationTargetAxisX = new GameObject(((UnityEngine.Object)this).name + "_rotationTargetAxisX").transform;
-		rotationTargetAxisY = new GameObject(((UnityEngine.Object)this).name + "_rotationTargetAxisY").transform;
+		rotationTargetAxisX = new GameObject(name + "_rotationTargetAxisX").transform;
+		rotationTargetAxisY = new GameObject(name + "_rotationTargetAxisY").transform;
 		if (rotationTargetAxisReference != null)
 		{
-			rotationTargetPivot = new GameObject(((UnityEngine.Object)this).name + "_rotationTargetPivot").transform;
+			rotationTargetPivot = new GameObject(name + "_rotationTargetPivot").transform;
 			rotationTargetPivot.SetParent(rotationTarget.parent);
 			rotationTargetPivot.position = rotationTargetAxisReference.position;
 			// The pivot faces the camera with only its yaw kept. Pitch and roll are zeroed so the
@@ -2194,7 +2194,7 @@ public class kCameraOrbit : kCameraControl
 			temporaryTarget.transform.rotation = base.transform.rotation;
 			// The temporary target is handed to the temporary service under this camera's object
 			// name.
-			kService.temporary.Attach(temporaryTarget, ((UnityEngine.Object)((Component)this).gameObject).name);
+			kService.temporary.Attach(temporaryTarget, gameObject.name);
 		}
 	}
 
