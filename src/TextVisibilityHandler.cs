@@ -69,9 +69,9 @@ public class TextVisibilityHandler : MonoBehaviour
 					{
 						// Arrays grow one element per found label, so the order of texts follows
 						// textParents and then hierarchy order.
-						data[i].texts = (kText2D[])(object)RuntimeServices.AddArrays(typeof(kText2D), (Array)data[i].texts, (Array)new kText2D[1]
+						data[i].texts = (kText2D[])RuntimeServices.AddArrays(typeof(kText2D), data[i].texts, new kText2D[1]
 						{
-							(kText2D)(object)component
+							(kText2D)component
 						});
 					}
 				}
@@ -92,10 +92,10 @@ public class TextVisibilityHandler : MonoBehaviour
 		int i = 0;
 		for (i = 0; i < data.Length; i++)
 		{
-			if ((bool)(UnityEngine.Object)data[i].camera)
+			if ((bool)data[i].camera)
 			{
 				data[i].cameras = new Camera[0];
-				data[i].cameras = (Camera[])(object)RuntimeServices.AddArrays(typeof(Camera), (Array)data[i].cameras, (Array)new Camera[1]
+				data[i].cameras = (Camera[])RuntimeServices.AddArrays(typeof(Camera), data[i].cameras, new Camera[1]
 				{
 					data[i].camera
 				});
@@ -128,25 +128,25 @@ public class TextVisibilityHandler : MonoBehaviour
 				data[i].name = RuntimeServices.op_Addition(text, (object)"- ");
 				for (j = 0; j < data[i].textParents.Length; j++)
 				{
-					if ((bool)(UnityEngine.Object)data[i].textParents[j])
+					if ((bool)data[i].textParents[j])
 					{
 						data[i].name = RuntimeServices.op_Addition(data[i].name, RuntimeServices.op_Addition(data[i].textParents[j].name, (object)" "));
 					}
 				}
 			}
 		}
-		else if (!initialized && (bool)(UnityEngine.Object)k.cameraManager)
+		else if (!initialized && (bool)k.cameraManager)
 		{
-			string text2 = ((UnityEngine.Object)k.cameraManager.cameras[k.cameraManager.cameraIndex]).name;
-			SwitchTextVisibility(text2, text2);
+			string cameraName = k.cameraManager.cameras[k.cameraManager.cameraIndex].name;
+			SwitchTextVisibility(cameraName, cameraName);
 			initialized = true;
 		}
 	}
 
 	public virtual void UpdateTextVisibility()
 	{
-		string text = ((UnityEngine.Object)k.cameraManager.cameras[k.cameraManager.cameraIndex]).name;
-		SwitchTextVisibility(text, text);
+		string cameraName = k.cameraManager.cameras[k.cameraManager.cameraIndex].name;
+		SwitchTextVisibility(cameraName, cameraName);
 	}
 
 	/// <summary>
@@ -160,15 +160,15 @@ public class TextVisibilityHandler : MonoBehaviour
 		int k = 0;
 		for (i = 0; i < data.Length; i++)
 		{
-			bool flag = IsCameraNameInArray(to, data[i].cameras);
+			bool visible = IsCameraNameInArray(to, data[i].cameras);
 			for (j = 0; j < data[i].texts.Length; j++)
 			{
-				data[i].texts[j].visible = flag;
+				data[i].texts[j].visible = visible;
 				for (k = 0; k < data[i].texts[j].lines.Length; k++)
 				{
-					if ((bool)(UnityEngine.Object)data[i].texts[j].lines[k])
+					if ((bool)data[i].texts[j].lines[k])
 					{
-						data[i].texts[j].lines[k].visible = flag;
+						data[i].texts[j].lines[k].visible = visible;
 					}
 				}
 			}
@@ -180,10 +180,9 @@ public class TextVisibilityHandler : MonoBehaviour
 	/// </summary>
 	public virtual bool IsCameraNameInArray(string cameraName, Camera[] cameras)
 	{
-		Camera[] array = cameras;
-		foreach (Camera camera in array)
+		foreach (Camera camera in cameras)
 		{
-			if (((UnityEngine.Object)camera).name == cameraName)
+			if (camera.name == cameraName)
 			{
 				return true;
 			}
@@ -196,18 +195,18 @@ public class TextVisibilityHandler : MonoBehaviour
 	/// </summary>
 	public virtual void OnBeforeCameraChange(object[] @params)
 	{
-		object obj = @params[0];
-		if (!(obj is kCameraControl))
+		object fromValue = @params[0];
+		if (!(fromValue is kCameraControl))
 		{
-			obj = RuntimeServices.Coerce(obj, typeof(kCameraControl));
+			fromValue = RuntimeServices.Coerce(fromValue, typeof(kCameraControl));
 		}
-		kCameraControl fromCamera = (kCameraControl)obj;
-		object obj2 = @params[1];
-		if (!(obj2 is kCameraControl))
+		kCameraControl fromCamera = (kCameraControl)fromValue;
+		object toValue = @params[1];
+		if (!(toValue is kCameraControl))
 		{
-			obj2 = RuntimeServices.Coerce(obj2, typeof(kCameraControl));
+			toValue = RuntimeServices.Coerce(toValue, typeof(kCameraControl));
 		}
-		kCameraControl toCamera = (kCameraControl)obj2;
+		kCameraControl toCamera = (kCameraControl)toValue;
 		cameraSwitchInProgress = true;
 		SwitchTextVisibility(string.Empty, string.Empty);
 	}
@@ -218,19 +217,19 @@ public class TextVisibilityHandler : MonoBehaviour
 	/// </summary>
 	public virtual void OnCameraChanged(object[] @params)
 	{
-		object obj = @params[0];
-		if (!(obj is kCameraControl))
+		object fromValue = @params[0];
+		if (!(fromValue is kCameraControl))
 		{
-			obj = RuntimeServices.Coerce(obj, typeof(kCameraControl));
+			fromValue = RuntimeServices.Coerce(fromValue, typeof(kCameraControl));
 		}
-		kCameraControl fromCamera = (kCameraControl)obj;
-		object obj2 = @params[1];
-		if (!(obj2 is kCameraControl))
+		kCameraControl fromCamera = (kCameraControl)fromValue;
+		object toValue = @params[1];
+		if (!(toValue is kCameraControl))
 		{
-			obj2 = RuntimeServices.Coerce(obj2, typeof(kCameraControl));
+			toValue = RuntimeServices.Coerce(toValue, typeof(kCameraControl));
 		}
-		kCameraControl toCamera = (kCameraControl)obj2;
+		kCameraControl toCamera = (kCameraControl)toValue;
 		cameraSwitchInProgress = false;
-		SwitchTextVisibility(((UnityEngine.Object)fromCamera).name, ((UnityEngine.Object)toCamera).name);
+		SwitchTextVisibility(fromCamera.name, toCamera.name);
 	}
 }

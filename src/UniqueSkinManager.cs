@@ -53,7 +53,7 @@ public class UniqueSkinManager : MonoBehaviour
 
 	public virtual void Start()
 	{
-		if ((bool)(UnityEngine.Object)k.toolBar)
+		if ((bool)k.toolBar)
 		{
 			k.toolBar.SetExitIconVisible(exitIconVisible);
 		}
@@ -73,12 +73,12 @@ public class UniqueSkinManager : MonoBehaviour
 
 	public virtual void OnGUI()
 	{
-		if (!(bool)(UnityEngine.Object)currentSkin && (bool)(UnityEngine.Object)k.skinManager && (bool)(UnityEngine.Object)k.skinManager.GetCurrentGUISkin())
+		if (!(bool)currentSkin && (bool)k.skinManager && (bool)k.skinManager.GetCurrentGUISkin())
 		{
 			currentSkin = k.skinManager.GetCurrentGUISkin();
 		}
 		// A new skin turns both flags back on so the changes are applied to it.
-		if ((UnityEngine.Object)lastSkin != (UnityEngine.Object)currentSkin)
+		if (lastSkin != currentSkin)
 		{
 			setFontSize = true;
 			setLogo = true;
@@ -90,7 +90,7 @@ public class UniqueSkinManager : MonoBehaviour
 			k.controlButtons.UpdateRects();
 			k.watermark.UpdateWatermark();
 		}
-		if ((bool)(UnityEngine.Object)desiredLogo)
+		if ((bool)desiredLogo)
 		{
 			GUI.depth = depth;
 			desiredGuiAlpha = (kGlobals.fullScreen ? 0f : 1f);
@@ -98,25 +98,22 @@ public class UniqueSkinManager : MonoBehaviour
 			// of the remaining gap per frame.
 			guiAlpha = Mathf.Lerp(guiAlpha, desiredGuiAlpha, Time.deltaTime * guiAlphaLerpSpeed);
 			Rect rect;
-			float a = guiAlpha;
 			Color color = GUI.color;
-			float num;
-			color.a = num = a;
-			Color color2 = color;
-			GUI.color = color2;
+			color.a = guiAlpha;
+			GUI.color = color;
 			// The logo sits at the bottom right, above the visible part of the control bar, inset
 			// by logoPadding.
-			rect = new Rect(Screen.width - ((Texture)desiredLogo).width - logoPadding.x, Screen.height - k.controlBar.GetVisibleHeight() - logoPadding.y, ((Texture)desiredLogo).width, ((Texture)desiredLogo).height);
-			GUI.DrawTexture(rect, (Texture)(object)desiredLogo);
+			rect = new Rect(Screen.width - desiredLogo.width - logoPadding.x, Screen.height - k.controlBar.GetVisibleHeight() - logoPadding.y, desiredLogo.width, desiredLogo.height);
+			GUI.DrawTexture(rect, desiredLogo);
 		}
-		if ((bool)(UnityEngine.Object)currentSkin)
+		if ((bool)currentSkin)
 		{
 			// The watermark texture is used as well, so desiredWatermark must be set whenever
 			// desiredLogoBase is.
-			if (setLogo && (bool)(UnityEngine.Object)k.skinManager && (bool)(UnityEngine.Object)k.skinManager.GetCurrentGUISkin() && (bool)(UnityEngine.Object)desiredLogoBase)
+			if (setLogo && (bool)k.skinManager && (bool)k.skinManager.GetCurrentGUISkin() && (bool)desiredLogoBase)
 			{
 				k.skinManager.GetCurrentGUISkin().GetStyle("Control Bar Logo").normal.background = desiredLogoBase;
-				k.skinManager.GetCurrentGUISkin().GetStyle("Control Bar Logo").fixedWidth = (float)((Texture)desiredLogoBase).width * kGlobals.skinSize;
+				k.skinManager.GetCurrentGUISkin().GetStyle("Control Bar Logo").fixedWidth = (float)desiredLogoBase.width * kGlobals.skinSize;
 				k.skinManager.GetCurrentGUISkin().GetStyle("Control Bar Logo").fixedHeight = -1f;
 				k.skinManager.GetCurrentGUISkin().GetStyle("Control Bar Logo").margin.top = (int)(0f * kGlobals.skinSize);
 				k.skinManager.GetCurrentGUISkin().GetStyle("Control Bar Logo").margin.bottom = (int)(0f * kGlobals.skinSize);
@@ -125,16 +122,16 @@ public class UniqueSkinManager : MonoBehaviour
 				// The right margin also becomes the logo's horizontal inset.
 				logoPadding.x = k.skinManager.GetCurrentGUISkin().GetStyle("Control Bar Logo").margin.right;
 				k.skinManager.GetCurrentGUISkin().GetStyle("Watermark Logo").normal.background = desiredWatermark;
-				k.skinManager.GetCurrentGUISkin().GetStyle("Watermark Logo").fixedWidth = (float)((Texture)desiredWatermark).width * kGlobals.skinSize;
-				k.skinManager.GetCurrentGUISkin().GetStyle("Watermark Logo").fixedHeight = (float)((Texture)desiredWatermark).height * kGlobals.skinSize;
-				k.skinManager.GetCurrentGUISkin().GetStyle("Watermark").fixedWidth = (float)((Texture)desiredWatermark).width * kGlobals.skinSize + 5f * kGlobals.skinSize;
-				k.skinManager.GetCurrentGUISkin().GetStyle("Watermark").fixedHeight = (float)((Texture)desiredWatermark).height * kGlobals.skinSize + 5f * kGlobals.skinSize;
+				k.skinManager.GetCurrentGUISkin().GetStyle("Watermark Logo").fixedWidth = (float)desiredWatermark.width * kGlobals.skinSize;
+				k.skinManager.GetCurrentGUISkin().GetStyle("Watermark Logo").fixedHeight = (float)desiredWatermark.height * kGlobals.skinSize;
+				k.skinManager.GetCurrentGUISkin().GetStyle("Watermark").fixedWidth = (float)desiredWatermark.width * kGlobals.skinSize + 5f * kGlobals.skinSize;
+				k.skinManager.GetCurrentGUISkin().GetStyle("Watermark").fixedHeight = (float)desiredWatermark.height * kGlobals.skinSize + 5f * kGlobals.skinSize;
 				k.controlButtons.UpdateRects();
 				k.watermark.UpdateWatermark();
 				setLogo = false;
 				lastSkin = currentSkin;
 			}
-			if (setFontSize && (bool)(UnityEngine.Object)k.skinManager && (bool)(UnityEngine.Object)k.skinManager.GetCurrentGUISkin())
+			if (setFontSize && (bool)k.skinManager && (bool)k.skinManager.GetCurrentGUISkin())
 			{
 				// Sizes are scaled by the skin size, e.g. 18 at scale 1.5 gives 27.
 				k.skinManager.GetCurrentGUISkin().GetStyle("Control Button Label").fontSize = (int)((float)desiredButtonFontSize * kGlobals.skinSize);
