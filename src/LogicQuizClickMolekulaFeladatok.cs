@@ -35,12 +35,12 @@ public class LogicQuizClickMolekulaFeladatok : LogicQuizClick
 		{
 			int index;
 			index = 0;
-			while (index < ((Array)clickObjects).Length)
+			while (index < clickObjects.Length)
 			{
 				// The "molekula_" prefix is stripped so object names match the plain click names
 				// in the data; a name like "molekula_viz" becomes "viz".
-				if (((UnityObject)clickObjects[index].@object).name.IndexOf("molekula_") > -1) ((UnityObject)clickObjects[index].@object).name = ((UnityObject)clickObjects[index].@object).name.Replace("molekula_", string.Empty);
-				if (((UnityObject)clickObjects[index].click).name.IndexOf("molekula_") > -1) ((UnityObject)clickObjects[index].click).name = ((UnityObject)clickObjects[index].click).name.Replace("molekula_", string.Empty);
+				if (clickObjects[index].@object.name.IndexOf("molekula_") > -1) clickObjects[index].@object.name = clickObjects[index].@object.name.Replace("molekula_", string.Empty);
+				if (clickObjects[index].click.name.IndexOf("molekula_") > -1) clickObjects[index].click.name = clickObjects[index].click.name.Replace("molekula_", string.Empty);
 				Component[] renderers;
 				renderers = clickObjects[index].@object.GetComponentsInChildren(typeof(Renderer));
 				{
@@ -48,11 +48,11 @@ public class LogicQuizClickMolekulaFeladatok : LogicQuizClick
 					i = 0;
 					Component[] rendererList;
 					rendererList = renderers;
-					for (int count = ((Array)rendererList).Length; i < count; i++)
+					for (int count = rendererList.Length; i < count; i++)
 					{
 						// Only child renderers whose name contains "nagy_" are switched off; the
 						// rest keep their state.
-						if (((UnityObject)((Renderer)(object)rendererList[i])).name.IndexOf("nagy_") > -1) ((Renderer)(object)rendererList[i]).enabled = false;
+						if (((Renderer)rendererList[i]).name.IndexOf("nagy_") > -1) ((Renderer)rendererList[i]).enabled = false;
 					}
 				}
 				clickObjects[index].@object.gameObject.SetActive(false);
@@ -60,10 +60,10 @@ public class LogicQuizClickMolekulaFeladatok : LogicQuizClick
 				index++;
 			}
 			index = 0;
-			while (index < ((Array)positions).Length)
+			while (index < positions.Length)
 			{
-				if ((bool)(UnityObject)positions[index].GetComponent<Renderer>()) positions[index].GetComponent<Renderer>().enabled = false;
-				if ((bool)(UnityObject)positions[index].GetComponent<Collider>()) positions[index].GetComponent<Collider>().enabled = false;
+				if ((bool)positions[index].GetComponent<Renderer>()) positions[index].GetComponent<Renderer>().enabled = false;
+				if ((bool)positions[index].GetComponent<Collider>()) positions[index].GetComponent<Collider>().enabled = false;
 				index++;
 			}
 		}
@@ -82,7 +82,7 @@ public class LogicQuizClickMolekulaFeladatok : LogicQuizClick
 			yield return new WaitForSeconds(0.5f);
 			UnityEngine.Debug.Log("!currentNode");
 		}
-		if ((bool)(UnityObject)windowQuiz && gotNodes && currentNode != null)
+		if ((bool)windowQuiz && gotNodes && currentNode != null)
 		{
 			windowQuiz.SetQuestion(RuntimeServices.op_Addition(RuntimeServices.op_Addition(!verticalSpace ? string.Empty : "\n", GetQuestion(allNodes, currentNode)), !verticalSpace ? string.Empty : "\n"));
 			rightClickObjects = new LogicQuizClickObjectData[0];
@@ -93,27 +93,27 @@ public class LogicQuizClickMolekulaFeladatok : LogicQuizClick
 				string[] clickNameFields;
 				// Only the first character of clickAttributeNameDelimiter is used as the
 				// separator.
-				clickNameFields = clickName.Split(new char[] { (char)clickAttributeNameDelimiter[0] });
+				clickNameFields = clickName.Split(new char[] { clickAttributeNameDelimiter[0] });
 				string clickTitle;
 				clickTitle = (string)currentNode.attributes[clickTitleAttributeName];
 				string[] clickTitleFields;
-				clickTitleFields = clickTitle.Split(new char[] { (char)clickAttributeNameDelimiter[0] });
+				clickTitleFields = clickTitle.Split(new char[] { clickAttributeNameDelimiter[0] });
 				// One field is picked at random; the same index selects the title, so the title
 				// list must have at least as many fields as the name list or the title lookup
 				// throws.
-				clickNameFieldIndex = UnityEngine.Random.Range(0, ((Array)clickNameFields).Length);
+				clickNameFieldIndex = UnityEngine.Random.Range(0, clickNameFields.Length);
 				rightClickName = clickNameFields[clickNameFieldIndex];
 				rightClickTitle = clickTitleFields[clickNameFieldIndex];
 				j = 0;
-				while (j < ((Array)clickNameFields).Length)
+				while (j < clickNameFields.Length)
 				{
 					i = 0;
-					while (i < ((Array)clickObjects).Length)
+					while (i < clickObjects.Length)
 					{
 						// Only the first click object with a matching name is added per field, so
 						// rightClickObjects follows field order when every field finds a match,
 						// and clickNameFieldIndex then points at the chosen answer.
-						if (clickObjects[i] != null && (bool)(UnityObject)clickObjects[i].click && ((UnityObject)clickObjects[i].click).name == clickNameFields[j])
+						if (clickObjects[i] != null && (bool)clickObjects[i].click && clickObjects[i].click.name == clickNameFields[j])
 						{
 							rightClickObjects = (LogicQuizClickObjectData[])RuntimeServices.AddArrays(typeof(LogicQuizClickObjectData), rightClickObjects, new LogicQuizClickObjectData[] { clickObjects[i] });
 							break;
@@ -134,17 +134,17 @@ public class LogicQuizClickMolekulaFeladatok : LogicQuizClick
 				i = 1;
 				while (i < 100)
 				{
-					if (currentNode.HasAttribute(RuntimeServices.op_Addition(clickAttributeName, (object)i)))
+					if (currentNode.HasAttribute(RuntimeServices.op_Addition(clickAttributeName, i)))
 					{
 						string queuedClickName;
-						queuedClickName = (string)currentNode.attributes[RuntimeServices.op_Addition(clickAttributeName, (object)i)];
+						queuedClickName = (string)currentNode.attributes[RuntimeServices.op_Addition(clickAttributeName, i)];
 						string[] queuedClickNameFields;
-						queuedClickNameFields = queuedClickName.Split(new char[] { (char)clickAttributeNameDelimiter[0] });
+						queuedClickNameFields = queuedClickName.Split(new char[] { clickAttributeNameDelimiter[0] });
 						queueClickObject.queueIndexes = (LogicQuizClickObjectQueueIndexData[])RuntimeServices.AddArrays(typeof(LogicQuizClickObjectQueueIndexData), queueClickObject.queueIndexes, new LogicQuizClickObjectQueueIndexData[] { new LogicQuizClickObjectQueueIndexData() });
 						j = 0;
-						while (j < ((Array)clickObjects).Length)
+						while (j < clickObjects.Length)
 						{
-							if ((bool)(UnityObject)clickObjects[j].click && IsStringInArray(((UnityObject)clickObjects[j].click).name, queuedClickNameFields)) queueClickObject.queueIndexes[((Array)queueClickObject.queueIndexes).Length - 1].list = (int[])RuntimeServices.AddArrays(typeof(int), queueClickObject.queueIndexes[((Array)queueClickObject.queueIndexes).Length - 1].list, new int[] { j });
+							if ((bool)clickObjects[j].click && IsStringInArray(clickObjects[j].click.name, queuedClickNameFields)) queueClickObject.queueIndexes[queueClickObject.queueIndexes.Length - 1].list = (int[])RuntimeServices.AddArrays(typeof(int), queueClickObject.queueIndexes[queueClickObject.queueIndexes.Length - 1].list, new int[] { j });
 							j++;
 						}
 						i++;
@@ -160,7 +160,7 @@ public class LogicQuizClickMolekulaFeladatok : LogicQuizClick
 				windowQuiz.Show();
 			}
 		}
-		if ((bool)(UnityObject)feedback)
+		if ((bool)feedback)
 		{
 			feedback.PrepareFeedback();
 		}
@@ -218,7 +218,7 @@ public class LogicQuizClickMolekulaFeladatok : LogicQuizClick
 		allWrongObjects = new LogicQuizClickObjectData[0];
 		int i;
 		i = 0;
-		while (i < ((Array)clickObjects).Length)
+		while (i < clickObjects.Length)
 		{
 			if (!IsClickObjectInArray(clickObjects[i], rightClickObjects))
 			{
@@ -229,14 +229,14 @@ public class LogicQuizClickMolekulaFeladatok : LogicQuizClick
 		ShuffleObjects(30);
 		ShufflePositions(30);
 		i = 0;
-		while (i < ((Array)clickObjects).Length)
+		while (i < clickObjects.Length)
 		{
 			clickObjects[i].click.gameObject.SetActive(false);
 			i++;
 		}
 		// The right object is only shown if the random index falls inside rightClickObjects; it
 		// always goes to positions[3] after the shuffle, so positions needs at least four entries.
-		if (((Array)rightClickObjects).Length > clickNameFieldIndex)
+		if (rightClickObjects.Length > clickNameFieldIndex)
 		{
 			rightClickObjects[clickNameFieldIndex].click.gameObject.SetActive(true);
 			rightClickObjects[clickNameFieldIndex].click.transform.position = positions[3].position;
@@ -247,7 +247,7 @@ public class LogicQuizClickMolekulaFeladatok : LogicQuizClick
 		// Up to three wrong objects are shown, each at positions[i] with i being its index in
 		// allWrongObjects, so positions must be at least as long as the number of wrong objects
 		// checked.
-		while (n < 3 && i < ((Array)allWrongObjects).Length)
+		while (n < 3 && i < allWrongObjects.Length)
 		{
 			if (!IsClickObjectInArray(allWrongObjects[i], rightClickObjects))
 			{
@@ -271,9 +271,9 @@ public class LogicQuizClickMolekulaFeladatok : LogicQuizClick
 		while (i < times)
 		{
 			int randomIndex1;
-			randomIndex1 = UnityEngine.Random.Range(0, ((Array)allWrongObjects).Length);
+			randomIndex1 = UnityEngine.Random.Range(0, allWrongObjects.Length);
 			int randomIndex2;
-			randomIndex2 = UnityEngine.Random.Range(0, ((Array)allWrongObjects).Length);
+			randomIndex2 = UnityEngine.Random.Range(0, allWrongObjects.Length);
 			LogicQuizClickObjectData temp;
 			temp = allWrongObjects[randomIndex1];
 			allWrongObjects[randomIndex1] = allWrongObjects[randomIndex2];
@@ -318,7 +318,7 @@ public class LogicQuizClickMolekulaFeladatok : LogicQuizClick
 	/// </summary>
 	public override void ResetAnim()
 	{
-		if ((bool)(UnityObject)cubeAnim)
+		if ((bool)cubeAnim)
 		{
 			cubeAnim.Play();
 			cubeAnim[cubeAnim.clip.name].time = 0;
@@ -328,7 +328,7 @@ public class LogicQuizClickMolekulaFeladatok : LogicQuizClick
 
 	public override void StartAnim()
 	{
-		if ((bool)(UnityObject)cubeAnim)
+		if ((bool)cubeAnim)
 		{
 			cubeAnim.Play();
 			cubeAnim[cubeAnim.clip.name].time = 0;
@@ -341,9 +341,9 @@ public class LogicQuizClickMolekulaFeladatok : LogicQuizClick
 	{
 		int i;
 		i = 0;
-		while (i < ((Array)hiddenObjects).Length)
+		while (i < hiddenObjects.Length)
 		{
-			if ((bool)(UnityObject)hiddenObjects[i]) hiddenObjects[i].gameObject.SetActive(true);
+			if ((bool)hiddenObjects[i]) hiddenObjects[i].gameObject.SetActive(true);
 			i++;
 		}
 	}
@@ -352,9 +352,9 @@ public class LogicQuizClickMolekulaFeladatok : LogicQuizClick
 	{
 		int i;
 		i = 0;
-		while (i < ((Array)hiddenObjects).Length)
+		while (i < hiddenObjects.Length)
 		{
-			if ((bool)(UnityObject)hiddenObjects[i]) hiddenObjects[i].gameObject.SetActive(false);
+			if ((bool)hiddenObjects[i]) hiddenObjects[i].gameObject.SetActive(false);
 			i++;
 		}
 	}
@@ -366,9 +366,9 @@ public class LogicQuizClickMolekulaFeladatok : LogicQuizClick
 		while (i < times)
 		{
 			int randomIndex1;
-			randomIndex1 = UnityEngine.Random.Range(0, ((Array)positions).Length);
+			randomIndex1 = UnityEngine.Random.Range(0, positions.Length);
 			int randomIndex2;
-			randomIndex2 = UnityEngine.Random.Range(0, ((Array)positions).Length);
+			randomIndex2 = UnityEngine.Random.Range(0, positions.Length);
 			Transform temp;
 			temp = positions[randomIndex1];
 			positions[randomIndex1] = positions[randomIndex2];
@@ -384,9 +384,9 @@ public class LogicQuizClickMolekulaFeladatok : LogicQuizClick
 		while (i < times)
 		{
 			int randomIndex1;
-			randomIndex1 = UnityEngine.Random.Range(0, ((Array)names).Length);
+			randomIndex1 = UnityEngine.Random.Range(0, names.Length);
 			int randomIndex2;
-			randomIndex2 = UnityEngine.Random.Range(0, ((Array)names).Length);
+			randomIndex2 = UnityEngine.Random.Range(0, names.Length);
 			string temp;
 			temp = names[randomIndex1];
 			names[randomIndex1] = names[randomIndex2];

@@ -218,7 +218,7 @@ public class LogicQuizClickTortTopoCsatak : LogicQuizClick
 
     public override void SetSolutionCamera()
     {
-        if (rightClickObjects.Length > 0 && !(rightClickObjects[0] == null) && (Object) rightClickObjects[0].@object != (Object) null)
+        if (rightClickObjects.Length > 0 && !(rightClickObjects[0] == null) && rightClickObjects[0].@object != null)
             SetSolutionCamera(rightClickObjects[0].@object);
     }
 
@@ -227,7 +227,7 @@ public class LogicQuizClickTortTopoCsatak : LogicQuizClick
         Renderer renderer = default(Renderer);
         // Runs once per question. DoShowQuestion clears solutionCameraHasBeenSet and this sets it
         // again. It is skipped while the current camera is flying, so it retries on a later frame.
-        if (!solutionCameraHasBeenSet && !k.cameraManager.GetCurrentCamera().IsFlying() && (bool) (Object) solutionTarget)
+        if (!solutionCameraHasBeenSet && !k.cameraManager.GetCurrentCamera().IsFlying() && (bool) solutionTarget)
         {
             Component[] rends;
             int i;
@@ -266,7 +266,7 @@ public class LogicQuizClickTortTopoCsatak : LogicQuizClick
             Vector3 camPos;
             // renderer is only set on the rotation-by-position path, so the distance is adjusted
             // only there. Every other path keeps the original local position.
-            if ((Object) renderer != (Object) null)
+            if (renderer != null)
             {
                 // Both values are negative, so Min picks the larger distance. A target whose
                 // bounds measure 2 units gives -2*3 = -6, which beats the minimum of -4. A target
@@ -311,7 +311,7 @@ public class LogicQuizClickTortTopoCsatak : LogicQuizClick
                 for (i = 0; i < hits.Length; i++)
                 {
                     RaycastHit hit = hits[i];
-                    if ((bool) (Object) hit.collider)
+                    if ((bool) hit.collider)
                     {
                         // Distance is measured from the collider's parent position, so a hit
                         // nearest to a site's anchor wins over other overlapping colliders. 3D
@@ -319,7 +319,7 @@ public class LogicQuizClickTortTopoCsatak : LogicQuizClick
                         Vector3 point = hit.collider.transform.parent.position;
                         float distance = Vector3.Distance(point, hit.point);
                         if (distance < min &&
-                            (kText3D) (object) hit.collider.gameObject.GetComponent(typeof(kText3D)) == (Object) null)
+                            (kText3D) hit.collider.gameObject.GetComponent(typeof(kText3D)) == null)
                         {
                             min = distance;
                             minIndex = i;
@@ -334,9 +334,9 @@ public class LogicQuizClickTortTopoCsatak : LogicQuizClick
                     foreach (LogicQuizClickObjectData item in clickObjects)
                     {
                         Color col;
-                        if (minIndex > -1 && (bool) (Object) hits[minIndex].collider &&
-                            (bool) (Object) hits[minIndex].collider &&
-                            (Object) hits[minIndex].collider == (Object) item.click)
+                        if (minIndex > -1 && (bool) hits[minIndex].collider &&
+                            (bool) hits[minIndex].collider &&
+                            hits[minIndex].collider == item.click)
                         {
                             col = item.click.gameObject.GetComponent<Renderer>().material.color;
                             col.a = highlightColliderAlpha;
@@ -352,7 +352,7 @@ public class LogicQuizClickTortTopoCsatak : LogicQuizClick
                 }
 
                 commonClickHandler.Update();
-                if (commonClickHandler.leftButton.click && (bool) (Object) currentCamera &&
+                if (commonClickHandler.leftButton.click && (bool) currentCamera &&
                     !currentCamera.IsFlying() && clickable)
                 {
                     if (type == LogicQuizClickTortTopoCsatakGameType.Info)
@@ -376,7 +376,7 @@ public class LogicQuizClickTortTopoCsatak : LogicQuizClick
                             else
                             {
                                 DoWrong(rightClickObjects, clickObject);
-                                if (rightClickObjects[0] != null && (bool) (Object) rightClickObjects[0].camera)
+                                if (rightClickObjects[0] != null && (bool) rightClickObjects[0].camera)
                                     StartCoroutine_Auto(DoSwitchCamera(rightClickObjects[0].camera.name,
                                         cameraSwitchDelay));
                             }
@@ -396,7 +396,7 @@ public class LogicQuizClickTortTopoCsatak : LogicQuizClick
                 commonClickHandler.Reset();
                 // This finishes a hide-then-show started in SwitchContent. The new content is
                 // built only once the window reports it is disabled.
-                if ((bool) (Object) windowInfo && hideAndShow && infoId > -1 && !windowInfo.enabled)
+                if ((bool) windowInfo && hideAndShow && infoId > -1 && !windowInfo.enabled)
                 {
                     SwitchContent(type == LogicQuizClickTortTopoCsatakGameType.Info);
                     hideAndShow = false;
@@ -447,7 +447,7 @@ public class LogicQuizClickTortTopoCsatak : LogicQuizClick
             // and renderer names.
             foreach (LogicQuizClickTortTopoCsatakColorData colorDataItem in colorData)
             {
-                if ((bool) (Object) colorDataItem.material) colorDataItem.name = colorDataItem.material.name;
+                if ((bool) colorDataItem.material) colorDataItem.name = colorDataItem.material.name;
                 Renderer[] renderers = colorDataItem.renderers;
                 for (j = 0; j < renderers.Length; j++)
                     colorDataItem.name = colorDataItem.name + " " + renderers[j].name;
@@ -498,7 +498,7 @@ public class LogicQuizClickTortTopoCsatak : LogicQuizClick
         {
             // index is the position in clickObjects, which is also the id that GetInfoId returns.
             clickObjects[i].index = i;
-            if (clickObjects[i] != null && (bool) (Object) clickObjects[i].@object)
+            if (clickObjects[i] != null && (bool) clickObjects[i].@object)
             {
                 clickObjects[i].objects = new GameObject[0];
                 clickObjects[i].originalObjectColors = new LogicQuizClickObjectColorData[0];
@@ -525,7 +525,7 @@ public class LogicQuizClickTortTopoCsatak : LogicQuizClick
     public override void SwitchContent(bool showInfoWindow)
     {
         int i;
-        if ((bool) (Object) xmlDataConverter && (bool) (Object) windowInfo && infoId > -1)
+        if ((bool) xmlDataConverter && (bool) windowInfo && infoId > -1)
         {
             // Game mode always rebuilds the content. Info mode rebuilds only while the window is
             // closed.
@@ -592,7 +592,7 @@ public class LogicQuizClickTortTopoCsatak : LogicQuizClick
 
     public override void AtAnswerClick()
     {
-        if ((bool) (Object) solutionCamera) DoSwitchCamera(solutionCamera.name);
+        if ((bool) solutionCamera) DoSwitchCamera(solutionCamera.name);
         clickable = false;
         int i;
         for (i = 0; i < windowInfoClosed.Length; i++)
@@ -659,7 +659,7 @@ public class LogicQuizClickTortTopoCsatak : LogicQuizClick
 
     public override void SetAllColor()
     {
-        EventGUI guiEvent = (EventGUI) (Object) FindObjectOfType(typeof(EventGUI));
+        EventGUI guiEvent = (EventGUI) FindObjectOfType(typeof(EventGUI));
         int i;
         int j;
         for (i = 0; i < guiEvent.menu.Length; i++)
@@ -677,7 +677,7 @@ public class LogicQuizClickTortTopoCsatak : LogicQuizClick
         int majorIndex = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(@params[0]);
         int minorIndex = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(@params[1]);
         bool objectActive = Boo.Lang.Runtime.RuntimeServices.UnboxBoolean(@params[2]);
-        EventGUI guiEvent = (EventGUI) (Object) FindObjectOfType(typeof(EventGUI));
+        EventGUI guiEvent = (EventGUI) FindObjectOfType(typeof(EventGUI));
         string objectId = guiEvent.menu[majorIndex].menuItems[minorIndex].id;
         int colorDataIndex = GetColorDataIndex(objectId);
         if (colorDataIndex > -1)
