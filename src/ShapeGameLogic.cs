@@ -146,15 +146,15 @@ public class ShapeGameLogic : LogicQuiz
 	{
 		GameObject[] gameObjectes = new GameObject[0];
 		Component[] componentsInChildren = objParent.GetComponentsInChildren(typeof(Transform));
-		int num = 0;
-		Component[] array = componentsInChildren;
-		for (int num2 = array.Length; num < num2; num++)
+		int i = 0;
+		Component[] children = componentsInChildren;
+		for (int count = children.Length; i < count; i++)
 		{
-			if (((Transform)array[num]).parent == objParent.transform)
+			if (((Transform)children[i]).parent == objParent.transform)
 			{
 				gameObjectes = (GameObject[])RuntimeServices.AddArrays(typeof(GameObject), gameObjectes, new GameObject[]
 				{
-					array[num].gameObject
+					children[i].gameObject
 				});
 			}
 		}
@@ -164,22 +164,22 @@ public class ShapeGameLogic : LogicQuiz
 	public override void SetMeshRenderer(GameObject go, bool visibility)
 	{
 		Component[] componentsInChildren = go.GetComponentsInChildren(typeof(Renderer));
-		int num = 0;
-		Component[] array = componentsInChildren;
-		for (int num2 = array.Length; num < num2; num++)
+		int i = 0;
+		Component[] children = componentsInChildren;
+		for (int count = children.Length; i < count; i++)
 		{
-			((Renderer)array[num]).enabled = visibility;
+			((Renderer)children[i]).enabled = visibility;
 		}
 	}
 
 	public override void SetMeshTexture(GameObject go, Texture2D _texture)
 	{
 		Component[] componentsInChildren = go.GetComponentsInChildren(typeof(Renderer));
-		int num = 0;
-		Component[] array = componentsInChildren;
-		for (int num2 = array.Length; num < num2; num++)
+		int i = 0;
+		Component[] children = componentsInChildren;
+		for (int count = children.Length; i < count; i++)
 		{
-			((Renderer)array[num]).material.mainTexture = _texture;
+			((Renderer)children[i]).material.mainTexture = _texture;
 		}
 	}
 
@@ -314,9 +314,9 @@ public class ShapeGameLogic : LogicQuiz
 						}
 						else if (!(objectRight.GetComponent<Renderer>().material.color.a <= 0.02f))
 						{
-							float num = Mathf.Lerp(objectRight.GetComponent<Renderer>().material.color.a, 0f, Time.deltaTime * rightWrongFadeSpeed);
+							float fadedAlpha = Mathf.Lerp(objectRight.GetComponent<Renderer>().material.color.a, 0f, Time.deltaTime * rightWrongFadeSpeed);
 							Color color = objectRight.GetComponent<Renderer>().material.color;
-							color.a = num;
+							color.a = fadedAlpha;
 							objectRight.GetComponent<Renderer>().material.color = color;
 						}
 						else
@@ -338,9 +338,9 @@ public class ShapeGameLogic : LogicQuiz
 						}
 						else if (!(objectWrong.GetComponent<Renderer>().material.color.a <= 0.02f))
 						{
-							float num5 = Mathf.Lerp(objectWrong.GetComponent<Renderer>().material.color.a, 0f, Time.deltaTime * rightWrongFadeSpeed);
+							float fadedAlpha = Mathf.Lerp(objectWrong.GetComponent<Renderer>().material.color.a, 0f, Time.deltaTime * rightWrongFadeSpeed);
 							Color color5 = objectWrong.GetComponent<Renderer>().material.color;
-							color5.a = num5;
+							color5.a = fadedAlpha;
 							objectWrong.GetComponent<Renderer>().material.color = color5;
 						}
 						else
@@ -365,9 +365,9 @@ public class ShapeGameLogic : LogicQuiz
 						}
 						else if (!(objectRight.GetComponent<Renderer>().material.color.a <= 0.02f))
 						{
-							float num9 = Mathf.Lerp(objectRight.GetComponent<Renderer>().material.color.a, 0f, Time.deltaTime * rightWrongFadeSpeed);
+							float fadedAlpha = Mathf.Lerp(objectRight.GetComponent<Renderer>().material.color.a, 0f, Time.deltaTime * rightWrongFadeSpeed);
 							Color color9 = objectRight.GetComponent<Renderer>().material.color;
-							color9.a = num9;
+							color9.a = fadedAlpha;
 							objectRight.GetComponent<Renderer>().material.color = color9;
 						}
 						else
@@ -387,9 +387,9 @@ public class ShapeGameLogic : LogicQuiz
 						}
 						else if (!(objectWrong.GetComponent<Renderer>().material.color.a <= 0.02f))
 						{
-							float num13 = Mathf.Lerp(objectWrong.GetComponent<Renderer>().material.color.a, 0f, Time.deltaTime * rightWrongFadeSpeed);
+							float fadedAlpha = Mathf.Lerp(objectWrong.GetComponent<Renderer>().material.color.a, 0f, Time.deltaTime * rightWrongFadeSpeed);
 							Color color13 = objectWrong.GetComponent<Renderer>().material.color;
-							color13.a = num13;
+							color13.a = fadedAlpha;
 							objectWrong.GetComponent<Renderer>().material.color = color13;
 						}
 						else
@@ -449,21 +449,21 @@ public class ShapeGameLogic : LogicQuiz
 					games[l].items[m].@object = games[l].shapeObjects[m];
 					games[l].items[m].name = games[l].items[m].@object.name;
 					// The two characters just before objectNamePostfix are taken as the item code.
-					// For a child named "cube07_a" with postfix "_a", num17 is 8 - 2 - 2 = 4,
+					// For a child named "cube07_a" with postfix "_a", codeStart is 8 - 2 - 2 = 4,
 					// giving code "07". Names shorter than 2 plus the postfix length make
 					// Substring throw.
-					int num17 = games[l].items[m].@object.name.Length - 2 - games[l].objectNamePostfix.Length;
-					string text = games[l].items[m].@object.name.Substring(num17, 2);
+					int codeStart = games[l].items[m].@object.name.Length - 2 - games[l].objectNamePostfix.Length;
+					string itemCode = games[l].items[m].@object.name.Substring(codeStart, 2);
 					games[l].items[m].images = new string[games[l].variantCount];
 					games[l].items[m].right = new bool[games[l].variantCount];
 					for (int n = 0; n < games[l].variantCount; n++)
 					{
-						string text2 = (!(games[l].imageNamePrefix != string.Empty)) ? games[l].items[m].@object.name.Substring(0, num17) : games[l].imageNamePrefix;
-						games[l].items[m].images[n] = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text2, text), games[l].variantNamePrefix), NumberToString(n + 1, 2));
+						string imagePrefix = (!(games[l].imageNamePrefix != string.Empty)) ? games[l].items[m].@object.name.Substring(0, codeStart) : games[l].imageNamePrefix;
+						games[l].items[m].images[n] = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(imagePrefix, itemCode), games[l].variantNamePrefix), NumberToString(n + 1, 2));
 						// When variantNamePrefix equals mustNotMatchPrefix, only the variant whose
 						// number equals the item code is right. With any other prefix, every
 						// variant counts as right.
-						if (games[l].variantNamePrefix != games[l].mustNotMatchPrefix || UnityBuiltins.parseInt(text) == n + 1)
+						if (games[l].variantNamePrefix != games[l].mustNotMatchPrefix || UnityBuiltins.parseInt(itemCode) == n + 1)
 						{
 							games[l].items[m].right[n] = true;
 						}
@@ -479,24 +479,24 @@ public class ShapeGameLogic : LogicQuiz
 					{
 						games[l].items[m].images = new string[games[l].wrongCount + 1];
 						games[l].items[m].right = new bool[games[l].wrongCount + 1];
-						string text3 = string.Empty;
-						for (int num18 = 0; num18 < games[l].wrongCount; num18++)
+						string imagePrefix = string.Empty;
+						for (int wrongIndex = 0; wrongIndex < games[l].wrongCount; wrongIndex++)
 						{
-							text3 = (!(games[l].imageNamePrefix != string.Empty)) ? games[l].items[m].@object.name.Substring(0, num17) : games[l].imageNamePrefix;
-							games[l].items[m].images[num18] = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text3, text), games[l].wrongPrefix), NumberToString(num18 + 1, 2));
+							imagePrefix = (!(games[l].imageNamePrefix != string.Empty)) ? games[l].items[m].@object.name.Substring(0, codeStart) : games[l].imageNamePrefix;
+							games[l].items[m].images[wrongIndex] = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(imagePrefix, itemCode), games[l].wrongPrefix), NumberToString(wrongIndex + 1, 2));
 						}
-						games[l].items[m].images[games[l].items[m].images.Length - 1] = RuntimeServices.op_Addition(RuntimeServices.op_Addition(text3, text), games[l].rightPrefix);
+						games[l].items[m].images[games[l].items[m].images.Length - 1] = RuntimeServices.op_Addition(RuntimeServices.op_Addition(imagePrefix, itemCode), games[l].rightPrefix);
 						games[l].items[m].right[games[l].items[m].images.Length - 1] = true;
 					}
 					else if (games[l].variantCount == 0 && games[l].textures.Length > 0)
 					{
 						games[l].items[m].images = new string[games[l].textures.Length];
 						games[l].items[m].right = new bool[games[l].textures.Length];
-						for (int num19 = 0; num19 < games[l].textures.Length; num19++)
+						for (int textureIndex = 0; textureIndex < games[l].textures.Length; textureIndex++)
 						{
-							string text4 = (!(games[l].imageNamePrefix != string.Empty)) ? games[l].items[m].@object.name.Substring(0, num17) : games[l].imageNamePrefix;
-							games[l].items[m].images[num19] = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text4, NumberToString(num19 + 1, 2)), games[l].variantNamePrefix), text);
-							games[l].items[m].right[num19] = false;
+							string imagePrefix = (!(games[l].imageNamePrefix != string.Empty)) ? games[l].items[m].@object.name.Substring(0, codeStart) : games[l].imageNamePrefix;
+							games[l].items[m].images[textureIndex] = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(imagePrefix, NumberToString(textureIndex + 1, 2)), games[l].variantNamePrefix), itemCode);
+							games[l].items[m].right[textureIndex] = false;
 						}
 					}
 					else if (games[l].variantCount == 0)
@@ -534,19 +534,19 @@ public class ShapeGameLogic : LogicQuiz
 
 	public override string NumberToString(int number, int digits)
 	{
-		string text = string.Empty;
+		string result = string.Empty;
 		// Pads with leading zeros to the given width, so (3, 2) gives "03". A number wider than
 		// the width is kept whole, so (123, 2) gives "123".
-		for (int num = digits; num >= 0; num--)
+		for (int digit = digits; digit >= 0; digit--)
 		{
-			if (number >= Mathf.Pow(10f, num - 1))
+			if (number >= Mathf.Pow(10f, digit - 1))
 			{
-				text = RuntimeServices.op_Addition(text, RuntimeServices.op_Addition((object)number, string.Empty));
+				result = RuntimeServices.op_Addition(result, RuntimeServices.op_Addition((object)number, string.Empty));
 				break;
 			}
-			text = RuntimeServices.op_Addition(text, "0");
+			result = RuntimeServices.op_Addition(result, "0");
 		}
-		return text;
+		return result;
 	}
 
 	public override void DoBeforeStart()
@@ -610,55 +610,55 @@ public class ShapeGameLogic : LogicQuiz
 		// 1000-try cap ends the loop if there are fewer items than maxQuestion, leaving later
 		// question entries without an object.
 		questions = new ShapeGameQuestionClass[games[currentGameId].maxQuestion];
-		int[] array = new int[games[currentGameId].maxQuestion];
+		int[] itemIndexes = new int[games[currentGameId].maxQuestion];
 		int num = 0;
-		int num2 = 0;
-		while (num2 < games[currentGameId].maxQuestion && num < 1000)
+		int questionCount = 0;
+		while (questionCount < games[currentGameId].maxQuestion && num < 1000)
 		{
 			num++;
-			questions[num2] = new ShapeGameQuestionClass();
+			questions[questionCount] = new ShapeGameQuestionClass();
 			int index = UnityEngine.Random.Range(0, games[currentGameId].items.Length);
-			bool flag = false;
+			bool rejected = false;
 			if (games[currentGameId].uniqueItems)
 			{
 				int i = 0;
-				while (i < num2)
+				while (i < questionCount)
 				{
-					if (array[i] == index)
+					if (itemIndexes[i] == index)
 					{
-						flag = true;
+						rejected = true;
 						break;
 					}
 					i++;
 				}
 			}
-			if (!flag)
+			if (!rejected)
 			{
-				questions[num2].@object = games[currentGameId].items[index].@object;
+				questions[questionCount].@object = games[currentGameId].items[index].@object;
 				if (games[currentGameId].textures.Length > 0)
 				{
-					questions[num2].textureIndex = UnityEngine.Random.Range(0, games[currentGameId].textures.Length);
+					questions[questionCount].textureIndex = UnityEngine.Random.Range(0, games[currentGameId].textures.Length);
 				}
-				array[num2] = index;
-				num2++;
+				itemIndexes[questionCount] = index;
+				questionCount++;
 			}
 		}
 		// Three ways to build the answer set: if every image of the item counts as right, wrong
 		// images are drawn at random from other items; if textures are used, the image matching
 		// textureIndex is right; otherwise the item's own right/wrong flags split its images.
-		for (int j = 0; j < array.Length; j++)
+		for (int j = 0; j < itemIndexes.Length; j++)
 		{
-			int num3 = 0;
-			for (int k = 0; k < games[currentGameId].items[array[j]].right.Length; k++)
+			int rightCount = 0;
+			for (int k = 0; k < games[currentGameId].items[itemIndexes[j]].right.Length; k++)
 			{
-				if (games[currentGameId].items[array[j]].right[k])
+				if (games[currentGameId].items[itemIndexes[j]].right[k])
 				{
-					num3++;
+					rightCount++;
 				}
 			}
-			if (num3 == games[currentGameId].items[array[j]].right.Length)
+			if (rightCount == games[currentGameId].items[itemIndexes[j]].right.Length)
 			{
-				questions[j].rightImage = games[currentGameId].items[array[j]].images[UnityEngine.Random.Range(0, games[currentGameId].items[array[j]].right.Length)];
+				questions[j].rightImage = games[currentGameId].items[itemIndexes[j]].images[UnityEngine.Random.Range(0, games[currentGameId].items[itemIndexes[j]].right.Length)];
 				num = 0;
 				questions[j].wrongImages = new string[3];
 				int l = 0;
@@ -668,25 +668,25 @@ public class ShapeGameLogic : LogicQuiz
 				while (l < questions[j].wrongImages.Length && num < 1000)
 				{
 					num++;
-					int num4 = UnityEngine.Random.Range(0, games[currentGameId].items.Length);
-					int num5 = UnityEngine.Random.Range(0, games[currentGameId].items[num4].images.Length);
-					bool flag = false;
+					int itemIndex = UnityEngine.Random.Range(0, games[currentGameId].items.Length);
+					int imageIndex = UnityEngine.Random.Range(0, games[currentGameId].items[itemIndex].images.Length);
+					bool rejected = false;
 					int m = 0;
 					while (m < l)
 					{
-						if (questions[j].wrongImages[m] == games[currentGameId].items[num4].images[num5])
+						if (questions[j].wrongImages[m] == games[currentGameId].items[itemIndex].images[imageIndex])
 						{
-							flag = true;
+							rejected = true;
 							break;
 						}
 						m++;
 					}
 					int n = 0;
-					while (n < games[currentGameId].items[array[j]].images.Length)
+					while (n < games[currentGameId].items[itemIndexes[j]].images.Length)
 					{
-						if (games[currentGameId].items[num4].images[num5] == games[currentGameId].items[array[j]].images[n])
+						if (games[currentGameId].items[itemIndex].images[imageIndex] == games[currentGameId].items[itemIndexes[j]].images[n])
 						{
-							flag = true;
+							rejected = true;
 							break;
 						}
 						n++;
@@ -696,35 +696,35 @@ public class ShapeGameLogic : LogicQuiz
 					// prefix "_v" and item "box_v03", any image containing "_v03" is skipped.
 					if (games[currentGameId].mustNotMatchPrefix != string.Empty)
 					{
-						string text = string.Empty;
-						int num6 = games[currentGameId].items[array[j]].name.IndexOf(games[currentGameId].mustNotMatchPrefix, 0);
-						if (num6 > -1)
+						string forbiddenCode = string.Empty;
+						int prefixIndex = games[currentGameId].items[itemIndexes[j]].name.IndexOf(games[currentGameId].mustNotMatchPrefix, 0);
+						if (prefixIndex > -1)
 						{
-							text = games[currentGameId].items[array[j]].name.Substring(num6 + games[currentGameId].mustNotMatchPrefix.Length, 2);
+							forbiddenCode = games[currentGameId].items[itemIndexes[j]].name.Substring(prefixIndex + games[currentGameId].mustNotMatchPrefix.Length, 2);
 						}
-						if (games[currentGameId].items[num4].images[num5].IndexOf(RuntimeServices.op_Addition(games[currentGameId].mustNotMatchPrefix, text), 0) > -1)
+						if (games[currentGameId].items[itemIndex].images[imageIndex].IndexOf(RuntimeServices.op_Addition(games[currentGameId].mustNotMatchPrefix, forbiddenCode), 0) > -1)
 						{
-							flag = true;
+							rejected = true;
 						}
 					}
 					// mustMatchPrefix works the other way: only candidates containing the prefix
 					// plus the item's own two-character code are kept.
 					if (games[currentGameId].mustMatchPrefix != string.Empty)
 					{
-						string text2 = string.Empty;
-						int num7 = games[currentGameId].items[array[j]].name.IndexOf(games[currentGameId].mustMatchPrefix, 0);
-						if (num7 > -1)
+						string requiredCode = string.Empty;
+						int prefixIndex = games[currentGameId].items[itemIndexes[j]].name.IndexOf(games[currentGameId].mustMatchPrefix, 0);
+						if (prefixIndex > -1)
 						{
-							text2 = games[currentGameId].items[array[j]].name.Substring(num7 + games[currentGameId].mustMatchPrefix.Length, 2);
+							requiredCode = games[currentGameId].items[itemIndexes[j]].name.Substring(prefixIndex + games[currentGameId].mustMatchPrefix.Length, 2);
 						}
-						if (games[currentGameId].items[num4].images[num5].IndexOf(RuntimeServices.op_Addition(games[currentGameId].mustMatchPrefix, text2), 0) == -1)
+						if (games[currentGameId].items[itemIndex].images[imageIndex].IndexOf(RuntimeServices.op_Addition(games[currentGameId].mustMatchPrefix, requiredCode), 0) == -1)
 						{
-							flag = true;
+							rejected = true;
 						}
 					}
-					if (!flag)
+					if (!rejected)
 					{
-						questions[j].wrongImages[l] = games[currentGameId].items[num4].images[num5];
+						questions[j].wrongImages[l] = games[currentGameId].items[itemIndex].images[imageIndex];
 						l++;
 					}
 				}
@@ -733,32 +733,32 @@ public class ShapeGameLogic : LogicQuiz
 			{
 				questions[j].wrongImages = new string[3];
 				num = 0;
-				for (int num8 = 0; num8 < games[currentGameId].items[array[j]].images.Length; num8++)
+				for (int imageIndex = 0; imageIndex < games[currentGameId].items[itemIndexes[j]].images.Length; imageIndex++)
 				{
-					if (num8 == questions[j].textureIndex)
+					if (imageIndex == questions[j].textureIndex)
 					{
-						questions[j].rightImage = games[currentGameId].items[array[j]].images[num8];
+						questions[j].rightImage = games[currentGameId].items[itemIndexes[j]].images[imageIndex];
 					}
 					else if (num < questions[j].wrongImages.Length)
 					{
-						questions[j].wrongImages[num] = games[currentGameId].items[UnityEngine.Random.Range(0, games[currentGameId].items.Length)].images[num8];
+						questions[j].wrongImages[num] = games[currentGameId].items[UnityEngine.Random.Range(0, games[currentGameId].items.Length)].images[imageIndex];
 						num++;
 					}
 				}
 			}
-			else if (num3 < games[currentGameId].items[array[j]].right.Length && games[currentGameId].mustNotMatchPrefix == string.Empty)
+			else if (rightCount < games[currentGameId].items[itemIndexes[j]].right.Length && games[currentGameId].mustNotMatchPrefix == string.Empty)
 			{
 				questions[j].wrongImages = new string[3];
 				num = 0;
-				for (int num9 = 0; num9 < games[currentGameId].items[array[j]].images.Length; num9++)
+				for (int imageIndex = 0; imageIndex < games[currentGameId].items[itemIndexes[j]].images.Length; imageIndex++)
 				{
-					if (games[currentGameId].items[array[j]].right[num9])
+					if (games[currentGameId].items[itemIndexes[j]].right[imageIndex])
 					{
-						questions[j].rightImage = games[currentGameId].items[array[j]].images[num9];
+						questions[j].rightImage = games[currentGameId].items[itemIndexes[j]].images[imageIndex];
 					}
 					else if (num < questions[j].wrongImages.Length)
 					{
-						questions[j].wrongImages[num] = games[currentGameId].items[array[j]].images[num9];
+						questions[j].wrongImages[num] = games[currentGameId].items[itemIndexes[j]].images[imageIndex];
 						num++;
 					}
 				}
@@ -867,11 +867,11 @@ public class ShapeGameLogic : LogicQuiz
 			// For Kastely, the last two characters of the right image name select an index in
 			// gameCameras. An index out of range leaves the camera unchanged.
 			string b = questions[current].rightImage.Substring(questions[current].rightImage.Length - 2, 2);
-			int num = UnityBuiltins.parseInt(b);
-			string text = (num <= -1 || num >= games[currentGameId].gameCameras.Length) ? string.Empty : games[currentGameId].gameCameras[num].gameObject.name;
-			if (text != string.Empty)
+			int cameraIndex = UnityBuiltins.parseInt(b);
+			string cameraName = (cameraIndex <= -1 || cameraIndex >= games[currentGameId].gameCameras.Length) ? string.Empty : games[currentGameId].gameCameras[cameraIndex].gameObject.name;
+			if (cameraName != string.Empty)
 			{
-				DoSwitchCamera(text);
+				DoSwitchCamera(cameraName);
 			}
 		}
 		else if (gameType == GameTypeShape.Haz)
@@ -931,12 +931,12 @@ public class ShapeGameLogic : LogicQuiz
 			normalScale = games[currentGameId].normalScale;
 			hooverScale = games[currentGameId].hooverScale;
 		}
-		int num = 0;
+		int loadedCount = 0;
 		for (int i = 0; i < images.Length; i++)
 		{
 			if ((bool)images[i])
 			{
-				num++;
+				loadedCount++;
 			}
 		}
 		// While a camera transition runs the GUI alpha fades toward 0, and it fades back toward 1
@@ -960,7 +960,7 @@ public class ShapeGameLogic : LogicQuiz
 		// Nothing is drawn until all four textures have loaded, which keeps the corners from
 		// appearing one by one. After an answer the remaining images are still drawn even though
 		// DoWhatNext clears slots 1 to 3.
-		if (num != images.Length && answer == RatingShape.NoAnswer)
+		if (loadedCount != images.Length && answer == RatingShape.NoAnswer)
 		{
 			return;
 		}
@@ -998,18 +998,18 @@ public class ShapeGameLogic : LogicQuiz
 				{
 					screenRect = new Rect((float)Screen.width - imageDimensions[j].x - imageOffset.x, (float)Screen.height - imageDimensions[j].y - imageOffset.y - ((float)Screen.height - kScreen.rect.bottom), imageDimensions[j].x, imageDimensions[j].y);
 				}
-				bool flag = false;
+				bool hovered = false;
 				if (screenRect.Contains(Event.current.mousePosition))
 				{
 					// Hover tests use the texture's alpha at the cursor, so transparent margins of
 					// an image do not count as hovering. Input.mousePosition has its origin at the
 					// bottom, which is why y is flipped twice to get a UV in the 0..1 range.
-					float num3 = (Input.mousePosition.x - screenRect.x) / screenRect.width;
-					float num4 = ((float)Screen.height - Input.mousePosition.y - screenRect.y) / screenRect.height;
-					num4 = 1f - num4;
-					if (!(num3 < 0f) && !(num3 > 1f) && !(num4 < 0f) && !(num4 > 1f) && !(images[j].GetPixelBilinear(num3, num4).a <= 0.5f))
+					float u = (Input.mousePosition.x - screenRect.x) / screenRect.width;
+					float v = ((float)Screen.height - Input.mousePosition.y - screenRect.y) / screenRect.height;
+					v = 1f - v;
+					if (!(u < 0f) && !(u > 1f) && !(v < 0f) && !(v > 1f) && !(images[j].GetPixelBilinear(u, v).a <= 0.5f))
 					{
-						flag = true;
+						hovered = true;
 						onMouseFloat[j] = 1f;
 					}
 				}
@@ -1069,27 +1069,27 @@ public class ShapeGameLogic : LogicQuiz
 		{
 			randomOrder[i] = -1;
 		}
-		int num = 0;
-		int num2 = 0;
+		int tries = 0;
+		int filledCount = 0;
 		// Rejection sampling builds a permutation of 0..3. The 1000-try cap bounds the loop; if it
 		// is ever hit, unfilled entries stay -1 and that image is not placed in any corner.
-		while (num2 < randomOrder.Length && num < 1000)
+		while (filledCount < randomOrder.Length && tries < 1000)
 		{
-			num++;
-			int num3 = UnityEngine.Random.Range(0, randomOrder.Length);
-			bool flag = false;
-			for (int j = 0; j < num2; j++)
+			tries++;
+			int candidate = UnityEngine.Random.Range(0, randomOrder.Length);
+			bool rejected = false;
+			for (int j = 0; j < filledCount; j++)
 			{
-				if (num3 == randomOrder[j])
+				if (candidate == randomOrder[j])
 				{
-					flag = true;
+					rejected = true;
 					break;
 				}
 			}
-			if (!flag)
+			if (!rejected)
 			{
-				randomOrder[num2] = num3;
-				num2++;
+				randomOrder[filledCount] = candidate;
+				filledCount++;
 			}
 		}
 		windowQuiz.SetQuestion(_question);
@@ -1105,27 +1105,27 @@ public class ShapeGameLogic : LogicQuiz
 		}
 		Ray ray = camera.ScreenPointToRay(Input.mousePosition);
 		RaycastHit raycastHit = default(RaycastHit);
-		RaycastHit[] array = Physics.RaycastAll(ray, float.PositiveInfinity);
-		bool flag = false;
-		int num = -1;
-		if (array.Length > 0)
+		RaycastHit[] hits = Physics.RaycastAll(ray, float.PositiveInfinity);
+		bool hasHit = false;
+		int nearestIndex = -1;
+		if (hits.Length > 0)
 		{
 			// Among all hits, the one whose renderer bounds centre is nearest the camera is
 			// chosen, not the nearest hit point. Every hit collider must have a Renderer, or
 			// GetComponent returns null and bounds throws.
-			float num2 = float.PositiveInfinity;
-			for (int i = 0; i < array.Length; i++)
+			float nearestDistance = float.PositiveInfinity;
+			for (int i = 0; i < hits.Length; i++)
 			{
-				raycastHit = array[i];
-				float num3 = Vector3.Distance(raycastHit.collider.gameObject.GetComponent<Renderer>().bounds.center, camera.transform.position);
-				if (!(num2 <= num3))
+				raycastHit = hits[i];
+				float distance = Vector3.Distance(raycastHit.collider.gameObject.GetComponent<Renderer>().bounds.center, camera.transform.position);
+				if (!(nearestDistance <= distance))
 				{
-					num2 = num3;
-					num = i;
+					nearestDistance = distance;
+					nearestIndex = i;
 				}
 			}
-			raycastHit = array[num];
-			flag = true;
+			raycastHit = hits[nearestIndex];
+			hasHit = true;
 		}
 		// Only edges of the Fire1 button are handled, and only when the mouse is not taken by
 		// other input. A release counts as a click if the pointer moved less than
@@ -1146,17 +1146,17 @@ public class ShapeGameLogic : LogicQuiz
 			clickHandler.clickEnd = true;
 			clickHandler.clicked = false;
 		}
-		float num4 = Vector2.Distance(Input.mousePosition, clickHandler.lastMousePosition);
+		float dragDistance = Vector2.Distance(Input.mousePosition, clickHandler.lastMousePosition);
 		// This branch needs the time since the press to exceed delay in the same edge frame as the
 		// press, and clickTime was just set to the current time on a press.
-		if (flag && !(num4 >= clickHandler.distance) && !(Time.time - clickHandler.clickTime <= clickHandler.delay))
+		if (hasHit && !(dragDistance >= clickHandler.distance) && !(Time.time - clickHandler.clickTime <= clickHandler.delay))
 		{
 			clickHandler.clickedObject = raycastHit.collider.gameObject;
 			clickHandler.clicked = false;
 			clickHandler.clickEnd = false;
 			clickEvent = true;
 		}
-		if (flag && !(num4 >= clickHandler.distance) && clickHandler.clickEnd)
+		if (hasHit && !(dragDistance >= clickHandler.distance) && clickHandler.clickEnd)
 		{
 			clickHandler.clickedObject = raycastHit.collider.gameObject;
 			clickHandler.clicked = false;
@@ -1188,8 +1188,8 @@ public class ShapeGameLogic : LogicQuiz
 		}
 		else if (accessMode == DataAccessMode.Internal)
 		{
-			string[] array = imageFile.Split("."[0]);
-			string imageNameNoExt = array[0];
+			string[] nameParts = imageFile.Split("."[0]);
+			string imageNameNoExt = nameParts[0];
 			Texture2D image = k.dataSource.internalFiles.GetImage(imageNameNoExt);
 			if ((bool)image)
 			{
@@ -1224,9 +1224,8 @@ public class ShapeGameLogic : LogicQuiz
 			// half turn, that puts it in front of the camera.
 			objectRight.transform.Translate(Vector3.back * rightWrongDistanceFromCamera);
 			objectRight.GetComponent<Renderer>().enabled = false;
-			float num = 1f;
 			Color color = objectRight.GetComponent<Renderer>().material.color;
-			color.a = num;
+			color.a = 1f;
 			objectRight.GetComponent<Renderer>().material.color = color;
 		}
 		isobjectRightAnimating = false;
@@ -1250,9 +1249,8 @@ public class ShapeGameLogic : LogicQuiz
 			objectWrong.transform.localRotation = new Quaternion(0f, 180f, 0f, 0f);
 			objectWrong.transform.Translate(Vector3.back * rightWrongDistanceFromCamera);
 			objectWrong.GetComponent<Renderer>().enabled = false;
-			float num = 1f;
 			Color color = objectWrong.GetComponent<Renderer>().material.color;
-			color.a = num;
+			color.a = 1f;
 			objectWrong.GetComponent<Renderer>().material.color = color;
 		}
 		isobjectWrongAnimating = false;
