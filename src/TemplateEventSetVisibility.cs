@@ -28,20 +28,20 @@ public class TemplateEventSetVisibility : TemplateEvent
         // whatever was serialized.
         if (Application.isPlaying)
         {
-            int num = 0;
-            int num2 = 0;
-            num = 0;
-            while (num < (int)this.settings.Length)
+            int i = 0;
+            int j = 0;
+            i = 0;
+            while (i < this.settings.Length)
             {
                 // Reset before collecting so a repeated Awake does not append duplicates to the
                 // list.
-                this.settings[num].allObjectsChildren = new GameObject[0];
-                num2 = 0;
-                while (num2 < (int)this.settings[num].objects.Length)
+                this.settings[i].allObjectsChildren = new GameObject[0];
+                j = 0;
+                while (j < this.settings[i].objects.Length)
                 {
                     // The includeInactive flag of true also collects children that are currently
                     // disabled, so objects hidden by an earlier event can be shown again.
-                    Component[] componentsInChildren = this.settings[num].objects[num2].GetComponentsInChildren(typeof(Transform), true);
+                    Component[] componentsInChildren = this.settings[i].objects[j].GetComponentsInChildren(typeof(Transform), true);
                     IEnumerator enumerator = componentsInChildren.GetEnumerator();
                     try
                     {
@@ -52,33 +52,33 @@ public class TemplateEventSetVisibility : TemplateEvent
                                 break;
                             }
                             Component component = (Component)enumerator.Current;
-                            if (this.settings[num].type == TemplateEventSetVisibilityType.GameObject)
+                            if (this.settings[i].type == TemplateEventSetVisibilityType.GameObject)
                             {
                                 // GameObject type keeps every descendant Transform's object,
                                 // including the root itself and objects with no renderer.
-                                this.settings[num].allObjectsChildren = (GameObject[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(GameObject), (Array)this.settings[num].allObjectsChildren, (Array)(new GameObject[] { component.gameObject }));
+                                this.settings[i].allObjectsChildren = (GameObject[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(GameObject), this.settings[i].allObjectsChildren, new GameObject[] { component.gameObject });
                             }
-                            else if (this.settings[num].type == TemplateEventSetVisibilityType.Renderer)
+                            else if (this.settings[i].type == TemplateEventSetVisibilityType.Renderer)
                             {
                                 // Renderer, Text2D and Text3D types keep only objects that carry
                                 // the matching component, so later loops can assume it exists.
                                 if (component.gameObject.GetComponent<Renderer>())
                                 {
-                                    this.settings[num].allObjectsChildren = (GameObject[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(GameObject), (Array)this.settings[num].allObjectsChildren, (Array)(new GameObject[] { component.gameObject }));
+                                    this.settings[i].allObjectsChildren = (GameObject[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(GameObject), this.settings[i].allObjectsChildren, new GameObject[] { component.gameObject });
                                 }
                             }
-                            else if (this.settings[num].type == TemplateEventSetVisibilityType.Text2D)
+                            else if (this.settings[i].type == TemplateEventSetVisibilityType.Text2D)
                             {
                                 if (component.gameObject.GetComponent(typeof(kText2D)))
                                 {
-                                    this.settings[num].allObjectsChildren = (GameObject[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(GameObject), (Array)this.settings[num].allObjectsChildren, (Array)(new GameObject[] { component.gameObject }));
+                                    this.settings[i].allObjectsChildren = (GameObject[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(GameObject), this.settings[i].allObjectsChildren, new GameObject[] { component.gameObject });
                                 }
                             }
-                            else if (this.settings[num].type == TemplateEventSetVisibilityType.Text3D)
+                            else if (this.settings[i].type == TemplateEventSetVisibilityType.Text3D)
                             {
                                 if (component.gameObject.GetComponent(typeof(kText3D)))
                                 {
-                                    this.settings[num].allObjectsChildren = (GameObject[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(GameObject), (Array)this.settings[num].allObjectsChildren, (Array)(new GameObject[] { component.gameObject }));
+                                    this.settings[i].allObjectsChildren = (GameObject[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(GameObject), this.settings[i].allObjectsChildren, new GameObject[] { component.gameObject });
                                 }
                             }
                         }
@@ -86,21 +86,20 @@ public class TemplateEventSetVisibility : TemplateEvent
                     finally
                     {
                         IDisposable disposable = enumerator as IDisposable;
-                        IDisposable disposable2 = disposable;
                         if (!ReferenceEquals(disposable, null))
                         {
-                            disposable2.Dispose();
+                            disposable.Dispose();
                         }
                     }
-                    num2 = num2 + 1;
+                    j = j + 1;
                 }
 
                 // Default materials are captured only for Set or Reset on renderers, because those
                 // are the only modes that swap materials and need originals to restore.
                 bool hasRenderer = false;
-                if (this.settings[num].mode == TemplateEventSetVisibilityMode.Set || this.settings[num].mode == TemplateEventSetVisibilityMode.Reset)
+                if (this.settings[i].mode == TemplateEventSetVisibilityMode.Set || this.settings[i].mode == TemplateEventSetVisibilityMode.Reset)
                 {
-                    if (this.settings[num].type == TemplateEventSetVisibilityType.Renderer)
+                    if (this.settings[i].type == TemplateEventSetVisibilityType.Renderer)
                     {
                         hasRenderer = true;
                     }
@@ -108,22 +107,22 @@ public class TemplateEventSetVisibility : TemplateEvent
 
                 if (hasRenderer)
                 {
-                    num2 = 0;
-                    while (num2 < (int)this.settings[num].allObjectsChildren.Length)
+                    j = 0;
+                    while (j < this.settings[i].allObjectsChildren.Length)
                     {
-                        if (this.settings[num].allObjectsChildren[num2].GetComponent<Renderer>())
+                        if (this.settings[i].allObjectsChildren[j].GetComponent<Renderer>())
                         {
                             // Keyed by hierarchy path rather than object, so two objects with the
                             // same path share one entry and the last one collected wins.
                             // Renderer.materials returns instance copies, so these are the
                             // per-object materials as they were at Awake.
-                            this.settings[num].rendererSettings.defaultMaterials[this.GetObjectPath(this.settings[num].allObjectsChildren[num2])] = this.settings[num].allObjectsChildren[num2].GetComponent<Renderer>().materials;
+                            this.settings[i].rendererSettings.defaultMaterials[this.GetObjectPath(this.settings[i].allObjectsChildren[j])] = this.settings[i].allObjectsChildren[j].GetComponent<Renderer>().materials;
                         }
-                        num2 = num2 + 1;
+                        j = j + 1;
                     }
                 }
 
-                num = num + 1;
+                i = i + 1;
             }
 
         }
@@ -142,11 +141,11 @@ public class TemplateEventSetVisibility : TemplateEvent
         this.gameObject.name = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.gameObject.name, Boo.Lang.Runtime.RuntimeServices.op_Addition(" ", this.id));
         this.details = "|";
         i = 0;
-        while (i < (int)this.settings.Length)
+        while (i < this.settings.Length)
         {
             // Entries with no objects add nothing to details, but a trailing separator still
             // depends on the index, not on whether later entries print.
-            if ((int)this.settings[i].objects.Length > 0)
+            if (this.settings[i].objects.Length > 0)
             {
                 this.details = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.details, "Set ");
                 if (this.settings[i].type == TemplateEventSetVisibilityType.GameObject)
@@ -183,16 +182,16 @@ public class TemplateEventSetVisibility : TemplateEvent
                 }
                 this.details = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.details, "|  ");
                 j = 0;
-                while (j < (int)this.settings[i].objects.Length)
+                while (j < this.settings[i].objects.Length)
                 {
                     this.details = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.details, this.settings[i].objects[j].name);
-                    if (j < (int)this.settings[i].objects.Length - 1)
+                    if (j < this.settings[i].objects.Length - 1)
                     {
                         this.details = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.details, " ");
                     }
                     j = j + 1;
                 }
-                if (i < (int)this.settings.Length - 1)
+                if (i < this.settings.Length - 1)
                 {
                     this.details = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.details, "|");
                 }
@@ -217,12 +216,12 @@ public class TemplateEventSetVisibility : TemplateEvent
     /// </summary>
     public override void SetVisibility()
     {
-        int num = 0;
-        num = 0;
-        while (num < (int)this.settings.Length)
+        int i = 0;
+        i = 0;
+        while (i < this.settings.Length)
         {
-            this.SetVisibility(num);
-            num = num + 1;
+            this.SetVisibility(i);
+            i = i + 1;
         }
     }
 
@@ -255,101 +254,101 @@ public class TemplateEventSetVisibility : TemplateEvent
         else
         {
             // Any mode other than Visible, which here means Hidden, turns things off.
-            bool visibilty = false;
+            bool visible = false;
             if (this.settings[i].mode == TemplateEventSetVisibilityMode.Visible)
             {
-                visibilty = true;
+                visible = true;
             }
             else
             {
-                visibilty = false;
+                visible = false;
             }
             if (this.settings[i].type == TemplateEventSetVisibilityType.GameObject)
             { 
-                this.SetGameObjectsVisible(this.settings[i].allObjectsChildren, visibilty);
+                this.SetGameObjectsVisible(this.settings[i].allObjectsChildren, visible);
             }
             else if (this.settings[i].type == TemplateEventSetVisibilityType.Renderer)
             { 
-                this.SetRenderersVisible(this.settings[i].allObjectsChildren, visibilty); 
+                this.SetRenderersVisible(this.settings[i].allObjectsChildren, visible); 
             }
             else if (this.settings[i].type == TemplateEventSetVisibilityType.Text2D)
             {
-                this.SetText2DsVisible(this.settings[i].allObjectsChildren, visibilty);
+                this.SetText2DsVisible(this.settings[i].allObjectsChildren, visible);
             }
             else if (this.settings[i].type == TemplateEventSetVisibilityType.Text3D)
             {
-                this.SetText3DsVisible(this.settings[i].allObjectsChildren, visibilty);
+                this.SetText3DsVisible(this.settings[i].allObjectsChildren, visible);
             }
         }
     }
 
     public override void SetGameObjectsVisible(GameObject[] gameObjects, bool visibility)
     {
-        int num = 0;
-        num = 0;
-        while (num < (int)gameObjects.Length)
+        int i = 0;
+        i = 0;
+        while (i < gameObjects.Length)
         {
             // SetActive on every collected descendant, so children are switched individually as
             // well as through their parent.
-            gameObjects[num].SetActive(visibility);
-            num = num + 1;
+            gameObjects[i].SetActive(visibility);
+            i = i + 1;
         }
     }
 
     public override void SetRenderersVisible(GameObject[] gameObjects, bool visibility)
     {
-        int num = 0;
-        num = 0;
-        while (num < (int)gameObjects.Length)
+        int i = 0;
+        i = 0;
+        while (i < gameObjects.Length)
         {
-            if (gameObjects[num].GetComponent<Renderer>())
+            if (gameObjects[i].GetComponent<Renderer>())
             {
                 // Only the Renderer component is toggled; the GameObject stays active, so scripts
                 // and colliders keep running.
-                gameObjects[num].GetComponent<Renderer>().enabled = visibility;
+                gameObjects[i].GetComponent<Renderer>().enabled = visibility;
             }
-            num = num + 1;
+            i = i + 1;
         }
     }
 
     public override void SetText2DsVisible(GameObject[] gameObjects, bool visibility)
     {
-        int num = 0;
-        int num2 = 0;
-        num = 0;
-        while (num < (int)gameObjects.Length)
+        int i = 0;
+        int j = 0;
+        i = 0;
+        while (i < gameObjects.Length)
         {
-            kText2D component = (kText2D)gameObjects[num].GetComponent(typeof(kText2D));
-            if (component)
+            kText2D text2D = (kText2D)gameObjects[i].GetComponent(typeof(kText2D));
+            if (text2D)
             {
-                component.SetVisible(visibility);
-                num2 = 0;
-                while (num2 < (int)component.lines.Length)
+                text2D.SetVisible(visibility);
+                j = 0;
+                while (j < text2D.lines.Length)
                 {
                     // Null entries in lines are skipped; each existing line is toggled along with
                     // the text object.
-                    if (component.lines[num2])
+                    if (text2D.lines[j])
                     {
-                        component.lines[num2].SetVisible(visibility);
+                        text2D.lines[j].SetVisible(visibility);
                     }
-                    num2 = num2 + 1;
+                    j = j + 1;
                 }
             }
-            num = num + 1;
+            i = i + 1;
         }
     }
 
     public override void SetText3DsVisible(GameObject[] gameObjects, bool visibility)
     {
-        int num = 0;
-        num = 0;
-        while (num < (int)gameObjects.Length)
+        int i = 0;
+        i = 0;
+        while (i < gameObjects.Length)
         {
-            if ((kText3D)gameObjects[num].GetComponent(typeof(kText3D)))
+            if ((kText3D)gameObjects[i].GetComponent(typeof(kText3D)))
             {
-                ((kText3D)gameObjects[num].GetComponent(typeof(kText3D))).SetVisible(visibility);
+                ((kText3D)gameObjects[i].GetComponent(typeof(kText3D))).SetVisible(visibility);
             }
-            num = num + 1;
+            i = i + 1;
         }
     }
 
@@ -359,33 +358,33 @@ public class TemplateEventSetVisibility : TemplateEvent
 
     public override void SetRenderers(GameObject[] gameObjects, TemplateEventSetVisibilityMode mode, TemplateEventSetVisibilityRendererSettings rendererSettings)
     {
-        int num = 0;
-        num = 0;
-        while (num < (int)gameObjects.Length)
+        int i = 0;
+        i = 0;
+        while (i < gameObjects.Length)
         {
             // Objects with a kText3D are skipped even though they have a renderer, so text
             // materials are never replaced here.
-            if (gameObjects[num].GetComponent<Renderer>() && (kText3D)gameObjects[num].GetComponent(typeof(kText3D)) == null)
+            if (gameObjects[i].GetComponent<Renderer>() && (kText3D)gameObjects[i].GetComponent(typeof(kText3D)) == null)
             {
                 // An empty materials array means Set leaves the current materials as they are.
-                if (mode == TemplateEventSetVisibilityMode.Set && (int)rendererSettings.materials.Length > 0)
+                if (mode == TemplateEventSetVisibilityMode.Set && rendererSettings.materials.Length > 0)
                 {
-                    gameObjects[num].GetComponent<Renderer>().materials = rendererSettings.materials;
+                    gameObjects[i].GetComponent<Renderer>().materials = rendererSettings.materials;
                 }
                 if (mode == TemplateEventSetVisibilityMode.Reset)
                 {
-                    Renderer renderer = gameObjects[num].GetComponent<Renderer>();
+                    Renderer renderer = gameObjects[i].GetComponent<Renderer>();
                     // Reset needs the same hierarchy path as at Awake; an object that was renamed
                     // or moved since then yields a different key.
-                    object obj = rendererSettings.defaultMaterials[this.GetObjectPath(gameObjects[num])];
-                    if (!(obj is Material[]))
+                    object storedMaterials = rendererSettings.defaultMaterials[this.GetObjectPath(gameObjects[i])];
+                    if (!(storedMaterials is Material[]))
                     {
-                        obj = Boo.Lang.Runtime.RuntimeServices.Coerce(obj, typeof(Material[]));
+                        storedMaterials = Boo.Lang.Runtime.RuntimeServices.Coerce(storedMaterials, typeof(Material[]));
                     }
-                    renderer.materials = (Material[])obj;
+                    renderer.materials = (Material[])storedMaterials;
                 }
             }
-            num = num + 1;
+            i = i + 1;
         }
     }
 
@@ -411,13 +410,13 @@ public class TemplateEventSetVisibility : TemplateEvent
     public override string GetObjectPath(GameObject go)
     {
         Transform transform = go.transform;
-        string text = string.Empty;
+        string path = string.Empty;
         while (transform)
         {
-            text = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(transform.name, "/"), text);
+            path = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(transform.name, "/"), path);
             transform = transform.parent;
         }
-        return text;
+        return path;
     }
 
     public override void Main()
