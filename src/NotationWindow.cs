@@ -135,28 +135,28 @@ public class NotationWindow : kWindow
 		{
 			if (node.children[i].HasAttribute(this.ATTRIBUTE_TEXT) && node.children[i].HasAttribute(this.ATTRIBUTE_ID))
 			{
-				string text = node.children[i].attributes[this.ATTRIBUTE_TEXT];
+				string rowText = node.children[i].attributes[this.ATTRIBUTE_TEXT];
 				// rawText keeps the text before right-to-left conversion, and speech is requested
 				// with it.
-				string text2 = node.children[i].attributes[this.ATTRIBUTE_TEXT];
+				string rawText = node.children[i].attributes[this.ATTRIBUTE_TEXT];
 				if (k.data.IsRightToLeft())
 				{
-					text = kConverter.TextToRTL(text);
+					rowText = kConverter.TextToRTL(rowText);
 				}
-				string text3 = node.children[i].attributes[this.ATTRIBUTE_ID];
+				string iconId = node.children[i].attributes[this.ATTRIBUTE_ID];
 				Texture2D icon = null;
 				// Icons are matched by texture name against the id attribute; the first match
 				// wins, and no match leaves the icon null.
 				for (j = 0; j < this.icons.Length; j++)
 				{
-					if (text3 == this.icons[j].name)
+					if (iconId == this.icons[j].name)
 					{
 						icon = this.icons[j];
 						break;
 					}
 				}
-				NotationWindowDataRow notationWindowDataRow = new NotationWindowDataRow(text, icon);
-				notationWindowDataRow.rawText = text2;
+				NotationWindowDataRow notationWindowDataRow = new NotationWindowDataRow(rowText, icon);
+				notationWindowDataRow.rawText = rawText;
 				notationWindowData.rows = (NotationWindowDataRow[])RuntimeServices.AddArrays(typeof(NotationWindowDataRow), notationWindowData.rows, new NotationWindowDataRow[]
 				{
 					notationWindowDataRow
@@ -172,38 +172,38 @@ public class NotationWindow : kWindow
 	protected override void Content(Rect rect, bool isRTL, Event e)
 	{
 		// Gap and icon size are scaled by the skin size, so all spacing below is in scaled pixels.
-		float num = (float)(this.iconGap * kGlobals.skinSize);
-		float num2 = (float)(this.iconSize * kGlobals.skinSize);
+		float gap = this.iconGap * kGlobals.skinSize;
+		float iconHeight = this.iconSize * kGlobals.skinSize;
 		GUIStyle style = GUI.skin.GetStyle("Window Title Label");
 		Vector2 vector = style.CalcSize(new GUIContent(this.title));
-		int val = 10;
+		int titlePadding = 10;
 		if (this.closable)
 		{
 			// A close button takes space beside the title: 55 when centred, 30 otherwise, 10
 			// without a button.
-			val = ((this.titleAlign == WindowTitleAlign.Center) ? 55 : 30);
+			titlePadding = ((this.titleAlign == WindowTitleAlign.Center) ? 55 : 30);
 		}
 		int i = 0;
 		int j = 0;
-		int num3 = 0;
+		int y = 0;
 		// Half a gap of top padding; the last row adds the other half at the bottom.
-		num3 = (int)((float)num3 + num * 0.5f);
-		int num4 = (int)(vector.x + (float)val);
+		y = (int)((float)y + gap * 0.5f);
+		int contentWidth = (int)(vector.x + (float)titlePadding);
 		GUI.BeginGroup(rect);
-		float num5 = 0f;
+		float widestText = 0f;
 		if (this.contentIndex > -1 && this.contentIndex < this.contentData.Length)
 		{
 			// Uses text sizes measured on the previous repaint, so the first frame centres with a
 			// width of 0 until sizes are filled in.
 			for (i = 0; i < this.contentData[this.contentIndex].rows.Length; i++)
 			{
-				if (this.contentData[this.contentIndex].rows[i].textSize.x > num5)
+				if (this.contentData[this.contentIndex].rows[i].textSize.x > widestText)
 				{
-					num5 = this.contentData[this.contentIndex].rows[i].textSize.x;
+					widestText = this.contentData[this.contentIndex].rows[i].textSize.x;
 				}
 			}
 		}
-		float num7 = 0f;
+		float scaledIconWidth = 0f;
 		if (this.contentIndex > -1 && this.contentIndex < this.contentData.Length)
 		{
 			this.title = this.contentData[this.contentIndex].title;
@@ -211,31 +211,30 @@ public class NotationWindow : kWindow
 			{
 				// Icon width scaled to iconSize height keeping aspect, e.g. a 64x32 texture at
 				// iconSize 32 gives 64, then times skinSize.
-				float num6 = (this.contentData[this.contentIndex].rows[i].icon == null) ? 0f : (float)this.contentData[this.contentIndex].rows[i].icon.width * (((float)this.iconSize + 0f) / (float)this.contentData[this.contentIndex].rows[i].icon.height);
-				num7 = num6 * (float)kGlobals.skinSize;
+				float iconWidth = (this.contentData[this.contentIndex].rows[i].icon == null) ? 0f : (float)this.contentData[this.contentIndex].rows[i].icon.width * (((float)this.iconSize + 0f) / (float)this.contentData[this.contentIndex].rows[i].icon.height);
+				scaledIconWidth = iconWidth * kGlobals.skinSize;
 				Rect position;
 				Rect position2;
 				GUIStyle style2 = new GUIStyle("label");
 				style2.wordWrap = false;
 				this.contentData[this.contentIndex].rows[i].textSize = style2.CalcSize(new GUIContent(this.contentData[this.contentIndex].rows[i].text));
 				// Horizontal offset centring icon, gap and widest text within the rect.
-				float num8 = (rect.width - (num7 + num) - num5) * 0.5f;
-				Vector2 vector2 = new Vector2((float)j + num7 + num + num8, (num2 - this.contentData[this.contentIndex].rows[i].textSize.y) * 0.5f);
-				num4 = Mathf.Max(num4, (int)this.contentData[this.contentIndex].rows[i].textSize.x);
+				float offsetX = (rect.width - (scaledIconWidth + gap) - widestText) * 0.5f;
+				Vector2 vector2 = new Vector2((float)j + scaledIconWidth + gap + offsetX, (iconHeight - this.contentData[this.contentIndex].rows[i].textSize.y) * 0.5f);
+				contentWidth = Mathf.Max(contentWidth, (int)this.contentData[this.contentIndex].rows[i].textSize.x);
 				if (k.data.IsRightToLeft())
 				{
-					position = new Rect(rect.width - num7 - num, (float)num3, num7, num2);
-					position2 = new Rect((float)j, (float)num3 + vector2.y, rect.width - vector2.x, num2);
+					position = new Rect(rect.width - scaledIconWidth - gap, (float)y, scaledIconWidth, iconHeight);
+					position2 = new Rect((float)j, (float)y + vector2.y, rect.width - vector2.x, iconHeight);
 				}
 				else
 				{
-					position = new Rect((float)j + num, (float)num3, num7, num2);
-					position2 = new Rect(vector2.x, (float)num3 + vector2.y, rect.width - vector2.x, num2);
+					position = new Rect((float)j + gap, (float)y, scaledIconWidth, iconHeight);
+					position2 = new Rect(vector2.x, (float)y + vector2.y, rect.width - vector2.x, iconHeight);
 				}
 				Color color = GUI.color;
-				float num9 = this.currentAlpha;
 				Color color2 = GUI.color;
-				GUI.color = new Color(color2.r, color2.g, color2.b, num9);
+				GUI.color = new Color(color2.r, color2.g, color2.b, this.currentAlpha);
 				GUI.DrawTexture(position, this.contentData[this.contentIndex].rows[i].icon);
 				GUI.color = color;
 				GUI.Label(position2, this.contentData[this.contentIndex].rows[i].text);
@@ -244,20 +243,20 @@ public class NotationWindow : kWindow
 				{
 					k.textToSpeech.GetSpeechByType(this.contentData[this.contentIndex].rows[i].rawText, "NotationWindow");
 				}
-				num3 = (int)((float)num3 + num2);
+				y = (int)((float)y + iconHeight);
 				// Rows are separated by a full gap; the last row gets only a half gap.
 				if (i < this.contentData[this.contentIndex].rows.Length - 1)
 				{
-					num3 = (int)((float)num3 + num);
+					y = (int)((float)y + gap);
 				}
 				else
 				{
-					num3 = (int)((float)num3 + num * 0.5f);
+					y = (int)((float)y + gap * 0.5f);
 				}
 			}
 			// Width uses the last row's icon width plus a gap plus the widest of the title or row
 			// text.
-			this.ResizeToContentSize((int)(num7 + num + (float)num4), num3);
+			this.ResizeToContentSize((int)(scaledIconWidth + gap + (float)contentWidth), y);
 		}
 		GUI.EndGroup();
 	}
