@@ -31,83 +31,83 @@ public class kZoom : kModifiedInput
 			// Bars fill the screen height minus the menu button area, so they end above the bottom
 			// corner buttons.
 			float height = k.menuButton.GetLeftRect().height;
-			float num = (float)kScreen.rect.height - height;
+			float barHeight = (float)kScreen.rect.height - height;
 			float x = 0f;
-			float num2 = 0f;
-			bool flag = false;
+			float axisY = 0f;
+			bool barTouched = false;
 			float top = kUtils.ReverseY((float)kScreen.rect.bottom - height);
-			this.rectLeft = new Rect(kScreen.rect.left, top, this.rectWidth * kGlobals.skinSize, num);
-			this.rectRight = new Rect((float)kScreen.rect.right - this.rectWidth * kGlobals.skinSize, top, this.rectWidth * kGlobals.skinSize, num);
+			this.rectLeft = new Rect(kScreen.rect.left, top, this.rectWidth * kGlobals.skinSize, barHeight);
+			this.rectRight = new Rect((float)kScreen.rect.right - this.rectWidth * kGlobals.skinSize, top, this.rectWidth * kGlobals.skinSize, barHeight);
 			checked
 			{
-				bool obj;
+				bool onActiveBar;
 				if (Input.GetButtonDown("Fire1") && k.input.IsMouseFree(new FreeExclude[] { FreeExclude.GUIElement, FreeExclude.ContrastBar, FreeExclude.ZoomBar, FreeExclude.MenuButton, FreeExclude.Text2D, FreeExclude.Text3D }))
 				{
-					bool obj2;
+					bool onLeftBar;
 					// A disabled side bar ignores presses even inside its rectangle.
 					if (this.rectLeft.Contains(Input.mousePosition))
 					{
-						obj2 = this.leftBarActive;
+						onLeftBar = this.leftBarActive;
 					}
 					else
 					{
-						obj2 = false;
+						onLeftBar = false;
 					}
-					if (!obj2)
+					if (!onLeftBar)
 					{
 						if (this.rectRight.Contains(Input.mousePosition))
 						{
-							obj = this.rightBarActive;
+							onActiveBar = this.rightBarActive;
 						}
 						else
 						{
-							obj = false;
+							onActiveBar = false;
 						}
 					}
 					else
 					{
-						obj = true;
+						onActiveBar = true;
 					}
-					flag = obj;
-					this.isTouched = flag;
+					barTouched = onActiveBar;
+					this.isTouched = barTouched;
 				}
 				else if (this.isTouched && Input.GetButton("Fire1") && k.input.IsMouseFree(new FreeExclude[] { FreeExclude.GUIElement, FreeExclude.ContrastBar, FreeExclude.ZoomBar, FreeExclude.MenuButton, FreeExclude.Text2D, FreeExclude.Text3D }))
 				{
-					bool obj3;
+					bool onLeftBar;
 					if (this.rectLeft.Contains(Input.mousePosition))
 					{
-						obj3 = this.leftBarActive;
+						onLeftBar = this.leftBarActive;
 					}
 					else
 					{
-						obj3 = false;
+						onLeftBar = false;
 					}
-					if (!obj3)
+					if (!onLeftBar)
 					{
 						if (this.rectRight.Contains(Input.mousePosition))
 						{
-							obj = this.rightBarActive;
+							onActiveBar = this.rightBarActive;
 						}
 						else
 						{
-							obj = false;
+							onActiveBar = false;
 						}
 					}
 					else
 					{
-						obj = true;
+						onActiveBar = true;
 					}
-					flag = obj;
-					if (flag && !k.contrast.isTouched)
+					barTouched = onActiveBar;
+					if (barTouched && !k.contrast.isTouched)
 					{
 						k.menuButtonBar.Show();
 						x = this.GetInputAxisX();
-						num2 = this.GetInputAxisY();
+						axisY = this.GetInputAxisY();
 						// Zoom is sent only on vertical movement; the horizontal axis just travels
 						// with it.
-						if (num2 != 0f)
+						if (axisY != 0f)
 						{
-							k.events.SendMsg(currentCamera.gameObject, "OnSetCameraZoomByAxes", new object[] { x, num2, null });
+							k.events.SendMsg(currentCamera.gameObject, "OnSetCameraZoomByAxes", new object[] { x, axisY, null });
 						}
 						this.isTouched = true;
 					}
@@ -130,18 +130,18 @@ public class kZoom : kModifiedInput
 	}
 	public override Vector2 GetTouchDeltaPosition(Touch touch, bool weightPosition)
 	{
-		float num = 1f;
+		float deltaScale = 1f;
 		if (weightPosition)
 		{
 			// Scales the touch delta to this frame's length; a zero, NaN or infinite ratio (for
 			// example zero touch deltaTime) falls back to 1.
-			num = Time.deltaTime / touch.deltaTime;
-			if (num == 0f || float.IsNaN(num) || float.IsInfinity(num))
+			deltaScale = Time.deltaTime / touch.deltaTime;
+			if (deltaScale == 0f || float.IsNaN(deltaScale) || float.IsInfinity(deltaScale))
 			{
-				num = 1f;
+				deltaScale = 1f;
 			}
 		}
-		return touch.deltaPosition * num;
+		return touch.deltaPosition * deltaScale;
 	}
 	public override bool IsMouseOverBar()
 	{
@@ -154,25 +154,24 @@ public class kZoom : kModifiedInput
 	{
 		checked
 		{
-			bool obj;
+			bool touchOnBar;
 			// Unlike the press checks, ignores the per-side active flags.
 			if (Input.touchCount > 1)
 			{
 				if (!this.rectLeft.Contains(Input.GetTouch(0).position))
 				{
-					obj = this.rectRight.Contains(Input.GetTouch(0).position);
+					touchOnBar = this.rectRight.Contains(Input.GetTouch(0).position);
 				}
 				else
 				{
-					obj = true;
+					touchOnBar = true;
 				}
 			}
 			else
 			{
-				obj = false;
+				touchOnBar = false;
 			}
-			bool val = obj;
-			return base.enabled && kGlobals.zoomVisible && this.isTouched && val;
+			return base.enabled && kGlobals.zoomVisible && this.isTouched && touchOnBar;
 		}
 	}
 	public override Rect GetLeftRect()
