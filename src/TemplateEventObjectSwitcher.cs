@@ -77,71 +77,70 @@ public class TemplateEventObjectSwitcher : TemplateEvent
 
     public override void InitObjects()
     {
-        int num = 0;
+        int row = 0;
         IEnumerator enumerator;
-        GameObject gameObject;
+        GameObject sourceObject;
         TemplateEventCallFunction templateEventCallFunction;
-        GameObject gameObject2;
+        GameObject childObject;
         TemplateEventHub templateEventHub;
         // Names are used only when no objects are given; each name creates a new empty GameObject
         // in the scene.
-        if ((int)this.initFromStrings.Length > 0 && (int)this.initFromGameObjects.Length == 0)
+        if (this.initFromStrings.Length > 0 && this.initFromGameObjects.Length == 0)
         {
-            this.initFromGameObjects = new GameObject[(int)this.initFromStrings.Length];
-            num = 0;
-            while (num < (int)this.initFromStrings.Length)
+            this.initFromGameObjects = new GameObject[this.initFromStrings.Length];
+            row = 0;
+            while (row < this.initFromStrings.Length)
             {
-                this.initFromGameObjects[num] = new GameObject(this.initFromStrings[num]);
-                num = num + 1;
+                this.initFromGameObjects[row] = new GameObject(this.initFromStrings[row]);
+                row = row + 1;
             }
         }
-        if ((int)this.initFromGameObjects.Length > 0)
+        if (this.initFromGameObjects.Length > 0)
         {
-            num = 0;
+            row = 0;
             enumerator = this.initFromGameObjects.GetEnumerator();
             try
             {
                 while (enumerator.MoveNext())
                 {
-                    gameObject = (GameObject)enumerator.Current;
-                    gameObject2 = new GameObject();
-                    gameObject2.AddComponent<TemplateEventCallFunction>();
-                    gameObject2.transform.parent = this.transform;
+                    sourceObject = (GameObject)enumerator.Current;
+                    childObject = new GameObject();
+                    childObject.AddComponent<TemplateEventCallFunction>();
+                    childObject.transform.parent = this.transform;
                     // Activators go in a column at x -3 and hubs at x 3, 2 units apart along z,
                     // one row per entry.
-                    gameObject2.transform.localPosition = new Vector3(-3, 0f, (float)(num * -2));
-                    templateEventCallFunction = gameObject2.GetComponent(typeof(TemplateEventCallFunction)) as TemplateEventCallFunction;
-                    templateEventCallFunction.id = Boo.Lang.Runtime.RuntimeServices.op_Addition("Activator: ", gameObject.name);
+                    childObject.transform.localPosition = new Vector3(-3, 0f, (float)(row * -2));
+                    templateEventCallFunction = childObject.GetComponent(typeof(TemplateEventCallFunction)) as TemplateEventCallFunction;
+                    templateEventCallFunction.id = Boo.Lang.Runtime.RuntimeServices.op_Addition("Activator: ", sourceObject.name);
                     // The activator links to this switcher and calls SwitchObjectEvent on it,
                     // passing its own object so the matching group can be found.
                     templateEventCallFunction.AddLinkedEvent(this);
                     templateEventCallFunction.target = this.gameObject;
-                    templateEventCallFunction.callFunction = (TemplateEventWindowSettingsFunction[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(TemplateEventWindowSettingsFunction), (Array)templateEventCallFunction.callFunction, (Array)(new TemplateEventWindowSettingsFunction[] { new TemplateEventWindowSettingsFunction() }));
+                    templateEventCallFunction.callFunction = (TemplateEventWindowSettingsFunction[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(TemplateEventWindowSettingsFunction), templateEventCallFunction.callFunction, new TemplateEventWindowSettingsFunction[] { new TemplateEventWindowSettingsFunction() });
                     templateEventCallFunction.callFunction[0].functionName = "SwitchObjectEvent";
-                    templateEventCallFunction.callFunction[0].gameObjectParameters = (GameObject[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(GameObject), (Array)templateEventCallFunction.callFunction[0].gameObjectParameters, (Array)(new GameObject[] { gameObject2 }));
-                    gameObject2 = new GameObject();
-                    gameObject2.AddComponent<TemplateEventHub>();
-                    gameObject2.transform.parent = this.transform;
-                    gameObject2.transform.localPosition = new Vector3(3, 0f, (float)(num * -2));
-                    templateEventHub = gameObject2.GetComponent(typeof(TemplateEventHub)) as TemplateEventHub;
-                    templateEventHub.id = Boo.Lang.Runtime.RuntimeServices.op_Addition("StartEvent: ", gameObject.name);
+                    templateEventCallFunction.callFunction[0].gameObjectParameters = (GameObject[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(GameObject), templateEventCallFunction.callFunction[0].gameObjectParameters, new GameObject[] { childObject });
+                    childObject = new GameObject();
+                    childObject.AddComponent<TemplateEventHub>();
+                    childObject.transform.parent = this.transform;
+                    childObject.transform.localPosition = new Vector3(3, 0f, (float)(row * -2));
+                    templateEventHub = childObject.GetComponent(typeof(TemplateEventHub)) as TemplateEventHub;
+                    templateEventHub.id = Boo.Lang.Runtime.RuntimeServices.op_Addition("StartEvent: ", sourceObject.name);
                     templateEventHub.AddLinkedEvent(this);
                     // Groups are appended, so running again adds new activators and hubs beside
                     // the existing ones.
-                    this.switchObjects = (SwitchObject[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(SwitchObject), (Array)this.switchObjects, (Array)(new SwitchObject[]
+                    this.switchObjects = (SwitchObject[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(SwitchObject), this.switchObjects, (new SwitchObject[]
 					{
-						new SwitchObject(templateEventCallFunction, templateEventHub, new GameObject[] { gameObject })
+						new SwitchObject(templateEventCallFunction, templateEventHub, new GameObject[] { sourceObject })
 					}));
-                    num = num + 1;
+                    row = row + 1;
                 }
             }
             finally
             {
                 IDisposable disposable = enumerator as IDisposable;
-                IDisposable disposable2 = disposable;
                 if (!ReferenceEquals(disposable, null))
                 {
-                    disposable2.Dispose();
+                    disposable.Dispose();
                 }
             }
         }
@@ -158,17 +157,17 @@ public class TemplateEventObjectSwitcher : TemplateEvent
             // most one group stays visible.
             if (@params != null && switchObject.activator && switchObject.activator.gameObject == (@params[0] as GameObject))
             {
-                if ((int)switchObject.gameObjects.Length > 0)
+                if (switchObject.gameObjects.Length > 0)
                 {
-                    GameObject[] array = switchObject.gameObjects;
+                    GameObject[] objects = switchObject.gameObjects;
                     int i = 0;
-                    int j = (int)array.Length;
+                    int j = objects.Length;
                     while (i < j)
                     {
-                        GameObject gameObject = array[i];
-                        if (gameObject)
+                        GameObject switchedObject = objects[i];
+                        if (switchedObject)
                         {
-                            gameObject.SetActive(true);
+                            switchedObject.SetActive(true);
                         }
                         i = i + 1;
                     }
@@ -178,17 +177,17 @@ public class TemplateEventObjectSwitcher : TemplateEvent
                     switchObject.startEventHub.StartEvent();
                 }
             }
-            else if ((int)switchObject.gameObjects.Length > 0)
+            else if (switchObject.gameObjects.Length > 0)
             {
-                GameObject[] array2 = switchObject.gameObjects;
+                GameObject[] objects = switchObject.gameObjects;
                 int k = 0;
-                int l = (int)array2.Length;
+                int l = objects.Length;
                 while (k < l)
                 {
-                    GameObject gameObject2 = array2[k];
-                    if (gameObject2)
+                    GameObject switchedObject = objects[k];
+                    if (switchedObject)
                     {
-                        gameObject2.SetActive(false);
+                        switchedObject.SetActive(false);
                     }
                     k = k + 1;
                 }
