@@ -600,24 +600,24 @@ public class kCameraOrbit : kCameraControl
 				// the start position. When maximum equals minimum the division is by zero.
 				originalZoomProgress = (Vector3.Distance(originals.cameraTransform.position, originals.targetTransform.position) - zoomPositionMinimum) / (zoomPositionMaximum - zoomPositionMinimum);
 				softZoomCurve = new AnimationCurve();
-				Keyframe[] array = new Keyframe[0];
-				array = (Keyframe[])RuntimeServices.AddArrays(typeof(Keyframe), array, new Keyframe[1]
+				Keyframe[] softZoomKeys = new Keyframe[0];
+				softZoomKeys = (Keyframe[])RuntimeServices.AddArrays(typeof(Keyframe), softZoomKeys, new Keyframe[1]
 				{
 					new Keyframe(0f, softZoomFOVMinimum)
 				});
-				array = (Keyframe[])RuntimeServices.AddArrays(typeof(Keyframe), array, new Keyframe[1]
+				softZoomKeys = (Keyframe[])RuntimeServices.AddArrays(typeof(Keyframe), softZoomKeys, new Keyframe[1]
 				{
 					new Keyframe(originalZoomProgress, originals.fieldOfView)
 				});
-				array = (Keyframe[])RuntimeServices.AddArrays(typeof(Keyframe), array, new Keyframe[1]
+				softZoomKeys = (Keyframe[])RuntimeServices.AddArrays(typeof(Keyframe), softZoomKeys, new Keyframe[1]
 				{
 					new Keyframe(1f, softZoomFOVMaximum)
 				});
-				SetLinearTangents(array);
+				SetLinearTangents(softZoomKeys);
 				int i = 0;
-				for (int num = array.Length; i < num; i++)
+				for (int count = softZoomKeys.Length; i < count; i++)
 				{
-					softZoomCurve.AddKey(array[i]);
+					softZoomCurve.AddKey(softZoomKeys[i]);
 				}
 				softZoomOriginalsSet = true;
 			}
@@ -642,7 +642,7 @@ public class kCameraOrbit : kCameraControl
 		Vector2 vector2 = default(Vector2);
 		Vector2 vector3 = default(Vector2);
 		Vector2 vector4 = default(Vector2);
-		for (int num = keys.Length; i < num; i++)
+		for (int count = keys.Length; i < count; i++)
 		{
 			if (i > 0)
 			{
@@ -762,16 +762,16 @@ public class kCameraOrbit : kCameraControl
 					zoomProgress = (desiredOrthographicSize - zoomOrthographicMinimum) / (zoomOrthographicMaximum - zoomOrthographicMinimum);
 					break;
 				}
-				// flag is "any mouse button held". flag2 is "the pointer is free of GUI and 2D/3D
+				// anyButtonHeld is "any mouse button held". mouseFree is "the pointer is free of GUI and 2D/3D
 				// text elements".
-				bool flag = Input.GetButton("Fire1") || Input.GetButton("Fire2") || Input.GetButton("Fire3");
-				bool flag2 = k.input.IsMouseFree(new FreeExclude[]
+				bool anyButtonHeld = Input.GetButton("Fire1") || Input.GetButton("Fire2") || Input.GetButton("Fire3");
+				bool mouseFree = k.input.IsMouseFree(new FreeExclude[]
 				{
 					FreeExclude.GUIElement,
 					FreeExclude.Text2D,
 					FreeExclude.Text3D
 				}) && !k.input.IsMouseOverGUI();
-				clickFreeInput = (flag && flag2);
+				clickFreeInput = (anyButtonHeld && mouseFree);
 				// A drag counts as free only if the button went down while the pointer was free.
 				// Dragging over the GUI later keeps the drag alive, and pressing over the GUI
 				// never starts one.
@@ -783,7 +783,7 @@ public class kCameraOrbit : kCameraControl
 				{
 					dragFreeInput = false;
 				}
-				buttonDown = flag;
+				buttonDown = anyButtonHeld;
 				// A rotation gesture is armed only on the press frame, and never in VR.
 				if (Input.GetButtonDown("Fire1") && kGlobals.rotatingVisible && clickFreeInput && dragFreeInput && !kGlobals.vr)
 				{
@@ -817,7 +817,7 @@ public class kCameraOrbit : kCameraControl
 				{
 					DoPan(GetInputAxisX(), GetInputAxisY(), 0.02f);
 				}
-				else if (Input.GetAxis("Mouse ScrollWheel") != 0f && zoom && k.input.IsMouseOnScreen() && flag2)
+				else if (Input.GetAxis("Mouse ScrollWheel") != 0f && zoom && k.input.IsMouseOnScreen() && mouseFree)
 				{
 					// Scaling by the track size cancels the division inside DoZoom, so one scroll
 					// unit equals one full zoom range before the 10x multiplier.
@@ -875,12 +875,12 @@ public class kCameraOrbit : kCameraControl
 			// When there is no panTarget, the zoom limits track the target only if free panning on
 			// all three axes is on. When there is a panTarget, they track it only if its scale is
 			// positive on every axis.
-			bool flag3 = panTarget == null && panning && panAxes.x && panAxes.y && panAxes.z;
-			if (!flag3)
+			bool limitsTrackTarget = panTarget == null && panning && panAxes.x && panAxes.y && panAxes.z;
+			if (!limitsTrackTarget)
 			{
-				flag3 = (panTarget != null && panTarget.localScale.x > 0f && panTarget.localScale.y > 0f && panTarget.localScale.z > 0f);
+				limitsTrackTarget = (panTarget != null && panTarget.localScale.x > 0f && panTarget.localScale.y > 0f && panTarget.localScale.z > 0f);
 			}
-			if (!animatedTarget && flag3)
+			if (!animatedTarget && limitsTrackTarget)
 			{
 				// This shifts both hard limits by how far the panned target has moved away from or
 				// toward the camera, so the allowed range stays fixed relative to the moved
@@ -908,13 +908,13 @@ public class kCameraOrbit : kCameraControl
 							// With orbitZoom, yaw and pitch follow the zoom level. The nearest
 							// distance maps to the minimum angle and the farthest to the maximum,
 							// eased halfway each frame.
-							float num2 = absOrbitMinimumX + (absOrbitMaximumX - absOrbitMinimumX) * targetDistanceNormalized;
-							desiredX = Mathf.Lerp(desiredX, num2, 0.5f);
+							float targetX = absOrbitMinimumX + (absOrbitMaximumX - absOrbitMinimumX) * targetDistanceNormalized;
+							desiredX = Mathf.Lerp(desiredX, targetX, 0.5f);
 						}
 						if (orbitZoom.y && !freeOrbitOnY)
 						{
-							float num3 = absOrbitMinimumY + (absOrbitMaximumY - absOrbitMinimumY) * targetDistanceNormalized;
-							desiredY = Mathf.Lerp(desiredY, num3, 0.5f);
+							float targetY = absOrbitMinimumY + (absOrbitMaximumY - absOrbitMinimumY) * targetDistanceNormalized;
+							desiredY = Mathf.Lerp(desiredY, targetY, 0.5f);
 						}
 					}
 				}
@@ -933,35 +933,35 @@ public class kCameraOrbit : kCameraControl
 			}
 			if (!freeOrbitOnX)
 			{
-				float num4 = desiredX;
+				float unclampedX = desiredX;
 				desiredX = Mathf.Clamp(desiredX, absOrbitMinimumX, absOrbitMaximumX);
 				// Hitting a yaw limit during auto-rotation reverses direction, which makes the
 				// camera ping-pong between the limits.
-				if (desiredX != num4)
+				if (desiredX != unclampedX)
 				{
 					SwitchRotationDirection();
 				}
 			}
 			if (kGlobals.vr)
 			{
-				float num5 = 0f;
+				float eyeBaseDistance = 0f;
 				if (zoomMethod == ZoomMethod.Position)
 				{
-					num5 = zoomPositionMaximum - zoomPositionMinimum;
+					eyeBaseDistance = zoomPositionMaximum - zoomPositionMinimum;
 				}
 				else if (target != null)
 				{
 					// This is the fallback base for field-of-view and orthographic zoom, which
 					// have no distance range.
-					num5 = Vector3.Distance(base.transform.position, target.position);
+					eyeBaseDistance = Vector3.Distance(base.transform.position, target.position);
 				}
-				if (num5 > 0f)
+				if (eyeBaseDistance > 0f)
 				{
 					// This is the half eye separation seen from the zoom range or target distance,
 					// as an angle. Pitch limits are pulled in by it so that neither stereo eye
 					// crosses a limit. It is capped at half the pitch range so the limits never
 					// invert.
-					eyeDistanceOffset = Mathf.Asin(anaglyphSettings.eyeDistance * 0.5f / num5) * 57.295776f;
+					eyeDistanceOffset = Mathf.Asin(anaglyphSettings.eyeDistance * 0.5f / eyeBaseDistance) * 57.295776f;
 					eyeDistanceOffset = Mathf.Clamp(eyeDistanceOffset, 0f, (absOrbitMaximumY - absOrbitMinimumY) * 0.5f);
 				}
 			}
@@ -1268,19 +1268,19 @@ public class kCameraOrbit : kCameraControl
 
 	public override Vector2 GetTouchDeltaPosition(Touch touch, bool weightPosition)
 	{
-		float num = 1f;
+		float deltaScale = 1f;
 		if (weightPosition)
 		{
 			// This rescales a touch delta from the touch's own frame time to the render frame
 			// time, so a swipe covers the same angle at any touch sampling rate. Zero, NaN or
 			// infinity from a zero touch.deltaTime falls back to 1.
-			num = Time.deltaTime / touch.deltaTime;
-			if (num == 0f || float.IsNaN(num) || float.IsInfinity(num))
+			deltaScale = Time.deltaTime / touch.deltaTime;
+			if (deltaScale == 0f || float.IsNaN(deltaScale) || float.IsInfinity(deltaScale))
 			{
-				num = 1f;
+				deltaScale = 1f;
 			}
 		}
-		return touch.deltaPosition * num;
+		return touch.deltaPosition * deltaScale;
 	}
 
 	public override void SwitchRotationDirection()
@@ -1625,8 +1625,8 @@ public class kCameraOrbit : kCameraControl
 		{
 			return GetOriginalPosition();
 		}
-		float num = Vector3.Distance(originals.cameraTransform.position, originals.targetTransform.position);
-		return target.position - (GetUpdatedOriginalRotation() * Vector3.forward * num);
+		float originalDistance = Vector3.Distance(originals.cameraTransform.position, originals.targetTransform.position);
+		return target.position - (GetUpdatedOriginalRotation() * Vector3.forward * originalDistance);
 	}
 
 	public override Quaternion GetUpdatedOriginalRotation()
@@ -1853,65 +1853,65 @@ public class kCameraOrbit : kCameraControl
 		}
 		zoomSpeedModifierType = modifierType;
 		zoomSpeedCurve = new AnimationCurve();
-		Keyframe[] array = new Keyframe[0];
+		Keyframe[] speedKeys = new Keyframe[0];
 		// The speed drops to 0.05 at the end being damped and stays at 1 across the middle,
 		// 0.4..0.6. For example, ZoomingIn gives keys 0:0.05, 0.4:0.95, 0.5:1, 0.6:1, 1:1.
 		if (modifierType == CameraOrbitZoomSpeedModifierType.ZoomingIn || modifierType == CameraOrbitZoomSpeedModifierType.Both)
 		{
-			array = (Keyframe[])RuntimeServices.AddArrays(typeof(Keyframe), array, new Keyframe[1]
+			speedKeys = (Keyframe[])RuntimeServices.AddArrays(typeof(Keyframe), speedKeys, new Keyframe[1]
 			{
 				new Keyframe(0f, 0.05f)
 			});
-			array = (Keyframe[])RuntimeServices.AddArrays(typeof(Keyframe), array, new Keyframe[1]
+			speedKeys = (Keyframe[])RuntimeServices.AddArrays(typeof(Keyframe), speedKeys, new Keyframe[1]
 			{
 				new Keyframe(0.4f, 0.95f)
 			});
 		}
 		else
 		{
-			array = (Keyframe[])RuntimeServices.AddArrays(typeof(Keyframe), array, new Keyframe[1]
+			speedKeys = (Keyframe[])RuntimeServices.AddArrays(typeof(Keyframe), speedKeys, new Keyframe[1]
 			{
 				new Keyframe(0f, 1f)
 			});
-			array = (Keyframe[])RuntimeServices.AddArrays(typeof(Keyframe), array, new Keyframe[1]
+			speedKeys = (Keyframe[])RuntimeServices.AddArrays(typeof(Keyframe), speedKeys, new Keyframe[1]
 			{
 				new Keyframe(0.4f, 1f)
 			});
 		}
-		array = (Keyframe[])RuntimeServices.AddArrays(typeof(Keyframe), array, new Keyframe[1]
+		speedKeys = (Keyframe[])RuntimeServices.AddArrays(typeof(Keyframe), speedKeys, new Keyframe[1]
 		{
 			new Keyframe(0.5f, 1f)
 		});
 		if (modifierType == CameraOrbitZoomSpeedModifierType.ZoomingOut || modifierType == CameraOrbitZoomSpeedModifierType.Both)
 		{
-			array = (Keyframe[])RuntimeServices.AddArrays(typeof(Keyframe), array, new Keyframe[1]
+			speedKeys = (Keyframe[])RuntimeServices.AddArrays(typeof(Keyframe), speedKeys, new Keyframe[1]
 			{
 				new Keyframe(0.6f, 0.95f)
 			});
-			array = (Keyframe[])RuntimeServices.AddArrays(typeof(Keyframe), array, new Keyframe[1]
+			speedKeys = (Keyframe[])RuntimeServices.AddArrays(typeof(Keyframe), speedKeys, new Keyframe[1]
 			{
 				new Keyframe(1f, 0.05f)
 			});
 		}
 		else
 		{
-			array = (Keyframe[])RuntimeServices.AddArrays(typeof(Keyframe), array, new Keyframe[1]
+			speedKeys = (Keyframe[])RuntimeServices.AddArrays(typeof(Keyframe), speedKeys, new Keyframe[1]
 			{
 				new Keyframe(0.6f, 1f)
 			});
-			array = (Keyframe[])RuntimeServices.AddArrays(typeof(Keyframe), array, new Keyframe[1]
+			speedKeys = (Keyframe[])RuntimeServices.AddArrays(typeof(Keyframe), speedKeys, new Keyframe[1]
 			{
 				new Keyframe(1f, 1f)
 			});
 		}
 		// Straight-line slopes are computed first and then averaged at each key, so the curve
 		// passes through every key without corners.
-		array = SetTangents(array);
-		array = SmoothTangents(array);
+		speedKeys = SetTangents(speedKeys);
+		speedKeys = SmoothTangents(speedKeys);
 		int i = 0;
-		for (int num = array.Length; i < num; i++)
+		for (int count = speedKeys.Length; i < count; i++)
 		{
-			zoomSpeedCurve.AddKey(array[i]);
+			zoomSpeedCurve.AddKey(speedKeys[i]);
 		}
 	}
 
@@ -1922,7 +1922,7 @@ public class kCameraOrbit : kCameraControl
 		Vector2 vector2 = default(Vector2);
 		Vector2 vector3 = default(Vector2);
 		Vector2 vector4 = default(Vector2);
-		for (int num = keys.Length; i < num; i++)
+		for (int count = keys.Length; i < count; i++)
 		{
 			if (i > 0)
 			{
@@ -1967,14 +1967,14 @@ public class kCameraOrbit : kCameraControl
 	public override Keyframe[] SmoothTangents(Keyframe[] keys)
 	{
 		int i = 0;
-		float num = default(float);
-		for (int num2 = keys.Length; i < num2; i++)
+		float meanTangent = default(float);
+		for (int count = keys.Length; i < count; i++)
 		{
 			// This replaces both tangents with their mean. The first and last keys have one side
 			// still at its default of 0, which halves their slope.
-			num = (keys[i].inTangent + keys[i].outTangent) * 0.5f;
-			keys[i].inTangent = num;
-			keys[i].outTangent = num;
+			meanTangent = (keys[i].inTangent + keys[i].outTangent) * 0.5f;
+			keys[i].inTangent = meanTangent;
+			keys[i].outTangent = meanTangent;
 		}
 		return keys;
 	}
@@ -1986,9 +1986,9 @@ public class kCameraOrbit : kCameraControl
 
 	public override void DoZoom(float yAxis, float multiplier)
 	{
-		float num = default(float);
+		float zoomRange = default(float);
 		int i = 0;
-		for (int num2 = doZoomCallbackObjects.Length; i < num2; i++)
+		for (int count = doZoomCallbackObjects.Length; i < count; i++)
 		{
 			// Every registered object receives every zoom step before it is applied. Objects
 			// without an OnZoom handler are ignored.
@@ -2044,22 +2044,22 @@ public class kCameraOrbit : kCameraControl
 		switch (zoomMethod)
 		{
 		case ZoomMethod.Position:
-			num = zoomPositionMaximum - zoomPositionMinimum;
+			zoomRange = zoomPositionMaximum - zoomPositionMinimum;
 			// Position zoom is negated because a positive delta means zooming in, and zooming in
 			// means a shorter distance. FieldOfView and Orthographic subtract directly for the
 			// same reason.
-			AddDesiredDeltaDistance(zoomDelta * num * -1f * normalizedZoomSpeed);
+			AddDesiredDeltaDistance(zoomDelta * zoomRange * -1f * normalizedZoomSpeed);
 			break;
 		case ZoomMethod.FieldOfView:
-			num = zoomFieldOfViewMaximum - zoomFieldOfViewMinimum;
-			desiredFieldOfView -= zoomDelta * num * normalizedZoomSpeed;
-			desiredFieldOfViewOverflow -= zoomDelta * num * normalizedZoomSpeed;
+			zoomRange = zoomFieldOfViewMaximum - zoomFieldOfViewMinimum;
+			desiredFieldOfView -= zoomDelta * zoomRange * normalizedZoomSpeed;
+			desiredFieldOfViewOverflow -= zoomDelta * zoomRange * normalizedZoomSpeed;
 			zoomProgress = (desiredFieldOfView - zoomFieldOfViewMinimum) / (zoomFieldOfViewMaximum - zoomFieldOfViewMinimum);
 			break;
 		case ZoomMethod.Orthographic:
-			num = zoomOrthographicMaximum - zoomOrthographicMinimum;
-			desiredOrthographicSize -= zoomDelta * num * normalizedZoomSpeed;
-			desiredOrthographicSizeOverflow -= zoomDelta * num * normalizedZoomSpeed;
+			zoomRange = zoomOrthographicMaximum - zoomOrthographicMinimum;
+			desiredOrthographicSize -= zoomDelta * zoomRange * normalizedZoomSpeed;
+			desiredOrthographicSizeOverflow -= zoomDelta * zoomRange * normalizedZoomSpeed;
 			zoomProgress = (desiredOrthographicSize - zoomOrthographicMinimum) / (zoomOrthographicMaximum - zoomOrthographicMinimum);
 			break;
 		}
