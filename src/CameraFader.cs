@@ -632,7 +632,7 @@ public virtual RenderTexture GetRenderTexture(kCameraControl sourceCamera)
 
 	// Appending index and the source name to the clone's name keeps clones from several faders
 	// apart in the hierarchy, e.g. index 2 cloning "Main" becomes FADER_CAMERA_OBJ + " #2 (Main)".
-	temporaryCamera.name = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(kConstants.FADER_CAMERA_OBJ, " #"), (object) index), " ("), sourceCamera.name), ")");
+	temporaryCamera.name = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(kConstants.FADER_CAMERA_OBJ, " #"), index), " ("), sourceCamera.name), ")");
 
 	UpdateTemporaryCameraOriginals();
 

@@ -422,7 +422,7 @@ public class Menu3DRow : UnityEngine.MonoBehaviour {
 					nextI = 0;
 				}
 				float length = (wall.curve.data.curveSegmentPoints[nextI] - wall.curve.data.curveSegmentPoints[i]).magnitude;
-				segmentLengths = (float[])(float[])RuntimeServices.AddArrays(typeof(float), segmentLengths, new float[] {
+				segmentLengths = (float[])RuntimeServices.AddArrays(typeof(float), segmentLengths, new float[] {
 					length
 				});
 			}
@@ -446,7 +446,7 @@ public class Menu3DRow : UnityEngine.MonoBehaviour {
 					// and 1 left over, amount 0.25 gives index modifiedI + 0.25.
 					float amount = (totalImageSize - previousEndpoint) / segmentLengths[modifiedI];
 					float index = modifiedI + amount;
-					segmentIndexes = (float[])(float[])RuntimeServices.AddArrays(typeof(float), segmentIndexes, new float[] {
+					segmentIndexes = (float[])RuntimeServices.AddArrays(typeof(float), segmentIndexes, new float[] {
 						index
 					});
 					s -= totalImageSize;

@@ -14,9 +14,9 @@ public class SwitchOrgansMessageData {
 	public bool state;
 	
 	public SwitchOrgansMessageData (object[] @params){
-		g = (int)Boo.Lang.Runtime.RuntimeServices.UnboxInt32((object)@params[0]);
-		o = (int)Boo.Lang.Runtime.RuntimeServices.UnboxInt32((object)@params[1]);
-		state = (bool)Boo.Lang.Runtime.RuntimeServices.UnboxBoolean((object)@params[2]);
+		g = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(@params[0]);
+		o = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(@params[1]);
+		state = Boo.Lang.Runtime.RuntimeServices.UnboxBoolean(@params[2]);
 	}
 }
 [System.Serializable]
@@ -157,13 +157,13 @@ public class OrganIser : MonoBehaviour
 	//---------------------
 	public virtual void SwitchOrgansMessage (object[] @params){
 		
-		int g = (int)Boo.Lang.Runtime.RuntimeServices.UnboxInt32((object)@params[0]);
-		int o = (int)Boo.Lang.Runtime.RuntimeServices.UnboxInt32((object)@params[1]);
-		bool state = (bool)Boo.Lang.Runtime.RuntimeServices.UnboxBoolean((object)@params[2]);
+		int g = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(@params[0]);
+		int o = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(@params[1]);
+		bool state = Boo.Lang.Runtime.RuntimeServices.UnboxBoolean(@params[2]);
 		
 		// adds new entries to the list
 		// each new entry means a change of a group|organ state
-		switchOrgansMessageData = (SwitchOrgansMessageData[])(object)Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(SwitchOrgansMessageData), (System.Array)switchOrgansMessageData, (System.Array)new SwitchOrgansMessageData[] {new SwitchOrgansMessageData(@params)});
+		switchOrgansMessageData = (SwitchOrgansMessageData[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(SwitchOrgansMessageData), switchOrgansMessageData, new SwitchOrgansMessageData[] {new SwitchOrgansMessageData(@params)});
 	}
 	//---------------------
 	// Update group|organ state
@@ -249,7 +249,7 @@ public class OrganIser : MonoBehaviour
 			for (int o = 0; o < organGroup.organStruct.Length; o++) {
 				// The fixed 20 by 10 table means an organ may have at most 20 renderers with at
 				// most 10 materials each; more raises an index error here and in SwitchOrgans.
-				organGroup.organStruct[o].tempMaterials = (Material[,])(object)Array.CreateInstance(typeof(Material), new int[] {20, 10});
+				organGroup.organStruct[o].tempMaterials = (Material[,])Array.CreateInstance(typeof(Material), new int[] {20, 10});
 				for (int r = 0; r < organGroup.organStruct[o].renderers.Length; r++) {
 					// A missing renderer is only logged and then skipped.
 					if (!organGroup.organStruct[o].renderers[r]) {

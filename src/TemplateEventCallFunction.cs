@@ -37,11 +37,11 @@ public class TemplateEventCallFunction : TemplateEvent
                 }
                 for (k = 0; k < this.callFunction[i].intParameters.Length; k++)
                 {
-                    this.details = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.details, Boo.Lang.Runtime.RuntimeServices.op_Addition((object)this.callFunction[i].intParameters[k], " "));
+                    this.details = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.details, Boo.Lang.Runtime.RuntimeServices.op_Addition(this.callFunction[i].intParameters[k], " "));
                 }
                 for (k = 0; k < this.callFunction[i].floatParameters.Length; k++)
                 {
-                    this.details = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.details, Boo.Lang.Runtime.RuntimeServices.op_Addition((object)this.callFunction[i].floatParameters[k], " "));
+                    this.details = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.details, Boo.Lang.Runtime.RuntimeServices.op_Addition(this.callFunction[i].floatParameters[k], " "));
                 }
                 for (k = 0; k < this.callFunction[i].stringParameters.Length; k++)
                 {
