@@ -82,7 +82,7 @@ public class FeedbackTemplateEvent : FeedbackWindowQuiz
 		base.OnStartCurrentQuestion();
 		// scores.current is treated as 1-based, so question 1 uses questionEvents[0]. Questions
 		// past the array's end get no per-question events. A current of 0 would index -1.
-		if (questionEvents.Length > 0 && (int)(questionEvents.Length) >= logicControl.scores.current) {
+		if (questionEvents.Length > 0 && questionEvents.Length >= logicControl.scores.current) {
 			for (int i=0; i<questionEvents[logicControl.scores.current - 1].startEvents.Length; i++) {
 				questionEvents[logicControl.scores.current - 1].startEvents[i].StartEvent();
 			}
@@ -98,7 +98,7 @@ public class FeedbackTemplateEvent : FeedbackWindowQuiz
 		// The base coroutine runs separately, so the button state and timer are set alongside
 		// these events, not after them.
 		StartCoroutine( base.DoFeedbackRight());
-		if (questionEvents.Length > 0 && (int)(questionEvents.Length) >= logicControl.scores.current) {
+		if (questionEvents.Length > 0 && questionEvents.Length >= logicControl.scores.current) {
 			for (int j=0; j<questionEvents[logicControl.scores.current - 1].rightEvents.Length; j++) {
 				questionEvents[logicControl.scores.current - 1].rightEvents[j].StartEvent();
 			}
@@ -108,7 +108,7 @@ public class FeedbackTemplateEvent : FeedbackWindowQuiz
 		}
 		// The Nth right answer fires rightEvents[N-1]. Once the count exceeds the array, nothing
 		// fires.
-		if (!(logicControl.scores.scoreRight <= 0) && !(logicControl.scores.scoreRight > (int)(rightEvents.Length))) {
+		if (!(logicControl.scores.scoreRight <= 0) && !(logicControl.scores.scoreRight > rightEvents.Length)) {
 			rightEvents[(int)(logicControl.scores.scoreRight - 1)].StartEvent();
 		}
 		return UnityRuntimeServices.EmptyEnumerator;
@@ -117,7 +117,7 @@ public class FeedbackTemplateEvent : FeedbackWindowQuiz
 	public override IEnumerator DoFeedbackWrong ()
 	{
 		StartCoroutine( base.DoFeedbackWrong());
-		if (questionEvents.Length > 0 && (int)(questionEvents.Length) >= logicControl.scores.current) {
+		if (questionEvents.Length > 0 && questionEvents.Length >= logicControl.scores.current) {
 			for (int l=0; l<questionEvents[logicControl.scores.current - 1].wrongEvents.Length; l++) {
 				questionEvents[logicControl.scores.current - 1].wrongEvents[l].StartEvent();
 			}
@@ -126,7 +126,7 @@ public class FeedbackTemplateEvent : FeedbackWindowQuiz
 			commonEvents.wrongEvents[m].StartEvent();
 		}
 		// Same mapping for wrong answers: the Nth wrong answer fires wrongEvents[N-1].
-		if (!(logicControl.scores.scoreWrong <= 0) && !(logicControl.scores.scoreWrong > (int)(wrongEvents.Length))) {
+		if (!(logicControl.scores.scoreWrong <= 0) && !(logicControl.scores.scoreWrong > wrongEvents.Length)) {
 			wrongEvents[(int)(logicControl.scores.scoreWrong - 1)].StartEvent();
 		}
 		return UnityRuntimeServices.EmptyEnumerator;

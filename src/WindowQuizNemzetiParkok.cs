@@ -52,7 +52,7 @@ public class WindowQuizNemzetiParkok : WindowQuiz
             this.textsUpdated = true;
         }
         // This stores the drawn area so that Update can resize the window to it.
-        if ((UnityEngine.Object)this.windowInfo) this.cumulativeRect = this.windowInfo.Content(rect, isRTL, @event, true);
+        if (this.windowInfo) this.cumulativeRect = this.windowInfo.Content(rect, isRTL, @event, true);
     }
 
     protected override void Footer(Rect rect, bool isRTL, Event @event)

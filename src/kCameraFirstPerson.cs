@@ -516,7 +516,7 @@ public class kCameraFirstPerson : kCameraControl{
 						unconstrainedRotationX = (damping <= 0)? unconstrainedDesiredRotationX : Mathf.LerpAngle(unconstrainedRotationX, unconstrainedDesiredRotationX, Time.deltaTime * damping * 1.25f);
 						unconstrainedRotationY = (damping <= 0)? unconstrainedDesiredRotationY : Mathf.LerpAngle(unconstrainedRotationY, unconstrainedDesiredRotationY, Time.deltaTime * damping * 1.25f);
 
-						if (kGlobals.vr && (UnityEngine.Object)cameraInputTransform != null){
+						if (kGlobals.vr && cameraInputTransform != null){
 
 							// In LandscapeRight orientation the input rotation is rolled 180° to
 							// compensate for the flipped screen. In both cases the starting yaw is
@@ -524,7 +524,7 @@ public class kCameraFirstPerson : kCameraControl{
 							if (Screen.orientation != ScreenOrientation.LandscapeRight) transform.rotation = Quaternion.Euler(new Vector3(0, permanentOriginals.cameraTransform.rotation.eulerAngles.y, 0)) * cameraInputTransform.rotation;
 							else transform.rotation = Quaternion.Euler(new Vector3(0, permanentOriginals.cameraTransform.rotation.eulerAngles.y, 0)) * cameraInputTransform.rotation * Quaternion.Euler(0, 0, 180);
 							
-							if ((UnityEngine.Object)unconstrainedTransform != null) unconstrainedTransform.rotation = transform.rotation;
+							if (unconstrainedTransform != null) unconstrainedTransform.rotation = transform.rotation;
 
 						} else{
 
@@ -772,7 +772,7 @@ public class kCameraFirstPerson : kCameraControl{
 
 		transform.localEulerAngles = permanentOriginals.cameraTransform.localEulerAngles + new Vector3(-currentRotationY, currentRotationX, 0);
 
-		if ((UnityEngine.Object)unconstrainedTransform != null) unconstrainedTransform.localEulerAngles = permanentOriginals.cameraTransform.localEulerAngles + new Vector3(-unconstrainedDesiredRotationY, unconstrainedDesiredRotationX, 0);
+		if (unconstrainedTransform != null) unconstrainedTransform.localEulerAngles = permanentOriginals.cameraTransform.localEulerAngles + new Vector3(-unconstrainedDesiredRotationY, unconstrainedDesiredRotationX, 0);
 
 		desiredRotationX = currentRotationX;
 		desiredRotationY = currentRotationY;
