@@ -27,54 +27,54 @@ public class ComponentLogStruct
 
 	public virtual string GetLogString(int depth)
 	{
-		string str;
+		string indent;
 		int i;
-		ProjectLogStringLineData[] str2;
+		ProjectLogStringLineData[] pairs;
 		int i2;
-		string str3;
+		string result;
 
-		str = string.Empty;
+		indent = string.Empty;
 		i = 0;
 		while (i < depth)
 		{
-			str = str + "\t";
+			indent = indent + "\t";
 			i = i + 1;
 		}
-		str2 = new ProjectLogStringLineData[] { };
-		str2 = (ProjectLogStringLineData[])RuntimeServices.AddArrays(typeof(ProjectLogStringLineData), str2, new ProjectLogStringLineData[] { new ProjectLogStringLineData("assetComponent", assetComponent) });
-		str2 = (ProjectLogStringLineData[])RuntimeServices.AddArrays(typeof(ProjectLogStringLineData), str2, new ProjectLogStringLineData[] { new ProjectLogStringLineData("windowComponent", windowComponent) });
-		str2 = (ProjectLogStringLineData[])RuntimeServices.AddArrays(typeof(ProjectLogStringLineData), str2, new ProjectLogStringLineData[] { new ProjectLogStringLineData("mainTemplateComponent", mainTemplateComponent) });
-		str2 = (ProjectLogStringLineData[])RuntimeServices.AddArrays(typeof(ProjectLogStringLineData), str2, new ProjectLogStringLineData[] { new ProjectLogStringLineData("miscComponent", miscComponent) });
-		str2 = (ProjectLogStringLineData[])RuntimeServices.AddArrays(typeof(ProjectLogStringLineData), str2, new ProjectLogStringLineData[] { new ProjectLogStringLineData("version", version) });
+		pairs = new ProjectLogStringLineData[] { };
+		pairs = (ProjectLogStringLineData[])RuntimeServices.AddArrays(typeof(ProjectLogStringLineData), pairs, new ProjectLogStringLineData[] { new ProjectLogStringLineData("assetComponent", assetComponent) });
+		pairs = (ProjectLogStringLineData[])RuntimeServices.AddArrays(typeof(ProjectLogStringLineData), pairs, new ProjectLogStringLineData[] { new ProjectLogStringLineData("windowComponent", windowComponent) });
+		pairs = (ProjectLogStringLineData[])RuntimeServices.AddArrays(typeof(ProjectLogStringLineData), pairs, new ProjectLogStringLineData[] { new ProjectLogStringLineData("mainTemplateComponent", mainTemplateComponent) });
+		pairs = (ProjectLogStringLineData[])RuntimeServices.AddArrays(typeof(ProjectLogStringLineData), pairs, new ProjectLogStringLineData[] { new ProjectLogStringLineData("miscComponent", miscComponent) });
+		pairs = (ProjectLogStringLineData[])RuntimeServices.AddArrays(typeof(ProjectLogStringLineData), pairs, new ProjectLogStringLineData[] { new ProjectLogStringLineData("version", version) });
 		// fileSize is written only together with a non-empty scriptPath. Backslashes become
 		// forward slashes.
 		if (!string.IsNullOrEmpty(scriptPath))
 		{
-			str2 = (ProjectLogStringLineData[])RuntimeServices.AddArrays(typeof(ProjectLogStringLineData), str2, new ProjectLogStringLineData[] { new ProjectLogStringLineData("scriptPath", scriptPath.Replace("\\", "/")) });
-			str2 = (ProjectLogStringLineData[])RuntimeServices.AddArrays(typeof(ProjectLogStringLineData), str2, new ProjectLogStringLineData[] { new ProjectLogStringLineData("fileSize", fileSize) });
+			pairs = (ProjectLogStringLineData[])RuntimeServices.AddArrays(typeof(ProjectLogStringLineData), pairs, new ProjectLogStringLineData[] { new ProjectLogStringLineData("scriptPath", scriptPath.Replace("\\", "/")) });
+			pairs = (ProjectLogStringLineData[])RuntimeServices.AddArrays(typeof(ProjectLogStringLineData), pairs, new ProjectLogStringLineData[] { new ProjectLogStringLineData("fileSize", fileSize) });
 		}
-		str3 = string.Empty;
+		result = string.Empty;
 		// A component with an empty componentName writes nothing, and the caller still adds its
 		// separator and newline. A null componentName is not equal to string.Empty, so it is
 		// written.
 		if (componentName != string.Empty)
 		{
-			str3 = str3 + (str + "\"" + componentName + "\":{" + "\n");
+			result = result + (indent + "\"" + componentName + "\":{" + "\n");
 			i2 = 0;
-			while (i2 < str2.Length)
+			while (i2 < pairs.Length)
 			{
-				str3 = str3 + (str + "\t" + str2[i2].GetKey() + ":" + str2[i2].GetValue());
+				result = result + (indent + "\t" + pairs[i2].GetKey() + ":" + pairs[i2].GetValue());
 				// Separators go between items only: the last pair gets no comma.
-				if (i2 < str2.Length - 1)
+				if (i2 < pairs.Length - 1)
 				{
-					str3 = str3 + ",";
+					result = result + ",";
 				}
-				str3 = str3 + "\n";
+				result = result + "\n";
 				i2 = i2 + 1;
 			}
-			str3 = str3 + (str + "}");
+			result = result + (indent + "}");
 		}
-		return str3;
+		return result;
 	}
 }
 
@@ -91,37 +91,37 @@ public class CameraLogStruct
 
 	public virtual string GetLogString(int depth)
 	{
-		string str;
+		string indent;
 		int i;
-		ProjectLogStringLineData[] str2;
+		ProjectLogStringLineData[] pairs;
 		int i2;
-		string str3;
+		string result;
 
-		str = string.Empty;
+		indent = string.Empty;
 		i = 0;
 		while (i < depth)
 		{
-			str = str + "\t";
+			indent = indent + "\t";
 			i = i + 1;
 		}
-		str2 = new ProjectLogStringLineData[] { };
-		str2 = (ProjectLogStringLineData[])RuntimeServices.AddArrays(typeof(ProjectLogStringLineData), str2, new ProjectLogStringLineData[] { new ProjectLogStringLineData("cameraType", cameraType) });
-		str2 = (ProjectLogStringLineData[])RuntimeServices.AddArrays(typeof(ProjectLogStringLineData), str2, new ProjectLogStringLineData[] { new ProjectLogStringLineData("animated", animated) });
-		str3 = string.Empty;
-		str3 = str3 + (str + "\"" + cameraName + "\":{" + "\n");
+		pairs = new ProjectLogStringLineData[] { };
+		pairs = (ProjectLogStringLineData[])RuntimeServices.AddArrays(typeof(ProjectLogStringLineData), pairs, new ProjectLogStringLineData[] { new ProjectLogStringLineData("cameraType", cameraType) });
+		pairs = (ProjectLogStringLineData[])RuntimeServices.AddArrays(typeof(ProjectLogStringLineData), pairs, new ProjectLogStringLineData[] { new ProjectLogStringLineData("animated", animated) });
+		result = string.Empty;
+		result = result + (indent + "\"" + cameraName + "\":{" + "\n");
 		i2 = 0;
-		while (i2 < str2.Length)
+		while (i2 < pairs.Length)
 		{
-			str3 = str3 + (str + "\t" + str2[i2].GetKey() + ":" + str2[i2].GetValue());
-			if (i2 < str2.Length - 1)
+			result = result + (indent + "\t" + pairs[i2].GetKey() + ":" + pairs[i2].GetValue());
+			if (i2 < pairs.Length - 1)
 			{
-				str3 = str3 + ",";
+				result = result + ",";
 			}
-			str3 = str3 + "\n";
+			result = result + "\n";
 			i2 = i2 + 1;
 		}
-		str3 = str3 + (str + "}");
-		return str3;
+		result = result + (indent + "}");
+		return result;
 	}
 }
 
@@ -155,79 +155,79 @@ public class UnityLogDataStruct
 
 	public virtual string GetLogString(int depth)
 	{
-		string str;
+		string indent;
 		int i;
-		string str2;
-		string str3;
-		ProjectLogStringLineData[] array;
+		string innerIndent;
+		string result;
+		ProjectLogStringLineData[] pairs;
 		int i2;
 
-		str = string.Empty;
-		str2 = string.Empty;
+		indent = string.Empty;
+		innerIndent = string.Empty;
 		i = 0;
 		while (i < depth)
 		{
-			str = str + "\t";
+			indent = indent + "\t";
 			i = i + 1;
 		}
-		str2 = str + "\t";
-		str3 = string.Empty;
-		array = new ProjectLogStringLineData[] { };
-		array = (ProjectLogStringLineData[])RuntimeServices.AddArrays(typeof(ProjectLogStringLineData), array, new ProjectLogStringLineData[] { new ProjectLogStringLineData("sceneName", sceneName) });
-		array = (ProjectLogStringLineData[])RuntimeServices.AddArrays(typeof(ProjectLogStringLineData), array, new ProjectLogStringLineData[] { new ProjectLogStringLineData("projectName", projectName) });
-		array = (ProjectLogStringLineData[])RuntimeServices.AddArrays(typeof(ProjectLogStringLineData), array, new ProjectLogStringLineData[] { new ProjectLogStringLineData("version", version) });
-		array = (ProjectLogStringLineData[])RuntimeServices.AddArrays(typeof(ProjectLogStringLineData), array, new ProjectLogStringLineData[] { new ProjectLogStringLineData("velletiaVersion", velletiaVersion) });
-		array = (ProjectLogStringLineData[])RuntimeServices.AddArrays(typeof(ProjectLogStringLineData), array, new ProjectLogStringLineData[] { new ProjectLogStringLineData("text2D", text2D) });
-		array = (ProjectLogStringLineData[])RuntimeServices.AddArrays(typeof(ProjectLogStringLineData), array, new ProjectLogStringLineData[] { new ProjectLogStringLineData("text3D", text3D) });
-		array = (ProjectLogStringLineData[])RuntimeServices.AddArrays(typeof(ProjectLogStringLineData), array, new ProjectLogStringLineData[] { new ProjectLogStringLineData("externalAudio", externalAudio) });
-		array = (ProjectLogStringLineData[])RuntimeServices.AddArrays(typeof(ProjectLogStringLineData), array, new ProjectLogStringLineData[] { new ProjectLogStringLineData("externalMusic", externalMusic) });
-		array = (ProjectLogStringLineData[])RuntimeServices.AddArrays(typeof(ProjectLogStringLineData), array, new ProjectLogStringLineData[] { new ProjectLogStringLineData("thumbnails", thumbnails) });
-		array = (ProjectLogStringLineData[])RuntimeServices.AddArrays(typeof(ProjectLogStringLineData), array, new ProjectLogStringLineData[] { new ProjectLogStringLineData("dragAndDropObjects", dragAndDropObjects) });
-		str3 = str3 + (str + "{" + "\n");
+		innerIndent = indent + "\t";
+		result = string.Empty;
+		pairs = new ProjectLogStringLineData[] { };
+		pairs = (ProjectLogStringLineData[])RuntimeServices.AddArrays(typeof(ProjectLogStringLineData), pairs, new ProjectLogStringLineData[] { new ProjectLogStringLineData("sceneName", sceneName) });
+		pairs = (ProjectLogStringLineData[])RuntimeServices.AddArrays(typeof(ProjectLogStringLineData), pairs, new ProjectLogStringLineData[] { new ProjectLogStringLineData("projectName", projectName) });
+		pairs = (ProjectLogStringLineData[])RuntimeServices.AddArrays(typeof(ProjectLogStringLineData), pairs, new ProjectLogStringLineData[] { new ProjectLogStringLineData("version", version) });
+		pairs = (ProjectLogStringLineData[])RuntimeServices.AddArrays(typeof(ProjectLogStringLineData), pairs, new ProjectLogStringLineData[] { new ProjectLogStringLineData("velletiaVersion", velletiaVersion) });
+		pairs = (ProjectLogStringLineData[])RuntimeServices.AddArrays(typeof(ProjectLogStringLineData), pairs, new ProjectLogStringLineData[] { new ProjectLogStringLineData("text2D", text2D) });
+		pairs = (ProjectLogStringLineData[])RuntimeServices.AddArrays(typeof(ProjectLogStringLineData), pairs, new ProjectLogStringLineData[] { new ProjectLogStringLineData("text3D", text3D) });
+		pairs = (ProjectLogStringLineData[])RuntimeServices.AddArrays(typeof(ProjectLogStringLineData), pairs, new ProjectLogStringLineData[] { new ProjectLogStringLineData("externalAudio", externalAudio) });
+		pairs = (ProjectLogStringLineData[])RuntimeServices.AddArrays(typeof(ProjectLogStringLineData), pairs, new ProjectLogStringLineData[] { new ProjectLogStringLineData("externalMusic", externalMusic) });
+		pairs = (ProjectLogStringLineData[])RuntimeServices.AddArrays(typeof(ProjectLogStringLineData), pairs, new ProjectLogStringLineData[] { new ProjectLogStringLineData("thumbnails", thumbnails) });
+		pairs = (ProjectLogStringLineData[])RuntimeServices.AddArrays(typeof(ProjectLogStringLineData), pairs, new ProjectLogStringLineData[] { new ProjectLogStringLineData("dragAndDropObjects", dragAndDropObjects) });
+		result = result + (indent + "{" + "\n");
 		i2 = 0;
-		while (i2 < array.Length)
+		while (i2 < pairs.Length)
 		{
-			str3 = str3 + (str2 + array[i2].GetKey() + ":" + array[i2].GetValue());
+			result = result + (innerIndent + pairs[i2].GetKey() + ":" + pairs[i2].GetValue());
 			// Unlike the nested blocks, the newline here is added only between pairs, so the comma
 			// and newline written after the loop end the last pair.
-			if (i2 < array.Length - 1)
+			if (i2 < pairs.Length - 1)
 			{
-				str3 = str3 + ",";
-				str3 = str3 + "\n";
+				result = result + ",";
+				result = result + "\n";
 			}
 			i2 = i2 + 1;
 		}
-		str3 = str3 + ("," + "\n");
-		str3 = str3 + (str2 + "\"cameras\":{" + "\n");
+		result = result + ("," + "\n");
+		result = result + (innerIndent + "\"cameras\":{" + "\n");
 		i2 = 0;
 		while (i2 < cameras.Length)
 		{
-			str3 = str3 + cameras[i2].GetLogString(depth + 2);
+			result = result + cameras[i2].GetLogString(depth + 2);
 			if (i2 < cameras.Length - 1)
 			{
-				str3 = str3 + ",";
+				result = result + ",";
 			}
-			str3 = str3 + "\n";
+			result = result + "\n";
 			i2 = i2 + 1;
 		}
 		// The "cameras" block has no trailing newline of its own; the comma and newline written
 		// next complete it.
-		str3 = str3 + (str2 + "}");
-		str3 = str3 + ("," + "\n");
-		str3 = str3 + (str2 + "\"externalComponents\":{" + "\n");
+		result = result + (innerIndent + "}");
+		result = result + ("," + "\n");
+		result = result + (innerIndent + "\"externalComponents\":{" + "\n");
 		i2 = 0;
 		while (i2 < externalComponents.Length)
 		{
-			str3 = str3 + externalComponents[i2].GetLogString(depth + 2);
+			result = result + externalComponents[i2].GetLogString(depth + 2);
 			if (i2 < externalComponents.Length - 1)
 			{
-				str3 = str3 + ",";
+				result = result + ",";
 			}
-			str3 = str3 + "\n";
+			result = result + "\n";
 			i2 = i2 + 1;
 		}
-		str3 = str3 + (str2 + "}" + "\n");
-		str3 = str3 + (str + "}" + "\n");
-		return str3;
+		result = result + (innerIndent + "}" + "\n");
+		result = result + (indent + "}" + "\n");
+		return result;
 	}
 }
