@@ -98,9 +98,9 @@ public class AnimationAssembler : MonoBehaviour {
 				{
 					for(int i = 0;i < equivalents.Length;i++)
 					{
-						int val = equivalents[i];
-						curves[j].keys = Arrays.AddArrays(curves[j].keys, curves[val].keys);
-						curves[val] = null;
+						int equivalentIndex = equivalents[i];
+						curves[j].keys = Arrays.AddArrays(curves[j].keys, curves[equivalentIndex].keys);
+						curves[equivalentIndex] = null;
 					}
 				}
 				mergedCurves = Arrays.AddArrays(mergedCurves, new AnimationCurveStruct[]{curves[j]});
@@ -185,9 +185,9 @@ public class AnimationAssembler : MonoBehaviour {
 		{
 			if(keys[j].inTangentType == KeyframeStructTangentTpye.Linear && keys[j].outTangentType == KeyframeStructTangentTpye.Linear)
 			{
-				float val = ( keys[j].inTangent + keys[j].outTangent ) / 2;
-				keys[j].inTangent = val;
-				keys[j].outTangent = val;
+				float meanTangent = ( keys[j].inTangent + keys[j].outTangent ) / 2;
+				keys[j].inTangent = meanTangent;
+				keys[j].outTangent = meanTangent;
 				keys[j].inTangentType = KeyframeStructTangentTpye.Free;
 				keys[j].outTangentType = KeyframeStructTangentTpye.Free;
 			}

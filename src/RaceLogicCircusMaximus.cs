@@ -125,9 +125,9 @@ public class RaceLogicCircusMaximus : Logic
 
     public override void DoClick(params object[] ps)
     {
-        GameObject gameObject = (GameObject)ps[0];
-        if (gameObject && gameObject.GetComponent<Collider>()) {
-            DoClick(gameObject.GetComponent<Collider>());
+        GameObject clickedObject = (GameObject)ps[0];
+        if (clickedObject && clickedObject.GetComponent<Collider>()) {
+            DoClick(clickedObject.GetComponent<Collider>());
         }
     }
 

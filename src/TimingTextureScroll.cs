@@ -95,48 +95,48 @@ public class TimingTextureScroll : MonoBehaviour
 
 	public virtual void texture_scroll()
 	{
-		string text = string.Empty;
+		string propertyName = string.Empty;
 		if (diffuse)
 		{
-			text = "_MainTex";
-			do_scroll(text);
+			propertyName = "_MainTex";
+			do_scroll(propertyName);
 		}
 		if (normalmap)
 		{
-			text = "_BumpMap";
-			do_scroll(text);
+			propertyName = "_BumpMap";
+			do_scroll(propertyName);
 		}
 		if (lightmap)
 		{
-			text = "_LightMap";
-			do_scroll(text);
+			propertyName = "_LightMap";
+			do_scroll(propertyName);
 		}
 		if (cubemap)
 		{
-			text = "_Cube";
-			do_scroll(text);
+			propertyName = "_Cube";
+			do_scroll(propertyName);
 		}
 	}
 
 	public virtual void do_scroll(string tex_prop)
 	{
 		Material[] materials = GetComponent<Renderer>().sharedMaterials;
-		float num = Time.deltaTime * offset_U;
-		float num2 = Time.deltaTime * offset_V;
+		float stepU = Time.deltaTime * offset_U;
+		float stepV = Time.deltaTime * offset_V;
 		Vector2 textureOffset = default(Vector2);
 		if (all_ID)
 		{
 			for (int i = 0; i < Extensions.get_length(materials); i++)
 			{
 				textureOffset = materials[i].GetTextureOffset(tex_prop);
-				materials[i].SetTextureOffset(tex_prop, new Vector2(textureOffset.x + num, textureOffset.y + num2));
+				materials[i].SetTextureOffset(tex_prop, new Vector2(textureOffset.x + stepU, textureOffset.y + stepV));
 			}
 		}
 		else
 		{
 			// material_ID must be a valid index into sharedMaterials when all_ID is off.
 			textureOffset = materials[material_ID].GetTextureOffset(tex_prop);
-			materials[material_ID].SetTextureOffset(tex_prop, new Vector2(textureOffset.x + num, textureOffset.y + num2));
+			materials[material_ID].SetTextureOffset(tex_prop, new Vector2(textureOffset.x + stepU, textureOffset.y + stepV));
 		}
 	}
 }
