@@ -22,17 +22,17 @@ public class TyrannoEventGUIController : MonoBehaviour
 	public virtual void DoEventGUIShow(bool isDead)
 	{
 		eventGUI.SendMessage("Show");
-		object[] array = new object[1];
+		object[] menuIndexArgs = new object[1];
 		if (isDead)
 		{
-			array[0] = 1;
+			menuIndexArgs[0] = 1;
 		}
 		else
 		{
-			array[0] = 0;
+			menuIndexArgs[0] = 0;
 		}
 		eventGUI.SendMessage("OnGUIMenuChange");
-		eventGUI.SendMessage("SetMenuIndex", array);
+		eventGUI.SendMessage("SetMenuIndex", menuIndexArgs);
 	}
 
 	/// <summary>
@@ -41,10 +41,10 @@ public class TyrannoEventGUIController : MonoBehaviour
 	public virtual void ShowStartingGUI()
 	{
 		eventGUI.SendMessage("Show");
-		object[] array = new object[1];
-		array[0] = 3;
-		array[0] = 3;
+		object[] menuIndexArgs = new object[1];
+		menuIndexArgs[0] = 3;
+		menuIndexArgs[0] = 3;
 		eventGUI.SendMessage("OnGUIMenuChange");
-		eventGUI.SendMessage("SetMenuIndex", array);
+		eventGUI.SendMessage("SetMenuIndex", menuIndexArgs);
 	}
 }

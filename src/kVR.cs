@@ -114,15 +114,15 @@ public class kVR : kAsset
 	{
 		checked
 		{
-			kCustomWindow[] array = k.windowManager.GetActiveWindows();
+			kCustomWindow[] activeWindows = k.windowManager.GetActiveWindows();
 			int i = 0;
-			int length = array.Length;
+			int length = activeWindows.Length;
 			while (i < length)
 			{
 				// Player windows stay open; all other active windows are hidden.
-				if (array[i] as kPlayer == null)
+				if (activeWindows[i] as kPlayer == null)
 				{
-					array[i].Hide();
+					activeWindows[i].Hide();
 				}
 				i++;
 			}
