@@ -145,9 +145,8 @@ public class ShapeGameLogic : LogicQuiz
 	public override GameObject[] GetShapeObjects(GameObject objParent)
 	{
 		GameObject[] gameObjectes = new GameObject[0];
-		Component[] componentsInChildren = objParent.GetComponentsInChildren(typeof(Transform));
+		Component[] children = objParent.GetComponentsInChildren(typeof(Transform));
 		int i = 0;
-		Component[] children = componentsInChildren;
 		for (int count = children.Length; i < count; i++)
 		{
 			if (((Transform)children[i]).parent == objParent.transform)
@@ -163,9 +162,8 @@ public class ShapeGameLogic : LogicQuiz
 
 	public override void SetMeshRenderer(GameObject go, bool visibility)
 	{
-		Component[] componentsInChildren = go.GetComponentsInChildren(typeof(Renderer));
+		Component[] children = go.GetComponentsInChildren(typeof(Renderer));
 		int i = 0;
-		Component[] children = componentsInChildren;
 		for (int count = children.Length; i < count; i++)
 		{
 			((Renderer)children[i]).enabled = visibility;
@@ -174,9 +172,8 @@ public class ShapeGameLogic : LogicQuiz
 
 	public override void SetMeshTexture(GameObject go, Texture2D _texture)
 	{
-		Component[] componentsInChildren = go.GetComponentsInChildren(typeof(Renderer));
+		Component[] children = go.GetComponentsInChildren(typeof(Renderer));
 		int i = 0;
-		Component[] children = componentsInChildren;
 		for (int count = children.Length; i < count; i++)
 		{
 			((Renderer)children[i]).material.mainTexture = _texture;
