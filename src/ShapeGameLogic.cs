@@ -320,9 +320,9 @@ public class ShapeGameLogic : LogicQuiz
 						{
 							// Alpha is snapped to 0 below 0.02 because the Lerp only approaches
 							// zero and would otherwise never end the animation.
-							Color color3 = objectRight.GetComponent<Renderer>().material.color;
-							color3.a = 0f;
-							objectRight.GetComponent<Renderer>().material.color = color3;
+							Color color = objectRight.GetComponent<Renderer>().material.color;
+							color.a = 0f;
+							objectRight.GetComponent<Renderer>().material.color = color;
 							isobjectRightAnimating = false;
 							DoWhatNext();
 						}
@@ -336,15 +336,15 @@ public class ShapeGameLogic : LogicQuiz
 						else if (!(objectWrong.GetComponent<Renderer>().material.color.a <= 0.02f))
 						{
 							float fadedAlpha = Mathf.Lerp(objectWrong.GetComponent<Renderer>().material.color.a, 0f, Time.deltaTime * rightWrongFadeSpeed);
-							Color color5 = objectWrong.GetComponent<Renderer>().material.color;
-							color5.a = fadedAlpha;
-							objectWrong.GetComponent<Renderer>().material.color = color5;
+							Color color = objectWrong.GetComponent<Renderer>().material.color;
+							color.a = fadedAlpha;
+							objectWrong.GetComponent<Renderer>().material.color = color;
 						}
 						else
 						{
-							Color color7 = objectWrong.GetComponent<Renderer>().material.color;
-							color7.a = 0f;
-							objectWrong.GetComponent<Renderer>().material.color = color7;
+							Color color = objectWrong.GetComponent<Renderer>().material.color;
+							color.a = 0f;
+							objectWrong.GetComponent<Renderer>().material.color = color;
 							isobjectWrongAnimating = false;
 							DoWhatNext();
 						}
@@ -363,15 +363,15 @@ public class ShapeGameLogic : LogicQuiz
 						else if (!(objectRight.GetComponent<Renderer>().material.color.a <= 0.02f))
 						{
 							float fadedAlpha = Mathf.Lerp(objectRight.GetComponent<Renderer>().material.color.a, 0f, Time.deltaTime * rightWrongFadeSpeed);
-							Color color9 = objectRight.GetComponent<Renderer>().material.color;
-							color9.a = fadedAlpha;
-							objectRight.GetComponent<Renderer>().material.color = color9;
+							Color color = objectRight.GetComponent<Renderer>().material.color;
+							color.a = fadedAlpha;
+							objectRight.GetComponent<Renderer>().material.color = color;
 						}
 						else
 						{
-							Color color11 = objectRight.GetComponent<Renderer>().material.color;
-							color11.a = 0f;
-							objectRight.GetComponent<Renderer>().material.color = color11;
+							Color color = objectRight.GetComponent<Renderer>().material.color;
+							color.a = 0f;
+							objectRight.GetComponent<Renderer>().material.color = color;
 							isobjectRightAnimating = false;
 							DoWhatNext();
 						}
@@ -385,15 +385,15 @@ public class ShapeGameLogic : LogicQuiz
 						else if (!(objectWrong.GetComponent<Renderer>().material.color.a <= 0.02f))
 						{
 							float fadedAlpha = Mathf.Lerp(objectWrong.GetComponent<Renderer>().material.color.a, 0f, Time.deltaTime * rightWrongFadeSpeed);
-							Color color13 = objectWrong.GetComponent<Renderer>().material.color;
-							color13.a = fadedAlpha;
-							objectWrong.GetComponent<Renderer>().material.color = color13;
+							Color color = objectWrong.GetComponent<Renderer>().material.color;
+							color.a = fadedAlpha;
+							objectWrong.GetComponent<Renderer>().material.color = color;
 						}
 						else
 						{
-							Color color15 = objectWrong.GetComponent<Renderer>().material.color;
-							color15.a = 0f;
-							objectWrong.GetComponent<Renderer>().material.color = color15;
+							Color color = objectWrong.GetComponent<Renderer>().material.color;
+							color.a = 0f;
+							objectWrong.GetComponent<Renderer>().material.color = color;
 							isobjectWrongAnimating = false;
 							DoWhatNext();
 						}
@@ -965,13 +965,11 @@ public class ShapeGameLogic : LogicQuiz
 		{
 			if ((bool)images[j])
 			{
-				ref Vector2 reference = ref imageDimensions[j];
 				// Each image eases toward its target size at rate 10 per second; the target is
 				// imageScales[j] times the shorter side of kScreen.rect, so with a 1280x720 rect
 				// and scale 0.5 the image settles near 360x360.
-				reference.x = Mathf.Lerp(imageDimensions[j].x, imageScales[j] * ((!(kScreen.rect.width <= kScreen.rect.height)) ? kScreen.rect.height : kScreen.rect.width), Time.deltaTime * 10f);
-				ref Vector2 reference2 = ref imageDimensions[j];
-				reference2.y = Mathf.Lerp(imageDimensions[j].y, imageScales[j] * ((!(kScreen.rect.width <= kScreen.rect.height)) ? kScreen.rect.height : kScreen.rect.width), Time.deltaTime * 10f);
+				imageDimensions[j].x = Mathf.Lerp(imageDimensions[j].x, imageScales[j] * ((!(kScreen.rect.width <= kScreen.rect.height)) ? kScreen.rect.height : kScreen.rect.width), Time.deltaTime * 10f);
+				imageDimensions[j].y = Mathf.Lerp(imageDimensions[j].y, imageScales[j] * ((!(kScreen.rect.width <= kScreen.rect.height)) ? kScreen.rect.height : kScreen.rect.width), Time.deltaTime * 10f);
 				Rect screenRect = default(Rect);
 				// randomOrder maps image slot j to a corner: 0 top-left, 1 bottom-left, 2
 				// top-right, 3 bottom-right. Slot 0 always holds the right answer, so the shuffle
