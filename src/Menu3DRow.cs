@@ -54,8 +54,8 @@ public class Menu3DRow : UnityEngine.MonoBehaviour {
 	}
 
 	public virtual void SetEnabled(bool _enabled) {
-		((UnityEngine.Behaviour)this).enabled = _enabled;
-		for (int i = 0; i < ((System.Array)imageObjects).Length; i++) {
+		enabled = _enabled;
+		for (int i = 0; i < imageObjects.Length; i++) {
 			imageObjects[i].SetEnabled(_enabled);
 			if (!_enabled) {
 				imageObjects[i].DeatchFilterDisplay();
@@ -67,7 +67,7 @@ public class Menu3DRow : UnityEngine.MonoBehaviour {
 		if (UnityEngine.Application.isPlaying) {
 			activeCamera = k.cameraManager.GetCurrentCamera();
 			if ((bool)activeCamera) {
-				activeMenu3DCamera = (Menu3DCamera)((UnityEngine.Component)activeCamera).GetComponent(typeof(Menu3DCamera)) as Menu3DCamera;
+				activeMenu3DCamera = (Menu3DCamera)activeCamera.GetComponent(typeof(Menu3DCamera));
 			}
 			if (update) {
 				UpdateImageObjects();
@@ -85,7 +85,7 @@ public class Menu3DRow : UnityEngine.MonoBehaviour {
 	}
 
 	public virtual void CalculateCameraPosition() {
-		for (int i = 0; i < ((System.Array)imageObjectBasePositions).Length; i++) {
+		for (int i = 0; i < imageObjectBasePositions.Length; i++) {
 			imageObjectBasePositions[i].CalculateCameraPosition();
 		}
 	}
@@ -99,10 +99,10 @@ public class Menu3DRow : UnityEngine.MonoBehaviour {
 	}
 
 	public virtual void SetRow() {
-		for (int i = 0; i < ((System.Array)imageObjects).Length; i++) {
+		for (int i = 0; i < imageObjects.Length; i++) {
 			imageObjects[i].SetRow(this);
 		}
-		for (int i = 0; i < ((System.Array)imageObjectBasePositions).Length; i++) {
+		for (int i = 0; i < imageObjectBasePositions.Length; i++) {
 			imageObjectBasePositions[i].SetRow(this);
 		}
 	}
@@ -114,10 +114,10 @@ public class Menu3DRow : UnityEngine.MonoBehaviour {
 	public virtual void SetManager(Menu3DManager _manager) {
 		manager = _manager;
 		if ((bool)manager) {
-			for (int i = 0; i < ((System.Array)imageObjects).Length; i++) {
+			for (int i = 0; i < imageObjects.Length; i++) {
 				imageObjects[i].SetManager(manager);
 			}
-			for (int i = 0; i < ((System.Array)imageObjectBasePositions).Length; i++) {
+			for (int i = 0; i < imageObjectBasePositions.Length; i++) {
 				imageObjectBasePositions[i].SetManager(manager);
 			}
 		}
@@ -131,10 +131,10 @@ public class Menu3DRow : UnityEngine.MonoBehaviour {
 		// While flying, distances are measured against the destination camera so the row settles
 		// for where the camera will land.
 		if ((bool)activeMenu3DCamera && activeMenu3DCamera.IsFlying() && currentTransition != null) {
-			activeMenu3DCamera = (Menu3DCamera)((UnityEngine.Component)currentTransition.toCamera).gameObject.GetComponent(typeof(Menu3DCamera)) as Menu3DCamera;
+			activeMenu3DCamera = (Menu3DCamera)currentTransition.toCamera.gameObject.GetComponent(typeof(Menu3DCamera));
 		}
 		if ((bool)activeMenu3DCamera) {
-			for (int i = 0; i < ((System.Array)imageObjectBasePositions).Length; i++) {
+			for (int i = 0; i < imageObjectBasePositions.Length; i++) {
 				int viewDepthIndexSign = 1;
 				// Alternates the sign per index so neighbours push out and in, and size moves
 				// opposite to depth.
@@ -158,7 +158,7 @@ public class Menu3DRow : UnityEngine.MonoBehaviour {
 						imageObjectBasePositions[i].SetViewDepth(viewDepth * viewDepthIndexSign);
 						imageObjectBasePositions[i].SetViewSize(viewDepth * viewSizeRatio * viewDepthIndexSign * -1);
 					}
-					if (!((UnityEngine.Behaviour)activeMenu3DCamera).enabled && cameraRailSegmentIndexRange == 0) {
+					if (!activeMenu3DCamera.enabled && cameraRailSegmentIndexRange == 0) {
 						activeMenu3DCamera.UpdateRailSegmentIndexes();
 					}
 					cameraRailSegmentIndexRange = activeMenu3DCamera.GetRailSegmentIndexRange();
@@ -173,7 +173,7 @@ public class Menu3DRow : UnityEngine.MonoBehaviour {
 						// floor keeps it from being exactly zero.
 						imageObjectBasePositions[i].SetViewDepthStrength(UnityEngine.Mathf.Clamp(railIndexDifference / (cameraRailSegmentIndexRange * 0.5f), 0.0001f, 1f) * viewDepthModifier);
 					}
-					if (!(railIndexDifference >= cameraRailSegmentIndexRange) && ((System.Array)datas).Length > 0) {
+					if (!(railIndexDifference >= cameraRailSegmentIndexRange) && datas.Length > 0) {
 						SwitchDatas(i);
 					}
 					if (RuntimeServices.EqualityOperator(currentTransition, null)) {
@@ -188,7 +188,7 @@ public class Menu3DRow : UnityEngine.MonoBehaviour {
 				}
 			}
 			// A second pass so all depths are assigned before in-range positions apply them.
-			for (int i = 0; i < ((System.Array)imageObjectBasePositions).Length; i++) {
+			for (int i = 0; i < imageObjectBasePositions.Length; i++) {
 				if (!forceCalculation && ImageObjectInIndexRange(i)) {
 					imageObjectBasePositions[i].UpdateViewDepth();
 				}
@@ -225,19 +225,19 @@ public class Menu3DRow : UnityEngine.MonoBehaviour {
 	/// </summary>
 	public virtual bool SwitchDatas(int i) {
 		if ((bool)wall && (bool)wall.GetManager() && imageObjects[i].data == wall.GetManager().data.settings.projectDummy) {
-			int previousOffsetIndex = GetModIndex(i - 1, ((System.Array)imageObjects).Length);
-			int nextOffsetIndex = GetModIndex(i + 1, ((System.Array)imageObjects).Length);
+			int previousOffsetIndex = GetModIndex(i - 1, imageObjects.Length);
+			int nextOffsetIndex = GetModIndex(i + 1, imageObjects.Length);
 			bool previousImageShouldBeDummy = imageObjects[previousOffsetIndex].data == wall.GetManager().data.settings.projectDummy;
 			bool nextImageShouldBeDummy = imageObjects[nextOffsetIndex].data == wall.GetManager().data.settings.projectDummy;
 			if (previousImageShouldBeDummy && !nextImageShouldBeDummy) {
 				SwitchDatas(i, 1);
-				UnityEngine.Debug.DrawLine(((UnityEngine.Component)imageObjects[i]).transform.position, ((UnityEngine.Component)activeMenu3DCamera).transform.position, UnityEngine.Color.green);
+				UnityEngine.Debug.DrawLine(imageObjects[i].transform.position, activeMenu3DCamera.transform.position, UnityEngine.Color.green);
 				return true;
 			} else {
 				if (!previousImageShouldBeDummy) {
 					if (nextImageShouldBeDummy) {
 						SwitchDatas(i, -1);
-						UnityEngine.Debug.DrawLine(((UnityEngine.Component)imageObjects[i]).transform.position, ((UnityEngine.Component)activeMenu3DCamera).transform.position, UnityEngine.Color.yellow);
+						UnityEngine.Debug.DrawLine(imageObjects[i].transform.position, activeMenu3DCamera.transform.position, UnityEngine.Color.yellow);
 						return true;
 					}
 				}
@@ -252,9 +252,9 @@ public class Menu3DRow : UnityEngine.MonoBehaviour {
 	/// </summary>
 	public virtual void SwitchDatas(int i, int direction) {
 		int swapIndex = - 1;
-		for (int o = 1; o < ((System.Array)imageObjects).Length; o++) {
-			int offsetIndex = GetModIndex(i + (o * direction), ((System.Array)imageObjects).Length);
-			UnityEngine.Debug.DrawLine(((UnityEngine.Component)imageObjects[offsetIndex]).transform.position, ((UnityEngine.Component)imageObjects[i]).transform.position, new UnityEngine.Color(1f, 1f, 1f, 0.1f));
+		for (int o = 1; o < imageObjects.Length; o++) {
+			int offsetIndex = GetModIndex(i + (o * direction), imageObjects.Length);
+			UnityEngine.Debug.DrawLine(imageObjects[offsetIndex].transform.position, imageObjects[i].transform.position, new UnityEngine.Color(1f, 1f, 1f, 0.1f));
 			if (imageObjects[offsetIndex].data == wall.GetManager().data.settings.projectDummy) {
 				if (swapIndex > - 1) {
 					SwitchDatas(i, swapIndex, imageObjects);
@@ -270,7 +270,7 @@ public class Menu3DRow : UnityEngine.MonoBehaviour {
 	/// then snaps both onto their new bases.
 	/// </summary>
 	public virtual void SwitchDatas(int i, int previousOffsetIndex, Menu3DImageBase[] imageObjects) {
-		UnityEngine.Debug.DrawLine(((UnityEngine.Component)imageObjects[i]).transform.position, ((UnityEngine.Component)imageObjects[previousOffsetIndex]).transform.position, UnityEngine.Color.red);
+		UnityEngine.Debug.DrawLine(imageObjects[i].transform.position, imageObjects[previousOffsetIndex].transform.position, UnityEngine.Color.red);
 		Menu3DImageBasePosition swapObjectPosition = imageObjects[i].imageBasePosition;
 		imageObjects[i].SetImageBasePosition(imageObjects[previousOffsetIndex].imageBasePosition);
 		imageObjects[previousOffsetIndex].SetImageBasePosition(swapObjectPosition);
@@ -301,7 +301,7 @@ public class Menu3DRow : UnityEngine.MonoBehaviour {
 				if (imageObjects[missingImageIndex].GetTexture() == wall.GetManager().data.settings.missingImage) {
 					RenderPlayerMenuSyntheticCategoryData syntheticCategory = GetRandomSyntheticCategory();
 					if ((bool)syntheticCategory) {
-						imageObjects[missingImageIndex].SetTexture(syntheticCategory.projects[UnityEngine.Random.Range(0, ((System.Array)syntheticCategory.projects).Length)].image);
+						imageObjects[missingImageIndex].SetTexture(syntheticCategory.projects[UnityEngine.Random.Range(0, syntheticCategory.projects.Length)].image);
 					}
 				}
 			}
@@ -312,14 +312,14 @@ public class Menu3DRow : UnityEngine.MonoBehaviour {
 		if (!(bool)wall) {
 			return null;
 		}
-		return wall.sceneData.syntheticCategories[UnityEngine.Random.Range(0, ((System.Array)wall.sceneData.syntheticCategories).Length)];
+		return wall.sceneData.syntheticCategories[UnityEngine.Random.Range(0, wall.sceneData.syntheticCategories.Length)];
 	}
 
 	public virtual void SetToBase(Menu3DImageBase imageObject) {
-		((UnityEngine.Component)imageObject).transform.parent = ((UnityEngine.Component)imageObject.imageBasePosition).transform;
-		((UnityEngine.Component)imageObject).transform.localPosition = UnityEngine.Vector3.zero;
-		((UnityEngine.Component)imageObject).transform.localRotation = UnityEngine.Quaternion.identity;
-		((UnityEngine.Component)imageObject).transform.localScale = UnityEngine.Vector3.one * 3f;
+		imageObject.transform.parent = imageObject.imageBasePosition.transform;
+		imageObject.transform.localPosition = UnityEngine.Vector3.zero;
+		imageObject.transform.localRotation = UnityEngine.Quaternion.identity;
+		imageObject.transform.localScale = UnityEngine.Vector3.one * 3f;
 	}
 
 	/// <summary>
@@ -342,7 +342,7 @@ public class Menu3DRow : UnityEngine.MonoBehaviour {
 
 	public virtual void AddElement(Menu3DElement element) {
 		if ((bool)manager && (bool)element) {
-			elements = (Menu3DElement[])(Menu3DElement[])RuntimeServices.AddArrays(typeof(Menu3DElement), elements, new Menu3DElement[] {
+			elements = (Menu3DElement[])RuntimeServices.AddArrays(typeof(Menu3DElement), elements, new Menu3DElement[] {
 				element
 			});
 		}
@@ -350,7 +350,7 @@ public class Menu3DRow : UnityEngine.MonoBehaviour {
 
 	public virtual void AddData(RenderPlayerMenuData data) {
 		if ((bool)manager && (bool)data) {
-			datas = (RenderPlayerMenuData[])(RenderPlayerMenuData[])RuntimeServices.AddArrays(typeof(RenderPlayerMenuData), datas, new RenderPlayerMenuData[] {
+			datas = (RenderPlayerMenuData[])RuntimeServices.AddArrays(typeof(RenderPlayerMenuData), datas, new RenderPlayerMenuData[] {
 				data
 			});
 		}
@@ -360,11 +360,11 @@ public class Menu3DRow : UnityEngine.MonoBehaviour {
 		if ((bool)manager && (bool)imageObject) {
 			imageObject.SetRow(this);
 			imageObject.SetManager(manager);
-			imageObjects = (Menu3DImageBase[])(Menu3DImageBase[])RuntimeServices.AddArrays(typeof(Menu3DImageBase), imageObjects, new Menu3DImageBase[] {
+			imageObjects = (Menu3DImageBase[])RuntimeServices.AddArrays(typeof(Menu3DImageBase), imageObjects, new Menu3DImageBase[] {
 				imageObject
 			});
 			if ((bool)imageObject.imageBasePosition) {
-				imageObjectBasePositions = (Menu3DImageBasePosition[])(Menu3DImageBasePosition[])RuntimeServices.AddArrays(typeof(Menu3DImageBasePosition), imageObjectBasePositions, new Menu3DImageBasePosition[] {
+				imageObjectBasePositions = (Menu3DImageBasePosition[])RuntimeServices.AddArrays(typeof(Menu3DImageBasePosition), imageObjectBasePositions, new Menu3DImageBasePosition[] {
 					imageObject.imageBasePosition
 				});
 			}
@@ -374,14 +374,14 @@ public class Menu3DRow : UnityEngine.MonoBehaviour {
 	public virtual void Reset() {
 		elements = new Menu3DElement[0];
 		datas = new RenderPlayerMenuData[0];
-		for (int i = 0; i < ((System.Array)imageObjects).Length; i++) {
+		for (int i = 0; i < imageObjects.Length; i++) {
 			if ((bool)imageObjects[i]) {
-				UnityEngine.Object.DestroyImmediate(((UnityEngine.Component)imageObjects[i]).gameObject);
+				UnityEngine.Object.DestroyImmediate(imageObjects[i].gameObject);
 			}
 		}
-		for (int i = 0; i < ((System.Array)imageObjectBasePositions).Length; i++) {
+		for (int i = 0; i < imageObjectBasePositions.Length; i++) {
 			if ((bool)imageObjectBasePositions[i]) {
-				UnityEngine.Object.DestroyImmediate(((UnityEngine.Component)imageObjectBasePositions[i]).gameObject);
+				UnityEngine.Object.DestroyImmediate(imageObjectBasePositions[i].gameObject);
 			}
 		}
 		imageObjects = new Menu3DImageBase[0];
@@ -399,7 +399,7 @@ public class Menu3DRow : UnityEngine.MonoBehaviour {
 		int rootIndex = -1;
 		float lowestDistance = UnityEngine.Mathf.Infinity;
 		float cameraIndex = manager.GetModuloIndex(activeMenu3DCamera.railSegmentIndex, activeMenu3DCamera.railCurve.data.curveSegmentPoints.Length);
-		for (int i = 0; i < ((System.Array)segmentIndexes).Length; i++) {
+		for (int i = 0; i < segmentIndexes.Length; i++) {
 			float distance = UnityEngine.Mathf.Abs(cameraIndex - segmentIndexes[i]);
 			if (!(distance >= lowestDistance)) {
 				rootIndex = i;
@@ -416,9 +416,9 @@ public class Menu3DRow : UnityEngine.MonoBehaviour {
 	public virtual void UpdateImageObjects() {
 		if ((bool)wall && (bool)wall.curve) {
 			segmentLengths = new float[0];
-			for (int i = 0; i < ((System.Array)wall.curve.data.curveSegmentPoints).Length; i++) {
+			for (int i = 0; i < wall.curve.data.curveSegmentPoints.Length; i++) {
 				int nextI = i + 1;
-				if (nextI >= ((System.Array)wall.curve.data.curveSegmentPoints).Length) {
+				if (nextI >= wall.curve.data.curveSegmentPoints.Length) {
 					nextI = 0;
 				}
 				float length = (wall.curve.data.curveSegmentPoints[nextI] - wall.curve.data.curveSegmentPoints[i]).magnitude;
@@ -428,18 +428,18 @@ public class Menu3DRow : UnityEngine.MonoBehaviour {
 			}
 			var s = positionOffset.x;
 			segmentIndexes = new float[0];
-			float plausibleWidth = ((UnityEngine.Component)manager.data.settings.imagePreviewPrototype).transform.localScale.x;
-			float imageSize = plausibleWidth * ((UnityEngine.Component)manager.data.settings.imagePreviewPrototype.imagePlane).transform.localScale.x * ((UnityEngine.Component)manager.data.settings.imagePreviewPrototype.imagePlane).transform.parent.localScale.x;
+			float plausibleWidth = manager.data.settings.imagePreviewPrototype.transform.localScale.x;
+			float imageSize = plausibleWidth * manager.data.settings.imagePreviewPrototype.imagePlane.transform.localScale.x * manager.data.settings.imagePreviewPrototype.imagePlane.transform.parent.localScale.x;
 			float totalImageSize = imageSize + wall.GetGapUnitSize();
 			int segment = 0;
 			float previousEndpoint = 0;
-			while (((System.Array)segmentIndexes).Length < ((System.Array)imageObjects).Length) {
-				if (segment >= ((System.Array)segmentLengths).Length) {
+			while (segmentIndexes.Length < imageObjects.Length) {
+				if (segment >= segmentLengths.Length) {
 					segment = 0;
 				}
 				int modifiedI = segment - 1;
 				if (modifiedI < 0) {
-					modifiedI = ((System.Array)segmentLengths).Length - 1;
+					modifiedI = segmentLengths.Length - 1;
 				}
 				if (s >= totalImageSize) {
 					// Converts the overshoot into a fractional segment index: with a segment of 4
@@ -457,9 +457,9 @@ public class Menu3DRow : UnityEngine.MonoBehaviour {
 					segment++;
 				}
 			}
-			usedSegmentIndexes = new int[((System.Array)segmentIndexes).Length];
-			usedSegmentElements = new Menu3DImageBase[((System.Array)segmentIndexes).Length];
-			for (int i = 0; i < ((System.Array)usedSegmentIndexes).Length; i++) {
+			usedSegmentIndexes = new int[segmentIndexes.Length];
+			usedSegmentElements = new Menu3DImageBase[segmentIndexes.Length];
+			for (int i = 0; i < usedSegmentIndexes.Length; i++) {
 				usedSegmentIndexes[i] = -1;
 			}
 			// Fills slots outward from the camera's root slot, alternating forward and backward,
@@ -470,18 +470,18 @@ public class Menu3DRow : UnityEngine.MonoBehaviour {
 			int activeNewPositionIndex = rootIndex - 1;
 			int used3DImageIndex = rootIndex;
 			int usedNewPositionIndex = rootIndex - 1;
-			while (updatedLength < ((System.Array)imageObjects).Length) {
-				if (active3DImageIndex >= ((System.Array)segmentIndexes).Length) {
+			while (updatedLength < imageObjects.Length) {
+				if (active3DImageIndex >= segmentIndexes.Length) {
 					active3DImageIndex = 0;
 				}
-				if (used3DImageIndex >= ((System.Array)segmentIndexes).Length) {
+				if (used3DImageIndex >= segmentIndexes.Length) {
 					used3DImageIndex = 0;
 				}
 				if (activeNewPositionIndex < 0) {
-					activeNewPositionIndex = ((System.Array)segmentIndexes).Length - 1;
+					activeNewPositionIndex = segmentIndexes.Length - 1;
 				}
 				if (usedNewPositionIndex < 0) {
-					usedNewPositionIndex = ((System.Array)segmentIndexes).Length - 1;
+					usedNewPositionIndex = segmentIndexes.Length - 1;
 				}
 				imageObjects[active3DImageIndex].SetCurveSegmentIndex(segmentIndexes[used3DImageIndex], UnityEngine.Application.isPlaying ? transitionLength : 0);
 				// Hidden objects are still moved but do not consume a slot, so visible images stay
@@ -493,7 +493,7 @@ public class Menu3DRow : UnityEngine.MonoBehaviour {
 				}
 				active3DImageIndex++;
 				updatedLength++;
-				if (updatedLength >= ((System.Array)imageObjects).Length) {
+				if (updatedLength >= imageObjects.Length) {
 					break;
 				}
 				imageObjects[activeNewPositionIndex].SetCurveSegmentIndex(segmentIndexes[usedNewPositionIndex], UnityEngine.Application.isPlaying ? transitionLength : 0);
@@ -504,7 +504,7 @@ public class Menu3DRow : UnityEngine.MonoBehaviour {
 				}
 				activeNewPositionIndex--;
 				updatedLength++;
-				if (updatedLength >= ((System.Array)imageObjects).Length) {
+				if (updatedLength >= imageObjects.Length) {
 					break;
 				}
 			}
@@ -513,7 +513,7 @@ public class Menu3DRow : UnityEngine.MonoBehaviour {
 
 	public virtual UnityEngine.Vector3 GetImageObjectPosition(Menu3DImageBasePosition imageObjectPosition, float segmentIndex) {
 		UnityEngine.Vector3 pos = GetVectorByFloatIndex(wall.curve.data.curveSegmentPoints, segmentIndex);
-		return pos + ((UnityEngine.Component)imageObjectPosition).transform.up * positionOffset.y + ((UnityEngine.Component)imageObjectPosition).transform.forward * positionOffset.z;
+		return pos + imageObjectPosition.transform.up * positionOffset.y + imageObjectPosition.transform.forward * positionOffset.z;
 	}
 
 	public virtual UnityEngine.Quaternion GetImageObjectRotation(Menu3DImageBasePosition imageObjectPosition, float segmentIndex) {
@@ -526,12 +526,12 @@ public class Menu3DRow : UnityEngine.MonoBehaviour {
 			curveTangent = GetVectorByFloatIndex(wall.curve.data.curveSegmentPoints, segmentIndex + 0.5f) - GetVectorByFloatIndex(wall.curve.data.curveSegmentPoints, segmentIndex);
 		}
 		UnityEngine.Vector3 curveNormal = GetVectorByFloatIndex(wall.curve.data.curveSegmentNormals, segmentIndex);
-		UnityEngine.Vector3 facingDirection = curveNormal + ((UnityEngine.Component)imageObjectPosition).transform.up * positionOffset.y * facingCenterStrength;
+		UnityEngine.Vector3 facingDirection = curveNormal + imageObjectPosition.transform.up * positionOffset.y * facingCenterStrength;
 		// Up is the tangent crossed with the facing direction, negated so images stand upright
 		// rather than inverted.
 		UnityEngine.Vector3 facingUp = UnityEngine.Vector3.Cross(curveTangent, facingDirection) * (float)- 1;
 		if (facingDirection != UnityEngine.Vector3.zero) {
-			UnityEngine.Debug.DrawLine(((UnityEngine.Component)imageObjectPosition).transform.position, ((UnityEngine.Component)imageObjectPosition).transform.position + facingDirection.normalized * curveTangent.magnitude, UnityEngine.Color.red);
+			UnityEngine.Debug.DrawLine(imageObjectPosition.transform.position, imageObjectPosition.transform.position + facingDirection.normalized * curveTangent.magnitude, UnityEngine.Color.red);
 			return UnityEngine.Quaternion.LookRotation(facingDirection, facingUp);
 		} else {
 			return UnityEngine.Quaternion.identity;
@@ -548,11 +548,11 @@ public class Menu3DRow : UnityEngine.MonoBehaviour {
 	/// halfway from point 9 to point 0. Negative indexes are not wrapped.
 	/// </summary>
 	public virtual UnityEngine.Vector3 GetVectorByFloatIndex(UnityEngine.Vector3[] vectors, float index) {
-		for (; index >= ((System.Array)vectors).Length; index -= ((System.Array)vectors).Length) {
+		for (; index >= vectors.Length; index -= vectors.Length) {
 		}
 		float flooredIndex = UnityEngine.Mathf.Floor(index);
 		int nextIndex = UnityEngine.Mathf.FloorToInt(flooredIndex + 1);
-		for (; nextIndex >= ((System.Array)vectors).Length; nextIndex -= ((System.Array)vectors).Length) {
+		for (; nextIndex >= vectors.Length; nextIndex -= vectors.Length) {
 		}
 		float diff = index - flooredIndex;
 		UnityEngine.Vector3 floorValue = vectors[UnityEngine.Mathf.FloorToInt(flooredIndex)];
