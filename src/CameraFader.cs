@@ -20,7 +20,7 @@ public  kCameraControl sourceCamera;
 
 public  kCameraControl targetCamera;
 
-public  FadingMethod method = (FadingMethod) (FadingMethod.None);
+public  FadingMethod method = FadingMethod.None;
 
 public  FadingState state = FadingState.None;
 
@@ -56,7 +56,7 @@ private  kCameraManager cameraManager;
 
 private  TransitionStruct transition;
 
-private  CameraFaderRenderMode renderMode = (CameraFaderRenderMode) (CameraFaderRenderMode.Undefined);
+private  CameraFaderRenderMode renderMode = CameraFaderRenderMode.Undefined;
 
 public virtual void Awake()
 {
@@ -508,17 +508,17 @@ public virtual void SetTexture(FadingMethod method, kCameraControl sourceCamera)
 {
 	if (method == FadingMethod.SolidColor)
 	{
-		SetTexture((Texture) solidFaderTexture);
+		SetTexture(solidFaderTexture);
 	}
 	else if (method == FadingMethod.Texture)
 	{
 		if (sourceCamera && sourceCamera.fadingTexture)
 		{
-			SetTexture((Texture) sourceCamera.fadingTexture);
+			SetTexture(sourceCamera.fadingTexture);
 		}
 		else if (sourceCamera && sourceCamera.backgroundTexture)
 		{
-			SetTexture((Texture) sourceCamera.backgroundTexture);
+			SetTexture(sourceCamera.backgroundTexture);
 		}
 		else
 		{
@@ -531,7 +531,7 @@ public virtual void SetTexture(FadingMethod method, kCameraControl sourceCamera)
 	}
 	else if (method == FadingMethod.CameraView && sourceCamera)
 	{
-		SetTexture((Texture) GetRenderTexture(sourceCamera));
+		SetTexture(GetRenderTexture(sourceCamera));
 	}
 }
 
@@ -600,7 +600,7 @@ public virtual RenderTexture GetRenderTexture(kCameraControl sourceCamera)
 
 	temporaryCamera.ResetCameraAngleOffset();
 
-	Component[] components = (Component[]) temporaryCamera.GetComponentsInChildren(typeof(Transform));
+	Component[] components = temporaryCamera.GetComponentsInChildren(typeof(Transform));
 
 	int i = 0;
 
@@ -663,7 +663,7 @@ public virtual RenderTexture GetRenderTexture(kCameraControl sourceCamera)
 	// and SetTexture leaves the old texture in place.
 	if (renderTexture)
 	{
-		((Camera) temporaryCamera.GetComponent<Camera>()).targetTexture = renderTexture;
+		temporaryCamera.GetComponent<Camera>().targetTexture = renderTexture;
 		retv = renderTexture;
 	}
 	else

@@ -48,29 +48,29 @@ public class AsyncThumbnailScaleData {
         incY = 1.0f / (float)targetHeight * 1.0f;
         // These are the offsets of one source texel in UV space, used to reach the neighbouring
         // samples. A 256-pixel-wide source gives 1/256.
-        thresX = 1.0f / ((Texture)tmpT).width * 1.0f;
-        thresY = 1.0f / ((Texture)tmpT).height * 1.0f;
+        thresX = 1.0f / tmpT.width * 1.0f;
+        thresY = 1.0f / tmpT.height * 1.0f;
         // If the target is not smaller in at least one dimension, the offsets become zero. All
         // nine samples then land on the same point, and the result is plain bilinear sampling.
-        if ((targetWidth  >= ((Texture)tmpT).width || targetHeight  >= ((Texture)tmpT).height))
+        if ((targetWidth  >= tmpT.width || targetHeight  >= tmpT.height))
         {
             thresX = 0;
             thresY = 0;
         } else 
-        if ((targetWidth  < ((Texture)tmpT).width / 8 && targetHeight  < ((Texture)tmpT).height / 8))
+        if ((targetWidth  < tmpT.width / 8 && targetHeight  < tmpT.height / 8))
         {
             tempC = tmpT.GetPixels32(0);
             
             tmpT.SetPixels32(tempC, 0);
             
         } else 
-        if ((targetWidth  < ((Texture)tmpT).width / 4 && targetHeight  < ((Texture)tmpT).height / 4))
+        if ((targetWidth  < tmpT.width / 4 && targetHeight  < tmpT.height / 4))
         {
             tempC = tmpT.GetPixels32(0);
 
             tmpT.SetPixels32(tempC, 0);
         } else 
-        if ((targetWidth  < ((Texture)tmpT).width / 2 && targetHeight  < ((Texture)tmpT).height / 2))
+        if ((targetWidth  < tmpT.width / 2 && targetHeight  < tmpT.height / 2))
         {
             tempC = tmpT.GetPixels32(0);
 
