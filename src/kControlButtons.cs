@@ -53,7 +53,7 @@ public class kControlButtons : kGUIBase {
         UpdateButtonsArrayInit();
         // Shortcut keys are ignored while test mode is enabled or when no "templateManager" object
         // was found in Awake.
-        if (!((Behaviour)k.testMode).enabled && templateManagerObject != null) {
+        if (!k.testMode.enabled && templateManagerObject != null) {
             for(int i = 0; i < kConstants.CAMERA_KEYS.Length; i++) {
                 if (Input.GetKeyDown(kConstants.CAMERA_KEYS[i])) {
                     // The key position maps directly to the index in the sorted buttons array, so
