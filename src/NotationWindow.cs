@@ -175,7 +175,7 @@ public class NotationWindow : kWindow
 		float gap = this.iconGap * kGlobals.skinSize;
 		float iconHeight = this.iconSize * kGlobals.skinSize;
 		GUIStyle style = GUI.skin.GetStyle("Window Title Label");
-		Vector2 vector = style.CalcSize(new GUIContent(this.title));
+		Vector2 titleSize = style.CalcSize(new GUIContent(this.title));
 		int titlePadding = 10;
 		if (this.closable)
 		{
@@ -188,7 +188,7 @@ public class NotationWindow : kWindow
 		int y = 0;
 		// Half a gap of top padding; the last row adds the other half at the bottom.
 		y = (int)((float)y + gap * 0.5f);
-		int contentWidth = (int)(vector.x + (float)titlePadding);
+		int contentWidth = (int)(titleSize.x + (float)titlePadding);
 		GUI.BeginGroup(rect);
 		float widestText = 0f;
 		if (this.contentIndex > -1 && this.contentIndex < this.contentData.Length)
@@ -220,17 +220,17 @@ public class NotationWindow : kWindow
 				this.contentData[this.contentIndex].rows[i].textSize = style2.CalcSize(new GUIContent(this.contentData[this.contentIndex].rows[i].text));
 				// Horizontal offset centring icon, gap and widest text within the rect.
 				float offsetX = (rect.width - (scaledIconWidth + gap) - widestText) * 0.5f;
-				Vector2 vector2 = new Vector2((float)j + scaledIconWidth + gap + offsetX, (iconHeight - this.contentData[this.contentIndex].rows[i].textSize.y) * 0.5f);
+				Vector2 labelOffset = new Vector2((float)j + scaledIconWidth + gap + offsetX, (iconHeight - this.contentData[this.contentIndex].rows[i].textSize.y) * 0.5f);
 				contentWidth = Mathf.Max(contentWidth, (int)this.contentData[this.contentIndex].rows[i].textSize.x);
 				if (k.data.IsRightToLeft())
 				{
 					position = new Rect(rect.width - scaledIconWidth - gap, (float)y, scaledIconWidth, iconHeight);
-					position2 = new Rect((float)j, (float)y + vector2.y, rect.width - vector2.x, iconHeight);
+					position2 = new Rect((float)j, (float)y + labelOffset.y, rect.width - labelOffset.x, iconHeight);
 				}
 				else
 				{
 					position = new Rect((float)j + gap, (float)y, scaledIconWidth, iconHeight);
-					position2 = new Rect(vector2.x, (float)y + vector2.y, rect.width - vector2.x, iconHeight);
+					position2 = new Rect(labelOffset.x, (float)y + labelOffset.y, rect.width - labelOffset.x, iconHeight);
 				}
 				Color color = GUI.color;
 				Color color2 = GUI.color;

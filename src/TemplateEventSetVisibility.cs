@@ -51,34 +51,34 @@ public class TemplateEventSetVisibility : TemplateEvent
                             {
                                 break;
                             }
-                            Component component = (Component)enumerator.Current;
+                            Component child = (Component)enumerator.Current;
                             if (this.settings[i].type == TemplateEventSetVisibilityType.GameObject)
                             {
                                 // GameObject type keeps every descendant Transform's object,
                                 // including the root itself and objects with no renderer.
-                                this.settings[i].allObjectsChildren = (GameObject[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(GameObject), this.settings[i].allObjectsChildren, new GameObject[] { component.gameObject });
+                                this.settings[i].allObjectsChildren = (GameObject[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(GameObject), this.settings[i].allObjectsChildren, new GameObject[] { child.gameObject });
                             }
                             else if (this.settings[i].type == TemplateEventSetVisibilityType.Renderer)
                             {
                                 // Renderer, Text2D and Text3D types keep only objects that carry
                                 // the matching component, so later loops can assume it exists.
-                                if (component.gameObject.GetComponent<Renderer>())
+                                if (child.gameObject.GetComponent<Renderer>())
                                 {
-                                    this.settings[i].allObjectsChildren = (GameObject[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(GameObject), this.settings[i].allObjectsChildren, new GameObject[] { component.gameObject });
+                                    this.settings[i].allObjectsChildren = (GameObject[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(GameObject), this.settings[i].allObjectsChildren, new GameObject[] { child.gameObject });
                                 }
                             }
                             else if (this.settings[i].type == TemplateEventSetVisibilityType.Text2D)
                             {
-                                if (component.gameObject.GetComponent(typeof(kText2D)))
+                                if (child.gameObject.GetComponent(typeof(kText2D)))
                                 {
-                                    this.settings[i].allObjectsChildren = (GameObject[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(GameObject), this.settings[i].allObjectsChildren, new GameObject[] { component.gameObject });
+                                    this.settings[i].allObjectsChildren = (GameObject[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(GameObject), this.settings[i].allObjectsChildren, new GameObject[] { child.gameObject });
                                 }
                             }
                             else if (this.settings[i].type == TemplateEventSetVisibilityType.Text3D)
                             {
-                                if (component.gameObject.GetComponent(typeof(kText3D)))
+                                if (child.gameObject.GetComponent(typeof(kText3D)))
                                 {
-                                    this.settings[i].allObjectsChildren = (GameObject[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(GameObject), this.settings[i].allObjectsChildren, new GameObject[] { component.gameObject });
+                                    this.settings[i].allObjectsChildren = (GameObject[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(GameObject), this.settings[i].allObjectsChildren, new GameObject[] { child.gameObject });
                                 }
                             }
                         }

@@ -114,18 +114,18 @@ public class TextVisibilityHandler : MonoBehaviour
 		{
 			for (i = 0; i < data.Length; i++)
 			{
-				string text = string.Empty;
+				string groupName = string.Empty;
 				Camera[] cameras = data[i].cameras;
 				foreach (Camera camera in cameras)
 				{
-					text = RuntimeServices.op_Addition(text, RuntimeServices.op_Addition(camera.name, (object)" "));
+					groupName = RuntimeServices.op_Addition(groupName, RuntimeServices.op_Addition(camera.name, (object)" "));
 				}
 				if (data[i].textParents.Length == 0)
 				{
-					data[i].name = RuntimeServices.op_Addition(text, (object)"- ?");
+					data[i].name = RuntimeServices.op_Addition(groupName, (object)"- ?");
 					continue;
 				}
-				data[i].name = RuntimeServices.op_Addition(text, (object)"- ");
+				data[i].name = RuntimeServices.op_Addition(groupName, (object)"- ");
 				for (j = 0; j < data[i].textParents.Length; j++)
 				{
 					if ((bool)data[i].textParents[j])

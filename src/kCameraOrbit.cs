@@ -638,48 +638,48 @@ public class kCameraOrbit : kCameraControl
 	public override void SetLinearTangents(Keyframe[] keys)
 	{
 		int i = 0;
-		Vector2 vector = default(Vector2);
-		Vector2 vector2 = default(Vector2);
-		Vector2 vector3 = default(Vector2);
-		Vector2 vector4 = default(Vector2);
+		Vector2 previousPoint = default(Vector2);
+		Vector2 point = default(Vector2);
+		Vector2 nextPoint = default(Vector2);
+		Vector2 delta = default(Vector2);
 		for (int count = keys.Length; i < count; i++)
 		{
 			if (i > 0)
 			{
-				vector = new Vector2(keys[i - 1].time, keys[i - 1].value);
-				vector2 = new Vector2(keys[i].time, keys[i].value);
-				vector4 = vector2 - vector;
+				previousPoint = new Vector2(keys[i - 1].time, keys[i - 1].value);
+				point = new Vector2(keys[i].time, keys[i].value);
+				delta = point - previousPoint;
 				// Keys sharing a time get an infinite tangent, which makes a step. A flat segment
 				// gets a tangent of 0.
-				if (vector4.x == 0f)
+				if (delta.x == 0f)
 				{
 					keys[i].inTangent = float.PositiveInfinity;
 				}
-				else if (vector4.y == 0f)
+				else if (delta.y == 0f)
 				{
 					keys[i].inTangent = 0f;
 				}
 				else
 				{
-					keys[i].inTangent = vector4.y / vector4.x;
+					keys[i].inTangent = delta.y / delta.x;
 				}
 			}
 			if (i < keys.Length - 1)
 			{
-				vector3 = new Vector2(keys[i + 1].time, keys[i + 1].value);
-				vector2 = new Vector2(keys[i].time, keys[i].value);
-				vector4 = vector3 - vector2;
-				if (vector4.x == 0f)
+				nextPoint = new Vector2(keys[i + 1].time, keys[i + 1].value);
+				point = new Vector2(keys[i].time, keys[i].value);
+				delta = nextPoint - point;
+				if (delta.x == 0f)
 				{
 					keys[i].outTangent = float.PositiveInfinity;
 				}
-				else if (vector4.y == 0f)
+				else if (delta.y == 0f)
 				{
 					keys[i].outTangent = 0f;
 				}
 				else
 				{
-					keys[i].outTangent = vector4.y / vector4.x;
+					keys[i].outTangent = delta.y / delta.x;
 				}
 			}
 		}
@@ -1100,7 +1100,7 @@ public class kCameraOrbit : kCameraControl
 			}
 			// The orbit position is the target minus forward times distance, so the camera always
 			// faces the target.
-			Vector3 vector = target.position - quaternion * Vector3.forward * currentDistance;
+			Vector3 orbitPosition = target.position - quaternion * Vector3.forward * currentDistance;
 			Vector3 position = target.position - unconstrainedRotation * Vector3.forward * currentDistance;
 			if (kGlobals.vr)
 			{
@@ -1147,9 +1147,9 @@ public class kCameraOrbit : kCameraControl
 			}
 			else
 			{
-				SetPosition(vector);
+				SetPosition(orbitPosition);
 			}
-			currentPosition = vector;
+			currentPosition = orbitPosition;
 			// The rotation axis rig is built lazily on the first frame after a rotation target is
 			// set.
 			if (rotationTargetAxisX == null || rotationTargetAxisY == null)
@@ -1918,46 +1918,46 @@ public class kCameraOrbit : kCameraControl
 	public override Keyframe[] SetTangents(Keyframe[] keys)
 	{
 		int i = 0;
-		Vector2 vector = default(Vector2);
-		Vector2 vector2 = default(Vector2);
-		Vector2 vector3 = default(Vector2);
-		Vector2 vector4 = default(Vector2);
+		Vector2 previousPoint = default(Vector2);
+		Vector2 point = default(Vector2);
+		Vector2 nextPoint = default(Vector2);
+		Vector2 delta = default(Vector2);
 		for (int count = keys.Length; i < count; i++)
 		{
 			if (i > 0)
 			{
-				vector = new Vector2(keys[i - 1].time, keys[i - 1].value);
-				vector2 = new Vector2(keys[i].time, keys[i].value);
-				vector4 = vector2 - vector;
-				if (vector4.x == 0f)
+				previousPoint = new Vector2(keys[i - 1].time, keys[i - 1].value);
+				point = new Vector2(keys[i].time, keys[i].value);
+				delta = point - previousPoint;
+				if (delta.x == 0f)
 				{
 					keys[i].inTangent = float.PositiveInfinity;
 				}
-				else if (vector4.y == 0f)
+				else if (delta.y == 0f)
 				{
 					keys[i].inTangent = 0f;
 				}
 				else
 				{
-					keys[i].inTangent = vector4.y / vector4.x;
+					keys[i].inTangent = delta.y / delta.x;
 				}
 			}
 			if (i < keys.Length - 1)
 			{
-				vector3 = new Vector2(keys[i + 1].time, keys[i + 1].value);
-				vector2 = new Vector2(keys[i].time, keys[i].value);
-				vector4 = vector3 - vector2;
-				if (vector4.x == 0f)
+				nextPoint = new Vector2(keys[i + 1].time, keys[i + 1].value);
+				point = new Vector2(keys[i].time, keys[i].value);
+				delta = nextPoint - point;
+				if (delta.x == 0f)
 				{
 					keys[i].outTangent = float.PositiveInfinity;
 				}
-				else if (vector4.y == 0f)
+				else if (delta.y == 0f)
 				{
 					keys[i].outTangent = 0f;
 				}
 				else
 				{
-					keys[i].outTangent = vector4.y / vector4.x;
+					keys[i].outTangent = delta.y / delta.x;
 				}
 			}
 		}
