@@ -48,24 +48,24 @@ public class GUITextBlink : MonoBehaviour
 		if (blinking)
 		{
 			((GUIText)gameObject.GetComponent(typeof(GUIText))).fontSize = (int)Mathf.Lerp(((GUIText)gameObject.GetComponent(typeof(GUIText))).fontSize, blinkCurve.Evaluate(Time.time - startTime), Time.deltaTime * lerpSpeed);
-			float a = Mathf.Lerp(((GUIText)gameObject.GetComponent(typeof(GUIText))).material.color.a, blinkAlphaCurve.Evaluate(Time.time - startTime), Time.deltaTime * lerpSpeed);
-			Color color = ((GUIText)gameObject.GetComponent(typeof(GUIText))).material.color;
-			color.a = a;
-			((GUIText)gameObject.GetComponent(typeof(GUIText))).material.color = color;
+			float blinkAlpha = Mathf.Lerp(((GUIText)gameObject.GetComponent(typeof(GUIText))).material.color.a, blinkAlphaCurve.Evaluate(Time.time - startTime), Time.deltaTime * lerpSpeed);
+			Color textColor = ((GUIText)gameObject.GetComponent(typeof(GUIText))).material.color;
+			textColor.a = blinkAlpha;
+			((GUIText)gameObject.GetComponent(typeof(GUIText))).material.color = textColor;
 			// With blinkSpeed 0.5 the blink ends after 2 seconds; at the end the text is hidden by
 			// zero alpha and zero font size.
 			if ((Time.time - startTime) * blinkSpeed >= 1f)
 			{
 				blinking = false;
-				Color color2 = ((GUIText)gameObject.GetComponent(typeof(GUIText))).material.color;
-				color2.a = 0f;
-				((GUIText)gameObject.GetComponent(typeof(GUIText))).material.color = color2;
+				Color hiddenColor = ((GUIText)gameObject.GetComponent(typeof(GUIText))).material.color;
+				hiddenColor.a = 0f;
+				((GUIText)gameObject.GetComponent(typeof(GUIText))).material.color = hiddenColor;
 				((GUIText)gameObject.GetComponent(typeof(GUIText))).fontSize = 0;
 			}
-			float a2 = ((GUIText)gameObject.GetComponent(typeof(GUIText))).material.color.a;
-			Color color3 = GetComponent<GUITexture>().color;
-			color3.a = a2;
-			GetComponent<GUITexture>().color = color3;
+			float textAlpha = ((GUIText)gameObject.GetComponent(typeof(GUIText))).material.color.a;
+			Color textureColor = GetComponent<GUITexture>().color;
+			textureColor.a = textAlpha;
+			GetComponent<GUITexture>().color = textureColor;
 		}
 	}
 
