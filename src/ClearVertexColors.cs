@@ -29,25 +29,25 @@ public class ClearVertexColors : MonoBehaviour
 	/// </summary>
 	public virtual void ClearColors()
 	{
-		Color[] array = null;
+		Color[] colors = null;
 		Mesh mesh = null;
-		if ((bool)(UnityEngine.Object)(object)((Component)this).gameObject.GetComponent(typeof(MeshFilter)))
+		if ((bool)gameObject.GetComponent(typeof(MeshFilter)))
 		{
-			mesh = ((MeshFilter)((Component)this).GetComponent(typeof(MeshFilter))).sharedMesh;
+			mesh = ((MeshFilter)GetComponent(typeof(MeshFilter))).sharedMesh;
 		}
-		else if ((bool)(UnityEngine.Object)(object)((Component)this).gameObject.GetComponent(typeof(SkinnedMeshRenderer)))
+		else if ((bool)gameObject.GetComponent(typeof(SkinnedMeshRenderer)))
 		{
-			mesh = ((SkinnedMeshRenderer)((Component)this).GetComponent(typeof(SkinnedMeshRenderer))).sharedMesh;
+			mesh = ((SkinnedMeshRenderer)GetComponent(typeof(SkinnedMeshRenderer))).sharedMesh;
 		}
-		array = new Color[mesh.vertices.Length];
-		int num = 0;
-		while (num < array.Length)
+		colors = new Color[mesh.vertices.Length];
+		int i = 0;
+		while (i < colors.Length)
 		{
-			ref Color reference = ref array[num];
+			ref Color reference = ref colors[i];
 			reference = new Color(1f, 1f, 1f, 1f);
-			num++;
+			i++;
 		}
-		mesh.colors = array;
+		mesh.colors = colors;
 	}
 
 	public virtual void Main()

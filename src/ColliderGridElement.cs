@@ -23,8 +23,8 @@ public class ColliderGridElement : MonoBehaviour {
 	}
 
 	public virtual  void SetRenderer (bool enabled) {
-		if ((bool)((Component)this).GetComponent<Renderer>()) {
-			((Component)this).GetComponent<Renderer>().enabled = enabled;
+		if ((bool)GetComponent<Renderer>()) {
+			GetComponent<Renderer>().enabled = enabled;
 		}
 	}
 
@@ -36,17 +36,17 @@ public class ColliderGridElement : MonoBehaviour {
 				// about 1.732.
 				float diagonalDistance = (Vector3.one * manager.gridScale * 0.5f).magnitude;
 				for (int i = 0; i<manager.crossElements.Length; i++) {
-					float currentDistance = Vector3.Distance(((Component)manager.crossElements[i]).transform.position, ((Component)this).transform.position);
+					float currentDistance = Vector3.Distance(manager.crossElements[i].transform.position, transform.position);
 					// Cross elements at exactly that distance, within 0.0001, are the corners of
 					// this cell and become its neighbours.
 					if (Mathf.Abs(diagonalDistance - currentDistance) < 0.0001f) {
-						crossElements = (ColliderGridCrossElement[])RuntimeServices.AddArrays(typeof(ColliderGridCrossElement), crossElements, new ColliderGridCrossElement[]{((ColliderGridCrossElement)manager.crossElements[i])});
+						crossElements = (ColliderGridCrossElement[])RuntimeServices.AddArrays(typeof(ColliderGridCrossElement), crossElements, new ColliderGridCrossElement[]{manager.crossElements[i]});
 					}
 				}
 			}
 			if (manager.drawConnections) {
 				for (int i = 0; i<crossElements.Length; i++) {
-					Debug.DrawLine(((Component)crossElements[i]).transform.position, ((Component)this).transform.position);
+					Debug.DrawLine(crossElements[i].transform.position, transform.position);
 				}
 			}
 		}

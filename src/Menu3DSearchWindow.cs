@@ -30,7 +30,7 @@ public class Menu3DSearchWindow : kWindow
   protected override void Content(Rect rect, bool isRTL, Event @event)
   {
     // Finds the search object lazily. If none exists in the scene, the next lines throw.
-    if (!(bool) (UnityEngine.Object) this.search)
+    if (!(bool) this.search)
       this.search = (Menu3DSearch) UnityEngine.Object.FindObjectOfType(typeof (Menu3DSearch));
     GUIStyle imageStyle = new GUIStyle();
     GUIStyle fieldStyle = new GUIStyle((GUIStyle) "textfield");
@@ -46,7 +46,7 @@ public class Menu3DSearchWindow : kWindow
     for (int index = 0; index < this.search.searchResults.Length; ++index)
     {
       // Unlike the page, this does not check the result itself, so a destroyed entry throws here.
-      if ((bool) (UnityEngine.Object) this.search.searchResults[index].image)
+      if ((bool) this.search.searchResults[index].image)
       {
         imageStyle.normal.background = this.search.searchResults[index].image;
         // Scales the width to keep the aspect ratio at a fixed height. Example: a 200 by 100 image
@@ -56,7 +56,7 @@ public class Menu3DSearchWindow : kWindow
         GUILayout.BeginHorizontal();
         // The button's return value is ignored, so clicking an item does nothing.
         GUILayout.Button(string.Empty, imageStyle);
-        GUILayout.Label(((Menu3DElement) this.search.searchResults[index]).GetTitle(this.search.languageId), labelStyle);
+        GUILayout.Label(this.search.searchResults[index].GetTitle(this.search.languageId), labelStyle);
         GUILayout.EndHorizontal();
         GUILayout.Space(10f * kGlobals.skinSize);
       }

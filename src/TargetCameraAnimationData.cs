@@ -21,11 +21,11 @@ public class TargetCameraAnimationData
 	{
 		if ((bool)camera)
 		{
-			((UnityEngine.Object)camera).name = cameraName;
+			camera.name = cameraName;
 		}
 		if ((bool)cameraTarget)
 		{
-			((UnityEngine.Object)cameraTarget).name = cameraTargetName;
+			cameraTarget.name = cameraTargetName;
 		}
 	}
 }

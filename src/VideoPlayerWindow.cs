@@ -77,7 +77,7 @@ public class VideoPlayerWindow : kWindow
 	public override void OnDisable()
 	{
 		base.OnDisable();
-		if ((bool)(UnityEngine.Object)videoPlayerBar)
+		if ((bool)videoPlayerBar)
 		{
 			videoPlayerBar.OnVideoPlayerWindowDisable();
 		}
@@ -85,21 +85,20 @@ public class VideoPlayerWindow : kWindow
 
 	public override void Awake()
 	{
-		k.events.AddToReceivers(((Component)this).gameObject, MessageSendingMethod.Send);
+		k.events.AddToReceivers(gameObject, MessageSendingMethod.Send);
 	}
 
 	public override void Start()
 	{
-		videoTexture = ((Renderer)(object)videoGameObject.GetComponent(typeof(Renderer))).material.mainTexture;
+		videoTexture = ((Renderer)videoGameObject.GetComponent(typeof(Renderer))).material.mainTexture;
 		videoAspectRatio = (float)videoTexture.width * 1f / (float)videoTexture.height;
-		videoPlayerBar = (VideoPlayerBar)(object)((Component)this).GetComponent(typeof(VideoPlayerBar));
-		((Behaviour)videoPlayerBar).enabled = false;
+		videoPlayerBar = (VideoPlayerBar)GetComponent(typeof(VideoPlayerBar));
+		videoPlayerBar.enabled = false;
 		currentSkinSize = kGlobals.skinSize;
 	}
 
 	public override void OnGUI()
 	{
-		bool flag = true;
 		base.OnGUI();
 		// Normal size is half the screen width, with height taken from the aspect ratio. A 1920
 		// wide screen with a 16:9 video gives 960x540.
@@ -110,7 +109,7 @@ public class VideoPlayerWindow : kWindow
 		// A skin size change drops full screen and restarts the shrink animation from 0.
 		if (!(currentSkinSize == kGlobals.skinSize))
 		{
-			if (switchToFullScreen == flag)
+			if (switchToFullScreen)
 			{
 				switchToFullScreen = false;
 				timeParameter = 0f;
@@ -146,10 +145,10 @@ public class VideoPlayerWindow : kWindow
 	/// </summary>
 	public virtual void CalculateVideoStyle(Rect rect)
 	{
-		Rect rect2 = windowRect;
-		rect2.height -= rect.height;
-		screenRectAspectRatio = (float)(kScreen.rect.width * 1f / ((double)kScreen.rect.height - (double)rect2.height));
-		videoStyle.normal.background = (Texture2D)(object)videoTexture;
+		Rect chromeRect = windowRect;
+		chromeRect.height -= rect.height;
+		screenRectAspectRatio = (float)(kScreen.rect.width * 1f / ((double)kScreen.rect.height - (double)chromeRect.height));
+		videoStyle.normal.background = (Texture2D)videoTexture;
 		if (!(screenRectAspectRatio <= videoAspectRatio))
 		{
 			videoStyle.fixedWidth = rect.height * videoAspectRatio;
@@ -265,16 +264,15 @@ public class VideoPlayerWindow : kWindow
 	/// </summary>
 	private void GetWindowTitle()
 	{
-		VideoPlayerWindow videoPlayerWindow = this;
 		title = kConstants.STRING_TRIPLE_DOTS;
-		XMLNode xMLNode = null;
+		XMLNode node = null;
 		try
 		{
-			xMLNode = videoPlayerWindow.GetNode(false);
-			videoPlayerWindow.title = global::Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, xMLNode.attributes["cim"]);
+			node = GetNode(false);
+			title = global::Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, node.attributes["cim"]);
 			if (k.data.IsRightToLeft())
 			{
-				videoPlayerWindow.title = kConverter.TextToRTL(videoPlayerWindow.title);
+				title = kConverter.TextToRTL(title);
 			}
 		}
 		catch (Exception)
@@ -282,11 +280,11 @@ public class VideoPlayerWindow : kWindow
 		}
 		try
 		{
-			xMLNode = videoPlayerWindow.GetNode(true);
-			videoPlayerWindow.title = global::Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, xMLNode.attributes["cim"]);
+			node = GetNode(true);
+			title = global::Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, node.attributes["cim"]);
 			if (k.data.IsRightToLeft())
 			{
-				videoPlayerWindow.title = kConverter.TextToRTL(videoPlayerWindow.title);
+				title = kConverter.TextToRTL(title);
 			}
 		}
 		catch (Exception)
@@ -299,13 +297,13 @@ public class VideoPlayerWindow : kWindow
 	/// </summary>
 	private XMLNode GetNode(bool includeChildren)
 	{
-		int num = default(int);
+		int i = default(int);
 		XMLNode result = kData.language.dataXML.children[xmlChildIndex];
-		if (includeChildren && !global::Boo.Lang.Runtime.RuntimeServices.EqualityOperator((object)result, (object)null) && ((Array)result.children).Length > 0)
+		if (includeChildren && !global::Boo.Lang.Runtime.RuntimeServices.EqualityOperator((object)result, (object)null) && result.children.Length > 0)
 		{
-			for (num = 0; num < ((Array)result.children).Length; num++)
+			for (i = 0; i < result.children.Length; i++)
 			{
-				if (((Array)result.children).Length <= contentIndex)
+				if (result.children.Length <= contentIndex)
 				{
 					continue;
 				}
@@ -318,18 +316,16 @@ public class VideoPlayerWindow : kWindow
 
 	public virtual void ContentIndexChanged()
 	{
-		VideoPlayerWindow videoPlayerWindow = this;
 		lastXmlChildIndex = xmlChildIndex;
 		lastContentIndex = contentIndex;
-		videoPlayerWindow.GetWindowTitle();
+		GetWindowTitle();
 	}
 
 	public override void OnLanguageChanged(object[] @params)
 	{
-		VideoPlayerWindow videoPlayerWindow = this;
 		if (initialized)
 		{
-			videoPlayerWindow.GetWindowTitle();
+			GetWindowTitle();
 		}
 	}
 }
