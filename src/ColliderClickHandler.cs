@@ -56,60 +56,60 @@ public class ColliderClickHandler : MonoBehaviour
 	/// </summary>
 	public virtual void AddonAllEvent()
 	{
-		int num = default(int);
-		for (num = 0; num < ((Array)onClickEvents).Length; num++)
+		int i = default(int);
+		for (i = 0; i < onClickEvents.Length; i++)
 		{
-			onClickEvents[num] = AddonAllEvent(onClickEvents[num]);
+			onClickEvents[i] = AddonAllEvent(onClickEvents[i]);
 		}
-		for (num = 0; num < ((Array)onMouseEnterEvents).Length; num++)
+		for (i = 0; i < onMouseEnterEvents.Length; i++)
 		{
-			onMouseEnterEvents[num] = AddonAllEvent(onMouseEnterEvents[num]);
+			onMouseEnterEvents[i] = AddonAllEvent(onMouseEnterEvents[i]);
 		}
-		for (num = 0; num < ((Array)onMouseOverEvents).Length; num++)
+		for (i = 0; i < onMouseOverEvents.Length; i++)
 		{
-			onMouseOverEvents[num] = AddonAllEvent(onMouseOverEvents[num]);
+			onMouseOverEvents[i] = AddonAllEvent(onMouseOverEvents[i]);
 		}
-		for (num = 0; num < ((Array)onMouseExitEvents).Length; num++)
+		for (i = 0; i < onMouseExitEvents.Length; i++)
 		{
-			onMouseExitEvents[num] = AddonAllEvent(onMouseExitEvents[num]);
+			onMouseExitEvents[i] = AddonAllEvent(onMouseExitEvents[i]);
 		}
 	}
 
 	public virtual ColliderClickHandlerMessageData AddonAllEvent(ColliderClickHandlerMessageData messageData)
 	{
-		int num = default(int);
-		object obj;
+		int i = default(int);
+		object joined;
 		// The shared target is used only where an entry has none of its own.
-		if ((bool)(UnityEngine.Object)onAllEvent.@object && !(bool)(UnityEngine.Object)messageData.@object)
+		if ((bool)onAllEvent.@object && !(bool)messageData.@object)
 		{
 			messageData.@object = onAllEvent.@object;
 		}
 		// Shared parameters are appended after the entry's own, keeping their order within each
 		// type.
-		for (num = 0; num < ((Array)onAllEvent.booleanParameters).Length; num++)
+		for (i = 0; i < onAllEvent.booleanParameters.Length; i++)
 		{
-			obj = RuntimeServices.AddArrays(typeof(bool), (Array)messageData.booleanParameters, (Array)new bool[1] { onAllEvent.booleanParameters[num] });
-			messageData.booleanParameters = (bool[])((obj is bool[]) ? obj : RuntimeServices.Coerce(obj, typeof(bool[])));
+			joined = RuntimeServices.AddArrays(typeof(bool), (Array)messageData.booleanParameters, (Array)new bool[1] { onAllEvent.booleanParameters[i] });
+			messageData.booleanParameters = (bool[])((joined is bool[]) ? joined : RuntimeServices.Coerce(joined, typeof(bool[])));
 		}
-		for (num = 0; num < ((Array)onAllEvent.intParameters).Length; num++)
+		for (i = 0; i < onAllEvent.intParameters.Length; i++)
 		{
-			obj = RuntimeServices.AddArrays(typeof(int), (Array)messageData.intParameters, (Array)new int[1] { onAllEvent.intParameters[num] });
-			messageData.intParameters = (int[])((obj is int[]) ? obj : RuntimeServices.Coerce(obj, typeof(int[])));
+			joined = RuntimeServices.AddArrays(typeof(int), (Array)messageData.intParameters, (Array)new int[1] { onAllEvent.intParameters[i] });
+			messageData.intParameters = (int[])((joined is int[]) ? joined : RuntimeServices.Coerce(joined, typeof(int[])));
 		}
-		for (num = 0; num < ((Array)onAllEvent.floatParameters).Length; num++)
+		for (i = 0; i < onAllEvent.floatParameters.Length; i++)
 		{
-			obj = RuntimeServices.AddArrays(typeof(float), (Array)messageData.floatParameters, (Array)new float[1] { onAllEvent.floatParameters[num] });
-			messageData.floatParameters = (float[])((obj is float[]) ? obj : RuntimeServices.Coerce(obj, typeof(float[])));
+			joined = RuntimeServices.AddArrays(typeof(float), (Array)messageData.floatParameters, (Array)new float[1] { onAllEvent.floatParameters[i] });
+			messageData.floatParameters = (float[])((joined is float[]) ? joined : RuntimeServices.Coerce(joined, typeof(float[])));
 		}
-		for (num = 0; num < ((Array)onAllEvent.stringParameters).Length; num++)
+		for (i = 0; i < onAllEvent.stringParameters.Length; i++)
 		{
-			obj = RuntimeServices.AddArrays(typeof(string), (Array)messageData.stringParameters, (Array)new string[1] { onAllEvent.stringParameters[num] });
-			messageData.stringParameters = (string[])((obj is string[]) ? obj : RuntimeServices.Coerce(obj, typeof(string[])));
+			joined = RuntimeServices.AddArrays(typeof(string), (Array)messageData.stringParameters, (Array)new string[1] { onAllEvent.stringParameters[i] });
+			messageData.stringParameters = (string[])((joined is string[]) ? joined : RuntimeServices.Coerce(joined, typeof(string[])));
 		}
-		for (num = 0; num < ((Array)onAllEvent.gameObjectParameters).Length; num++)
+		for (i = 0; i < onAllEvent.gameObjectParameters.Length; i++)
 		{
-			obj = RuntimeServices.AddArrays(typeof(GameObject), (Array)messageData.gameObjectParameters, (Array)new GameObject[1] { onAllEvent.gameObjectParameters[num] });
-			messageData.gameObjectParameters = (GameObject[])((obj is GameObject[]) ? obj : RuntimeServices.Coerce(obj, typeof(GameObject[])));
+			joined = RuntimeServices.AddArrays(typeof(GameObject), (Array)messageData.gameObjectParameters, (Array)new GameObject[1] { onAllEvent.gameObjectParameters[i] });
+			messageData.gameObjectParameters = (GameObject[])((joined is GameObject[]) ? joined : RuntimeServices.Coerce(joined, typeof(GameObject[])));
 		}
 		return messageData;
 	}
@@ -154,17 +154,17 @@ public class ColliderClickHandler : MonoBehaviour
 	/// </summary>
 	public virtual void DoSendMessage(ColliderClickHandlerMessageData messageData)
 	{
-		int num = default(int);
+		int i = default(int);
 		string text = string.Empty;
-		object[] array = new object[0];
-		Array array2 = null;
-		for (num = 0; num < ((Array)messageData.booleanParameters).Length; num++)
+		object[] packedParameters = new object[0];
+		Array nextParameter = null;
+		for (i = 0; i < messageData.booleanParameters.Length; i++)
 		{
-			array2 = new bool[1] { messageData.booleanParameters[num] };
-			array = (object[])RuntimeServices.AddArrays(typeof(object), (Array)array, array2);
+			nextParameter = new bool[1] { messageData.booleanParameters[i] };
+			packedParameters = (object[])RuntimeServices.AddArrays(typeof(object), (Array)packedParameters, nextParameter);
 			string str = text;
 			object obj;
-			if (messageData.booleanParameters[num])
+			if (messageData.booleanParameters[i])
 			{
 				obj = "true";
 			}
@@ -174,50 +174,50 @@ public class ColliderClickHandler : MonoBehaviour
 			}
 			text = str + ((string)obj + " ");
 		}
-		for (num = 0; num < ((Array)messageData.intParameters).Length; num++)
+		for (i = 0; i < messageData.intParameters.Length; i++)
 		{
-			array2 = new int[1] { messageData.intParameters[num] };
-			array = (object[])RuntimeServices.AddArrays(typeof(object), (Array)array, array2);
-			text += messageData.intParameters[num] + " ";
+			nextParameter = new int[1] { messageData.intParameters[i] };
+			packedParameters = (object[])RuntimeServices.AddArrays(typeof(object), (Array)packedParameters, nextParameter);
+			text += messageData.intParameters[i] + " ";
 		}
-		for (num = 0; num < ((Array)messageData.floatParameters).Length; num++)
+		for (i = 0; i < messageData.floatParameters.Length; i++)
 		{
-			array2 = new float[1] { messageData.floatParameters[num] };
-			array = (object[])RuntimeServices.AddArrays(typeof(object), (Array)array, array2);
-			text += messageData.floatParameters[num] + " ";
+			nextParameter = new float[1] { messageData.floatParameters[i] };
+			packedParameters = (object[])RuntimeServices.AddArrays(typeof(object), (Array)packedParameters, nextParameter);
+			text += messageData.floatParameters[i] + " ";
 		}
-		for (num = 0; num < ((Array)messageData.stringParameters).Length; num++)
+		for (i = 0; i < messageData.stringParameters.Length; i++)
 		{
-			array2 = new string[1] { messageData.stringParameters[num] };
-			array = (object[])RuntimeServices.AddArrays(typeof(object), (Array)array, array2);
-			text = text + "\"" + messageData.stringParameters[num] + "\" ";
+			nextParameter = new string[1] { messageData.stringParameters[i] };
+			packedParameters = (object[])RuntimeServices.AddArrays(typeof(object), (Array)packedParameters, nextParameter);
+			text = text + "\"" + messageData.stringParameters[i] + "\" ";
 		}
-		for (num = 0; num < ((Array)messageData.gameObjectParameters).Length; num++)
+		for (i = 0; i < messageData.gameObjectParameters.Length; i++)
 		{
-			array2 = new GameObject[1] { messageData.gameObjectParameters[num] };
-			array = (object[])RuntimeServices.AddArrays(typeof(object), (Array)array, array2);
-			text = text + ((UnityEngine.Object)messageData.gameObjectParameters[num]).name + " ";
+			nextParameter = new GameObject[1] { messageData.gameObjectParameters[i] };
+			packedParameters = (object[])RuntimeServices.AddArrays(typeof(object), (Array)packedParameters, nextParameter);
+			text = text + messageData.gameObjectParameters[i].name + " ";
 		}
-		if (((Array)array).Length > 0)
+		if (packedParameters.Length > 0)
 		{
 			// One null slot is appended, so an entry with two ints sends a three-item array.
-			array = (object[])RuntimeServices.AddArrays(typeof(object), (Array)array, (Array)new object[1]);
+			packedParameters = (object[])RuntimeServices.AddArrays(typeof(object), (Array)packedParameters, (Array)new object[1]);
 		}
 		else
 		{
-			array = null;
+			packedParameters = null;
 		}
 		if (messageData.sendingMethod == MessageSendingMethod.Broadcast)
 		{
 			// Missing receivers are ignored; a null target throws.
-			messageData.@object.BroadcastMessage(messageData.functionName, (object)array, SendMessageOptions.DontRequireReceiver);
+			messageData.@object.BroadcastMessage(messageData.functionName, (object)packedParameters, SendMessageOptions.DontRequireReceiver);
 		}
 		else
 		{
-			messageData.@object.SendMessage(messageData.functionName, (object)array, SendMessageOptions.DontRequireReceiver);
+			messageData.@object.SendMessage(messageData.functionName, (object)packedParameters, SendMessageOptions.DontRequireReceiver);
 		}
 		// Built for debug output only; it is not logged here.
-		text = ((UnityEngine.Object)messageData.@object).name + " <- SendMessage([ " + text + "])";
+		text = messageData.@object.name + " <- SendMessage([ " + text + "])";
 	}
 
 	public virtual void DoClick()
@@ -236,13 +236,13 @@ public class ColliderClickHandler : MonoBehaviour
 		{
 			doSendMessage = true;
 		}
-		if (((Behaviour)this).enabled && k.input.IsMouseFree(exclude) && k.input.IsTouchFree(exclude))
+		if (enabled && k.input.IsMouseFree(exclude) && k.input.IsTouchFree(exclude))
 		{
 			doSendMessage = true;
 		}
 		if (doSendMessage)
 		{
-			for (int i = 0; i < ((Array)onClickEvents).Length; i++)
+			for (int i = 0; i < onClickEvents.Length; i++)
 			{
 				DoSendMessage(onClickEvents[i]);
 			}
@@ -252,7 +252,7 @@ public class ColliderClickHandler : MonoBehaviour
 	public virtual void OnMouseEnter()
 	{
 		mouseOver = true;
-		for (int i = 0; i < ((Array)onMouseEnterEvents).Length; i++)
+		for (int i = 0; i < onMouseEnterEvents.Length; i++)
 		{
 			DoSendMessage(onMouseEnterEvents[i]);
 		}
@@ -261,7 +261,7 @@ public class ColliderClickHandler : MonoBehaviour
 	public virtual void OnMouseOver()
 	{
 		mouseOver = true;
-		for (int i = 0; i < ((Array)onMouseOverEvents).Length; i++)
+		for (int i = 0; i < onMouseOverEvents.Length; i++)
 		{
 			DoSendMessage(onMouseOverEvents[i]);
 		}
@@ -270,7 +270,7 @@ public class ColliderClickHandler : MonoBehaviour
 	public virtual void OnMouseExit()
 	{
 		mouseOver = false;
-		for (int i = 0; i < ((Array)onMouseExitEvents).Length; i++)
+		for (int i = 0; i < onMouseExitEvents.Length; i++)
 		{
 			DoSendMessage(onMouseExitEvents[i]);
 		}

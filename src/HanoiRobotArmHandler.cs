@@ -224,7 +224,7 @@ public class HanoiRobotArmHandler : MonoBehaviour
 
 	public virtual void SetState(HanoiRobotArmHandlerState _handlerState)
 	{
-		Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(((UnityEngine.Object)gameObject).name, " - SetState"), " "), ((Enum)_handlerState).ToString()));
+		Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(gameObject.name, " - SetState"), " "), _handlerState.ToString()));
 		switch (_handlerState)
 		{
 		case HanoiRobotArmHandlerState.In:
@@ -405,11 +405,11 @@ public class HanoiRobotArmHandler : MonoBehaviour
 		{
 			if (i < _rodFrom.disks.Length - 1)
 			{
-				remainingDisks = (HanoiRobotArmHandlerDisk[])(object)RuntimeServices.AddArrays(typeof(HanoiRobotArmHandlerDisk), remainingDisks, new HanoiRobotArmHandlerDisk[1] { _rodFrom.disks[i] });
+				remainingDisks = (HanoiRobotArmHandlerDisk[])RuntimeServices.AddArrays(typeof(HanoiRobotArmHandlerDisk), remainingDisks, new HanoiRobotArmHandlerDisk[1] { _rodFrom.disks[i] });
 			}
 			else
 			{
-				_rodTo.disks = (HanoiRobotArmHandlerDisk[])(object)RuntimeServices.AddArrays(typeof(HanoiRobotArmHandlerDisk), _rodTo.disks, new HanoiRobotArmHandlerDisk[1] { _rodFrom.disks[i] });
+				_rodTo.disks = (HanoiRobotArmHandlerDisk[])RuntimeServices.AddArrays(typeof(HanoiRobotArmHandlerDisk), _rodTo.disks, new HanoiRobotArmHandlerDisk[1] { _rodFrom.disks[i] });
 			}
 		}
 		_rodFrom.disks = remainingDisks;
@@ -442,7 +442,7 @@ public class HanoiRobotArmHandler : MonoBehaviour
 		}
 		if (!contains)
 		{
-			rod.disks = (HanoiRobotArmHandlerDisk[])(object)RuntimeServices.AddArrays(typeof(HanoiRobotArmHandlerDisk), rod.disks, new HanoiRobotArmHandlerDisk[1] { disk });
+			rod.disks = (HanoiRobotArmHandlerDisk[])RuntimeServices.AddArrays(typeof(HanoiRobotArmHandlerDisk), rod.disks, new HanoiRobotArmHandlerDisk[1] { disk });
 		}
 	}
 
@@ -478,7 +478,7 @@ public class HanoiRobotArmHandler : MonoBehaviour
 		{
 			if (rod.disks[i] != disk)
 			{
-				keptDisks = (HanoiRobotArmHandlerDisk[])(object)RuntimeServices.AddArrays(typeof(HanoiRobotArmHandlerDisk), keptDisks, new HanoiRobotArmHandlerDisk[1] { rod.disks[i] });
+				keptDisks = (HanoiRobotArmHandlerDisk[])RuntimeServices.AddArrays(typeof(HanoiRobotArmHandlerDisk), keptDisks, new HanoiRobotArmHandlerDisk[1] { rod.disks[i] });
 			}
 		}
 		rod.disks = keptDisks;
@@ -486,7 +486,7 @@ public class HanoiRobotArmHandler : MonoBehaviour
 
 	public virtual void AddStep(HanoiRobotArmHandlerStepData stepData)
 	{
-		stepQueue = (HanoiRobotArmHandlerStepData[])(object)RuntimeServices.AddArrays(typeof(HanoiRobotArmHandlerStepData), stepQueue, new HanoiRobotArmHandlerStepData[1] { stepData });
+		stepQueue = (HanoiRobotArmHandlerStepData[])RuntimeServices.AddArrays(typeof(HanoiRobotArmHandlerStepData), stepQueue, new HanoiRobotArmHandlerStepData[1] { stepData });
 	}
 
 	public virtual void Move(HanoiRobotArmHandlerRod _rodFrom, HanoiRobotArmHandlerRod _rodTo)
@@ -514,7 +514,7 @@ public class HanoiRobotArmHandler : MonoBehaviour
 
 	public virtual void ResetRods()
 	{
-		Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(((UnityEngine.Object)gameObject).name, " - ResetRods"), string.Empty), string.Empty));
+		Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(gameObject.name, " - ResetRods"), string.Empty), string.Empty));
 		if (handlerState != HanoiRobotArmHandlerState.StandBy)
 		{
 			bool termResult;
@@ -540,7 +540,7 @@ public class HanoiRobotArmHandler : MonoBehaviour
 
 	public virtual void StartIntro()
 	{
-		Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(((UnityEngine.Object)gameObject).name, " - StartIntro"), string.Empty), string.Empty));
+		Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(gameObject.name, " - StartIntro"), string.Empty), string.Empty));
 		if (!DiskAttached())
 		{
 			DoStartIntro();
@@ -561,7 +561,7 @@ public class HanoiRobotArmHandler : MonoBehaviour
 
 	public virtual void StartOutro()
 	{
-		Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(((UnityEngine.Object)gameObject).name, " - StartOutro"), string.Empty), string.Empty));
+		Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(gameObject.name, " - StartOutro"), string.Empty), string.Empty));
 		if (!DiskAttached())
 		{
 			DoStartOutro();
@@ -620,7 +620,7 @@ public class HanoiRobotArmHandler : MonoBehaviour
 			if (i < diskCount)
 			{
 				diskPool[diskIndex].gameObject.SetActive(true);
-				rodFrom.disks = (HanoiRobotArmHandlerDisk[])(object)RuntimeServices.AddArrays(typeof(HanoiRobotArmHandlerDisk), rodFrom.disks, new HanoiRobotArmHandlerDisk[1] { diskPool[diskIndex] });
+				rodFrom.disks = (HanoiRobotArmHandlerDisk[])RuntimeServices.AddArrays(typeof(HanoiRobotArmHandlerDisk), rodFrom.disks, new HanoiRobotArmHandlerDisk[1] { diskPool[diskIndex] });
 			}
 			else
 			{
@@ -736,7 +736,7 @@ public class HanoiRobotArmHandler : MonoBehaviour
 			}
 			if (playQueueSpeed != 0)
 			{
-				if ((UnityEngine.Object)playQueuePlayerDummy != (UnityEngine.Object)null)
+				if (playQueuePlayerDummy != null)
 				{
 					if (updateOverallProgress)
 					{
@@ -937,7 +937,7 @@ public class HanoiRobotArmHandler : MonoBehaviour
 
 	public virtual void ApplyDemo()
 	{
-		if (handlerMode == HanoiRobotArmHandlerMode.Demo && demoTransition == HanoiRobotArmDemoTransition.None && (UnityEngine.Object)demo != (UnityEngine.Object)null)
+		if (handlerMode == HanoiRobotArmHandlerMode.Demo && demoTransition == HanoiRobotArmDemoTransition.None && demo != null)
 		{
 			hipRotation = demo.hipRotation;
 			handRotation = demo.handRotation;
@@ -1031,13 +1031,13 @@ public class HanoiRobotArmHandler : MonoBehaviour
 				// divides by zero.
 				i2p = ((float)i + 0f) / ((float)stateData.Length - 1f);
 				keyStruct = new KeyframeStruct(i2p, stateData[i].handRotation, KeyframeStructTangentTpye.BrokenLinear, KeyframeStructTangentTpye.BrokenLinear);
-				handCurveStruct.keys = (KeyframeStruct[])(object)RuntimeServices.AddArrays(typeof(KeyframeStruct), handCurveStruct.keys, new KeyframeStruct[1] { keyStruct });
+				handCurveStruct.keys = (KeyframeStruct[])RuntimeServices.AddArrays(typeof(KeyframeStruct), handCurveStruct.keys, new KeyframeStruct[1] { keyStruct });
 				keyStruct = new KeyframeStruct(i2p, stateData[i].elbowRotation, KeyframeStructTangentTpye.BrokenLinear, KeyframeStructTangentTpye.BrokenLinear);
-				elbowCurveStruct.keys = (KeyframeStruct[])(object)RuntimeServices.AddArrays(typeof(KeyframeStruct), elbowCurveStruct.keys, new KeyframeStruct[1] { keyStruct });
+				elbowCurveStruct.keys = (KeyframeStruct[])RuntimeServices.AddArrays(typeof(KeyframeStruct), elbowCurveStruct.keys, new KeyframeStruct[1] { keyStruct });
 				keyStruct = new KeyframeStruct(i2p, stateData[i].shoulderRotation, KeyframeStructTangentTpye.BrokenLinear, KeyframeStructTangentTpye.BrokenLinear);
-				shoulderCurveStruct.keys = (KeyframeStruct[])(object)RuntimeServices.AddArrays(typeof(KeyframeStruct), shoulderCurveStruct.keys, new KeyframeStruct[1] { keyStruct });
+				shoulderCurveStruct.keys = (KeyframeStruct[])RuntimeServices.AddArrays(typeof(KeyframeStruct), shoulderCurveStruct.keys, new KeyframeStruct[1] { keyStruct });
 				keyStruct = new KeyframeStruct(i2p, stateData[i].hipRotation, KeyframeStructTangentTpye.BrokenLinear, KeyframeStructTangentTpye.BrokenLinear);
-				hipCurveStruct.keys = (KeyframeStruct[])(object)RuntimeServices.AddArrays(typeof(KeyframeStruct), hipCurveStruct.keys, new KeyframeStruct[1] { keyStruct });
+				hipCurveStruct.keys = (KeyframeStruct[])RuntimeServices.AddArrays(typeof(KeyframeStruct), hipCurveStruct.keys, new KeyframeStruct[1] { keyStruct });
 			}
 			AddCurve(handCurveStruct);
 			AddCurve(elbowCurveStruct);
@@ -1078,7 +1078,7 @@ public class HanoiRobotArmHandler : MonoBehaviour
 		}
 		else
 		{
-			animationAssembler.curves = (AnimationCurveStruct[])(object)RuntimeServices.AddArrays(typeof(AnimationCurveStruct), animationAssembler.curves, new AnimationCurveStruct[1] { curve });
+			animationAssembler.curves = (AnimationCurveStruct[])RuntimeServices.AddArrays(typeof(AnimationCurveStruct), animationAssembler.curves, new AnimationCurveStruct[1] { curve });
 		}
 	}
 
@@ -1086,7 +1086,7 @@ public class HanoiRobotArmHandler : MonoBehaviour
 	{
 		if (count == 0)
 		{
-			generateMovesDebug = RuntimeServices.op_Addition(generateMovesDebug, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(((UnityEngine.Object)(fromRod)).name, " -> "), ((UnityEngine.Object)(toRod)).name), "\n"));
+			generateMovesDebug = RuntimeServices.op_Addition(generateMovesDebug, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(fromRod.name, " -> "), toRod.name), "\n"));
 			Move(fromRod, toRod);
 		}
 		else
@@ -1095,7 +1095,7 @@ public class HanoiRobotArmHandler : MonoBehaviour
 			// move them back on top. count is the disk count minus 1, so n disks give 2^n - 1
 			// moves, for example 7 moves for 3 disks.
 			GenerateMoves(count - 1, fromRod, tempRod, toRod);
-			generateMovesDebug = RuntimeServices.op_Addition(generateMovesDebug, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(((UnityEngine.Object)(fromRod)).name, " -> "), ((UnityEngine.Object)(toRod)).name), "\n"));
+			generateMovesDebug = RuntimeServices.op_Addition(generateMovesDebug, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(fromRod.name, " -> "), toRod.name), "\n"));
 			Move(fromRod, toRod);
 			GenerateMoves(count - 1, tempRod, toRod, fromRod);
 		}
@@ -1166,28 +1166,28 @@ public class HanoiRobotArmHandler : MonoBehaviour
 				solutions[i].stepQueue = new HanoiRobotArmHandlerStepData[0];
 				for (index = 0; index < stepQueue.Length; index++)
 				{
-					solutions[i].stepQueue = (HanoiRobotArmHandlerStepData[])(object)RuntimeServices.AddArrays(typeof(HanoiRobotArmHandlerStepData), solutions[i].stepQueue, new HanoiRobotArmHandlerStepData[1] { stepQueue[index] });
+					solutions[i].stepQueue = (HanoiRobotArmHandlerStepData[])RuntimeServices.AddArrays(typeof(HanoiRobotArmHandlerStepData), solutions[i].stepQueue, new HanoiRobotArmHandlerStepData[1] { stepQueue[index] });
 				}
 				contains = true;
 			}
 		}
 		if (!contains)
 		{
-			HanoiRobotArmHandlerStepQueueData data = (HanoiRobotArmHandlerStepQueueData)(object)new GameObject("newSolution").AddComponent(typeof(HanoiRobotArmHandlerStepQueueData));
+			HanoiRobotArmHandlerStepQueueData data = (HanoiRobotArmHandlerStepQueueData)new GameObject("newSolution").AddComponent(typeof(HanoiRobotArmHandlerStepQueueData));
 			data.gameObject.transform.parent = transform;
 			data.diskCount = generateMovesCount;
 			data.stepQueue = new HanoiRobotArmHandlerStepData[0];
 			for (index = 0; index < stepQueue.Length; index++)
 			{
-				data.stepQueue = (HanoiRobotArmHandlerStepData[])(object)RuntimeServices.AddArrays(typeof(HanoiRobotArmHandlerStepData), data.stepQueue, new HanoiRobotArmHandlerStepData[1] { stepQueue[index] });
+				data.stepQueue = (HanoiRobotArmHandlerStepData[])RuntimeServices.AddArrays(typeof(HanoiRobotArmHandlerStepData), data.stepQueue, new HanoiRobotArmHandlerStepData[1] { stepQueue[index] });
 			}
-			solutions = (HanoiRobotArmHandlerStepQueueData[])(object)RuntimeServices.AddArrays(typeof(HanoiRobotArmHandlerStepQueueData), solutions, new HanoiRobotArmHandlerStepQueueData[1] { data });
+			solutions = (HanoiRobotArmHandlerStepQueueData[])RuntimeServices.AddArrays(typeof(HanoiRobotArmHandlerStepQueueData), solutions, new HanoiRobotArmHandlerStepQueueData[1] { data });
 		}
 	}
 
 	public virtual void EndGame()
 	{
-		if (!(Time.time <= endGameCounter) && (UnityEngine.Object)windowQuiz != (UnityEngine.Object)null && !evaulationShown)
+		if (!(Time.time <= endGameCounter) && windowQuiz != null && !evaulationShown)
 		{
 			// The optimal move count is the queue length, extra moves are the count above it
 			// floored at 0, and the raw count is passed as well. Requires a solution for diskCount
@@ -1212,7 +1212,7 @@ public class HanoiRobotArmHandler : MonoBehaviour
 			EndGame();
 			endGame = false;
 		}
-		if ((UnityEngine.Object)GetComponent<UnityEngine.Animation>() != (UnityEngine.Object)null)
+		if (GetComponent<UnityEngine.Animation>() != null)
 		{
 			((UnityEngine.Behaviour)GetComponent<UnityEngine.Animation>()).enabled = !(handlerMode == HanoiRobotArmHandlerMode.Demo);
 		}
@@ -1270,7 +1270,7 @@ public class HanoiRobotArmHandler : MonoBehaviour
 			handAngles.z = handRotation;
 			hand.eulerAngles = handAngles;
 		}
-		if (!((UnityEngine.Object)rotationControlTransform == (UnityEngine.Object)null) && !((UnityEngine.Object)depthControlTransform == (UnityEngine.Object)null) && !((UnityEngine.Object)heightControlTransform == (UnityEngine.Object)null) && !((UnityEngine.Object)targetOffsetTransform == (UnityEngine.Object)null) && !((UnityEngine.Object)targetTransform == (UnityEngine.Object)null))
+		if (!(rotationControlTransform == null) && !(depthControlTransform == null) && !(heightControlTransform == null) && !(targetOffsetTransform == null) && !(targetTransform == null))
 		{
 			Vector3 rotationPosition = rotationControlTransform.localPosition;
 			rotationPosition.x = 0f;
@@ -1309,12 +1309,12 @@ public class HanoiRobotArmHandler : MonoBehaviour
 		// The grab point lies grabDistance along the hand's negative up axis, and the grabber head
 		// is snapped there every frame.
 		grabEndPoint = hand.position + grabDistance * hand.up * -1f;
-		if ((UnityEngine.Object)grabberHead != (UnityEngine.Object)null)
+		if (grabberHead != null)
 		{
 			grabberHead.position = grabEndPoint;
 		}
 		Debug.DrawLine(hand.position, grabEndPoint);
-		if (!((UnityEngine.Object)playQueuePlayer == (UnityEngine.Object)null) && playQueueSpeed != lastPlayQueueSpeed)
+		if (!(playQueuePlayer == null) && playQueueSpeed != lastPlayQueueSpeed)
 		{
 			// The playback speed is set so the whole clip spans length * stepLength seconds. It is
 			// recomputed only when playQueueSpeed changes.
