@@ -173,7 +173,7 @@ public class GroupRenderSwitcher : UnityEngine.MonoBehaviour {
 						if(!IsGameObjectInArray(groupData[i].objects[j], totalObjects))
 						{
 							RenderSwitcherObjectData o = new RenderSwitcherObjectData();
-							o.@object = (UnityEngine.GameObject)groupData[i].objects[j];
+							o.@object = groupData[i].objects[j];
 							
 							objectData = (RenderSwitcherObjectData[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(RenderSwitcherObjectData), objectData, new RenderSwitcherObjectData[] { o });
 
@@ -195,16 +195,16 @@ public class GroupRenderSwitcher : UnityEngine.MonoBehaviour {
 					for (int j = 0; j < groupData[i].objects.Length; j++)
 					{
 						// Get Render Switcher Object Struct for current GameObject
-						RenderSwitcherObjectData objectData = GetRenderSwitcherObjectData ((UnityEngine.GameObject) groupData[i].objects[j]);
+						RenderSwitcherObjectData objectData = GetRenderSwitcherObjectData (groupData[i].objects[j]);
 						
 						// Set the name of the output
-						objectData.name = Boo.Lang.Runtime.RuntimeServices.op_Addition(((UnityEngine.Object)objectData.@object).name, " - ");
+						objectData.name = Boo.Lang.Runtime.RuntimeServices.op_Addition(objectData.@object.name, " - ");
 						objectData.name = Boo.Lang.Runtime.RuntimeServices.op_Addition(objectData.name, "V: ");
 						
 						// Add cameras to visible array
 						for (int k = 0; k < groupData[i].cameras.Length; k++) 
 						{
-							objectData.name = Boo.Lang.Runtime.RuntimeServices.op_Addition(objectData.name, Boo.Lang.Runtime.RuntimeServices.op_Addition(((UnityEngine.Object)groupData[i].cameras[k]).name, " "));
+							objectData.name = Boo.Lang.Runtime.RuntimeServices.op_Addition(objectData.name, Boo.Lang.Runtime.RuntimeServices.op_Addition(groupData[i].cameras[k].name, " "));
 							
 							objectData.camerasVisible = (UnityEngine.Camera[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(UnityEngine.Camera), objectData.camerasVisible, new UnityEngine.Camera[] { groupData[i].cameras[k] });
 							
@@ -224,7 +224,7 @@ public class GroupRenderSwitcher : UnityEngine.MonoBehaviour {
 					{
 						if(!IsCameraInArray(cameras[j], objectData[i].camerasVisible))
 						{
-							objectData[i].name = Boo.Lang.Runtime.RuntimeServices.op_Addition(objectData[i].name, Boo.Lang.Runtime.RuntimeServices.op_Addition(((UnityEngine.Object)cameras[j]).name, " "));
+							objectData[i].name = Boo.Lang.Runtime.RuntimeServices.op_Addition(objectData[i].name, Boo.Lang.Runtime.RuntimeServices.op_Addition(cameras[j].name, " "));
 							
 							objectData[i].camerasHidden = (UnityEngine.Camera[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(UnityEngine.Camera), objectData[i].camerasHidden, new UnityEngine.Camera[] { cameras[j] });
 						}
@@ -243,7 +243,7 @@ public class GroupRenderSwitcher : UnityEngine.MonoBehaviour {
 						if(!IsGameObjectInArray(groupData[i].texts[j], totalTexts))
 						{
 							RenderSwitcherTextData t = new RenderSwitcherTextData();
-							t.text = (UnityEngine.GameObject)groupData[i].texts[j];
+							t.text = groupData[i].texts[j];
 							
 							textData = (RenderSwitcherTextData[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(RenderSwitcherTextData), textData, new RenderSwitcherTextData[] { t });
 							
@@ -262,13 +262,13 @@ public class GroupRenderSwitcher : UnityEngine.MonoBehaviour {
 						RenderSwitcherTextData textData = GetRenderSwitcherTextData(groupData[i].texts[j]);
 
 						// Set the name of the output
-						textData.name = Boo.Lang.Runtime.RuntimeServices.op_Addition(((UnityEngine.Object)textData.text).name, " - ");
+						textData.name = Boo.Lang.Runtime.RuntimeServices.op_Addition(textData.text.name, " - ");
 						textData.name = Boo.Lang.Runtime.RuntimeServices.op_Addition(textData.name, "V: ");
 						
 						// Add cameras to visible array
 						for (int k = 0; k < groupData[i].cameras.Length; k++) 
 						{
-							textData.name = Boo.Lang.Runtime.RuntimeServices.op_Addition(textData.name, Boo.Lang.Runtime.RuntimeServices.op_Addition(((UnityEngine.Object)groupData[i].cameras[k]).name, " "));
+							textData.name = Boo.Lang.Runtime.RuntimeServices.op_Addition(textData.name, Boo.Lang.Runtime.RuntimeServices.op_Addition(groupData[i].cameras[k].name, " "));
 							
 							textData.camerasVisible = (UnityEngine.Camera[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(UnityEngine.Camera), textData.camerasVisible, new UnityEngine.Camera[] { groupData[i].cameras[k] });
 							
@@ -285,7 +285,7 @@ public class GroupRenderSwitcher : UnityEngine.MonoBehaviour {
 					
 					for (int j = 0; j < cameras.Length; j++)
 					{
-						textData[i].name = Boo.Lang.Runtime.RuntimeServices.op_Addition(textData[i].name, Boo.Lang.Runtime.RuntimeServices.op_Addition(((UnityEngine.Object)cameras[j]).name, " "));
+						textData[i].name = Boo.Lang.Runtime.RuntimeServices.op_Addition(textData[i].name, Boo.Lang.Runtime.RuntimeServices.op_Addition(cameras[j].name, " "));
 						
 						if(!IsCameraInArray(cameras[j], textData[i].camerasVisible))
 							textData[i].camerasHidden = (UnityEngine.Camera[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(UnityEngine.Camera), textData[i].camerasHidden, new UnityEngine.Camera[] { cameras[j] });
@@ -363,7 +363,7 @@ public class GroupRenderSwitcher : UnityEngine.MonoBehaviour {
 		
 		for (int i = 0; i < array.Length; i++)
 		{
-			if((UnityEngine.GameObject)go == (UnityEngine.GameObject)((UnityEngine.GameObject)array[i]))
+			if(go == array[i])
 				return true;
 		}
 
@@ -420,7 +420,7 @@ public class GroupRenderSwitcher : UnityEngine.MonoBehaviour {
 	{
 		for (int i = 0; i < array.Length; i++)
 		{
-			if ((UnityEngine.Object)g == (UnityEngine.Object)array[i])
+			if (g == array[i])
 				return true;
 		}
 
@@ -825,7 +825,7 @@ public class GroupRenderSwitcher : UnityEngine.MonoBehaviour {
 		{
 			// The path is built root-first, with a trailing slash on every name. Example: Root >
 			// Child > Mesh gives "Root/Child/Mesh/".
-			path = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(((UnityEngine.Object)t).name, "/"), path);
+			path = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(t.name, "/"), path);
 			t = t.parent;
 		}
 
@@ -1133,7 +1133,7 @@ public class GroupRenderSwitcher : UnityEngine.MonoBehaviour {
 		
 		// The distance-based midpoint switch is only armed when both cameras show objects on a
 		// single shared layer and no fade handler exists.
-		if (SameObjectView(cameraFrom, cameraTo) && (UnityEngine.Object)objectFadeHandler == null)
+		if (SameObjectView(cameraFrom, cameraTo) && objectFadeHandler == null)
 		{
 			originalCameraDistance = UnityEngine.Vector3.Distance(cameraFrom.transform.position, cameraTo.transform.position);
 			changeBetween = true;

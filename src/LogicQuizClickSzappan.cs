@@ -76,7 +76,7 @@ public class LogicQuizClickSzappan : LogicQuizClick
 		clickObject.flashObjectColor = color;
 		// Appended without a duplicate check, so flashing one object twice lists its index twice;
 		// ResetObjects clears the list.
-		flashingIndexes = (int[])(object)RuntimeServices.AddArrays(typeof(int), flashingIndexes, new int[1] { clickObjectIndex });
+		flashingIndexes = (int[])RuntimeServices.AddArrays(typeof(int), flashingIndexes, new int[1] { clickObjectIndex });
 		i = 0;
 		while (i < flashingIndexes.Length)
 		{
@@ -91,7 +91,7 @@ public class LogicQuizClickSzappan : LogicQuizClick
 				i = 0;
 				while (i < clickObjectsMaterials[objectIndex].materials.Length)
 				{
-					if ((bool)(UnityEngine.Object)clickObjectsMaterials[objectIndex].materials[i])
+					if ((bool)clickObjectsMaterials[objectIndex].materials[i])
 					{
 						materialIndex = 0;
 						while (materialIndex < clickObjects[objectIndex].@object.GetComponent<Renderer>().materials.Length)
@@ -128,7 +128,7 @@ public class LogicQuizClickSzappan : LogicQuizClick
 		i = 0;
 		while (i < clickObjects.Length)
 		{
-			if (clickObjects[i] != null && (bool)(UnityEngine.Object)clickObjects[i].@object)
+			if (clickObjects[i] != null && (bool)clickObjects[i].@object)
 			{
 				j = 0;
 				while (j < clickObjects[i].objects.Length)
@@ -191,7 +191,7 @@ public class LogicQuizClickSzappan : LogicQuizClick
 					RaycastHit raycastHit = hits[i];
 					// Keeps the nearest hit; a tie keeps the earlier one because equal distances
 					// fail the strict test.
-					if ((bool)(UnityEngine.Object)raycastHit.collider && !(raycastHit.distance >= closestDistance))
+					if ((bool)raycastHit.collider && !(raycastHit.distance >= closestDistance))
 					{
 						closestDistance = raycastHit.distance;
 						closestIndex = i;
@@ -226,7 +226,7 @@ public class LogicQuizClickSzappan : LogicQuizClick
 								j = 0;
 								while (j < queueObject.queueIndexes[queueIndex].list.Length)
 								{
-									queueObjects = (LogicQuizClickObjectData[])(object)RuntimeServices.AddArrays(typeof(LogicQuizClickObjectData), queueObjects, new LogicQuizClickObjectData[1] { clickObjects[queueObject.queueIndexes[queueIndex].list[j]] });
+									queueObjects = (LogicQuizClickObjectData[])RuntimeServices.AddArrays(typeof(LogicQuizClickObjectData), queueObjects, new LogicQuizClickObjectData[1] { clickObjects[queueObject.queueIndexes[queueIndex].list[j]] });
 									j++;
 								}
 								if (IsClickObjectInArray(clickedObject, queueObjects))
@@ -277,7 +277,7 @@ public class LogicQuizClickSzappan : LogicQuizClick
 							// gives {1, 2, 3}.
 							while (i <= queueIndex)
 							{
-								answeredQueues = (int[])(object)RuntimeServices.AddArrays(typeof(int), answeredQueues, new int[1] { i + 1 });
+								answeredQueues = (int[])RuntimeServices.AddArrays(typeof(int), answeredQueues, new int[1] { i + 1 });
 								i++;
 							}
 							windowQuiz.SetQuestion(GetQuestion(allNodes, currentNode, true, answeredQueues));
@@ -293,9 +293,9 @@ public class LogicQuizClickSzappan : LogicQuizClick
 								DoWrong(rightClickObjects, clickedObject);
 								// On a wrong answer the camera can switch after cameraSwitchDelay
 								// to show the first right object.
-								if (rightClickObjects[0] != null && (bool)(UnityEngine.Object)rightClickObjects[0].camera)
+								if (rightClickObjects[0] != null && (bool)rightClickObjects[0].camera)
 								{
-									StartCoroutine(DoSwitchCamera(((UnityEngine.Object)rightClickObjects[0].camera).name, cameraSwitchDelay));
+									StartCoroutine(DoSwitchCamera(rightClickObjects[0].camera.name, cameraSwitchDelay));
 								}
 							}
 							windowQuiz.SetQuestion(GetQuestion(allNodes, currentNode, true));

@@ -171,7 +171,7 @@ public class ReconPhotos : MonoBehaviour {
                 photos[index2].image.color = imageColor;
                 // The camera view is chosen by the GameObject name, so every recon camera needs a
                 // unique name.
-                k.cameraManager.Switch(((UnityEngine.Object)photos[index2].camera).name);
+                k.cameraManager.Switch(photos[index2].camera.name);
             }else photos[index2].image.enabled = false;
 		}
         // Selecting a photo stops the slider so that it does not keep fading the newly selected
