@@ -93,19 +93,19 @@ public class LogicScale : Logic
 	public override void Awake()
 	{
 		base.Awake();
-		int num = default(int);
+		int i = default(int);
 		commonClickHandler = new CommonClickHandler(10f, 0.025f);
 		// Collects every weight and position in the scene, so the puzzle assumes it is the only
 		// scale in the loaded scene.
 		weights = UnityEngine.Object.FindObjectsOfType(typeof(ScaleWeightHandler)) as ScaleWeightHandler[];
 		positions = UnityEngine.Object.FindObjectsOfType(typeof(ScalePositionHandler)) as ScalePositionHandler[];
-		num = 0;
-		while (num < scaleStartClicks.Length)
+		i = 0;
+		while (i < scaleStartClicks.Length)
 		{
 			// The start-measure colliders stay clickable while their renderers are hidden; only
 			// the scale icon shows whether measuring is possible.
-			scaleStartClicks[num].GetComponent<Renderer>().enabled = false;
-			num++;
+			scaleStartClicks[i].GetComponent<Renderer>().enabled = false;
+			i++;
 		}
 	}
 
@@ -121,9 +121,9 @@ public class LogicScale : Logic
 
 	public override ScalePositionHandler GetPositionInfo(ScaleWeightHandler weight, Vector3 point)
 	{
-		int num = default(int);
-		int num2 = default(int);
-		RaycastHit[] array = null;
+		int i = default(int);
+		int j = default(int);
+		RaycastHit[] hits = null;
 		// Vector3.zero means "no point given", so a real drop at the world origin would be
 		// replaced by the weight's own position.
 		if (point == Vector3.zero)
@@ -132,23 +132,23 @@ public class LogicScale : Logic
 		}
 		// The first free position hit below the point wins; occupied positions are skipped, so a
 		// drop onto a full slot falls through to the next hit or to null.
-		array = Physics.RaycastAll(point, -Vector3.up);
-		num = 0;
-		while (num < array.Length)
+		hits = Physics.RaycastAll(point, -Vector3.up);
+		i = 0;
+		while (i < hits.Length)
 		{
-			if ((bool)array[num].collider)
+			if ((bool)hits[i].collider)
 			{
-				num2 = 0;
-				while (num2 < positions.Length)
+				j = 0;
+				while (j < positions.Length)
 				{
-					if (array[num].collider == positions[num2].GetComponent<Collider>() && !positions[num2].IsOccupied())
+					if (hits[i].collider == positions[j].GetComponent<Collider>() && !positions[j].IsOccupied())
 					{
-						return positions[num2];
+						return positions[j];
 					}
-					num2++;
+					j++;
 				}
 			}
-			num++;
+			i++;
 		}
 		return null;
 	}
@@ -156,81 +156,81 @@ public class LogicScale : Logic
 	public override void Update()
 	{
 		base.Update();
-		int num = default(int);
-		int num2 = default(int);
+		int i = default(int);
+		int j = default(int);
 		kCameraControl currentCamera = k.cameraManager.GetCurrentCamera();
 		if (!isActive)
 		{
 			return;
 		}
 		commonClickHandler.Update();
-		RaycastHit[] array = null;
-		// One ray per frame finds the nearest hit (num4), the hitplane hit (num7), a position
-		// click plane (num5) and a start-measure collider (num6); -1 means no hit.
-		array = Physics.RaycastAll(currentCamera.GetComponent<Camera>().ScreenPointToRay(Input.mousePosition));
-		float num3 = float.PositiveInfinity;
-		int num4 = -1;
-		int num5 = -1;
-		int num6 = -1;
-		int num7 = -1;
-		num = 0;
-		while (num < array.Length)
+		RaycastHit[] hits = null;
+		// One ray per frame finds the nearest hit (closestIndex), the hitplane hit (hitplaneIndex), a position
+		// click plane (positionPlaneIndex) and a start-measure collider (startClickIndex); -1 means no hit.
+		hits = Physics.RaycastAll(currentCamera.GetComponent<Camera>().ScreenPointToRay(Input.mousePosition));
+		float closestDistance = float.PositiveInfinity;
+		int closestIndex = -1;
+		int positionPlaneIndex = -1;
+		int startClickIndex = -1;
+		int hitplaneIndex = -1;
+		i = 0;
+		while (i < hits.Length)
 		{
-			if ((bool)array[num].collider)
+			if ((bool)hits[i].collider)
 			{
-				if (array[num].collider.gameObject.layer == hitplane.layer)
+				if (hits[i].collider.gameObject.layer == hitplane.layer)
 				{
-					num7 = num;
+					hitplaneIndex = i;
 				}
-				num2 = 0;
-				while (num2 < positions.Length)
+				j = 0;
+				while (j < positions.Length)
 				{
-					if ((bool)positions[num2].clickPlane && positions[num2].clickPlane == array[num].collider)
+					if ((bool)positions[j].clickPlane && positions[j].clickPlane == hits[i].collider)
 					{
-						num5 = num;
+						positionPlaneIndex = i;
 					}
-					num2++;
+					j++;
 				}
-				num2 = 0;
-				while (num2 < scaleStartClicks.Length)
+				j = 0;
+				while (j < scaleStartClicks.Length)
 				{
-					if (scaleStartClicks[num2] == array[num].collider)
+					if (scaleStartClicks[j] == hits[i].collider)
 					{
-						num6 = num;
+						startClickIndex = i;
 					}
-					num2++;
+					j++;
 				}
-				if (!(array[num].distance >= num3))
+				if (!(hits[i].distance >= closestDistance))
 				{
-					num3 = array[num].distance;
-					num4 = num;
+					closestDistance = hits[i].distance;
+					closestIndex = i;
 				}
 			}
-			num++;
+			i++;
 		}
-		if (num4 > -1)
+		if (closestIndex > -1)
 		{
-			if (num7 > -1)
+			if (hitplaneIndex > -1)
 			{
-				Debug.DrawLine(array[num4].point, array[num7].point + Vector3.up, Color.blue);
+				Debug.DrawLine(hits[closestIndex].point, hits[hitplaneIndex].point + Vector3.up, Color.blue);
 			}
-			else if (num4 > -1)
+			else if (closestIndex > -1)
 			{
-				Debug.DrawLine(array[num4].point, array[num4].point + Vector3.up, Color.yellow);
+				Debug.DrawLine(hits[closestIndex].point, hits[closestIndex].point + Vector3.up, Color.yellow);
 			}
-			GameObject gameObject2 = array[num4].collider.gameObject;
+			GameObject hitObject = hits[closestIndex].collider.gameObject;
 			if (commonClickHandler.leftButton.buttonDown)
 			{
 				// The press target is latched only once, so sliding onto another weight while
 				// holding does not change which weight gets dragged.
 				if (!(objectHandler != null))
 				{
-					objectHandler = gameObject2.GetComponent(typeof(ScaleWeightHandler)) as ScaleWeightHandler;
+					objectHandler = hitObject.GetComponent(typeof(ScaleWeightHandler)) as ScaleWeightHandler;
 				}
 			}
 			else
 			{
-				objectHandlerButtonUp = gameObject2.GetComponent(typeof(ScaleWeightHandler)) as ScaleWeightHandler;
+				objectHandlerButtonUp = hitObject.GetComponent(typeof(ScaleWeightHandler)) as ScaleWeightHandler;
 			}
 			// Dragging is armed only when the pressed weight is also the one under the cursor on a
 			// non-press frame.
@@ -241,7 +241,7 @@ public class LogicScale : Logic
 			}
 			if (commonClickHandler.leftButton.click)
 			{
-				if (num6 > -1)
+				if (startClickIndex > -1)
 				{
 					doMeasure = true;
 				}
@@ -270,9 +270,9 @@ public class LogicScale : Logic
 				}
 				// A click on a position plane drops the selected weight there, but not on the same
 				// click that just selected it.
-				if (dragStage != LogicScaleDragStage.Select && num5 > -1 && selectedObject != null)
+				if (dragStage != LogicScaleDragStage.Select && positionPlaneIndex > -1 && selectedObject != null)
 				{
-					DropSelectedObject(null, array[num5].point);
+					DropSelectedObject(null, hits[positionPlaneIndex].point);
 				}
 			}
 			else if (commonClickHandler.leftButton.drag)
@@ -282,21 +282,21 @@ public class LogicScale : Logic
 					SetSelection(objectHandler, true);
 					dragStage = LogicScaleDragStage.Drag;
 				}
-				Vector3 val = default(Vector3);
+				Vector3 dragPoint = default(Vector3);
 				// Over another weight the dragged one is lifted by half its height so it rides on
-				// top; otherwise it follows the hitplane, and with neither hit val stays at the
+				// top; otherwise it follows the hitplane, and with neither hit dragPoint stays at the
 				// origin.
-				if (selectedObject != null && array[num4].collider != selectedObject.GetComponent<Collider>() && (bool)(gameObject2.GetComponent(typeof(ScaleWeightHandler)) as ScaleWeightHandler))
+				if (selectedObject != null && hits[closestIndex].collider != selectedObject.GetComponent<Collider>() && (bool)(hitObject.GetComponent(typeof(ScaleWeightHandler)) as ScaleWeightHandler))
 				{
-					val = array[num4].point + Vector3.up * selectedObject.GetComponent<Renderer>().bounds.extents.y;
+					dragPoint = hits[closestIndex].point + Vector3.up * selectedObject.GetComponent<Renderer>().bounds.extents.y;
 				}
-				else if (num7 > -1)
+				else if (hitplaneIndex > -1)
 				{
-					val = array[num7].point;
+					dragPoint = hits[hitplaneIndex].point;
 				}
-				if (dragStage == LogicScaleDragStage.Drag && !IsEvadeCollider(array[num4].collider))
+				if (dragStage == LogicScaleDragStage.Drag && !IsEvadeCollider(hits[closestIndex].collider))
 				{
-					selectedObject.Move(val);
+					selectedObject.Move(dragPoint);
 				}
 			}
 		}
@@ -321,11 +321,11 @@ public class LogicScale : Logic
 			currentCamera.UpdateDesiredVariables();
 			currentCamera.freezed = false;
 		}
-		kCameraOrbit component = currentCamera.GetComponent(typeof(kCameraOrbit)) as kCameraOrbit;
-		if ((bool)component)
+		kCameraOrbit orbit = currentCamera.GetComponent(typeof(kCameraOrbit)) as kCameraOrbit;
+		if ((bool)orbit)
 		{
-			Vector3 updatedPosition = component.GetUpdatedPosition();
-			Quaternion updatedRotation = component.GetUpdatedRotation();
+			Vector3 updatedPosition = orbit.GetUpdatedPosition();
+			Quaternion updatedRotation = orbit.GetUpdatedRotation();
 			Debug.DrawLine(updatedPosition, updatedPosition + updatedRotation * Vector3.forward, Color.yellow);
 		}
 		// Click state is consumed here so one click triggers one action.
@@ -345,17 +345,17 @@ public class LogicScale : Logic
 
 	public override bool IsEvadeCollider(Collider coll)
 	{
-		int num = default(int);
-		num = 0;
+		int i = default(int);
+		i = 0;
 		while (true)
 		{
-			if (num < evadeColliders.Length)
+			if (i < evadeColliders.Length)
 			{
-				if (evadeColliders[num] == coll)
+				if (evadeColliders[i] == coll)
 				{
 					break;
 				}
-				num++;
+				i++;
 				continue;
 			}
 			return false;
@@ -466,8 +466,8 @@ public class LogicScale : Logic
 
 	public override void DropSelectedObject(ScalePositionHandler positionUnder, Vector3 dropPoint)
 	{
-		RaycastHit[] array = null;
-		int num = default(int);
+		RaycastHit[] hits = null;
+		int i = default(int);
 		// Without an explicit position the one under the drop point or the weight itself is used.
 		if (!positionUnder && (bool)selectedObject)
 		{
@@ -475,52 +475,52 @@ public class LogicScale : Logic
 		}
 		if ((bool)positionUnder)
 		{
-			Vector3 val = default(Vector3);
+			Vector3 slidePoint = default(Vector3);
 			if ((bool)positionUnder.supportPlane)
 			{
-				Vector3 position = default(Vector3);
+				Vector3 rayStart = default(Vector3);
 				if (dropPoint != Vector3.zero)
 				{
-					position = dropPoint;
+					rayStart = dropPoint;
 				}
 				else
 				{
-					position = selectedObject.transform.position;
+					rayStart = selectedObject.transform.position;
 				}
-				array = Physics.RaycastAll(position, -Vector3.up);
-				num = 0;
-				while (num < array.Length)
+				hits = Physics.RaycastAll(rayStart, -Vector3.up);
+				i = 0;
+				while (i < hits.Length)
 				{
-					if (!array[num].collider || !(array[num].collider == positionUnder.supportPlane))
+					if (!hits[i].collider || !(hits[i].collider == positionUnder.supportPlane))
 					{
-						num++;
+						i++;
 						continue;
 					}
 					// The weight keeps its current height while sliding over the support plane,
 					// then settles onto the hit point; the drop point, when given, is visited
 					// first.
-					val = new Vector3(array[num].point.x, selectedObject.transform.position.y, array[num].point.z);
-					Vector3[] array2 = new Vector3[0];
+					slidePoint = new Vector3(hits[i].point.x, selectedObject.transform.position.y, hits[i].point.z);
+					Vector3[] path = new Vector3[0];
 					if (dropPoint != Vector3.zero)
 					{
-						array2 = (Vector3[])RuntimeServices.AddArrays(typeof(Vector3), array2, new Vector3[1] { dropPoint });
+						path = (Vector3[])RuntimeServices.AddArrays(typeof(Vector3), path, new Vector3[1] { dropPoint });
 					}
-					array2 = (Vector3[])RuntimeServices.AddArrays(typeof(Vector3), array2, new Vector3[1] { val });
-					array2 = (Vector3[])RuntimeServices.AddArrays(typeof(Vector3), array2, new Vector3[1] { array[num].point });
-					selectedObject.Move(array2);
+					path = (Vector3[])RuntimeServices.AddArrays(typeof(Vector3), path, new Vector3[1] { slidePoint });
+					path = (Vector3[])RuntimeServices.AddArrays(typeof(Vector3), path, new Vector3[1] { hits[i].point });
+					selectedObject.Move(path);
 					break;
 				}
 			}
 			else
 			{
-				val = new Vector3(positionUnder.transform.position.x, selectedObject.transform.position.y, positionUnder.transform.position.z);
+				slidePoint = new Vector3(positionUnder.transform.position.x, selectedObject.transform.position.y, positionUnder.transform.position.z);
 				if (dropPoint != Vector3.zero)
 				{
 					selectedObject.Move(new Vector3[2] { dropPoint, positionUnder.transform.position });
 				}
 				else
 				{
-					selectedObject.Move(new Vector3[2] { val, positionUnder.transform.position });
+					selectedObject.Move(new Vector3[2] { slidePoint, positionUnder.transform.position });
 				}
 			}
 			// Adding the weight to placingPositionDone ends the round at once through CheckAnswer.
@@ -567,36 +567,36 @@ public class LogicScale : Logic
 
 	public override void CheckMeasure()
 	{
-		int num = 0;
-		int num2 = 0;
-		int num3 = default(int);
+		int leftCount = 0;
+		int rightCount = 0;
+		int i = default(int);
 		if ((bool)placingPositionLeft)
 		{
-			num3 = 0;
-			while (num3 < placingPositionLeft.placedWeights.Length)
+			i = 0;
+			while (i < placingPositionLeft.placedWeights.Length)
 			{
-				if ((bool)placingPositionLeft.placedWeights[num3])
+				if ((bool)placingPositionLeft.placedWeights[i])
 				{
-					num++;
+					leftCount++;
 				}
-				num3++;
+				i++;
 			}
 		}
 		if ((bool)placingPositionRight)
 		{
-			num3 = 0;
-			while (num3 < placingPositionRight.placedWeights.Length)
+			i = 0;
+			while (i < placingPositionRight.placedWeights.Length)
 			{
-				if ((bool)placingPositionRight.placedWeights[num3])
+				if ((bool)placingPositionRight.placedWeights[i])
 				{
-					num2++;
+					rightCount++;
 				}
-				num3++;
+				i++;
 			}
 		}
 		// Empty pans cannot be weighed: both need the same nonzero number of weights, e.g. 2 and 2
 		// but not 0 and 0 or 3 and 2.
-		canMeasure = num == num2 && num > 0;
+		canMeasure = leftCount == rightCount && leftCount > 0;
 	}
 
 	public override void SetSelection(ScaleWeightHandler weight, bool _selection)
@@ -605,19 +605,19 @@ public class LogicScale : Logic
 		{
 			return;
 		}
-		int num = default(int);
-		num = 0;
-		while (num < weights.Length)
+		int i = default(int);
+		i = 0;
+		while (i < weights.Length)
 		{
-			if (weights[num] == weight)
+			if (weights[i] == weight)
 			{
-				weights[num].SetSelection(_selection);
+				weights[i].SetSelection(_selection);
 			}
 			else
 			{
-				weights[num].SetSelection(false);
+				weights[i].SetSelection(false);
 			}
-			num++;
+			i++;
 		}
 		if (_selection)
 		{
@@ -640,28 +640,28 @@ public class LogicScale : Logic
 		// the match can also set the count.
 		perfectMeasureCount = 3;
 		question = "???";
-		XMLNode xMLNode = kData.language.dataXML.children[xmlChildIndex];
-		int num = default(int);
-		if (xMLNode != null)
+		XMLNode node = kData.language.dataXML.children[xmlChildIndex];
+		int i = default(int);
+		if (node != null)
 		{
-			num = 0;
-			while (num < xMLNode.children.Length)
+			i = 0;
+			while (i < node.children.Length)
 			{
-				if (xMLNode.children[num] != null && xMLNode.children[num].HasAttribute("nolang_feladat_id"))
+				if (node.children[i] != null && node.children[i].HasAttribute("nolang_feladat_id"))
 				{
-					if (xMLNode.children[num].HasAttribute("nolang_measure_count"))
+					if (node.children[i].HasAttribute("nolang_measure_count"))
 					{
-						perfectMeasureCount = UnityBuiltins.parseInt(xMLNode.children[num].attributes["nolang_measure_count"]);
+						perfectMeasureCount = UnityBuiltins.parseInt(node.children[i].attributes["nolang_measure_count"]);
 					}
 					// The matching entry's measure count is read before the break, so it overrides
 					// earlier ones.
-					if (xMLNode.children[num].attributes["nolang_feladat_id"] == gameType.ToString())
+					if (node.children[i].attributes["nolang_feladat_id"] == gameType.ToString())
 					{
-						question = xMLNode.children[num].attributes["feladat"];
+						question = node.children[i].attributes["feladat"];
 						break;
 					}
 				}
-				num++;
+				i++;
 			}
 		}
 	}
@@ -742,83 +742,83 @@ public class LogicScale : Logic
 
 	public override void ResetWeights()
 	{
-		int num = default(int);
-		num = 0;
-		while (num < weights.Length)
+		int i = default(int);
+		i = 0;
+		while (i < weights.Length)
 		{
-			weights[num].moveHistory = new Vector3[0];
-			weights[num].Reset();
-			num++;
+			weights[i].moveHistory = new Vector3[0];
+			weights[i].Reset();
+			i++;
 		}
 	}
 
 	public override void SetupWeights()
 	{
-		int num = default(int);
-		num = 0;
-		while (num < weights.Length)
+		int i = default(int);
+		i = 0;
+		while (i < weights.Length)
 		{
-			if ((bool)weights[num])
+			if ((bool)weights[i])
 			{
-				weights[num].weightType = LogicScaleWeightType.Normal;
-				weights[num].logic = this;
+				weights[i].weightType = LogicScaleWeightType.Normal;
+				weights[i].logic = this;
 			}
-			num++;
+			i++;
 		}
-		int num2 = UnityEngine.Random.Range(0, weights.Length);
+		int oddWeightIndex = UnityEngine.Random.Range(0, weights.Length);
 		// Range(0, n) with ints already stays below n; the clamp only matters when there are no
 		// weights, where it yields -1.
-		num2 = Mathf.Clamp(num2, 0, weights.Length - 1);
+		oddWeightIndex = Mathf.Clamp(oddWeightIndex, 0, weights.Length - 1);
 		if (gameType == LogicScaleGameType.HeavyOnly)
 		{
-			weights[num2].weightType = LogicScaleWeightType.Heavy;
+			weights[oddWeightIndex].weightType = LogicScaleWeightType.Heavy;
 		}
 		else if (gameType == LogicScaleGameType.LightOnly)
 		{
-			weights[num2].weightType = LogicScaleWeightType.Light;
+			weights[oddWeightIndex].weightType = LogicScaleWeightType.Light;
 		}
 		else if (!(UnityEngine.Random.Range(0f, 1f) < 0.5f))
 		{
-			weights[num2].weightType = LogicScaleWeightType.Heavy;
+			weights[oddWeightIndex].weightType = LogicScaleWeightType.Heavy;
 		}
 		else
 		{
-			weights[num2].weightType = LogicScaleWeightType.Light;
+			weights[oddWeightIndex].weightType = LogicScaleWeightType.Light;
 		}
 	}
 
 	public override void SetupPositions()
 	{
-		int num = default(int);
-		int num2 = default(int);
-		num = 0;
-		while (num < positions.Length)
+		int i = default(int);
+		int j = default(int);
+		i = 0;
+		while (i < positions.Length)
 		{
-			positions[num].SetLogic(this);
-			num2 = 0;
-			while (num2 < weights.Length)
+			positions[i].SetLogic(this);
+			j = 0;
+			while (j < weights.Length)
 			{
 				// A weight within 0.05 units of a position counts as already on it; at most one
 				// weight is registered per position.
-				if (!(Vector3.Distance(weights[num2].transform.position, positions[num].transform.position) >= 0.05f))
+				if (!(Vector3.Distance(weights[j].transform.position, positions[i].transform.position) >= 0.05f))
 				{
-					positions[num].AddWeight(weights[num2]);
+					positions[i].AddWeight(weights[j]);
 					break;
 				}
-				num2++;
+				j++;
 			}
-			num++;
+			i++;
 		}
 	}
 
 	public override void ResetPositions()
 	{
-		int num = default(int);
-		num = 0;
-		while (num < positions.Length)
+		int i = default(int);
+		i = 0;
+		while (i < positions.Length)
 		{
-			positions[num].Reset();
-			num++;
+			positions[i].Reset();
+			i++;
 		}
 		placingPositionDone.Reset();
 		placingPositionLeft.Reset();
