@@ -45,11 +45,9 @@ public class kWindowManager : kAsset
 
 	public override void Awake()
 	{
-		kWindowManager kWindowManager2;
-		kWindowManager2 = this;
 		// Order matters: ids are the window indexes, so they are taken after the name sort.
-		kWindowManager2.AttachWindowsAutomatically();
-		kWindowManager2.SetWindowIds();
+		AttachWindowsAutomatically();
+		SetWindowIds();
 	}
 
 	public override void Initialize()
@@ -58,17 +56,17 @@ public class kWindowManager : kAsset
 		// Runs only once; later calls still reach base.Initialize but skip the window setup.
 		if (!initialized)
 		{
-			kCustomWindow[] array;
-			int num;
-			kCustomWindow kCustomWindow2;
+			kCustomWindow[] allWindows;
+			int count;
+			kCustomWindow window;
 			int i;
-			array = windows;
+			allWindows = windows;
 			i = 0;
-			num = array.Length;
-			for (; i < num; i++)
+			count = allWindows.Length;
+			for (; i < count; i++)
 			{
-				kCustomWindow2 = array[i];
-				kCustomWindow2.Initialize();
+				window = allWindows[i];
+				window.Initialize();
 			}
 			UpdateWindowDepths();
 			initialized = true;
@@ -108,63 +106,63 @@ public class kWindowManager : kAsset
 
 	public override kCustomWindow GetWindow(string id)
 	{
-		kCustomWindow kCustomWindow2;
-		kCustomWindow[] array;
-		int num;
-		kCustomWindow kCustomWindow3;
-		int num3;
+		kCustomWindow found;
+		kCustomWindow[] allWindows;
+		int count;
+		kCustomWindow window;
+		int i;
 
-		kCustomWindow2 = null;
-		array = windows;
-		num3 = 0;
-		num = array.Length;
-		while (num3 < num)
+		found = null;
+		allWindows = windows;
+		i = 0;
+		count = allWindows.Length;
+		while (i < count)
 		{
-			kCustomWindow3 = array[num3];
+			window = allWindows[i];
 			// The third argument is passed as true. Ids come from class names, and the first match
 			// wins.
-			if (kUtils.StringsEqual(id, kCustomWindow3.id, true))
+			if (kUtils.StringsEqual(id, window.id, true))
 			{
-				kCustomWindow2 = kCustomWindow3;
+				found = window;
 				break;
 			}
-			num3 = num3 + 1;
+			i = i + 1;
 		}
-		return kCustomWindow2;
+		return found;
 	}
 
 	public override Rect[] GetWindowRects()
 	{
-		Rect[] rectArray;
+		Rect[] rects;
 		int i;
 		int i2;
 		// Disabled windows add no rect. Rects from SetWindowRect come after the window rects and
 		// are always included.
-		rectArray = new Rect[] { };
+		rects = new Rect[] { };
 		i = 0;
 		while (i < windows.Length)
 		{
 			if (windows[i].enabled)
 			{
-				rectArray = (Rect[])RuntimeServices.AddArrays(typeof(Rect), rectArray, new Rect[] { windows[i].GetWindowRect() });
+				rects = (Rect[])RuntimeServices.AddArrays(typeof(Rect), rects, new Rect[] { windows[i].GetWindowRect() });
 			}
 			i = i + 1;
 		}
 		i2 = 0;
 		while (i2 < rectData.Length)
 		{
-			rectArray = (Rect[])RuntimeServices.AddArrays(typeof(Rect), rectArray, new Rect[] { rectData[i2].rect });
+			rects = (Rect[])RuntimeServices.AddArrays(typeof(Rect), rects, new Rect[] { rectData[i2].rect });
 			i2 = i2 + 1;
 		}
-		return rectArray;
+		return rects;
 	}
 
 	public override void SetWindowRect(GameObject go, Rect rect)
 	{
 		int i;
-		bool add;
+		bool found;
 		i = 0;
-		add = false;
+		found = false;
 		while (i < rectData.Length)
 		{
 			// Each GameObject keeps one entry: a match updates it in place, and only an unknown
@@ -172,12 +170,12 @@ public class kWindowManager : kAsset
 			if (rectData[i].gameObject == go)
 			{
 				rectData[i].rect = rect;
-				add = true;
+				found = true;
 				break;
 			}
 			i = i + 1;
 		}
-		if (!add)
+		if (!found)
 		{
 			rectData = (WindowManagerRectData[])RuntimeServices.AddArrays(typeof(WindowManagerRectData), rectData, new WindowManagerRectData[] { new WindowManagerRectData(go, rect) });
 		}
@@ -207,26 +205,26 @@ public class kWindowManager : kAsset
 
 	public override kCustomWindow[] GetActiveWindows()
 	{
-		kCustomWindow[] kCustomWindowArray;
-		kCustomWindow[] array;
-		int num;
-		kCustomWindow kCustomWindow2;
-		int num3;
+		kCustomWindow[] activeWindows;
+		kCustomWindow[] allWindows;
+		int count;
+		kCustomWindow window;
+		int i;
 
-		kCustomWindowArray = new kCustomWindow[] { };
-		array = windows;
-		num3 = 0;
-		num = array.Length;
-		while (num3 < num)
+		activeWindows = new kCustomWindow[] { };
+		allWindows = windows;
+		i = 0;
+		count = allWindows.Length;
+		while (i < count)
 		{
-			kCustomWindow2 = array[num3];
-			if (kCustomWindow2.enabled)
+			window = allWindows[i];
+			if (window.enabled)
 			{
-				kCustomWindowArray = (kCustomWindow[])RuntimeServices.AddArrays(typeof(kCustomWindow), kCustomWindowArray, new kCustomWindow[] { kCustomWindow2 });
+				activeWindows = (kCustomWindow[])RuntimeServices.AddArrays(typeof(kCustomWindow), activeWindows, new kCustomWindow[] { window });
 			}
-			num3 = num3 + 1;
+			i = i + 1;
 		}
-		return kCustomWindowArray;
+		return activeWindows;
 	}
 
 	/// <summary>
@@ -235,69 +233,69 @@ public class kWindowManager : kAsset
 	/// </summary>
 	public override kCustomWindow[] HideActiveWindows()
 	{
-		kCustomWindow[] kCustomWindowArray;
-		kCustomWindow[] array;
-		int num;
-		kCustomWindow kCustomWindow2;
-		int num3;
+		kCustomWindow[] activeWindows;
+		kCustomWindow[] allWindows;
+		int count;
+		kCustomWindow window;
+		int i;
 
-		kCustomWindowArray = GetActiveWindows();
-		array = windows;
-		num3 = 0;
-		num = array.Length;
-		while (num3 < num)
+		activeWindows = GetActiveWindows();
+		allWindows = windows;
+		i = 0;
+		count = allWindows.Length;
+		while (i < count)
 		{
-			kCustomWindow2 = array[num3];
+			window = allWindows[i];
 			// Every window is hidden, including ones that were already disabled.
-			StartCoroutine_Auto(kCustomWindow2.CheckIfForceHidden());
-			kCustomWindow2.HideImmediate();
-			num3 = num3 + 1;
+			StartCoroutine_Auto(window.CheckIfForceHidden());
+			window.HideImmediate();
+			i = i + 1;
 		}
-		return kCustomWindowArray;
+		return activeWindows;
 	}
 
 	public override kCustomWindow[] HideActiveWindowsForDrawing()
 	{
-		kCustomWindow[] kCustomWindowArray;
-		kCustomWindow[] array;
-		int num;
-		kCustomWindow kCustomWindow2;
-		int num3;
+		kCustomWindow[] activeWindows;
+		kCustomWindow[] allWindows;
+		int count;
+		kCustomWindow window;
+		int i;
 
-		kCustomWindowArray = GetActiveWindows();
-		array = windows;
-		num3 = 0;
-		num = array.Length;
-		while (num3 < num)
+		activeWindows = GetActiveWindows();
+		allWindows = windows;
+		i = 0;
+		count = allWindows.Length;
+		while (i < count)
 		{
-			kCustomWindow2 = array[num3];
-			StartCoroutine_Auto(kCustomWindow2.CheckIfForceHidden());
+			window = allWindows[i];
+			StartCoroutine_Auto(window.CheckIfForceHidden());
 			// Same as HideActiveWindows, except that windows whose GameObject has a kPlayer
 			// component stay visible.
-			if (kCustomWindow2.gameObject.GetComponent(typeof(kPlayer)) == null)
+			if (window.gameObject.GetComponent(typeof(kPlayer)) == null)
 			{
-				kCustomWindow2.HideImmediate();
+				window.HideImmediate();
 			}
-			num3 = num3 + 1;
+			i = i + 1;
 		}
-		return kCustomWindowArray;
+		return activeWindows;
 	}
 
 	public override bool IsMouseOverAnyWindow()
 	{
 		bool res;
 		res = false;
-		kCustomWindow[] array = windows;
+		kCustomWindow[] allWindows = windows;
 		int i;
-		kCustomWindow kCustomWindow2;
-		int num;
+		kCustomWindow window;
+		int count;
 
 		i = 0;
-		num = array.Length;
-		while (i < num)
+		count = allWindows.Length;
+		while (i < count)
 		{
-			kCustomWindow2 = array[i];
-			if (kCustomWindow2.IsMouseOverWindow())
+			window = allWindows[i];
+			if (window.IsMouseOverWindow())
 			{
 				res = true;
 				break;
@@ -311,17 +309,17 @@ public class kWindowManager : kAsset
 	{
 		bool res;
 		res = false;
-		kCustomWindow[] array = windows;
+		kCustomWindow[] allWindows = windows;
 		int i;
-		kCustomWindow kCustomWindow2;
-		int num;
+		kCustomWindow window;
+		int count;
 
 		i = 0;
-		num = array.Length;
-		while (i < num)
+		count = allWindows.Length;
+		while (i < count)
 		{
-			kCustomWindow2 = array[i];
-			if (kCustomWindow2.IsTouchOverWindow())
+			window = allWindows[i];
+			if (window.IsTouchOverWindow())
 			{
 				res = true;
 				break;
@@ -335,19 +333,19 @@ public class kWindowManager : kAsset
 	{
 		bool res;
 		res = false;
-		kCustomWindow[] array = windows;
+		kCustomWindow[] allWindows = windows;
 		int i;
-		kCustomWindow kCustomWindow2;
-		int num;
+		kCustomWindow window;
+		int count;
 
 		i = 0;
-		num = array.Length;
-		while (i < num)
+		count = allWindows.Length;
+		while (i < count)
 		{
-			kCustomWindow2 = array[i];
+			window = allWindows[i];
 			// Only matches windows whose direct base type is kPlayer; a deeper subclass of kPlayer
 			// is not counted.
-			if (RuntimeServices.EqualityOperator(kCustomWindow2.GetType().BaseType, typeof(kPlayer)) && kCustomWindow2.IsMouseOverWindow())
+			if (RuntimeServices.EqualityOperator(window.GetType().BaseType, typeof(kPlayer)) && window.IsMouseOverWindow())
 			{
 				res = true;
 				break;
@@ -361,17 +359,17 @@ public class kWindowManager : kAsset
 	{
 		bool res;
 		res = false;
-		kCustomWindow[] array = windows;
+		kCustomWindow[] allWindows = windows;
 		int i;
-		kCustomWindow kCustomWindow2;
-		int num;
+		kCustomWindow window;
+		int count;
 
 		i = 0;
-		num = array.Length;
-		while (i < num)
+		count = allWindows.Length;
+		while (i < count)
 		{
-			kCustomWindow2 = array[i];
-			if (RuntimeServices.EqualityOperator(kCustomWindow2.GetType().BaseType, typeof(kPlayer)) && kCustomWindow2.IsTouchOverWindow())
+			window = allWindows[i];
+			if (RuntimeServices.EqualityOperator(window.GetType().BaseType, typeof(kPlayer)) && window.IsTouchOverWindow())
 			{
 				res = true;
 				break;
@@ -384,20 +382,20 @@ public class kWindowManager : kAsset
 	private void AttachWindowsAutomatically()
 	{
 		windows = new kCustomWindow[] { };
-		UnityEngine.Object[] array;
-		int num;
-		kCustomWindow kCustomWindow2;
+		UnityEngine.Object[] found;
+		int count;
+		kCustomWindow window;
 		int i;
 
 		// Finds every kCustomWindow in the scene and sorts them by class name, ignoring case, so
 		// the order and internal ids do not depend on scene order.
-		array = FindObjectsOfType(typeof(kCustomWindow));
+		found = FindObjectsOfType(typeof(kCustomWindow));
 		i = 0;
-		num = array.Length;
-		while (i < num)
+		count = found.Length;
+		while (i < count)
 		{
-			kCustomWindow2 = (kCustomWindow)array[i];
-			windows = (kCustomWindow[])RuntimeServices.AddArrays(typeof(kCustomWindow), windows, new kCustomWindow[] { kCustomWindow2 });
+			window = (kCustomWindow)found[i];
+			windows = (kCustomWindow[])RuntimeServices.AddArrays(typeof(kCustomWindow), windows, new kCustomWindow[] { window });
 			i = i + 1;
 		}
 		if (windows.Length > 0)
@@ -410,15 +408,15 @@ public class kWindowManager : kAsset
 	private void SetWindowIds()
 	{
 		int i;
-		kCustomWindow kCustomWindow2;
+		kCustomWindow window;
 		i = 0;
 		while (i < windows.Length)
 		{
-			kCustomWindow2 = windows[i];
-			if (kCustomWindow2 != null)
+			window = windows[i];
+			if (window != null)
 			{
-				kCustomWindow2.id = kCustomWindow2.GetClassName();
-				kCustomWindow2.internalId = i;
+				window.id = window.GetClassName();
+				window.internalId = i;
 			}
 			i = i + 1;
 		}
@@ -428,14 +426,14 @@ public class kWindowManager : kAsset
 	private void SetWindowSizes()
 	{
 		int i;
-		kCustomWindow kCustomWindow2;
+		kCustomWindow window;
 		i = 0;
 		while (i < windows.Length)
 		{
-			kCustomWindow2 = windows[i];
-			if (kCustomWindow2 != null)
+			window = windows[i];
+			if (window != null)
 			{
-				kCustomWindow2.SkinSizeMultiply();
+				window.SkinSizeMultiply();
 			}
 			i = i + 1;
 		}
@@ -444,9 +442,7 @@ public class kWindowManager : kAsset
 
 	public override void OnSkinChanged()
 	{
-		kWindowManager kWindowManager2;
-		kWindowManager2 = this;
-		kWindowManager2.SetWindowSizes();
+		SetWindowSizes();
 	}
 
 	public override void Main()
