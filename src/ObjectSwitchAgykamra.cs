@@ -69,11 +69,11 @@ public class ObjectSwitchAgykamraData
 		if ((bool)this.@object && this.objectChildrenRenderer.Length == 0) {
 			Component[] componentsInChildren = this.@object.GetComponentsInChildren(typeof(Transform));
 			int i = 0;
-			Component[] array = componentsInChildren;
-			for (int length = array.Length; i < length; i++) {
-				if ((bool)((Transform)array[i]).GetComponent<Renderer>()) {
+			Component[] objectTransforms = componentsInChildren;
+			for (int length = objectTransforms.Length; i < length; i++) {
+				if ((bool)((Transform)objectTransforms[i]).GetComponent<Renderer>()) {
 					this.objectChildrenRenderer = (Renderer[])RuntimeServices.AddArrays(typeof(Renderer), this.objectChildrenRenderer, new Renderer[] {
-						((Transform)array[i]).GetComponent<Renderer>()
+						((Transform)objectTransforms[i]).GetComponent<Renderer>()
 					});
 				}
 			}
@@ -81,11 +81,11 @@ public class ObjectSwitchAgykamraData
 		if ((bool)this.noshadowObject && this.noshadowObjectChildrenRenderer.Length == 0) {
 			Component[] componentsInChildren2 = this.noshadowObject.GetComponentsInChildren(typeof(Transform));
 			int j = 0;
-			Component[] array2 = componentsInChildren2;
-			for (int length2 = array2.Length; j < length2; j++) {
-				if ((bool)((Transform)array2[j]).GetComponent<Renderer>()) {
+			Component[] noshadowTransforms = componentsInChildren2;
+			for (int length2 = noshadowTransforms.Length; j < length2; j++) {
+				if ((bool)((Transform)noshadowTransforms[j]).GetComponent<Renderer>()) {
 					this.noshadowObjectChildrenRenderer = (Renderer[])RuntimeServices.AddArrays(typeof(Renderer), this.noshadowObjectChildrenRenderer, new Renderer[] {
-						((Transform)array2[j]).GetComponent<Renderer>()
+						((Transform)noshadowTransforms[j]).GetComponent<Renderer>()
 					});
 				}
 			}
@@ -93,11 +93,11 @@ public class ObjectSwitchAgykamraData
 		if ((bool)this.xrayObject && this.xrayObjectChildrenRenderer.Length == 0) {
 			Component[] componentsInChildren3 = this.xrayObject.GetComponentsInChildren(typeof(Transform));
 			int k = 0;
-			Component[] array3 = componentsInChildren3;
-			for (int length3 = array3.Length; k < length3; k++) {
-				if ((bool)((Transform)array3[k]).GetComponent<Renderer>()) {
+			Component[] xrayTransforms = componentsInChildren3;
+			for (int length3 = xrayTransforms.Length; k < length3; k++) {
+				if ((bool)((Transform)xrayTransforms[k]).GetComponent<Renderer>()) {
 					this.xrayObjectChildrenRenderer = (Renderer[])RuntimeServices.AddArrays(typeof(Renderer), this.xrayObjectChildrenRenderer, new Renderer[] {
-						((Transform)array3[k]).GetComponent<Renderer>()
+						((Transform)xrayTransforms[k]).GetComponent<Renderer>()
 					});
 				}
 			}
@@ -119,25 +119,25 @@ public class ObjectSwitchAgykamraData
 		// When on, the normal object shows unless a cover is missing, then the shadow-free variant
 		// shows instead. When off, only the x-ray variant shows.
 		if (this.state) {
-			bool flag = this.CoveringMissing();
+			bool coverMissing = this.CoveringMissing();
 			for (int n = 0; n < this.objectChildrenRenderer.Length; n++) {
-				this.objectChildrenRenderer[n].enabled = !flag;
+				this.objectChildrenRenderer[n].enabled = !coverMissing;
 			}
-			for (int num = 0; num < this.noshadowObjectChildrenRenderer.Length; num++) {
-				this.noshadowObjectChildrenRenderer[num].enabled = flag;
+			for (int n = 0; n < this.noshadowObjectChildrenRenderer.Length; n++) {
+				this.noshadowObjectChildrenRenderer[n].enabled = coverMissing;
 			}
-			for (int num2 = 0; num2 < this.xrayObjectChildrenRenderer.Length; num2++) {
-				this.xrayObjectChildrenRenderer[num2].enabled = false;
+			for (int n = 0; n < this.xrayObjectChildrenRenderer.Length; n++) {
+				this.xrayObjectChildrenRenderer[n].enabled = false;
 			}
 		} else {
-			for (int num3 = 0; num3 < this.objectChildrenRenderer.Length; num3++) {
-				this.objectChildrenRenderer[num3].enabled = false;
+			for (int n = 0; n < this.objectChildrenRenderer.Length; n++) {
+				this.objectChildrenRenderer[n].enabled = false;
 			}
-			for (int num4 = 0; num4 < this.noshadowObjectChildrenRenderer.Length; num4++) {
-				this.noshadowObjectChildrenRenderer[num4].enabled = false;
+			for (int n = 0; n < this.noshadowObjectChildrenRenderer.Length; n++) {
+				this.noshadowObjectChildrenRenderer[n].enabled = false;
 			}
-			for (int num5 = 0; num5 < this.xrayObjectChildrenRenderer.Length; num5++) {
-				this.xrayObjectChildrenRenderer[num5].enabled = true;
+			for (int n = 0; n < this.xrayObjectChildrenRenderer.Length; n++) {
+				this.xrayObjectChildrenRenderer[n].enabled = true;
 			}
 		}
 	}
@@ -231,59 +231,59 @@ public class ObjectSwitchAgykamra : MonoBehaviour
 		{
 			this.children = new GameObject[0];
 			Component[] componentsInChildren = this.objectsParent.GetComponentsInChildren(typeof(Transform));
-			Component[] array = componentsInChildren;
-			for (int k = 0; k < array.Length; k++)
+			Component[] transforms = componentsInChildren;
+			for (int k = 0; k < transforms.Length; k++)
 			{
-				if ((((Transform)array[k]).parent == this.objectsParent.transform))
+				if ((((Transform)transforms[k]).parent == this.objectsParent.transform))
 				{
-					GameObject gameObject = ((Transform)array[k]).gameObject;
-					string text = string.Empty;
-					bool flag = false;
+					GameObject child = ((Transform)transforms[k]).gameObject;
+					string baseName = string.Empty;
+					bool found = false;
 					ObjectSwitchAgykamraData objectSwitchAgykamraData = null;
 					// The shadow-free suffix is tested before the x-ray suffix; the base name is
 					// the text before the first occurrence.
-					if (gameObject.name.IndexOf(this.noShadowPostfix) > -1)
+					if (child.name.IndexOf(this.noShadowPostfix) > -1)
 					{
-						text = gameObject.name.Substring(0, gameObject.name.IndexOf(this.noShadowPostfix));
-						flag = false;
+						baseName = child.name.Substring(0, child.name.IndexOf(this.noShadowPostfix));
+						found = false;
 						for (i = 0; i < this.objectData.Length; i++)
 						{
-							if (this.objectData[i].name == text)
+							if (this.objectData[i].name == baseName)
 							{
-								this.objectData[i].noshadowObject = gameObject;
-								flag = true;
+								this.objectData[i].noshadowObject = child;
+								found = true;
 								break;
 							}
 						}
-						if (!flag)
+						if (!found)
 						{
 							objectSwitchAgykamraData = new ObjectSwitchAgykamraData();
-							objectSwitchAgykamraData.noshadowObject = gameObject;
-							objectSwitchAgykamraData.name = text;
+							objectSwitchAgykamraData.noshadowObject = child;
+							objectSwitchAgykamraData.name = baseName;
 							this.objectData = (ObjectSwitchAgykamraData[])RuntimeServices.AddArrays(typeof(ObjectSwitchAgykamraData), this.objectData, new ObjectSwitchAgykamraData[]
 							{
 								objectSwitchAgykamraData
 							});
 						}
 					}
-					else if (gameObject.name.IndexOf(this.xrayPostfix) > -1)
+					else if (child.name.IndexOf(this.xrayPostfix) > -1)
 					{
-						text = gameObject.name.Substring(0, gameObject.name.IndexOf(this.xrayPostfix));
-						flag = false;
+						baseName = child.name.Substring(0, child.name.IndexOf(this.xrayPostfix));
+						found = false;
 						for (i = 0; i < this.objectData.Length; i++)
 						{
-							if (this.objectData[i].name == text)
+							if (this.objectData[i].name == baseName)
 							{
-								this.objectData[i].xrayObject = gameObject;
-								flag = true;
+								this.objectData[i].xrayObject = child;
+								found = true;
 								break;
 							}
 						}
-						if (!flag)
+						if (!found)
 						{
 							objectSwitchAgykamraData = new ObjectSwitchAgykamraData();
-							objectSwitchAgykamraData.xrayObject = gameObject;
-							objectSwitchAgykamraData.name = text;
+							objectSwitchAgykamraData.xrayObject = child;
+							objectSwitchAgykamraData.name = baseName;
 							this.objectData = (ObjectSwitchAgykamraData[])RuntimeServices.AddArrays(typeof(ObjectSwitchAgykamraData), this.objectData, new ObjectSwitchAgykamraData[]
 							{
 								objectSwitchAgykamraData
@@ -292,22 +292,22 @@ public class ObjectSwitchAgykamra : MonoBehaviour
 					}
 					else
 					{
-						text = gameObject.name;
-						flag = false;
+						baseName = child.name;
+						found = false;
 						for (i = 0; i < this.objectData.Length; i++)
 						{
-							if (this.objectData[i].name == text)
+							if (this.objectData[i].name == baseName)
 							{
-								this.objectData[i].@object = gameObject;
-								flag = true;
+								this.objectData[i].@object = child;
+								found = true;
 								break;
 							}
 						}
-						if (!flag)
+						if (!found)
 						{
 							objectSwitchAgykamraData = new ObjectSwitchAgykamraData();
-							objectSwitchAgykamraData.@object = gameObject;
-							objectSwitchAgykamraData.name = text;
+							objectSwitchAgykamraData.@object = child;
+							objectSwitchAgykamraData.name = baseName;
 							this.objectData = (ObjectSwitchAgykamraData[])RuntimeServices.AddArrays(typeof(ObjectSwitchAgykamraData), this.objectData, new ObjectSwitchAgykamraData[]
 							{
 								objectSwitchAgykamraData
@@ -316,7 +316,7 @@ public class ObjectSwitchAgykamra : MonoBehaviour
 					}
 					this.children = (GameObject[])RuntimeServices.AddArrays(typeof(GameObject), this.children, new GameObject[]
 					{
-						gameObject
+						child
 					});
 				}
 			}
@@ -332,20 +332,20 @@ public class ObjectSwitchAgykamra : MonoBehaviour
 		int index2 = RuntimeServices.UnboxInt32(parameters[1]);
 		bool state = RuntimeServices.UnboxBoolean(parameters[2]);
 		// The group string is a comma-separated list of entry names; unknown names are ignored.
-		UnityScript.Lang.Array array = (UnityScript.Lang.Array)(System.Array)this.groups[index2].Split(new char[]
+		UnityScript.Lang.Array names = (UnityScript.Lang.Array)(System.Array)this.groups[index2].Split(new char[]
 		{
 			","[0]
 		});
-		int[] array2 = new int[0];
-		if (array != null)
+		int[] indexes = new int[0];
+		if (names != null)
 		{
-			for (i = 0; i < array.length; i++)
+			for (i = 0; i < names.length; i++)
 			{
 				for (j = 0; j < this.objectData.Length; j++)
 				{
-					if (RuntimeServices.EqualityOperator(this.objectData[j].name, array[i]))
+					if (RuntimeServices.EqualityOperator(this.objectData[j].name, names[i]))
 					{
-						array2 = (int[])RuntimeServices.AddArrays(typeof(int), array2, new int[]
+						indexes = (int[])RuntimeServices.AddArrays(typeof(int), indexes, new int[]
 						{
 							j
 						});
@@ -355,10 +355,10 @@ public class ObjectSwitchAgykamra : MonoBehaviour
 				}
 			}
 		}
-		for (i = 0; i < array2.Length; i++)
+		for (i = 0; i < indexes.Length; i++)
 		{
-			this.objectData[array2[i]].state = state;
-			this.objectData[array2[i]].Apply();
+			this.objectData[indexes[i]].state = state;
+			this.objectData[indexes[i]].Apply();
 		}
 	}
 
