@@ -1323,7 +1323,7 @@ public class HanoiRobotArmHandler : MonoBehaviour
 			{
 				((kPlayer)playQueuePlayer).Stop();
 				playQueuePlayer.Rewind();
-				((kCustomWindow)playQueuePlayer).Hide();
+				playQueuePlayer.Hide();
 			}
 			else
 			{

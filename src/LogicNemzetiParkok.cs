@@ -160,10 +160,10 @@ public class LogicNemzetiParkok : LogicQuiz
             }
             Renderer foundRenderer = GetRenderer(RuntimeServices.op_Addition("park_", objName));
             if (foundRenderer!=null)  {
-               clickRenderers = (Renderer[])RuntimeServices.AddArrays(typeof(Renderer), clickRenderers, new Renderer[]{((Component)foundRenderer).gameObject.GetComponent<Renderer>()});
+               clickRenderers = (Renderer[])RuntimeServices.AddArrays(typeof(Renderer), clickRenderers, new Renderer[]{foundRenderer.gameObject.GetComponent<Renderer>()});
                // The starting alpha is kept so UpdateAlpha can restore non-hovered parks.
-               clickRendererAlphas = (float[])RuntimeServices.AddArrays(typeof(float), clickRendererAlphas, new float[]{((Component)foundRenderer).gameObject.GetComponent<Renderer>().material.color.a});
-               clickRendererColors = (Color[])RuntimeServices.AddArrays(typeof(Color), clickRendererColors, new Color[]{((Component)foundRenderer).gameObject.GetComponent<Renderer>().material.color});
+               clickRendererAlphas = (float[])RuntimeServices.AddArrays(typeof(float), clickRendererAlphas, new float[]{foundRenderer.gameObject.GetComponent<Renderer>().material.color.a});
+               clickRendererColors = (Color[])RuntimeServices.AddArrays(typeof(Color), clickRendererColors, new Color[]{foundRenderer.gameObject.GetComponent<Renderer>().material.color});
                // Color.clear is a placeholder; Update sets the real flash colour before flashing
                // starts.
                clickRendererFlashColors = (Color[])RuntimeServices.AddArrays(typeof(Color), clickRendererFlashColors, new Color[]{Color.clear});
