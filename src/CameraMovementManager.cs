@@ -1045,7 +1045,7 @@ public class CameraMovementManager : UnityEngine.MonoBehaviour
 	
 	public virtual int[] GetFieldIndexes(string cameraName)
 	{
-		int[] array = new int[0];
+		int[] indexes = new int[0];
 		int i;
 		
 		for(i = 0; i < this.fieldCameraData.Length; i++)
@@ -1055,13 +1055,13 @@ public class CameraMovementManager : UnityEngine.MonoBehaviour
 			{
 				if(this.fieldCameraData[i].cameras[j] && cameraName == this.fieldCameraData[i].cameras[j].name)
 				{
-					array = global::System.Linq.Enumerable.Concat<int>(array, global::System.Linq.Enumerable.Repeat<int>(i, 1)).ToArray();
+					indexes = global::System.Linq.Enumerable.Concat<int>(indexes, global::System.Linq.Enumerable.Repeat<int>(i, 1)).ToArray();
 					break;
 				}
 			}
 		}
 		
-		return array;
+		return indexes;
 	}
 	
 	public virtual bool FieldMatch(int fromFieldIndex, int toFieldIndex)

@@ -916,22 +916,22 @@ public class LogicQuizKockaOsszerakasa : LogicQuiz
             {
                 for (int k = 0; k < (DIM_Z); k++)
                 {
-                    string obj = string.Empty;
+                    string cubeName = string.Empty;
                     // A cell holding an empty string or any other name places nothing.
                     if (src[i, j, k] == OBJECT_CUBE_WHITE)
                     {
-                        obj = OBJECT_CUBE_WHITE + "_" + white;
+                        cubeName = OBJECT_CUBE_WHITE + "_" + white;
                         white++;
                     }
                     else if (!whiteOnly && (src[i, j, k] == OBJECT_CUBE_RED))
                     {
-                        obj = OBJECT_CUBE_RED + "_" + red;
+                        cubeName = OBJECT_CUBE_RED + "_" + red;
                         red++;
                     }
 
-                    if (obj != string.Empty)
+                    if (cubeName != string.Empty)
                     {
-                        GameObject go = GameObject.Find(PARENT_CUBE + "/" + obj);
+                        GameObject go = GameObject.Find(PARENT_CUBE + "/" + cubeName);
                         GameObject pos = GetPositionByIndex(i, j, k);
                         // A missing cube object or grid position is skipped without error, so that
                         // cell simply stays empty. Only objects that CreateReferences registered
