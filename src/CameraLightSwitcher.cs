@@ -49,7 +49,6 @@ public class CameraLightSwitcher : MonoBehaviour
 	}
 	public virtual void OnBeforeCameraChange(object[] @params)
 	{
-		CameraLightSwitcher self_ = this;
 		this.cameraFrom = (kCameraControl)RuntimeServices.Coerce(@params[0], typeof(kCameraControl));
 		this.cameraTo = (kCameraControl)RuntimeServices.Coerce(@params[1], typeof(kCameraControl));
 		this.changeMethod = (CameraChangeMethod)@params[2];
@@ -65,30 +64,28 @@ public class CameraLightSwitcher : MonoBehaviour
 		{
 			if (this.IsCameraInArray(this.cameraFrom.GetComponent<Camera>(), this.cameras))
 			{
-				self_.SetLightParent(this.cameraFrom, this.cameraLight);
+				this.SetLightParent(this.cameraFrom, this.cameraLight);
 			}
 			if (this.IsCameraInArray(this.cameraTo.GetComponent<Camera>(), this.cameras))
 			{
-				self_.SetLightParent(this.cameraTo, this.cameraLight);
+				this.SetLightParent(this.cameraTo, this.cameraLight);
 			}
 		}
 		return;
 	}
 	public virtual void OnCameraChanged(object[] @params)
 	{
-		CameraLightSwitcher self_ = this;
 		// A fly-only transition, or a target camera in the group, moves the light to the new
 		// camera once the change has finished.
 		if (this.cameraInTransition && this.currentTransition != null && this.currentTransition.flyingStruct != null && this.currentTransition.fadingStruct == null || this.IsCameraInArray(this.cameraTo.GetComponent<Camera>(), this.cameras))
 		{
-			self_.SetLightParent(this.cameraTo, this.cameraLight);
+			this.SetLightParent(this.cameraTo, this.cameraLight);
 		}
 		this.cameraInTransition = false;
 		return;
 	}
 	public virtual void Update()
 	{
-		CameraLightSwitcher self_ = this;
 		this.currentTransition = k.cameraManager.GetCurrentTransition();
 		if (this.cameraInTransition)
 		{
@@ -102,7 +99,7 @@ public class CameraLightSwitcher : MonoBehaviour
 						// covered.
 						if (this.currentTransition.smoothTime >= 0.5f)
 						{
-							self_.SetLightParent(this.cameraTo, this.cameraLight);
+							this.SetLightParent(this.cameraTo, this.cameraLight);
 							this.cameraInTransition = false;
 						}
 					}
@@ -113,13 +110,13 @@ public class CameraLightSwitcher : MonoBehaviour
 						// the original value.
 						this.tempCameraLight.intensity = Mathf.Lerp(this.cameraLightIntensity, (float)0, this.currentTransition.smoothTime);
 						this.cameraLight.intensity = Mathf.Lerp((float)0, this.cameraLightIntensity, this.currentTransition.smoothTime);
-						self_.SetLightParent(this.cameraFrom, this.tempCameraLight);
-						self_.SetLightParent(this.cameraTo, this.cameraLight);
+						this.SetLightParent(this.cameraFrom, this.tempCameraLight);
+						this.SetLightParent(this.cameraTo, this.cameraLight);
 					}
 				}
 				else if (this.currentTransition.flyingStruct != null && this.currentTransition.smoothTime >= 0.99f)
 				{
-					self_.SetLightParent(this.cameraTo, this.cameraLight);
+					this.SetLightParent(this.cameraTo, this.cameraLight);
 					this.cameraInTransition = false;
 				}
 			}
@@ -127,7 +124,7 @@ public class CameraLightSwitcher : MonoBehaviour
 			{
 				// Once no transition is running, both lights are reset and the real light ends up
 				// on the target camera.
-				self_.SetLightParent(this.cameraTo, this.cameraLight);
+				this.SetLightParent(this.cameraTo, this.cameraLight);
 				this.tempCameraLight.intensity = (float)0;
 				this.cameraLight.intensity = this.cameraLightIntensity;
 				this.cameraInTransition = false;
@@ -137,10 +134,9 @@ public class CameraLightSwitcher : MonoBehaviour
 	}
 	private void SetLightParent(kCameraControl camera, Light light)
 	{
-		CameraLightSwitcher self_ = this;
 		if (camera)
 		{
-			self_.SetLightParent(camera.transform, light);
+			this.SetLightParent(camera.transform, light);
 		}
 		return;
 	}

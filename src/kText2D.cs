@@ -154,7 +154,6 @@ this.alphaFadeFactor = 1f;
 this.translationId = string.Empty;
 				}
 public override void Start() {
-								kText2D self = this;
 originalFontSize = fontSize;
 originalBackgroundColor = backgroundColor;
 originalTextColor = textColor;
@@ -169,15 +168,15 @@ lastFontSize = fontSize;
 lastFontStyle = fontStyle;
 lastLineSpacing = lineSpacing;
 lastVisible = visible;
-self.CreateGUIText();
-self.CreateGUIBackground();
-self.CreateGUIFlag();
-self.CreateGUIHint();
-self.CreateGUILink();
+CreateGUIText();
+CreateGUIBackground();
+CreateGUIFlag();
+CreateGUIHint();
+CreateGUILink();
 if (backgroundTexture != null) {
 originalBackgroundTexture = backgroundTexture;
 SetBackgroundTexture(backgroundTexture);
-self.SetBorder(guiBackgroundComponent, backgroundBorder);
+SetBorder(guiBackgroundComponent, backgroundBorder);
 }
  else {
 if (kService.textManager.IsBackgroundColored(backgroundColor)) 	{
@@ -188,19 +187,18 @@ SetBackgroundTexture(kService.textManager.text2DResources.backgroundColored);
 originalBackgroundTextureColored = false;
 SetBackgroundTexture(kService.textManager.text2DResources.backgroundGrey);
 }
-self.SetBorder(guiBackgroundComponent, new RectSideOffset(Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_LEFT * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_RIGHT * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_TOP * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_BOTTOM * kGlobals.skinSize)));
+SetBorder(guiBackgroundComponent, new RectSideOffset(Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_LEFT * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_RIGHT * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_TOP * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_BOTTOM * kGlobals.skinSize)));
 }
 SetTextColor(textColor);
-self.SetHintColor(new Color(0.92156863f, 0.92156863f, 0.92156863f, 1f));
-self.SetLinkColor(new Color(0.92156863f, 0.92156863f, 0.92156863f, 1f));
+SetHintColor(new Color(0.92156863f, 0.92156863f, 0.92156863f, 1f));
+SetLinkColor(new Color(0.92156863f, 0.92156863f, 0.92156863f, 1f));
 SetBackgroundColor(backgroundColor);
-self.SetAlignment(alignment);
-self.SetLineSpacing(lineSpacing);
+SetAlignment(alignment);
+SetLineSpacing(lineSpacing);
 SetVisible(visible);
 SetActive(false, true);
 				}
 public override void LateUpdate() {
-								kText2D self = this;
 currentCamera = k.cameraManager.GetCurrentCamera();
 // While the camera manager is fading between cameras, a caption whose layer is culled by only one
 // of the two cameras follows that camera. Otherwise it would be placed with the camera it is not
@@ -221,12 +219,12 @@ currentCamera = transition.toCamera;
 }
 // Positioning runs before the property sync below, so a change made to an inspector field shows
 // one frame later.
-self.DoPositionAndFadeDistance();
+DoPositionAndFadeDistance();
 // Each setter also writes its last* field, so a change is applied once and not every frame.
-if (lastAlignment != alignment) 	self.SetAlignment(alignment);
+if (lastAlignment != alignment) 	SetAlignment(alignment);
 if (lastFontSize != fontSize) 	SetFontSize(fontSize);
 if (lastFontStyle != fontStyle) 	SetFontStyle(fontStyle);
-if (lastLineSpacing != lineSpacing) 	self.SetLineSpacing(lineSpacing);
+if (lastLineSpacing != lineSpacing) 	SetLineSpacing(lineSpacing);
 if (lastVisible != visible) 	SetVisible(visible);
 if (useBackgroundAlphaModifier) {
 float odaRatio = 1;
@@ -237,24 +235,23 @@ float odaRatio = 1;
 if (originalTextColor.a > 0) odaRatio = originalBackgroundColor.a*1/(originalTextColor.a*1); else odaRatio = originalBackgroundColor.a;
 backgroundColor.a = textColor.a*odaRatio;
 }
-self.UpdateGUIEnabledState();
-self.UpdateFade();
+UpdateGUIEnabledState();
+UpdateFade();
 				}
 public override void SetBackgroundAlphaModifier(bool _state) {
 								useBackgroundAlphaModifier = _state;
 				}
 public override void AttachSelectionComponent(Texture2D texture) {
-								kText2D self = this;
 guiSelectionComponent = kService.textManager.GetGUISelectionComponent();
 if (guiSelectionComponent != null) 	{
 guiSelectionComponent.gameObject.layer = gameObject.layer;
 guiSelectionComponent.texture = texture;
-self.SetPixelInset(guiSelectionComponent, texture);
+SetPixelInset(guiSelectionComponent, texture);
 if (backgroundTexture != null) 	{
-self.SetBorder(guiSelectionComponent, new RectSideOffset(backgroundSelectedBorder.left, backgroundSelectedBorder.right, backgroundSelectedBorder.top, backgroundSelectedBorder.bottom));
+SetBorder(guiSelectionComponent, new RectSideOffset(backgroundSelectedBorder.left, backgroundSelectedBorder.right, backgroundSelectedBorder.top, backgroundSelectedBorder.bottom));
 }
  else 	{
-self.SetBorder(guiSelectionComponent, new RectSideOffset(Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_LEFT * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_RIGHT * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_TOP * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_BOTTOM * kGlobals.skinSize)));
+SetBorder(guiSelectionComponent, new RectSideOffset(Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_LEFT * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_RIGHT * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_TOP * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_BOTTOM * kGlobals.skinSize)));
 }
 // Runs a full frame update at once so the new overlay gets its position and alpha before it is
 // first enabled.
@@ -262,7 +259,7 @@ LateUpdate();
 // The pooled overlay follows this caption's active state. A caption that is fading out or inactive
 // must not show it.
 guiSelectionComponent.gameObject.SetActive(gameObject.activeInHierarchy);
-self.UpdateGUIEnabledState();
+UpdateGUIEnabledState();
 }
 				}
 public override void DetachSelectionComponent() {
@@ -333,13 +330,12 @@ public override TextMode GetMode() {
 								return mode;
 				}
 public override void SetLanguageMode(TextLanguageMode _languageMode) {
-								kText2D self = this;
 TextLanguageMode modeValue = _languageMode;
 if (modeValue == TextLanguageMode.Primary) {
-self.SetFlagTexture(kData.language.flags.small);
+SetFlagTexture(kData.language.flags.small);
 }
  else if (modeValue == TextLanguageMode.Secondary) {
-self.SetFlagTexture(kData.secondaryLanguage.flags.small);
+SetFlagTexture(kData.secondaryLanguage.flags.small);
 }
 
 languageMode = _languageMode;
@@ -393,26 +389,24 @@ public override void SetActive(bool _active) {
 /// FadeIn or FadeOut runs and UpdateFade finishes it.
 /// </summary>
 public override void SetActive(bool _active, bool setImmediately) {
-								kText2D self = this;
 // Positions the caption first so a fade-in does not start from a stale location.
 if (_active) LateUpdate();
 if (setImmediately) {
-self.SetComponentsLayer(gameObject.layer);
+SetComponentsLayer(gameObject.layer);
 fadeProgress = 0f;
 alphaFadeFactor = 1f;
 fadeState = Text2DFadeState.None;
-if (_active) self.SetActiveComponents(true); else self.SetActiveComponents(false);
+if (_active) SetActiveComponents(true); else SetActiveComponents(false);
 }
  else {
-if (_active) self.FadeIn(); else self.FadeOut();
+if (_active) FadeIn(); else FadeOut();
 }
 // Deactivating reapplies the current mode, which clears the selection and the secondary-language
 // flag.
 if (!_active) SetMode(mode);
-self.UpdateGUIEnabledState();
+UpdateGUIEnabledState();
 				}
 public override void SetVisible(bool _visible, bool withLines) {
-								kText2D self = this;
 visible = _visible;
 lastVisible = _visible;
 if (withLines) {
@@ -421,7 +415,7 @@ for (int i = 0; i < lines.Length; i++) if (lines[i] != null) {
 lines[i].SetVisible((!kUtils.StringEmpty(text)) && (_visible));
 }
 }
-self.UpdateGUIEnabledState();
+UpdateGUIEnabledState();
 				}
 public override void SetVisible(bool _visible) {
 								SetVisible(_visible, true);
@@ -488,7 +482,6 @@ public override Vector3 GetScreenPosition() {
 								return screenPosition;
 				}
 public override void UpdateTextures() {
-								kText2D self = this;
 if (backgroundTexture == null) 	{
 Texture2D backgroundMap;
 backgroundMap = null;
@@ -501,18 +494,17 @@ Texture2D hintMap;
 hintMap = k.textManager.text2DResources.hintTexture;
 if (hintMap != null && guiHintComponent != null) {
 guiHintComponent.texture = hintMap;
-self.SetPixelInset(guiHintComponent, hintMap);
+SetPixelInset(guiHintComponent, hintMap);
 }
 Texture2D linkMap;
 linkMap = k.textManager.text2DResources.GetLinkTexture();
 if (linkMap != null && guiLinkComponent != null) {
 guiLinkComponent.texture = linkMap;
-self.SetPixelInset(guiLinkComponent, linkMap);
+SetPixelInset(guiLinkComponent, linkMap);
 }
 				}
 public override void UpdateFont() {
-								kText2D self = this;
-self.SetFont(kSkinManager.skin.fontRegular);
+SetFont(kSkinManager.skin.fontRegular);
 				}
 public override bool IsBackgroundVisible() {
 								// The background is forced on in any non-Common mode and while
@@ -547,7 +539,6 @@ public override Vector3 GetStuckPosition() {
 /// compound the scaling. Example: padding 8 at skinSize 1.5 gives (int)12.0 = 12.
 /// </summary>
 public override void SkinSizeMultiply() {
-								kText2D self = this;
 SetFontSize(Mathf.RoundToInt(originalFontSize * 0.01f * kGlobals.fontSize * kGlobals.skinSize));
 hintMaxWidth = originalHintMaxWidth * kGlobals.skinSize;
 fixedOffset.x = originalOffsetX * kGlobals.skinSize;
@@ -559,7 +550,7 @@ padding.left = (int)(originalPadding.left * kGlobals.skinSize);
 padding.right = (int)(originalPadding.right * kGlobals.skinSize);
 padding.top = (int)(originalPadding.top * kGlobals.skinSize);
 padding.bottom = (int)(originalPadding.bottom * kGlobals.skinSize);
-self.SetBorder(guiBackgroundComponent, new RectSideOffset(Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_LEFT * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_RIGHT * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_TOP * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_BOTTOM * kGlobals.skinSize)));
+SetBorder(guiBackgroundComponent, new RectSideOffset(Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_LEFT * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_RIGHT * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_TOP * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_BOTTOM * kGlobals.skinSize)));
 }
 				}
 public override string GetTranslationId() {
@@ -582,7 +573,6 @@ overrideFixedPositioning = true;
 /// places the icons, layers them by depth and combines all the alpha factors.
 /// </summary>
 void DoPositionAndFadeDistance() {
-								kText2D self = this;
 Rect r;
 // This dereferences guiTextComponent before the null check below, so the text object must exist by
 // the time this runs.
@@ -853,12 +843,12 @@ currentTextColor.a = currentTextColor.a * alphaFadeFactor;
 currentBgColor.a = currentBgColor.a * alphaFadeFactor;
 SetTextColor(currentTextColor);
 SetBackgroundColor(currentBgColor);
-self.SetLinesAlpha(currentTextColor.a);
+SetLinesAlpha(currentTextColor.a);
 // The flag, hint, link and selection are drawn at half the text alpha.
-self.SetSelectionAlpha(currentTextColor.a * 0.5f);
-self.SetFlagAlpha(currentTextColor.a * 0.5f);
-self.SetHintAlpha(currentTextColor.a * 0.5f);
-self.SetLinkAlpha(currentTextColor.a * 0.5f);
+SetSelectionAlpha(currentTextColor.a * 0.5f);
+SetFlagAlpha(currentTextColor.a * 0.5f);
+SetHintAlpha(currentTextColor.a * 0.5f);
+SetLinkAlpha(currentTextColor.a * 0.5f);
 // Below 0.001 the caption counts as faded, and UpdateGUIEnabledState disables all its parts.
 isFaded = !(currentTextColor.a > 0.001f);
 }
@@ -938,12 +928,11 @@ guiLinkComponent.enabled = false;
 /// caption not faded.
 /// </summary>
 void UpdateGUIEnabledState() {
-								kText2D self = this;
 if (guiTextComponent != null) 	guiTextComponent.enabled = visible && guiTextComponent.gameObject.activeInHierarchy && hidden == TextHiddenState.Visible && !isFaded;
 if (guiBackgroundComponent != null) 	guiBackgroundComponent.enabled = IsBackgroundVisible() && guiBackgroundComponent.gameObject.activeInHierarchy && !isFaded;
 if (guiSelectionComponent != null) 	guiSelectionComponent.enabled = IsBackgroundVisible() && guiSelectionComponent.gameObject.activeInHierarchy && !isFaded;
 if (guiFlagComponent != null) 	guiFlagComponent.enabled = visible && IsTranslatable() && guiFlagComponent.gameObject.activeInHierarchy && !isFaded;
-if (guiHintComponent != null) 	guiHintComponent.enabled = visible && HasHint() && guiHintComponent.gameObject.activeInHierarchy && !isFaded && self.IsHintShowingAtCurrentCamera();
+if (guiHintComponent != null) 	guiHintComponent.enabled = visible && HasHint() && guiHintComponent.gameObject.activeInHierarchy && !isFaded && IsHintShowingAtCurrentCamera();
 if (guiLinkComponent != null) 	guiLinkComponent.enabled = visible && hasLink && k.links.GetVisible() && guiLinkComponent.gameObject.activeInHierarchy && !isFaded && kGlobals.relatedVisible;
 				}
 public override void SetNonTextComponentsVisible(bool _state) {
@@ -952,20 +941,18 @@ if (guiHintComponent != null) guiHintComponent.gameObject.SetActive(_state);
 if (guiLinkComponent != null) guiLinkComponent.gameObject.SetActive(_state);
 				}
 public override void SetBackgroundTexture(Texture2D texture) {
-								kText2D self = this;
 if (guiBackgroundComponent != null) 	{
 guiBackgroundComponent.texture = texture;
-if (texture != null) self.SetPixelInset(guiBackgroundComponent, texture);
+if (texture != null) SetPixelInset(guiBackgroundComponent, texture);
 }
 				}
 public override void ResetBackgroundTexture() {
-								kText2D self = this;
 Texture currentMap;
 currentMap = originalBackgroundTexture;
 if (currentMap == null) if (originalBackgroundTextureColored) currentMap = k.textManager.text2DResources.backgroundColored; else currentMap = k.textManager.text2DResources.backgroundGrey;
 if (guiBackgroundComponent != null) 	{
 guiBackgroundComponent.texture = currentMap;
-if (currentMap != null) self.SetPixelInset(guiBackgroundComponent, (Texture2D)currentMap);
+if (currentMap != null) SetPixelInset(guiBackgroundComponent, (Texture2D)currentMap);
 }
 				}
 public override void SetTextColor(Color color) {
@@ -1025,10 +1012,9 @@ lineSpacing = _lineSpacing;
 lastLineSpacing = _lineSpacing;
 				}
 void SetFlagTexture(Texture2D texture) {
-								kText2D self = this;
 if (guiFlagComponent != null && texture != null) 	{
 guiFlagComponent.texture = texture;
-self.SetPixelInset(guiFlagComponent, texture);
+SetPixelInset(guiFlagComponent, texture);
 }
 				}
 void SetPixelInset(GUITexture _guiTexture, Texture2D texture) {
@@ -1062,7 +1048,6 @@ if (currentCamera != null && currentCamera.HasFlag(CameraFlag.Animated) && !hint
 return r;
 				}
 void FadeOut() {
-								kText2D self = this;
 // Calling FadeOut again while already fading out does not restart the fade.
 if (fadeState != Text2DFadeState.FadingOut) 	{
 fadeProgress = 0f;
@@ -1070,11 +1055,10 @@ if (guiTextComponent != null) fadeAlphaFrom = guiTextComponent.material.color.a;
 fadeAlphaTo = 0f;
 fadeState = Text2DFadeState.FadingOut;
 alphaFadeFactor = 1f;
-self.DoPositionAndFadeDistance();
+DoPositionAndFadeDistance();
 }
 				}
 void FadeIn() {
-								kText2D self = this;
 if (fadeState != Text2DFadeState.FadingIn) 	{
 fadeProgress = 0f;
 fadeAlphaFrom = 0;
@@ -1083,8 +1067,8 @@ fadeState = Text2DFadeState.FadingIn;
 // A fade-in starts at zero alpha. Positioning runs before the objects are activated, so they never
 // flash at full alpha in a stale place.
 alphaFadeFactor = 0;
-self.DoPositionAndFadeDistance();
-self.SetActiveComponents(true);
+DoPositionAndFadeDistance();
+SetActiveComponents(true);
 }
 				}
 void SetActiveComponents(bool _active) {
@@ -1105,7 +1089,6 @@ if (guiHintComponent != null) guiHintComponent.gameObject.layer = _layer;
 if (guiLinkComponent != null) guiLinkComponent.gameObject.layer = _layer;
 				}
 void UpdateFade() {
-								kText2D self = this;
 currentCamera = k.cameraManager.GetCurrentCamera();
 if (fadeState == Text2DFadeState.FadingIn || fadeState == Text2DFadeState.FadingOut) 	{
 // k.textManager.fadeSpeed sets the speed of this transition, not this caption's fadeSpeed field.
@@ -1121,15 +1104,15 @@ for (int i = 0; i < 32; i++) if (kUtils.IsLayerInLayerMask(i, currentCamera.GetC
 currentLayer = i;
 break;
 }
-self.SetComponentsLayer(currentLayer);
+SetComponentsLayer(currentLayer);
 }
 // When a fade ends, a fade-out deactivates everything, including this game object.
 if (!((fadeProgress < 1f))) 	{
-if (fadeState == Text2DFadeState.FadingOut) 	self.SetActiveComponents(false);
+if (fadeState == Text2DFadeState.FadingOut) 	SetActiveComponents(false);
 fadeState = Text2DFadeState.None;
 fadeProgress = 0f;
 alphaFadeFactor = 1f;
-self.SetComponentsLayer(gameObject.layer);
+SetComponentsLayer(gameObject.layer);
 }
 }
  else 	{

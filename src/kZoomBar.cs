@@ -84,15 +84,13 @@ public class kZoomBar : kGUIBase
 
 	public override void Show()
 	{
-		kZoomBar kZoomBar2;
-		kZoomBar2 = this;
 		// When zoomVisible is false the bar is not shown, but the timer is still reset.
 		if (kGlobals.zoomVisible)
 		{
 			SetEnabled(true);
 			fadingState = GUIFadingState.FadingIn;
 		}
-		kZoomBar2.ResetUptimeTimer();
+		ResetUptimeTimer();
 		return;
 	}
 
@@ -144,40 +142,40 @@ public class kZoomBar : kGUIBase
 
 	public override void OnGUI()
 	{
-		GUIStyle gUIStyle;
-		GUIStyle gUIStyle2;
-		float num;
-		float num2;
-		float num3;
-		float num4;
-		float num5;
-		float num6;
-		float num7;
+		GUIStyle barStyle;
+		GUIStyle thumbStyle;
+		float menuButtonHeight;
+		float zoomHeight;
+		float barTop;
+		float thumbHeight;
+		float freeTrack;
+		float thumbOffset;
+		float alpha;
 		Color color;
 		if (initialized)
 		{
 			GUI.skin = kService.skinManager.GetCurrentGUISkin();
 			GUI.depth = kConstants.GUI_DEPTH_ZOOMBAR;
-			gUIStyle = GUI.skin.GetStyle("Zoom Bar");
-			gUIStyle2 = GUI.skin.GetStyle("Zoom Bar Thumb");
-			num = kService.menuButton.GetLeftRect().height;
-			num2 = kService.zoom.GetLeftRect().height;
+			barStyle = GUI.skin.GetStyle("Zoom Bar");
+			thumbStyle = GUI.skin.GetStyle("Zoom Bar Thumb");
+			menuButtonHeight = kService.menuButton.GetLeftRect().height;
+			zoomHeight = kService.zoom.GetLeftRect().height;
 			// The bottom margin is dropped when the popup menu button is visible and enabled.
-			barHeight = num2 - gUIStyle.margin.top - ((kGlobals.menuButtonVisible && kService.popupMenu.popupMenuEnabled) ? 0 : gUIStyle.margin.bottom);
-			num3 = kScreen.rect.bottom - num2 - num + gUIStyle.margin.top;
-			num4 = barHeight * thumbRelativeHeight;
-			num5 = barHeight - num4;
+			barHeight = zoomHeight - barStyle.margin.top - ((kGlobals.menuButtonVisible && kService.popupMenu.popupMenuEnabled) ? 0 : barStyle.margin.bottom);
+			barTop = kScreen.rect.bottom - zoomHeight - menuButtonHeight + barStyle.margin.top;
+			thumbHeight = barHeight * thumbRelativeHeight;
+			freeTrack = barHeight - thumbHeight;
 			// Thumb offset from the bar top. For a bar height of 100 and thumb 0.2, the free track
 			// is 80; a stored value of 0.75 puts the thumb at 20.
-			num6 = num5 - num5 * value;
-			num7 = currentAlpha;
+			thumbOffset = freeTrack - freeTrack * value;
+			alpha = currentAlpha;
 			color = GUI.color;
-			color.a = num7;
+			color.a = alpha;
 			GUI.color = color;
-			GUI.Box(new Rect(kScreen.rect.left + gUIStyle.margin.left, num3, gUIStyle.fixedWidth, barHeight), string.Empty, gUIStyle);
-			GUI.Box(new Rect(kScreen.rect.left + gUIStyle2.margin.left, num3 + num6, gUIStyle2.fixedWidth, num4), string.Empty, gUIStyle2);
-			GUI.Box(new Rect(kScreen.rect.right - gUIStyle.margin.right - gUIStyle.fixedWidth, num3, gUIStyle.fixedWidth, barHeight), string.Empty, gUIStyle);
-			GUI.Box(new Rect(kScreen.rect.right - gUIStyle2.margin.right - gUIStyle2.fixedWidth, num3 + num6, gUIStyle2.fixedWidth, num4), string.Empty, gUIStyle2);
+			GUI.Box(new Rect(kScreen.rect.left + barStyle.margin.left, barTop, barStyle.fixedWidth, barHeight), string.Empty, barStyle);
+			GUI.Box(new Rect(kScreen.rect.left + thumbStyle.margin.left, barTop + thumbOffset, thumbStyle.fixedWidth, thumbHeight), string.Empty, thumbStyle);
+			GUI.Box(new Rect(kScreen.rect.right - barStyle.margin.right - barStyle.fixedWidth, barTop, barStyle.fixedWidth, barHeight), string.Empty, barStyle);
+			GUI.Box(new Rect(kScreen.rect.right - thumbStyle.margin.right - thumbStyle.fixedWidth, barTop + thumbOffset, thumbStyle.fixedWidth, thumbHeight), string.Empty, thumbStyle);
 			color = GUI.color;
 			// The alpha is restored to 1 so that later GUI drawing in the same pass is not faded.
 			color.a = 1f;
@@ -193,12 +191,10 @@ public class kZoomBar : kGUIBase
 
 	public override void OnDisable()
 	{
-		kZoomBar kZoomBar2;
-		kZoomBar2 = this;
 		// Disabling returns to a fully transparent, idle state, so the next Show fades in from 0.
 		fadingState = GUIFadingState.None;
 		currentAlpha = 0;
-		kZoomBar2.ResetUptimeTimer();
+		ResetUptimeTimer();
 		return;
 	}
 
