@@ -81,33 +81,33 @@ public class TexScroll : MonoBehaviour
     public virtual void DoScroll(string prop)
     {
         // The materials are shared, so scrolling affects every renderer that uses them.
-        var objArray = GetComponent<Renderer>().sharedMaterials;
-        var num = Time.deltaTime*this.offset_U;
-        var num2 = Time.deltaTime*this.offset_V;
+        var materials = GetComponent<Renderer>().sharedMaterials;
+        var stepU = Time.deltaTime*this.offset_U;
+        var stepV = Time.deltaTime*this.offset_V;
         if (this.all_ID)
         {
             var i = 0;
-            while (i < objArray.Length)
+            while (i < materials.Length)
             {
-                if (objArray[i].HasProperty(prop))
+                if (materials[i].HasProperty(prop))
                 {
-                    var textureOffset = objArray[i].GetTextureOffset(prop);
-                    var vector2 = new Vector2(textureOffset.x + num, textureOffset.y + num2);
+                    var textureOffset = materials[i].GetTextureOffset(prop);
+                    var wrapped = new Vector2(textureOffset.x + stepU, textureOffset.y + stepV);
                     // The offset is wrapped into [0,1) so it stays small as time goes on.
-                    vector2.x = vector2.x - Mathf.Floor(vector2.x);
-                    vector2.y = vector2.y - Mathf.Floor(vector2.y);
-                    objArray[i].SetTextureOffset(prop, vector2);
+                    wrapped.x = wrapped.x - Mathf.Floor(wrapped.x);
+                    wrapped.y = wrapped.y - Mathf.Floor(wrapped.y);
+                    materials[i].SetTextureOffset(prop, wrapped);
                 }
                 i = i + 1;
             }
         }
         else
         {
-            if (objArray[this.material_ID].HasProperty(prop))
+            if (materials[this.material_ID].HasProperty(prop))
             {
                 // Here this frame's step is added to the offset, so it builds up over time.
-                var textureOffset = objArray[this.material_ID].GetTextureOffset(prop);
-                objArray[this.material_ID].SetTextureOffset(prop, new Vector2(textureOffset.x + num, textureOffset.y + num2));
+                var textureOffset = materials[this.material_ID].GetTextureOffset(prop);
+                materials[this.material_ID].SetTextureOffset(prop, new Vector2(textureOffset.x + stepU, textureOffset.y + stepV));
             }
         }
     }

@@ -52,24 +52,24 @@ public class kDragDrop : kAsset
 	}
 	public override GameObject GetExportObject()
 	{
-		var obj = GameObject.Find(kConstants.DND_EXPORT_OBJECT);
+		var exportObject = GameObject.Find(kConstants.DND_EXPORT_OBJECT);
 		var isValid = false;
 		// An export object with children is kept only if a DragComponent is found under it. An
 		// object with no children is returned as it is.
-		if (obj && obj.transform.childCount > 0)
+		if (exportObject && exportObject.transform.childCount > 0)
 		{
 			// The type is matched by name string, so this needs no compile-time reference to
 			// DragComponent.
-			foreach(var c in obj.GetComponentsInChildren<Component>())
+			foreach(var c in exportObject.GetComponentsInChildren<Component>())
             if (c.GetType().ToString()=="DragComponent")
             {
                 isValid = true;
             break;
             }
 			if (!isValid)
-				obj = null;
+				exportObject = null;
 		}
-		return obj;
+		return exportObject;
 	}
 	public override GameObject GetExportManagerObject()
 	{

@@ -249,7 +249,7 @@ public class kImageDrop : kAsset
 		int m = 5;
 		JsonData answerItems = null;
 		
-		int num = 0;
+		int answerCount = 0;
 		string answers = ",";
 		/* Stub, in case there aren't any textbubbles nor textlabels on the screen. */
 		string ret = "{";
@@ -323,7 +323,7 @@ public class kImageDrop : kAsset
                 {
                     continue;
                 }
-                answers += "\"answer_" + num + "\":{";
+                answers += "\"answer_" + answerCount + "\":{";
                 answers += "\"text\":\"" + kConverter.ReplaceQuoteMarks(text.GetRawText().Replace("\n", " ").Replace("  ", " ")) + "\",";
                 answers += "\"text_trans_id\":\"" + text.GetTranslationId() + ".text\",";
                 answers += "\"pinx1\":" + pin.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
@@ -331,7 +331,7 @@ public class kImageDrop : kAsset
                 answers += "\"pinx2\":" + (v.x - pin.x).ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
                 answers += "\"piny2\":" + (1.0f - v.y - (1.0f - pin.y)).ToString(System.Globalization.CultureInfo.InvariantCulture);
                 answers += "},";
-                num++;
+                answerCount++;
             }
 
             foreach (kText3D text in k.textManager.text3Ds)
@@ -358,7 +358,7 @@ public class kImageDrop : kAsset
                 {
                     continue;
                 }
-                answers += "\"answer_" + num + "\":{";
+                answers += "\"answer_" + answerCount + "\":{";
                 answers += "\"text\":\"" + kConverter.ReplaceQuoteMarks(text.GetRawText().Replace("\n", " ").Replace("  ", " ")) + "\",";
                 answers += "\"text_trans_id\":\"" + text.GetTranslationId() + ".text\",";
                 answers += "\"pinx1\":" + w.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
@@ -366,19 +366,19 @@ public class kImageDrop : kAsset
                 answers += "\"pinx2\":0,";
                 answers += "\"piny2\":0";
                 answers += "},";
-                num++;
+                answerCount++;
             }
 
             // Removes the trailing comma from the last answer. The leading "," in answers follows
             // the count that is inserted between ret and answers.
-            if (num > 0)
+            if (answerCount > 0)
             {
                 answers = answers.Remove(answers.Length - 1);
 			}
 			
 			answers += "}";
 			
-			this.stateData = (ret + num) + answers;
+			this.stateData = (ret + answerCount) + answers;
 		} //EndIf: this.type == ImageDropType.@Text
 		else if (this.type == ImageDropType.@Hint)
 		{
