@@ -28,7 +28,7 @@ public class CameraLightSwitcher : MonoBehaviour
 		{
 			// A zero-intensity copy of the light serves as the old camera's light during
 			// cross-fades.
-			this.tempCameraLight = (Light)UnityEngine.Object.Instantiate(this.cameraLight);
+			this.tempCameraLight = UnityEngine.Object.Instantiate(this.cameraLight);
 			this.tempCameraLight.transform.parent = this.cameraLight.transform.parent;
 			this.tempCameraLight.intensity = (float)0;
 			this.cameraLightIntensity = this.cameraLight.intensity;

@@ -88,27 +88,27 @@ public class ColliderClickHandler : MonoBehaviour
 		// type.
 		for (i = 0; i < onAllEvent.booleanParameters.Length; i++)
 		{
-			joined = RuntimeServices.AddArrays(typeof(bool), (Array)messageData.booleanParameters, (Array)new bool[1] { onAllEvent.booleanParameters[i] });
+			joined = RuntimeServices.AddArrays(typeof(bool), messageData.booleanParameters, new bool[1] { onAllEvent.booleanParameters[i] });
 			messageData.booleanParameters = (bool[])((joined is bool[]) ? joined : RuntimeServices.Coerce(joined, typeof(bool[])));
 		}
 		for (i = 0; i < onAllEvent.intParameters.Length; i++)
 		{
-			joined = RuntimeServices.AddArrays(typeof(int), (Array)messageData.intParameters, (Array)new int[1] { onAllEvent.intParameters[i] });
+			joined = RuntimeServices.AddArrays(typeof(int), messageData.intParameters, new int[1] { onAllEvent.intParameters[i] });
 			messageData.intParameters = (int[])((joined is int[]) ? joined : RuntimeServices.Coerce(joined, typeof(int[])));
 		}
 		for (i = 0; i < onAllEvent.floatParameters.Length; i++)
 		{
-			joined = RuntimeServices.AddArrays(typeof(float), (Array)messageData.floatParameters, (Array)new float[1] { onAllEvent.floatParameters[i] });
+			joined = RuntimeServices.AddArrays(typeof(float), messageData.floatParameters, new float[1] { onAllEvent.floatParameters[i] });
 			messageData.floatParameters = (float[])((joined is float[]) ? joined : RuntimeServices.Coerce(joined, typeof(float[])));
 		}
 		for (i = 0; i < onAllEvent.stringParameters.Length; i++)
 		{
-			joined = RuntimeServices.AddArrays(typeof(string), (Array)messageData.stringParameters, (Array)new string[1] { onAllEvent.stringParameters[i] });
+			joined = RuntimeServices.AddArrays(typeof(string), messageData.stringParameters, new string[1] { onAllEvent.stringParameters[i] });
 			messageData.stringParameters = (string[])((joined is string[]) ? joined : RuntimeServices.Coerce(joined, typeof(string[])));
 		}
 		for (i = 0; i < onAllEvent.gameObjectParameters.Length; i++)
 		{
-			joined = RuntimeServices.AddArrays(typeof(GameObject), (Array)messageData.gameObjectParameters, (Array)new GameObject[1] { onAllEvent.gameObjectParameters[i] });
+			joined = RuntimeServices.AddArrays(typeof(GameObject), messageData.gameObjectParameters, new GameObject[1] { onAllEvent.gameObjectParameters[i] });
 			messageData.gameObjectParameters = (GameObject[])((joined is GameObject[]) ? joined : RuntimeServices.Coerce(joined, typeof(GameObject[])));
 		}
 		return messageData;
@@ -161,7 +161,7 @@ public class ColliderClickHandler : MonoBehaviour
 		for (i = 0; i < messageData.booleanParameters.Length; i++)
 		{
 			nextParameter = new bool[1] { messageData.booleanParameters[i] };
-			packedParameters = (object[])RuntimeServices.AddArrays(typeof(object), (Array)packedParameters, nextParameter);
+			packedParameters = (object[])RuntimeServices.AddArrays(typeof(object), packedParameters, nextParameter);
 			string str = text;
 			object obj;
 			if (messageData.booleanParameters[i])
@@ -177,31 +177,31 @@ public class ColliderClickHandler : MonoBehaviour
 		for (i = 0; i < messageData.intParameters.Length; i++)
 		{
 			nextParameter = new int[1] { messageData.intParameters[i] };
-			packedParameters = (object[])RuntimeServices.AddArrays(typeof(object), (Array)packedParameters, nextParameter);
+			packedParameters = (object[])RuntimeServices.AddArrays(typeof(object), packedParameters, nextParameter);
 			text += messageData.intParameters[i] + " ";
 		}
 		for (i = 0; i < messageData.floatParameters.Length; i++)
 		{
 			nextParameter = new float[1] { messageData.floatParameters[i] };
-			packedParameters = (object[])RuntimeServices.AddArrays(typeof(object), (Array)packedParameters, nextParameter);
+			packedParameters = (object[])RuntimeServices.AddArrays(typeof(object), packedParameters, nextParameter);
 			text += messageData.floatParameters[i] + " ";
 		}
 		for (i = 0; i < messageData.stringParameters.Length; i++)
 		{
 			nextParameter = new string[1] { messageData.stringParameters[i] };
-			packedParameters = (object[])RuntimeServices.AddArrays(typeof(object), (Array)packedParameters, nextParameter);
+			packedParameters = (object[])RuntimeServices.AddArrays(typeof(object), packedParameters, nextParameter);
 			text = text + "\"" + messageData.stringParameters[i] + "\" ";
 		}
 		for (i = 0; i < messageData.gameObjectParameters.Length; i++)
 		{
 			nextParameter = new GameObject[1] { messageData.gameObjectParameters[i] };
-			packedParameters = (object[])RuntimeServices.AddArrays(typeof(object), (Array)packedParameters, nextParameter);
+			packedParameters = (object[])RuntimeServices.AddArrays(typeof(object), packedParameters, nextParameter);
 			text = text + messageData.gameObjectParameters[i].name + " ";
 		}
 		if (packedParameters.Length > 0)
 		{
 			// One null slot is appended, so an entry with two ints sends a three-item array.
-			packedParameters = (object[])RuntimeServices.AddArrays(typeof(object), (Array)packedParameters, (Array)new object[1]);
+			packedParameters = (object[])RuntimeServices.AddArrays(typeof(object), packedParameters, new object[1]);
 		}
 		else
 		{
@@ -210,11 +210,11 @@ public class ColliderClickHandler : MonoBehaviour
 		if (messageData.sendingMethod == MessageSendingMethod.Broadcast)
 		{
 			// Missing receivers are ignored; a null target throws.
-			messageData.@object.BroadcastMessage(messageData.functionName, (object)packedParameters, SendMessageOptions.DontRequireReceiver);
+			messageData.@object.BroadcastMessage(messageData.functionName, packedParameters, SendMessageOptions.DontRequireReceiver);
 		}
 		else
 		{
-			messageData.@object.SendMessage(messageData.functionName, (object)packedParameters, SendMessageOptions.DontRequireReceiver);
+			messageData.@object.SendMessage(messageData.functionName, packedParameters, SendMessageOptions.DontRequireReceiver);
 		}
 		// Built for debug output only; it is not logged here.
 		text = messageData.@object.name + " <- SendMessage([ " + text + "])";

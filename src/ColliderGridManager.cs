@@ -345,7 +345,7 @@ public class ColliderGridManager : MonoBehaviour
 					{
 						if (colliderCount >= colliders.Length)
 						{
-							ColliderGridElement newCollider = (ColliderGridElement)UnityEngine.Object.Instantiate(colliderPrototype);
+							ColliderGridElement newCollider = UnityEngine.Object.Instantiate(colliderPrototype);
 							newCollider.gameObject.SetActive(true);
 							colliders = (ColliderGridElement[])RuntimeServices.AddArrays(typeof(ColliderGridElement), colliders, new ColliderGridElement[1] { newCollider });
 							newCollider.gameObject.name = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("collider_", offset.x), offset.y), offset.z);
@@ -357,7 +357,7 @@ public class ColliderGridManager : MonoBehaviour
 						{
 							if (crossCount >= crossElements.Length)
 							{
-								ColliderGridCrossElement newCross = (ColliderGridCrossElement)UnityEngine.Object.Instantiate(crossElementPrototype);
+								ColliderGridCrossElement newCross = UnityEngine.Object.Instantiate(crossElementPrototype);
 								newCross.gameObject.SetActive(true);
 								crossElements = (ColliderGridCrossElement[])RuntimeServices.AddArrays(typeof(ColliderGridCrossElement), crossElements, new ColliderGridCrossElement[1] { newCross });
 								newCross.gameObject.name = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("cross_", offset.x), offset.y), offset.z);

@@ -324,7 +324,7 @@ public class GroupRenderSwitcher : UnityEngine.MonoBehaviour {
 		for (int i = 0; i < objectData.Length; i++)
 		{
 			// This returns null when the object was not registered during Awake.
-			if((UnityEngine.GameObject)objectData[i].@object == (UnityEngine.GameObject)@object)
+			if(objectData[i].@object == @object)
 				return objectData[i];
 		}
 		
@@ -335,7 +335,7 @@ public class GroupRenderSwitcher : UnityEngine.MonoBehaviour {
 	{
 		for (int i = 0; i < textData.Length; i++)
 		{
-			if((UnityEngine.GameObject)textData[i].text == (UnityEngine.GameObject)text)
+			if(textData[i].text == text)
 				return textData[i];
 		}
 		
@@ -547,7 +547,7 @@ public class GroupRenderSwitcher : UnityEngine.MonoBehaviour {
 			// Calculate layer mask
 			objectData.layerMask = (UnityEngine.LayerMask) 0;
 			for (int j = 0; j < objectData.renderers.Length; j++)
-				objectData.layerMask = (UnityEngine.LayerMask) (objectData.layerMask.value | (1 << (((UnityEngine.Component)objectData.renderers[j]).gameObject.layer & 31)));
+				objectData.layerMask = (UnityEngine.LayerMask) (objectData.layerMask.value | (1 << (objectData.renderers[j].gameObject.layer & 31)));
 		}
 	}
 	
@@ -591,7 +591,7 @@ public class GroupRenderSwitcher : UnityEngine.MonoBehaviour {
 		}
 		
 		// Update Visibility setting
-		objectData.lastVisibilitySetting = (VisibilitySettings) (visible ? VisibilitySettings.Visible : VisibilitySettings.Hidden);
+		objectData.lastVisibilitySetting = (visible ? VisibilitySettings.Visible : VisibilitySettings.Hidden);
 	}
 	
 	public virtual void SetObjectVisibility (GroupCombinationData groupCombination, bool visible, bool hideAllElse)
@@ -691,11 +691,11 @@ public class GroupRenderSwitcher : UnityEngine.MonoBehaviour {
 	public virtual void UpdateTextVisibility ()
 	{
 		
-		TransitionStruct transition = (TransitionStruct) k.cameraManager.GetCurrentTransition();
+		TransitionStruct transition = k.cameraManager.GetCurrentTransition();
 		
 		// Queued text shows are applied only while no camera transition is active. This keeps
 		// labels from appearing mid-flight.
-		if((TransitionStruct)transition == null)
+		if(transition == null)
 		{
 			for (int i = 0; i < textVisibilitySettings.Length; i++)
 			{
@@ -762,7 +762,7 @@ public class GroupRenderSwitcher : UnityEngine.MonoBehaviour {
 		}
 		
 		// Update Visibility setting
-		textData.lastVisibilitySetting = (VisibilitySettings) (visible ? VisibilitySettings.Visible : VisibilitySettings.Hidden);
+		textData.lastVisibilitySetting = (visible ? VisibilitySettings.Visible : VisibilitySettings.Hidden);
 	}
 
 	public virtual void DoSetTextVisibility (RenderSwitcherTextData textData, bool visible)
@@ -924,9 +924,9 @@ public class GroupRenderSwitcher : UnityEngine.MonoBehaviour {
 			{
 				if(cameraInTransition)
 				{
-					currentTransition = (TransitionStruct) k.cameraManager.GetCurrentTransition();
+					currentTransition = k.cameraManager.GetCurrentTransition();
 					
-					if ((TransitionStruct)currentTransition != null)
+					if (currentTransition != null)
 					{
 						if (currentTransition.fadingStruct != null)
 						{
@@ -983,12 +983,12 @@ public class GroupRenderSwitcher : UnityEngine.MonoBehaviour {
 			if (switchMode == GroupRenderSwitchMode.SwitchByObjectVisibility) {
 				for (int i = 0; i < objectData.Length; i++) {
 					
-					transition = (TransitionStruct) k.cameraManager.GetCurrentTransition();
+					transition = k.cameraManager.GetCurrentTransition();
 					
 					bool visible = false;
 					
 					// Outside a transition, objects and texts keep their current state.
-					if((TransitionStruct)transition != null)
+					if(transition != null)
 					{
 						for (int j = 0; j < objectData[i].camerasVisible.Length; j ++)
 						{
@@ -1030,9 +1030,9 @@ public class GroupRenderSwitcher : UnityEngine.MonoBehaviour {
 							
 				bool visible = false;
 				
-				transition = (TransitionStruct) k.cameraManager.GetCurrentTransition();
+				transition = k.cameraManager.GetCurrentTransition();
 				
-				if((TransitionStruct)transition != null)
+				if(transition != null)
 				{
 					for (int j = 0; j < textData[i].camerasVisible.Length; j ++)
 					{
@@ -1148,7 +1148,7 @@ public class GroupRenderSwitcher : UnityEngine.MonoBehaviour {
 	// Handle visibility on camera changed
 	public virtual void OnCameraChanged (object[] @params)
 	{
-		if((TransitionStruct)currentTransition != null)
+		if(currentTransition != null)
 		{
 			// For CameraView fades, the new camera's objects are shown and the old ones hidden
 			// only once the camera has changed.

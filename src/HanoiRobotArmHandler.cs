@@ -1214,7 +1214,7 @@ public class HanoiRobotArmHandler : MonoBehaviour
 		}
 		if (GetComponent<UnityEngine.Animation>() != null)
 		{
-			((UnityEngine.Behaviour)GetComponent<UnityEngine.Animation>()).enabled = !(handlerMode == HanoiRobotArmHandlerMode.Demo);
+			GetComponent<UnityEngine.Animation>().enabled = !(handlerMode == HanoiRobotArmHandlerMode.Demo);
 		}
 		if (doStartIntro && !DiskAttached())
 		{
@@ -1321,7 +1321,7 @@ public class HanoiRobotArmHandler : MonoBehaviour
 			playQueuePlayer.animationList[playQueuePlayerIndex].speed = 1f / ((float)GetQueueLength() * stepCurveData.stepLength);
 			if (playQueueSpeed == 0 || handlerMode == HanoiRobotArmHandlerMode.Manual)
 			{
-				((kPlayer)playQueuePlayer).Stop();
+				playQueuePlayer.Stop();
 				playQueuePlayer.Rewind();
 				playQueuePlayer.Hide();
 			}

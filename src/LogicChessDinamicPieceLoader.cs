@@ -160,7 +160,7 @@ public class LogicChessDinamicPieceLoader : MonoBehaviour{
 		// The counter makes clone names unique, e.g. the third clone of "queen" becomes
 		// "queen_clone3"; DisableClonePieces relies on this suffix.
 		cloneCounter++;
-		GameObject createdObject = (GameObject)Instantiate(pieceGameObject);
+		GameObject createdObject = Instantiate(pieceGameObject);
 		createdObject.name = pieceGameObject.name + "_clone" + cloneCounter;
 		// The parent path depends on this object's own name, so renaming it in the scene breaks
 		// the lookup.

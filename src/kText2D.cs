@@ -857,7 +857,7 @@ void CreateGUIText() {
 								GameObject o;
 // Each part is a separate prefab instance registered with the temporary service under this
 // object's name. It starts disabled until UpdateGUIEnabledState decides it should show.
-o = (GameObject)UnityEngine.Object.Instantiate((GameObject)Resources.Load(kConstants.TEXT2D_PREFAB_TEXT, typeof(GameObject)));
+o = UnityEngine.Object.Instantiate((GameObject)Resources.Load(kConstants.TEXT2D_PREFAB_TEXT, typeof(GameObject)));
 if (o != null) 	{
 o.name = kConstants.TEXT2D_OBJECT_TEXT + " (" + gameObject.name + ")";
 o.layer = gameObject.layer;
@@ -877,7 +877,7 @@ void CreateGUIBackground() {
 o = null;
 string prefabPath;
 prefabPath = string.Empty;
-o = (GameObject)UnityEngine.Object.Instantiate((GameObject)Resources.Load(kConstants.TEXT2D_PREFAB_BACKGROUND, typeof(GameObject)));
+o = UnityEngine.Object.Instantiate((GameObject)Resources.Load(kConstants.TEXT2D_PREFAB_BACKGROUND, typeof(GameObject)));
 prefabPath = kConstants.TEXT2D_OBJECT_BACKGROUND;
 if (o != null) 	{
 o.name = prefabPath + " (" + gameObject.name + ")";
@@ -890,7 +890,7 @@ if ((o == null) || (guiBackgroundComponent == null)) RenderSharp.Debug.LogError(
 				}
 void CreateGUIFlag() {
 								GameObject o;
-o = (GameObject)UnityEngine.Object.Instantiate((GameObject)Resources.Load(kConstants.TEXT2D_PREFAB_FLAG, typeof(GameObject)));
+o = UnityEngine.Object.Instantiate((GameObject)Resources.Load(kConstants.TEXT2D_PREFAB_FLAG, typeof(GameObject)));
 if (o != null) 	{
 o.name = kConstants.TEXT2D_OBJECT_FLAG + " (" + gameObject.name + ")";
 o.layer = gameObject.layer;
@@ -902,7 +902,7 @@ if ((o == null) || (guiFlagComponent == null)) RenderSharp.Debug.LogError(kLogMe
 				}
 void CreateGUIHint() {
 								GameObject o;
-o = (GameObject)UnityEngine.Object.Instantiate((GameObject)Resources.Load(kConstants.TEXT2D_PREFAB_HINT, typeof(GameObject)));
+o = UnityEngine.Object.Instantiate((GameObject)Resources.Load(kConstants.TEXT2D_PREFAB_HINT, typeof(GameObject)));
 if (o != null) 	{
 o.name = kConstants.TEXT2D_OBJECT_HINT + " (" + gameObject.name + ")";
 o.layer = gameObject.layer;
@@ -914,7 +914,7 @@ if ((o == null) || (guiHintComponent == null)) RenderSharp.Debug.LogError(kLogMe
 				}
 void CreateGUILink() {
 								GameObject o;
-o = (GameObject)UnityEngine.Object.Instantiate((GameObject)Resources.Load(kConstants.TEXT2D_PREFAB_LINK, typeof(GameObject)));
+o = UnityEngine.Object.Instantiate((GameObject)Resources.Load(kConstants.TEXT2D_PREFAB_LINK, typeof(GameObject)));
 if (o != null) 	{
 o.name = kConstants.TEXT2D_OBJECT_LINK + " (" + gameObject.name + ")";
 o.layer = gameObject.layer;
