@@ -620,7 +620,7 @@ public class EventGUI : kWindow
 						{
 							XMLNode menuNode = node.children[i];
 							if ( menuNode.HasAttribute("title") )
-								menu[i].name = menuNode.attributes["title"] as string;
+								menu[i].name = menuNode.attributes["title"];
 							for ( k = 0; k < menu[i].menuItems.Length && k < menuNode.children.Length; k++ )
 							{
 								// In the editor, names come from the raw XML without right-to-left
@@ -628,7 +628,7 @@ public class EventGUI : kWindow
 								menu[i].menuItems[k].name = "?";
 								for ( int j = 0; j < menuNode.children.Length; j++ )
 									if ( menuNode.children[j].HasAttribute("nolang_id") && menu[i].menuItems[k].id == menuNode.children[j].attributes["nolang_id"] )
-										menu[i].menuItems[k].name = menuNode.children[j].attributes["button"] as string;
+										menu[i].menuItems[k].name = menuNode.children[j].attributes["button"];
 							}
 						}
 					}
@@ -636,7 +636,7 @@ public class EventGUI : kWindow
 			}
 			else if ( editorXMLString == string.Empty )
 				StartCoroutine( LoadEditorXML() );
-			else if ( (string)editorXMLString != "loading" && editorXML )
+			else if ( editorXMLString != "loading" && editorXML )
 				editorXMLNode = kXML.Parse( editorXMLString );
 		}
 	}

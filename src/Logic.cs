@@ -827,7 +827,7 @@ public class Logic : MonoBehaviour
                 if (allNodes.children.Length > hasGivenIds.Length) 
                 {
                     currentNode = allNodes.children[hasGivenIds.Length];
-                    SetObjectIdToGiven(((System.Array)hasGivenIds).Length + string.Empty);
+                    SetObjectIdToGiven(hasGivenIds.Length + string.Empty);
                 }
             }
 
@@ -848,7 +848,7 @@ public class Logic : MonoBehaviour
             {
                 // The index is moved before use, so the first question shown is the second
                 // shuffled slot.
-                currentQuestionIndex = (currentQuestionIndex + 1) % ((System.Array)allNodeIndexes).Length;
+                currentQuestionIndex = (currentQuestionIndex + 1) % allNodeIndexes.Length;
                 currentNode = allNodes.children[allNodeIndexes[currentQuestionIndex]];
             }
 
@@ -889,8 +889,8 @@ public class Logic : MonoBehaviour
 
         // After a language change the last given id is reused as a node index to keep the same
         // question, when that index still exists.
-        if (hasGivenIds.Length > 0 && allNodes.children.Length > UnityBuiltins.parseInt(hasGivenIds[((System.Array)hasGivenIds).Length - 1]))
-            currentNode = allNodes.children[UnityBuiltins.parseInt(hasGivenIds[((System.Array)hasGivenIds).Length - 1])];
+        if (hasGivenIds.Length > 0 && allNodes.children.Length > UnityBuiltins.parseInt(hasGivenIds[hasGivenIds.Length - 1]))
+            currentNode = allNodes.children[UnityBuiltins.parseInt(hasGivenIds[hasGivenIds.Length - 1])];
     }
 	
 	// Methods that subclasses override (their UnityScript sources made every method virtual), empty here.

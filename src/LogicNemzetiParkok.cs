@@ -367,14 +367,14 @@ public class LogicNemzetiParkok : LogicQuiz
 
    public override  void GetInfo()  {
       if (type == LogicNemzetiParkokGameType.Game)  {
-         int toCheck = (int)UnityEngine.Random.Range((int)(0), clicks.Length);
+         int toCheck = UnityEngine.Random.Range(0, clicks.Length);
          int tryWhile = 100;
          {
             // Redraws while the id was used, up to 100 tries; after that the last draw is kept
             // even if repeated, so once every park has been asked, parks can repeat.
             for ( ; IsIntInArray(toCheck, infoIdHistory) && tryWhile > 0; --tryWhile) {
                // Int Range excludes the max, giving 0..clicks.Length-1.
-               toCheck = (int)UnityEngine.Random.Range((int)(0), clicks.Length);
+               toCheck = UnityEngine.Random.Range(0, clicks.Length);
             }
          }
          infoId = toCheck;

@@ -38,16 +38,16 @@ public class LogicQuizClickMennyiAzIdo : LogicQuizClick {
 			xmlNode = new XMLNode();
 			xmlNode.attributes = allNodes.attributes;
 			xmlNode.attributeNames = allNodes.attributeNames;
-			for (i = 0; (i < ((System.Array)(allNodes.children)).Length); i++) {
+			for (i = 0; (i < allNodes.children.Length); i++) {
 				if (allNodes.children[i].HasAttribute(difficultyLevelAttribute)) {
 					// The attribute is compared as text, so difficulty 2 matches only the exact
 					// string "2"; children lacking the attribute are kept at every difficulty.
 					if ((RuntimeServices.op_Addition(difficulty, string.Empty) == allNodes.children[i].attributes[difficultyLevelAttribute])) {
-						xmlNode.children = ((XMLNode[])(RuntimeServices.AddArrays(typeof(XMLNode), (System.Array)(xmlNode.children), (XMLNode[])(new XMLNode[] {allNodes.children[i]}))));
+						xmlNode.children = ((XMLNode[])(RuntimeServices.AddArrays(typeof(XMLNode), xmlNode.children, new XMLNode[] {allNodes.children[i]})));
 					}
 				}
 				else {
-					xmlNode.children = ((XMLNode[])(RuntimeServices.AddArrays(typeof(XMLNode), (System.Array)(xmlNode.children), (XMLNode[])(new XMLNode[] {allNodes.children[i]}))));
+					xmlNode.children = ((XMLNode[])(RuntimeServices.AddArrays(typeof(XMLNode), xmlNode.children, new XMLNode[] {allNodes.children[i]})));
 				}
 			}
 			// The filtered copy keeps the root attributes but replaces allNodes, so later question

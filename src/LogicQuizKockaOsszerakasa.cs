@@ -1125,7 +1125,7 @@ public class LogicQuizKockaOsszerakasa : LogicQuiz
            	// Answers come from the child node at cubeNum - 1, so the order of children must
            	// follow the arrangement numbers, not the shuffled order. The answer string is split
            	// on ';' and exactly four parts are read, so fewer than four parts fails here.
-           	UnityScript.Lang.Array answers = ((string)allNodes.children[cubeNum - 1].attributes["nolang_valaszok"]).Split((";")[0]);
+           	UnityScript.Lang.Array answers = allNodes.children[cubeNum - 1].attributes["nolang_valaszok"].Split((";")[0]);
            	windowQuiz.AddAnswer(answers[0] as string);
            	windowQuiz.AddAnswer(answers[1] as string);
            	windowQuiz.AddAnswer(answers[2] as string);

@@ -512,7 +512,7 @@ public class RenderPlayerMenuAccessManager : MonoBehaviour {
 		// Each main/sub pair is queued once; a new pair clears updateMessageSent so that one more
 		// OnVisibilityUpdate goes out after it is fetched.
 		if(!PairRegistered(mainId, subId)){
-			idpairs = ((RenderPlayerMenuAccessManagerIdPair[])RuntimeServices.AddArrays(typeof(RenderPlayerMenuAccessManagerIdPair), idpairs, ((RenderPlayerMenuAccessManagerIdPair[])(new RenderPlayerMenuAccessManagerIdPair[]{new RenderPlayerMenuAccessManagerIdPair(mainId, subId)}))));
+			idpairs = ((RenderPlayerMenuAccessManagerIdPair[])RuntimeServices.AddArrays(typeof(RenderPlayerMenuAccessManagerIdPair), idpairs, new RenderPlayerMenuAccessManagerIdPair[]{new RenderPlayerMenuAccessManagerIdPair(mainId, subId)}));
 			updateMessageSent = false;
 		}
 	}
@@ -691,7 +691,7 @@ public class RenderPlayerMenuM3dSourceStruct {
 	public virtual void AddIconId(RenderPlayerMenuDataIconStruct iconId){
 		// Ids are unique by kUtils.StringsEqual; a duplicate keeps the first entry.
 		if(!(HasIconId(iconId.id))){
-			iconIds = ((RenderPlayerMenuDataIconStruct[])RuntimeServices.AddArrays(typeof(RenderPlayerMenuDataIconStruct), iconIds, ((RenderPlayerMenuDataIconStruct[])(new RenderPlayerMenuDataIconStruct[]{iconId}))));
+			iconIds = ((RenderPlayerMenuDataIconStruct[])RuntimeServices.AddArrays(typeof(RenderPlayerMenuDataIconStruct), iconIds, new RenderPlayerMenuDataIconStruct[]{iconId}));
 		}
 	}
 	
@@ -705,7 +705,7 @@ public class RenderPlayerMenuM3dSourceStruct {
 	
 	public virtual void AddLanguageId(RenderPlayerMenuDataLanguageStruct languageId){
 		if(!(HasLanguageId(languageId.id))){
-			languageIds = ((RenderPlayerMenuDataLanguageStruct[])RuntimeServices.AddArrays(typeof(RenderPlayerMenuDataLanguageStruct), languageIds, ((RenderPlayerMenuDataLanguageStruct[])(new RenderPlayerMenuDataLanguageStruct[]{languageId}))));
+			languageIds = ((RenderPlayerMenuDataLanguageStruct[])RuntimeServices.AddArrays(typeof(RenderPlayerMenuDataLanguageStruct), languageIds, new RenderPlayerMenuDataLanguageStruct[]{languageId}));
 		}
 	}
 	

@@ -299,7 +299,7 @@ public class VideoPlayerWindow : kWindow
 	{
 		int i = default(int);
 		XMLNode result = kData.language.dataXML.children[xmlChildIndex];
-		if (includeChildren && !global::Boo.Lang.Runtime.RuntimeServices.EqualityOperator((object)result, (object)null) && result.children.Length > 0)
+		if (includeChildren && !global::Boo.Lang.Runtime.RuntimeServices.EqualityOperator(result, null) && result.children.Length > 0)
 		{
 			for (i = 0; i < result.children.Length; i++)
 			{

@@ -478,7 +478,7 @@ public class kData : kAsset
 								arrayItem1 = (string[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(string), arrayItem1, new string[] {kJson.JsonToString(item1[i])});
 							}
 
-							IList listItem1 = item1 as IList;
+							IList listItem1 = item1;
 							listItem1.Clear();
 							listItem1.Add(fallbackLanguage);
 							for (int i = 0; (i < arrayItem1.Length); ++i)
@@ -507,7 +507,7 @@ public class kData : kAsset
 								arrayItem1 = (string[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(string), arrayItem1, new string[] {kJson.JsonToString(item1[i])});
 							}
 
-							IList listItem1 = item1 as IList;
+							IList listItem1 = item1;
 							listItem1.Clear();
 							listItem1.Add(fallbackLanguage);
 							for (int i = 0; (i < arrayItem1.Length); ++i)

@@ -435,7 +435,7 @@ public class kImageDrop : kAsset
 				{
 					if (kUtils.StringsEqual(extrText[i], extrText[j]))
 					{
-						if (kUtils.StringsEqual(extrHint[i], ((kHint)k.textHint).GetHint().rawText))
+						if (kUtils.StringsEqual(extrHint[i], k.textHint.GetHint().rawText))
 						{
 							/* Delete the previous from the list. */
 							extrText = kUtils.RemoveItemFromArrayAtIndex(extrText, j);
@@ -475,7 +475,7 @@ public class kImageDrop : kAsset
 			int removable = 0;
 			for (i = 0; i < extrHint.Length; i++)
 			{
-				if (!kUtils.StringsEqual(extrHint[i], ((kHint)k.textHint).GetHint().rawText))
+				if (!kUtils.StringsEqual(extrHint[i], k.textHint.GetHint().rawText))
 				{
 					removable++;
 				}
@@ -484,7 +484,7 @@ public class kImageDrop : kAsset
 			{
 				i = UnityEngine.Random.Range(0, extrText.Length);
 
-				if (!kUtils.StringsEqual(extrHint[i], ((kHint)k.textHint).GetHint().rawText))
+				if (!kUtils.StringsEqual(extrHint[i], k.textHint.GetHint().rawText))
 				{
 					extrText = kUtils.RemoveItemFromArrayAtIndex(extrText, i);
 					extrHint = kUtils.RemoveItemFromArrayAtIndex(extrHint, i);

@@ -913,7 +913,7 @@ public class kTestMode : kModifiedInput
 						var activeWindows = k.windowManager.GetActiveWindows();
 						for(var i = 0; i < activeWindows.Length; ++i)
 						{
-							var windowPlayer = (kPlayer)activeWindows[i].gameObject.GetComponent(typeof(kPlayer)) as kPlayer;
+							var windowPlayer = (kPlayer)activeWindows[i].gameObject.GetComponent(typeof(kPlayer));
 							if(windowPlayer != null)
 								windowPlayer.hideWhenPaused = true;
 						}

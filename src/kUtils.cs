@@ -165,7 +165,7 @@ public class kUtils : kAsset
 		int lineCount = 1;
 		if(!StringEmpty(s) && (s.IndexOf("\n") > -1))
 		{
-			lineCount = ((String) s).Split("\n"[0]).get_length();
+			lineCount = s.Split("\n"[0]).get_length();
 		}
 		return lineCount;
 	}
@@ -179,8 +179,8 @@ public class kUtils : kAsset
 			longestLine = String.Empty;
 			for(int i = 0; i < lines.get_length(); i ++)
 			{
-				if(((string)lines[i]).get_length() > longestLine.get_length())
-					longestLine = (string) lines[i];
+				if(lines[i].get_length() > longestLine.get_length())
+					longestLine = lines[i];
 			}
 		}
 		return longestLine;
