@@ -425,11 +425,11 @@ public class CameraRestrictionManager : MonoBehaviour
                 {
                     if (pointsAngles[buttId] < dist || pointsAngles[nextButtId] > dist)
                     {
-                        float val = dist - pointsAngles[buttId];
-                        if (val < 0) val += 360;
+                        float angleFromFirst = dist - pointsAngles[buttId];
+                        if (angleFromFirst < 0) angleFromFirst += 360;
                         // In the wrapping pair, 360 is added to span the gap. For example, last
                         // 300, first 20, and heading 350 give 50 over 80, which is 0.625.
-                        betweenScale = (val) / (pointsAngles[nextButtId] + 360 - pointsAngles[buttId]);
+                        betweenScale = (angleFromFirst) / (pointsAngles[nextButtId] + 360 - pointsAngles[buttId]);
                         i = buttId;
                         nextIndex = nextButtId;
                         break;

@@ -163,16 +163,16 @@ public class ColliderClickHandler : MonoBehaviour
 			nextParameter = new bool[1] { messageData.booleanParameters[i] };
 			packedParameters = (object[])RuntimeServices.AddArrays(typeof(object), packedParameters, nextParameter);
 			string str = text;
-			object obj;
+			object boolText;
 			if (messageData.booleanParameters[i])
 			{
-				obj = "true";
+				boolText = "true";
 			}
 			else
 			{
-				obj = "false";
+				boolText = "false";
 			}
-			text = str + ((string)obj + " ");
+			text = str + ((string)boolText + " ");
 		}
 		for (i = 0; i < messageData.intParameters.Length; i++)
 		{

@@ -45,12 +45,12 @@ public class TemplateEventSetCamera : TemplateEvent{
 		}
 
 		if(settings.setLayerMask == true){
-			string str = "";
+			string layerNames = "";
 			// Lists the names of all 32 layers whose bits are set; an unnamed layer adds an empty
 			// name.
-			for(int i = 0; i < 32; i++) if(IsLayerOnLayerMask(i, settings.layerMask) != 0) str += LayerMask.LayerToName(i)+" ";
+			for(int i = 0; i < 32; i++) if(IsLayerOnLayerMask(i, settings.layerMask) != 0) layerNames += LayerMask.LayerToName(i)+" ";
 			details += "|";
-			details += "  "+"layerMask : "+settings.layerMaskMode+" { "+str+"}";
+			details += "  "+"layerMask : "+settings.layerMaskMode+" { "+layerNames+"}";
 		}
 		if(settings.setFieldOfView == true){
 			details += "|";
