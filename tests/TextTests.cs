@@ -68,7 +68,8 @@ public class TextTests
 			StartTests.RunUntil(() => tts.speechData[1].isPlaying, 300);
 			Assert.True(speaker.isPlaying);
 			Assert.Equal(0.5f, speaker.clip.length, 2);
-			Assert.Equal(new[] { "speech en: The heart pumps blood. ", "speech en: It has 4 chambers " }, server.Requests().Where(r => r.StartsWith("speech ")));
+			// The two downloads run side by side, so the server may take them in either order.
+			Assert.Equal(new[] { "speech en: It has 4 chambers ", "speech en: The heart pumps blood. " }, server.Requests().Where(r => r.StartsWith("speech ")).OrderBy(r => r, System.StringComparer.Ordinal));
 
 			ClickPopupItem("Read aloud");
 			Assert.False(speaker.isPlaying);
