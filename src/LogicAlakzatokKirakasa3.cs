@@ -240,7 +240,7 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
     /// reset returns it to this spot.
     /// </summary>
     public override void Awake() {
-        if (((bool)(((UnityEngine.Object)(this.rightSymbol)))))
+        if (this.rightSymbol)
         {
             rightSymbolOrigPos = this.rightSymbol.transform.localPosition;
         }
@@ -637,23 +637,23 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
     }
     public override void CreateReferences() {
         int i;
-        i = ((int)(0));
+        i = 0;
         CubeHandlerAlakzatokKirakasa[] cubeHandlerAlakzatokKirakasas;
         // FindObjectsOfType returns only active objects, so cubes that are inactive at Awake are
         // never tracked. The colour and position read here are what later resets go back to.
         cubeHandlerAlakzatokKirakasas = ((CubeHandlerAlakzatokKirakasa[])(UnityEngine.Object.FindObjectsOfType(typeof(CubeHandlerAlakzatokKirakasa))));
         i = 0;
-        for (; (i < ((System.Array)(cubeHandlerAlakzatokKirakasas)).Length); i++) {
+        for (; (i < cubeHandlerAlakzatokKirakasas.Length); i++) {
             CubeLogicAlakzatokKirakasa cubeLogicAlakzatokKirakasa;
             cubeLogicAlakzatokKirakasa = new CubeLogicAlakzatokKirakasa();
-            cubeLogicAlakzatokKirakasa.@object = ((UnityEngine.Component)(cubeHandlerAlakzatokKirakasas[i])).gameObject;
+            cubeLogicAlakzatokKirakasa.@object = cubeHandlerAlakzatokKirakasas[i].gameObject;
             cubeLogicAlakzatokKirakasa.built = false;
             cubeLogicAlakzatokKirakasa.index.ResetIndex();
             // Going through .material gives each cube its own material instance, so changing one
             // cube's colour on selection does not change the others.
-            cubeLogicAlakzatokKirakasa.origColor = ((UnityEngine.Component)(cubeHandlerAlakzatokKirakasas[i])).gameObject.GetComponent<UnityEngine.Renderer>().material.color;
-            cubeLogicAlakzatokKirakasa.origPosition = ((UnityEngine.Component)(cubeHandlerAlakzatokKirakasas[i])).gameObject.transform.position;
-            cubes.Add(((UnityEngine.Component)(cubeHandlerAlakzatokKirakasas[i])).gameObject, cubeLogicAlakzatokKirakasa);
+            cubeLogicAlakzatokKirakasa.origColor = cubeHandlerAlakzatokKirakasas[i].gameObject.GetComponent<UnityEngine.Renderer>().material.color;
+            cubeLogicAlakzatokKirakasa.origPosition = cubeHandlerAlakzatokKirakasas[i].gameObject.transform.position;
+            cubes.Add(cubeHandlerAlakzatokKirakasas[i].gameObject, cubeLogicAlakzatokKirakasa);
         }
         int ind;
         ind = 0;
@@ -663,7 +663,7 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
         for (; (i <= NUM_POS); i++) {
             UnityEngine.GameObject gameObject;
             gameObject = UnityEngine.GameObject.Find(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(PARENT_POSITION, "/"), OBJECT_POSITION), "_"), i));
-            if (((bool)(((UnityEngine.Object)(gameObject))))) {
+            if (gameObject) {
                 PositionLogicAlakzatokKirakasa positionLogicAlakzatokKirakasa;
                 positionLogicAlakzatokKirakasa = new PositionLogicAlakzatokKirakasa();
                 positionLogicAlakzatokKirakasa.@object = gameObject;
@@ -693,13 +693,13 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
             object currentKey = enumerator.Current;
             if (!(currentKey is UnityEngine.GameObject)) currentKey = RuntimeServices.Coerce(currentKey, typeof(UnityEngine.GameObject));
             key = ((UnityEngine.GameObject)(currentKey));
-            ((CubeLogicAlakzatokKirakasa)(cubes[key] as CubeLogicAlakzatokKirakasa)).built = false;
+            (cubes[key] as CubeLogicAlakzatokKirakasa).built = false;
             UnityRuntimeServices.Update(enumerator, key);
-            ((CubeLogicAlakzatokKirakasa)(cubes[key] as CubeLogicAlakzatokKirakasa)).index.ResetIndex();
+            (cubes[key] as CubeLogicAlakzatokKirakasa).index.ResetIndex();
             UnityRuntimeServices.Update(enumerator, key);
-            key.GetComponent<UnityEngine.Renderer>().material.color = ((CubeLogicAlakzatokKirakasa)(cubes[key] as CubeLogicAlakzatokKirakasa)).origColor;
+            key.GetComponent<UnityEngine.Renderer>().material.color = (cubes[key] as CubeLogicAlakzatokKirakasa).origColor;
             UnityRuntimeServices.Update(enumerator, key);
-            key.transform.position = ((CubeLogicAlakzatokKirakasa)(cubes[key] as CubeLogicAlakzatokKirakasa)).origPosition;
+            key.transform.position = (cubes[key] as CubeLogicAlakzatokKirakasa).origPosition;
             UnityRuntimeServices.Update(enumerator, key);
         }
     }
@@ -714,16 +714,16 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
             object currentKey = enumerator0.Current;
             if (!(currentKey is UnityEngine.GameObject)) currentKey = RuntimeServices.Coerce(currentKey, typeof(UnityEngine.GameObject));
             key = ((UnityEngine.GameObject)(currentKey));
-            ((PositionLogicAlakzatokKirakasa)(positions[key] as PositionLogicAlakzatokKirakasa)).empty = true;
+            (positions[key] as PositionLogicAlakzatokKirakasa).empty = true;
             UnityRuntimeServices.Update(enumerator0, key);
-            key.GetComponent<UnityEngine.Renderer>().material.color = ((PositionLogicAlakzatokKirakasa)(positions[key] as PositionLogicAlakzatokKirakasa)).origColor;
+            key.GetComponent<UnityEngine.Renderer>().material.color = (positions[key] as PositionLogicAlakzatokKirakasa).origColor;
             UnityRuntimeServices.Update(enumerator0, key);
             key.SetActive(true);
             UnityRuntimeServices.Update(enumerator0, key);
         }
     }
     public override void ResetWindow() {
-        if (((bool)(((UnityEngine.Object)(windowFeladat))))) {
+        if (windowFeladat) {
             windowFeladat.SetQuestion(String.Empty);
             windowFeladat.SetImages(new UnityEngine.Texture2D[] {
                         LoadResourceImage(IMAGE_EMPTY),
@@ -747,7 +747,7 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
     /// it.
     /// </summary>
     public override void ResetSymbol() {
-        if (((bool)(((UnityEngine.Object)(rightSymbol))))) {
+        if (rightSymbol) {
             rightSymbol.GetComponent<UnityEngine.Renderer>().enabled = false;
             float a;
             a = ((float)(1));
@@ -780,7 +780,7 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
             CubeHandlerAlakzatokKirakasa cubeHandlerAlakzatokKirakasa;
             cubeHandlerAlakzatokKirakasa = ((CubeHandlerAlakzatokKirakasa)(key.GetComponent(typeof(CubeHandlerAlakzatokKirakasa))));
             UnityRuntimeServices.Update(enumerator, key);
-            if (((bool)(((UnityEngine.Object)(cubeHandlerAlakzatokKirakasa))))) {
+            if (cubeHandlerAlakzatokKirakasa) {
                 cubeHandlerAlakzatokKirakasa.occlusion = occlusion;
             }
         }
@@ -796,7 +796,7 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
             object currentKey = enumerator.Current;
             if (!(currentKey is UnityEngine.GameObject)) currentKey = RuntimeServices.Coerce(currentKey, typeof(UnityEngine.GameObject));
             key = ((UnityEngine.GameObject)(currentKey));
-            if (((bool)(((UnityEngine.Object)(key.GetComponent<UnityEngine.Renderer>()))))) if (!unbuiltOnly || (unbuiltOnly && !(((CubeLogicAlakzatokKirakasa)(cubes[key] as CubeLogicAlakzatokKirakasa)).built))) {
+            if (key.GetComponent<UnityEngine.Renderer>()) if (!unbuiltOnly || (unbuiltOnly && !((cubes[key] as CubeLogicAlakzatokKirakasa).built))) {
                 key.GetComponent<UnityEngine.Renderer>().enabled = visible;
                 UnityRuntimeServices.Update(enumerator, key);
             }
@@ -816,16 +816,16 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
             PositionHandlerAlakzatokKirakasa positionHandlerAlakzatokKirakasa;
             positionHandlerAlakzatokKirakasa = ((PositionHandlerAlakzatokKirakasa)(key.GetComponent(typeof(PositionHandlerAlakzatokKirakasa))));
             UnityRuntimeServices.Update(enumerator, key);
-            if (((bool)(((UnityEngine.Object)(positionHandlerAlakzatokKirakasa))))) {
+            if (positionHandlerAlakzatokKirakasa) {
                 positionHandlerAlakzatokKirakasa.occlusion = occlusion;
             }
         }
     }
     public override void SetFloorOcclusion(bool occlusion) {
-        if (((bool)(((UnityEngine.Object)(floor))))) {
+        if (floor) {
             FloorHandlerAlakzatokKirakasa floorHandlerAlakzatokKirakasa;
             floorHandlerAlakzatokKirakasa = ((FloorHandlerAlakzatokKirakasa)(floor.GetComponent(typeof(FloorHandlerAlakzatokKirakasa))));
-            if (((bool)(((UnityEngine.Object)(floorHandlerAlakzatokKirakasa))))) {
+            if (floorHandlerAlakzatokKirakasa) {
                 floorHandlerAlakzatokKirakasa.occlusion = occlusion;
             }
         }
@@ -1183,7 +1183,7 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
     /// A cube is on the bottom layer when its z index is 0.
     /// </summary>
     public override bool FirstOnPosition(UnityEngine.GameObject cube) {
-        return (((CubeLogicAlakzatokKirakasa)(cubes[cube] as CubeLogicAlakzatokKirakasa)).index.z == 0);
+        return ((cubes[cube] as CubeLogicAlakzatokKirakasa).index.z == 0);
     }
     /// <summary>
     /// A cube in the top layer (z = 2) can have nothing above it. Otherwise, any cube in the same
@@ -1192,7 +1192,7 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
     public override bool HasCubeOnTop(UnityEngine.GameObject cube) {
         bool r;
         r = false;
-        if ((((CubeLogicAlakzatokKirakasa)(cubes[cube] as CubeLogicAlakzatokKirakasa)).index.z == (DIM_Z - 1))) {
+        if (((cubes[cube] as CubeLogicAlakzatokKirakasa).index.z == (DIM_Z - 1))) {
             r = false;
         } else {
             UnityEngine.GameObject key;
@@ -1205,7 +1205,7 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
                 object currentKey = enumerator.Current;
                 if (!(currentKey is UnityEngine.GameObject)) currentKey = RuntimeServices.Coerce(currentKey, typeof(UnityEngine.GameObject));
                 key = ((UnityEngine.GameObject)(currentKey));
-                if (((((CubeLogicAlakzatokKirakasa)(cubes[key] as CubeLogicAlakzatokKirakasa)).index.x == ((CubeLogicAlakzatokKirakasa)(cubes[cube] as CubeLogicAlakzatokKirakasa)).index.x) && ((((CubeLogicAlakzatokKirakasa)(cubes[key] as CubeLogicAlakzatokKirakasa)).index.y == ((CubeLogicAlakzatokKirakasa)(cubes[cube] as CubeLogicAlakzatokKirakasa)).index.y) && (((CubeLogicAlakzatokKirakasa)(cubes[key] as CubeLogicAlakzatokKirakasa)).index.z > ((CubeLogicAlakzatokKirakasa)(cubes[cube] as CubeLogicAlakzatokKirakasa)).index.z)))) {
+                if ((((cubes[key] as CubeLogicAlakzatokKirakasa).index.x == (cubes[cube] as CubeLogicAlakzatokKirakasa).index.x) && (((cubes[key] as CubeLogicAlakzatokKirakasa).index.y == (cubes[cube] as CubeLogicAlakzatokKirakasa).index.y) && ((cubes[key] as CubeLogicAlakzatokKirakasa).index.z > (cubes[cube] as CubeLogicAlakzatokKirakasa).index.z)))) {
                     r = true;
                     break;
                 }
@@ -1228,7 +1228,7 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
             key = ((UnityEngine.GameObject)(currentKey));
             // Matches on x, y and z, so the position in the cube's own cell is returned. The
             // search goes in hashtable order.
-            if (((PositionLogicAlakzatokKirakasa)(positions[key] as PositionLogicAlakzatokKirakasa)).index.IsEqual(((CubeLogicAlakzatokKirakasa)(cubes[cube] as CubeLogicAlakzatokKirakasa)).index.x, ((CubeLogicAlakzatokKirakasa)(cubes[cube] as CubeLogicAlakzatokKirakasa)).index.y, ((CubeLogicAlakzatokKirakasa)(cubes[cube] as CubeLogicAlakzatokKirakasa)).index.z)) {
+            if ((positions[key] as PositionLogicAlakzatokKirakasa).index.IsEqual((cubes[cube] as CubeLogicAlakzatokKirakasa).index.x, (cubes[cube] as CubeLogicAlakzatokKirakasa).index.y, (cubes[cube] as CubeLogicAlakzatokKirakasa).index.z)) {
                 r = key;
                 UnityRuntimeServices.Update(enumerator, key);
                 break;
@@ -1252,7 +1252,7 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
             object currentKey = enumerator.Current;
             if (!(currentKey is UnityEngine.GameObject)) currentKey = RuntimeServices.Coerce(currentKey, typeof(UnityEngine.GameObject));
             key = ((UnityEngine.GameObject)(currentKey));
-            if (((PositionLogicAlakzatokKirakasa)(positions[key] as PositionLogicAlakzatokKirakasa)).index.IsEqual(x, y, z)) {
+            if ((positions[key] as PositionLogicAlakzatokKirakasa).index.IsEqual(x, y, z)) {
                 r = key;
                 UnityRuntimeServices.Update(enumerator, key);
                 break;
@@ -1266,7 +1266,7 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
     /// </summary>
     public override void Deselect(UnityEngine.GameObject cube) {
         if ((cube == selected)) {
-            cube.GetComponent<UnityEngine.Renderer>().material.color = ((CubeLogicAlakzatokKirakasa)(cubes[cube] as CubeLogicAlakzatokKirakasa)).origColor;
+            cube.GetComponent<UnityEngine.Renderer>().material.color = (cubes[cube] as CubeLogicAlakzatokKirakasa).origColor;
             selected = null;
         }
     }
@@ -1275,7 +1275,7 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
     /// highlight moves.
     /// </summary>
     public override void Select(UnityEngine.GameObject cube) {
-        if (((bool)(((UnityEngine.Object)(selected))))) {
+        if (selected) {
             Deselect(selected);
         }
         selected = cube;
@@ -1290,25 +1290,25 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
         IndexLogicAlakzatokKirakasa idx;
         idx = null;
         if (IsPosition(whereTo)) {
-            if (((CubeLogicAlakzatokKirakasa)(cubes[cube] as CubeLogicAlakzatokKirakasa)).built) {
-                idx = ((CubeLogicAlakzatokKirakasa)(cubes[cube] as CubeLogicAlakzatokKirakasa)).index;
+            if ((cubes[cube] as CubeLogicAlakzatokKirakasa).built) {
+                idx = (cubes[cube] as CubeLogicAlakzatokKirakasa).index;
                 gameArray[idx.x, idx.y, idx.z] = String.Empty;
                 UnityEngine.GameObject position;
                 position = GetPositionOfCube(cube);
-                if (((bool)(((UnityEngine.Object)(position))))) {
-                    ((PositionLogicAlakzatokKirakasa)(positions[position] as PositionLogicAlakzatokKirakasa)).empty = true;
-                    ((PositionLogicAlakzatokKirakasa)(positions[position] as PositionLogicAlakzatokKirakasa)).@object.SetActive(true);
-                    ((PositionLogicAlakzatokKirakasa)(positions[position] as PositionLogicAlakzatokKirakasa)).@object.GetComponent<UnityEngine.Renderer>().material.color = ((PositionLogicAlakzatokKirakasa)(positions[position] as PositionLogicAlakzatokKirakasa)).origColor;
+                if (position) {
+                    (positions[position] as PositionLogicAlakzatokKirakasa).empty = true;
+                    (positions[position] as PositionLogicAlakzatokKirakasa).@object.SetActive(true);
+                    (positions[position] as PositionLogicAlakzatokKirakasa).@object.GetComponent<UnityEngine.Renderer>().material.color = (positions[position] as PositionLogicAlakzatokKirakasa).origColor;
                 }
             }
-            ((PositionLogicAlakzatokKirakasa)(positions[whereTo] as PositionLogicAlakzatokKirakasa)).empty = false;
-            ((PositionLogicAlakzatokKirakasa)(positions[whereTo] as PositionLogicAlakzatokKirakasa)).@object.SetActive(false);
-            ((PositionLogicAlakzatokKirakasa)(positions[whereTo] as PositionLogicAlakzatokKirakasa)).@object.GetComponent<UnityEngine.Renderer>().material.color = ((PositionLogicAlakzatokKirakasa)(positions[whereTo] as PositionLogicAlakzatokKirakasa)).origColor;
-            ((CubeLogicAlakzatokKirakasa)(cubes[cube] as CubeLogicAlakzatokKirakasa)).built = true;
-            ((CubeLogicAlakzatokKirakasa)(cubes[cube] as CubeLogicAlakzatokKirakasa)).index.CopyValueFrom(((PositionLogicAlakzatokKirakasa)(positions[whereTo] as PositionLogicAlakzatokKirakasa)).index);
+            (positions[whereTo] as PositionLogicAlakzatokKirakasa).empty = false;
+            (positions[whereTo] as PositionLogicAlakzatokKirakasa).@object.SetActive(false);
+            (positions[whereTo] as PositionLogicAlakzatokKirakasa).@object.GetComponent<UnityEngine.Renderer>().material.color = (positions[whereTo] as PositionLogicAlakzatokKirakasa).origColor;
+            (cubes[cube] as CubeLogicAlakzatokKirakasa).built = true;
+            (cubes[cube] as CubeLogicAlakzatokKirakasa).index.CopyValueFrom((positions[whereTo] as PositionLogicAlakzatokKirakasa).index);
             // The index must be copied from the position before this line, because the grid cell
             // written below is taken from it.
-            idx = ((CubeLogicAlakzatokKirakasa)(cubes[cube] as CubeLogicAlakzatokKirakasa)).index;
+            idx = (cubes[cube] as CubeLogicAlakzatokKirakasa).index;
             // The cell stores the cube's name with its numeric suffix stripped, so "kocka_5"
             // becomes "kocka". Any cube therefore matches any "kocka" cell in the target, and
             // which numbered cube sits where does not matter.
@@ -1330,22 +1330,22 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
     /// cell needs the old index.
     /// </summary>
     public override void Remove(UnityEngine.GameObject cube) {
-        cube.transform.position = ((CubeLogicAlakzatokKirakasa)(cubes[cube] as CubeLogicAlakzatokKirakasa)).origPosition;
+        cube.transform.position = (cubes[cube] as CubeLogicAlakzatokKirakasa).origPosition;
         {
             UnityEngine.GameObject position;
             position = GetPositionOfCube(cube);
-            if (((bool)(((UnityEngine.Object)(position))))) {
-                ((PositionLogicAlakzatokKirakasa)(positions[position] as PositionLogicAlakzatokKirakasa)).empty = true;
-                ((PositionLogicAlakzatokKirakasa)(positions[position] as PositionLogicAlakzatokKirakasa)).@object.SetActive(true);
-                ((PositionLogicAlakzatokKirakasa)(positions[position] as PositionLogicAlakzatokKirakasa)).@object.GetComponent<UnityEngine.Renderer>().material.color = ((PositionLogicAlakzatokKirakasa)(positions[position] as PositionLogicAlakzatokKirakasa)).origColor;
+            if (position) {
+                (positions[position] as PositionLogicAlakzatokKirakasa).empty = true;
+                (positions[position] as PositionLogicAlakzatokKirakasa).@object.SetActive(true);
+                (positions[position] as PositionLogicAlakzatokKirakasa).@object.GetComponent<UnityEngine.Renderer>().material.color = (positions[position] as PositionLogicAlakzatokKirakasa).origColor;
             }
         }
-        ((CubeLogicAlakzatokKirakasa)(cubes[cube] as CubeLogicAlakzatokKirakasa)).built = false;
+        (cubes[cube] as CubeLogicAlakzatokKirakasa).built = false;
         {
             IndexLogicAlakzatokKirakasa index;
-            index = ((CubeLogicAlakzatokKirakasa)(cubes[cube] as CubeLogicAlakzatokKirakasa)).index;
+            index = (cubes[cube] as CubeLogicAlakzatokKirakasa).index;
             gameArray[index.x, index.y, index.z] = String.Empty;
-            ((CubeLogicAlakzatokKirakasa)(cubes[cube] as CubeLogicAlakzatokKirakasa)).index.ResetIndex();
+            (cubes[cube] as CubeLogicAlakzatokKirakasa).index.ResetIndex();
         }
         Deselect(cube);
         // The check also runs after a removal, because taking a cube off can turn an over-built
@@ -1400,14 +1400,14 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
                         cube = UnityEngine.GameObject.Find(RuntimeServices.op_Addition(RuntimeServices.op_Addition(PARENT_CUBE, "/"), name));
                         UnityEngine.GameObject position;
                         position = GetPositionByIndex(i, j, l);
-                        if (((bool)(((UnityEngine.Object)(cube))))) {
-                            if (((bool)(((UnityEngine.Object)(position))))) {
+                        if (cube) {
+                            if (position) {
                                 cube.transform.position = position.transform.position;
-                                ((CubeLogicAlakzatokKirakasa)(cubes[cube] as CubeLogicAlakzatokKirakasa)).built = true;
-                                ((CubeLogicAlakzatokKirakasa)(cubes[cube] as CubeLogicAlakzatokKirakasa)).index.CopyValueFrom(i, j, l);
-                                ((PositionLogicAlakzatokKirakasa)(positions[position] as PositionLogicAlakzatokKirakasa)).empty = false;
-                                ((PositionLogicAlakzatokKirakasa)(positions[position] as PositionLogicAlakzatokKirakasa)).@object.SetActive(false);
-                                ((PositionLogicAlakzatokKirakasa)(positions[position] as PositionLogicAlakzatokKirakasa)).@object.GetComponent<UnityEngine.Renderer>().material.color = ((PositionLogicAlakzatokKirakasa)(positions[position] as PositionLogicAlakzatokKirakasa)).origColor;
+                                (cubes[cube] as CubeLogicAlakzatokKirakasa).built = true;
+                                (cubes[cube] as CubeLogicAlakzatokKirakasa).index.CopyValueFrom(i, j, l);
+                                (positions[position] as PositionLogicAlakzatokKirakasa).empty = false;
+                                (positions[position] as PositionLogicAlakzatokKirakasa).@object.SetActive(false);
+                                (positions[position] as PositionLogicAlakzatokKirakasa).@object.GetComponent<UnityEngine.Renderer>().material.color = (positions[position] as PositionLogicAlakzatokKirakasa).origColor;
                             }
                         }
                     }
@@ -1433,7 +1433,7 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
     /// A cube is placed only on an empty marker, and only while a cube is selected.
     /// </summary>
     public override void PositionClick(UnityEngine.GameObject position) {
-        if ((((bool)(((UnityEngine.Object)(selected)))) && ((PositionLogicAlakzatokKirakasa)(positions[position] as PositionLogicAlakzatokKirakasa)).empty)) {
+        if ((selected && (positions[position] as PositionLogicAlakzatokKirakasa).empty)) {
             AddTo(selected, position);
             putSound.Play();
         }
@@ -1443,7 +1443,7 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
     /// place is left alone.
     /// </summary>
     public override void FloorClick(UnityEngine.GameObject floor) {
-        if ((((bool)(((UnityEngine.Object)(selected)))) && ((CubeLogicAlakzatokKirakasa)(cubes[selected] as CubeLogicAlakzatokKirakasa)).built)) {
+        if ((selected && (cubes[selected] as CubeLogicAlakzatokKirakasa).built)) {
             Remove(selected);
             putSound.Play();
         }
@@ -1458,17 +1458,17 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
         return objectName.Remove(ind, (objectName.Length - ind));
     }
     public override void Update() {
-        if (!(((bool)(((UnityEngine.Object)(rightSymbol)))))) {
+        if (!rightSymbol) {
             return;
         }
         UnityEngine.Camera currentCamera;
-        currentCamera = ((UnityEngine.Component)(k.cameraManager.GetCurrentCamera())).GetComponent<UnityEngine.Camera>();
+        currentCamera = k.cameraManager.GetCurrentCamera().GetComponent<UnityEngine.Camera>();
         if (IsRightSymbolAnimating) {
             // Each frame the symbol moves a share of deltaTime / 1.8 of the way left to the
             // camera. At 60 fps that is about 0.9 % per frame, so it slows down as it gets closer.
-            rightSymbol.transform.position = Vector3.Lerp(rightSymbol.transform.position, ((UnityEngine.Component)(currentCamera)).transform.position, (UnityEngine.Time.deltaTime / 1.8f));
+            rightSymbol.transform.position = Vector3.Lerp(rightSymbol.transform.position, currentCamera.transform.position, (UnityEngine.Time.deltaTime / 1.8f));
             // Stops once the symbol is closer than symbolFadeDistance, which is 1 unit by default.
-            if (!((Vector3.Distance(rightSymbol.transform.position, ((UnityEngine.Component)(currentCamera)).transform.position) >= symbolFadeDistance))) {
+            if (!((Vector3.Distance(rightSymbol.transform.position, currentCamera.transform.position) >= symbolFadeDistance))) {
                 DoStopSymbolAnimation();
             }
         }
@@ -1524,7 +1524,7 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
         // CUBE_QUEUE holds shape numbers from 1 to 14. The shape for the current turn in the
         // shuffled order becomes the target.
         SetTempArray(RuntimeServices.UnboxInt32(CUBE_QUEUE[current]));
-        if (((bool)(((UnityEngine.Object)(selected))))) {
+        if (selected) {
             Deselect(selected);
         }
         selected = null;
@@ -1539,12 +1539,12 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
         if ((tempArray[1, 1, 1] == OBJECT_CUBE)) {
             UnityEngine.GameObject cube;
             cube = UnityEngine.GameObject.Find(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(PARENT_CUBE, "/"), OBJECT_CUBE), "_1"));
-            if (((bool)(((UnityEngine.Object)(cube))))) {
+            if (cube) {
                 AddTo(cube, GetPositionByIndex(1, 1, 1));
             }
         }
         SetCubesVisible(true, false);
-        if (((bool)(((UnityEngine.Object)(windowFeladat))))) {
+        if (windowFeladat) {
             if (kData.language.dataXML != null) {
                 windowFeladat.SetQuestion(kData.language.dataXML.children[0].children[1].attributes["feladat"]);
                 windowFeladat.SetLabels(new string[] {
@@ -1575,7 +1575,7 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
     /// </summary>
     public override void DoShowCurrentSolution() {
         if ((tempArray != null)) {
-            if (((bool)(((UnityEngine.Object)(selected))))) {
+            if (selected) {
                 Deselect(selected);
             }
             BuildFromArray(tempArray);
@@ -1598,7 +1598,7 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
         } else if (kData.language.dataXML != null) {
             message = kData.language.dataXML.children[0].children[1].attributes["vege"];
         }
-        if (((bool)(((UnityEngine.Object)(windowFeladat))))) {
+        if (windowFeladat) {
             windowFeladat.SetQuestion(message);
             this.windowFeladat.Show();
         }
@@ -1610,7 +1610,7 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
         DoShowCurrentQuestion();
     }
     public override void DoAnimateSymbol() {
-        if (((bool)(((UnityEngine.Object)(rightSymbol))))) {
+        if (rightSymbol) {
             ResetSymbol();
             rightSymbol.GetComponent<UnityEngine.Renderer>().enabled = true;
             IsRightSymbolAnimating = true;
@@ -1643,7 +1643,7 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
     public override void DoEndGame() {
     }
     public override void OnGUI() {
-        if (buttonNextVisible) if (((bool)(((UnityEngine.Object)(textureNextButton))))) {
+        if (buttonNextVisible) if (textureNextButton) {
             Rect rect;
             // The button is centred horizontally. Its top sits 1.125 texture heights above the
             // bottom edge of kScreen.rect. For a 64-pixel-high texture that is 72 pixels above
@@ -1697,10 +1697,10 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
     /// </summary>
     public override UnityEngine.Texture2D LoadResourceImage(string resourceName) {
         int i;
-        i = ((int)(0));
         i = 0;
-        for (; (i < ((System.Array)(images)).Length); i++) {
-            if ((((UnityEngine.Object)(images[i])).name == resourceName)) {
+        i = 0;
+        for (; (i < images.Length); i++) {
+            if ((images[i].name == resourceName)) {
                 return images[i];
             }
         }
