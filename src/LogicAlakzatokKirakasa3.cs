@@ -835,8 +835,8 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
     /// start is replaced by the argument right away.
     /// </summary>
     public override void InitArray(object array) {
-        string[,,] objs;
-        objs = ((string[,,])(Array.CreateInstance(typeof(String), new int[] {
+        string[,,] grid;
+        grid = ((string[,,])(Array.CreateInstance(typeof(String), new int[] {
                         3,
                         3,
                         3})));
@@ -844,7 +844,7 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
         object mySrcArray;
         mySrcArray = array0 = array;
         if (!(array is string[,,])) mySrcArray = RuntimeServices.Coerce(mySrcArray, typeof(string[,,]));
-        objs = ((string[,,])(mySrcArray));
+        grid = ((string[,,])(mySrcArray));
         int i;
         i = 0;
         for (; (i < DIM_X); i++) {
@@ -854,7 +854,7 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
                 int k;
                 k = 0;
                 for (; (k < DIM_Z); k++) {
-                    objs[i, j, k] = String.Empty;
+                    grid[i, j, k] = String.Empty;
                 }
             }
         }
@@ -864,13 +864,13 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
     /// reference to that grid sees the change.
     /// </summary>
     public override void CopyArray(object source, object destination) {
-        string[,,] objs1;
-        objs1 = ((string[,,])(Array.CreateInstance(typeof(String), new int[] {
+        string[,,] sourceGrid;
+        sourceGrid = ((string[,,])(Array.CreateInstance(typeof(String), new int[] {
                         3,
                         3,
                         3})));
-        string[,,] objs2;
-        objs2 = ((string[,,])(Array.CreateInstance(typeof(String), new int[] {
+        string[,,] destinationGrid;
+        destinationGrid = ((string[,,])(Array.CreateInstance(typeof(String), new int[] {
                         3,
                         3,
                         3})));
@@ -878,13 +878,13 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
         object mySrcArray;
         mySrcArray = source0 = source;
         if (!(source is string[,,])) mySrcArray = RuntimeServices.Coerce(mySrcArray, typeof(string[,,]));
-        objs1 = ((string[,,])(mySrcArray));
+        sourceGrid = ((string[,,])(mySrcArray));
         object destination0;
         object myDstArray;
         myDstArray = destination0 = destination;
         if (!(destination is string[,,])) myDstArray = RuntimeServices.Coerce(myDstArray, typeof(string[,,]));
-        objs2 = ((string[,,])(myDstArray));
-        InitArray(objs2);
+        destinationGrid = ((string[,,])(myDstArray));
+        InitArray(destinationGrid);
         int i;
         i = 0;
         for (; (i < DIM_X); i++) {
@@ -894,19 +894,19 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
                 int k;
                 k = 0;
                 for (; (k < DIM_Z); k++) {
-                    objs2[i, j, k] = objs1[i, j, k];
+                    destinationGrid[i, j, k] = sourceGrid[i, j, k];
                 }
             }
         }
     }
     public override void RotateArray90(object source, object destination) {
-        string[,,] objs1;
-        objs1 = ((string[,,])(Array.CreateInstance(typeof(String), new int[] {
+        string[,,] sourceGrid;
+        sourceGrid = ((string[,,])(Array.CreateInstance(typeof(String), new int[] {
                         3,
                         3,
                         3})));
-        string[,,] objs2;
-        objs2 = ((string[,,])(Array.CreateInstance(typeof(String), new int[] {
+        string[,,] destinationGrid;
+        destinationGrid = ((string[,,])(Array.CreateInstance(typeof(String), new int[] {
                         3,
                         3,
                         3})));
@@ -914,15 +914,15 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
         object mySrcArray;
         mySrcArray = source0 = source;
         if (!(source is string[,,])) mySrcArray = RuntimeServices.Coerce(mySrcArray, typeof(string[,,]));
-        objs1 = ((string[,,])(mySrcArray));
+        sourceGrid = ((string[,,])(mySrcArray));
         object destination0;
         object myDstArray;
         myDstArray = destination0 = destination;
         if (!(destination is string[,,])) myDstArray = RuntimeServices.Coerce(myDstArray, typeof(string[,,]));
-        objs2 = ((string[,,])(myDstArray));
+        destinationGrid = ((string[,,])(myDstArray));
         // The destination is cleared first, so cells that no source cell maps onto end up empty
         // rather than keeping old values.
-        InitArray(objs2);
+        InitArray(destinationGrid);
         int i;
         i = 0;
         for (; (i < DIM_X); i++) {
@@ -937,7 +937,7 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
                     // to (2,0,k), (2,0,k) goes to (2,2,k), and the centre column (1,1,k) stays
                     // where it is. Layers are never mixed, so a build is never tipped onto its
                     // side.
-                    objs2[((DIM_X - j) - 1), i, k] = objs1[i, j, k];
+                    destinationGrid[((DIM_X - j) - 1), i, k] = sourceGrid[i, j, k];
                 }
             }
         }
@@ -948,13 +948,13 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
     /// InitArray and InitCubeArrays always are.
     /// </summary>
     public override bool ArrayEquals(object array1, object array2) {
-        string[,,] objs1;
-        objs1 = ((string[,,])(Array.CreateInstance(typeof(String), new int[] {
+        string[,,] grid1;
+        grid1 = ((string[,,])(Array.CreateInstance(typeof(String), new int[] {
                         3,
                         3,
                         3})));
-        string[,,] objs2;
-        objs2 = ((string[,,])(Array.CreateInstance(typeof(String), new int[] {
+        string[,,] grid2;
+        grid2 = ((string[,,])(Array.CreateInstance(typeof(String), new int[] {
                         3,
                         3,
                         3})));
@@ -962,14 +962,14 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
         object mySrcArray;
         mySrcArray = array0 = array1;
         if (!(array1 is string[,,])) mySrcArray = RuntimeServices.Coerce(mySrcArray, typeof(string[,,]));
-        objs1 = ((string[,,])(mySrcArray));
+        grid1 = ((string[,,])(mySrcArray));
         object array1_0;
         object myDstArray;
         myDstArray = array1_0 = array2;
         if (!(array2 is string[,,])) myDstArray = RuntimeServices.Coerce(myDstArray, typeof(string[,,]));
-        objs2 = ((string[,,])(myDstArray));
-        bool flag;
-        flag = true;
+        grid2 = ((string[,,])(myDstArray));
+        bool equal;
+        equal = true;
         int i;
         i = 0;
         for (; (i < DIM_X); i++) {
@@ -981,14 +981,14 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
                 for (; (k < DIM_Z); k++) {
                     // The break only leaves the innermost loop, but the flag is already false and
                     // is never set back to true, so the result is still correct.
-                    if (objs1[i, j, k] != objs2[i, j, k]) {
-                        flag = false;
+                    if (grid1[i, j, k] != grid2[i, j, k]) {
+                        equal = false;
                         break;
                     }
                 }
             }
         }
-        return flag;
+        return equal;
     }
     /// <summary>
     /// Compares the player's build in its first array against the target in the second array, as it
@@ -997,13 +997,13 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
     /// correct build counts.
     /// </summary>
     public override bool ArrayEqualsWithRotate(object array1, object array2) {
-        string[,,] objs0;
-        objs0 = ((string[,,])(Array.CreateInstance(typeof(String), new int[] {
+        string[,,] build;
+        build = ((string[,,])(Array.CreateInstance(typeof(String), new int[] {
                         3,
                         3,
                         3})));
-        string[,,] objs1;
-        objs1 = ((string[,,])(Array.CreateInstance(typeof(String), new int[] {
+        string[,,] target;
+        target = ((string[,,])(Array.CreateInstance(typeof(String), new int[] {
                         3,
                         3,
                         3})));
@@ -1011,24 +1011,24 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
         object mySrcArray;
         mySrcArray = array00 = array1;
         if (!(array1 is string[,,])) mySrcArray = RuntimeServices.Coerce(mySrcArray, typeof(string[,,]));
-        objs0 = ((string[,,])(mySrcArray));
+        build = ((string[,,])(mySrcArray));
         object array1_0;
         object myDstArray;
         myDstArray = array1_0 = array2;
         if (!(array2 is string[,,])) myDstArray = RuntimeServices.Coerce(myDstArray, typeof(string[,,]));
-        objs1 = ((string[,,])(myDstArray));
-        string[,,] objs2;
-        objs2 = ((string[,,])(Array.CreateInstance(typeof(String), new int[] {
+        target = ((string[,,])(myDstArray));
+        string[,,] turned90;
+        turned90 = ((string[,,])(Array.CreateInstance(typeof(String), new int[] {
                         3,
                         3,
                         3})));
-        string[,,] objs3;
-        objs3 = ((string[,,])(Array.CreateInstance(typeof(String), new int[] {
+        string[,,] turned180;
+        turned180 = ((string[,,])(Array.CreateInstance(typeof(String), new int[] {
                         3,
                         3,
                         3})));
-        string[,,] objs4;
-        objs4 = ((string[,,])(Array.CreateInstance(typeof(String), new int[] {
+        string[,,] turned270;
+        turned270 = ((string[,,])(Array.CreateInstance(typeof(String), new int[] {
                         3,
                         3,
                         3})));
@@ -1036,18 +1036,18 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
         // into the rotated copies.
         bool r;
         r = false;
-        r = ArrayEquals(objs0, objs1);
+        r = ArrayEquals(build, target);
         if (!(r)) {
-            RotateArray90(objs0, objs2);
-            r = ArrayEquals(objs2, objs1);
+            RotateArray90(build, turned90);
+            r = ArrayEquals(turned90, target);
         }
         if (!(r)) {
-            RotateArray90(objs2, objs3);
-            r = ArrayEquals(objs3, objs1);
+            RotateArray90(turned90, turned180);
+            r = ArrayEquals(turned180, target);
         }
         if (!(r)) {
-            RotateArray90(objs3, objs4);
-            r = ArrayEquals(objs4, objs1);
+            RotateArray90(turned180, turned270);
+            r = ArrayEquals(turned270, target);
         }
         return r;
     }
@@ -1361,8 +1361,8 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
     /// cells stay empty.
     /// </summary>
     public override void BuildFromArray(object source) {
-        string[,,] objs;
-        objs = ((string[,,])(Array.CreateInstance(typeof(String), new int[] {
+        string[,,] grid;
+        grid = ((string[,,])(Array.CreateInstance(typeof(String), new int[] {
                         3,
                         3,
                         3})));
@@ -1370,12 +1370,12 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
         object mySrcArray;
         mySrcArray = source0 = source;
         if (!(source is string[,,])) mySrcArray = RuntimeServices.Coerce(mySrcArray, typeof(string[,,]));
-        objs = ((string[,,])(mySrcArray));
+        grid = ((string[,,])(mySrcArray));
         int k;
         k = 1;
         // The source is copied into gameArray and not assigned to it, so the target grid it came
         // from is never changed by later moves.
-        CopyArray(objs, gameArray);
+        CopyArray(grid, gameArray);
         // Resetting clears the position and cube state but leaves gameArray alone. That is why the
         // copy can be made before the reset.
         ResetPositions();
@@ -1391,7 +1391,7 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
                 for (; (l < DIM_Z); l++) {
                     string name;
                     name = String.Empty;
-                    if ((objs[i, j, l] == OBJECT_CUBE)) {
+                    if ((grid[i, j, l] == OBJECT_CUBE)) {
                         name = RuntimeServices.op_Addition(RuntimeServices.op_Addition(OBJECT_CUBE, "_"), k);
                         k += 1;
                     }
