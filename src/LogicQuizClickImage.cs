@@ -85,7 +85,7 @@ public class LogicQuizClickImage : LogicQuizClick
 			for (v = 0; v < effects.Length; v += 1)
 			{
 				// A null effect hides all effects; a non-null one shows only itself.
-				if ((bool)(UnityEngine.Object)effect && (UnityEngine.Object)effect == (UnityEngine.Object)effects[v])
+				if ((bool)effect && effect == effects[v])
 				{
 					effects[v].GetComponent<Renderer>().enabled = true;
 				}
@@ -106,7 +106,7 @@ public class LogicQuizClickImage : LogicQuizClick
 				int w = default(int);
 				for (w = 0; w < textData.Length; w += 1)
 				{
-					if ((UnityEngine.Object)textData[w].collider == (UnityEngine.Object)rightClickObjects[v].click)
+					if (textData[w].collider == rightClickObjects[v].click)
 					{
 						textData[w].text.visible = true;
 					}
@@ -147,23 +147,23 @@ public class LogicQuizClickImage : LogicQuizClick
 	{
 		if (isActive)
 		{
-			kText2D v = (kText2D)@params[0];
+			kText2D clickedText = (kText2D)@params[0];
 			int w = default(int);
 			for (w = 0; w < textData.Length; w += 1)
 			{
-				if ((UnityEngine.Object)textData[w].text == (UnityEngine.Object)v)
+				if (textData[w].text == clickedText)
 				{
-					bool x = default(bool);
+					bool isRight = default(bool);
 					int y = default(int);
 					for (y = 0; y < rightClickObjects.Length; y += 1)
 					{
-						if ((UnityEngine.Object)rightClickObjects[y].click == (UnityEngine.Object)textData[w].collider)
+						if (rightClickObjects[y].click == textData[w].collider)
 						{
-							x = true;
+							isRight = true;
 							break;
 						}
 					}
-					if (x)
+					if (isRight)
 					{
 						base.DoRight();
 						ShowAnswer();
@@ -184,7 +184,7 @@ public class LogicQuizClickImage : LogicQuizClick
 		if (Application.isPlaying)
 		{
 			CreateReferencesCsoportositas();
-			imageLoader = (ImageLoader)((Component)this).gameObject.GetComponent( typeof(ImageLoader) );
+			imageLoader = (ImageLoader)gameObject.GetComponent( typeof(ImageLoader) );
 		}
 		else
 		{
@@ -206,19 +206,19 @@ public class LogicQuizClickImage : LogicQuizClick
 			int v = default(int);
 			for (v = 0; v < clickObjects.Length; v += 1)
 			{
-				if ((bool)(UnityEngine.Object)clickObjects[v].click)
+				if ((bool)clickObjects[v].click)
 				{
-					Component[] components = ((Component)clickObjects[v].click).gameObject.GetComponentsInChildren( typeof(Transform) );
+					Component[] components = clickObjects[v].click.gameObject.GetComponentsInChildren( typeof(Transform) );
 					{
 						int u = 0;
 						Component[] t = components;
 						for (int w = t.Length; u < w; u += 1)
 						{
-							if ( (bool)(UnityEngine.Object)(kText2D)((Component)(Transform)(t[u])).gameObject.GetComponent( typeof(kText2D) ) )
+							if ( (bool)(kText2D)((Transform)(t[u])).gameObject.GetComponent( typeof(kText2D) ) )
 							{
 								LogicQuizTestekCsoportositasaTextData textData = new LogicQuizTestekCsoportositasaTextData();
 								textData.collider = clickObjects[v].click;
-								textData.text = (kText2D)((Component)(Transform)t[u]).gameObject.GetComponent( typeof(kText2D) );
+								textData.text = (kText2D)((Transform)t[u]).gameObject.GetComponent( typeof(kText2D) );
 								this.textData = (LogicQuizTestekCsoportositasaTextData[])RuntimeServices.AddArrays( typeof(LogicQuizTestekCsoportositasaTextData), this.textData, new LogicQuizTestekCsoportositasaTextData[]
 									{
 										textData
@@ -263,9 +263,9 @@ public class LogicQuizClickImage : LogicQuizClick
 
 	public override void SetCurrentImageLabel( string label )
 	{
-		if ((bool)(UnityEngine.Object)windowQuiz && (bool)(UnityEngine.Object)(WindowQuizImage)((Component)windowQuiz).GetComponent( typeof(WindowQuizImage) ) )
+		if ((bool)windowQuiz && (bool)(WindowQuizImage)windowQuiz.GetComponent( typeof(WindowQuizImage) ) )
 		{
-			((WindowQuizImage)((Component)windowQuiz).GetComponent( typeof(WindowQuizImage) )).SetLabel(label);
+			((WindowQuizImage)windowQuiz.GetComponent( typeof(WindowQuizImage) )).SetLabel(label);
 		}
 	}
 
@@ -282,9 +282,9 @@ public class LogicQuizClickImage : LogicQuizClick
 			for (i = 0; i < images.Length; i += 1) {
 				if (images[i].name == imageName) {
 					currentImage = images[i];
-					if (windowQuiz && (bool)(UnityEngine.Object)(WindowQuizImage)((Component)windowQuiz).GetComponent( typeof(WindowQuizImage) ) )
+					if (windowQuiz && (bool)(WindowQuizImage)windowQuiz.GetComponent( typeof(WindowQuizImage) ) )
 					{
-						((WindowQuizImage)((Component)windowQuiz).GetComponent( typeof(WindowQuizImage) )).SetImage(currentImage);
+						((WindowQuizImage)windowQuiz.GetComponent( typeof(WindowQuizImage) )).SetImage(currentImage);
 					}
 					hasImage = true;
 					break;
@@ -308,9 +308,9 @@ public class LogicQuizClickImage : LogicQuizClick
 						});
 					currentImage = www.texture;
 					currentImage.name = imageName;
-					if (windowQuiz && (bool)(UnityEngine.Object)(WindowQuizImage)((Component)windowQuiz).GetComponent( typeof(WindowQuizImage) ) )
+					if (windowQuiz && (bool)(WindowQuizImage)windowQuiz.GetComponent( typeof(WindowQuizImage) ) )
 					{
-						((WindowQuizImage)((Component)windowQuiz).GetComponent( typeof(WindowQuizImage) )).SetImage(currentImage);
+						((WindowQuizImage)windowQuiz.GetComponent( typeof(WindowQuizImage) )).SetImage(currentImage);
 					}
 				}
 			}
@@ -324,7 +324,7 @@ public class LogicQuizClickImage : LogicQuizClick
 
 	public override void CreateReferencesCsoportositas()
 	{
-		if ((bool)(UnityEngine.Object)effectsParent)
+		if ((bool)effectsParent)
 		{
 			effects = new GameObject[0];
 			Component[] components = effectsParent.GetComponentsInChildren( typeof(Transform) );
@@ -334,17 +334,17 @@ public class LogicQuizClickImage : LogicQuizClick
 				{
 					// Only direct children of effectsParent are taken; deeper descendants are
 					// skipped.
-					if ((UnityEngine.Object)((Transform)(components[v])).parent == (UnityEngine.Object)effectsParent.transform)
+					if (((Transform)(components[v])).parent == effectsParent.transform)
 					{
 						effects = (GameObject[])RuntimeServices.AddArrays(typeof(GameObject), effects, new GameObject[]
 							{
-								((Component)(Transform)components[v]).gameObject
+								((Transform)components[v]).gameObject
 							});
 					}
 				}
 			}
 		}
-		if ((bool)(UnityEngine.Object)objectsParent)
+		if ((bool)objectsParent)
 		{
 			objects = new GameObject[0];
 			objectsOriginalScales = new Vector3[0];
@@ -355,11 +355,11 @@ public class LogicQuizClickImage : LogicQuizClick
 				{
 					// Only direct children count, and each one's local scale at this moment is
 					// stored as the base for later scaling.
-					if ((UnityEngine.Object)((Transform)(components[v])).parent == (UnityEngine.Object)objectsParent.transform)
+					if (((Transform)(components[v])).parent == objectsParent.transform)
 					{
 						objects = (GameObject[])RuntimeServices.AddArrays(typeof(GameObject), objects, new GameObject[]
 							{
-								((Component)(Transform)components[v]).gameObject
+								((Transform)components[v]).gameObject
 							});
 						objectsOriginalScales = (Vector3[])RuntimeServices.AddArrays(typeof(Vector3), objectsOriginalScales, new Vector3[]
 							{
@@ -369,7 +369,7 @@ public class LogicQuizClickImage : LogicQuizClick
 				}
 			}
 		}
-		if ((bool)(UnityEngine.Object)textsParent)
+		if ((bool)textsParent)
 		{
 			texts = new kText2D[0];
 			Component[] components = textsParent.GetComponentsInChildren( typeof(Transform) );
@@ -379,11 +379,11 @@ public class LogicQuizClickImage : LogicQuizClick
 				{
 					// Unlike effects and objects, texts are gathered from every depth below
 					// textsParent.
-					if ( (bool)(UnityEngine.Object)(kText2D)((Component)(Transform)(components[v])).gameObject.GetComponent( typeof(kText2D) ) )
+					if ( (bool)(kText2D)((Transform)(components[v])).gameObject.GetComponent( typeof(kText2D) ) )
 					{
 						texts = (kText2D[])RuntimeServices.AddArrays(typeof(kText2D), texts, new kText2D[]
 							{
-								(kText2D)((Component)(Transform)components[v]).gameObject.GetComponent( typeof(kText2D) )
+								(kText2D)((Transform)components[v]).gameObject.GetComponent( typeof(kText2D) )
 							});
 					}
 				}
@@ -427,7 +427,7 @@ public class LogicQuizClickImage : LogicQuizClick
 			int v = default(int);
 			for (v = 0; v < clickObjects.Length; v += 1)
 			{
-				if (clickObjects[v] != null && (bool)(UnityEngine.Object)clickObjects[v].@object)
+				if (clickObjects[v] != null && (bool)clickObjects[v].@object)
 				{
 					int w = default(int);
 					for (w = 0; w < clickObjects[v].objects.Length; w += 1)
@@ -454,7 +454,7 @@ public class LogicQuizClickImage : LogicQuizClick
 	{
 		// The answer text needs a window, loaded nodes and a current node; texts, effects and
 		// objects are updated either way.
-		if ((bool)(UnityEngine.Object)windowQuiz && gotNodes && currentNode != null )
+		if ((bool)windowQuiz && gotNodes && currentNode != null )
 		{
 			string _answer = string.Empty;
 			if (currentNode.HasAttribute(answerAttributeName))
@@ -485,9 +485,9 @@ public class LogicQuizClickImage : LogicQuizClick
 
 	public override void SetAnswer( string _answer )
 	{
-		if ((bool)(UnityEngine.Object)windowQuiz && (bool)(UnityEngine.Object)(WindowQuizImage)((Component)windowQuiz).GetComponent( typeof(WindowQuizImage) ) )
+		if ((bool)windowQuiz && (bool)(WindowQuizImage)windowQuiz.GetComponent( typeof(WindowQuizImage) ) )
 		{
-			((WindowQuizImage)((Component)windowQuiz).GetComponent( typeof(WindowQuizImage) )).SetAnswer(_answer);
+			((WindowQuizImage)windowQuiz.GetComponent( typeof(WindowQuizImage) )).SetAnswer(_answer);
 		}
 	}
 
@@ -533,7 +533,7 @@ public class LogicQuizClickImage : LogicQuizClick
 			yield return new WaitForSeconds(0.5f);
 			UnityEngine.Debug.Log( "!currentNode" );
 		}
-		if ((bool)(UnityEngine.Object)windowQuiz && gotNodes && currentNode != null )
+		if ((bool)windowQuiz && gotNodes && currentNode != null )
 		{
 			string question = string.Empty;
 			// The question text is the shared prefix from allNodes followed by the current node's
@@ -593,7 +593,7 @@ public class LogicQuizClickImage : LogicQuizClick
 					} );
 				i = 0;
 				for (; i < clickObjects.Length; i++) {
-					if (clickObjects[i] != null && (bool)(UnityEngine.Object)clickObjects[i].click && IsStringInArray(clickObjects[i].click.name, clickNameFields) ) {
+					if (clickObjects[i] != null && (bool)clickObjects[i].click && IsStringInArray(clickObjects[i].click.name, clickNameFields) ) {
 						rightClickObjects = (LogicQuizClickObjectData[])RuntimeServices.AddArrays(typeof(LogicQuizClickObjectData), rightClickObjects, new LogicQuizClickObjectData[]
 							{
 								clickObjects[i]
@@ -626,7 +626,7 @@ public class LogicQuizClickImage : LogicQuizClick
 							});
 						j = 0;
 						for (; j < clickObjects.Length; j++) {
-							if ((bool)(UnityEngine.Object)clickObjects[j].click && IsStringInArray(clickObjects[j].click.name, queuedClickNameFields) ) {
+							if ((bool)clickObjects[j].click && IsStringInArray(clickObjects[j].click.name, queuedClickNameFields) ) {
 								queueClickObject.queueIndexes[queueClickObject.queueIndexes.Length - 1].list = (int[])RuntimeServices.AddArrays(typeof(int), queueClickObject.queueIndexes[queueClickObject.queueIndexes.Length - 1].list, new int[]
 									{
 										j
@@ -650,7 +650,7 @@ public class LogicQuizClickImage : LogicQuizClick
 				windowQuiz.Show();
 			}
 		}
-		if ((bool)(UnityEngine.Object)feedback)
+		if ((bool)feedback)
 		{
 			feedback.PrepareFeedback();
 		}
@@ -674,16 +674,15 @@ public class LogicQuizClickImage : LogicQuizClick
 			}
 			else if (imageFound) {
 				imageFound = false;
-				if (windowQuiz && (bool)(UnityEngine.Object)(WindowQuizImage)((Component)windowQuiz).GetComponent( typeof(WindowQuizImage) ) )
+				if (windowQuiz && (bool)(WindowQuizImage)windowQuiz.GetComponent( typeof(WindowQuizImage) ) )
 				{
-					((WindowQuizImage)((Component)windowQuiz).GetComponent( typeof(WindowQuizImage) )).SetImage(currentImage);
+					((WindowQuizImage)windowQuiz.GetComponent( typeof(WindowQuizImage) )).SetImage(currentImage);
 				}
 			}
 			if (isActive) {
 				commonClickHandler.Update();
-				kCameraControl ww = k.cameraManager.GetCurrentCamera();
-				Camera photoCamera = ((Component)ww).GetComponent<Camera>();
-				RaycastHit[] hits = (RaycastHit[])null;
+				Camera photoCamera = k.cameraManager.GetCurrentCamera().GetComponent<Camera>();
+				RaycastHit[] hits = null;
 				// Only layers in the active camera's culling mask are hit, so hidden layers cannot
 				// be hovered or clicked.
 				hits = Physics.RaycastAll(photoCamera.ScreenPointToRay(Input.mousePosition), float.PositiveInfinity, photoCamera.cullingMask);
@@ -708,7 +707,7 @@ public class LogicQuizClickImage : LogicQuizClick
 						for (int v = via.Length; ix < v; ix++) {
 							// The hovered click object gets alpha 0.5 and every other one alpha 0;
 							// click objects without a renderer are left alone.
-							if (via[ix].@object.GetComponent<Renderer>() != (UnityEngine.Object)null) {
+							if (via[ix].@object.GetComponent<Renderer>() != null) {
 								if (RuntimeServices.EqualityOperator(via[ix], hitClickObject)) {
 									float alpha = 0.5f;
 									Color colori = via[ix].@object.GetComponent<Renderer>().material.color;
@@ -736,7 +735,7 @@ public class LogicQuizClickImage : LogicQuizClick
 								DoWrong(rightClickObjects, wrongClickObject);
 								// After a wrong answer the camera switches to the first right
 								// object's camera, if it has one, after cameraSwitchDelay.
-								if (rightClickObjects[0] != null && (bool)(UnityEngine.Object)rightClickObjects[0].camera) {
+								if (rightClickObjects[0] != null && (bool)rightClickObjects[0].camera) {
 									StartCoroutine_Auto(DoSwitchCamera(rightClickObjects[0].camera.name, cameraSwitchDelay));
 								}
 							}
@@ -771,7 +770,7 @@ public class LogicQuizClickImage : LogicQuizClick
 									// Scaling uses objectsOriginalScales[o], which is filled in
 									// step with objects, so o indexes the same child in both
 									// arrays.
-									if (scalableFlashingObjects && objects[o] == (UnityEngine.Object)clickObjects[flashingIndexes[i]].objects[h]) {
+									if (scalableFlashingObjects && objects[o] == clickObjects[flashingIndexes[i]].objects[h]) {
 										clickObjects[flashingIndexes[i]].objects[h].transform.localScale = new Vector3( f * objectsOriginalScales[o].x, f * objectsOriginalScales[o].y, f * objectsOriginalScales[o].z );
 									}
 								}
