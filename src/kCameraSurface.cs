@@ -92,12 +92,12 @@ public class kCameraSurface : kCameraControl
 		kCameraSurface self = this;
 		int index = 0;
 		lastRotating = rotating;
-		if (!((UnityEngine.Object)target)) {
-			Debug.LogError((object)kLogMessages.ERR_CAM_NOTARGET, (UnityEngine.Object)this);
+		if (!target) {
+			Debug.LogError(kLogMessages.ERR_CAM_NOTARGET, this);
 		}
 		else {
-			index = (int)0;
-			for (; index < ((Array)self.controlObjects).Length; index++) {
+			index = 0;
+			for (; index < self.controlObjects.Length; index++) {
 				self.controlObjects[index].layer = kConstants.CAMERA_SURFACE_LAYER;
 				self.ChangeLayersRecursively(self.controlObjects[index].transform, kConstants.CAMERA_SURFACE_LAYER);
 			}
@@ -106,15 +106,15 @@ public class kCameraSurface : kCameraControl
 			self.desiredCamera = new GameObject("Desired Camera Transform").transform;
 			self.desiredCamera.position = self.transform.position;
 			self.desiredCamera.rotation = self.transform.rotation;
-			kService.temporary.Attach(self.desiredCamera, ((UnityEngine.Object)self.gameObject).name);
+			kService.temporary.Attach(self.desiredCamera, self.gameObject.name);
 			self.desiredTarget = new GameObject("Desired Target Transform").transform;
 			self.desiredTarget.position = self.target.position;
 			self.desiredTarget.rotation = self.transform.rotation;
-			kService.temporary.Attach(self.desiredTarget, ((UnityEngine.Object)self.gameObject).name);
+			kService.temporary.Attach(self.desiredTarget, self.gameObject.name);
 			self.panningTransform = new GameObject("Panning Transform").transform;
 			self.panningTransform.position = self.target.position;
 			self.panningTransform.rotation = self.target.rotation;
-			kService.temporary.Attach(self.panningTransform, ((UnityEngine.Object)self.gameObject).name);
+			kService.temporary.Attach(self.panningTransform, self.gameObject.name);
 			// When the forward ray hits a walkable surface, the zoom distance is reduced by the
 			// gap between the hit and the target, so the camera keeps its original position while
 			// the orbit point moves onto the surface.
@@ -136,35 +136,35 @@ public class kCameraSurface : kCameraControl
 			switch (self.zoomMethod) {
 				case ZoomMethod.Position:
 					if (!(self.zoomPositionMinimum <= self.zoomDistance)) {
-						Debug.LogWarning((object)((kLogMessages.WRN_ZOOM_MINIMUM_DISTANCE + " (" + self.zoomPositionMinimum + " > " + self.zoomDistance + ")")), (UnityEngine.Object)self);
+						Debug.LogWarning(kLogMessages.WRN_ZOOM_MINIMUM_DISTANCE + " (" + self.zoomPositionMinimum + " > " + self.zoomDistance + ")", self);
 					}
 					if (!(self.zoomPositionMaximum >= self.zoomDistance)) {
-						Debug.LogWarning((object)((kLogMessages.WRN_ZOOM_MAXIMUM_DISTANCE + " (" + self.zoomPositionMaximum + " < " + self.zoomDistance + ")")), (UnityEngine.Object)self);
+						Debug.LogWarning(kLogMessages.WRN_ZOOM_MAXIMUM_DISTANCE + " (" + self.zoomPositionMaximum + " < " + self.zoomDistance + ")", self);
 					}
 					if (!(self.zoomPositionMinimum < self.zoomPositionMaximum)) {
-						Debug.LogWarning((object)kLogMessages.WRN_ZOOM_MAX_GREATER_THAN_MIN, (UnityEngine.Object)self);
+						Debug.LogWarning(kLogMessages.WRN_ZOOM_MAX_GREATER_THAN_MIN, self);
 					}
 					break;
 				case ZoomMethod.FieldOfView:
 					if (!(self.zoomFieldOfViewMinimum <= self.GetComponent<Camera>().fieldOfView)) {
-						Debug.LogWarning((object)((kLogMessages.WRN_ZOOM_FOV_MINIMUM_DISTANCE + " (" + self.zoomFieldOfViewMinimum + " > " + self.GetComponent<Camera>().fieldOfView + ")")), (UnityEngine.Object)self);
+						Debug.LogWarning(kLogMessages.WRN_ZOOM_FOV_MINIMUM_DISTANCE + " (" + self.zoomFieldOfViewMinimum + " > " + self.GetComponent<Camera>().fieldOfView + ")", self);
 					}
 					if (!(self.zoomFieldOfViewMaximum >= self.GetComponent<Camera>().fieldOfView)) {
-						Debug.LogWarning((object)((kLogMessages.WRN_ZOOM_FOV_MAXIMUM_DISTANCE + " (" + self.zoomFieldOfViewMaximum + " < " + self.GetComponent<Camera>().fieldOfView + ")")), (UnityEngine.Object)self);
+						Debug.LogWarning(kLogMessages.WRN_ZOOM_FOV_MAXIMUM_DISTANCE + " (" + self.zoomFieldOfViewMaximum + " < " + self.GetComponent<Camera>().fieldOfView + ")", self);
 					}
 					if (!(self.zoomFieldOfViewMinimum < self.zoomFieldOfViewMaximum)) {
-						Debug.LogWarning((object)kLogMessages.WRN_ZOOM_FOV_MAX_GREATER_THAN_MIN, (UnityEngine.Object)self);
+						Debug.LogWarning(kLogMessages.WRN_ZOOM_FOV_MAX_GREATER_THAN_MIN, self);
 					}
 					break;
 				case ZoomMethod.Orthographic:
 					if (!(self.zoomOrthographicMinimum <= self.GetComponent<Camera>().orthographicSize)) {
-						Debug.LogWarning((object)((kLogMessages.WRN_ZOOM_ORTHO_MINIMUM_DISTANCE + " (" + self.zoomOrthographicMinimum + " > " + self.GetComponent<Camera>().orthographicSize + ")")), (UnityEngine.Object)self);
+						Debug.LogWarning(kLogMessages.WRN_ZOOM_ORTHO_MINIMUM_DISTANCE + " (" + self.zoomOrthographicMinimum + " > " + self.GetComponent<Camera>().orthographicSize + ")", self);
 					}
 					if (!(self.zoomOrthographicMaximum >= self.GetComponent<Camera>().orthographicSize)) {
-						Debug.LogWarning((object)((kLogMessages.WRN_ZOOM_ORTHO_MAXIMUM_DISTANCE + " (" + self.zoomOrthographicMaximum + " < " + self.GetComponent<Camera>().orthographicSize + ")")), (UnityEngine.Object)self);
+						Debug.LogWarning(kLogMessages.WRN_ZOOM_ORTHO_MAXIMUM_DISTANCE + " (" + self.zoomOrthographicMaximum + " < " + self.GetComponent<Camera>().orthographicSize + ")", self);
 					}
 					if (!(self.zoomOrthographicMinimum < self.zoomOrthographicMaximum)) {
-						Debug.LogWarning((object)kLogMessages.WRN_ZOOM_ORTHO_MAX_GREATER_THAN_MIN, (UnityEngine.Object)self);
+						Debug.LogWarning(kLogMessages.WRN_ZOOM_ORTHO_MAX_GREATER_THAN_MIN, self);
 					}
 					break;
 			}
@@ -180,8 +180,8 @@ public class kCameraSurface : kCameraControl
 			self.AddFlag(CameraFlag.OrthographicZoomable);
 			// Control objects are hidden once setup is done. They stay active until this point, so
 			// the surface raycast above can hit them.
-			index = (int)0;
-			for (; index < ((Array)self.controlObjects).Length; index++) {
+			index = 0;
+			for (; index < self.controlObjects.Length; index++) {
 				self.SetObjectVisibleRecursively(self.controlObjects[index].transform, false);
 			}
 		}
@@ -199,7 +199,7 @@ public class kCameraSurface : kCameraControl
 			if (self.lastRotating != self.rotating) {
 				self.SetRotating(self.rotating, true);
 			}
-			if (!self.isFlying && !self.freezed && (bool)(UnityEngine.Object)self.target && ((Array)self.controlObjects).Length > 0) {
+			if (!self.isFlying && !self.freezed && (bool)self.target && self.controlObjects.Length > 0) {
 				if (Input.GetButtonDown("Fire1")) {
 					self.rotationGestureStarted = true;
 				}
@@ -458,13 +458,13 @@ public class kCameraSurface : kCameraControl
 				// PanningToDegrees must run before the step is undone, because it reads horzPan
 				// and vertPan from the move just tried.
 				self.PanningToDegrees();
-				for (int i = (int)1; i <= kConstants.CAMERA_SURFACE_SEARCHTIMES; i++) {
+				for (int i = 1; i <= kConstants.CAMERA_SURFACE_SEARCHTIMES; i++) {
 					self.newAngle = self.angle - kConstants.CAMERA_SURFACE_SEARCHANGLE * i;
 					self.GetNewAngles();
 					// The original step is undone only once, on the first try. Every later
 					// candidate undoes itself before the next one is applied, so each rotated step
 					// starts from the same position.
-					if (i == (int)1) {
+					if (i == 1) {
 						self.panningTransform.Translate(-self.horzPan, Space.Self);
 						self.panningTransform.Translate(-self.vertPan, Space.Self);
 					}
@@ -554,10 +554,10 @@ public class kCameraSurface : kCameraControl
 		}
 		else {
 			self.PanningToDegrees();
-			for (int j = (int)1; j <= kConstants.CAMERA_SURFACE_SEARCHTIMES; j++) {
+			for (int j = 1; j <= kConstants.CAMERA_SURFACE_SEARCHTIMES; j++) {
 				self.newAngle = self.angle - kConstants.CAMERA_SURFACE_SEARCHANGLE * j;
 				self.GetNewAngles();
-				if (j == (int)1) {
+				if (j == 1) {
 					self.panningTransform.Translate(-self.horzPan, Space.Self);
 					self.panningTransform.Translate(-self.vertPan, Space.Self);
 				}
@@ -636,17 +636,17 @@ public class kCameraSurface : kCameraControl
 	private void ChangeLayersRecursively(Transform t, int layer) {
 		kCameraSurface self = this;
 		Transform child;
-		IEnumerator enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator((object)t);
+		IEnumerator enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(t);
 		while (enumerator.MoveNext()) {
 			object obj = enumerator.Current;
 			if (!(obj is Transform)) {
 				obj = Boo.Lang.Runtime.RuntimeServices.Coerce(obj, typeof(Transform));
 			}
 			child = (Transform)obj;
-			child.gameObject.layer = (int)layer;
-			UnityScript.Lang.UnityRuntimeServices.Update(enumerator, (object)child);
-			self.ChangeLayersRecursively(child, (int)layer);
-			UnityScript.Lang.UnityRuntimeServices.Update(enumerator, (object)child);
+			child.gameObject.layer = layer;
+			UnityScript.Lang.UnityRuntimeServices.Update(enumerator, child);
+			self.ChangeLayersRecursively(child, layer);
+			UnityScript.Lang.UnityRuntimeServices.Update(enumerator, child);
 		}
 	}
 	/// <summary>
@@ -722,7 +722,7 @@ public class kCameraSurface : kCameraControl
 	private void SetObjectVisibleRecursively(Transform t, bool visible) {
 		kCameraSurface self = this;
 		Transform child;
-		IEnumerator enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator((object)t);
+		IEnumerator enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(t);
 		while (enumerator.MoveNext()) {
 			object obj = enumerator.Current;
 			if (!(obj is Transform)) {
@@ -730,9 +730,9 @@ public class kCameraSurface : kCameraControl
 			}
 			child = (Transform)obj;
 			child.gameObject.SetActive(visible);
-			UnityScript.Lang.UnityRuntimeServices.Update(enumerator, (object)child);
+			UnityScript.Lang.UnityRuntimeServices.Update(enumerator, child);
 			self.SetObjectVisibleRecursively(child, visible);
-			UnityScript.Lang.UnityRuntimeServices.Update(enumerator, (object)child);
+			UnityScript.Lang.UnityRuntimeServices.Update(enumerator, child);
 		}
 	}
 	private void PingPong() {
@@ -765,8 +765,8 @@ public class kCameraSurface : kCameraControl
 	public override void OnBeforeCameraChange(object[] @params) {
 		kCameraSurface self = this;
 		kCameraControl control = @params[0] as kCameraControl;
-		if ((UnityEngine.Object)control == (UnityEngine.Object)self) {
-			for (int i = (int)0; i < ((Array)self.controlObjects).Length; i++) {
+		if (control == self) {
+			for (int i = 0; i < self.controlObjects.Length; i++) {
 				self.SetObjectVisibleRecursively(self.controlObjects[i].transform, false);
 			}
 		}
@@ -774,8 +774,8 @@ public class kCameraSurface : kCameraControl
 	public override void OnCameraChanged(object[] @params) {
 		kCameraSurface self = this;
 		kCameraControl control = @params[1] as kCameraControl;
-		if ((UnityEngine.Object)control == (UnityEngine.Object)self) {
-			for (int i = (int)0; i < ((Array)self.controlObjects).Length; i++) {
+		if (control == self) {
+			for (int i = 0; i < self.controlObjects.Length; i++) {
 				self.SetObjectVisibleRecursively(self.controlObjects[i].transform, true);
 			}
 		}
