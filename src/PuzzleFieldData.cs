@@ -51,7 +51,7 @@ public class PuzzleFieldData : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		if ((UnityEngine.Object)this.trayLayoutParent) {
+		if (this.trayLayoutParent) {
 			// GetComponentsInChildren also returns the parent's own transform and every deeper
 			// descendant; the parent is skipped, grandchildren are kept.
 			Array components = this.trayLayoutParent.GetComponentsInChildren(typeof(Transform));
@@ -60,8 +60,8 @@ public class PuzzleFieldData : MonoBehaviour
 			Array array = components;
 			int count = array.Length;
 			while (index < count) {
-				if ((UnityEngine.Object)((Transform)array.GetValue(index)) != (UnityEngine.Object)this.trayLayoutParent.transform) {
-					this.trayLayout = (GameObject[])RuntimeServices.AddArrays(typeof(GameObject), (Array)(this.trayLayout), (Array)(new GameObject[] { ((Transform)array.GetValue(index)).gameObject }));
+				if ((Transform)array.GetValue(index) != this.trayLayoutParent.transform) {
+					this.trayLayout = (GameObject[])RuntimeServices.AddArrays(typeof(GameObject), this.trayLayout, new GameObject[] { ((Transform)array.GetValue(index)).gameObject });
 				}
 				index++;
 			}
@@ -80,13 +80,13 @@ public class PuzzleFieldData : MonoBehaviour
 			// is used, which changes the material asset itself and every object that uses it.
 			if (Application.isPlaying) {
 				int i = 0;
-				for (; i < ((Array)(this.cameras)).Length; i++) {
-					if ((UnityEngine.Object)this.cameras[i]) {
+				for (; i < this.cameras.Length; i++) {
+					if (this.cameras[i]) {
 						// An orthographic size is half the visible height, so size 10 gives 5 and
 						// the view spans the 10-unit grid.
 						this.cameras[i].orthographicSize = (float)this.size * 0.5f;
 					}
-					if ((UnityEngine.Object)this.gridObjects[i]) {
+					if (this.gridObjects[i]) {
 						// One texture repeat per cell: size 10 tiles the grid texture 10 times
 						// each way.
 						this.gridObjects[i].GetComponent<Renderer>().material.SetTextureScale("_MainTex", new Vector2((float)(this.size), (float)(this.size)));
@@ -95,7 +95,7 @@ public class PuzzleFieldData : MonoBehaviour
 				// The order matters: the camera is frozen and animated, placed, its limits zeroed,
 				// re-initialised with Awake, and only then are zoom and angle limits rebuilt from
 				// the new pose before control is handed back.
-				if ((UnityEngine.Object)this.logic && (UnityEngine.Object)this.logic.gameCamera) {
+				if (this.logic && this.logic.gameCamera) {
 					CameraControl controls = (CameraControl)(this.logic.gameCamera.GetComponent(typeof(CameraControl)));
 					controls.freeze = true;
 					controls.cameraMode = CameraModes.Animated;
@@ -137,15 +137,15 @@ public class PuzzleFieldData : MonoBehaviour
 				this.lastSize = this.size;
 			} else {
 				int i = 0;
-				for (; i < ((Array)(this.cameras)).Length; i++) {
-					if ((UnityEngine.Object)this.cameras[i]) {
+				for (; i < this.cameras.Length; i++) {
+					if (this.cameras[i]) {
 						this.cameras[i].orthographicSize = (float)this.size * 0.5f;
 					}
-					if ((UnityEngine.Object)this.gridObjects[i]) {
+					if (this.gridObjects[i]) {
 						this.gridObjects[i].GetComponent<Renderer>().sharedMaterial.SetTextureScale("_MainTex", new Vector2((float)(this.size), (float)(this.size)));
 					}
 				}
-				if ((UnityEngine.Object)this.logic) {
+				if (this.logic) {
 					ShadowPuzzleElementSurface surface = new ShadowPuzzleElementSurface();
 					// The grid surface holds size × size points, row by row: i steps along z,
 					// column along x.
@@ -225,8 +225,8 @@ public class PuzzleLayoutData : MonoBehaviour
 	public virtual void SetLogic(ShadowPuzzleLogic l)
 	{
 		this.logic = l;
-		for (int i = 0; i < ((Array)(this.puzzleElements)).Length; i++) {
-			if ((UnityEngine.Object)this.puzzleElements[i]) {
+		for (int i = 0; i < this.puzzleElements.Length; i++) {
+			if (this.puzzleElements[i]) {
 				this.puzzleElements[i].SetLogic(this.logic);
 			}
 		}
@@ -236,7 +236,7 @@ public class PuzzleLayoutData : MonoBehaviour
 
 	public virtual void Update()
 	{
-		if (this.update && (UnityEngine.Object)this.logic) {
+		if (this.update && this.logic) {
 			Array renderers = this.gameObject.GetComponentsInChildren(typeof(Renderer));
 			// One extra slot at the end holds the field's grid element, so every layout also
 			// contains the grid.
@@ -247,7 +247,7 @@ public class PuzzleLayoutData : MonoBehaviour
 			int index = 0;
 			while (index < count) {
 				PuzzleElement p = (PuzzleElement)(((Renderer)array.GetValue(index)).gameObject.GetComponent(typeof(PuzzleElement)));
-				if (!(UnityEngine.Object)p) {
+				if (!p) {
 					p = (PuzzleElement)(((Renderer)array.GetValue(index)).gameObject.AddComponent(typeof(PuzzleElement)));
 				}
 				p.puzzleLayoutData = this;
@@ -260,13 +260,13 @@ public class PuzzleLayoutData : MonoBehaviour
 			// name, in the order names are first seen.
 			this.puzzleElementClasses = new LayoutElementClass[0];
 			int j;
-			for (j = 0; j < ((Array)(this.puzzleElements)).Length; j++) {
+			for (j = 0; j < this.puzzleElements.Length; j++) {
 				int k = 0;
 				bool found = false;
-				for (; k < ((Array)(this.puzzleElementClasses)).Length; k++) {
+				for (; k < this.puzzleElementClasses.Length; k++) {
 					found = false;
 					if (this.puzzleElements[j].gameObject.name == this.puzzleElementClasses[k].name) {
-						this.puzzleElementClasses[k].puzzleElements = (PuzzleElement[])(RuntimeServices.AddArrays(typeof(PuzzleElement), (Array)(this.puzzleElementClasses[k].puzzleElements), (Array)(new PuzzleElement[] { this.puzzleElements[j] })));
+						this.puzzleElementClasses[k].puzzleElements = (PuzzleElement[])(RuntimeServices.AddArrays(typeof(PuzzleElement), this.puzzleElementClasses[k].puzzleElements, new PuzzleElement[] { this.puzzleElements[j] }));
 						found = true;
 						// Breaking here keeps found true; otherwise the next pass would reset it.
 						break;
@@ -277,7 +277,7 @@ public class PuzzleLayoutData : MonoBehaviour
 					c.name = (this.puzzleElements[j].gameObject).name;
 					c.puzzleElements = new PuzzleElement[1];
 					c.puzzleElements[0] = this.puzzleElements[j];
-					this.puzzleElementClasses = (LayoutElementClass[])(RuntimeServices.AddArrays(typeof(LayoutElementClass), (Array)(this.puzzleElementClasses), (Array)(new LayoutElementClass[] { c })));
+					this.puzzleElementClasses = (LayoutElementClass[])(RuntimeServices.AddArrays(typeof(LayoutElementClass), this.puzzleElementClasses, new LayoutElementClass[] { c }));
 				}
 			}
 			// The rebuild runs once per request; SetLogic raises the flag again.
@@ -356,7 +356,7 @@ public class PuzzlePiecesData : MonoBehaviour
 	public virtual void SetLogic(ShadowPuzzleLogic l)
 	{
 		this.logic = l;
-		for (int j = 0; j < ((Array)(this.layoutParents)).Length; j++) {
+		for (int j = 0; j < this.layoutParents.Length; j++) {
 			this.layoutParents[j].SetLogic(this.logic);
 		}
 		Array renderers = this.gameObject.GetComponentsInChildren(typeof(Renderer));
@@ -367,7 +367,7 @@ public class PuzzlePiecesData : MonoBehaviour
 		int index = 0;
 		while (index < count) {
 			PuzzleElement p = (PuzzleElement)(((Renderer)array.GetValue(index)).gameObject.GetComponent(typeof(PuzzleElement)));
-			if (!(UnityEngine.Object)p) {
+			if (!p) {
 				p = (PuzzleElement)(((Renderer)array.GetValue(index)).gameObject.AddComponent(typeof(PuzzleElement)));
 			}
 			p.SetLogic(this.logic);
@@ -396,29 +396,29 @@ public class PuzzlePiecesData : MonoBehaviour
 		if (this.currentLayoutIndex < 0) {
 			this.currentLayoutIndex = 0;
 		}
-		if (this.currentLayoutIndex >= ((Array)(this.layoutParents)).Length) {
-			this.currentLayoutIndex = ((Array)(this.layoutParents)).Length - 1;
+		if (this.currentLayoutIndex >= this.layoutParents.Length) {
+			this.currentLayoutIndex = this.layoutParents.Length - 1;
 		}
 		// Work runs only when the layout index changes, not every frame.
 		if (this.currentLayoutIndex != this.lastLayoutIndex) {
 			// FOV and grid material tables are indexed by the layout's size, so they apply only
 			// when the table is longer than that size.
-			if (((Array)(this.gameCameraFOVBySize)).Length > this.layoutParents[this.currentLayoutIndex].size) {
+			if (this.gameCameraFOVBySize.Length > this.layoutParents[this.currentLayoutIndex].size) {
 				this.logic.desiredGameCameraFOV = this.gameCameraFOVBySize[this.layoutParents[this.currentLayoutIndex].size];
 			}
 			// Only the current layout's renderers are shown; all others are hidden.
-			for (int i = 0; i < ((Array)(this.layoutParents)).Length; i++) {
+			for (int i = 0; i < this.layoutParents.Length; i++) {
 				if (i != this.currentLayoutIndex) {
 					int j = 0;
-					for (; j < ((Array)(this.layoutParents[i].puzzleElements)).Length; j++) {
-						if ((UnityEngine.Object)(this.layoutParents[i].puzzleElements[j]).GetComponent<Renderer>()) {
+					for (; j < this.layoutParents[i].puzzleElements.Length; j++) {
+						if ((this.layoutParents[i].puzzleElements[j]).GetComponent<Renderer>()) {
 							(this.layoutParents[i].puzzleElements[j]).GetComponent<Renderer>().enabled = false;
 						}
 					}
 				} else {
 					int j = 0;
-					for (; j < ((Array)(this.layoutParents[i].puzzleElements)).Length; j++) {
-						if ((UnityEngine.Object)(this.layoutParents[i].puzzleElements[j]).GetComponent<Renderer>()) {
+					for (; j < this.layoutParents[i].puzzleElements.Length; j++) {
+						if ((this.layoutParents[i].puzzleElements[j]).GetComponent<Renderer>()) {
 							(this.layoutParents[i].puzzleElements[j]).GetComponent<Renderer>().enabled = true;
 						}
 					}
@@ -434,7 +434,7 @@ public class PuzzlePiecesData : MonoBehaviour
 			this.lastLayoutIndex = this.currentLayoutIndex;
 			// Projections are looked up by layout index and apply only when the array reaches this
 			// index; a null slot is filled with an empty entry.
-			if (((Array)(this.layoutProjections)).Length > this.currentLayoutIndex) {
+			if (this.layoutProjections.Length > this.currentLayoutIndex) {
 				// For size 10 and name "layout3" this gives "10_layout3_render_cam_x.png".
 				string px = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.layoutParents[this.currentLayoutIndex].size, "_"), this.layoutParents[this.currentLayoutIndex].name), "_render_cam_x.png");
 				string py = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.layoutParents[this.currentLayoutIndex].size, "_"), this.layoutParents[this.currentLayoutIndex].name), "_render_cam_y.png");
@@ -442,7 +442,7 @@ public class PuzzlePiecesData : MonoBehaviour
 				if (RuntimeServices.EqualityOperator(this.layoutProjections[this.currentLayoutIndex], null)) {
 					this.layoutProjections[this.currentLayoutIndex] = new LayoutProjection();
 				}
-				if ((UnityEngine.Object)this.projectionPlaneX && (UnityEngine.Object)this.gridPlaneX && ((Array)(this.gridMaterialsBySize)).Length > this.layoutParents[this.currentLayoutIndex].size) {
+				if (this.projectionPlaneX && this.gridPlaneX && this.gridMaterialsBySize.Length > this.layoutParents[this.currentLayoutIndex].size) {
 					// Play mode assigns to per-renderer copies; edit mode writes the shared
 					// materials.
 					if (Application.isPlaying) {
@@ -453,7 +453,7 @@ public class PuzzlePiecesData : MonoBehaviour
 						gridPlaneX.GetComponent<Renderer>().sharedMaterial = gridMaterialsBySize[this.layoutParents[this.currentLayoutIndex].size];
 					}
 				}
-				if ((UnityEngine.Object)this.projectionPlaneY && (UnityEngine.Object)this.gridPlaneY && ((Array)(this.gridMaterialsBySize)).Length > this.layoutParents[this.currentLayoutIndex].size) {
+				if (this.projectionPlaneY && this.gridPlaneY && this.gridMaterialsBySize.Length > this.layoutParents[this.currentLayoutIndex].size) {
 					if (Application.isPlaying) {
 						projectionPlaneY.GetComponent<Renderer>().material.mainTexture = this.layoutProjections[this.currentLayoutIndex].projectionY;
 						gridPlaneY.GetComponent<Renderer>().material = gridMaterialsBySize[this.layoutParents[this.currentLayoutIndex].size];
@@ -462,7 +462,7 @@ public class PuzzlePiecesData : MonoBehaviour
 						gridPlaneY.GetComponent<Renderer>().sharedMaterial = gridMaterialsBySize[this.layoutParents[this.currentLayoutIndex].size];
 					}
 				}
-				if ((UnityEngine.Object)this.projectionPlaneZ && (UnityEngine.Object)this.gridPlaneZ && ((Array)(this.gridMaterialsBySize)).Length > this.layoutParents[this.currentLayoutIndex].size) {
+				if (this.projectionPlaneZ && this.gridPlaneZ && this.gridMaterialsBySize.Length > this.layoutParents[this.currentLayoutIndex].size) {
 					if (Application.isPlaying) {
 						projectionPlaneZ.GetComponent<Renderer>().material.mainTexture = this.layoutProjections[this.currentLayoutIndex].projectionZ;
 						gridPlaneZ.GetComponent<Renderer>().material = gridMaterialsBySize[this.layoutParents[this.currentLayoutIndex].size];
@@ -585,7 +585,7 @@ public class LerpColorData
 		// The starting colour is read when the entry is made, so a new fade picks up from whatever
 		// colour an earlier fade reached. Reading .material gives this renderer its own material
 		// copy.
-		if ((UnityEngine.Object)_object && (UnityEngine.Object)(_object.GetComponent<Renderer>()) && (UnityEngine.Object)(_object.GetComponent<Renderer>().material)) {
+		if (_object && _object.GetComponent<Renderer>() && _object.GetComponent<Renderer>().material) {
 			this.originalColor = (_object.GetComponent<Renderer>().material.color);
 		}
 	}
@@ -631,10 +631,10 @@ public class SelectionSettingsData
 	public virtual void LerpColor()
 	{
 		int elementCount = 0;
-		for (int i = 0; i < ((Array)(this.lerpColors)).Length; i++) {
+		for (int i = 0; i < this.lerpColors.Length; i++) {
 			if (!RuntimeServices.EqualityOperator(this.lerpColors[i], null)) {
 				elementCount++;
-				if (!RuntimeServices.EqualityOperator(this.lerpColors[i], null) && (UnityEngine.Object)this.lerpColors[i].@object && (UnityEngine.Object)(this.lerpColors[i].@object.GetComponent<Renderer>()) && (UnityEngine.Object)(this.lerpColors[i].@object.GetComponent<Renderer>().material)) {
+				if (!RuntimeServices.EqualityOperator(this.lerpColors[i], null) && this.lerpColors[i].@object && (this.lerpColors[i].@object.GetComponent<Renderer>()) && (this.lerpColors[i].@object.GetComponent<Renderer>().material)) {
 					int j = i;
 					// Walks back over earlier slots and clears any older entry for the same
 					// object, so only the newest fade per object runs and two fades never fight
