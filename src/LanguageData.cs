@@ -38,14 +38,14 @@ public class LanguageData : kAsset {
 		this.pendingLanguageDataLoadOrder = new int[0];
 		int max = ((int) kData.dbinit["settings"]["languages"].Count);
 		for (int index = 0; index < max; index++) {
-			id = RuntimeServices.op_Addition(String.Empty, ((object) kData.dbinit["settings"]["languages"][((int) index)])).ToLower();
-			this.pendingLanguageDataLoadOrder = ((int[]) RuntimeServices.AddArrays(typeof(int), ((Array) (this.pendingLanguageDataLoadOrder)), ((Array) (new int[]{((int)index)}))));
+			id = RuntimeServices.op_Addition(String.Empty, ((object) kData.dbinit["settings"]["languages"][index])).ToLower();
+			this.pendingLanguageDataLoadOrder = ((int[]) RuntimeServices.AddArrays(typeof(int), this.pendingLanguageDataLoadOrder, new int[]{index}));
 			k.data.CreateLanguageStruct(id);
 			k.popupMenu.AddPopupMenuLanguageItem(id);
 			k.settingsPage.AddSettingsPageLanguageItem(id);
 		}
 		for (int index2 = 0; index2 < max; index2++) {
-			id = RuntimeServices.op_Addition(String.Empty, ((object) kData.dbinit["settings"]["languages"][((int) index2)])).ToLower();
+			id = RuntimeServices.op_Addition(String.Empty, ((object) kData.dbinit["settings"]["languages"][index2])).ToLower();
 			if (id == kData.@defaultLanguage) {
 				// Swapping keeps the order array a permutation: default at index 2 turns {0,1,2}
 				// into {2,1,0}.
@@ -58,8 +58,8 @@ public class LanguageData : kAsset {
 			}
 		}
 		for (int index3 = 0; index3 < max; index3++) {
-			id = RuntimeServices.op_Addition(String.Empty, ((object) kData.dbinit["settings"]["languages"][((int) index3)])).ToLower();
-			this.pendingLanguageDataLoad = ((PendingLanguageDataLoad[]) RuntimeServices.AddArrays(typeof(PendingLanguageDataLoad), ((Array) (this.pendingLanguageDataLoad)), ((Array) (new PendingLanguageDataLoad[]{((PendingLanguageDataLoad) (new PendingLanguageDataLoad(((string)id))))}))));
+			id = RuntimeServices.op_Addition(String.Empty, ((object) kData.dbinit["settings"]["languages"][index3])).ToLower();
+			this.pendingLanguageDataLoad = ((PendingLanguageDataLoad[]) RuntimeServices.AddArrays(typeof(PendingLanguageDataLoad), this.pendingLanguageDataLoad, new PendingLanguageDataLoad[]{new PendingLanguageDataLoad(id)}));
 		}
 		k.data.SortSupportedLanguages();
 		// Grants the first load; each later one is granted only by a request or by
@@ -78,7 +78,7 @@ public class LanguageData : kAsset {
 	public static string GetUppercaseLanguageId(string langId) {
 		string[] langIdParts = langId.Split(new string[]{("_")}, StringSplitOptions.None);
 		if (langIdParts.Length > 1) {
-			langId = RuntimeServices.op_Addition(RuntimeServices.op_Addition(((object) (langIdParts[((int) 0)])), ("_")), langIdParts[((int) 1)].ToUpper());
+			langId = RuntimeServices.op_Addition(RuntimeServices.op_Addition(((object) (langIdParts[0])), ("_")), langIdParts[1].ToUpper());
 		}
 		return langId;
 	}
