@@ -67,116 +67,116 @@ public class WindowData : kWindow
 	}
 	protected override void ContentData(Rect rect, bool isRTL, Event @event)
 	{
-		GUIStyle gUIStyle = new GUIStyle(GUI.skin.GetStyle("Label"));
-		GUIStyle gUIStyle2 = new GUIStyle(GUI.skin.GetStyle("Label"));
-		GUIStyle gUIStyle3 = new GUIStyle(GUI.skin.GetStyle("Label"));
+		GUIStyle column1Style = new GUIStyle(GUI.skin.GetStyle("Label"));
+		GUIStyle column2Style = new GUIStyle(GUI.skin.GetStyle("Label"));
+		GUIStyle fullWidthStyle = new GUIStyle(GUI.skin.GetStyle("Label"));
 		if (texts.column1.customTextColor)
 		{
-			gUIStyle.normal.textColor = texts.column1.textColor;
+			column1Style.normal.textColor = texts.column1.textColor;
 		}
 		if (texts.column2.customTextColor)
 		{
-			gUIStyle2.normal.textColor = texts.column2.textColor;
+			column2Style.normal.textColor = texts.column2.textColor;
 		}
 		if (texts.fullWidthColumn.customTextColor)
 		{
-			gUIStyle3.normal.textColor = texts.fullWidthColumn.textColor;
+			fullWidthStyle.normal.textColor = texts.fullWidthColumn.textColor;
 		}
-		gUIStyle.padding = new RectOffset(0, 0, 0, 0);
-		gUIStyle2.padding = new RectOffset(0, 0, 0, 0);
-		gUIStyle3.padding = new RectOffset(0, 0, 0, 0);
-		gUIStyle.margin = new RectOffset(0, 0, 0, 0);
-		gUIStyle2.margin = new RectOffset(0, 0, 0, 0);
-		gUIStyle3.margin = new RectOffset(0, 0, 0, 0);
+		column1Style.padding = new RectOffset(0, 0, 0, 0);
+		column2Style.padding = new RectOffset(0, 0, 0, 0);
+		fullWidthStyle.padding = new RectOffset(0, 0, 0, 0);
+		column1Style.margin = new RectOffset(0, 0, 0, 0);
+		column2Style.margin = new RectOffset(0, 0, 0, 0);
+		fullWidthStyle.margin = new RectOffset(0, 0, 0, 0);
 		WindowHorizontalAlign align = texts.column1.align;
 		if (align == WindowHorizontalAlign.Left)
 		{
-			gUIStyle.alignment = ((!isRTL) ? TextAnchor.UpperLeft : TextAnchor.UpperRight);
+			column1Style.alignment = ((!isRTL) ? TextAnchor.UpperLeft : TextAnchor.UpperRight);
 		}
 		else
 		{
 			if (align == WindowHorizontalAlign.Center)
 			{
-				gUIStyle.alignment = TextAnchor.UpperCenter;
+				column1Style.alignment = TextAnchor.UpperCenter;
 			}
 			else
 			{
 				if (align == WindowHorizontalAlign.Right)
 				{
-					gUIStyle.alignment = ((!isRTL) ? TextAnchor.UpperRight : TextAnchor.UpperLeft);
+					column1Style.alignment = ((!isRTL) ? TextAnchor.UpperRight : TextAnchor.UpperLeft);
 				}
 			}
 		}
 		WindowHorizontalAlign align2 = texts.column2.align;
 		if (align2 == WindowHorizontalAlign.Left)
 		{
-			gUIStyle2.alignment = ((!isRTL) ? TextAnchor.UpperLeft : TextAnchor.UpperRight);
+			column2Style.alignment = ((!isRTL) ? TextAnchor.UpperLeft : TextAnchor.UpperRight);
 		}
 		else
 		{
 			if (align2 == WindowHorizontalAlign.Center)
 			{
-				gUIStyle2.alignment = TextAnchor.UpperCenter;
+				column2Style.alignment = TextAnchor.UpperCenter;
 			}
 			else
 			{
 				if (align2 == WindowHorizontalAlign.Right)
 				{
-					gUIStyle2.alignment = ((!isRTL) ? TextAnchor.UpperRight : TextAnchor.UpperLeft);
+					column2Style.alignment = ((!isRTL) ? TextAnchor.UpperRight : TextAnchor.UpperLeft);
 				}
 			}
 		}
 		WindowHorizontalAlign align3 = texts.fullWidthColumn.align;
 		if (align3 == WindowHorizontalAlign.Left)
 		{
-			gUIStyle3.alignment = ((!isRTL) ? TextAnchor.UpperLeft : TextAnchor.UpperRight);
+			fullWidthStyle.alignment = ((!isRTL) ? TextAnchor.UpperLeft : TextAnchor.UpperRight);
 		}
 		else
 		{
 			if (align3 == WindowHorizontalAlign.Center)
 			{
-				gUIStyle3.alignment = TextAnchor.UpperCenter;
+				fullWidthStyle.alignment = TextAnchor.UpperCenter;
 			}
 			else
 			{
 				if (align3 == WindowHorizontalAlign.Right)
 				{
-					gUIStyle3.alignment = ((!isRTL) ? TextAnchor.UpperRight : TextAnchor.UpperLeft);
+					fullWidthStyle.alignment = ((!isRTL) ? TextAnchor.UpperRight : TextAnchor.UpperLeft);
 				}
 			}
 		}
-		Color defaultColor1 = gUIStyle.normal.textColor;
-		Color defaultColor2 = gUIStyle2.normal.textColor;
-		Color defaultColor3 = gUIStyle3.normal.textColor;
-		int num = 0;
-		WindowDataStruct[] array = data;
-		int length = array.GetLength(0);
-		while (num < length)
+		Color defaultColor1 = column1Style.normal.textColor;
+		Color defaultColor2 = column2Style.normal.textColor;
+		Color defaultColor3 = fullWidthStyle.normal.textColor;
+		int rowIndex = 0;
+		WindowDataStruct[] rows = data;
+		int length = rows.GetLength(0);
+		while (rowIndex < length)
 		{
-			WindowDataStruct windowDataStruct = array[num];
+			WindowDataStruct windowDataStruct = rows[rowIndex];
 			if (windowDataStruct.HasData())
 			{
 				// The shared styles are set back to the column defaults before a row's own custom
 				// colour is written into them, so it does not carry over to later rows.
-				gUIStyle.normal.textColor = defaultColor1;
-				gUIStyle2.normal.textColor = defaultColor2;
-				gUIStyle3.normal.textColor = defaultColor3;
+				column1Style.normal.textColor = defaultColor1;
+				column2Style.normal.textColor = defaultColor2;
+				fullWidthStyle.normal.textColor = defaultColor3;
 				if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(windowDataStruct.color1, null) && windowDataStruct.hasCustomColor1)
 				{
-					gUIStyle.normal.textColor = windowDataStruct.color1;
+					column1Style.normal.textColor = windowDataStruct.color1;
 					if (windowDataStruct.OneColumn())
 					{
-						gUIStyle3.normal.textColor = windowDataStruct.color1;
+						fullWidthStyle.normal.textColor = windowDataStruct.color1;
 					}
 				}
 				if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(windowDataStruct.color2, null) && windowDataStruct.hasCustomColor2)
 				{
-					gUIStyle2.normal.textColor = windowDataStruct.color2;
+					column2Style.normal.textColor = windowDataStruct.color2;
 				}
 				GUILayout.BeginHorizontal(new GUILayoutOption[0]);
 				if (windowDataStruct.OneColumn())
 				{
-					GUILayout.Label(windowDataStruct.data1, gUIStyle3, new GUILayoutOption[]
+					GUILayout.Label(windowDataStruct.data1, fullWidthStyle, new GUILayoutOption[]
 					{
 						GUILayout.Width((float)newWidth)
 					});
@@ -189,24 +189,24 @@ public class WindowData : kWindow
 						// mirrored while each keeps its own width and style.
 						if (isRTL)
 						{
-							GUILayout.Label(windowDataStruct.data2, gUIStyle2, new GUILayoutOption[]
+							GUILayout.Label(windowDataStruct.data2, column2Style, new GUILayoutOption[]
 							{
 								GUILayout.Width((float)currentColumnWidth2)
 							});
 							GUILayout.Space((float)columnGap);
-							GUILayout.Label(windowDataStruct.data1, gUIStyle, new GUILayoutOption[]
+							GUILayout.Label(windowDataStruct.data1, column1Style, new GUILayoutOption[]
 							{
 								GUILayout.Width((float)currentColumnWidth1)
 							});
 						}
 						else
 						{
-							GUILayout.Label(windowDataStruct.data1, gUIStyle, new GUILayoutOption[]
+							GUILayout.Label(windowDataStruct.data1, column1Style, new GUILayoutOption[]
 							{
 								GUILayout.Width((float)currentColumnWidth1)
 							});
 							GUILayout.Space((float)columnGap);
-							GUILayout.Label(windowDataStruct.data2, gUIStyle2, new GUILayoutOption[]
+							GUILayout.Label(windowDataStruct.data2, column2Style, new GUILayoutOption[]
 							{
 								GUILayout.Width((float)currentColumnWidth2)
 							});
@@ -216,7 +216,7 @@ public class WindowData : kWindow
 				GUILayout.EndHorizontal();
 				// The gap row is drawn between rows only, not after the last entry. The check
 				// counts all entries, so a trailing row without data still gets a gap before it.
-				if (num < UnityScript.Lang.Extensions.get_length(data) - 1)
+				if (rowIndex < UnityScript.Lang.Extensions.get_length(data) - 1)
 				{
 					GUILayout.BeginHorizontal(new GUILayoutOption[]
 					{
@@ -226,32 +226,32 @@ public class WindowData : kWindow
 					GUILayout.EndHorizontal();
 				}
 			}
-			num++;
+			rowIndex++;
 		}
 	}
 	public override void ReadContent()
 	{
 		string text = string.Empty;
-		WindowDataStruct[] array = data;
-		int num = 0;
-		int length = array.GetLength(0);
-		while (num < length)
+		WindowDataStruct[] rows = data;
+		int rowIndex = 0;
+		int length = rows.GetLength(0);
+		while (rowIndex < length)
 		{
-			if (array[num].HasData())
+			if (rows[rowIndex].HasData())
 			{
-				if (array[num].OneColumn())
+				if (rows[rowIndex].OneColumn())
 				{
-					text = Boo.Lang.Runtime.RuntimeServices.op_Addition(text, Boo.Lang.Runtime.RuntimeServices.op_Addition(array[num].rawData1, " "));
+					text = Boo.Lang.Runtime.RuntimeServices.op_Addition(text, Boo.Lang.Runtime.RuntimeServices.op_Addition(rows[rowIndex].rawData1, " "));
 				}
 				else
 				{
-					if (array[num].TwoColumns())
+					if (rows[rowIndex].TwoColumns())
 					{
-						text = Boo.Lang.Runtime.RuntimeServices.op_Addition(text, Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(array[num].rawData1, ". "), array[num].rawData2), ". "));
+						text = Boo.Lang.Runtime.RuntimeServices.op_Addition(text, Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(rows[rowIndex].rawData1, ". "), rows[rowIndex].rawData2), ". "));
 					}
 				}
 			}
-			num++;
+			rowIndex++;
 		}
 		k.textToSpeech.GetSpeechByType(text.Replace("\n", " "), "WindowData");
 	}
@@ -395,32 +395,32 @@ public class WindowData : kWindow
 	/// </summary>
 	private XMLNode GetNode(bool includeChildren)
 	{
-		int num2;
-		XMLNode xMLNode = kData.language.dataXML.children[xmlChildIndex];
+		int childIndex;
+		XMLNode node = kData.language.dataXML.children[xmlChildIndex];
 		XMLNode result;
 		if (includeChildren)
 		{
-			if (xMLNode.children.GetLength(0) > 0)
+			if (node.children.GetLength(0) > 0)
 			{
-				num2 = 0;
-				while (num2 < xMLNode.children.GetLength(0))
+				childIndex = 0;
+				while (childIndex < node.children.GetLength(0))
 				{
-					if (xMLNode.children[num2].children.GetLength(0) > 0)
+					if (node.children[childIndex].children.GetLength(0) > 0)
 					{
-						if (xMLNode.children.GetLength(0) > contentIndex)
+						if (node.children.GetLength(0) > contentIndex)
 						{
-							xMLNode = xMLNode.children[contentIndex];
+							node = node.children[contentIndex];
 						}
 						break;
 					}
-					num2++;
+					childIndex++;
 				}
 			}
-			result = xMLNode;
+			result = node;
 		}
 		else
 		{
-			result = xMLNode;
+			result = node;
 		}
 		return result;
 	}
@@ -431,45 +431,45 @@ public class WindowData : kWindow
 		try
 		{
 			XMLNode node = windowData.GetNode(true);
-			int num = 0;
+			int childIndex = 0;
 			int length = node.children.GetLength(0);
-			while (num < length)
+			while (childIndex < length)
 			{
 				WindowDataStruct windowDataStruct = new WindowDataStruct();
 				// The "adatok" attributes are tried after "adat", so when both exist the "adatok"
 				// value wins. A missing attribute throws and leaves the earlier value in place.
 				try
 				{
-					windowDataStruct.data1 = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, node.children[num].attributes["adat1"]);
-					windowDataStruct.rawData1 = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, node.children[num].attributes["adat1"]);
-					windowDataStruct.rtl1 = kConverter.StringToBoolean(Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, node.children[num].attributes["nolang_rtl1"]));
+					windowDataStruct.data1 = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, node.children[childIndex].attributes["adat1"]);
+					windowDataStruct.rawData1 = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, node.children[childIndex].attributes["adat1"]);
+					windowDataStruct.rtl1 = kConverter.StringToBoolean(Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, node.children[childIndex].attributes["nolang_rtl1"]));
 				}
 				catch (Exception)
 				{
 				}
 				try
 				{
-					windowDataStruct.data1 = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, node.children[num].attributes["adatok1"]);
-					windowDataStruct.rawData1 = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, node.children[num].attributes["adatok1"]);
-					windowDataStruct.rtl1 = kConverter.StringToBoolean(Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, node.children[num].attributes["nolang_rtl1"]));
+					windowDataStruct.data1 = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, node.children[childIndex].attributes["adatok1"]);
+					windowDataStruct.rawData1 = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, node.children[childIndex].attributes["adatok1"]);
+					windowDataStruct.rtl1 = kConverter.StringToBoolean(Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, node.children[childIndex].attributes["nolang_rtl1"]));
 				}
 				catch (Exception)
 				{
 				}
 				try
 				{
-					windowDataStruct.data2 = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, node.children[num].attributes["adat2"]);
-					windowDataStruct.rawData2 = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, node.children[num].attributes["adat2"]);
-					windowDataStruct.rtl2 = kConverter.StringToBoolean(Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, node.children[num].attributes["nolang_rtl2"]));
+					windowDataStruct.data2 = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, node.children[childIndex].attributes["adat2"]);
+					windowDataStruct.rawData2 = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, node.children[childIndex].attributes["adat2"]);
+					windowDataStruct.rtl2 = kConverter.StringToBoolean(Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, node.children[childIndex].attributes["nolang_rtl2"]));
 				}
 				catch (Exception)
 				{
 				}
 				try
 				{
-					windowDataStruct.data2 = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, node.children[num].attributes["adatok2"]);
-					windowDataStruct.rawData2 = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, node.children[num].attributes["adatok2"]);
-					windowDataStruct.rtl2 = kConverter.StringToBoolean(Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, node.children[num].attributes["nolang_rtl2"]));
+					windowDataStruct.data2 = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, node.children[childIndex].attributes["adatok2"]);
+					windowDataStruct.rawData2 = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, node.children[childIndex].attributes["adatok2"]);
+					windowDataStruct.rtl2 = kConverter.StringToBoolean(Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, node.children[childIndex].attributes["nolang_rtl2"]));
 				}
 				catch (Exception)
 				{
@@ -478,9 +478,9 @@ public class WindowData : kWindow
 				// "nolang_color2" that follow override it when present.
 				try
 				{
-					windowDataStruct.color1 = kConverter.HexToColor(Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, node.children[num].attributes["nolang_color"]));
+					windowDataStruct.color1 = kConverter.HexToColor(Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, node.children[childIndex].attributes["nolang_color"]));
 					windowDataStruct.hasCustomColor1 = true;
-					windowDataStruct.color2 = kConverter.HexToColor(Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, node.children[num].attributes["nolang_color"]));
+					windowDataStruct.color2 = kConverter.HexToColor(Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, node.children[childIndex].attributes["nolang_color"]));
 					windowDataStruct.hasCustomColor2 = true;
 				}
 				catch (Exception)
@@ -488,7 +488,7 @@ public class WindowData : kWindow
 				}
 				try
 				{
-					windowDataStruct.color1 = kConverter.HexToColor(Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, node.children[num].attributes["nolang_color1"]));
+					windowDataStruct.color1 = kConverter.HexToColor(Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, node.children[childIndex].attributes["nolang_color1"]));
 					windowDataStruct.hasCustomColor1 = true;
 				}
 				catch (Exception)
@@ -496,7 +496,7 @@ public class WindowData : kWindow
 				}
 				try
 				{
-					windowDataStruct.color2 = kConverter.HexToColor(Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, node.children[num].attributes["nolang_color2"]));
+					windowDataStruct.color2 = kConverter.HexToColor(Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, node.children[childIndex].attributes["nolang_color2"]));
 					windowDataStruct.hasCustomColor2 = true;
 				}
 				catch (Exception)
@@ -511,7 +511,7 @@ public class WindowData : kWindow
 						windowDataStruct
 					});
 				}
-				num++;
+				childIndex++;
 			}
 		}
 		catch (Exception)
@@ -532,20 +532,20 @@ public class WindowData : kWindow
 			label.wordWrap = false;
 			// Word wrap is turned off while measuring so that CalcSize returns the single-line
 			// width. The caller's setting is restored afterwards.
-			Vector2 vector = style.CalcSize(new GUIContent(title));
-			if ((float)currentTitleWidth < vector.x)
+			Vector2 titleSize = style.CalcSize(new GUIContent(title));
+			if ((float)currentTitleWidth < titleSize.x)
 			{
 				// The title width is capped at both column maxima plus the gap. With maxima 200
 				// and 150 and a gap of 10, a 500-pixel title is counted as 360.
-				if (vector.x > (float)(texts.column1.maxWidth + columnGap + texts.column2.maxWidth))
+				if (titleSize.x > (float)(texts.column1.maxWidth + columnGap + texts.column2.maxWidth))
 				{
 					currentTitleWidth = texts.column1.maxWidth + columnGap + texts.column2.maxWidth;
 				}
 				else
 				{
-					if ((float)currentTitleWidth < vector.x)
+					if ((float)currentTitleWidth < titleSize.x)
 					{
-						currentTitleWidth = (int)vector.x;
+						currentTitleWidth = (int)titleSize.x;
 					}
 				}
 			}
@@ -553,46 +553,46 @@ public class WindowData : kWindow
 			// its maxWidth.
 			if (autosize)
 			{
-				int num = 0;
-				WindowDataStruct[] array = data;
-				int length = array.GetLength(0);
-				while (num < length)
+				int rowIndex = 0;
+				WindowDataStruct[] rows = data;
+				int length = rows.GetLength(0);
+				while (rowIndex < length)
 				{
-					WindowDataStruct windowDataStruct = array[num];
+					WindowDataStruct windowDataStruct = rows[rowIndex];
 					if (windowDataStruct.HasData() && windowDataStruct.TwoColumns())
 					{
-						Vector2 vector2 = currentGUISkin.label.CalcSize(new GUIContent(windowDataStruct.data1));
-						Vector2 vector3 = currentGUISkin.label.CalcSize(new GUIContent(windowDataStruct.data2));
-						if ((float)currentColumnWidth1 < vector2.x)
+						Vector2 column1Size = currentGUISkin.label.CalcSize(new GUIContent(windowDataStruct.data1));
+						Vector2 column2Size = currentGUISkin.label.CalcSize(new GUIContent(windowDataStruct.data2));
+						if ((float)currentColumnWidth1 < column1Size.x)
 						{
-							if (vector2.x > (float)texts.column1.maxWidth)
+							if (column1Size.x > (float)texts.column1.maxWidth)
 							{
 								currentColumnWidth1 = texts.column1.maxWidth;
 							}
 							else
 							{
-								if ((float)currentColumnWidth1 < vector2.x)
+								if ((float)currentColumnWidth1 < column1Size.x)
 								{
-									currentColumnWidth1 = (int)vector2.x;
+									currentColumnWidth1 = (int)column1Size.x;
 								}
 							}
 						}
-						if ((float)currentColumnWidth2 < vector3.x)
+						if ((float)currentColumnWidth2 < column2Size.x)
 						{
-							if (vector3.x > (float)texts.column2.maxWidth)
+							if (column2Size.x > (float)texts.column2.maxWidth)
 							{
 								currentColumnWidth2 = texts.column2.maxWidth;
 							}
 							else
 							{
-								if ((float)currentColumnWidth2 < vector3.x)
+								if ((float)currentColumnWidth2 < column2Size.x)
 								{
-									currentColumnWidth2 = (int)vector3.x;
+									currentColumnWidth2 = (int)column2Size.x;
 								}
 							}
 						}
 					}
-					num++;
+					rowIndex++;
 				}
 			}
 			label.wordWrap = wordWrap;
@@ -617,12 +617,12 @@ public class WindowData : kWindow
 		GUISkin currentGUISkin = k.skinManager.GetCurrentGUISkin();
 		if ((bool)currentGUISkin && kService.data.IsRightToLeft())
 		{
-			int num2 = 0;
-			WindowDataStruct[] array = data;
-			int length = array.GetLength(0);
-			while (num2 < length)
+			int rowIndex = 0;
+			WindowDataStruct[] rows = data;
+			int length = rows.GetLength(0);
+			while (rowIndex < length)
 			{
-				WindowDataStruct windowDataStruct = array[num2];
+				WindowDataStruct windowDataStruct = rows[rowIndex];
 				if (windowDataStruct.HasData())
 				{
 					// A one-column row wraps to the full width of both columns plus the gap. Only
@@ -667,7 +667,7 @@ public class WindowData : kWindow
 						}
 					}
 				}
-				num2++;
+				rowIndex++;
 			}
 		}
 	}
@@ -731,22 +731,22 @@ public class WindowDifficulty : kWindow
 	public override float GetTitleSizeMinimum(float maxWidth)
 	{
 		GUIStyle style = GUI.skin.GetStyle("Window Title Label");
-		Vector2 vector = style.CalcSize(new GUIContent(title));
-		int num = 10;
+		Vector2 titleSize = style.CalcSize(new GUIContent(title));
+		int extraWidth = 10;
 		if (closable)
 		{
-			num = ((titleAlign != WindowTitleAlign.Center) ? 30 : 55);
+			extraWidth = ((titleAlign != WindowTitleAlign.Center) ? 30 : 55);
 		}
 		if (iconType != WindowIconType.None)
 		{
 			GUIStyle currentIconStyle = GetCurrentIconStyle(k.data.IsRightToLeft());
-			Vector2 vector2 = currentIconStyle.CalcSize(new GUIContent(string.Empty));
-			num = (int)((float)num + (vector2.x + 8f));
+			Vector2 iconSize = currentIconStyle.CalcSize(new GUIContent(string.Empty));
+			extraWidth = (int)((float)extraWidth + (iconSize.x + 8f));
 		}
 		// The title needs extra room: 10 pixels, or 30 or 55 for a close button depending on the
 		// title alignment, plus the icon width and 8 when there is an icon. The result is never
 		// narrower than maxWidth.
-		return Mathf.Max(vector.x + (float)num, maxWidth);
+		return Mathf.Max(titleSize.x + (float)extraWidth, maxWidth);
 	}
 	protected override void Header(Rect rect, bool isRTL, Event @event)
 	{
@@ -755,32 +755,32 @@ public class WindowDifficulty : kWindow
 	protected override void Content(Rect rect, bool isRTL, Event @event)
 	{
 		rect.width = GetTitleSizeMinimum(contentRect.width);
-		int num = default(int);
-		string[] array = new string[]
+		int level = default(int);
+		string[] levelTextIds = new string[]
 		{
 			"szint1",
 			"szint2",
 			"szint3"
 		};
 		GUIStyle buttonStyle = new GUIStyle("button");
-		float num2 = (float)0;
-		num = 0;
+		float totalHeight = (float)0;
+		level = 0;
 		// The loop index is the level sent to SetDifficulty, so "szint1" to "szint3" map to 0 to
 		// 2. A missing text hides that button without shifting the numbers of the others.
-		while (num < array.GetLength(0))
+		while (level < levelTextIds.GetLength(0))
 		{
-			if (texts.ContainsKey(array[num]))
+			if (texts.ContainsKey(levelTextIds[level]))
 			{
-				string text = texts[array[num]];
-				Vector2 vector = buttonStyle.CalcSize(new GUIContent(text));
-				rect.width = Mathf.Max(rect.width, vector.x);
-				float num3 = buttonStyle.CalcHeight(new GUIContent(text), rect.width);
+				string text = texts[levelTextIds[level]];
+				Vector2 buttonSize = buttonStyle.CalcSize(new GUIContent(text));
+				rect.width = Mathf.Max(rect.width, buttonSize.x);
+				float buttonHeight = buttonStyle.CalcHeight(new GUIContent(text), rect.width);
 				GUILayout.BeginHorizontal(new GUILayoutOption[0]);
 				if (GUILayout.Button(text, buttonStyle, new GUILayoutOption[0]))
 				{
 					int[] args = new int[]
 					{
-						num
+						level
 					};
 					logic.gameObject.SendMessage("SetDifficulty", args, SendMessageOptions.DontRequireReceiver);
 					Hide();
@@ -789,11 +789,11 @@ public class WindowDifficulty : kWindow
 				GUILayout.Space(buttonMargin * 0.5f);
 				// The height total adds half of buttonMargin per button, matching the space drawn
 				// after each one, and a skin-scaled 10 is added at the end.
-				num2 += num3 + buttonMargin * 0.5f;
+				totalHeight += buttonHeight + buttonMargin * 0.5f;
 			}
-			num++;
+			level++;
 		}
-		ResizeToContentSize((int)rect.width, (int)(num2 + 10f * kGlobals.skinSize));
+		ResizeToContentSize((int)rect.width, (int)(totalHeight + 10f * kGlobals.skinSize));
 	}
 	protected override void Footer(Rect rect, bool isRTL, Event @event)
 	{
@@ -834,13 +834,13 @@ public class WindowDifficulty : kWindow
 	}
 	protected override void LoadTexts()
 	{
-		int num = default(int);
+		int i = default(int);
 		// Texts are cleared before reloading because Dictionary.Add throws on a duplicate key, and
 		// this runs on every enable and language change.
 		texts.Clear();
-		for (num = 0; num < textIds.GetLength(0); num++)
+		for (i = 0; i < textIds.GetLength(0); i++)
 		{
-			AddText(textIds[num]);
+			AddText(textIds[i]);
 		}
 		AddText("cim", new int[]
 		{
@@ -876,7 +876,7 @@ public class WindowDifficulty : kWindow
 	}
 	protected virtual void AddText(string id, int[] indexList)
 	{
-		int num = default(int);
+		int i = default(int);
 		// With an index path the text comes from that XML node's attribute, with "?" when it is
 		// missing. Without one, the id is read as a slash-separated JSON path: "a/b/c" splits into
 		// the parent "a/b/" and the key "c".
@@ -885,29 +885,29 @@ public class WindowDifficulty : kWindow
 			rootNode = kData.language.dataXML;
 			if (rootNode != null)
 			{
-				XMLNode xMLNode = rootNode;
-				for (num = 0; num < indexList.GetLength(0); num++)
+				XMLNode node = rootNode;
+				for (i = 0; i < indexList.GetLength(0); i++)
 				{
-					if (xMLNode.children.GetLength(0) > indexList[num])
+					if (node.children.GetLength(0) > indexList[i])
 					{
-						xMLNode = xMLNode.children[indexList[num]];
+						node = node.children[indexList[i]];
 					}
 					else
 					{
-						xMLNode = null;
+						node = null;
 						break;
 					}
 				}
-				if (xMLNode != null && xMLNode.HasAttribute(id))
+				if (node != null && node.HasAttribute(id))
 				{
 					if (k.data.IsRightToLeft())
 					{
 						// The second argument to TextToRTL is the type name joined with the text.
-						texts.Add(id, kConverter.TextToRTL(xMLNode.attributes[id], Boo.Lang.Runtime.RuntimeServices.op_Addition(GetType().Name, xMLNode.attributes[id])));
+						texts.Add(id, kConverter.TextToRTL(node.attributes[id], Boo.Lang.Runtime.RuntimeServices.op_Addition(GetType().Name, node.attributes[id])));
 					}
 					else
 					{
-						texts.Add(id, xMLNode.attributes[id]);
+						texts.Add(id, node.attributes[id]);
 					}
 				}
 				else
@@ -920,31 +920,31 @@ public class WindowDifficulty : kWindow
 		{
 			if (!kUtils.StringEmpty(id))
 			{
-				string[] array = id.Split("/"[0]);
-				string text = string.Empty;
-				string text2 = string.Empty;
-				for (num = 0; num < array.GetLength(0); num++)
+				string[] pathParts = id.Split("/"[0]);
+				string parentPath = string.Empty;
+				string key = string.Empty;
+				for (i = 0; i < pathParts.GetLength(0); i++)
 				{
-					if (num < array.GetLength(0) - 1)
+					if (i < pathParts.GetLength(0) - 1)
 					{
-						text = Boo.Lang.Runtime.RuntimeServices.op_Addition(text, Boo.Lang.Runtime.RuntimeServices.op_Addition(array[num], "/"));
+						parentPath = Boo.Lang.Runtime.RuntimeServices.op_Addition(parentPath, Boo.Lang.Runtime.RuntimeServices.op_Addition(pathParts[i], "/"));
 					}
 					else
 					{
-						text2 = array[num];
+						key = pathParts[i];
 					}
 				}
 				if (kJson.JsonContainsKey(kData.language.service, id))
 				{
 					try
 					{
-						JsonData jsonData = kJson.JsonGetData(kData.language.service, text);
-						string text3 = kJson.JsonToString(jsonData[text2]);
+						JsonData jsonData = kJson.JsonGetData(kData.language.service, parentPath);
+						string value = kJson.JsonToString(jsonData[key]);
 						if (kService.data.IsRightToLeft())
 						{
-							text3 = kConverter.TextToRTL(text3);
+							value = kConverter.TextToRTL(value);
 						}
-						texts.Add(id, text3);
+						texts.Add(id, value);
 					}
 					catch (Exception)
 					{
