@@ -61,50 +61,50 @@ public class kContrast : kModifiedInput
                 {
                     // Bar height is a fraction of screen height; with a 1000 px screen and 0.25
                     // the bars are 250 px tall and sit just below the screen top.
-                    float num = kScreen.rect.height * this.rectRelativeHeight;
-                    float num2 = 0f;
-                    bool flag = false;
-                    float top = kUtils.ReverseY(kScreen.rect.top + num);
-                    this.rectLeft = new Rect(kScreen.rect.left, top, this.rectWidth * kGlobals.skinSize, num);
-                    this.rectRight = new Rect(kScreen.rect.right - this.rectWidth * kGlobals.skinSize, top, this.rectWidth * kGlobals.skinSize, num);
+                    float barHeight = kScreen.rect.height * this.rectRelativeHeight;
+                    float axisY = 0f;
+                    bool overBar = false;
+                    float top = kUtils.ReverseY(kScreen.rect.top + barHeight);
+                    this.rectLeft = new Rect(kScreen.rect.left, top, this.rectWidth * kGlobals.skinSize, barHeight);
+                    this.rectRight = new Rect(kScreen.rect.right - this.rectWidth * kGlobals.skinSize, top, this.rectWidth * kGlobals.skinSize, barHeight);
                     // A press only starts a drag when it lands inside either bar; isTouched then
                     // carries the drag while the button is held.
                     if (Input.GetButtonDown("Fire1") && k.input.IsMouseFree(new FreeExclude[] { FreeExclude.GUIElement, FreeExclude.ContrastBar, FreeExclude.ZoomBar, FreeExclude.MenuButton, FreeExclude.Text2D, FreeExclude.Text3D }))
                     {
-                        bool obj;
+                        bool pressOverBar;
                         if (!this.rectLeft.Contains(Input.mousePosition))
                         {
-                            obj = this.rectRight.Contains(Input.mousePosition);
+                            pressOverBar = this.rectRight.Contains(Input.mousePosition);
                         }
                         else
                         {
-                            obj = true;
+                            pressOverBar = true;
                         }
-                        flag = obj;
-                        this.isTouched = flag;
+                        overBar = pressOverBar;
+                        this.isTouched = overBar;
                     }
                     else if (this.isTouched && Input.GetButton("Fire1") && k.input.IsMouseFree(new FreeExclude[] { FreeExclude.GUIElement, FreeExclude.ContrastBar, FreeExclude.ZoomBar, FreeExclude.MenuButton, FreeExclude.Text2D, FreeExclude.Text3D }))
                     {
-                        bool obj2;
+                        bool dragOverBar;
                         if (!this.rectLeft.Contains(Input.mousePosition))
                         {
-                            obj2 = this.rectRight.Contains(Input.mousePosition);
+                            dragOverBar = this.rectRight.Contains(Input.mousePosition);
                         }
                         else
                         {
-                            obj2 = true;
+                            dragOverBar = true;
                         }
-                        flag = obj2;
+                        overBar = dragOverBar;
                         // Contrast and zoom bars exclude each other, so a drag already held by
                         // zoom does not also move contrast.
-                        if (flag && !k.zoom.isTouched)
+                        if (overBar && !k.zoom.isTouched)
                         {
                             k.menuButtonBar.Show();
-                            num2 = this.GetInputAxisY();
+                            axisY = this.GetInputAxisY();
                             // The change scales with range over bar height; with range 0.2, a 250
                             // px bar and 10 px of movement, contrast rises by 10*0.2/250*1.5 =
                             // 0.012.
-                            this.SetContrast(this.contrast - -num2 * ((this.maximum - this.minimum) / num) * 1.5f, num2 != 0f);
+                            this.SetContrast(this.contrast - -axisY * ((this.maximum - this.minimum) / barHeight) * 1.5f, axisY != 0f);
                             this.isTouched = true;
                         }
                     }
@@ -164,25 +164,24 @@ public class kContrast : kModifiedInput
 	{
 		checked
 		{
-			bool obj;
+			bool touchOverBar;
 			// Only reports a hit when more than one touch is down, and only tests the first touch.
 			if (Input.touchCount > 1)
 			{
 				if (!this.rectLeft.Contains(Input.GetTouch(0).position))
 				{
-					obj = this.rectRight.Contains(Input.GetTouch(0).position);
+					touchOverBar = this.rectRight.Contains(Input.GetTouch(0).position);
 				}
 				else
 				{
-					obj = true;
+					touchOverBar = true;
 				}
 			}
 			else
 			{
-				obj = false;
+				touchOverBar = false;
 			}
-			bool val = obj;
-			return base.enabled && kGlobals.contrastVisible && this.isTouched && val;
+			return base.enabled && kGlobals.contrastVisible && this.isTouched && touchOverBar;
 		}
 	}
 	public override Material GetMaterial()
