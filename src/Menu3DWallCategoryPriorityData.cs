@@ -45,20 +45,20 @@ public class Menu3DWallCategoryPriorityData
   /// </summary>
   public virtual int GetSceneCount()
   {
-    var num = default(int);
-    var num2 = 0;
+    var index = default(int);
+    var sceneCount = 0;
     int result;
     if (syntheticCategory)
     {
-      num = 0;
-      while (num < syntheticCategory.projects.Length)
+      index = 0;
+      while (index < syntheticCategory.projects.Length)
       {
-        if (!IsProjectExcluded(syntheticCategory.projects[num].id))
-          num2++;
-        num++;
+        if (!IsProjectExcluded(syntheticCategory.projects[index].id))
+          sceneCount++;
+        index++;
       }
 
-      result = num2;
+      result = sceneCount;
     }
     else
     {
@@ -77,31 +77,31 @@ public class Menu3DWallCategoryPriorityData
     while (priorityData.Length <= project.priority)
     {
       var data = priorityData;
-      var destinationArray = new Menu3DWallScenePriorityData[1];
-      destinationArray[0] = new Menu3DWallScenePriorityData(priorityData.Length);
+      var addedSlot = new Menu3DWallScenePriorityData[1];
+      addedSlot[0] = new Menu3DWallScenePriorityData(priorityData.Length);
       priorityData = (Menu3DWallScenePriorityData[]) RuntimeServices.AddArrays(
-        typeof(Menu3DWallScenePriorityData), data, destinationArray);
+        typeof(Menu3DWallScenePriorityData), data, addedSlot);
     }
 
     if (project.priority >= priorityData.Length)
       return;
-    var data2 = priorityData[Mathf.FloorToInt(project.priority)].projects;
-    var destinationArray2 = new RenderPlayerMenuProjectData[1];
-    destinationArray2[0] = project;
+    var slotProjects = priorityData[Mathf.FloorToInt(project.priority)].projects;
+    var addedProject = new RenderPlayerMenuProjectData[1];
+    addedProject[0] = project;
     priorityData[Mathf.FloorToInt(project.priority)].projects =
-      (RenderPlayerMenuProjectData[]) RuntimeServices.AddArrays(typeof(RenderPlayerMenuProjectData), data2,
-        destinationArray2);
+      (RenderPlayerMenuProjectData[]) RuntimeServices.AddArrays(typeof(RenderPlayerMenuProjectData), slotProjects,
+        addedProject);
   }
 
   public virtual bool IsProjectExcluded(string id)
   {
-    var num = default(int);
+    var i = default(int);
     // Without a manager, nothing counts as excluded.
     if (manager)
     {
-      for (num = 0; num < manager.data.settings.excludedScenes.Length; ++num)
+      for (i = 0; i < manager.data.settings.excludedScenes.Length; ++i)
       {
-        if (manager.data.settings.excludedScenes[num] == id)
+        if (manager.data.settings.excludedScenes[i] == id)
           return true;
       }
     }
@@ -116,17 +116,17 @@ public class Menu3DWallCategoryPriorityData
   /// </summary>
   public virtual void TrimLowPriorityScenes(int remainingSceneCount)
   {
-    var num1 = default(int);
-    var num2 = default(int);
-    var flag = default(bool);
-    for (num1 = priorityData.Length - 1; num1 >= 0; --num1)
+    var priorityIndex = default(int);
+    var projectIndex = default(int);
+    var excluded = default(bool);
+    for (priorityIndex = priorityData.Length - 1; priorityIndex >= 0; --priorityIndex)
     {
-      for (num2 = priorityData[num1].projects.Length - 1; num2 >= 0; --num2)
+      for (projectIndex = priorityData[priorityIndex].projects.Length - 1; projectIndex >= 0; --projectIndex)
       {
-        flag = IsProjectExcluded(priorityData[num1].projects[num2].id);
-        if (flag || remainingSceneCount <= 0)
-          priorityData[num1].projects[num2] = null;
-        if (!flag)
+        excluded = IsProjectExcluded(priorityData[priorityIndex].projects[projectIndex].id);
+        if (excluded || remainingSceneCount <= 0)
+          priorityData[priorityIndex].projects[projectIndex] = null;
+        if (!excluded)
           remainingSceneCount--;
       }
     }
