@@ -53,22 +53,21 @@ public class FacingGlobal : MonoBehaviour
     public virtual void Awake()
     {
         int index = 0;
-        int index2 = 0;
-        Component[] array = default(Component[]);
+        int rendererIndex = 0;
+        Component[] renderers = default(Component[]);
         // Global scope searches every active renderer in the scene; otherwise only this object and
         // its children are searched.
         if (this.scope == FacingScope.Global)
         {
-            array = (Renderer[])UnityEngine.Object.FindObjectsOfType(typeof(Renderer));
+            renderers = (Renderer[])UnityEngine.Object.FindObjectsOfType(typeof(Renderer));
         }
         else
         {
-            array = GetComponentsInChildren(typeof(Renderer));
+            renderers = GetComponentsInChildren(typeof(Renderer));
         }
-        index2 = 0;
-        Component[] array2 = array;
-        int length = array2.Length;
-        while (index2 < length)
+        rendererIndex = 0;
+        int length = renderers.Length;
+        while (rendererIndex < length)
         {
             if (this.collectBy == FacingCollectBy.Prefixes)
             {
@@ -81,13 +80,13 @@ public class FacingGlobal : MonoBehaviour
                     {
                         // A match needs the prefix at the very start of the name. An object that
                         // matches two prefixes is added twice.
-                        if (((Renderer)array[index2]).gameObject.name.IndexOf(this.prefixes[index]) == 0)
+                        if (((Renderer)renderers[rendererIndex]).gameObject.name.IndexOf(this.prefixes[index]) == 0)
                         {
                             this.objects =
                                 (GameObject[])
                                 RuntimeServices.AddArrays(
                                     typeof (GameObject), this.objects,
-                                    new GameObject[1] {((Renderer) array[index2]).gameObject});
+                                    new GameObject[1] {((Renderer) renderers[rendererIndex]).gameObject});
                         }
                     }
                     index = index + 1;
@@ -100,13 +99,13 @@ public class FacingGlobal : MonoBehaviour
                 {
                     if (this.tags[index].Trim() != String.Empty)
                     {
-                        if (((Renderer)array[index2]).gameObject.CompareTag(this.tags[index]))
+                        if (((Renderer)renderers[rendererIndex]).gameObject.CompareTag(this.tags[index]))
                         {
                             this.objects =
                                 (GameObject[])
                                 RuntimeServices.AddArrays(
                                     typeof (GameObject), this.objects,
-                                    new GameObject[1] {((Renderer) array[index2]).gameObject});
+                                    new GameObject[1] {((Renderer) renderers[rendererIndex]).gameObject});
                         }
                     }
                     index = index + 1;
@@ -116,14 +115,14 @@ public class FacingGlobal : MonoBehaviour
             {
                 // The layer is masked to 0..31 before shifting, so the bit test stays inside the
                 // 32-bit mask. Layer 5 tests bit 0x20.
-                if ((this.layers.value & (1 << (((Renderer)array[index2]).gameObject.layer & 31))) != 0)
+                if ((this.layers.value & (1 << (((Renderer)renderers[rendererIndex]).gameObject.layer & 31))) != 0)
                 {
                     this.objects =
                         (GameObject[])RuntimeServices.AddArrays(typeof (GameObject), this.objects,
-                                                                new GameObject[1] {((Renderer) array[index2]).gameObject});
+                                                                new GameObject[1] {((Renderer) renderers[rendererIndex]).gameObject});
                 }
             }
-            index2 = index2 + 1;
+            rendererIndex = rendererIndex + 1;
         }
         // Records each distinct layer of the collected objects, so a camera is picked only if its
         // culling mask shows at least one of them.
