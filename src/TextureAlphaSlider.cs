@@ -50,8 +50,7 @@ public class TextureAlphaSlider : kPlayer
 
 	public virtual void SetAlpha(object[] @params)
 	{
-		float num = RuntimeServices.UnboxSingle(@params[0]);
-		SetAlpha(num);
+		SetAlpha(RuntimeServices.UnboxSingle(@params[0]));
 	}
 
 	public virtual void SetAlpha(float alpha)
@@ -59,12 +58,9 @@ public class TextureAlphaSlider : kPlayer
 		int i = 0;
 		for (i = 0; i < textureRenderers.Length; i++)
 		{
-			float a = alpha;
 			Color color = textureRenderers[i].material.color;
-			float num;
-			color.a = num = a;
-			Color color2 = color;
-			textureRenderers[i].material.color = color2;
+			color.a = alpha;
+			textureRenderers[i].material.color = color;
 		}
 	}
 
@@ -102,27 +98,27 @@ public class TextureAlphaSlider : kPlayer
 		}
 		// Time is read back from the last renderer that has a material, so all renderers are
 		// assumed to share one alpha.
-		float num = 0f;
+		float fadeAlpha = 0f;
 		for (i = 0; i < textureRenderers.Length; i++)
 		{
-			if ((bool)(UnityEngine.Object)textureRenderers[i].material)
+			if ((bool)textureRenderers[i].material)
 			{
-				num = textureRenderers[i].material.color.a;
+				fadeAlpha = textureRenderers[i].material.color.a;
 			}
 		}
-		currentFade = num * fadeLength;
+		currentFade = fadeAlpha * fadeLength;
 		if (state == PlayerState.Playing)
 		{
 			currentFade += Time.deltaTime;
 		}
-		float num2 = GUILayout.HorizontalSlider(currentFade, (float)0, fadeLength, (GUIStyle)"Player Slider", (GUIStyle)"Player Slider Thumb");
+		float sliderTime = GUILayout.HorizontalSlider(currentFade, (float)0, fadeLength, (GUIStyle)"Player Slider", (GUIStyle)"Player Slider Thumb");
 		if (kGlobals.sceneStarted)
 		{
 			// The slider only drives time while the GUI is opaque; otherwise the value from the
 			// material alpha is kept.
 			if (IsOpaque())
 			{
-				time = num2;
+				time = sliderTime;
 			}
 			else
 			{
@@ -161,10 +157,8 @@ public class TextureAlphaSlider : kPlayer
 			// fadeLength must not be zero, or this divides by zero.
 			float a = time / fadeLength;
 			Color color = textureRenderers[i].material.color;
-			float num;
-			color.a = num = a;
-			Color color2 = color;
-			textureRenderers[i].material.color = color2;
+			color.a = a;
+			textureRenderers[i].material.color = color;
 		}
 	}
 
