@@ -25,9 +25,9 @@ public class VideoPlayerBar : kPlayer
 
 	public override void Awake()
 	{
-		k.events.AddToReceivers(((Component)this).gameObject, MessageSendingMethod.Send);
-		videoPlayerWindow = (VideoPlayerWindow)(object)((Component)this).GetComponent(typeof(VideoPlayerWindow));
-		moviePlayer = (MoviePlayer)(object)videoPlayerWindow.videoGameObject.GetComponent(typeof(MoviePlayer));
+		k.events.AddToReceivers(gameObject, MessageSendingMethod.Send);
+		videoPlayerWindow = (VideoPlayerWindow)GetComponent(typeof(VideoPlayerWindow));
+		moviePlayer = (MoviePlayer)videoPlayerWindow.videoGameObject.GetComponent(typeof(MoviePlayer));
 		SetPlayButtonState();
 	}
 
@@ -36,8 +36,7 @@ public class VideoPlayerBar : kPlayer
 	/// </summary>
 	public virtual void SetPlayButtonState()
 	{
-		bool flag = true;
-		if (((MoviePlayerBase)moviePlayer).play == flag)
+		if (moviePlayer.play)
 		{
 			SetState(PlayerState.Playing);
 		}
@@ -75,7 +74,7 @@ public class VideoPlayerBar : kPlayer
 		playerStyle.padding = playerRectOffset;
 		DrawPlayerBarGUI(rect, isRTL);
 		// At the end of a non-looping video, the button switches to paused.
-		if (!(moviePlayer.videoTime < ((MoviePlayerBase)moviePlayer).movie.demux.videoStreamInfo.lengthSeconds) && !moviePlayer.loop)
+		if (!(moviePlayer.videoTime < moviePlayer.movie.demux.videoStreamInfo.lengthSeconds) && !moviePlayer.loop)
 		{
 			SetState(PlayerState.Paused);
 		}
@@ -93,7 +92,7 @@ public class VideoPlayerBar : kPlayer
 		screenRect.y += headerRect.height;
 		screenRect.height -= headerRect.height;
 		PageState pageState = PageState.None;
-		if ((bool)(UnityEngine.Object)k.pageManager.GetCurrentPage())
+		if ((bool)k.pageManager.GetCurrentPage())
 		{
 			pageState = k.pageManager.GetCurrentPage().GetPageState();
 		}
@@ -116,16 +115,16 @@ public class VideoPlayerBar : kPlayer
 	{
 		if (!(videoPlayerWindow.screenRectAspectRatio <= videoPlayerWindow.videoAspectRatio))
 		{
-			int num = (int)(rect.height * videoPlayerWindow.videoAspectRatio);
-			int num2 = (int)(rect.width / 2f - num / 2 + 8f);
-			int num3 = (int)(rect.width / 2f - num / 2 + 8f);
-			AdjustPlayerBarOffset(num2, num3, 0, 10);
+			int videoWidth = (int)(rect.height * videoPlayerWindow.videoAspectRatio);
+			int leftInset = (int)(rect.width / 2f - videoWidth / 2 + 8f);
+			int rightInset = (int)(rect.width / 2f - videoWidth / 2 + 8f);
+			AdjustPlayerBarOffset(leftInset, rightInset, 0, 10);
 		}
 		else
 		{
-			int num4 = (int)(rect.width / videoPlayerWindow.videoAspectRatio);
-			int num5 = (int)(rect.height / 2f - num4 / 2 + 10f);
-			AdjustPlayerBarOffset(8, 8, 0, num5);
+			int videoHeight = (int)(rect.width / videoPlayerWindow.videoAspectRatio);
+			int bottomInset = (int)(rect.height / 2f - videoHeight / 2 + 10f);
+			AdjustPlayerBarOffset(8, 8, 0, bottomInset);
 		}
 	}
 
@@ -145,14 +144,14 @@ public class VideoPlayerBar : kPlayer
 		GUILayout.BeginHorizontal(playerStyle, new GUILayoutOption[0]);
 		if (GUILayout.Button(string.Empty, GetCurrentButtonStyle(isRTL), new GUILayoutOption[0]))
 		{
-			((MoviePlayerBase)moviePlayer).play = !((MoviePlayerBase)moviePlayer).play;
+			moviePlayer.play = !moviePlayer.play;
 			OnButtonPress();
 		}
 		GUILayout.Label(FormatTime(moviePlayer.videoTime), (GUIStyle)"Player Label Time", new GUILayoutOption[0]);
 		GUILayout.Label("/", (GUIStyle)"Player Label Slash", new GUILayoutOption[0]);
-		GUILayout.Label(FormatTime(((MoviePlayerBase)moviePlayer).movie.demux.videoStreamInfo.lengthSeconds), (GUIStyle)"Player Label Length", new GUILayoutOption[0]);
+		GUILayout.Label(FormatTime(moviePlayer.movie.demux.videoStreamInfo.lengthSeconds), (GUIStyle)"Player Label Length", new GUILayoutOption[0]);
 		// The slider writes videoTime back on every GUI pass, clamped to 0..length.
-		moviePlayer.videoTime = GUILayout.HorizontalSlider(moviePlayer.videoTime, 0f, ((MoviePlayerBase)moviePlayer).movie.demux.videoStreamInfo.lengthSeconds, (GUIStyle)"Player Slider", (GUIStyle)"Player Slider Thumb", new GUILayoutOption[0]);
+		moviePlayer.videoTime = GUILayout.HorizontalSlider(moviePlayer.videoTime, 0f, moviePlayer.movie.demux.videoStreamInfo.lengthSeconds, (GUIStyle)"Player Slider", (GUIStyle)"Player Slider Thumb", new GUILayoutOption[0]);
 		GUILayout.EndHorizontal();
 		GUILayout.EndVertical();
 		GUILayout.EndArea();
@@ -163,7 +162,7 @@ public class VideoPlayerBar : kPlayer
 	/// </summary>
 	public virtual void OnButtonPress()
 	{
-		if (moviePlayer.videoTime >= ((MoviePlayerBase)moviePlayer).movie.demux.videoStreamInfo.lengthSeconds)
+		if (moviePlayer.videoTime >= moviePlayer.movie.demux.videoStreamInfo.lengthSeconds)
 		{
 			moviePlayer.videoTime = 0f;
 		}
@@ -171,7 +170,7 @@ public class VideoPlayerBar : kPlayer
 
 	public virtual void OnVideoPlayerWindowDisable()
 	{
-		((MoviePlayerBase)moviePlayer).play = false;
+		moviePlayer.play = false;
 		OnButtonPress();
 	}
 }
