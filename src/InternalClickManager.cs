@@ -31,7 +31,7 @@ public class InternalClickManager : MonoBehaviour {
 			}
 		}
 		if (eventGUI != null) {
-			eventGUIStatePatternManager = (EventGUIStatePatternManager)((Component)eventGUI).gameObject.GetComponent(typeof(EventGUIStatePatternManager));
+			eventGUIStatePatternManager = (EventGUIStatePatternManager)eventGUI.gameObject.GetComponent(typeof(EventGUIStatePatternManager));
 		}
 	}
 
@@ -68,7 +68,7 @@ public class InternalClickManager : MonoBehaviour {
 	/// </summary>
 	public virtual  void OnColliderHandlerClick (object[] @params) {
 		GameObject clickedCollider = ((GameObject)@params[0]);
-		Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(((Component)this).gameObject.name, " - OnColliderHandlerClick"), " "), clickedCollider.name));
+		Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(gameObject.name, " - OnColliderHandlerClick"), " "), clickedCollider.name));
 		ColliderClickHandler colliderClickHandler = (ColliderClickHandler)clickedCollider.GetComponent(typeof(ColliderClickHandler));
 		TemplateEvent templateEvent = null;
 		templateEvent = GetTemplateEvent(colliderClickHandler);
@@ -105,8 +105,8 @@ public class InternalClickManager : MonoBehaviour {
 		} else if (eventGUI != null) {
 			DiscoverEventGUI(templateEvent);
 		}
-		if (eventGUI == null || ((Behaviour)eventGUI).enabled == false) {
-			((Component)templateEvent).gameObject.SendMessage("StartEvent", new object[]{true, null}, SendMessageOptions.DontRequireReceiver);
+		if (eventGUI == null || eventGUI.enabled == false) {
+			templateEvent.gameObject.SendMessage("StartEvent", new object[]{true, null}, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
@@ -137,7 +137,7 @@ public class InternalClickManager : MonoBehaviour {
 		}
 		if (action != null) {
 			// With the GUI disabled, the found action becomes the only enabled action of its menu.
-			if (((Behaviour)eventGUI).enabled == false) {
+			if (eventGUI.enabled == false) {
 				for (int actions = 0; actions<eventGUIStatePatternManager.menu[actionMenuIndex].actions.Length; actions++) {
 					eventGUIStatePatternManager.menu[actionMenuIndex].actions[actions].enabled = false;
 				}
@@ -163,7 +163,7 @@ public class InternalClickManager : MonoBehaviour {
 			for (int j = 0; j<menuItemStatePattern.menuItemStates.Length; j++) {
 				if (menuItemStatePattern.menuItemStates[j].menuItemId == eventGUI.menu[menuIndex].menuItems[i].id) {
 					eventGUI.menu[menuIndex].menuItems[i].active = menuItemStatePattern.menuItemStates[j].menuItemState;
-					if (((Behaviour)eventGUI).enabled == false) {
+					if (eventGUI.enabled == false) {
 						eventGUI.menu[menuIndex].menuItems[i].lastActive = menuItemStatePattern.menuItemStates[j].menuItemState;
 					}
 				}
@@ -176,12 +176,12 @@ public class InternalClickManager : MonoBehaviour {
 	/// onEnable is checked before onDisable for each item.
 	/// </summary>
 	public virtual  void DiscoverEventGUI (TemplateEvent templateEvent) {
-		Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(((Component)this).gameObject.name, " - DiscoverEventGUI"), ""));
+		Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(gameObject.name, " - DiscoverEventGUI"), ""));
 		for (int menu = 0; menu<eventGUI.menu.Length; menu++) {
 			for (int menuItems = 0; menuItems<eventGUI.menu[menu].menuItems.Length; menuItems++) {
 				if (IsTemplateEventInArray(templateEvent, eventGUI.menu[menu].menuItems[menuItems].onEnable)) {
 					eventGUI.menu[menu].menuItems[menuItems].active = true;
-					if (((Behaviour)eventGUI).enabled == false) {
+					if (eventGUI.enabled == false) {
 						eventGUI.menu[menu].menuItems[menuItems].lastActive = true;
 					}
 					// With preservedStates set, enabling one item switches every other item of
@@ -190,7 +190,7 @@ public class InternalClickManager : MonoBehaviour {
 						for (int j = 0; j<eventGUI.menu[menu].menuItems.Length; j++) {
 							if (menuItems != j) {
 								eventGUI.menu[menu].menuItems[j].active = false;
-								if (((Behaviour)eventGUI).enabled == false) {
+								if (eventGUI.enabled == false) {
 									eventGUI.menu[menu].menuItems[j].lastActive = false;
 								}
 							}
@@ -202,7 +202,7 @@ public class InternalClickManager : MonoBehaviour {
 					// nothing changes.
 					if (eventGUI.menu[menu].settings.deselectableStates == true) {
 						eventGUI.menu[menu].menuItems[menuItems].active = false;
-						if (((Behaviour)eventGUI).enabled == false) {
+						if (eventGUI.enabled == false) {
 							eventGUI.menu[menu].menuItems[menuItems].lastActive = false;
 						}
 					}

@@ -107,7 +107,7 @@ public class InternalClickManagerEventData {
 			((ColliderClickHandler)colliderHandlers[i]).gameObject.name = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("collider_", name), "_"), i);
 			if (internalClickManager != null && !HasClickMessage((ColliderClickHandler)colliderHandlers[i])) {
 				newColliderClickHandlerMessageData = new ColliderClickHandlerMessageData();
-				newColliderClickHandlerMessageData.@object = ((Component)internalClickManager).gameObject;
+				newColliderClickHandlerMessageData.@object = internalClickManager.gameObject;
 				newColliderClickHandlerMessageData.functionName = "OnColliderHandlerClick";
 				newColliderClickHandlerMessageData.gameObjectParameters = new GameObject[1];
 				newColliderClickHandlerMessageData.gameObjectParameters[0] = ((ColliderClickHandler)colliderHandlers[i]).gameObject;
@@ -122,7 +122,7 @@ public class InternalClickManagerEventData {
 		}
 		for (int j = 0; j<handler.onClickEvents.Length; j++) {
 			ColliderClickHandlerMessageData existing = handler.onClickEvents[j];
-			if (existing != null && existing.@object == ((Component)internalClickManager).gameObject && existing.functionName == "OnColliderHandlerClick") {
+			if (existing != null && existing.@object == internalClickManager.gameObject && existing.functionName == "OnColliderHandlerClick") {
 				return true;
 			}
 		}

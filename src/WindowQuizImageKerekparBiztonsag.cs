@@ -50,7 +50,7 @@ public class WindowQuizImageKerekparBiztonsag : WindowQuiz
         y = y + questionStyle.margin.top;
         // With no image the rect stays zero-sized, so the text takes the full width.
         Rect imageRect = new Rect(this.imageBorder, y, 0, 0);
-        if ((UnityEngine.Object)this.image)
+        if (this.image)
         {
             // The width includes the border on both sides. The texture is drawn into this full
             // width, but the height stays the native height.
