@@ -82,11 +82,11 @@ public class MemGameLogic : LogicQuiz {
         if(pics==null || pics.Length==0) return;
         // The bound is drawn again on every pass, so the swap count varies per deal.
         for(int i = 0; i<(Random.Range(100,1000));i++){
-           int num1 = Random.Range(0, pics.Length);
-           int num2 = Random.Range(0, pics.Length);
-           Texture temp = pics[num1];
-           pics[num1] = pics[num2];
-           pics[num2] = temp;
+           int firstIndex = Random.Range(0, pics.Length);
+           int secondIndex = Random.Range(0, pics.Length);
+           Texture temp = pics[firstIndex];
+           pics[firstIndex] = pics[secondIndex];
+           pics[secondIndex] = temp;
         }
 
         int cardSlideNum = 0;
