@@ -77,14 +77,14 @@ public class LogicCarGame
 		base.Awake();
 		Renderer renderer = null;
 		
-		for ( int i = 0; i < ((Array)(wheels)).Length; i++ )
+		for ( int i = 0; i < wheels.Length; i++ )
 		{
 			// Colliders are added only to renderers that are direct children of the screw or
 			// wheel. The click logic compares the hit collider's parent with these transforms, so
 			// a hit on a deeper child would not match.
 			System.Collections.IEnumerator screwRenderers = wheels[i].screw.GetComponentsInChildren(typeof(Renderer) ).GetEnumerator();
 			while (screwRenderers.MoveNext()) {
-				object current = (object) ((object)screwRenderers.Current);
+				object current = screwRenderers.Current;
 				if (!(current is Renderer)) current = Boo.Lang.Runtime.RuntimeServices.Coerce(current, typeof(Renderer));
 				renderer = ((Renderer)(current));
 				if (renderer.transform.parent == wheels[i].screw.transform)
@@ -95,7 +95,7 @@ public class LogicCarGame
 			
 			System.Collections.IEnumerator wheelRenderers = wheels[i].wheel.GetComponentsInChildren(typeof(Renderer) ).GetEnumerator();
 			while (wheelRenderers.MoveNext()) {
-				object current = (object) ((object)wheelRenderers.Current);
+				object current = wheelRenderers.Current;
 				if (!(current is Renderer)) current = Boo.Lang.Runtime.RuntimeServices.Coerce(current, typeof(Renderer));
 				renderer = ((Renderer)(current));
 				if (renderer.transform.parent == wheels[i].wheel.transform)
@@ -132,9 +132,9 @@ public class LogicCarGame
 			int closestIndex = -1;
 			{
 				int hitIndex = 0;
-				for ( ; hitIndex < ((Array)(hits)).Length; hitIndex++ )
+				for ( ; hitIndex < hits.Length; hitIndex++ )
 				{
-					RaycastHit hit = ((RaycastHit)(hits[hitIndex]));
+					RaycastHit hit = hits[hitIndex];
 
 					if (hit.collider && hit.distance < distancetocompare)
 					{
@@ -146,7 +146,7 @@ public class LogicCarGame
 			
 			if (closestIndex > -1)
 			{
-				clickHandler.clickedObject = ((RaycastHit)(hits[closestIndex])).collider.gameObject;
+				clickHandler.clickedObject = hits[closestIndex].collider.gameObject;
 			}
 		}
 		
@@ -227,7 +227,7 @@ public class LogicCarGame
 		if (windowEvaluate) windowEvaluate.Hide();
 		gameTime = 0;
 		
-		for ( int i = 0; i < ((Array)(wheels)).Length; i++ )
+		for ( int i = 0; i < wheels.Length; i++ )
 		{
 			String wheelName = wheels[i].wheel.name;
 			if (wheelName == "balElsoKerekek")
@@ -250,7 +250,7 @@ public class LogicCarGame
 			}
 		}
 		
-		for ( int i = 0; i < ((Array)(levers)).Length; i++ )
+		for ( int i = 0; i < levers.Length; i++ )
 		{
 			// The levers return to their start pose and Off state. They are left clickable, but
 			// the click only takes effect once the car is Down.
@@ -307,8 +307,8 @@ public class LogicCarGame
 			{
 				// timeLeft only triggers the warning colour (at timeWarning seconds or less) and
 				// the time-up end after timeToPlay. The displayed value is the elapsed gameTime.
-				timeLeft = (Single)(((Single)(timeToPlay - (Time.time - startTime))));
-				gameTime = (Single)(((Single)(Time.time - startTime)));
+				timeLeft = timeToPlay - (Time.time - startTime);
+				gameTime = Time.time - startTime;
 				if (timeLeft <= timeWarning)
 				{
 					SetTimerTextColor(timerTextWarningColor);
@@ -402,7 +402,7 @@ public class LogicCarGame
 			
 			if (clickHandler.clickedObject)
 			{
-				for ( int i = 0; i < ((Array)(levers)).Length; i++ )
+				for ( int i = 0; i < levers.Length; i++ )
 				{
 					// A lever responds to a click on its own child or on its numbered click icon,
 					// but only when neither the lever nor the car is animating.
@@ -480,7 +480,7 @@ public class LogicCarGame
 					{
 
 						Boolean allWheelsFastened = true;
-						for ( int i = 0; i < ((Array)(wheels)).Length; i++ )
+						for ( int i = 0; i < wheels.Length; i++ )
 						{
 							if (((wheels[i].wheelState != WheelState.FelCsavaroz || wheels[i].animationFinished != alwaysTrue)))
 							{
@@ -513,7 +513,7 @@ public class LogicCarGame
 								// When the car is up, each wheel gets its " 1" start clip and the
 								// screw becomes the first clickable target. Both levers are then
 								// set to Up.
-								for ( int i = 0; i < ((Array)(wheels)).Length; i++ )
+								for ( int i = 0; i < wheels.Length; i++ )
 								{
 									String wheelName = wheels[i].wheel.name;
 									if (wheelName == "balElsoKerekek")
@@ -552,7 +552,7 @@ public class LogicCarGame
 						// its animation has finished.
 						levers[0].leverIsClickable = true;
 						levers[1].leverIsClickable = true;
-						for ( int i = 0; i < ((Array)(wheels)).Length; i++ )
+						for ( int i = 0; i < wheels.Length; i++ )
 						{
 							if (((wheels[i].wheelState != WheelState.FelCsavaroz || wheels[i].animationFinished != alwaysTrue)))
 							{
@@ -572,7 +572,7 @@ public class LogicCarGame
 							if ((clickHandler.clickedObject.transform.parent == levers[0].lever.transform || clickHandler.clickedObject.transform.parent == levers[1].lever.transform || clickHandler.clickedObject.transform.parent.gameObject.name == "click_icon_lever1" || clickHandler.clickedObject.transform.parent.gameObject.name == "click_icon_lever2") && allWheelsFastened == alwaysTrue)
 							{
 
-								for ( int i = 0; i < ((Array)(wheels)).Length; i++ )
+								for ( int i = 0; i < wheels.Length; i++ )
 								{
 									String wheelName = wheels[i].wheel.name;
 									if (wheelName == "balElsoKerekek")
@@ -605,7 +605,7 @@ public class LogicCarGame
 								carAnimationFinished = false;
 							}
 							
-							for ( int i = 0; i < ((Array)(wheels)).Length; i++ )
+							for ( int i = 0; i < wheels.Length; i++ )
 							{
 								Boolean wheelClicked = false;
 								Boolean screwClicked = false;
@@ -761,14 +761,14 @@ public class LogicCarGame
 						blinkingTo = true;
 				}
 				
-				for ( int i = 0; i < ((Array)(levers)).Length; i++ )
+				for ( int i = 0; i < levers.Length; i++ )
 				{
 					levers[i].animationTime = levers[i].lever.GetComponent<Animation>()[levers[i].lever.GetComponent<Animation>().clip.name].time;
 					if (((levers[i].animationFinished == false && levers[i].lever.GetComponent<Animation>().isPlaying == false)))
 						levers[i].animationFinished = true;
 				}
 				
-				for ( int i = 0; i < ((Array)(wheels)).Length; i++ )
+				for ( int i = 0; i < wheels.Length; i++ )
 				{
 					wheels[i].animationTime = wheels[i].wheel.GetComponent<Animation>()[wheels[i].wheel.GetComponent<Animation>().clip.name].time;
 					// A wheel counts as finished only when both its wheel and screw animations
@@ -777,7 +777,7 @@ public class LogicCarGame
 						wheels[i].animationFinished = true;
 				}
 				
-				for ( int i = 0; i < ((Array)(levers)).Length; i++ )
+				for ( int i = 0; i < levers.Length; i++ )
 				{
 					if (levers[i].leverIsClickable)
 					{
@@ -795,7 +795,7 @@ public class LogicCarGame
 					
 				}
 				
-				for ( int i = 0; i < ((Array)(wheels)).Length; i++ )
+				for ( int i = 0; i < wheels.Length; i++ )
 				{
 					if (wheels[i].animationFinished)
 					{
@@ -860,9 +860,9 @@ public class LogicCarGame
 	{
 		int index = 0;
 		AudioSource[] sounds = allSound;
-		for ( int count = ((Array)(sounds)).Length; index < count; index++ )
+		for ( int count = sounds.Length; index < count; index++ )
 		{
-			AudioSource aud = ((AudioSource)(sounds[index]));
+			AudioSource aud = sounds[index];
 
 			// Only the first AudioSource with this name is stopped. The list comes from Awake, so
 			// sources created later are not searched.

@@ -44,12 +44,12 @@ public class LogicQuizClickNapNapiJarasa : LogicQuizClick
 		int i;
 		int j;
 		i = 0;
-		while (i < ((Array)clickObjects).Length)
+		while (i < clickObjects.Length)
 		{
 			bool alreadyRightObject;
 			alreadyRightObject = false;
 			j = 0;
-			while (j < ((Array)rightClickObjects).Length)
+			while (j < rightClickObjects.Length)
 			{
 				if ((UnityObject)clickObjects[i].@object == (UnityObject)rightClickObjects[j].@object) alreadyRightObject = true;
 				j++;
@@ -60,12 +60,12 @@ public class LogicQuizClickNapNapiJarasa : LogicQuizClick
 		ShuffleObjects(30);
 		ShufflePositions(30);
 		i = 0;
-		while (i < ((Array)clickObjects).Length)
+		while (i < clickObjects.Length)
 		{
 			clickObjects[i].click.gameObject.SetActive(false);
 			i++;
 		}
-		if (((Array)rightClickObjects).Length > 0)
+		if (rightClickObjects.Length > 0)
 		{
 			rightClickObjects[0].click.gameObject.SetActive(true);
 			rightClickObjects[0].click.transform.position = positions[0].position;
@@ -89,9 +89,9 @@ public class LogicQuizClickNapNapiJarasa : LogicQuizClick
 		while (i < times)
 		{
 			int randomIndex1;
-			randomIndex1 = UnityEngine.Random.Range(0, ((Array)allWrongObjects).Length);
+			randomIndex1 = UnityEngine.Random.Range(0, allWrongObjects.Length);
 			int randomIndex2;
-			randomIndex2 = UnityEngine.Random.Range(0, ((Array)allWrongObjects).Length);
+			randomIndex2 = UnityEngine.Random.Range(0, allWrongObjects.Length);
 			LogicQuizClickObjectData temp;
 			temp = allWrongObjects[randomIndex1];
 			allWrongObjects[randomIndex1] = allWrongObjects[randomIndex2];
@@ -107,9 +107,9 @@ public class LogicQuizClickNapNapiJarasa : LogicQuizClick
 		while (i < times)
 		{
 			int randomIndex1;
-			randomIndex1 = UnityEngine.Random.Range(0, ((Array)positions).Length);
+			randomIndex1 = UnityEngine.Random.Range(0, positions.Length);
 			int randomIndex2;
-			randomIndex2 = UnityEngine.Random.Range(0, ((Array)positions).Length);
+			randomIndex2 = UnityEngine.Random.Range(0, positions.Length);
 			Transform temp;
 			temp = positions[randomIndex1];
 			positions[randomIndex1] = positions[randomIndex2];
@@ -135,17 +135,17 @@ public class LogicQuizClickNapNapiJarasa : LogicQuizClick
 			// With queue indexes, the titles of each numbered step are joined one per line; a
 			// missing title still adds its newline, and nothing is appended unless at least one
 			// title was found.
-			if (((Array)queueIndexes).Length > 0)
+			if (queueIndexes.Length > 0)
 			{
 				i = 0;
-				while (i < ((Array)queueIndexes).Length)
+				while (i < queueIndexes.Length)
 				{
-					if (currentNode.HasAttribute(RuntimeServices.op_Addition(clickTitleAttributeName, (object)queueIndexes[i])))
+					if (currentNode.HasAttribute(RuntimeServices.op_Addition(clickTitleAttributeName, queueIndexes[i])))
 					{
 						clickTitleJoined = true;
-						clickTitle = RuntimeServices.op_Addition(clickTitle, currentNode.attributes[RuntimeServices.op_Addition(clickTitleAttributeName, (object)queueIndexes[i])]);
+						clickTitle = RuntimeServices.op_Addition(clickTitle, currentNode.attributes[RuntimeServices.op_Addition(clickTitleAttributeName, queueIndexes[i])]);
 					}
-					if (i < ((Array)queueIndexes).Length - 1) clickTitle = RuntimeServices.op_Addition(clickTitle, "\n");
+					if (i < queueIndexes.Length - 1) clickTitle = RuntimeServices.op_Addition(clickTitle, "\n");
 					i++;
 				}
 			}
