@@ -30,7 +30,7 @@ public class OrbitSignManager : MonoBehaviour {
 			isPivot = true;
 			Component[] signObjectRenderer = gameObject.GetComponentsInChildren(typeof(Renderer));
 			for (int i = 0; i < signObjectRenderer.Length; i++){
-				signs = (Renderer[])(object)Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(Renderer), (System.Array)signs, (System.Array)new Renderer[] {(Renderer)(object)signObjectRenderer[i]});
+				signs = (Renderer[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(Renderer), signs, new Renderer[] {(Renderer)signObjectRenderer[i]});
 				
 				if (signObjectRenderer[i].transform.parent == transform){
 					isPivot = false;
@@ -53,7 +53,7 @@ public class OrbitSignManager : MonoBehaviour {
 				signPivot.transform.position = signs[i].bounds.center;
 				signPivot.transform.rotation = signs[i].transform.rotation;
 				signs[i].transform.parent = signPivot.transform;
-				signParents = (Transform[])(object)Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(Transform), (System.Array)signParents, (System.Array)new Transform[] {signPivot.transform});
+				signParents = (Transform[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(Transform), signParents, new Transform[] {signPivot.transform});
 			}
 		}
 		
@@ -66,7 +66,7 @@ public class OrbitSignManager : MonoBehaviour {
 				if (i != j)
 					minimumDistance = Mathf.Min(minimumDistance, Vector3.Distance(signParents[i].position, signParents[j].position));
 			}
-			minimumDistances = (float[])(object)Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(float), (System.Array)minimumDistances, (System.Array)new float[] {minimumDistance});
+			minimumDistances = (float[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(float), minimumDistances, new float[] {minimumDistance});
 		}
 	}
 	
@@ -76,7 +76,7 @@ public class OrbitSignManager : MonoBehaviour {
 	public virtual void  Update (){
 		var camera = k.cameraManager.GetCurrentCamera();
 		if (camera && camera.target) {
-			var cameraOrbit = (kCameraOrbit)(object)camera.GetComponent(typeof(kCameraOrbit));
+			var cameraOrbit = (kCameraOrbit)camera.GetComponent(typeof(kCameraOrbit));
 			if (cameraOrbit)
 				if (zoomPositionMinimum == 0 || zoomPositionMaximum == 0 && cameraOrbit) {
 					zoomPositionMaximum = cameraOrbit.zoomPositionMaximum;
