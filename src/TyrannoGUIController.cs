@@ -16,7 +16,7 @@ public class TyrannoGUIController : global::UnityEngine.MonoBehaviour
 		k.watermark.HideImmediate();
 		k.menuButtonBar.HideImmediate();
 		k.input.enabled = false;
-		this.SendMessage("SetGUISkin", (object)k.skinManager.GetCurrentGUISkin());
+		this.SendMessage("SetGUISkin", k.skinManager.GetCurrentGUISkin());
 	}
 
 	/// <summary>

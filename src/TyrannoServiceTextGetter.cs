@@ -41,7 +41,7 @@ public class TyrannoServiceTextGetter : MonoBehaviour
 	/// </summary>
 	public virtual IEnumerator SetGameTextsFromJson()
 	{
-		yield return (object)StartCoroutine_Auto(GetJson());
+		yield return StartCoroutine_Auto(GetJson());
 		SetTexts();
 	}
 
@@ -61,18 +61,18 @@ public class TyrannoServiceTextGetter : MonoBehaviour
 		// before the texts arrive.
 		if (kData.language.textDirection == TextDirection.RightToLeft)
 		{
-			SendMessage("SetRTL", (object)true);
-			scoreText = kConverter.TextToRTL(scoreText, false, false, false, (object)null);
-			movementHelpText = kConverter.TextToRTL(movementHelpText, false, false, false, (object)null);
-			jumpHelpText = kConverter.TextToRTL(jumpHelpText, false, false, false, (object)null);
+			SendMessage("SetRTL", true);
+			scoreText = kConverter.TextToRTL(scoreText, false, false, false, null);
+			movementHelpText = kConverter.TextToRTL(movementHelpText, false, false, false, null);
+			jumpHelpText = kConverter.TextToRTL(jumpHelpText, false, false, false, null);
 		}
 		else
 		{
-			SendMessage("SetRTL", (object)false);
+			SendMessage("SetRTL", false);
 		}
-		SendMessage("SetMovementHelpText", (object)movementHelpText);
-		SendMessage("SetJumpHelpText", (object)jumpHelpText);
-		SendMessage("SetScoreText", (object)scoreText);
+		SendMessage("SetMovementHelpText", movementHelpText);
+		SendMessage("SetJumpHelpText", jumpHelpText);
+		SendMessage("SetScoreText", scoreText);
 	}
 
 	/// <summary>
