@@ -141,7 +141,7 @@ public class ChemGame : BasicQuizLogic
 		{
 			UnityEngine.Component[] cursorRendererComponents = cursorObj.GetComponentsInChildren(typeof(UnityEngine.Renderer));
 			for(i=0; i<cursorRendererComponents.Length; i++)
-				cursorRenderers = (UnityEngine.Renderer[]) Boo.Lang.Runtime.RuntimeServices.AddArrays((System.Type) typeof(UnityEngine.Renderer), (System.Array) cursorRenderers, (System.Array) new UnityEngine.Renderer[]{((UnityEngine.Renderer) cursorRendererComponents[i])});
+				cursorRenderers = (UnityEngine.Renderer[]) Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(UnityEngine.Renderer), cursorRenderers, new UnityEngine.Renderer[]{((UnityEngine.Renderer) cursorRendererComponents[i])});
 			
 			for(i=0; i<cursorRenderers.Length; i++)
 			{
@@ -441,7 +441,7 @@ public class ChemGame : BasicQuizLogic
 						if(tempRodRenderers != null)
 						{
 							for(i=0; i<tempRodRenderers.Length; i++)
-								((UnityEngine.Renderer) tempRodRenderers[i]).material.color = gameData[selectedTypeID].color;
+								tempRodRenderers[i].material.color = gameData[selectedTypeID].color;
 						}
 						
 						atomContainer.atomObj.GetComponent<UnityEngine.Renderer>().material.color = gameData[selectedTypeID].color;
@@ -478,7 +478,7 @@ public class ChemGame : BasicQuizLogic
 									if(tempRodRenderers != null)
 									{
 										for(i=0; i<tempRodRenderers.Length; i++)
-											((UnityEngine.Renderer) tempRodRenderers[i]).material.SetFloat("_Fill", (float)1);
+											tempRodRenderers[i].material.SetFloat("_Fill", (float)1);
 									}
 									
 									if(showTextInGame)
@@ -497,7 +497,7 @@ public class ChemGame : BasicQuizLogic
 						if(tempRodRenderers != null)
 						{
 							for(i=0; i<tempRodRenderers.Length; i++)
-								((UnityEngine.Renderer) tempRodRenderers[i]).material.SetFloat("_Fill", (float)0.5f);
+								tempRodRenderers[i].material.SetFloat("_Fill", 0.5f);
 						}
 						
 						ShowAnswer();
@@ -592,7 +592,7 @@ public class ChemGame : BasicQuizLogic
 												if(tempRodRenderers != null)
 												{
 													for(i=0; i<tempRodRenderers.Length; i++)
-														((UnityEngine.Renderer) tempRodRenderers[i]).material.color = gameData[selectedTypeID].color;
+														tempRodRenderers[i].material.color = gameData[selectedTypeID].color;
 												}
 												
 												atomContainer.atomObj.GetComponent<UnityEngine.Renderer>().material.color = gameData[selectedTypeID].color;
@@ -602,7 +602,7 @@ public class ChemGame : BasicQuizLogic
 												if(tempRodRenderers != null)
 												{
 													for(i=0; i<tempRodRenderers.Length; i++)
-														((UnityEngine.Renderer) tempRodRenderers[i]).material.SetFloat("_Fill", UnityEngine.Mathf.Lerp(((UnityEngine.Renderer) tempRodRenderers[i]).material.GetFloat("_Fill"), 0.4f, UnityEngine.Time.deltaTime * 10));
+														tempRodRenderers[i].material.SetFloat("_Fill", UnityEngine.Mathf.Lerp(tempRodRenderers[i].material.GetFloat("_Fill"), 0.4f, UnityEngine.Time.deltaTime * 10));
 
 
 												}
@@ -1323,7 +1323,7 @@ public class ChemGame : BasicQuizLogic
 						if(tempRodRenderers != null)
 						{
 							for(i=0; i<tempRodRenderers.Length; i++)
-								((UnityEngine.Renderer) tempRodRenderers[i]).material.SetFloat("_Fill", currentValueFloat);
+								tempRodRenderers[i].material.SetFloat("_Fill", currentValueFloat);
 						}
 
 						// The blink ends just before curve time 1 (fadeNubmer is 0.001). Only a
@@ -1342,7 +1342,7 @@ public class ChemGame : BasicQuizLogic
 								if(tempRodRenderers != null)
 								{
 									for(i=0; i<tempRodRenderers.Length; i++)
-											((UnityEngine.Renderer) tempRodRenderers[i]).material.SetFloat("_Fill",1);
+											tempRodRenderers[i].material.SetFloat("_Fill",1);
 								}
 								
 								animatedAtom = null;
@@ -1443,7 +1443,7 @@ public class ChemGame : BasicQuizLogic
 								}
 							}
 							
-							gameData[i].atoms = ((AtomContainerClass[]) Boo.Lang.Runtime.RuntimeServices.AddArrays((System.Type) typeof(AtomContainerClass), (System.Array) gameData[i].atoms, (System.Array) new AtomContainerClass[]{atomContainer}));
+							gameData[i].atoms = ((AtomContainerClass[]) Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(AtomContainerClass), gameData[i].atoms, new AtomContainerClass[]{atomContainer}));
 							
 							// The type colour is taken from the shared material of the last
 							// matched atom, so all atoms of one type should share a colour.
