@@ -155,7 +155,6 @@ public class WindowInfo : WindowBase
 	}
 	
 	protected override void DrawContent(Rect rect, bool isRTL, Event @event, WindowInfoContentData contentData) {
-		int num = 0;
 		int i;
 		
 		// Styles are built lazily on the first draw and rebuilt after ResetStyle, since they
@@ -180,7 +179,7 @@ public class WindowInfo : WindowBase
 		if(separatorStyle == null) separatorStyle = GUI.skin.GetStyle("Text Game Button Separator");
 		
 		if (contentData.title != null) {
-			title = contentData.title.GetText(num, null);
+			title = contentData.title.GetText(0, null);
 			rawTitle = contentData.title.GetRawText();
 		}
 		

@@ -638,11 +638,11 @@ public class kCameraSurface : kCameraControl
 		Transform child;
 		IEnumerator enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(t);
 		while (enumerator.MoveNext()) {
-			object obj = enumerator.Current;
-			if (!(obj is Transform)) {
-				obj = Boo.Lang.Runtime.RuntimeServices.Coerce(obj, typeof(Transform));
+			object current = enumerator.Current;
+			if (!(current is Transform)) {
+				current = Boo.Lang.Runtime.RuntimeServices.Coerce(current, typeof(Transform));
 			}
-			child = (Transform)obj;
+			child = (Transform)current;
 			child.gameObject.layer = layer;
 			UnityScript.Lang.UnityRuntimeServices.Update(enumerator, child);
 			self.ChangeLayersRecursively(child, layer);
@@ -724,11 +724,11 @@ public class kCameraSurface : kCameraControl
 		Transform child;
 		IEnumerator enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(t);
 		while (enumerator.MoveNext()) {
-			object obj = enumerator.Current;
-			if (!(obj is Transform)) {
-				obj = Boo.Lang.Runtime.RuntimeServices.Coerce(obj, typeof(Transform));
+			object current = enumerator.Current;
+			if (!(current is Transform)) {
+				current = Boo.Lang.Runtime.RuntimeServices.Coerce(current, typeof(Transform));
 			}
-			child = (Transform)obj;
+			child = (Transform)current;
 			child.gameObject.SetActive(visible);
 			UnityScript.Lang.UnityRuntimeServices.Update(enumerator, child);
 			self.SetObjectVisibleRecursively(child, visible);
