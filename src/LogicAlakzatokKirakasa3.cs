@@ -668,9 +668,9 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
                 positionLogicAlakzatokKirakasa = new PositionLogicAlakzatokKirakasa();
                 positionLogicAlakzatokKirakasa.@object = gameObject;
                 positionLogicAlakzatokKirakasa.empty = true;
-                positionLogicAlakzatokKirakasa.index.x = ((int)(RuntimeServices.UnboxInt32(POSITION_INDEXES[ind])));
-                positionLogicAlakzatokKirakasa.index.y = ((int)(RuntimeServices.UnboxInt32(POSITION_INDEXES[(ind + 1)])));
-                positionLogicAlakzatokKirakasa.index.z = ((int)(RuntimeServices.UnboxInt32(POSITION_INDEXES[(ind + 2)])));
+                positionLogicAlakzatokKirakasa.index.x = RuntimeServices.UnboxInt32(POSITION_INDEXES[ind]);
+                positionLogicAlakzatokKirakasa.index.y = RuntimeServices.UnboxInt32(POSITION_INDEXES[(ind + 1)]);
+                positionLogicAlakzatokKirakasa.index.z = RuntimeServices.UnboxInt32(POSITION_INDEXES[(ind + 2)]);
                 positionLogicAlakzatokKirakasa.origColor = gameObject.GetComponent<UnityEngine.Renderer>().material.color;
                 positions.Add(gameObject, positionLogicAlakzatokKirakasa);
                 // The index advances only for objects that were found. Index triples are therefore
@@ -753,13 +753,8 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
             a = ((float)(1));
             Color color;
             color = rightSymbol.GetComponent<UnityEngine.Renderer>().material.color;
-            float a0;
-            float myColor;
-            myColor = a0 = a;
-            color.a = a0;
-            Color color0;
-            Color myColor0;
-            rightSymbol.GetComponent<UnityEngine.Renderer>().material.color = myColor0 = color0 = color;
+            color.a = a;
+            rightSymbol.GetComponent<UnityEngine.Renderer>().material.color = color;
             rightSymbol.transform.localPosition = rightSymbolOrigPos;
         }
         IsRightSymbolAnimating = false;
@@ -1058,7 +1053,7 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
     /// </summary>
     public override void BlendArray(UnityScript.Lang.Array array, int count) {
         object temp;
-        temp = ((object)(null));
+        temp = null;
         int i;
         i = 0;
         for (; (i < count); i++) {
