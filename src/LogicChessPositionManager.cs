@@ -163,11 +163,11 @@ public class LogicChessPositionManager : MonoBehaviour
 	/// </summary>
 	public virtual bool IsNear(int index1, int index2)
 	{	
-		int x1 = (int) index1 %8;
+		int x1 = index1 %8;
 		// Negative indices give a negative remainder and a floored y, so -1 compares as x -1, y -1
 		// rather than being rejected outright.
 		int y1 = (int) Mathf.Floor(((float) index1) / 8);
-		int x2 = (int) index2 %8;
+		int x2 = index2 %8;
 		int y2 = (int) Mathf.Floor(((float) index2) / 8);
 		
 		if (Mathf.Abs(x1 - x2) > 1) return false;

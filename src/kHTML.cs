@@ -135,9 +135,9 @@ public class kHTML : kAsset {
 				       string.Empty, System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 				       
 	  		for (j=0; j<kConstants.HTML_UNITY_TAGS.Length; j++) {
-  				string str2 = kConstants.HTML_UNITY_TAGS[j].Replace("[", "<")
+  				string htmlTag = kConstants.HTML_UNITY_TAGS[j].Replace("[", "<")
   				                                           .Replace("]", ">");
-  				line = line.Replace(kConstants.HTML_UNITY_TAGS[j], str2);
+  				line = line.Replace(kConstants.HTML_UNITY_TAGS[j], htmlTag);
   			}
 
 	  		line = kConverter.RecoupMissingTags(line.Trim());
