@@ -31,12 +31,12 @@ public class InternalClickManagerEventData {
 		for (int i = 0; i<colliderHandlers.Length; i++) {
 			if (colliderHandlers[i] != null) {
 				if ((layer > -1)) {
-					((ColliderClickHandler)colliderHandlers[i]).gameObject.layer = layer;
+					colliderHandlers[i].gameObject.layer = layer;
 				} else {
-					Debug.LogWarning(RuntimeServices.op_Addition("no appropriate layer for  ", ((ColliderClickHandler)colliderHandlers[i]).name));
+					Debug.LogWarning(RuntimeServices.op_Addition("no appropriate layer for  ", colliderHandlers[i].name));
 				}
-				if ((((Renderer)((ColliderClickHandler)colliderHandlers[i]).gameObject.GetComponent(typeof(Renderer))) != null)) {
-					((Renderer)((ColliderClickHandler)colliderHandlers[i]).gameObject.GetComponent(typeof(Renderer))).enabled = false;
+				if ((((Renderer)colliderHandlers[i].gameObject.GetComponent(typeof(Renderer))) != null)) {
+					((Renderer)colliderHandlers[i].gameObject.GetComponent(typeof(Renderer))).enabled = false;
 				}
 			}
 		}
@@ -53,9 +53,9 @@ public class InternalClickManagerEventData {
 	public virtual  void SetActive (bool _active) {
 		active = _active;
 		for (int i = 0; i<colliderHandlers.Length; i++) {
-			if (colliderHandlers[i] != null && ((ColliderClickHandler)colliderHandlers[i]).gameObject.activeSelf != active) {
-				((ColliderClickHandler)colliderHandlers[i]).OnMouseExit();
-				((ColliderClickHandler)colliderHandlers[i]).gameObject.SetActive(active);
+			if (colliderHandlers[i] != null && colliderHandlers[i].gameObject.activeSelf != active) {
+				colliderHandlers[i].OnMouseExit();
+				colliderHandlers[i].gameObject.SetActive(active);
 			}
 		}
 	}
@@ -102,15 +102,15 @@ public class InternalClickManagerEventData {
 				continue;
 			}
 			if (templateEvent != null) {
-				((ColliderClickHandler)colliderHandlers[i]).gameObject.name = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("collider_", templateEvent.id), "_"), i);
+				colliderHandlers[i].gameObject.name = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("collider_", templateEvent.id), "_"), i);
 			}
-			((ColliderClickHandler)colliderHandlers[i]).gameObject.name = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("collider_", name), "_"), i);
-			if (internalClickManager != null && !HasClickMessage((ColliderClickHandler)colliderHandlers[i])) {
+			colliderHandlers[i].gameObject.name = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("collider_", name), "_"), i);
+			if (internalClickManager != null && !HasClickMessage(colliderHandlers[i])) {
 				newColliderClickHandlerMessageData = new ColliderClickHandlerMessageData();
 				newColliderClickHandlerMessageData.@object = internalClickManager.gameObject;
 				newColliderClickHandlerMessageData.functionName = "OnColliderHandlerClick";
 				newColliderClickHandlerMessageData.gameObjectParameters = new GameObject[1];
-				newColliderClickHandlerMessageData.gameObjectParameters[0] = ((ColliderClickHandler)colliderHandlers[i]).gameObject;
+				newColliderClickHandlerMessageData.gameObjectParameters[0] = colliderHandlers[i].gameObject;
 				colliderHandlers[i].onClickEvents = (ColliderClickHandlerMessageData[])RuntimeServices.AddArrays(typeof(ColliderClickHandlerMessageData), colliderHandlers[i].onClickEvents, new ColliderClickHandlerMessageData[]{newColliderClickHandlerMessageData});
 			}
 		}

@@ -214,7 +214,7 @@ public class LogicCarGame
 		// Formats as m:ss. Seconds use ceiling minus one, so 75.3 s becomes 7530 hundredths,
 		// giving 1 minute and ceil(15.3)-1 = 15, shown as "1:15". At an exact minute the remainder
 		// is 0 and ceil(0)-1 is -1, which the clamp below turns into "1:00".
-		Single hundredths = (((float)(time)) * 100.0f);
+		Single hundredths = time * 100.0f;
 		int mins = ((int)(Mathf.Floor(((float)(hundredths / 6000)))));
 		int secs = ((int)(Mathf.Ceil(((float)(hundredths % 6000 / 100))) - 1));
 		if (secs < 0) secs = 0;
