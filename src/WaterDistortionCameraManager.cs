@@ -30,7 +30,7 @@ public class WaterDistortionCameraManager : MonoBehaviour
 	/// Each entry lists cameras and the fog to use above and below the surface; an entry with an
 	/// empty camera list matches any camera in GetCameraData.
 	/// </summary>
-	public WaterDistortionCameraData[] cameraData = (WaterDistortionCameraData[])(new WaterDistortionCameraData[0]);
+	public WaterDistortionCameraData[] cameraData = new WaterDistortionCameraData[0];
 
 	/// <summary>
 	/// -1 marks that no distortion value was read from the plane material in Awake;
@@ -62,7 +62,7 @@ public class WaterDistortionCameraManager : MonoBehaviour
 
 	private GUILayer guiLayer = null;
 
-	private GUILayer[] cameraGUILayers = (GUILayer[])(new GUILayer[0]);
+	private GUILayer[] cameraGUILayers = new GUILayer[0];
 
 	private Vector3 previousCameraPosition = new Vector3();
 
@@ -90,7 +90,7 @@ public class WaterDistortionCameraManager : MonoBehaviour
 				// on the distortion camera.
 				if (!((bool)this.guiLayer)) this.guiLayer = (GUILayer)this.distortionCamera.gameObject.AddComponent(typeof(GUILayer));
 				GUILayer cameraGUILayer = null;
-				this.cameraGUILayers = (GUILayer[])(new GUILayer[0]);
+				this.cameraGUILayers = new GUILayer[0];
 				int i = 0;
 				int j = 0;
 				for (i = 0; i < this.cameraData.Length; i++)
@@ -100,7 +100,7 @@ public class WaterDistortionCameraManager : MonoBehaviour
 						if ((bool)this.cameraData[i].cameras[j])
 						{
 							cameraGUILayer = (GUILayer)(this.cameraData[i].cameras[j].gameObject.GetComponent(typeof(GUILayer)));
-							if ((bool)cameraGUILayer) this.cameraGUILayers = (GUILayer[])(RuntimeServices.AddArrays(typeof(GUILayer), (Array)this.cameraGUILayers, (Array)(new GUILayer[] { cameraGUILayer })));
+							if ((bool)cameraGUILayer) this.cameraGUILayers = (GUILayer[])(RuntimeServices.AddArrays(typeof(GUILayer), this.cameraGUILayers, new GUILayer[] { cameraGUILayer }));
 						}
 
 					}
