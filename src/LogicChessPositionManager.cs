@@ -56,7 +56,7 @@ public class LogicChessPositionManager : MonoBehaviour
 					if (transform.name.Contains(letters[i]) && transform.name.Contains(numbers[n]))
 					{
 						LogicChessPosition position = (LogicChessPosition) transform.GetComponent(typeof(LogicChessPosition));
-						if (position) positions = (LogicChessPosition[]) Runtime.RuntimeServices.AddArrays (typeof(LogicChessPosition), (Array) positions, (Array) new LogicChessPosition[]{position});
+						if (position) positions = (LogicChessPosition[]) Runtime.RuntimeServices.AddArrays (typeof(LogicChessPosition), positions, new LogicChessPosition[]{position});
 					}
 				}
 			}
@@ -235,8 +235,8 @@ public class LogicChessPositionManager : MonoBehaviour
 			LogicChessPosition[] result = new LogicChessPosition[0];
 			if (position.forwardLeft)
 			{
-				if (StepPossible(position.forwardLeft.left, piece) || HitPossible(position.forwardLeft.left, piece)) result = (LogicChessPosition[]) Runtime.RuntimeServices.AddArrays (typeof(LogicChessPosition), (Array) result, (Array) new LogicChessPosition[]{position.forwardLeft.left});
-				if (StepPossible(position.forwardLeft.forward, piece) || HitPossible(position.forwardLeft.forward, piece)) result = (LogicChessPosition[]) Runtime.RuntimeServices.AddArrays (typeof(LogicChessPosition), (Array) result, (Array) new LogicChessPosition[]{position.forwardLeft.forward});
+				if (StepPossible(position.forwardLeft.left, piece) || HitPossible(position.forwardLeft.left, piece)) result = (LogicChessPosition[]) Runtime.RuntimeServices.AddArrays (typeof(LogicChessPosition), result, new LogicChessPosition[]{position.forwardLeft.left});
+				if (StepPossible(position.forwardLeft.forward, piece) || HitPossible(position.forwardLeft.forward, piece)) result = (LogicChessPosition[]) Runtime.RuntimeServices.AddArrays (typeof(LogicChessPosition), result, new LogicChessPosition[]{position.forwardLeft.forward});
 			}
 			return result;
 		}
@@ -255,8 +255,8 @@ public class LogicChessPositionManager : MonoBehaviour
 			LogicChessPosition[] result = new LogicChessPosition[0];
 			if (position.forwardRight)
 			{
-				if (StepPossible(position.forwardRight.right, piece) || HitPossible(position.forwardRight.right, piece)) result = (LogicChessPosition[]) Runtime.RuntimeServices.AddArrays (typeof(LogicChessPosition), (Array) result, (Array) new LogicChessPosition[]{position.forwardRight.right});
-				if (StepPossible(position.forwardRight.forward, piece) || HitPossible(position.forwardRight.forward, piece)) result = (LogicChessPosition[]) Runtime.RuntimeServices.AddArrays (typeof(LogicChessPosition), (Array) result, (Array) new LogicChessPosition[]{position.forwardRight.forward});
+				if (StepPossible(position.forwardRight.right, piece) || HitPossible(position.forwardRight.right, piece)) result = (LogicChessPosition[]) Runtime.RuntimeServices.AddArrays (typeof(LogicChessPosition), result, new LogicChessPosition[]{position.forwardRight.right});
+				if (StepPossible(position.forwardRight.forward, piece) || HitPossible(position.forwardRight.forward, piece)) result = (LogicChessPosition[]) Runtime.RuntimeServices.AddArrays (typeof(LogicChessPosition), result, new LogicChessPosition[]{position.forwardRight.forward});
 			}
 			return result;
 		}
@@ -275,8 +275,8 @@ public class LogicChessPositionManager : MonoBehaviour
 			LogicChessPosition[] result = new LogicChessPosition[0];
 			if (position.backLeft)
 			{
-				if (StepPossible(position.backLeft.left, piece) || HitPossible(position.backLeft.left, piece)) result = (LogicChessPosition[]) Runtime.RuntimeServices.AddArrays (typeof(LogicChessPosition), (Array) result, (Array) new LogicChessPosition[]{position.backLeft.left});
-				if (StepPossible(position.backLeft.back, piece) || HitPossible(position.backLeft.back, piece)) result = (LogicChessPosition[]) Runtime.RuntimeServices.AddArrays (typeof(LogicChessPosition), (Array) result, (Array) new LogicChessPosition[]{position.backLeft.back});
+				if (StepPossible(position.backLeft.left, piece) || HitPossible(position.backLeft.left, piece)) result = (LogicChessPosition[]) Runtime.RuntimeServices.AddArrays (typeof(LogicChessPosition), result, new LogicChessPosition[]{position.backLeft.left});
+				if (StepPossible(position.backLeft.back, piece) || HitPossible(position.backLeft.back, piece)) result = (LogicChessPosition[]) Runtime.RuntimeServices.AddArrays (typeof(LogicChessPosition), result, new LogicChessPosition[]{position.backLeft.back});
 			}
 			return result;
 		}
@@ -295,8 +295,8 @@ public class LogicChessPositionManager : MonoBehaviour
 			LogicChessPosition[] result = new LogicChessPosition[0];
 			if (position.backRight)
 			{
-				if (StepPossible(position.backRight.right, piece) || HitPossible(position.backRight.right, piece)) result = (LogicChessPosition[]) Runtime.RuntimeServices.AddArrays (typeof(LogicChessPosition), (Array) result, (Array) new LogicChessPosition[]{position.backRight.right});
-				if (StepPossible(position.backRight.back, piece) || HitPossible(position.backRight.back, piece)) result = (LogicChessPosition[]) Runtime.RuntimeServices.AddArrays (typeof(LogicChessPosition), (Array) result, (Array) new LogicChessPosition[]{position.backRight.back});
+				if (StepPossible(position.backRight.right, piece) || HitPossible(position.backRight.right, piece)) result = (LogicChessPosition[]) Runtime.RuntimeServices.AddArrays (typeof(LogicChessPosition), result, new LogicChessPosition[]{position.backRight.right});
+				if (StepPossible(position.backRight.back, piece) || HitPossible(position.backRight.back, piece)) result = (LogicChessPosition[]) Runtime.RuntimeServices.AddArrays (typeof(LogicChessPosition), result, new LogicChessPosition[]{position.backRight.back});
 			}
 			return result;
 		}
@@ -321,10 +321,10 @@ public class LogicChessPositionManager : MonoBehaviour
 		{
 			if (posibiltyPosition)
 			{
-				if (StepPossible(posibiltyPosition, piece)) result = (LogicChessPosition[]) Runtime.RuntimeServices.AddArrays (typeof(LogicChessPosition), (Array) result, (Array) new LogicChessPosition[]{posibiltyPosition});
+				if (StepPossible(posibiltyPosition, piece)) result = (LogicChessPosition[]) Runtime.RuntimeServices.AddArrays (typeof(LogicChessPosition), result, new LogicChessPosition[]{posibiltyPosition});
 				else if (HitPossible(posibiltyPosition, piece))
 				{
-					result = (LogicChessPosition[]) Runtime.RuntimeServices.AddArrays (typeof(LogicChessPosition), (Array) result, (Array) new LogicChessPosition[]{posibiltyPosition});
+					result = (LogicChessPosition[]) Runtime.RuntimeServices.AddArrays (typeof(LogicChessPosition), result, new LogicChessPosition[]{posibiltyPosition});
 					break;
 				}
 				// Any occupied square ends the walk, so pieces never slide through others even
