@@ -142,8 +142,8 @@ public class LanguageData : kAsset {
 		int pendingLoadIndex = -1;
 		int pendingExistentOrderIndex = -1;
 		int pendingLoadOrderIndex = -1;
-		int index = (int) default(int);
-		int orderIndex = (int) default(int);
+		int index = default(int);
+		int orderIndex = default(int);
 		for (orderIndex = 0; orderIndex < this.pendingLanguageDataLoad.Length && orderIndex < this.pendingLanguageDataLoadOrder.Length; orderIndex++) {
 			index = this.pendingLanguageDataLoadOrder[orderIndex];
 			// Failed entries go back to None so a new request can retry them and they can be
@@ -314,7 +314,7 @@ public class LanguageData : kAsset {
 	private IEnumerator LoadDataXMLLang(PendingLanguageDataLoad pendingLanguageDataLoad) {
 		string text = string.Empty;
 		string id = pendingLanguageDataLoad.langId;
-		bool xmlParseWasSuccessful = (bool) default(bool);
+		bool xmlParseWasSuccessful = default(bool);
 		DataAccessMode accessMode = k.dataSource.accessMode;
 		if (accessMode == DataAccessMode.External) {
 			string url = k.dataSource.GetFileUrl(k.dataSource.GetProjectRelativePath(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(((object) (kConstants.DIRECTORY_EXTERNAL_LANGUAGES)), ("/")), LanguageData.GetAlternateLanguageId(id)), ("/")), ((object) (kConstants.DIRECTORY_EXTERNAL_DATA))), ("/")), kConstants.FILENAME_DATA_XML)));
@@ -443,8 +443,8 @@ public class LanguageData : kAsset {
 	}
 
 	public override void UpdateLanguageDataLoad() {
-		int index = (int) default(int);
-		int orderIndex = (int) default(int);
+		int index = default(int);
+		int orderIndex = default(int);
 		bool overallLoadFinished = true;
 		for (orderIndex = 0; orderIndex < this.pendingLanguageDataLoad.Length && orderIndex < this.pendingLanguageDataLoadOrder.Length; orderIndex++) {
 			overallLoadFinished = false;
