@@ -98,7 +98,7 @@ public partial class LogicTangram : LogicQuiz
 			((WindowTangram) windowQuiz).SetImage(image);
 			// Shows the window again if it is disabled or fading out, so a late example is not
 			// lost.
-			if (((Behaviour) windowQuiz).enabled == false || ((kCustomWindow) windowQuiz).GetFadingState() == GUIFadingState.FadingOut)
+			if (windowQuiz.enabled == false || windowQuiz.GetFadingState() == GUIFadingState.FadingOut)
 				windowQuiz.Show();
 		}
 	}
@@ -335,10 +335,10 @@ public partial class LogicTangram : LogicQuiz
 	{
 		if (windowQuiz && gotNodes)
 		{
-			string __questionText = string.Empty;
+			string questionText = string.Empty;
 			if (allNodes.HasAttribute("kerdes"))
-				__questionText = Boo.Lang.Runtime.RuntimeServices.op_Addition(__questionText, allNodes.attributes["kerdes"]);
-			windowQuiz.SetQuestion(__questionText);
+				questionText = Boo.Lang.Runtime.RuntimeServices.op_Addition(questionText, allNodes.attributes["kerdes"]);
+			windowQuiz.SetQuestion(questionText);
 			((WindowTangram) windowQuiz).SetImage((object) null as Texture2D);
 			windowQuiz.ClearAnswers();
 
@@ -370,7 +370,7 @@ public partial class LogicTangram : LogicQuiz
 	public override void  OnLanguageChanged()
 	{
 		base.OnLanguageChanged();
-		if (isActive && windowQuiz && ((Behaviour) windowQuiz).enabled)
+		if (isActive && windowQuiz && windowQuiz.enabled)
 			DoShowQuestion();
 	}
 
@@ -387,8 +387,8 @@ public partial class LogicTangram : LogicQuiz
 			for(i = 0; i < 9; i++)
 			{
 				// Digits 0 to 5: empty, four triangle orientations, or a square.
-				int __randomNumber = UnityEngine.Random.Range(0, 6);
-				randomCombination = Boo.Lang.Runtime.RuntimeServices.op_Addition(randomCombination, __randomNumber);
+				int randomDigit = UnityEngine.Random.Range(0, 6);
+				randomCombination = Boo.Lang.Runtime.RuntimeServices.op_Addition(randomCombination, randomDigit);
 			}
 		}
 		return randomCombination;
