@@ -50,7 +50,7 @@ public class AlternativeLanguageGUI : MonoBehaviour
 		}
 		if (!initialized && k.skinManager)
 		{
-			if (((kAsset)k.skinManager).IsInitialized())
+			if (k.skinManager.IsInitialized())
 			{
 				DoReady();
 				initialized = true;

@@ -359,7 +359,7 @@ public class ChemGame : BasicQuizLogic
 		commonClickHandler.Update();
 		commonClickHandler.leftButton.buttonDown = UnityEngine.Input.GetButton("Fire1");
 
-		UnityEngine.Camera cameraTemp = ((UnityEngine.Component) k.cameraManager.GetCurrentCamera()).GetComponent<UnityEngine.Camera>();
+		UnityEngine.Camera cameraTemp = k.cameraManager.GetCurrentCamera().GetComponent<UnityEngine.Camera>();
 
 		if(cameraTemp)
 		{
@@ -569,7 +569,7 @@ public class ChemGame : BasicQuizLogic
 						
 						// Over an atom the cursor faces the atom's centre. Over a rod, or with no
 						// match, it faces the hit point.
-						cursorObj.transform.rotation = UnityEngine.Quaternion.LookRotation(finalPosition - (!freshAtomContainer ? rayCastHit.point : ((UnityEngine.Component) rayCastHit.collider).transform.position));
+						cursorObj.transform.rotation = UnityEngine.Quaternion.LookRotation(finalPosition - (!freshAtomContainer ? rayCastHit.point : rayCastHit.collider.transform.position));
 					}
 					
 					if(selectedMeshClosestToCameraID > -1)

@@ -646,7 +646,7 @@ public class LogicQuizClickImage : LogicQuizClick
 			((LogicQuiz)this).DoShowScore();
 			// The window is reopened only when it is disabled or fading out, so a visible window
 			// is not restarted.
-			if (!((Behaviour)windowQuiz).enabled || ((kCustomWindow)windowQuiz).GetFadingState() == GUIFadingState.FadingOut) {
+			if (!windowQuiz.enabled || windowQuiz.GetFadingState() == GUIFadingState.FadingOut) {
 				windowQuiz.Show();
 			}
 		}
