@@ -323,15 +323,15 @@ public class ChemGame : BasicQuizLogic
 					guiText.text = sHibas;
 					
 					var tempColor092 = guiText.material.color;
-					tempColor092.r = (float)menuHandler.wrongColor.r;
+					tempColor092.r = menuHandler.wrongColor.r;
 					guiText.material.color = tempColor092;
 					
 					var tempColor093 = guiText.material.color;
-					tempColor093.g = (float)menuHandler.wrongColor.g;
+					tempColor093.g = menuHandler.wrongColor.g;
 					guiText.material.color = tempColor093;
 					
 					var tempColor094 = guiText.material.color;
-					tempColor094.b = (float)menuHandler.wrongColor.b;
+					tempColor094.b = menuHandler.wrongColor.b;
 					guiText.material.color = tempColor094;
 					
 				}
@@ -391,7 +391,7 @@ public class ChemGame : BasicQuizLogic
 					{
 						// Every non-cursor collider hit must carry a Renderer, or this line
 						// throws.
-						float distance = (float)UnityEngine.Vector3.Distance(rayCastHit.collider.gameObject.GetComponent<UnityEngine.Renderer>().bounds.center, gameCamera.transform.position);
+						float distance = UnityEngine.Vector3.Distance(rayCastHit.collider.gameObject.GetComponent<UnityEngine.Renderer>().bounds.center, gameCamera.transform.position);
 						
 						if(minDist > distance)
 						{
