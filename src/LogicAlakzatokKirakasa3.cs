@@ -835,9 +835,8 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
                         3,
                         3,
                         3})));
-        object array0;
         object mySrcArray;
-        mySrcArray = array0 = array;
+        mySrcArray = array;
         if (!(array is string[,,])) mySrcArray = RuntimeServices.Coerce(mySrcArray, typeof(string[,,]));
         grid = ((string[,,])(mySrcArray));
         int i;
@@ -869,14 +868,12 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
                         3,
                         3,
                         3})));
-        object source0;
         object mySrcArray;
-        mySrcArray = source0 = source;
+        mySrcArray = source;
         if (!(source is string[,,])) mySrcArray = RuntimeServices.Coerce(mySrcArray, typeof(string[,,]));
         sourceGrid = ((string[,,])(mySrcArray));
-        object destination0;
         object myDstArray;
-        myDstArray = destination0 = destination;
+        myDstArray = destination;
         if (!(destination is string[,,])) myDstArray = RuntimeServices.Coerce(myDstArray, typeof(string[,,]));
         destinationGrid = ((string[,,])(myDstArray));
         InitArray(destinationGrid);
@@ -905,14 +902,12 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
                         3,
                         3,
                         3})));
-        object source0;
         object mySrcArray;
-        mySrcArray = source0 = source;
+        mySrcArray = source;
         if (!(source is string[,,])) mySrcArray = RuntimeServices.Coerce(mySrcArray, typeof(string[,,]));
         sourceGrid = ((string[,,])(mySrcArray));
-        object destination0;
         object myDstArray;
-        myDstArray = destination0 = destination;
+        myDstArray = destination;
         if (!(destination is string[,,])) myDstArray = RuntimeServices.Coerce(myDstArray, typeof(string[,,]));
         destinationGrid = ((string[,,])(myDstArray));
         // The destination is cleared first, so cells that no source cell maps onto end up empty
@@ -953,14 +948,12 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
                         3,
                         3,
                         3})));
-        object array0;
         object mySrcArray;
-        mySrcArray = array0 = array1;
+        mySrcArray = array1;
         if (!(array1 is string[,,])) mySrcArray = RuntimeServices.Coerce(mySrcArray, typeof(string[,,]));
         grid1 = ((string[,,])(mySrcArray));
-        object array1_0;
         object myDstArray;
-        myDstArray = array1_0 = array2;
+        myDstArray = array2;
         if (!(array2 is string[,,])) myDstArray = RuntimeServices.Coerce(myDstArray, typeof(string[,,]));
         grid2 = ((string[,,])(myDstArray));
         bool equal;
@@ -1002,14 +995,12 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
                         3,
                         3,
                         3})));
-        object array00;
         object mySrcArray;
-        mySrcArray = array00 = array1;
+        mySrcArray = array1;
         if (!(array1 is string[,,])) mySrcArray = RuntimeServices.Coerce(mySrcArray, typeof(string[,,]));
         build = ((string[,,])(mySrcArray));
-        object array1_0;
         object myDstArray;
-        myDstArray = array1_0 = array2;
+        myDstArray = array2;
         if (!(array2 is string[,,])) myDstArray = RuntimeServices.Coerce(myDstArray, typeof(string[,,]));
         target = ((string[,,])(myDstArray));
         string[,,] turned90;
@@ -1361,9 +1352,8 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
                         3,
                         3,
                         3})));
-        object source0;
         object mySrcArray;
-        mySrcArray = source0 = source;
+        mySrcArray = source;
         if (!(source is string[,,])) mySrcArray = RuntimeServices.Coerce(mySrcArray, typeof(string[,,]));
         grid = ((string[,,])(mySrcArray));
         int k;
