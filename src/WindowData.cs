@@ -278,15 +278,15 @@ public class WindowData : kWindow
 			textsUpdated = true;
 		}
 		GUIStyle currentIconStyle = GetCurrentIconStyle(k.data.IsRightToLeft());
-		Vector2 vector = currentIconStyle.CalcSize(new GUIContent(string.Empty));
-		GUIStyle style = GUI.skin.GetStyle("Window Title Label");
-		GUIStyle style2 = GUI.skin.GetStyle("Window Close Button");
-		GUIStyle style3 = GUI.skin.GetStyle("Window Header");
-		float fixedWidth = style2.fixedWidth;
+		Vector2 iconSize = currentIconStyle.CalcSize(new GUIContent(string.Empty));
+		GUIStyle titleStyle = GUI.skin.GetStyle("Window Title Label");
+		GUIStyle closeButtonStyle = GUI.skin.GetStyle("Window Close Button");
+		GUIStyle headerStyle = GUI.skin.GetStyle("Window Header");
+		float fixedWidth = closeButtonStyle.fixedWidth;
 		// Minimum width is what the header needs: icon width plus its right margin, title width,
 		// and the title label's margins and padding. The close button width is added separately
 		// below when the window is closable.
-		float minWidth = (float)currentIconStyle.margin.right + vector.x + (float)currentTitleWidth + (float)style.margin.left + (float)style.margin.right + (float)style.padding.left + (float)style.padding.right;
+		float minWidth = (float)currentIconStyle.margin.right + iconSize.x + (float)currentTitleWidth + (float)titleStyle.margin.left + (float)titleStyle.margin.right + (float)titleStyle.padding.left + (float)titleStyle.padding.right;
 		newWidth = currentColumnWidth1 + currentColumnWidth2 + columnGap;
 		// When the columns are narrower than the header, only column 2 is widened, so column 1
 		// keeps its measured width. With columns 80 and 60, gap 10 and a header needing 200,
