@@ -281,7 +281,7 @@ public class WindowData : kWindow
 		Vector2 iconSize = currentIconStyle.CalcSize(new GUIContent(string.Empty));
 		GUIStyle titleStyle = GUI.skin.GetStyle("Window Title Label");
 		GUIStyle closeButtonStyle = GUI.skin.GetStyle("Window Close Button");
-		GUIStyle headerStyle = GUI.skin.GetStyle("Window Header");
+		GUIStyle windowHeaderStyle = GUI.skin.GetStyle("Window Header");
 		float fixedWidth = closeButtonStyle.fixedWidth;
 		// Minimum width is what the header needs: icon width plus its right margin, title width,
 		// and the title label's margins and padding. The close button width is added separately
