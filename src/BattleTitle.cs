@@ -609,7 +609,7 @@ public class BattleTitle : MonoBehaviour
 			for (int i = 0; i < splits.Length; i++)
 			{
 				if (i < splits.Length - 1)
-					unitKey += ((string)splits[i]) + "/";
+					unitKey += splits[i] + "/";
 				else
 					key = splits[i];
 			}
