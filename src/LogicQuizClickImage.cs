@@ -50,14 +50,14 @@ public class LogicQuizClickImage : LogicQuizClick
 		// Walks the whole hierarchy including the object itself, so child renderers switch too.
 		Component[] components = _object.GetComponentsInChildren( typeof(Transform) );
 		{
-			Transform v = default(Transform);
-			int t = 0;
-			Component[] u = components;
-			for (int w = u.Length; t < w; t += 1)
+			Transform child = default(Transform);
+			int index = 0;
+			Component[] transforms = components;
+			for (int count = transforms.Length; index < count; index += 1)
 			{
-				if ((bool)(v = (Transform)(u[t])).GetComponent<Renderer>())
+				if ((bool)(child = (Transform)(transforms[index])).GetComponent<Renderer>())
 				{
-					v.GetComponent<Renderer>().enabled = _enabled;
+					child.GetComponent<Renderer>().enabled = _enabled;
 				}
 			}
 		}
@@ -210,15 +210,15 @@ public class LogicQuizClickImage : LogicQuizClick
 				{
 					Component[] components = clickObjects[v].click.gameObject.GetComponentsInChildren( typeof(Transform) );
 					{
-						int u = 0;
-						Component[] t = components;
-						for (int w = t.Length; u < w; u += 1)
+						int index = 0;
+						Component[] transforms = components;
+						for (int count = transforms.Length; index < count; index += 1)
 						{
-							if ( (bool)(kText2D)((Transform)(t[u])).gameObject.GetComponent( typeof(kText2D) ) )
+							if ( (bool)(kText2D)((Transform)(transforms[index])).gameObject.GetComponent( typeof(kText2D) ) )
 							{
 								LogicQuizTestekCsoportositasaTextData textData = new LogicQuizTestekCsoportositasaTextData();
 								textData.collider = clickObjects[v].click;
-								textData.text = (kText2D)((Transform)t[u]).gameObject.GetComponent( typeof(kText2D) );
+								textData.text = (kText2D)((Transform)transforms[index]).gameObject.GetComponent( typeof(kText2D) );
 								this.textData = (LogicQuizTestekCsoportositasaTextData[])RuntimeServices.AddArrays( typeof(LogicQuizTestekCsoportositasaTextData), this.textData, new LogicQuizTestekCsoportositasaTextData[]
 									{
 										textData
