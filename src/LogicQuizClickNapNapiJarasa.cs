@@ -51,7 +51,7 @@ public class LogicQuizClickNapNapiJarasa : LogicQuizClick
 			j = 0;
 			while (j < rightClickObjects.Length)
 			{
-				if ((UnityObject)clickObjects[i].@object == (UnityObject)rightClickObjects[j].@object) alreadyRightObject = true;
+				if (clickObjects[i].@object == rightClickObjects[j].@object) alreadyRightObject = true;
 				j++;
 			}
 			if (!alreadyRightObject) allWrongObjects = (LogicQuizClickObjectData[])RuntimeServices.AddArrays(typeof(LogicQuizClickObjectData), allWrongObjects, new LogicQuizClickObjectData[] { clickObjects[i] });
@@ -74,7 +74,7 @@ public class LogicQuizClickNapNapiJarasa : LogicQuizClick
 		// positions and 1 right object, positions 1 to 3 are used, so allWrongObjects needs at
 		// least 3 entries.
 		i = 1;
-		while (i <= Extensions.get_length(positions) - Extensions.get_length(rightClickObjects))
+		while (i <= positions.Length - rightClickObjects.Length)
 		{
 			allWrongObjects[i - 1].click.gameObject.SetActive(true);
 			allWrongObjects[i - 1].click.transform.position = positions[i].position;

@@ -216,7 +216,7 @@ public class WindowData : kWindow
 				GUILayout.EndHorizontal();
 				// The gap row is drawn between rows only, not after the last entry. The check
 				// counts all entries, so a trailing row without data still gets a gap before it.
-				if (rowIndex < UnityScript.Lang.Extensions.get_length(data) - 1)
+				if (rowIndex < data.Length - 1)
 				{
 					GUILayout.BeginHorizontal(new GUILayoutOption[]
 					{
