@@ -339,7 +339,7 @@ public class kRelatedPage : kPage
             KeyValuePair<string, JsonData> entry;
             JsonData old = null;
 
-            RelatedStruct _tmp;
+            RelatedStruct relatedItem;
 
             // Any exception while parsing is swallowed below. Entries appended before the failure
             // stay in related, so a bad payload can leave a partial list.
@@ -359,13 +359,13 @@ public class kRelatedPage : kPage
                     entry = item;
                     old = entry.Value;
 
-                    _tmp = new RelatedStruct();
-                    _tmp.JsonToObject(entry.Key, entry.Value, RelatedType.Scene);
+                    relatedItem = new RelatedStruct();
+                    relatedItem.JsonToObject(entry.Key, entry.Value, RelatedType.Scene);
 
-                    _tmp.title = k.languageData.GetAlternateLanguageText(_tmp.title);
-                    _tmp.rawDescription = k.languageData.GetAlternateLanguageText(_tmp.rawDescription);
+                    relatedItem.title = k.languageData.GetAlternateLanguageText(relatedItem.title);
+                    relatedItem.rawDescription = k.languageData.GetAlternateLanguageText(relatedItem.rawDescription);
 
-                    related = (RelatedStruct[])RuntimeServices.AddArrays(typeof(RelatedStruct), related, new RelatedStruct[] { _tmp });
+                    related = (RelatedStruct[])RuntimeServices.AddArrays(typeof(RelatedStruct), related, new RelatedStruct[] { relatedItem });
                 }
             }
             else
@@ -379,13 +379,13 @@ public class kRelatedPage : kPage
                         entry = item;
                         old = entry.Value;
 
-                        _tmp = new RelatedStruct();
-                        _tmp.JsonToObject(entry.Key, entry.Value, RelatedType.Tool);
+                        relatedItem = new RelatedStruct();
+                        relatedItem.JsonToObject(entry.Key, entry.Value, RelatedType.Tool);
 
-                        _tmp.title = k.languageData.GetAlternateLanguageText(_tmp.title);
-                        _tmp.rawDescription = k.languageData.GetAlternateLanguageText(_tmp.rawDescription);
+                        relatedItem.title = k.languageData.GetAlternateLanguageText(relatedItem.title);
+                        relatedItem.rawDescription = k.languageData.GetAlternateLanguageText(relatedItem.rawDescription);
 
-                        related = (RelatedStruct[])RuntimeServices.AddArrays(typeof(RelatedStruct), related, new RelatedStruct[] { _tmp });
+                        related = (RelatedStruct[])RuntimeServices.AddArrays(typeof(RelatedStruct), related, new RelatedStruct[] { relatedItem });
                     }
                 }
 
@@ -402,14 +402,14 @@ public class kRelatedPage : kPage
                             entry = item;
                             old = entry.Value;
 
-                            _tmp = new RelatedStruct();
-                            _tmp.JsonToObject(entry.Key, entry.Value, RelatedType.Scene);
+                            relatedItem = new RelatedStruct();
+                            relatedItem.JsonToObject(entry.Key, entry.Value, RelatedType.Scene);
 
-                            _tmp.title = k.languageData.GetAlternateLanguageText(_tmp.title);
-                            _tmp.rawDescription = k.languageData.GetAlternateLanguageText(_tmp.rawDescription);
+                            relatedItem.title = k.languageData.GetAlternateLanguageText(relatedItem.title);
+                            relatedItem.rawDescription = k.languageData.GetAlternateLanguageText(relatedItem.rawDescription);
 
-                            if (_tmp.GetWeight() == i)
-                                related = (RelatedStruct[])RuntimeServices.AddArrays(typeof(RelatedStruct), related, new RelatedStruct[] { _tmp });
+                            if (relatedItem.GetWeight() == i)
+                                related = (RelatedStruct[])RuntimeServices.AddArrays(typeof(RelatedStruct), related, new RelatedStruct[] { relatedItem });
                         }
 
                     if (kJson.JsonContainsKey(json, "MICROCURRICULUM"))
@@ -418,15 +418,15 @@ public class kRelatedPage : kPage
                             entry = item;
                             old = entry.Value;
 
-                            _tmp = new RelatedStruct();
-                            _tmp.JsonToObject(entry.Key, entry.Value, RelatedType.Microcurriculum);
+                            relatedItem = new RelatedStruct();
+                            relatedItem.JsonToObject(entry.Key, entry.Value, RelatedType.Microcurriculum);
 
-                            _tmp.title = k.languageData.GetAlternateLanguageText(_tmp.title);
-                            _tmp.rawDescription = k.languageData.GetAlternateLanguageText(_tmp.rawDescription);
+                            relatedItem.title = k.languageData.GetAlternateLanguageText(relatedItem.title);
+                            relatedItem.rawDescription = k.languageData.GetAlternateLanguageText(relatedItem.rawDescription);
 
-                            if (_tmp.GetWeight() == i)
+                            if (relatedItem.GetWeight() == i)
                                 related =
-                                    (RelatedStruct[])RuntimeServices.AddArrays(typeof(RelatedStruct), related, new RelatedStruct[] { _tmp });
+                                    (RelatedStruct[])RuntimeServices.AddArrays(typeof(RelatedStruct), related, new RelatedStruct[] { relatedItem });
                         }
 
                     if (kJson.JsonContainsKey(json, "VIDEO"))
@@ -436,14 +436,14 @@ public class kRelatedPage : kPage
                             entry = item;
                             old = entry.Value;
 
-                            _tmp = new RelatedStruct();
-                            _tmp.JsonToObject(entry.Key, entry.Value, RelatedType.Video);
+                            relatedItem = new RelatedStruct();
+                            relatedItem.JsonToObject(entry.Key, entry.Value, RelatedType.Video);
 
-                            _tmp.title = k.languageData.GetAlternateLanguageText(_tmp.title);
-                            _tmp.rawDescription = k.languageData.GetAlternateLanguageText(_tmp.rawDescription);
+                            relatedItem.title = k.languageData.GetAlternateLanguageText(relatedItem.title);
+                            relatedItem.rawDescription = k.languageData.GetAlternateLanguageText(relatedItem.rawDescription);
 
-                            if (_tmp.GetWeight() == i)
-                                related = (RelatedStruct[])RuntimeServices.AddArrays(typeof(RelatedStruct), related, new RelatedStruct[] { _tmp });
+                            if (relatedItem.GetWeight() == i)
+                                related = (RelatedStruct[])RuntimeServices.AddArrays(typeof(RelatedStruct), related, new RelatedStruct[] { relatedItem });
                         }
 
                     if (kJson.JsonContainsKey(json, "CLIP"))
@@ -452,14 +452,14 @@ public class kRelatedPage : kPage
                             entry = item;
                             old = entry.Value;
 
-                            _tmp = new RelatedStruct();
-                            _tmp.JsonToObject(entry.Key, entry.Value, RelatedType.Clip);
+                            relatedItem = new RelatedStruct();
+                            relatedItem.JsonToObject(entry.Key, entry.Value, RelatedType.Clip);
 
-                            _tmp.title = k.languageData.GetAlternateLanguageText(_tmp.title);
-                            _tmp.rawDescription = k.languageData.GetAlternateLanguageText(_tmp.rawDescription);
+                            relatedItem.title = k.languageData.GetAlternateLanguageText(relatedItem.title);
+                            relatedItem.rawDescription = k.languageData.GetAlternateLanguageText(relatedItem.rawDescription);
 
-                            if (_tmp.GetWeight() == i)
-                                related = (RelatedStruct[])RuntimeServices.AddArrays(typeof(RelatedStruct), related, new RelatedStruct[] { _tmp });
+                            if (relatedItem.GetWeight() == i)
+                                related = (RelatedStruct[])RuntimeServices.AddArrays(typeof(RelatedStruct), related, new RelatedStruct[] { relatedItem });
                         }
 
                     if (kJson.JsonContainsKey(json, "SOUND"))
@@ -468,14 +468,14 @@ public class kRelatedPage : kPage
                             entry = item;
                             old = entry.Value;
 
-                            _tmp = new RelatedStruct();
-                            _tmp.JsonToObject(entry.Key, entry.Value, RelatedType.Sound);
+                            relatedItem = new RelatedStruct();
+                            relatedItem.JsonToObject(entry.Key, entry.Value, RelatedType.Sound);
 
-                            _tmp.title = k.languageData.GetAlternateLanguageText(_tmp.title);
-                            _tmp.rawDescription = k.languageData.GetAlternateLanguageText(_tmp.rawDescription);
+                            relatedItem.title = k.languageData.GetAlternateLanguageText(relatedItem.title);
+                            relatedItem.rawDescription = k.languageData.GetAlternateLanguageText(relatedItem.rawDescription);
 
-                            if (_tmp.GetWeight() == i)
-                                related = (RelatedStruct[])RuntimeServices.AddArrays(typeof(RelatedStruct), related, new RelatedStruct[] { _tmp });
+                            if (relatedItem.GetWeight() == i)
+                                related = (RelatedStruct[])RuntimeServices.AddArrays(typeof(RelatedStruct), related, new RelatedStruct[] { relatedItem });
                         }
 
                     if (kJson.JsonContainsKey(json, "IMAGE"))
@@ -484,14 +484,14 @@ public class kRelatedPage : kPage
                             entry = item;
                             old = entry.Value;
 
-                            _tmp = new RelatedStruct();
-                            _tmp.JsonToObject(entry.Key, entry.Value, RelatedType.Image);
+                            relatedItem = new RelatedStruct();
+                            relatedItem.JsonToObject(entry.Key, entry.Value, RelatedType.Image);
 
-                            _tmp.title = k.languageData.GetAlternateLanguageText(_tmp.title);
-                            _tmp.rawDescription = k.languageData.GetAlternateLanguageText(_tmp.rawDescription);
+                            relatedItem.title = k.languageData.GetAlternateLanguageText(relatedItem.title);
+                            relatedItem.rawDescription = k.languageData.GetAlternateLanguageText(relatedItem.rawDescription);
 
-                            if (_tmp.GetWeight() == i)
-                                related = (RelatedStruct[])RuntimeServices.AddArrays(typeof(RelatedStruct), related, new RelatedStruct[] { _tmp });
+                            if (relatedItem.GetWeight() == i)
+                                related = (RelatedStruct[])RuntimeServices.AddArrays(typeof(RelatedStruct), related, new RelatedStruct[] { relatedItem });
                         }
                 }
             }
