@@ -43,45 +43,45 @@ public class ColliderTriggerHandler : ColliderClickHandler
 	{
 		// Unity still calls trigger messages on disabled components, so this check is needed to
 		// silence them.
-		if (!((Behaviour)this).enabled)
+		if (!enabled)
 		{
 			return;
 		}
-		for (int i = 0; i < ((Array)onTriggerEnter).Length; i++)
+		for (int i = 0; i < onTriggerEnter.Length; i++)
 		{
-			if ((UnityEngine.Object)onTriggerEnter[i].collider == (UnityEngine.Object)collider)
+			if (onTriggerEnter[i].collider == collider)
 			{
-				((ColliderClickHandler)this).DoSendMessage(GetMessageData(onTriggerEnter[i]));
+				DoSendMessage(GetMessageData(onTriggerEnter[i]));
 			}
 		}
 	}
 
 	public virtual void OnTriggerExit(Collider collider)
 	{
-		if (!((Behaviour)this).enabled)
+		if (!enabled)
 		{
 			return;
 		}
-		for (int i = 0; i < ((Array)onTriggerExit).Length; i++)
+		for (int i = 0; i < onTriggerExit.Length; i++)
 		{
-			if ((UnityEngine.Object)onTriggerExit[i].collider == (UnityEngine.Object)collider)
+			if (onTriggerExit[i].collider == collider)
 			{
-				((ColliderClickHandler)this).DoSendMessage(GetMessageData(onTriggerExit[i]));
+				DoSendMessage(GetMessageData(onTriggerExit[i]));
 			}
 		}
 	}
 
 	public virtual void OnTriggerStay(Collider collider)
 	{
-		if (!((Behaviour)this).enabled)
+		if (!enabled)
 		{
 			return;
 		}
-		for (int i = 0; i < ((Array)onTriggerStay).Length; i++)
+		for (int i = 0; i < onTriggerStay.Length; i++)
 		{
-			if ((UnityEngine.Object)onTriggerStay[i].collider == (UnityEngine.Object)collider)
+			if (onTriggerStay[i].collider == collider)
 			{
-				((ColliderClickHandler)this).DoSendMessage(GetMessageData(onTriggerStay[i]));
+				DoSendMessage(GetMessageData(onTriggerStay[i]));
 			}
 		}
 	}

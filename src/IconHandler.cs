@@ -30,36 +30,36 @@ public class IconHandler : MonoBehaviour
 	/// </summary>
 	public virtual void OnGUI()
 	{
-		if ((bool)(UnityEngine.Object)((Component)this).GetComponent<GUITexture>() && (bool)(UnityEngine.Object)((Component)this).GetComponent<GUIText>() && (bool)(UnityEngine.Object)logic)
+		if ((bool)GetComponent<GUITexture>() && (bool)GetComponent<GUIText>() && (bool)logic)
 		{
 			if (visible)
 			{
-				Rect screenRect = ((GUIElement)((Component)this).GetComponent<GUITexture>()).GetScreenRect();
+				Rect iconScreenRect = GetComponent<GUITexture>().GetScreenRect();
 				// GetScreenRect has its origin at the bottom, while GUI mouse positions start at
 				// the top, so y is flipped: y' = Screen.height - y - height.
-				Rect rect = new Rect(screenRect.x, (float)Screen.height - screenRect.y - screenRect.height, screenRect.width, screenRect.height);
-				Rect screenRect2 = ((GUIElement)((Component)this).GetComponent<GUIText>()).GetScreenRect();
-				Rect rect2 = new Rect(screenRect2.x, (float)Screen.height - screenRect2.y - screenRect2.height, screenRect2.width, screenRect2.height);
-				if (Event.current.type == EventType.MouseDown && (rect.Contains(Event.current.mousePosition) || rect2.Contains(Event.current.mousePosition)))
+				Rect iconRect = new Rect(iconScreenRect.x, (float)Screen.height - iconScreenRect.y - iconScreenRect.height, iconScreenRect.width, iconScreenRect.height);
+				Rect labelScreenRect = GetComponent<GUIText>().GetScreenRect();
+				Rect labelRect = new Rect(labelScreenRect.x, (float)Screen.height - labelScreenRect.y - labelScreenRect.height, labelScreenRect.width, labelScreenRect.height);
+				if (Event.current.type == EventType.MouseDown && (iconRect.Contains(Event.current.mousePosition) || labelRect.Contains(Event.current.mousePosition)))
 				{
 					logic.selectedTypeID = atomContainerTypeID;
 					string text = rawText;
 					// Text after the first '(' is upper-cased and spaced letter by letter, e.g.
 					// "Water(h2o)" becomes "Water( H 2 O ) " so each symbol is read separately;
 					// text after a second '(' is dropped.
-					string[] array = text.Split(new char[1] { '(' });
-					if (array.Length > 1)
+					string[] nameParts = text.Split(new char[1] { '(' });
+					if (nameParts.Length > 1)
 					{
-						string text2 = array[0];
-						string text3 = "(" + array[1].ToUpper();
-						string text4 = string.Empty;
-						int num = 0;
-						while (num < text3.Length)
+						string namePart = nameParts[0];
+						string formulaPart = "(" + nameParts[1].ToUpper();
+						string spacedFormula = string.Empty;
+						int charIndex = 0;
+						while (charIndex < formulaPart.Length)
 						{
-							text4 += text3[num] + " ";
-							num++;
+							spacedFormula += formulaPart[charIndex] + " ";
+							charIndex++;
 						}
-						text = text2 + text4;
+						text = namePart + spacedFormula;
 					}
 					k.textToSpeech.GetSpeechByType(text, "ChemGame");
 				}
@@ -84,10 +84,10 @@ public class IconHandler : MonoBehaviour
 			}
 			// The label rectangle is measured in bold, then the previous style is restored, giving
 			// the bold extent without changing how the text draws.
-			FontStyle fontStyle = ((Component)this).GetComponent<GUIText>().fontStyle;
-			((Component)this).GetComponent<GUIText>().fontStyle = FontStyle.Bold;
-			textRect = ((GUIElement)((Component)this).GetComponent<GUIText>()).GetScreenRect();
-			((Component)this).GetComponent<GUIText>().fontStyle = fontStyle;
+			FontStyle fontStyle = GetComponent<GUIText>().fontStyle;
+			GetComponent<GUIText>().fontStyle = FontStyle.Bold;
+			textRect = GetComponent<GUIText>().GetScreenRect();
+			GetComponent<GUIText>().fontStyle = fontStyle;
 		}
 	}
 

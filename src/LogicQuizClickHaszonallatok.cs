@@ -26,9 +26,9 @@ public class LogicQuizClickHaszonallatok : LogicQuizClick
 		base.DoContinueLogic();
 		// Only when the quiz camera is current but still fading or flying is it snapped to its
 		// final state, through the link manager when one is set.
-		if ((bool)(UnityEngine.Object)mainCamera && (UnityEngine.Object)mainCamera == (UnityEngine.Object)k.cameraManager.GetCurrentCamera() && (k.cameraManager.IsFading() || k.cameraManager.IsFlying()))
+		if ((bool)mainCamera && mainCamera == k.cameraManager.GetCurrentCamera() && (k.cameraManager.IsFading() || k.cameraManager.IsFlying()))
 		{
-			if ((bool)(UnityEngine.Object)cameraLinkManager)
+			if ((bool)cameraLinkManager)
 			{
 				cameraLinkManager.SwitchCamera(mainCamera.name);
 			}
@@ -43,9 +43,9 @@ public class LogicQuizClickHaszonallatok : LogicQuizClick
 	{
 		base.DoEnterLogic(needReset);
 		// On enter, only an in-flight camera is snapped; a fade alone does not trigger it here.
-		if (!(!(UnityEngine.Object)mainCamera) && !((UnityEngine.Object)mainCamera != (UnityEngine.Object)k.cameraManager.GetCurrentCamera()) && k.cameraManager.IsFlying())
+		if (!(!mainCamera) && !(mainCamera != k.cameraManager.GetCurrentCamera()) && k.cameraManager.IsFlying())
 		{
-			if ((bool)(UnityEngine.Object)cameraLinkManager)
+			if ((bool)cameraLinkManager)
 			{
 				cameraLinkManager.SwitchCamera(mainCamera.name);
 			}
@@ -67,7 +67,7 @@ public class LogicQuizClickHaszonallatok : LogicQuizClick
 			yield return new WaitForSeconds(0.5f);
 			UnityEngine.Debug.Log("!currentNode");
 		}
-		if ((bool)(UnityEngine.Object)windowQuiz && gotNodes && currentNode != null)
+		if ((bool)windowQuiz && gotNodes && currentNode != null)
 		{
 			windowQuiz.SetQuestion(((!verticalSpace) ? string.Empty : "\n") + GetQuestion(allNodes, currentNode) + ((!verticalSpace) ? string.Empty : "\n"));
 			// Cleared before rebuilding so answers from the previous question cannot carry over.
@@ -124,7 +124,7 @@ public class LogicQuizClickHaszonallatok : LogicQuizClick
 				windowQuiz.Show();
 			}
 		}
-		if ((bool)(UnityEngine.Object)feedback)
+		if ((bool)feedback)
 		{
 			feedback.PrepareFeedback();
 		}
@@ -144,11 +144,11 @@ public class LogicQuizClickHaszonallatok : LogicQuizClick
 		rightClicked = false;
 		for (i = 0; i < clickObjects.Length; i++)
 		{
-			if ((UnityEngine.Object)clickObjects[i].click != (UnityEngine.Object)collider)
+			if (clickObjects[i].click != collider)
 			{
 				continue;
 			}
-			if ((UnityEngine.Object)clickObjects[i].@object == (UnityEngine.Object)@object)
+			if (clickObjects[i].@object == @object)
 			{
 				rightClicked = true;
 				rightIndex = i;
@@ -173,7 +173,7 @@ public class LogicQuizClickHaszonallatok : LogicQuizClick
 	{
 		for (int i = 0; i < sounds.Length; i++)
 		{
-			if ((UnityEngine.Object)sounds[i].click == (UnityEngine.Object)rightClickObject.click)
+			if (sounds[i].click == rightClickObject.click)
 			{
 				sounds[i].sound.Play();
 			}
@@ -213,7 +213,7 @@ public class LogicQuizClickHaszonallatok : LogicQuizClick
 					RaycastHit raycastHit = allHits[i];
 					// Keeps the closest hit; RaycastAll returns hits in no guaranteed order, so
 					// the minimum must be searched.
-					if (!((UnityEngine.Object)raycastHit.collider == (UnityEngine.Object)null) && !(raycastHit.distance >= nearestDistance))
+					if (!(raycastHit.collider == null) && !(raycastHit.distance >= nearestDistance))
 					{
 						nearestDistance = raycastHit.distance;
 						nearestIndex = i;

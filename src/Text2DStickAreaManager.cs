@@ -29,14 +29,14 @@ public class Text2DStickAreaManager : UnityEngine.MonoBehaviour
 
 	public virtual void Start()
 	{
-		if ((UnityEngine.Object)this.colliderParent == (UnityEngine.Object)null)
+		if (this.colliderParent == null)
 		{
 			// The default collider parent sits far below the scene with x and y mirrored, which is
 			// the space the rect data uses for its rays.
 			this.colliderParent = new UnityEngine.GameObject("text2DStickAreaManagerColliderParent").transform;
-			((UnityEngine.Component)this.colliderParent).transform.localPosition = new UnityEngine.Vector3(0, 0-10000, 0);
-			((UnityEngine.Component)this.colliderParent).transform.localEulerAngles = UnityEngine.Vector3.zero;
-			((UnityEngine.Component)this.colliderParent).transform.localScale = new UnityEngine.Vector3(-1, -1, 1);
+			this.colliderParent.transform.localPosition = new UnityEngine.Vector3(0, 0-10000, 0);
+			this.colliderParent.transform.localEulerAngles = UnityEngine.Vector3.zero;
+			this.colliderParent.transform.localScale = new UnityEngine.Vector3(-1, -1, 1);
 			k.temporary.Attach(this.colliderParent);
 		}
 		this.rectData.SetColliderParent(this.colliderParent);
@@ -60,7 +60,7 @@ public class Text2DStickAreaManager : UnityEngine.MonoBehaviour
 		this.rectData.UpdateRects();
 		this.rectData.UpdateRaycast();
 		this.rectData.UpdateDebugLines();
-		for (i = 0; i < ((System.Array)this.rectData.blockingRects).Length; i++)
+		for (i = 0; i < this.rectData.blockingRects.Length; i++)
 		{
 			this.DrawVirtualScreenRect(this.rectData.blockingRects[i], UnityEngine.Color.yellow);
 		}
@@ -77,18 +77,18 @@ public class Text2DStickAreaManager : UnityEngine.MonoBehaviour
 	public virtual void DrawVirtualScreenRect(UnityEngine.Rect rect, UnityEngine.Color color)
 	{
 		this.currentCamera = k.cameraManager.GetCurrentCamera();
-		if ((UnityEngine.Object)this.currentCamera != (UnityEngine.Object)null && (UnityEngine.Object)this.currentCamera.target != (UnityEngine.Object)null)
+		if (this.currentCamera != null && this.currentCamera.target != null)
 		{
-			this.currentTargetDistance = UnityEngine.Vector3.Distance(((UnityEngine.Component)this.currentCamera).transform.position, this.currentCamera.target.position);
+			this.currentTargetDistance = UnityEngine.Vector3.Distance(this.currentCamera.transform.position, this.currentCamera.target.position);
 			// Top-left origin rect y is flipped to Unity's bottom-left screen origin.
 			this.screenPoint1 = new UnityEngine.Vector3(rect.x, UnityEngine.Screen.height - rect.y, this.currentTargetDistance);
 			this.screenPoint2 = new UnityEngine.Vector3(rect.x + rect.width, UnityEngine.Screen.height - rect.y, this.currentTargetDistance);
 			this.screenPoint3 = new UnityEngine.Vector3(rect.x + rect.width, UnityEngine.Screen.height - (rect.y + rect.height), this.currentTargetDistance);
 			this.screenPoint4 = new UnityEngine.Vector3(rect.x, UnityEngine.Screen.height - (rect.y + rect.height), this.currentTargetDistance);
-			this.worldPoint1 = ((UnityEngine.Component)this.currentCamera).camera.ScreenToWorldPoint(this.screenPoint1);
-			this.worldPoint2 = ((UnityEngine.Component)this.currentCamera).camera.ScreenToWorldPoint(this.screenPoint2);
-			this.worldPoint3 = ((UnityEngine.Component)this.currentCamera).camera.ScreenToWorldPoint(this.screenPoint3);
-			this.worldPoint4 = ((UnityEngine.Component)this.currentCamera).camera.ScreenToWorldPoint(this.screenPoint4);
+			this.worldPoint1 = this.currentCamera.camera.ScreenToWorldPoint(this.screenPoint1);
+			this.worldPoint2 = this.currentCamera.camera.ScreenToWorldPoint(this.screenPoint2);
+			this.worldPoint3 = this.currentCamera.camera.ScreenToWorldPoint(this.screenPoint3);
+			this.worldPoint4 = this.currentCamera.camera.ScreenToWorldPoint(this.screenPoint4);
 			UnityEngine.Debug.DrawLine(this.worldPoint1, this.worldPoint2, color);
 			UnityEngine.Debug.DrawLine(this.worldPoint2, this.worldPoint3, color);
 			UnityEngine.Debug.DrawLine(this.worldPoint3, this.worldPoint4, color);

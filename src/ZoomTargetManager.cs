@@ -34,12 +34,12 @@ public class ZoomTargetManager : UnityEngine.MonoBehaviour
 	public virtual void Start()
 	{
 		int i;
-		for (i = 0; i < ((System.Array)k.cameraManager.cameras).Length; i++)
+		for (i = 0; i < k.cameraManager.cameras.Length; i++)
 		{
-			this.cameraOrbit = (kCameraOrbit)(object)((UnityEngine.Component)k.cameraManager.cameras[i]).gameObject.GetComponent(typeof(kCameraOrbit));
-			if ((UnityEngine.Object)this.cameraOrbit != (UnityEngine.Object)null)
+			this.cameraOrbit = (kCameraOrbit)k.cameraManager.cameras[i].gameObject.GetComponent(typeof(kCameraOrbit));
+			if (this.cameraOrbit != null)
 			{
-				if ((UnityEngine.Object)this.cameraOrbit.zoomTarget == (UnityEngine.Object)((UnityEngine.Component)this).transform)
+				if (this.cameraOrbit.zoomTarget == this.transform)
 				{
 					break;
 				}
@@ -49,9 +49,9 @@ public class ZoomTargetManager : UnityEngine.MonoBehaviour
 				}
 			}
 		}
-		if ((UnityEngine.Object)this.cameraOrbit != (UnityEngine.Object)null)
+		if (this.cameraOrbit != null)
 		{
-			this.cameraOrbit.SetDoZoomCallbackObject(((UnityEngine.Component)this).gameObject);
+			this.cameraOrbit.SetDoZoomCallbackObject(this.gameObject);
 		}
 	}
 
@@ -81,12 +81,12 @@ public class ZoomTargetManager : UnityEngine.MonoBehaviour
 
 	public virtual void Update()
 	{
-		if ((UnityEngine.Object)this.cameraOrbit != (UnityEngine.Object)null && ((kCameraControl)this.cameraOrbit).IsEnabled())
+		if (this.cameraOrbit != null && this.cameraOrbit.IsEnabled())
 		{
 			this.zoomTimeout -= UnityEngine.Time.deltaTime;
-			if ((UnityEngine.Object)this.cameraOrbit.target != (UnityEngine.Object)null)
+			if (this.cameraOrbit.target != null)
 			{
-				this.targetDistance = UnityEngine.Vector3.Distance(((UnityEngine.Component)this.cameraOrbit).transform.position, this.cameraOrbit.target.position);
+				this.targetDistance = UnityEngine.Vector3.Distance(this.cameraOrbit.transform.position, this.cameraOrbit.target.position);
 			}
 			// Speed is half the summed x and y pixel change per frame; above 1 pixel it counts as
 			// movement. Example: moves of 2 and 1 give 1.5.
@@ -100,12 +100,12 @@ public class ZoomTargetManager : UnityEngine.MonoBehaviour
 			// Mouse depth is set to the current target distance so the unprojected point lies on
 			// the target's depth.
 			this.mousePosition.z = this.targetDistance;
-			this.targetWorldPoint = ((UnityEngine.Component)this.cameraOrbit).camera.ScreenToWorldPoint(this.mousePosition);
+			this.targetWorldPoint = this.cameraOrbit.camera.ScreenToWorldPoint(this.mousePosition);
 			if (this.moveTarget)
 			{
-				((UnityEngine.Component)this).transform.position = this.targetWorldPoint;
+				this.transform.position = this.targetWorldPoint;
 				// Clamped after moving so the target stays within the camera's pan limits.
-				this.cameraOrbit.ClampPan(((UnityEngine.Component)this).transform);
+				this.cameraOrbit.ClampPan(this.transform);
 				this.moveTarget = false;
 			}
 		}
