@@ -551,7 +551,7 @@ public class LogicAlakzatokKirakasa1 : LogicAlakzatokKirakasa
 		i = 0;
 		for (; i <= this.NUM_POS; i++)
 		{
-			GameObject posObject = GameObject.Find(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.PARENT_POSITION, "/"), this.OBJECT_POSITION), "_"), (object)i).ToString());
+			GameObject posObject = GameObject.Find(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.PARENT_POSITION, "/"), this.OBJECT_POSITION), "_"), i).ToString());
 			if (posObject != null)
 			{
 				PositionLogicAlakzatokKirakasa posLogicAlakzatokKirakasa = new PositionLogicAlakzatokKirakasa();
@@ -652,12 +652,10 @@ public class LogicAlakzatokKirakasa1 : LogicAlakzatokKirakasa
 		if (this.rightSymbol != null)
 		{
 			this.rightSymbol.GetComponent<Renderer>().enabled = false;
-			float num = (float)1;
+			float alpha = (float)1;
 			Color color = this.rightSymbol.GetComponent<Renderer>().material.color;
-			float num2;
-			color.a = num2 = num;
-			Color color2;
-			this.rightSymbol.GetComponent<Renderer>().material.color = color2 = color;
+			color.a = alpha;
+			this.rightSymbol.GetComponent<Renderer>().material.color = color;
 			this.rightSymbol.transform.localPosition = this.rightSymbolOrigPos;
 		}
 		this.IsRightSymbolAnimating = false;
@@ -759,13 +757,13 @@ public class LogicAlakzatokKirakasa1 : LogicAlakzatokKirakasa
 	/// </summary>
 	public override void InitArray(object array)
 	{
-		string[,,] array2 = (string[,,])System.Array.CreateInstance(typeof(string), new int[]{3, 3, 3});
+		string[,,] grid = (string[,,])System.Array.CreateInstance(typeof(string), new int[]{3, 3, 3});
 		object arrayRef = array;
 		if (!(array is string[,,]))
 		{
 			arrayRef = RuntimeServices.Coerce(arrayRef, typeof(string[,,]));
 		}
-		array2 = (string[,,])arrayRef;
+		grid = (string[,,])arrayRef;
 		int x = 0;
 		for (; x < this.DIM_X; x++)
 		{
@@ -775,7 +773,7 @@ public class LogicAlakzatokKirakasa1 : LogicAlakzatokKirakasa
 				int z = 0;
 				for (; z < this.DIM_Z; z++)
 				{
-					array2[x, y, z] = string.Empty;
+					grid[x, y, z] = string.Empty;
 				}
 			}
 		}
@@ -801,7 +799,7 @@ public class LogicAlakzatokKirakasa1 : LogicAlakzatokKirakasa
 			destinationRef = RuntimeServices.Coerce(destinationRef, typeof(string[,,]));
 		}
 		dest = (string[,,])destinationRef;
-		this.InitArray((object)dest);
+		this.InitArray(dest);
 		int x = 0;
 		for (; x < this.DIM_X; x++)
 		{
@@ -839,7 +837,7 @@ public class LogicAlakzatokKirakasa1 : LogicAlakzatokKirakasa
 			destinationRef = RuntimeServices.Coerce(destinationRef, typeof(string[,,]));
 		}
 		dest = (string[,,])destinationRef;
-		this.InitArray((object)dest);
+		this.InitArray(dest);
 		int x = 0;
 		for (; x < this.DIM_X; x++)
 		{
@@ -923,21 +921,21 @@ public class LogicAlakzatokKirakasa1 : LogicAlakzatokKirakasa
 		string[,,] dest = (string[,,])System.Array.CreateInstance(typeof(string), new int[]{3, 3, 3});
 		string[,,] finalArray = (string[,,])System.Array.CreateInstance(typeof(string), new int[]{3, 3, 3});
 		bool isEqual = false;
-		isEqual = this.ArrayEquals((object)a, (object)b);
+		isEqual = this.ArrayEquals(a, b);
 		if (!(isEqual))
 		{
-			this.RotateArray90((object)a, (object)src);
-			isEqual = this.ArrayEquals((object)src, (object)b);
+			this.RotateArray90(a, src);
+			isEqual = this.ArrayEquals(src, b);
 		}
 		if (!(isEqual))
 		{
-			this.RotateArray90((object)src, (object)dest);
-			isEqual = this.ArrayEquals((object)dest, (object)b);
+			this.RotateArray90(src, dest);
+			isEqual = this.ArrayEquals(dest, b);
 		}
 		if (!(isEqual))
 		{
-			this.RotateArray90((object)dest, (object)finalArray);
-			isEqual = this.ArrayEquals((object)finalArray, (object)b);
+			this.RotateArray90(dest, finalArray);
+			isEqual = this.ArrayEquals(finalArray, b);
 		}
 		return isEqual;
 	}
@@ -970,68 +968,68 @@ public class LogicAlakzatokKirakasa1 : LogicAlakzatokKirakasa
 	/// </summary>
 	public override void SetTempArray(int num)
 	{
-		int num1 = num;
-		if (num1 == 1)
+		int taskNumber = num;
+		if (taskNumber == 1)
 		{
 			this.tempArray = this.CUBE_1;
 		}
 		else
 		{
-			if (num1 == 2)
+			if (taskNumber == 2)
 			{
 				this.tempArray = this.CUBE_2;
 			}
 			else
 			{
-				if (num1 == 3)
+				if (taskNumber == 3)
 				{
 					this.tempArray = this.CUBE_3;
 				}
 				else
 				{
-					if (num1 == 4)
+					if (taskNumber == 4)
 					{
 						this.tempArray = this.CUBE_4;
 					}
 					else
 					{
-						if (num1 == 5)
+						if (taskNumber == 5)
 						{
 							this.tempArray = this.CUBE_5;
 						}
 						else
 						{
-							if (num1 == 6)
+							if (taskNumber == 6)
 							{
 								this.tempArray = this.CUBE_6;
 							}
 							else
 							{
-								if (num1 == 7)
+								if (taskNumber == 7)
 								{
 									this.tempArray = this.CUBE_7;
 								}
 								else
 								{
-									if (num1 == 8)
+									if (taskNumber == 8)
 									{
 										this.tempArray = this.CUBE_8;
 									}
 									else
 									{
-										if (num1 == 9)
+										if (taskNumber == 9)
 										{
 											this.tempArray = this.CUBE_9;
 										}
 										else
 										{
-											if (num1 == 10)
+											if (taskNumber == 10)
 											{
 												this.tempArray = this.CUBE_10;
 											}
 											else
 											{
-												if (num1 == 11)
+												if (taskNumber == 11)
 												{
 													this.tempArray = this.CUBE_11;
 												}
@@ -1257,7 +1255,7 @@ public class LogicAlakzatokKirakasa1 : LogicAlakzatokKirakasa
 			this.gameArray[indexlogicalakzatokkirakasa.x, indexlogicalakzatokkirakasa.y, indexlogicalakzatokkirakasa.z] = this.RemoveNumFromName(cube.name);
 			cube.transform.position = whereTo.transform.position;
 			this.Deselect(cube);
-			if (this.ArrayEqualsWithRotate((object)this.gameArray, this.tempArray))
+			if (this.ArrayEqualsWithRotate(this.gameArray, this.tempArray))
 			{
 				this.DoCurrentQuestionDone();
 			}
@@ -1291,7 +1289,7 @@ public class LogicAlakzatokKirakasa1 : LogicAlakzatokKirakasa
 				// like in BuildFromArray.
 				cube.transform.position = whereTo.transform.position + new Vector3((float)0, this.ZOFFSET, (float)0);
 				this.Deselect(cube);
-				if (this.ArrayEqualsWithRotate((object)this.gameArray, this.tempArray))
+				if (this.ArrayEqualsWithRotate(this.gameArray, this.tempArray))
 				{
 					this.DoCurrentQuestionDone();
 				}
@@ -1321,7 +1319,7 @@ public class LogicAlakzatokKirakasa1 : LogicAlakzatokKirakasa
 		this.gameArray[indexlogicalakzatokkirakasa.x, indexlogicalakzatokkirakasa.y, indexlogicalakzatokkirakasa.z] = string.Empty;
 		((CubeLogicAlakzatokKirakasa)this.cubes[cube]).index.ResetIndex();
 		this.Deselect(cube);
-		if (this.ArrayEqualsWithRotate((object)this.gameArray, this.tempArray))
+		if (this.ArrayEqualsWithRotate(this.gameArray, this.tempArray))
 		{
 			this.DoCurrentQuestionDone();
 		}
@@ -1346,7 +1344,7 @@ public class LogicAlakzatokKirakasa1 : LogicAlakzatokKirakasa
 		int yellow = 1;
 		int blue = 1;
 		int red = 1;
-		this.CopyArray((object)sourceArray, (object)this.gameArray);
+		this.CopyArray(sourceArray, this.gameArray);
 		this.ResetPositions();
 		this.ResetCubes();
 		int x;
@@ -1364,21 +1362,21 @@ public class LogicAlakzatokKirakasa1 : LogicAlakzatokKirakasa
 					string foundObjectName = string.Empty;
 					if (sourceArray[x, y, z] == this.OBJECT_YELLOW)
 					{
-						foundObjectName = RuntimeServices.Coerce(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.OBJECT_YELLOW, "_"), (object)yellow), typeof(string)).ToString();
+						foundObjectName = RuntimeServices.Coerce(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.OBJECT_YELLOW, "_"), yellow), typeof(string)).ToString();
 						yellow++;
 					}
 					else
 					{
 						if (sourceArray[x, y, z] == this.OBJECT_BLUE)
 						{
-							foundObjectName = RuntimeServices.Coerce(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.OBJECT_BLUE, "_"), (object)blue), typeof(string)).ToString();
+							foundObjectName = RuntimeServices.Coerce(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.OBJECT_BLUE, "_"), blue), typeof(string)).ToString();
 							blue++;
 						}
 						else
 						{
 							if (sourceArray[x, y, z] == this.OBJECT_RED)
 							{
-								foundObjectName = RuntimeServices.Coerce(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.OBJECT_RED, "_"), (object)red), typeof(string)).ToString();
+								foundObjectName = RuntimeServices.Coerce(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.OBJECT_RED, "_"), red), typeof(string)).ToString();
 								red++;
 							}
 						}
@@ -1478,8 +1476,8 @@ public class LogicAlakzatokKirakasa1 : LogicAlakzatokKirakasa
 	/// </summary>
 	public override string RemoveNumFromName(string objectName)
 	{
-		int num = objectName.LastIndexOf("_");
-		return objectName.Remove(num, objectName.Length - num);
+		int underscoreIndex = objectName.LastIndexOf("_");
+		return objectName.Remove(underscoreIndex, objectName.Length - underscoreIndex);
 	}
 
 	/// <summary>
@@ -1527,7 +1525,7 @@ public class LogicAlakzatokKirakasa1 : LogicAlakzatokKirakasa
 	public override void DoBeforeStart()
 	{
 		this.StopAllCoroutines();
-		this.InitArray((object)this.gameArray);
+		this.InitArray(this.gameArray);
 		this.SetTempArray(-1);
 		this.SetCubesOcclusion(false);
 		this.SetPositionsOcclusion(false);
@@ -1563,7 +1561,7 @@ public class LogicAlakzatokKirakasa1 : LogicAlakzatokKirakasa
 	public override void DoShowCurrentQuestion()
 	{
 		this.StopAllCoroutines();
-		this.InitArray((object)this.gameArray);
+		this.InitArray(this.gameArray);
 		this.SetTempArray(RuntimeServices.UnboxInt32(this.CUBE_QUEUE[this.current]));
 		if (this.selected != null)
 		{

@@ -106,7 +106,7 @@ public class kCameraControl : kModifiedInput
 		this.lastBackgroundTexture = this.backgroundTexture;
 		this.lastShadowDistance = this.shadowDistance;
 		this.UpdateFogSettings();
-        if ((UnityEngine.Object)k.anaglyph)
+        if (k.anaglyph)
             k.anaglyph.SetFocalPointDistance(this);
 		// When the camera has no fog of its own, it adopts the current global RenderSettings fog
 		// and turns the override on, so stored originals and per-camera fog always hold concrete
@@ -125,7 +125,7 @@ public class kCameraControl : kModifiedInput
 		// field-of-view, culling and shadow changes in Update.
 		this.StoreCameraOriginals(this.originals);
 		this.StoreCameraOriginals(this.permanentOriginals);
-		if ((UnityEngine.Object)this.target)
+		if (this.target)
 		{
 			this.StoreTargetOriginals(this.originals);
 			this.StoreTargetOriginals(this.permanentOriginals);
@@ -134,7 +134,7 @@ public class kCameraControl : kModifiedInput
 		// does not move the camera.
 		UnityEngine.Input.ResetInputAxes();
 		base.ResetInputAxes();
-		if ((UnityEngine.Object)base.GetComponent<Rigidbody>())
+		if (base.GetComponent<Rigidbody>())
 			base.GetComponent<Rigidbody>().freezeRotation = true;
 		// The component and its camera start disabled; SetEnabled is what turns both on.
 		base.enabled = false;
@@ -160,7 +160,7 @@ public class kCameraControl : kModifiedInput
 
 	public override void Start()
 	{
-        if (typeof(kService) != null && (UnityEngine.Object)kService.anaglyph)
+        if (typeof(kService) != null && kService.anaglyph)
 		{
 			this.anaglyphMaterial = kService.anaglyph.GetMaterial();
 			this.contrastMaterial = kService.contrast.GetMaterial();
@@ -203,7 +203,7 @@ public class kCameraControl : kModifiedInput
 		{
 			if (this.lastFieldOfView != base.GetComponent<Camera>().fieldOfView)
 			{
-                if (typeof(kService) != null && (UnityEngine.Object)kService.anaglyph && kService.anaglyph.activated && kService.anaglyph.GetReferenceCamera() == this)
+                if (typeof(kService) != null && kService.anaglyph && kService.anaglyph.activated && kService.anaglyph.GetReferenceCamera() == this)
 				{
                     kService.anaglyph.GetLeftCamera().fieldOfView = base.GetComponent<Camera>().fieldOfView;
                     kService.anaglyph.GetRightCamera().fieldOfView = base.GetComponent<Camera>().fieldOfView;
@@ -228,7 +228,7 @@ public class kCameraControl : kModifiedInput
 			}
 			if (this.lastCullingMask != base.GetComponent<Camera>().cullingMask)
 			{
-                if (typeof(kService) != null && (UnityEngine.Object)kService.anaglyph && kService.anaglyph.activated && kService.anaglyph.GetReferenceCamera() == this)
+                if (typeof(kService) != null && kService.anaglyph && kService.anaglyph.activated && kService.anaglyph.GetReferenceCamera() == this)
 				{
                     kService.anaglyph.GetLeftCamera().cullingMask = base.GetComponent<Camera>().cullingMask;
                     kService.anaglyph.GetRightCamera().cullingMask = base.GetComponent<Camera>().cullingMask;
@@ -239,16 +239,16 @@ public class kCameraControl : kModifiedInput
 		}
 		if (this.lastRenderingPath != base.GetComponent<Camera>().renderingPath)
 		{
-            if (typeof(kService) != null && (UnityEngine.Object)kService.anaglyph && kService.anaglyph.activated && kService.anaglyph.GetReferenceCamera() == this)
+            if (typeof(kService) != null && kService.anaglyph && kService.anaglyph.activated && kService.anaglyph.GetReferenceCamera() == this)
 			{
                 kService.anaglyph.GetLeftCamera().renderingPath = base.GetComponent<Camera>().renderingPath;
                 kService.anaglyph.GetRightCamera().renderingPath = base.GetComponent<Camera>().renderingPath;
 			}
 			this.lastRenderingPath = base.GetComponent<Camera>().renderingPath;
 		}
-		if ((UnityEngine.Object)this.lastBackgroundTexture != (UnityEngine.Object)this.backgroundTexture)
+		if (this.lastBackgroundTexture != this.backgroundTexture)
 		{
-            if (typeof(kService) != null && (UnityEngine.Object)kService.anaglyph && kService.anaglyph.activated && kService.anaglyph.GetReferenceCamera() == this)
+            if (typeof(kService) != null && kService.anaglyph && kService.anaglyph.activated && kService.anaglyph.GetReferenceCamera() == this)
 				kService.anaglyph.SetBackgroundTexture(this.backgroundTexture);
 			this.lastBackgroundTexture = this.backgroundTexture;
 		}
@@ -387,7 +387,7 @@ public class kCameraControl : kModifiedInput
 		UnityEngine.Input.ResetInputAxes();
 		base.ResetInputAxes();
 		this.RestoreCameraOriginals(this.originals);
-		if ((UnityEngine.Object)this.target)
+		if (this.target)
 			this.RestoreTargetOriginals(this.originals);
 		// The cached current pose follows the restored originals, not the live transform.
 		this.currentPosition = this.originals.cameraTransform.position;
@@ -400,13 +400,13 @@ public class kCameraControl : kModifiedInput
 		base.GetComponent<Camera>().enabled = _enabled;
 		if ((bool)this.enabled)
 		{
-            if (typeof(kService) != null && (UnityEngine.Object)kService.anaglyph && kService.anaglyph.activated)
+            if (typeof(kService) != null && kService.anaglyph && kService.anaglyph.activated)
                 kService.anaglyph.AttachToCamera(this, true);
             this.SetShadowDistance(this.shadowDistance);
 		}
         else
         {
-            if (typeof(kService) != null && (UnityEngine.Object)kService.anaglyph && kService.anaglyph.activated)
+            if (typeof(kService) != null && kService.anaglyph && kService.anaglyph.activated)
                 kService.anaglyph.DetachFromCamera(true);
             // Disabling the camera also restores it and its target to the originals.
             this.ResetCamera();
@@ -542,15 +542,15 @@ public class kCameraControl : kModifiedInput
 		}
 		else
 		{
-			float num;
+			float viewDistance;
 			// Without a target, the far clip plane stands in for the viewing distance.
-			num = ((!(bool)this.target) ? base.GetComponent<Camera>().farClipPlane : Vector3.Distance(this.transform.position, this.target.position));
+			viewDistance = ((!(bool)this.target) ? base.GetComponent<Camera>().farClipPlane : Vector3.Distance(this.transform.position, this.target.position));
 			// Converts a perspective camera to an equivalent orthographic half height at that
 			// distance. Example: fov 60 gives 2*tan(30°) ≈ 1.155; at distance 10 the visible
 			// height is 11.55, so the result is 5.77.
-			float num2 = (float)(2*Mathf.Tan(base.GetComponent<Camera>().fieldOfView*0.5f*3.141593f/180));
-			float num3 = num2*num;
-			result = (float)(num3*0.5);
+			float viewHeightPerDistance = (float)(2*Mathf.Tan(base.GetComponent<Camera>().fieldOfView*0.5f*3.141593f/180));
+			float viewHeight = viewHeightPerDistance*viewDistance;
+			result = (float)(viewHeight*0.5);
 		}
 		return result;
 	}
@@ -572,17 +572,17 @@ public class kCameraControl : kModifiedInput
 
 	public override int GetFirstCullingLayer()
 	{
-		int num = -1;
+		int firstLayer = -1;
 		// Returns the lowest layer set in the culling mask, or -1 when the mask is 0.
 		for (int i = 0; i < 32; i++)
 		{
 			if (((base.GetComponent<Camera>().cullingMask >> i) & 1) == 1)
 			{
-				num = i;
+				firstLayer = i;
 				break;
 			}
 		}
-		return num;
+		return firstLayer;
 	}
 
 	public override Vector3 GetUpdatedPosition()
@@ -752,27 +752,27 @@ public class kCameraControl : kModifiedInput
 
 	protected override void RemoveFlag(CameraFlag flag)
 	{
-		CameraFlag[] array = this.flags;
+		CameraFlag[] remainingFlags = this.flags;
 		if ((bool)RuntimeServices.op_Member(flag, this.flags))
 		{
 			// The array is rebuilt without every copy of the flag. If the flag is absent, the same
 			// array is kept.
-			array = new CameraFlag[0];
+			remainingFlags = new CameraFlag[0];
 			for (int i = 0; i < this.flags.Length; i++)
 			{
 				if (flag != this.flags[i])
 				{
-					array = (CameraFlag[])RuntimeServices.AddArrays(typeof(CameraFlag), array, new CameraFlag[1] { this.flags[i] });
+					remainingFlags = (CameraFlag[])RuntimeServices.AddArrays(typeof(CameraFlag), remainingFlags, new CameraFlag[1] { this.flags[i] });
 				}
 			}
 		}
 		this.flags = new CameraFlag[0];
-		this.flags = array;
+		this.flags = remainingFlags;
 	}
 
 	protected override void SetShadowDistance(float shadowDistance)
 	{
-        if (typeof(kService) != null && (UnityEngine.Object)kService.performance)
+        if (typeof(kService) != null && kService.performance)
 		{
             PerformanceLevel performanceLevel = kService.performance.level;
 
@@ -963,9 +963,9 @@ public class kCameraControl : kModifiedInput
 		bool flag = true;
 		// params[0] is the boxed on/off state. true attaches the stereo rig, anything else
 		// detaches it.
-		bool flag2 = RuntimeServices.UnboxBoolean(@params[0]);
-        if (typeof(k) != null && (UnityEngine.Object)k.anaglyph)
-            if (flag2 == flag)
+		bool anaglyphOn = RuntimeServices.UnboxBoolean(@params[0]);
+        if (typeof(k) != null && k.anaglyph)
+            if (anaglyphOn == flag)
                 k.anaglyph.AttachToCamera(this);
             else
                 k.anaglyph.DetachFromCamera();
@@ -973,7 +973,7 @@ public class kCameraControl : kModifiedInput
         {
             // With VR visible, turning stereo on switches to vrFieldOfView. Turning it off returns
             // to the permanent original field of view.
-            originals.fieldOfView = !flag2 ? permanentOriginals.fieldOfView : vrFieldOfView;
+            originals.fieldOfView = !anaglyphOn ? permanentOriginals.fieldOfView : vrFieldOfView;
             GetComponent<Camera>().fieldOfView = originals.fieldOfView;
         }
 	}
