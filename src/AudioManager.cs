@@ -42,13 +42,13 @@ public class AudioManager : MonoBehaviour
             // Background and auto-play sources, and random-play sounds, that belong to no group's
             // sounds list are collected into a synthetic "missingSounds" group. This gives them
             // the same per-sound volume tracking as grouped sounds.
-            while (i < ((System.Array)soundData).Length)
+            while (i < soundData.Length)
             {
                 z = 0;
-                while (z < ((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].backgroundSounds).Length)
+                while (z < soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].backgroundSounds.Length)
                 {
                     x = 0;
-                    while (x < ((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].backgroundSounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].backgroundSounds, z)].sounds).Length)
+                    while (x < soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].backgroundSounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].backgroundSounds, z)].sounds.Length)
                     {
                         if (!CheckSoundExistence(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].backgroundSounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].backgroundSounds, z)].sounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].backgroundSounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].backgroundSounds, z)].sounds, x)]))
                         {
@@ -61,7 +61,7 @@ public class AudioManager : MonoBehaviour
                 i++;
             }
             i = 0;
-            while (i < ((System.Array)autoPlay).Length)
+            while (i < autoPlay.Length)
             {
                 if (!CheckSoundExistence(autoPlay[RuntimeServices.NormalizeArrayIndex(autoPlay, i)]))
                 {
@@ -70,10 +70,10 @@ public class AudioManager : MonoBehaviour
                 i++;
             }
             i = 0;
-            while (i < ((System.Array)randomPlay).Length)
+            while (i < randomPlay.Length)
             {
                 j = 0;
-                while (j < ((System.Array)randomPlay[RuntimeServices.NormalizeArrayIndex(randomPlay, i)].sounds).Length)
+                while (j < randomPlay[RuntimeServices.NormalizeArrayIndex(randomPlay, i)].sounds.Length)
                 {
                     if (!CheckSoundExistence(randomPlay[RuntimeServices.NormalizeArrayIndex(randomPlay, i)].sounds[RuntimeServices.NormalizeArrayIndex(randomPlay[RuntimeServices.NormalizeArrayIndex(randomPlay, i)].sounds, j)]))
                     {
@@ -89,17 +89,17 @@ public class AudioManager : MonoBehaviour
             AudioSource[] allSounds = GetAllSounds();
             ExternalAudio[] externalAudios = (ExternalAudio[])UnityEngine.Object.FindObjectsOfType(typeof(ExternalAudio));
             i = 0;
-            while (i < ((System.Array)externalAudios).Length)
+            while (i < externalAudios.Length)
             {
                 if (externalAudios[RuntimeServices.NormalizeArrayIndex(externalAudios, i)].type == ExternalAudioType.Music)
                 {
                     bool found = false;
                     j = 0;
-                    while (j < ((System.Array)allSounds).Length)
+                    while (j < allSounds.Length)
                     {
                         // External music that is not listed anywhere is also added to
                         // missingSounds. This way OnExternalLoaded can find it and fade it in.
-                        if (((UnityEngine.Component)externalAudios[RuntimeServices.NormalizeArrayIndex(externalAudios, i)]).GetComponent<AudioSource>() == (UnityEngine.Object)allSounds[RuntimeServices.NormalizeArrayIndex(allSounds, j)])
+                        if (externalAudios[RuntimeServices.NormalizeArrayIndex(externalAudios, i)].GetComponent<AudioSource>() == allSounds[RuntimeServices.NormalizeArrayIndex(allSounds, j)])
                         {
                             found = true;
                             break;
@@ -114,7 +114,7 @@ public class AudioManager : MonoBehaviour
                             // This grows manager.sounds without resizing the volume arrays
                             // CreateSoundData made. It relies on the per-group arrays being
                             // rebuilt from sounds.Length in the loop below.
-                            manager.sounds = (AudioSource[])RuntimeServices.AddArrays(typeof(AudioSource), manager.sounds, new AudioSource[]{((UnityEngine.Component)externalAudios[RuntimeServices.NormalizeArrayIndex(externalAudios, i)]).GetComponent<AudioSource>()});
+                            manager.sounds = (AudioSource[])RuntimeServices.AddArrays(typeof(AudioSource), manager.sounds, new AudioSource[]{externalAudios[RuntimeServices.NormalizeArrayIndex(externalAudios, i)].GetComponent<AudioSource>()});
                         }
                     }
                 }
@@ -129,18 +129,18 @@ public class AudioManager : MonoBehaviour
                 {
                     manager = new AudioManagerStruct();
                     manager.name = "textToSpeech";
-                    manager.objects = (GameObject[])RuntimeServices.AddArrays(typeof(GameObject), manager.objects, new GameObject[]{((UnityEngine.Component)textToSpeechSpeaker).gameObject});
+                    manager.objects = (GameObject[])RuntimeServices.AddArrays(typeof(GameObject), manager.objects, new GameObject[]{textToSpeechSpeaker.gameObject});
                     AudioManagerBackgroundStruct background = new AudioManagerBackgroundStruct();
                     AudioSource[] nonExternalSounds = new AudioSource[(int)0];
                     int k = (int)0;
                     AudioSource[] audios = allSounds;
-                    int l = ((System.Array)audios).Length;
+                    int l = audios.Length;
                     for (; k < l; k++)
                     {
                         // Every known source is ducked to 0.1 while the speaker plays, except
                         // external sources of type Audio.
                         bool isNonExternal = true;
-                        ExternalAudio foundExtenal = (ExternalAudio)((UnityEngine.Component)audios[RuntimeServices.NormalizeArrayIndex(audios, k)]).gameObject.GetComponent(typeof(ExternalAudio));
+                        ExternalAudio foundExtenal = (ExternalAudio)audios[RuntimeServices.NormalizeArrayIndex(audios, k)].gameObject.GetComponent(typeof(ExternalAudio));
                         if (foundExtenal)
                         {
                             if (foundExtenal.type == ExternalAudioType.Audio)
@@ -160,14 +160,14 @@ public class AudioManager : MonoBehaviour
                 }
             }
             i = 0;
-            while (i < ((System.Array)soundData).Length)
+            while (i < soundData.Length)
             {
                 // Renderers are collected once here, so renderers added to a linked object later
                 // are not considered for visibility.
-                soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectStates = new bool[((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objects).Length];
-                soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers = new AudioManagerObjectRendererStruct[((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objects).Length];
+                soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectStates = new bool[soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objects.Length];
+                soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers = new AudioManagerObjectRendererStruct[soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objects.Length];
                 j = 0;
-                while (j < ((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers).Length)
+                while (j < soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers.Length)
                 {
                     if (soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objects[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objects, j)])
                     {
@@ -177,7 +177,7 @@ public class AudioManager : MonoBehaviour
                         object[] components = soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objects[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objects, j)].GetComponentsInChildren(typeof(Renderer));
                         int k1 = (int)0;
                         object[] arr = components;
-                        int k2 = ((System.Array)arr).Length;
+                        int k2 = arr.Length;
                         for (; k1 < k2; k1++)
                         {
                             soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers, j)].renderers = (Renderer[])RuntimeServices.AddArrays(typeof(Renderer), soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers, j)].renderers, new Renderer[]{(Renderer)arr[RuntimeServices.NormalizeArrayIndex(arr, k1)]});
@@ -190,13 +190,13 @@ public class AudioManager : MonoBehaviour
                 // it against that player's animation index.
                 soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].playerIndex = (int)-1;
                 soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].soundFadeSpeed = 0.5f;
-                soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].fromSoundVolumes = new float[((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds).Length];
-                soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].desiredSoundVolumes = new float[((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds).Length];
-                soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].currentSoundVolumes = new float[((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds).Length];
-                soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].originalSoundVolumes = new float[((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds).Length];
-                soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].appliedScales = new AudioManagerAppliedScalesStruct[((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds).Length];
+                soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].fromSoundVolumes = new float[soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds.Length];
+                soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].desiredSoundVolumes = new float[soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds.Length];
+                soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].currentSoundVolumes = new float[soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds.Length];
+                soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].originalSoundVolumes = new float[soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds.Length];
+                soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].appliedScales = new AudioManagerAppliedScalesStruct[soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds.Length];
                 j = 0;
-                while (j < ((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds).Length)
+                while (j < soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds.Length)
                 {
                     soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].appliedScales[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].appliedScales, j)] = new AudioManagerAppliedScalesStruct();
                     // Only the player field that Update uses is searched, so playerIndex
@@ -204,10 +204,10 @@ public class AudioManager : MonoBehaviour
                     if (player && soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].playerIndex < 0)
                     {
                         z = 0;
-                        while (z < ((System.Array)player.animationList).Length)
+                        while (z < player.animationList.Length)
                         {
                             x = 0;
-                            while (x < ((System.Array)player.animationList[RuntimeServices.NormalizeArrayIndex(player.animationList, z)].sounds).Length)
+                            while (x < player.animationList[RuntimeServices.NormalizeArrayIndex(player.animationList, z)].sounds.Length)
                             {
                                 if (player.animationList[RuntimeServices.NormalizeArrayIndex(player.animationList, z)].sounds[RuntimeServices.NormalizeArrayIndex(player.animationList[RuntimeServices.NormalizeArrayIndex(player.animationList, z)].sounds, x)] == soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds, j)])
                                 {
@@ -230,7 +230,7 @@ public class AudioManager : MonoBehaviour
                     j++;
                 }
                 z = 0;
-                while (z < ((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].backgroundSounds).Length)
+                while (z < soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].backgroundSounds.Length)
                 {
                     soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].backgroundSounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].backgroundSounds, z)].appliedVolumeScale = 1f;
                     // A volumeScale of exactly 1 would match the restored applied scale of 1, so
@@ -255,7 +255,7 @@ public class AudioManager : MonoBehaviour
     {
         int i = default(int);
         i = 0;
-        for (; i < ((System.Array)soundData).Length; i++)
+        for (; i < soundData.Length; i++)
         {
             if (soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].name == name)
             {
@@ -274,12 +274,12 @@ public class AudioManager : MonoBehaviour
         int i = default(int);
         int j = default(int);
         AudioSource clone = (AudioSource)UnityEngine.Object.Instantiate(_audioSource);
-        ((UnityEngine.Object)((UnityEngine.Component)clone).gameObject).name = RuntimeServices.op_Addition(RuntimeServices.op_Addition(((UnityEngine.Object)_audioSource).name, "_"), _name);
+        clone.gameObject.name = RuntimeServices.op_Addition(RuntimeServices.op_Addition(_audioSource.name, "_"), _name);
         i = 0;
-        while (i < ((System.Array)soundData).Length)
+        while (i < soundData.Length)
         {
             j = 0;
-            while (j < ((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds).Length)
+            while (j < soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds.Length)
             {
                 if (_audioSource == soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds, j)])
                 {
@@ -309,19 +309,19 @@ public class AudioManager : MonoBehaviour
         int k = default(int);
         AudioSource[] allSounds = new AudioSource[(int)0];
         i = 0;
-        while (i < ((System.Array)soundData).Length)
+        while (i < soundData.Length)
         {
             j = 0;
-            while (j < ((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds).Length)
+            while (j < soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds.Length)
             {
                 allSounds = AddSound(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds, j)], allSounds);
                 j++;
             }
             j = 0;
-            while (j < ((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].backgroundSounds).Length)
+            while (j < soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].backgroundSounds.Length)
             {
                 k = 0;
-                while (k < ((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].backgroundSounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].backgroundSounds, j)].sounds).Length)
+                while (k < soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].backgroundSounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].backgroundSounds, j)].sounds.Length)
                 {
                     allSounds = AddSound(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].backgroundSounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].backgroundSounds, j)].sounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].backgroundSounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].backgroundSounds, j)].sounds, k)], allSounds);
                     k++;
@@ -342,10 +342,10 @@ public class AudioManager : MonoBehaviour
         int i = default(int);
         int j = default(int);
         i = 0;
-        while (i < ((System.Array)soundData).Length)
+        while (i < soundData.Length)
         {
             j = 0;
-            while (j < ((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds).Length)
+            while (j < soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds.Length)
             {
                 soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].fromSoundVolumes[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].fromSoundVolumes, j)] = soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].desiredSoundVolumes[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].desiredSoundVolumes, j)];
                 soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].desiredSoundVolumes[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].desiredSoundVolumes, j)] = soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds, j)].volume;
@@ -361,12 +361,12 @@ public class AudioManager : MonoBehaviour
         AudioManagerStruct t = new AudioManagerStruct();
         t.name = name;
         t.sounds = sounds;
-        t.desiredSoundVolumes = new float[((System.Array)t.sounds).Length];
-        t.fromSoundVolumes = new float[((System.Array)t.sounds).Length];
-        t.currentSoundVolumes = new float[((System.Array)t.sounds).Length];
-        t.originalSoundVolumes = new float[((System.Array)t.sounds).Length];
+        t.desiredSoundVolumes = new float[t.sounds.Length];
+        t.fromSoundVolumes = new float[t.sounds.Length];
+        t.currentSoundVolumes = new float[t.sounds.Length];
+        t.originalSoundVolumes = new float[t.sounds.Length];
         i = 0;
-        while (i < ((System.Array)t.sounds).Length)
+        while (i < t.sounds.Length)
         {
             t.desiredSoundVolumes[RuntimeServices.NormalizeArrayIndex(t.desiredSoundVolumes, i)] = t.sounds[RuntimeServices.NormalizeArrayIndex(t.sounds, i)].volume;
             t.fromSoundVolumes[RuntimeServices.NormalizeArrayIndex(t.fromSoundVolumes, i)] = t.sounds[RuntimeServices.NormalizeArrayIndex(t.sounds, i)].volume;
@@ -374,7 +374,7 @@ public class AudioManager : MonoBehaviour
             t.originalSoundVolumes[RuntimeServices.NormalizeArrayIndex(t.originalSoundVolumes, i)] = t.sounds[RuntimeServices.NormalizeArrayIndex(t.sounds, i)].volume;
             i++;
         }
-        t.appliedScales = new AudioManagerAppliedScalesStruct[((System.Array)t.sounds).Length];
+        t.appliedScales = new AudioManagerAppliedScalesStruct[t.sounds.Length];
         return t;
     }
 
@@ -408,7 +408,7 @@ public class AudioManager : MonoBehaviour
         {
             // Auto-play runs again when leaving the loader camera, so sounds start faded in once
             // the scene becomes visible.
-            if (((UnityEngine.Object)prevCamera).name == kConstants.LOADER_CAMERA_OBJECT)
+            if (prevCamera.name == kConstants.LOADER_CAMERA_OBJECT)
             {
                 DoAutoPlay();
             }
@@ -429,7 +429,7 @@ public class AudioManager : MonoBehaviour
         ready = true;
         int i = default(int);
         i = 0;
-        while (i < ((System.Array)setSoundEnabledCallbacks).Length)
+        while (i < setSoundEnabledCallbacks.Length)
         {
             setSoundEnabledCallbacks[RuntimeServices.NormalizeArrayIndex(setSoundEnabledCallbacks, i)].SendMessage("SetSoundsEnabled", new object[]{true, null}, SendMessageOptions.DontRequireReceiver);
             i++;
@@ -458,13 +458,13 @@ public class AudioManager : MonoBehaviour
         int k = default(int);
         int i = default(int);
         i = 0;
-        while (i < ((System.Array)autoPlay).Length)
+        while (i < autoPlay.Length)
         {
             j = 0;
-            while (j < ((System.Array)soundData).Length)
+            while (j < soundData.Length)
             {
                 k = 0;
-                while (k < ((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, j)].sounds).Length)
+                while (k < soundData[RuntimeServices.NormalizeArrayIndex(soundData, j)].sounds.Length)
                 {
                     if (soundData[RuntimeServices.NormalizeArrayIndex(soundData, j)].sounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, j)].sounds, k)] == autoPlay[RuntimeServices.NormalizeArrayIndex(autoPlay, i)])
                     {
@@ -485,7 +485,7 @@ public class AudioManager : MonoBehaviour
     {
         int i = default(int);
         i = 0;
-        while (i < ((System.Array)randomPlay).Length)
+        while (i < randomPlay.Length)
         {
             randomPlay[RuntimeServices.NormalizeArrayIndex(randomPlay, i)].UpdateRandomPlay();
             i++;
@@ -509,7 +509,7 @@ public class AudioManager : MonoBehaviour
     {
         int i = default(int);
         i = 0;
-        while (i < ((System.Array)randomPlay).Length)
+        while (i < randomPlay.Length)
         {
             randomPlay[RuntimeServices.NormalizeArrayIndex(randomPlay, i)].SetupRandomPlay();
             i++;
@@ -537,7 +537,7 @@ public class AudioManager : MonoBehaviour
             return true;
         }
         i = 0;
-        while (i < ((System.Array)soundData).Length)
+        while (i < soundData.Length)
         {
             if (IsSoundInArray(sound, soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds))
             {
@@ -552,7 +552,7 @@ public class AudioManager : MonoBehaviour
     {
         int i = default(int);
         i = 0;
-        while (i < ((System.Array)array).Length)
+        while (i < array.Length)
         {
             if (array[RuntimeServices.NormalizeArrayIndex(array, i)] == sound)
             {
@@ -583,7 +583,7 @@ public class AudioManager : MonoBehaviour
                         // The fader alpha is mapped to the volume at twice its rate. Alpha 0 gives
                         // 1, alpha 0.25 gives 0.5, and alpha 0.5 or more gives zero or a negative
                         // value. This result is not clamped, unlike the other branches.
-                        cameraFaderVolumeScale = 1 - ((UnityEngine.Component)trans.fader).GetComponent<GUITexture>().color.a * 2f;
+                        cameraFaderVolumeScale = 1 - trans.fader.GetComponent<GUITexture>().color.a * 2f;
                     }
                     else
                     {
@@ -592,7 +592,7 @@ public class AudioManager : MonoBehaviour
                             // Only the middle part of the alpha range counts. Alpha 0.25 maps to
                             // 0, alpha 0.375 to 0.5 and alpha 0.5 to 1 after clamping, so sound
                             // moves only while the view crossfade is under way.
-                            float fadeScale = (((UnityEngine.Component)trans.fader).GetComponent<GUITexture>().color.a - 0.25f) * 4f;
+                            float fadeScale = (trans.fader.GetComponent<GUITexture>().color.a - 0.25f) * 4f;
                             cameraFaderVolumeScale = Mathf.Clamp(fadeScale, (float)0, 1f);
                         }
                     }
@@ -619,7 +619,7 @@ public class AudioManager : MonoBehaviour
                 cameraFaderVolumeScale = 0;
                 dampedCameraFaderVolumeScale = 0;
             }
-            Camera camera = ((UnityEngine.Component)k.cameraManager.GetCurrentCamera()).GetComponent<Camera>();
+            Camera camera = k.cameraManager.GetCurrentCamera().GetComponent<Camera>();
             if (camera && soundData != null)
             {
                 // Layer-mask audibility is recomputed only when the camera's culling mask changes,
@@ -629,19 +629,19 @@ public class AudioManager : MonoBehaviour
                 if (lastCullingMask != camera.cullingMask)
                 {
                     i = 0;
-                    while (i < ((System.Array)soundData).Length)
+                    while (i < soundData.Length)
                     {
                         bool audibleByMask = false;
                         // A group with no layer masks is always audible by mask. Otherwise one
                         // mask that lies fully inside the culling mask is enough.
-                        if (((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].layerMasks).Length == 0)
+                        if (soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].layerMasks.Length == 0)
                         {
                             audibleByMask = true;
                         }
                         else
                         {
                             j = 0;
-                            while (j < ((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].layerMasks).Length)
+                            while (j < soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].layerMasks.Length)
                             {
                                 if (IsLayerMaskSection(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].layerMasks[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].layerMasks, j)], camera.cullingMask))
                                 {
@@ -665,9 +665,9 @@ public class AudioManager : MonoBehaviour
                     i = 0;
                     // This assumes player.animationIndex is a valid index into
                     // player.animationList.
-                    while (i < ((System.Array)player.animationList[RuntimeServices.NormalizeArrayIndex(player.animationList, player.animationIndex)].sounds).Length)
+                    while (i < player.animationList[RuntimeServices.NormalizeArrayIndex(player.animationList, player.animationIndex)].sounds.Length)
                     {
-                        if ((bool)player.animationList[RuntimeServices.NormalizeArrayIndex(player.animationList, player.animationIndex)].sounds[RuntimeServices.NormalizeArrayIndex(player.animationList[RuntimeServices.NormalizeArrayIndex(player.animationList, player.animationIndex)].sounds, i)].clip && ((UnityEngine.Object)player.animationList[RuntimeServices.NormalizeArrayIndex(player.animationList, player.animationIndex)].sounds[RuntimeServices.NormalizeArrayIndex(player.animationList[RuntimeServices.NormalizeArrayIndex(player.animationList, player.animationIndex)].sounds, i)].clip).name != kConstants.DUMMY_AUDIO_CLIP_NAME)
+                        if ((bool)player.animationList[RuntimeServices.NormalizeArrayIndex(player.animationList, player.animationIndex)].sounds[RuntimeServices.NormalizeArrayIndex(player.animationList[RuntimeServices.NormalizeArrayIndex(player.animationList, player.animationIndex)].sounds, i)].clip && player.animationList[RuntimeServices.NormalizeArrayIndex(player.animationList, player.animationIndex)].sounds[RuntimeServices.NormalizeArrayIndex(player.animationList[RuntimeServices.NormalizeArrayIndex(player.animationList, player.animationIndex)].sounds, i)].clip.name != kConstants.DUMMY_AUDIO_CLIP_NAME)
                         {
                             calculateAdjustedVolumes = true;
                             break;
@@ -676,12 +676,12 @@ public class AudioManager : MonoBehaviour
                     }
                 }
                 i = 0;
-                while (i < ((System.Array)soundData).Length)
+                while (i < soundData.Length)
                 {
                     bool isPlaying = false;
                     // A group tied to the player's current animation counts as foreground while
                     // that animation plays, even if its own sources are quiet.
-                    if (soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].playerIndex > -1 && player && ((UnityEngine.Behaviour)player).enabled && player.animationIndex == soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].playerIndex && ((kPlayer)player).IsPlaying())
+                    if (soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].playerIndex > -1 && player && player.enabled && player.animationIndex == soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].playerIndex && ((kPlayer)player).IsPlaying())
                     {
                         if (calculateAdjustedVolumes)
                         {
@@ -691,23 +691,23 @@ public class AudioManager : MonoBehaviour
                     // Object audibility holds if any renderer of any linked object is enabled and
                     // on a layer the camera draws. An object with no renderers counts when it is
                     // active. A group with no objects is always audible by object.
-                    if (((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objects).Length > 0)
+                    if (soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objects.Length > 0)
                     {
                         soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].isSoundAudibleByObject = false;
                         j = 0;
-                        while (j < ((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers).Length)
+                        while (j < soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers.Length)
                         {
                             if (!soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objects[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objects, j)])
                             {
                                 j++;
                                 continue;
                             }
-                            if (((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers, j)].renderers).Length > 0)
+                            if (soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers, j)].renderers.Length > 0)
                             {
                                 x = 0;
-                                while (x < ((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers, j)].renderers).Length)
+                                while (x < soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers, j)].renderers.Length)
                                 {
-                                    if (soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers, j)].renderers[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers, j)].renderers, x)] && soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers, j)].renderers[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers, j)].renderers, x)].enabled && k.cameraManager.IsLayerOnLayerMask(((UnityEngine.Component)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers, j)].renderers[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers, j)].renderers, x)]).gameObject.layer, camera.cullingMask))
+                                    if (soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers, j)].renderers[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers, j)].renderers, x)] && soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers, j)].renderers[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers, j)].renderers, x)].enabled && k.cameraManager.IsLayerOnLayerMask(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers, j)].renderers[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers, j)].renderers, x)].gameObject.layer, camera.cullingMask))
                                     {
                                         soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].isSoundAudibleByObject = true;
                                         break;
@@ -733,9 +733,9 @@ public class AudioManager : MonoBehaviour
                         soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].isSoundAudibleByObject = true;
                     }
                     j = 0;
-                    while (j < ((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds).Length)
+                    while (j < soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds.Length)
                     {
-                        if ((bool)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds, j)] && (bool)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds, j)].clip && ((UnityEngine.Object)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds, j)].clip).name != kConstants.DUMMY_AUDIO_CLIP_NAME)
+                        if ((bool)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds, j)] && (bool)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds, j)].clip && soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds, j)].clip.name != kConstants.DUMMY_AUDIO_CLIP_NAME)
                         {
                             // A volume changed by anything outside this loop since the last frame
                             // is taken as a new base volume through UpdateVolume.
@@ -754,7 +754,7 @@ public class AudioManager : MonoBehaviour
                                 if (soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].appliedScales[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].appliedScales, j)].values != null)
                                 {
                                     x = 0;
-                                    while (x < ((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].appliedScales[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].appliedScales, j)].values).Length)
+                                    while (x < soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].appliedScales[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].appliedScales, j)].values.Length)
                                     {
                                         scale *= soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].appliedScales[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].appliedScales, j)].values[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].appliedScales[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].appliedScales, j)].values, x)];
                                         x++;
@@ -807,9 +807,9 @@ public class AudioManager : MonoBehaviour
                     }
                     bool allDummySounds = true;
                     j = 0;
-                    while (j < ((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds).Length)
+                    while (j < soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds.Length)
                     {
-                        if ((bool)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds, j)].clip && ((UnityEngine.Object)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds, j)].clip).name != kConstants.DUMMY_AUDIO_CLIP_NAME)
+                        if ((bool)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds, j)].clip && soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds, j)].clip.name != kConstants.DUMMY_AUDIO_CLIP_NAME)
                         {
                             allDummySounds = false;
                             break;
@@ -819,19 +819,19 @@ public class AudioManager : MonoBehaviour
                     // An audible group with no sounds of its own acts as permanently playing. This
                     // lets a group whose only job is to duck other groups work on visibility
                     // alone.
-                    if (((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds).Length == 0 && soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].isSoundAudibleByLayerMask && soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].isSoundAudibleByObject)
+                    if (soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds.Length == 0 && soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].isSoundAudibleByLayerMask && soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].isSoundAudibleByObject)
                     {
                         isPlaying = true;
                     }
                     // The two comparisons keep ducking from being added or removed twice. Awake
                     // turns a volumeScale of exactly 1 into 0.9999 so that an applied scale of 1
                     // always means "not ducked".
-                    if (((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].backgroundSounds).Length > 0)
+                    if (soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].backgroundSounds.Length > 0)
                     {
                         if (isPlaying)
                         {
                             j = 0;
-                            while (j < ((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].backgroundSounds).Length)
+                            while (j < soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].backgroundSounds.Length)
                             {
                                 if (soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].backgroundSounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].backgroundSounds, j)].volumeScale != soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].backgroundSounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].backgroundSounds, j)].appliedVolumeScale)
                                 {
@@ -843,7 +843,7 @@ public class AudioManager : MonoBehaviour
                         else
                         {
                             j = 0;
-                            while (j < ((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].backgroundSounds).Length)
+                            while (j < soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].backgroundSounds.Length)
                             {
                                 if (soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].backgroundSounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].backgroundSounds, j)].volumeScale == soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].backgroundSounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].backgroundSounds, j)].appliedVolumeScale)
                                 {
@@ -865,10 +865,10 @@ public class AudioManager : MonoBehaviour
         int i = default(int);
         int j = default(int);
         i = 0;
-        while (i < ((System.Array)soundData).Length)
+        while (i < soundData.Length)
         {
             j = 0;
-            while (j < ((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds).Length)
+            while (j < soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds.Length)
             {
                 if (!IsAudioSourceInDebugData(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds, j)]))
                 {
@@ -884,7 +884,7 @@ public class AudioManager : MonoBehaviour
     {
         int i = default(int);
         i = 0;
-        while (i < ((System.Array)debugData).Length)
+        while (i < debugData.Length)
         {
             if (debugData[RuntimeServices.NormalizeArrayIndex(debugData, i)].audio == audio)
             {
@@ -899,7 +899,7 @@ public class AudioManager : MonoBehaviour
     {
         int i = default(int);
         i = 0;
-        while (i < ((System.Array)debugData).Length)
+        while (i < debugData.Length)
         {
             debugData[RuntimeServices.NormalizeArrayIndex(debugData, i)].Update();
             i++;
@@ -927,16 +927,16 @@ public class AudioManager : MonoBehaviour
         int j = default(int);
         int k = default(int);
         float volumeScale = 0;
-        if (soundDataIndex >= 0 && soundDataIndex < ((System.Array)soundData).Length && backgroundIndex >= 0 && backgroundIndex < ((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].backgroundSounds).Length)
+        if (soundDataIndex >= 0 && soundDataIndex < soundData.Length && backgroundIndex >= 0 && backgroundIndex < soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].backgroundSounds.Length)
         {
             j = 0;
-            while (j < ((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].appliedScales).Length)
+            while (j < soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].appliedScales.Length)
             {
                 if (soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].appliedScales[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].appliedScales, j)] != null)
                 {
                     float intScale = 1f;
                     k = 0;
-                    while (k < ((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].appliedScales[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].appliedScales, j)].values).Length)
+                    while (k < soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].appliedScales[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].appliedScales, j)].values.Length)
                     {
                         intScale *= soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].appliedScales[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].appliedScales, j)].values[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].appliedScales[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].appliedScales, j)].values, k)];
                         k++;
@@ -945,22 +945,22 @@ public class AudioManager : MonoBehaviour
                 }
                 j++;
             }
-            if (((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].appliedScales).Length > 0)
+            if (soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].appliedScales.Length > 0)
             {
                 // This averages over all slots, including null ones that added nothing. For
                 // example, slots holding 1, 0.5 and null give 1.5 / 3 = 0.5.
-                volumeScale /= ((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].appliedScales).Length;
+                volumeScale /= soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].appliedScales.Length;
             }
             else
             {
                 volumeScale = 1f;
             }
             j = 0;
-            while (j < ((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].backgroundSounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].backgroundSounds, backgroundIndex)].sounds).Length)
+            while (j < soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].backgroundSounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].backgroundSounds, backgroundIndex)].sounds.Length)
             {
                 AudioSource backgroundedSound = soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].backgroundSounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].backgroundSounds, backgroundIndex)].sounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].backgroundSounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].backgroundSounds, backgroundIndex)].sounds, j)];
                 Vector2 soundIndex = GetSoundIndex(backgroundedSound);
-                if (soundIndex.x >= 0 && soundIndex.x < ((System.Array)soundData).Length && soundIndex.y >= 0 && soundIndex.y < ((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, (int)soundIndex.x)].appliedScales).Length)
+                if (soundIndex.x >= 0 && soundIndex.x < soundData.Length && soundIndex.y >= 0 && soundIndex.y < soundData[RuntimeServices.NormalizeArrayIndex(soundData, (int)soundIndex.x)].appliedScales.Length)
                 {
                     if (soundData[RuntimeServices.NormalizeArrayIndex(soundData, (int)soundIndex.x)].appliedScales[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, (int)soundIndex.x)].appliedScales, (int)soundIndex.y)] == null)
                     {
@@ -995,7 +995,7 @@ public class AudioManager : MonoBehaviour
         AudioSource backgroundedSound = null;
         Vector2 soundIndex = default(Vector2);
         j = 0;
-        while (j < ((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].backgroundSounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].backgroundSounds, backgroundIndex)].sounds).Length)
+        while (j < soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].backgroundSounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].backgroundSounds, backgroundIndex)].sounds.Length)
         {
             backgroundedSound = soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].backgroundSounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].backgroundSounds, backgroundIndex)].sounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].backgroundSounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].backgroundSounds, backgroundIndex)].sounds, j)];
             soundIndex = GetSoundIndex(backgroundedSound);
@@ -1004,7 +1004,7 @@ public class AudioManager : MonoBehaviour
             if (soundIndex != new Vector2((float)-1, (float)-1))
             {
                 k = 0;
-                while (k < ((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, (int)soundIndex.x)].appliedScales[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, (int)soundIndex.x)].appliedScales, (int)soundIndex.y)].values).Length)
+                while (k < soundData[RuntimeServices.NormalizeArrayIndex(soundData, (int)soundIndex.x)].appliedScales[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, (int)soundIndex.x)].appliedScales, (int)soundIndex.y)].values.Length)
                 {
                     if (soundData[RuntimeServices.NormalizeArrayIndex(soundData, (int)soundIndex.x)].appliedScales[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, (int)soundIndex.x)].appliedScales, (int)soundIndex.y)].foregroundGroupIndexes[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, (int)soundIndex.x)].appliedScales[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, (int)soundIndex.x)].appliedScales, (int)soundIndex.y)].foregroundGroupIndexes, k)] == soundDataIndex)
                     {
@@ -1018,7 +1018,7 @@ public class AudioManager : MonoBehaviour
         }
         soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].backgroundSounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].backgroundSounds, backgroundIndex)].appliedVolumeScale = 1f;
         j = 0;
-        while (j < ((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].backgroundSounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].backgroundSounds, backgroundIndex)].sounds).Length)
+        while (j < soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].backgroundSounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].backgroundSounds, backgroundIndex)].sounds.Length)
         {
             backgroundedSound = soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].backgroundSounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].backgroundSounds, backgroundIndex)].sounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].backgroundSounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, soundDataIndex)].backgroundSounds, backgroundIndex)].sounds, j)];
             soundIndex = GetSoundIndex(backgroundedSound);
@@ -1027,7 +1027,7 @@ public class AudioManager : MonoBehaviour
                 float[] filteredValues = new float[(int)0];
                 int[] filteredIndexes = new int[(int)0];
                 k = 0;
-                while (k < ((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, (int)soundIndex.x)].appliedScales[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, (int)soundIndex.x)].appliedScales, (int)soundIndex.y)].values).Length)
+                while (k < soundData[RuntimeServices.NormalizeArrayIndex(soundData, (int)soundIndex.x)].appliedScales[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, (int)soundIndex.x)].appliedScales, (int)soundIndex.y)].values.Length)
                 {
                     if (soundData[RuntimeServices.NormalizeArrayIndex(soundData, (int)soundIndex.x)].appliedScales[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, (int)soundIndex.x)].appliedScales, (int)soundIndex.y)].values[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, (int)soundIndex.x)].appliedScales[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, (int)soundIndex.x)].appliedScales, (int)soundIndex.y)].values, k)] != 1f)
                     {
@@ -1036,7 +1036,7 @@ public class AudioManager : MonoBehaviour
                     }
                     k++;
                 }
-                if (((System.Array)filteredValues).Length != ((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, (int)soundIndex.x)].appliedScales[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, (int)soundIndex.x)].appliedScales, (int)soundIndex.y)].values).Length)
+                if (filteredValues.Length != soundData[RuntimeServices.NormalizeArrayIndex(soundData, (int)soundIndex.x)].appliedScales[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, (int)soundIndex.x)].appliedScales, (int)soundIndex.y)].values.Length)
                 {
                     soundData[RuntimeServices.NormalizeArrayIndex(soundData, (int)soundIndex.x)].appliedScales[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, (int)soundIndex.x)].appliedScales, (int)soundIndex.y)].values = filteredValues;
                     soundData[RuntimeServices.NormalizeArrayIndex(soundData, (int)soundIndex.x)].appliedScales[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, (int)soundIndex.x)].appliedScales, (int)soundIndex.y)].foregroundGroupIndexes = filteredIndexes;
@@ -1056,10 +1056,10 @@ public class AudioManager : MonoBehaviour
         int j = default(int);
         int k = default(int);
         j = 0;
-        while (j < ((System.Array)soundData).Length)
+        while (j < soundData.Length)
         {
             k = 0;
-            while (k < ((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, j)].sounds).Length)
+            while (k < soundData[RuntimeServices.NormalizeArrayIndex(soundData, j)].sounds.Length)
             {
                 if (soundData[RuntimeServices.NormalizeArrayIndex(soundData, j)].sounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, j)].sounds, k)] == sound)
                 {
@@ -1135,12 +1135,12 @@ public class AudioManager : MonoBehaviour
         string fileUrl = string.Empty;
         string path = string.Empty;
         j = 0;
-        while (j < ((System.Array)soundData).Length)
+        while (j < soundData.Length)
         {
             x = 0;
-            while (x < ((System.Array)soundData[RuntimeServices.NormalizeArrayIndex(soundData, j)].sounds).Length)
+            while (x < soundData[RuntimeServices.NormalizeArrayIndex(soundData, j)].sounds.Length)
             {
-                ExternalAudio externalAudio = (ExternalAudio)((UnityEngine.Component)soundData[RuntimeServices.NormalizeArrayIndex(soundData, j)].sounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, j)].sounds, x)]).GetComponent(typeof(ExternalAudio));
+                ExternalAudio externalAudio = (ExternalAudio)soundData[RuntimeServices.NormalizeArrayIndex(soundData, j)].sounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, j)].sounds, x)].GetComponent(typeof(ExternalAudio));
                 if (externalAudio)
                 {
                     if (externalAudio.type == ExternalAudioType.Music)
