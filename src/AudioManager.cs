@@ -5,13 +5,13 @@ using Boo.Lang.Runtime;
 [Serializable] [ExecuteInEditMode()]
 public class AudioManager : MonoBehaviour
 {
-    public AudioManagerStruct[] soundData = new AudioManagerStruct[(int)1];
-    public AudioSource[] autoPlay = new AudioSource[(int)0];
-    public AudioManagerRandomPlayStruct[] randomPlay = new AudioManagerRandomPlayStruct[(int)0];
-    public AudioManagerDebugData[] debugData = new AudioManagerDebugData[(int)0];
+    public AudioManagerStruct[] soundData = new AudioManagerStruct[1];
+    public AudioSource[] autoPlay = new AudioSource[0];
+    public AudioManagerRandomPlayStruct[] randomPlay = new AudioManagerRandomPlayStruct[0];
+    public AudioManagerDebugData[] debugData = new AudioManagerDebugData[0];
     private int lastCullingMask = default(int);
     private float fadeSpeed = 5f;
-    private AudioSource[] missingSounds = new AudioSource[(int)0];
+    private AudioSource[] missingSounds = new AudioSource[0];
     private float fadeInSpeed = 0.33f;
     private float fadeOutSpeed = 1f;
     private kAnimationPlayer player = default(kAnimationPlayer);
@@ -21,7 +21,7 @@ public class AudioManager : MonoBehaviour
     private bool usingTransition = default(bool);
     private float masterVolume = 1f;
     private bool ready = default(bool);
-    private GameObject[] setSoundEnabledCallbacks = new GameObject[(int)0];
+    private GameObject[] setSoundEnabledCallbacks = new GameObject[0];
     
     public virtual void Awake()
     {
@@ -37,7 +37,7 @@ public class AudioManager : MonoBehaviour
             AudioManagerStruct manager = null;
             player = (kAnimationPlayer)UnityEngine.Object.FindObjectOfType(typeof(kAnimationPlayer));
             textToSpeech = (kTextToSpeech)UnityEngine.Object.FindObjectOfType(typeof(kTextToSpeech));
-            missingSounds = new AudioSource[(int)0];
+            missingSounds = new AudioSource[0];
             i = 0;
             // Background and auto-play sources, and random-play sounds, that belong to no group's
             // sounds list are collected into a synthetic "missingSounds" group. This gives them
@@ -131,8 +131,8 @@ public class AudioManager : MonoBehaviour
                     manager.name = "textToSpeech";
                     manager.objects = (GameObject[])RuntimeServices.AddArrays(typeof(GameObject), manager.objects, new GameObject[]{textToSpeechSpeaker.gameObject});
                     AudioManagerBackgroundStruct background = new AudioManagerBackgroundStruct();
-                    AudioSource[] nonExternalSounds = new AudioSource[(int)0];
-                    int k = (int)0;
+                    AudioSource[] nonExternalSounds = new AudioSource[0];
+                    int k = 0;
                     AudioSource[] audios = allSounds;
                     int l = audios.Length;
                     for (; k < l; k++)
@@ -173,9 +173,9 @@ public class AudioManager : MonoBehaviour
                     {
                         soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers, j)] = new AudioManagerObjectRendererStruct();
                         soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers, j)].@object = soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objects[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objects, j)];
-                        soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers, j)].renderers = new Renderer[(int)0];
+                        soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objectRenderers, j)].renderers = new Renderer[0];
                         object[] components = soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objects[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].objects, j)].GetComponentsInChildren(typeof(Renderer));
-                        int k1 = (int)0;
+                        int k1 = 0;
                         object[] arr = components;
                         int k2 = arr.Length;
                         for (; k1 < k2; k1++)
@@ -188,7 +188,7 @@ public class AudioManager : MonoBehaviour
                 // playerIndex is the first animation in the player field's list whose sound list
                 // contains one of this group's sounds, or -1 when none does. Later, Update matches
                 // it against that player's animation index.
-                soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].playerIndex = (int)-1;
+                soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].playerIndex = -1;
                 soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].soundFadeSpeed = 0.5f;
                 soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].fromSoundVolumes = new float[soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds.Length];
                 soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].desiredSoundVolumes = new float[soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds.Length];
@@ -211,7 +211,7 @@ public class AudioManager : MonoBehaviour
                             {
                                 if (player.animationList[RuntimeServices.NormalizeArrayIndex(player.animationList, z)].sounds[RuntimeServices.NormalizeArrayIndex(player.animationList[RuntimeServices.NormalizeArrayIndex(player.animationList, z)].sounds, x)] == soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].sounds, j)])
                                 {
-                                    soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].playerIndex = (int)z;
+                                    soundData[RuntimeServices.NormalizeArrayIndex(soundData, i)].playerIndex = z;
                                     break;
                                 }
                                 x++;
@@ -307,7 +307,7 @@ public class AudioManager : MonoBehaviour
         int i = default(int);
         int j = default(int);
         int k = default(int);
-        AudioSource[] allSounds = new AudioSource[(int)0];
+        AudioSource[] allSounds = new AudioSource[0];
         i = 0;
         while (i < soundData.Length)
         {
@@ -1024,8 +1024,8 @@ public class AudioManager : MonoBehaviour
             soundIndex = GetSoundIndex(backgroundedSound);
             if (soundIndex != new Vector2((float)-1, (float)-1))
             {
-                float[] filteredValues = new float[(int)0];
-                int[] filteredIndexes = new int[(int)0];
+                float[] filteredValues = new float[0];
+                int[] filteredIndexes = new int[0];
                 k = 0;
                 while (k < soundData[RuntimeServices.NormalizeArrayIndex(soundData, (int)soundIndex.x)].appliedScales[RuntimeServices.NormalizeArrayIndex(soundData[RuntimeServices.NormalizeArrayIndex(soundData, (int)soundIndex.x)].appliedScales, (int)soundIndex.y)].values.Length)
                 {

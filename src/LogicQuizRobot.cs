@@ -24,10 +24,10 @@ public class LogicQuizRobot : LogicQuiz
     public float currentRobotTime;
     public LogicQuizRobot()
     {
-        robots = new GameObject[(int)0];
-        robotAnimTimes = new float[(int)0];
-        cameras = new Camera[(int)0];
-        images = new Texture2D[(int)0];
+        robots = new GameObject[0];
+        robotAnimTimes = new float[0];
+        cameras = new Camera[0];
+        images = new Texture2D[0];
     }
     public override void DoEnterLogic(bool needReset)
     {
@@ -58,10 +58,10 @@ public class LogicQuizRobot : LogicQuiz
         int i = default(int);
         // Only derives times when none were set, so Inspector values take priority; a partial list
         // is kept as is and is not padded to the robot count.
-        if (((System.Array)robotAnimTimes).Length == 0)
+        if (robotAnimTimes.Length == 0)
         {
-            i = (int)0;
-            for (; i < ((System.Array)robots).Length; i++)
+            i = 0;
+            for (; i < robots.Length; i++)
             {
                 float time = 0;
                 // A missing robot, Animation or clip still appends 0, so the arrays stay aligned
@@ -83,9 +83,9 @@ public class LogicQuizRobot : LogicQuiz
     public override void SetCurrentImage(string imageName)
     {
         int i = default(int);
-        for (i = (int)0; i < ((System.Array)images).Length; i++)
+        for (i = 0; i < images.Length; i++)
         {
-            if (((UnityEngine.Object)images[i]).name == imageName)
+            if (images[i].name == imageName)
             {
                 currentImage = images[i];
                 // The window is optional; without a WindowQuizRobot component the image is still
@@ -103,31 +103,31 @@ public class LogicQuizRobot : LogicQuiz
     /// </summary>
     public override void SetCurrentCamera(int valaszIndex)
     {
-        if (valaszIndex == (int)1)
+        if (valaszIndex == 1)
         {
             SetCurrentCamera("camera_alul");
         }
         else
         {
-            if (valaszIndex == (int)2)
+            if (valaszIndex == 2)
             {
                 SetCurrentCamera("camera_felul");
             }
             else
             {
-                if (valaszIndex == (int)3)
+                if (valaszIndex == 3)
                 {
                     SetCurrentCamera("camera_elol");
                 }
                 else
                 {
-                    if (valaszIndex == (int)4)
+                    if (valaszIndex == 4)
                     {
                         SetCurrentCamera("camera_hatul");
                     }
                     else
                     {
-                        if (valaszIndex == (int)5)
+                        if (valaszIndex == 5)
                         {
                             SetCurrentCamera("camera_oldal");
                         }
@@ -143,9 +143,9 @@ public class LogicQuizRobot : LogicQuiz
     public override void SetCurrentCamera(string cameraName)
     {
         int i = default(int);
-        for (i = (int)0; i < ((System.Array)cameras).Length; i++)
+        for (i = 0; i < cameras.Length; i++)
         {
-            if (((UnityEngine.Object)cameras[i]).name == cameraName)
+            if (cameras[i].name == cameraName)
             {
                 currentCamera = cameras[i];
                 break;
@@ -155,9 +155,9 @@ public class LogicQuizRobot : LogicQuiz
     public override void SetCurrentImageSilouette(string imageName)
     {
         int i = default(int);
-        for (i = (int)0; i < ((System.Array)images).Length; i++)
+        for (i = 0; i < images.Length; i++)
         {
-            if (((UnityEngine.Object)images[i]).name == imageName)
+            if (images[i].name == imageName)
             {
                 currentImageSilouette = images[i];
                 if (windowQuiz && (WindowQuizRobot)windowQuiz.GetComponent(typeof(WindowQuizRobot)))
@@ -173,9 +173,9 @@ public class LogicQuizRobot : LogicQuiz
     public override void SetCurrentRobot(string robotName)
     {
         int i = default(int);
-        for (i = (int)0; i < ((System.Array)robots).Length; i++)
+        for (i = 0; i < robots.Length; i++)
         {
-            if (((UnityEngine.Object)robots[i]).name == robotName)
+            if (robots[i].name == robotName)
             {
                 currentRobot = robots[i];
                 // Relies on robotAnimTimes having at least as many entries as robots.
@@ -195,7 +195,7 @@ public class LogicQuizRobot : LogicQuiz
     public override void ResetAnim()
     {
         int i = default(int);
-        for (i = (int)0; i < ((System.Array)robots).Length; i++)
+        for (i = 0; i < robots.Length; i++)
         {
             if (robots[i] && robots[i].GetComponent<Animation>())
                 this.ResetAnim(robots[i].GetComponent<Animation>(), robotAnimTimes[i]);
@@ -297,15 +297,15 @@ public class LogicQuizRobot : LogicQuiz
             if (currentNode.HasAttribute("nolang_helyes"))
             {
                 string[] rightAnswers = currentNode.attributes["nolang_helyes"].Split(new char[] { ',' });
-                int[] rightAnswersInt = new int[((System.Array)rightAnswers).Length];
-                for (i = (int)0; i < ((System.Array)rightAnswers).Length; i++)
+                int[] rightAnswersInt = new int[rightAnswers.Length];
+                for (i = 0; i < rightAnswers.Length; i++)
                 {
                     rightAnswersInt[i] = UnityBuiltins.parseInt(rightAnswers[i]);
                 }
                 // Answers are read as valasz1, valasz2 and so on up to valasz99, stopping at the
                 // first missing number. Blank answers are skipped but still use up their number.
                 int answerCount = 0;
-                for (i = (int)1; i <= 99; i++)
+                for (i = 1; i <= 99; i++)
                 {
                     string attributeName = RuntimeServices.op_Addition("valasz", i);
                     if (currentNode.HasAttribute(attributeName))

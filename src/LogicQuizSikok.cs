@@ -13,7 +13,7 @@ public class LogicQuizSikok : LogicQuiz
     private Animation anim;
     public LogicQuizSikok()
     {
-        objects = new GameObject[(int)0];
+        objects = new GameObject[0];
     }
     public override void StartAnim()
     {
@@ -59,7 +59,7 @@ public class LogicQuizSikok : LogicQuiz
         int i = default(int);
         // Takes the Animation from the parent of the first object that has one; after that, anim
         // stays fixed for this component's lifetime.
-        for (i = (int)0; i < ((System.Array)objects).Length; i++)
+        for (i = 0; i < objects.Length; i++)
         {
             if (!anim)
             {
@@ -102,13 +102,13 @@ public class LogicQuizSikok : LogicQuiz
     public override void SetCurrentObject(string objectName)
     {
         int i = default(int);
-        for (i = (int)0; i < ((System.Array)objects).Length; i++)
+        for (i = 0; i < objects.Length; i++)
         {
-            if (((UnityEngine.Object)objects[i]).name == objectName)
+            if (objects[i].name == objectName)
             {
                 currentObject = objects[i];
                 if (mainCamera)
-                    mainCamera.GetComponent<Camera>().cullingMask = (int)1 << currentObject.layer;
+                    mainCamera.GetComponent<Camera>().cullingMask = 1 << currentObject.layer;
                 break;
             }
         }
@@ -132,7 +132,7 @@ public class LogicQuizSikok : LogicQuiz
             windowQuiz.ClearAnswers();
             string objectName = string.Empty;
             string[] answers = new string[0];
-            int rightAnswerIndex = (int)0;
+            int rightAnswerIndex = 0;
             string rightAnswer = string.Empty;
             if (currentNode.HasAttribute("nolang_obj"))
                 objectName = currentNode.attributes["nolang_obj"];
@@ -141,7 +141,7 @@ public class LogicQuizSikok : LogicQuiz
             SetCurrentObject(objectName);
             // Always adds exactly four answers; a missing nolang_valaszN becomes an empty string
             // answer.
-            for (i = (int)0; i < (int)4; i++)
+            for (i = 0; i < 4; i++)
             {
                 string thisAnswer = string.Empty;
                 string thisAttribute = RuntimeServices.op_Addition("nolang_valasz", i + 1);
@@ -153,7 +153,7 @@ public class LogicQuizSikok : LogicQuiz
                     rightAnswerIndex = i;
                 answers = (string[])RuntimeServices.AddArrays(typeof(string), answers, new string[] { thisAnswer });
             }
-            for (i = (int)0; i < ((System.Array)answers).Length; i++)
+            for (i = 0; i < answers.Length; i++)
             {
                 windowQuiz.AddAnswer(answers[i]);
             }

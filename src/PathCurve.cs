@@ -28,7 +28,7 @@ public class PathCurve : MonoBehaviour
         if (!pathCurveProjector)
         {
             pathCurveProjector =
-                (PathCurveProjector)((Component)this).GetComponent(typeof(PathCurveProjector));
+                (PathCurveProjector)GetComponent(typeof(PathCurveProjector));
             if (pathCurveProjector)
                 data.SetPathCurveProjector(pathCurveProjector);
         }

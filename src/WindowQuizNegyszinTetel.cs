@@ -83,7 +83,7 @@ public class WindowQuizNegyszinTetel : WindowQuiz
             {
                 // The selected icon index is also the colour id passed to the puzzle logic.
                 this.brushIndex = i;
-                if ((UnityEngine.Object)this.logic) this.logic.colorId = i;
+                if (this.logic) this.logic.colorId = i;
             }
             GUI.DrawTexture(iconRect, this.icons[i]);
             if (this.brushIndex == i)
