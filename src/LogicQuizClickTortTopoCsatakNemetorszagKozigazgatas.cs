@@ -29,30 +29,30 @@ public class LogicQuizClickTortTopoCsatakNemetorszagKozigazgatas : LogicQuizClic
         this.cameraLinkManager = (CameraLinkManager)UnityEngine.Object.FindObjectOfType(typeof(CameraLinkManager));
         if (UnityEngine.Application.isPlaying)
         {
-            int num = 0;
+            int clickIndex = 0;
             int num2 = 0;
             this.commonClickHandler = new CommonClickHandler(10f, 0.025f);
-            for (num = 0; num < ((Array)this.clickObjects).Length; num++)
+            for (clickIndex = 0; clickIndex < this.clickObjects.Length; clickIndex++)
             {
-                this.clickObjects[num].index = num;
-                if (this.clickObjects[num] != null && this.clickObjects[num].@object)
+                this.clickObjects[clickIndex].index = clickIndex;
+                if (this.clickObjects[clickIndex] != null && this.clickObjects[clickIndex].@object)
                 {
                     // objects and originalObjectColors are filled in step, so index i in one
                     // matches index i in the other. The flashing loop in Update relies on this
                     // pairing.
-                    this.clickObjects[num].objects = new GameObject[0];
-                    this.clickObjects[num].objects = (GameObject[])RuntimeServices.AddArrays(typeof(GameObject), (Array)this.clickObjects[num].objects, (Array)new GameObject[] { this.clickObjects[num].@object });
-                    this.clickObjects[num].originalObjectColors = new LogicQuizClickObjectColorData[0];
-                    this.clickObjects[num].originalObjectColors = (LogicQuizClickObjectColorData[])RuntimeServices.AddArrays(typeof(LogicQuizClickObjectColorData), (Array)this.clickObjects[num].originalObjectColors, (Array)new LogicQuizClickObjectColorData[] { new LogicQuizClickObjectColorData(this.clickObjects[num].@object.GetComponent<Renderer>()) });
+                    this.clickObjects[clickIndex].objects = new GameObject[0];
+                    this.clickObjects[clickIndex].objects = (GameObject[])RuntimeServices.AddArrays(typeof(GameObject), this.clickObjects[clickIndex].objects, new GameObject[] { this.clickObjects[clickIndex].@object });
+                    this.clickObjects[clickIndex].originalObjectColors = new LogicQuizClickObjectColorData[0];
+                    this.clickObjects[clickIndex].originalObjectColors = (LogicQuizClickObjectColorData[])RuntimeServices.AddArrays(typeof(LogicQuizClickObjectColorData), this.clickObjects[clickIndex].originalObjectColors, new LogicQuizClickObjectColorData[] { new LogicQuizClickObjectColorData(this.clickObjects[clickIndex].@object.GetComponent<Renderer>()) });
                     // GetComponentsInChildren also returns the root's own Renderer, so the root
                     // object can appear twice in the lists.
-                    UnityEngine.Component[] componentsInChildren = this.clickObjects[num].@object.GetComponentsInChildren(typeof(Renderer));
-                    int num3 = 0;
-                    UnityEngine.Component[] array = componentsInChildren;
-                    for (int count = ((Array)array).Length; num3 < count; num3++)
+                    UnityEngine.Component[] componentsInChildren = this.clickObjects[clickIndex].@object.GetComponentsInChildren(typeof(Renderer));
+                    int rendererIndex = 0;
+                    UnityEngine.Component[] childRenderers = componentsInChildren;
+                    for (int count = childRenderers.Length; rendererIndex < count; rendererIndex++)
                     {
-                        this.clickObjects[num].objects = (GameObject[])RuntimeServices.AddArrays(typeof(GameObject), (Array)this.clickObjects[num].objects, (Array)new GameObject[] { ((Renderer)array[num3]).gameObject });
-                        this.clickObjects[num].originalObjectColors = (LogicQuizClickObjectColorData[])RuntimeServices.AddArrays(typeof(LogicQuizClickObjectColorData), (Array)this.clickObjects[num].originalObjectColors, (Array)new LogicQuizClickObjectColorData[] { new LogicQuizClickObjectColorData((Renderer)array[num3]) });
+                        this.clickObjects[clickIndex].objects = (GameObject[])RuntimeServices.AddArrays(typeof(GameObject), this.clickObjects[clickIndex].objects, new GameObject[] { ((Renderer)childRenderers[rendererIndex]).gameObject });
+                        this.clickObjects[clickIndex].originalObjectColors = (LogicQuizClickObjectColorData[])RuntimeServices.AddArrays(typeof(LogicQuizClickObjectColorData), this.clickObjects[clickIndex].originalObjectColors, new LogicQuizClickObjectColorData[] { new LogicQuizClickObjectColorData((Renderer)childRenderers[rendererIndex]) });
                     }
                 }
             }
@@ -74,10 +74,10 @@ public class LogicQuizClickTortTopoCsatakNemetorszagKozigazgatas : LogicQuizClic
 
     public override void SetExcludedCollidersEnabled(bool state)
     {
-        int num = 0;
-        for (num = 0; num < ((Array)this.excludedColliders).Length; num++)
+        int colliderIndex = 0;
+        for (colliderIndex = 0; colliderIndex < this.excludedColliders.Length; colliderIndex++)
         {
-            this.excludedColliders[num].enabled = state;
+            this.excludedColliders[colliderIndex].enabled = state;
         }
     }
 
@@ -93,22 +93,22 @@ public class LogicQuizClickTortTopoCsatakNemetorszagKozigazgatas : LogicQuizClic
     /// </summary>
     public override void SwitchContent(object[] _params)
     {
-        int num = 0;
-        GameObject gameObject = null;
-        if (Extensions.get_length((Array)_params) > 0)
+        int clickIndex = 0;
+        GameObject targetObject = null;
+        if (Extensions.get_length(_params) > 0)
         {
-            object obj = _params[0];
-            if (!(obj is GameObject))
+            object firstParam = _params[0];
+            if (!(firstParam is GameObject))
             {
-                obj = RuntimeServices.Coerce(obj, typeof(GameObject));
+                firstParam = RuntimeServices.Coerce(firstParam, typeof(GameObject));
             }
-            gameObject = (GameObject)obj;
+            targetObject = (GameObject)firstParam;
         }
-        for (num = 0; num < ((Array)this.clickObjects).Length; num++)
+        for (clickIndex = 0; clickIndex < this.clickObjects.Length; clickIndex++)
         {
-            if (this.clickObjects[num].@object == gameObject)
+            if (this.clickObjects[clickIndex].@object == targetObject)
             {
-                this.infoId = num;
+                this.infoId = clickIndex;
                 this.SwitchContent(true);
                 break;
             }
@@ -127,48 +127,48 @@ public class LogicQuizClickTortTopoCsatakNemetorszagKozigazgatas : LogicQuizClic
         }
         if (UnityEngine.Application.isPlaying && this.commonClickHandler != null)
         {
-            int num = 0;
-            int num2 = 0;
-            int num3 = 0;
+            int i = 0;
+            int j = 0;
+            int m = 0;
             if (this.isActive)
             {
                 // The nearest collider hit wins. The strict comparison keeps the earlier hit when
                 // two distances are equal.
-                float num4 = float.PositiveInfinity;
-                int num5 = -1;
+                float nearestDistance = float.PositiveInfinity;
+                int nearestIndex = -1;
                 kCameraControl camera = k.cameraManager.GetCurrentCamera();
-                RaycastHit[] array = null;
-                array = Physics.RaycastAll(((Component)camera).GetComponent<Camera>().ScreenPointToRay(Input.mousePosition), float.PositiveInfinity, ((Component)camera).GetComponent<Camera>().cullingMask);
-                for (num = 0; num < ((Array)array).Length; num++)
+                RaycastHit[] allHits = null;
+                allHits = Physics.RaycastAll(camera.GetComponent<Camera>().ScreenPointToRay(Input.mousePosition), float.PositiveInfinity, camera.GetComponent<Camera>().cullingMask);
+                for (i = 0; i < allHits.Length; i++)
                 {
-                    RaycastHit rch = array[num];
-                    if (rch.collider && !(rch.distance >= num4))
+                    RaycastHit rch = allHits[i];
+                    if (rch.collider && !(rch.distance >= nearestDistance))
                     {
-                        num4 = rch.distance;
-                        num5 = num;
+                        nearestDistance = rch.distance;
+                        nearestIndex = i;
                     }
                 }
                 // Hover alpha is applied only when highlightColliderAlpha is positive. Otherwise
                 // the materials are left alone.
                 if (this.highlightColliderAlpha > 0f)
                 {
-                    int num6 = 0;
-                    LogicQuizClickObjectData[] array2 = this.clickObjects;
-                    for (int count = ((Array)array2).Length; num6 < count; num6++)
+                    int clickIndex = 0;
+                    LogicQuizClickObjectData[] clickList = this.clickObjects;
+                    for (int count = clickList.Length; clickIndex < count; clickIndex++)
                     {
-                        if (num5 > -1 && array[num5].collider && array[num5].collider && (UnityEngine.Object)array[num5].collider == (UnityEngine.Object)array2[num6].click)
+                        if (nearestIndex > -1 && allHits[nearestIndex].collider && allHits[nearestIndex].collider && allHits[nearestIndex].collider == clickList[clickIndex].click)
                         {
-                            float y = this.highlightColliderAlpha;
-                            Color color = ((Component)array2[num6].click).gameObject.GetComponent<Renderer>().material.color;
-                            color.a = y;
-                            ((Component)array2[num6].click).gameObject.GetComponent<Renderer>().material.color = color;
+                            float highlightAlpha = this.highlightColliderAlpha;
+                            Color color = clickList[clickIndex].click.gameObject.GetComponent<Renderer>().material.color;
+                            color.a = highlightAlpha;
+                            clickList[clickIndex].click.gameObject.GetComponent<Renderer>().material.color = color;
                         }
                         else
                         {
-                            float y2 = this.defaultColliderAlpha;
-                            Color color2 = ((Component)array2[num6].click).gameObject.GetComponent<Renderer>().material.color;
-                            color2.a = y2;
-                            ((Component)array2[num6].click).gameObject.GetComponent<Renderer>().material.color = color2;
+                            float defaultAlpha = this.defaultColliderAlpha;
+                            Color color2 = clickList[clickIndex].click.gameObject.GetComponent<Renderer>().material.color;
+                            color2.a = defaultAlpha;
+                            clickList[clickIndex].click.gameObject.GetComponent<Renderer>().material.color = color2;
                         }
                     }
                 }
@@ -179,9 +179,9 @@ public class LogicQuizClickTortTopoCsatakNemetorszagKozigazgatas : LogicQuizClic
                 {
                     if (this.type == LogicQuizClickTortTopoCsatakGameType.Info)
                     {
-                        if (num5 > -1)
+                        if (nearestIndex > -1)
                         {
-                            this.infoId = this.GetInfoId(array[num5].collider);
+                            this.infoId = this.GetInfoId(allHits[nearestIndex].collider);
                         }
                         else
                         {
@@ -189,9 +189,9 @@ public class LogicQuizClickTortTopoCsatakNemetorszagKozigazgatas : LogicQuizClic
                         }
                         this.SwitchContent(true);
                     }
-                    else if (this.type == LogicQuizClickTortTopoCsatakGameType.Game && num5 > -1 && ((Array)this.rightClickObjects).Length > 0)
+                    else if (this.type == LogicQuizClickTortTopoCsatakGameType.Game && nearestIndex > -1 && this.rightClickObjects.Length > 0)
                     {
-                        int clickObjectIndexByCollider = this.GetClickObjectIndexByCollider(array[num5].collider);
+                        int clickObjectIndexByCollider = this.GetClickObjectIndexByCollider(allHits[nearestIndex].collider);
                         if (clickObjectIndexByCollider > -1)
                         {
                             LogicQuizClickObjectData clickObject = this.clickObjects[clickObjectIndexByCollider];
@@ -206,7 +206,7 @@ public class LogicQuizClickTortTopoCsatakNemetorszagKozigazgatas : LogicQuizClic
                                 // region. This happens only if that region has a camera assigned.
                                 if (this.rightClickObjects[0] != null && this.rightClickObjects[0].camera)
                                 {
-                                    this.StartCoroutine_Auto(this.DoSwitchCamera(((UnityEngine.Object)this.rightClickObjects[0].camera).name, this.cameraSwitchDelay));
+                                    this.StartCoroutine_Auto(this.DoSwitchCamera(this.rightClickObjects[0].camera.name, this.cameraSwitchDelay));
                                 }
                             }
                             this.windowQuiz.SetQuestion((this.verticalSpace ? "\n" : string.Empty) + this.GetQuestion(this.allNodes, this.currentNode, true) + (this.verticalSpace ? "\n" : string.Empty));
@@ -227,21 +227,21 @@ public class LogicQuizClickTortTopoCsatakNemetorszagKozigazgatas : LogicQuizClic
                 }
                 this.SetSolutionCamera();
             }
-            for (num = 0; num < ((Array)this.flashingIndexes).Length; num++)
+            for (i = 0; i < this.flashingIndexes.Length; i++)
             {
                 // PingPong over 0.8 plus 0.1 gives a value from 0.1 to 0.9. For example, the lerp
                 // never reaches pure flash colour or the pure original colour.
-                float num7 = Mathf.PingPong(Time.time, 0.8f) + 0.1f;
-                for (num2 = 0; num2 < ((Array)this.clickObjects[this.flashingIndexes[num]].objects).Length; num2++)
+                float flashBlend = Mathf.PingPong(Time.time, 0.8f) + 0.1f;
+                for (j = 0; j < this.clickObjects[this.flashingIndexes[i]].objects.Length; j++)
                 {
-                    num3 = 0;
-                    for (; num3 < ((Array)this.clickObjects[this.flashingIndexes[num]].objects[num2].GetComponent<Renderer>().materials).Length; num3++)
+                    m = 0;
+                    for (; m < this.clickObjects[this.flashingIndexes[i]].objects[j].GetComponent<Renderer>().materials.Length; m++)
                     {
                         // Colours are written only when the stored colour count matches the
                         // current material count. This avoids reading past the saved colours.
-                        if (((Array)this.clickObjects[this.flashingIndexes[num]].originalObjectColors[num2].materialColor).Length == ((Array)this.clickObjects[this.flashingIndexes[num]].objects[num2].GetComponent<Renderer>().materials).Length)
+                        if (this.clickObjects[this.flashingIndexes[i]].originalObjectColors[j].materialColor.Length == this.clickObjects[this.flashingIndexes[i]].objects[j].GetComponent<Renderer>().materials.Length)
                         {
-                            this.clickObjects[this.flashingIndexes[num]].objects[num2].GetComponent<Renderer>().materials[num3].color = Color.Lerp(this.clickObjects[this.flashingIndexes[num]].flashObjectColor, this.clickObjects[this.flashingIndexes[num]].originalObjectColors[num2].materialColor[num3], num7);
+                            this.clickObjects[this.flashingIndexes[i]].objects[j].GetComponent<Renderer>().materials[m].color = Color.Lerp(this.clickObjects[this.flashingIndexes[i]].flashObjectColor, this.clickObjects[this.flashingIndexes[i]].originalObjectColors[j].materialColor[m], flashBlend);
                         }
                     }
                 }
@@ -262,26 +262,26 @@ public class LogicQuizClickTortTopoCsatakNemetorszagKozigazgatas : LogicQuizClic
             // In editor mode, each colour group's label is rebuilt as the material name followed
             // by its renderer names. For example, material "A" with renderers "x" and "y" gives "A
             // x y".
-            int num8 = 0;
-            LogicQuizClickTortTopoCsatakColorData[] array3 = this.colorData;
-            for (int count2 = ((Array)array3).Length; num8 < count2; num8++)
+            int colorIndex = 0;
+            LogicQuizClickTortTopoCsatakColorData[] colorGroups = this.colorData;
+            for (int count2 = colorGroups.Length; colorIndex < count2; colorIndex++)
             {
-                if ((bool)array3[num8].material)
+                if ((bool)colorGroups[colorIndex].material)
                 {
-                    array3[num8].name = ((UnityEngine.Object)array3[num8].material).name;
+                    colorGroups[colorIndex].name = colorGroups[colorIndex].material.name;
                 }
-                int num9 = 0;
-                int num10 = 0;
-                Renderer[] renderers = array3[num8].renderers;
-                for (num10 = ((Array)renderers).Length; num9 < num10; num9++)
+                int rendererIndex = 0;
+                int rendererCount = 0;
+                Renderer[] renderers = colorGroups[colorIndex].renderers;
+                for (rendererCount = renderers.Length; rendererIndex < rendererCount; rendererIndex++)
                 {
-                    array3[num8].name = RuntimeServices.op_Addition(array3[num8].name, RuntimeServices.op_Addition(" ", ((UnityEngine.Object)renderers[num9]).name));
+                    colorGroups[colorIndex].name = RuntimeServices.op_Addition(colorGroups[colorIndex].name, RuntimeServices.op_Addition(" ", renderers[rendererIndex].name));
                 }
             }
         }
         // Click objects are built from the language XML only once the data exists and the list is
         // still empty.
-        if (UnityEngine.Application.isPlaying && kData.language.dataXML != null && kData.language.dataXML.children[this.xmlChildIndex] != null && ((Array)this.clickObjects).Length == 0)
+        if (UnityEngine.Application.isPlaying && kData.language.dataXML != null && kData.language.dataXML.children[this.xmlChildIndex] != null && this.clickObjects.Length == 0)
         {
             this.allNodes = kData.language.dataXML.children[this.xmlChildIndex];
             this.GetClickObjects();
