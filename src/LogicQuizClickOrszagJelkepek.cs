@@ -265,7 +265,7 @@ public class LogicQuizClickOrszagJelkepek : LogicQuizClick
 					{
 						// The distance compared is from the collider's parent position to the hit
 						// point, so every hit collider needs a parent transform.
-						Vector3 clickColliderCenter = ((Component)hit.collider).transform.parent.position;
+						Vector3 clickColliderCenter = hit.collider.transform.parent.position;
 						float distanceToCamera = Vector3.Distance(clickColliderCenter, hit.point);
 						
 						if (distanceToCamera < closestDistanceToCamera)
@@ -288,18 +288,18 @@ public class LogicQuizClickOrszagJelkepek : LogicQuizClick
 							float alpha;
 							Color cc;
 							
-							cc = ((Component)clickObjects[j].click).gameObject.GetComponent<Renderer>().material.color;
+							cc = clickObjects[j].click.gameObject.GetComponent<Renderer>().material.color;
 							cc.a = alpha = highlightColliderAlpha;
-							((Component)clickObjects[j].click).gameObject.GetComponent<Renderer>().material.color = cc;
+							clickObjects[j].click.gameObject.GetComponent<Renderer>().material.color = cc;
 						}
 						else
 						{
 							float alpha2;
 							Color cc2;
 							
-							cc2 = ((Component)clickObjects[j].click).gameObject.GetComponent<Renderer>().material.color;
+							cc2 = clickObjects[j].click.gameObject.GetComponent<Renderer>().material.color;
 							cc2.a = alpha2 = 0;
-							((Component)clickObjects[j].click).gameObject.GetComponent<Renderer>().material.color = cc2;
+							clickObjects[j].click.gameObject.GetComponent<Renderer>().material.color = cc2;
 						}
 					}
 				}
@@ -504,7 +504,7 @@ public class LogicQuizClickOrszagJelkepek : LogicQuizClick
 		int[] clickableNodeIndexes = new int[0];
 		
 		for (i = 0; i < clickObjects.Length; i++)
-			if (((UnityEngine.Object)clickObjects[i].click).name == ((UnityEngine.Object)c).name && i != infoId)
+			if (clickObjects[i].click.name == c.name && i != infoId)
 				clickableNodeIndexes = (int[])RuntimeServices.AddArrays(typeof(int), clickableNodeIndexes, new int[] { i });
 			
 		return clickableNodeIndexes.Length > 0 ? clickableNodeIndexes[UnityEngine.Random.Range(0, clickableNodeIndexes.Length)] : -1;
@@ -636,7 +636,7 @@ public class LogicQuizClickOrszagJelkepek : LogicQuizClick
 							{
 								for (n = 0; n < clickObjectNames.Length; n++)
 								{
-									if (((UnityEngine.Object)clickObjects[j].click).name == clickObjectNames[n])
+									if (clickObjects[j].click.name == clickObjectNames[n])
 									{
 										clickObjects[j].camera = k.cameraManager.GetCamera(camName);
 										// One matching name is enough, so the inner loop stops

@@ -97,30 +97,30 @@ public class WindowQuiz : kWindow
 		{
 			if ((showPanel && k.service.UsingOnGUI()))
 			{
-				bool flag = false;
+				bool panelOnLeft = false;
 				// In right-to-left mode the panel goes to the left of the window when it fits
 				// there. In left-to-right mode it goes to the left only when it would overflow the
 				// right edge. The flag is passed on so the panel can mirror itself.
 				if (k.data.IsRightToLeft())
 				{
-					flag = ((windowRect.x - windowQuizPanel.width) > (Screen.width - kScreen.rect.width));
+					panelOnLeft = ((windowRect.x - windowQuizPanel.width) > (Screen.width - kScreen.rect.width));
 				}
 				else
 				{
-					flag = !((((windowRect.x + windowRect.width) + windowQuizPanel.width) < kScreen.rect.width));
+					panelOnLeft = !((((windowRect.x + windowRect.width) + windowQuizPanel.width) < kScreen.rect.width));
 				}
 				// The panel's top lines up with the row of the correct answer, as recorded by
 				// ContentQuiz during the last draw.
-				Vector2 vector = new Vector2(((float)0), ((windowRect.y + headerRect.height) + correctButtonY + (quizPanelYOffset * kGlobals.skinSize)));
-				if (flag)
+				Vector2 panelPosition = new Vector2(((float)0), ((windowRect.y + headerRect.height) + correctButtonY + (quizPanelYOffset * kGlobals.skinSize)));
+				if (panelOnLeft)
 				{
-					vector.x = (windowRect.x - windowQuizPanel.width);
+					panelPosition.x = (windowRect.x - windowQuizPanel.width);
 				}
 				else
 				{
-					vector.x = (windowRect.x + windowRect.width);
+					panelPosition.x = (windowRect.x + windowRect.width);
 				}
-				windowQuizPanel.SetPosition(((int)vector.x), ((int)vector.y), flag);
+				windowQuizPanel.SetPosition(((int)panelPosition.x), ((int)panelPosition.y), panelOnLeft);
 			}
 			if ((showPanel && windowQuizPanel.HasExplanation()))
 			{
@@ -208,24 +208,24 @@ public class WindowQuiz : kWindow
 		int i;
 		int j;
 		string text = string.Empty;
-		string[] array = new string[0];
-		string[] array2 = new string[0];
+		string[] rawAnswersCopy = new string[0];
+		string[] itemAnswers = new string[0];
 		for (j = 0; (j < rawAnswers.Length); j++)
 		{
 			// Copies rawAnswers into a new array, which is then sorted for the comparison below.
-			array = ((string[])((System.Array)((string[])RuntimeServices.AddArrays(typeof(string), (System.Array)array, (System.Array)new string[]{rawAnswers[j]}))));
+			rawAnswersCopy = ((string[])RuntimeServices.AddArrays(typeof(string), rawAnswersCopy, new string[]{rawAnswers[j]}));
 		}
 		for (i = 0; (i < quizItems.Length); i++)
 		{
-			array2 = new string[0];
+			itemAnswers = new string[0];
 			for (j = 0; (j < quizItems[i].answers.Length); j++)
 			{
-				array2 = ((string[])((System.Array)((string[])RuntimeServices.AddArrays(typeof(string), (System.Array)array2, (System.Array)new string[]{quizItems[i].answers[j]}))));
+				itemAnswers = ((string[])RuntimeServices.AddArrays(typeof(string), itemAnswers, new string[]{quizItems[i].answers[j]}));
 			}
 			// Matches on both the raw question and the sorted answer set, so shuffled answer order
 			// still matches. If several items match, the last one wins. If none match, the result
 			// is empty.
-			if ((quizItems[i].question == rawQuestion) && RuntimeServices.op_Equality((System.Array)kUtils.QuickSortString(array2), (System.Array)kUtils.QuickSortString(array)))
+			if ((quizItems[i].question == rawQuestion) && RuntimeServices.op_Equality(kUtils.QuickSortString(itemAnswers), kUtils.QuickSortString(rawAnswersCopy)))
 			{
 				text = quizItems[i].translationId;
 			}
@@ -305,7 +305,7 @@ public class WindowQuiz : kWindow
 		{
 			// Ids are numbered from 1 in the original order and travel with their answer through
 			// ShuffleAnswers. This lets an id identify an answer after it has been reordered.
-			answersIds = ((string[])((System.Array)((string[])RuntimeServices.AddArrays(typeof(string), (System.Array)answersIds, (System.Array)new string[]{RuntimeServices.op_Addition("valasz", (object)(i + 1))}))));
+			answersIds = ((string[])RuntimeServices.AddArrays(typeof(string), answersIds, new string[]{RuntimeServices.op_Addition("valasz", i + 1)}));
 		}
 		UpdateAnswers();
 	}
@@ -332,11 +332,11 @@ public class WindowQuiz : kWindow
 		// Empty strings are skipped, but UpdateAnswers still runs.
 		if (!kUtils.StringEmpty(s))
 		{
-			answers = ((string[])((System.Array)((string[])RuntimeServices.AddArrays(typeof(string), (System.Array)answers, (System.Array)new string[]{s}))));
-			rawAnswers = ((string[])((System.Array)((string[])RuntimeServices.AddArrays(typeof(string), (System.Array)rawAnswers, (System.Array)new string[]{s}))));
+			answers = ((string[])RuntimeServices.AddArrays(typeof(string), answers, new string[]{s}));
+			rawAnswers = ((string[])RuntimeServices.AddArrays(typeof(string), rawAnswers, new string[]{s}));
 			// Uses the length after appending, so the first added answer gets suffix 1. This
 			// matches the numbering in SetAnswers.
-			answersIds = ((string[])((System.Array)((string[])RuntimeServices.AddArrays(typeof(string), (System.Array)answersIds, (System.Array)new string[]{RuntimeServices.op_Addition("valasz", ((object)((System.Array)answers).Length))}))));
+			answersIds = ((string[])RuntimeServices.AddArrays(typeof(string), answersIds, new string[]{RuntimeServices.op_Addition("valasz", answers.Length)}));
 		}
 		UpdateAnswers();
 	}
@@ -452,7 +452,7 @@ public class WindowQuiz : kWindow
 
 	public override void SetCorrectAnswer(int index)
 	{
-		correctAnswers = ((int[])((System.Array)((int[])RuntimeServices.AddArrays(typeof(int), (System.Array)correctAnswers, (System.Array)new int[]{index}))));
+		correctAnswers = ((int[])RuntimeServices.AddArrays(typeof(int), correctAnswers, new int[]{index}));
 		if ((correctAnswers.Length > 0))
 		{
 			correctAnswer = correctAnswers[0];
@@ -564,16 +564,16 @@ public class WindowQuiz : kWindow
 
 	public override bool IsIntInArray(int _int, Array _array)
 	{
-		bool flag = false;
+		bool found = false;
 		for (int i = 0; (i < _array.length); i++)
 		{
 			if (RuntimeServices.EqualityOperator(_array[i], _int))
 			{
-				flag = true;
+				found = true;
 				break;
 			}
 		}
-		return flag;
+		return found;
 	}
 
 	public override void SetBoardGameQuizItems(QuizItem[] _quizItems, bool updateButtonVisible)
@@ -633,57 +633,57 @@ public class WindowQuiz : kWindow
 			k.textToSpeech.GetSpeechByType(GetRawEvaluationText(GetScorePercent(scoreCorrect, scoreWrong)), "WindowQuiz");
 			textsUpdated = true;
 		}
-		int num = 0;
+		int contentHeight = 0;
 		int scorePercent = GetScorePercent(scoreCorrect, scoreWrong);
-		GUIStyle gUIStyle = GUI.skin.GetStyle("Label Bold");
-		GUIStyle gUIStyle2 = GUI.skin.GetStyle("Evaluate Button Restart");
-		GUIStyle gUIStyle3 = GUI.skin.GetStyle("Label Red Bold");
-		GUIStyle gUIStyle4 = GUI.skin.GetStyle("Evaluate Separator");
-		GUIStyle gUIStyle5 = GUI.skin.GetStyle("Text Game Evaluation Icon");
+		GUIStyle labelBoldStyle = GUI.skin.GetStyle("Label Bold");
+		GUIStyle restartButtonStyle = GUI.skin.GetStyle("Evaluate Button Restart");
+		GUIStyle labelRedBoldStyle = GUI.skin.GetStyle("Label Red Bold");
+		GUIStyle separatorStyle = GUI.skin.GetStyle("Evaluate Separator");
+		GUIStyle evaluationIconStyle = GUI.skin.GetStyle("Text Game Evaluation Icon");
 		GUILayout.BeginVertical();
 		GUILayout.BeginHorizontal();
 		if ((bool)textureEvaluation)
 		{
 			GUILayout.BeginVertical();
 			GUILayout.Space((25 * kGlobals.skinSize));
-			num = ((int)(num + (25 * kGlobals.skinSize)));
+			contentHeight = ((int)(contentHeight + (25 * kGlobals.skinSize)));
 			GUILayout.BeginHorizontal();
 			GUILayout.FlexibleSpace();
-			gUIStyle5.normal.background = textureEvaluation;
-			gUIStyle5.fixedWidth = (gUIStyle5.fixedHeight * ((textureEvaluation.width * 1f) / (textureEvaluation.height * 1f)));
-			GUILayout.Box(string.Empty, gUIStyle5);
+			evaluationIconStyle.normal.background = textureEvaluation;
+			evaluationIconStyle.fixedWidth = (evaluationIconStyle.fixedHeight * ((textureEvaluation.width * 1f) / (textureEvaluation.height * 1f)));
+			GUILayout.Box(string.Empty, evaluationIconStyle);
 			GUILayout.FlexibleSpace();
 			GUILayout.EndHorizontal();
 			GUILayout.EndVertical();
-			num = ((int)(num + gUIStyle5.fixedHeight));
+			contentHeight = ((int)(contentHeight + evaluationIconStyle.fixedHeight));
 		}
 		GUILayout.EndHorizontal();
 		// The vertical gaps are halved when an evaluation image is shown, so the layout stays
 		// compact. Every space added to the layout is also added to num so the computed height
 		// matches the drawn one.
 		GUILayout.Space((((!((bool)textureEvaluation)) ? 50 : 25) * kGlobals.skinSize));
-		num = ((int)(num + ((((!((bool)textureEvaluation)) ? 50 : 25) * kGlobals.skinSize))));
+		contentHeight = ((int)(contentHeight + ((((!((bool)textureEvaluation)) ? 50 : 25) * kGlobals.skinSize))));
 		GUILayout.BeginHorizontal();
 		GUILayout.FlexibleSpace();
 		GUILayout.Label(GetEvaluationText(scorePercent), ((scorePercent < 80) ? "Label Red Bold" : "Label Green Bold"));
-		int num2 = ((int)gUIStyle.CalcHeight(new GUIContent(GetEvaluationText(scorePercent)), rect.width));
-		num += ((num2 + gUIStyle3.margin.top) + gUIStyle3.margin.bottom);
+		int evaluationTextHeight = ((int)labelBoldStyle.CalcHeight(new GUIContent(GetEvaluationText(scorePercent)), rect.width));
+		contentHeight += ((evaluationTextHeight + labelRedBoldStyle.margin.top) + labelRedBoldStyle.margin.bottom);
 		GUILayout.FlexibleSpace();
 		GUILayout.EndHorizontal();
 		GUILayout.Space((((!((bool)textureEvaluation)) ? 50 : 25) * kGlobals.skinSize));
-		num = ((int)(num + ((((!((bool)textureEvaluation)) ? 50 : 25) * kGlobals.skinSize))));
-		GUILayout.Box(string.Empty, gUIStyle4);
-		num = ((int)(num + ((gUIStyle4.fixedHeight + gUIStyle4.margin.top) + gUIStyle4.margin.bottom)));
-		if (GUILayout.Button(texts["restartButton"], gUIStyle2))
+		contentHeight = ((int)(contentHeight + ((((!((bool)textureEvaluation)) ? 50 : 25) * kGlobals.skinSize))));
+		GUILayout.Box(string.Empty, separatorStyle);
+		contentHeight = ((int)(contentHeight + ((separatorStyle.fixedHeight + separatorStyle.margin.top) + separatorStyle.margin.bottom)));
+		if (GUILayout.Button(texts["restartButton"], restartButtonStyle))
 		{
 			DoRestartClick();
 		}
-		restartButtonSize = gUIStyle2.CalcSize(new GUIContent(texts["restartButton"]));
-		num = ((int)(num + gUIStyle2.fixedHeight));
+		restartButtonSize = restartButtonStyle.CalcSize(new GUIContent(texts["restartButton"]));
+		contentHeight = ((int)(contentHeight + restartButtonStyle.fixedHeight));
 		GUILayout.EndVertical();
 		if (!heightUpdated)
 		{
-			int height = ((int)(num + (4 * kGlobals.skinSize)));
+			int height = ((int)(contentHeight + (4 * kGlobals.skinSize)));
 			// The window widens if needed so the restart button fits.
 			ResizeToContentSize(((int)Mathf.Max(rect.width, restartButtonSize.x)), height);
 			heightUpdated = true;
@@ -697,13 +697,13 @@ public class WindowQuiz : kWindow
 			GetWindowTitle();
 			textsUpdated = true;
 		}
-		bool flag = kService.data.IsLatin();
-		GUIStyle gUIStyle = GUI.skin.GetStyle("Quiz Game Button");
-		GUIStyle gUIStyle2 = GUI.skin.GetStyle("Quiz Game Letter Normal");
-		GUIStyle gUIStyle3 = GUI.skin.GetStyle("Quiz Game Question Label");
-		GUIStyle gUIStyle4 = GUI.skin.GetStyle("Quiz Game Answer Label Normal");
-		GUIStyle gUIStyle5 = GUI.skin.GetStyle("Quiz Game Button Separator");
-		int num = 0;
+		bool isLatin = kService.data.IsLatin();
+		GUIStyle answerButtonStyle = GUI.skin.GetStyle("Quiz Game Button");
+		GUIStyle letterStyle = GUI.skin.GetStyle("Quiz Game Letter Normal");
+		GUIStyle questionStyle = GUI.skin.GetStyle("Quiz Game Question Label");
+		GUIStyle answerStyle = GUI.skin.GetStyle("Quiz Game Answer Label Normal");
+		GUIStyle separatorStyle = GUI.skin.GetStyle("Quiz Game Button Separator");
+		int contentHeight = 0;
 		int i = 0;
 		// Converts the question to right-to-left once per update cycle, wrapped to the current
 		// width. SetSize marks it stale when the width changes.
@@ -711,27 +711,27 @@ public class WindowQuiz : kWindow
 		{
 			if (isRTL)
 			{
-				question = kConverter.TextToRTL(rawQuestion, rect.width, gUIStyle3);
+				question = kConverter.TextToRTL(rawQuestion, rect.width, questionStyle);
 				UpdateHeight();
 				questionUpdated = true;
 			}
 		}
-		num += gUIStyle3.margin.top;
-		int num2 = ((int)gUIStyle3.CalcHeight(new GUIContent(question), rect.width));
-		GUI.Label(new Rect(((float)0), ((float)num), rect.width, ((float)num2)), question, gUIStyle3);
-		num += (num2 + gUIStyle3.margin.bottom);
-		int num3 = 0;
-		int num4 = ((int)(gUIStyle2.fixedWidth + gUIStyle2.margin.left + gUIStyle2.margin.right));
-		float num5 = default(float);
+		contentHeight += questionStyle.margin.top;
+		int questionHeight = ((int)questionStyle.CalcHeight(new GUIContent(question), rect.width));
+		GUI.Label(new Rect(((float)0), ((float)contentHeight), rect.width, ((float)questionHeight)), question, questionStyle);
+		contentHeight += (questionHeight + questionStyle.margin.bottom);
+		int answerWidth = 0;
+		int letterColumnWidth = ((int)(letterStyle.fixedWidth + letterStyle.margin.left + letterStyle.margin.right));
+		float labelWidth = default(float);
 		// Finds the widest answer label, capped at the width left after the letter column. All
 		// answers share this width so they line up.
 		for (i = 0; (i < rawAnswers.Length); i++)
 		{
-			string text = ((!((bool)isRTL)) ? rawAnswers[i] : kConverter.TextToRTL(rawAnswers[i]));
-			num5 = Mathf.Min(gUIStyle4.CalcSize(new GUIContent(text)).x, rect.width - num4);
-			if (!(num5 <= num3))
+			string answerText = ((!(isRTL)) ? rawAnswers[i] : kConverter.TextToRTL(rawAnswers[i]));
+			labelWidth = Mathf.Min(answerStyle.CalcSize(new GUIContent(answerText)).x, rect.width - letterColumnWidth);
+			if (!(labelWidth <= answerWidth))
 			{
-				num3 = ((int)num5);
+				answerWidth = ((int)labelWidth);
 			}
 		}
 		if (!answersUpdated)
@@ -741,7 +741,7 @@ public class WindowQuiz : kWindow
 				answers = new string[0];
 				for (i = 0; (i < rawAnswers.Length); i++)
 				{
-					answers = ((string[])((System.Array)((string[])RuntimeServices.AddArrays(typeof(string), (System.Array)answers, (System.Array)new string[]{kConverter.TextToRTL(rawAnswers[i], rect.width - num4, gUIStyle4)}))));
+					answers = ((string[])RuntimeServices.AddArrays(typeof(string), answers, new string[]{kConverter.TextToRTL(rawAnswers[i], rect.width - letterColumnWidth, answerStyle)}));
 				}
 				UpdateHeight();
 				answersUpdated = true;
@@ -751,7 +751,7 @@ public class WindowQuiz : kWindow
 		// 30, left to right: 137.5 - 50 + 15 = 102.5 for the label x, and the letter sits at 72.5.
 		// In right-to-left mode the anchor is the right edge, and the label is placed leftward
 		// from it.
-		float num6 = ((float)(((!((bool)isRTL) ? ((rect.width / 2) - (num3 / 2)) : ((rect.width / 2) + (num3 / 2))) + (num4 / 2))));
+		float anchorX = ((float)(((!(isRTL) ? ((rect.width / 2) - (answerWidth / 2)) : ((rect.width / 2) + (answerWidth / 2))) + (letterColumnWidth / 2))));
 		i = 0;
 		while ((i < answers.Length))
 		{
@@ -761,60 +761,59 @@ public class WindowQuiz : kWindow
 			{
 				if (((i == clickedAnswer) && (!((bool)IsIntInArray(i, (Array)(System.Array)correctAnswers)))))
 				{
-					gUIStyle2 = GUI.skin.GetStyle("Quiz Game Letter Wrong");
-					gUIStyle4 = GUI.skin.GetStyle("Quiz Game Answer Label Wrong");
+					letterStyle = GUI.skin.GetStyle("Quiz Game Letter Wrong");
+					answerStyle = GUI.skin.GetStyle("Quiz Game Answer Label Wrong");
 				}
 				else if (((bool)IsIntInArray(i, (Array)(System.Array)correctAnswers)))
 				{
-					gUIStyle2 = GUI.skin.GetStyle("Quiz Game Letter Correct");
-					gUIStyle4 = GUI.skin.GetStyle("Quiz Game Answer Label Correct");
+					letterStyle = GUI.skin.GetStyle("Quiz Game Letter Correct");
+					answerStyle = GUI.skin.GetStyle("Quiz Game Answer Label Correct");
 				}
 				else
 				{
-					gUIStyle2 = GUI.skin.GetStyle("Quiz Game Letter Normal");
-					gUIStyle4 = GUI.skin.GetStyle("Quiz Game Answer Label Normal");
+					letterStyle = GUI.skin.GetStyle("Quiz Game Letter Normal");
+					answerStyle = GUI.skin.GetStyle("Quiz Game Answer Label Normal");
 				}
 			}
-			int num7 = ((int)gUIStyle.fixedHeight);
-			int num8 = ((int)gUIStyle4.CalcHeight(new GUIContent(answers[i]), ((float)num3)));
-			if ((num8 > num7))
+			int rowHeight = ((int)answerButtonStyle.fixedHeight);
+			int answerTextHeight = ((int)answerStyle.CalcHeight(new GUIContent(answers[i]), ((float)answerWidth)));
+			if ((answerTextHeight > rowHeight))
 			{
-				num7 = num8;
+				rowHeight = answerTextHeight;
 			}
 			// A row is the taller of the button and the wrapped answer text, plus the button
 			// margins.
-			num7 += (gUIStyle.margin.top + gUIStyle.margin.bottom);
-			Rect position = new Rect(((float)0), ((float)num), rect.width, ((float)num7));
+			rowHeight += (answerButtonStyle.margin.top + answerButtonStyle.margin.bottom);
+			Rect rowRect = new Rect(((float)0), ((float)contentHeight), rect.width, ((float)rowHeight));
 			if (IsIntInArray(i, (Array)(System.Array)correctAnswers))
 			{
 				// Records the row of a correct answer for the explanation panel. With several
 				// correct answers, the last one drawn is kept.
-				correctButtonY = position.y;
+				correctButtonY = rowRect.y;
 			}
 			// Clicks are taken only while buttons are enabled and before any answer is picked, so
 			// each question accepts one pick.
-			if ((((buttonsEnabled && clickedAnswer < 0)) && GUI.Button(position, string.Empty, GUIStyle.none)))
+			if ((((buttonsEnabled && clickedAnswer < 0)) && GUI.Button(rowRect, string.Empty, GUIStyle.none)))
 			{
 				DoAnswerClick(i);
 			}
-			float num9;
-			num9 = ((!((bool)isRTL)) ? num6 : ((num6 - num3) - num4));
-			Rect position2 = new Rect(num9, ((float)num), ((float)num3), ((float)num7));
-			string text2 = answers[i];
-			GUI.Label(position2, text2, gUIStyle4);
+			float labelX;
+			labelX = ((!(isRTL)) ? anchorX : ((anchorX - answerWidth) - letterColumnWidth));
+			Rect labelRect = new Rect(labelX, ((float)contentHeight), ((float)answerWidth), ((float)rowHeight));
+			GUI.Label(labelRect, answers[i], answerStyle);
 			// Non-Latin languages number the answers with digits. Latin ones use the letter table,
 			// which assumes no more answers than letters.
-			string text3 = ((!((bool)flag)) ? kConverter.TextToRTL(RuntimeServices.op_Addition(string.Empty, (object)(i + 1))) : RuntimeServices.op_Addition(string.Empty, (object)kConstants.QUIZ_ABC_LETTERS[i]));
-			float num10;
-			num10 = ((!((bool)isRTL)) ? (num6 - num4) : ((num6 - num4) + gUIStyle2.margin.left));
-			Rect position3 = new Rect(num10, ((float)(num + ((num7 / 2) - (gUIStyle2.fixedHeight / 2)))), gUIStyle2.fixedWidth, gUIStyle2.fixedHeight);
-			GUI.Label(position3, text3, gUIStyle2);
-			num += num7;
+			string letterText = ((!isLatin) ? kConverter.TextToRTL(RuntimeServices.op_Addition(string.Empty, i + 1)) : RuntimeServices.op_Addition(string.Empty, kConstants.QUIZ_ABC_LETTERS[i]));
+			float letterX;
+			letterX = ((!(isRTL)) ? (anchorX - letterColumnWidth) : ((anchorX - letterColumnWidth) + letterStyle.margin.left));
+			Rect letterRect = new Rect(letterX, ((float)(contentHeight + ((rowHeight / 2) - (letterStyle.fixedHeight / 2)))), letterStyle.fixedWidth, letterStyle.fixedHeight);
+			GUI.Label(letterRect, letterText, letterStyle);
+			contentHeight += rowHeight;
 			if (i < answers.Length - 1)
 			{
-				Rect position4 = new Rect(((float)0), ((float)num), rect.width, gUIStyle5.fixedHeight);
-				GUI.Box(position4, string.Empty, gUIStyle5);
-				num = ((int)(num + gUIStyle5.fixedHeight));
+				Rect separatorRect = new Rect(((float)0), ((float)contentHeight), rect.width, separatorStyle.fixedHeight);
+				GUI.Box(separatorRect, string.Empty, separatorStyle);
+				contentHeight = ((int)(contentHeight + separatorStyle.fixedHeight));
 			}
 			i++;
 		}
@@ -822,8 +821,8 @@ public class WindowQuiz : kWindow
 		{
 			// The window height is the header, footer, content padding, the measured content and a
 			// 4 pixel slack.
-			int num11 = ((int)((((headerStyle.fixedHeight + footerStyle.fixedHeight) + contentStyle.padding.top) + contentStyle.padding.bottom) + num + 4));
-			SetSize(width, num11);
+			int windowHeight = ((int)((((headerStyle.fixedHeight + footerStyle.fixedHeight) + contentStyle.padding.top) + contentStyle.padding.bottom) + contentHeight + 4));
+			SetSize(width, windowHeight);
 			heightUpdated = true;
 		}
 	}
@@ -834,20 +833,20 @@ public class WindowQuiz : kWindow
 		if ((isDefaultLogic && (buttonState != QuizButtonState.Evaluate)))
 		{
 			GUIStyle style = k.skinManager.GetCurrentGUISkin().GetStyle("Window Icon Eye");
-			Vector2 vector = style.CalcSize(new GUIContent(string.Empty));
-			Rect rect2 = default(Rect);
+			Vector2 eyeIconSize = style.CalcSize(new GUIContent(string.Empty));
+			Rect eyeButtonRect = default(Rect);
 			style.normal.background = ((!((bool)isInspectorWindow)) ? eyeDisabledTexture : eyeEnabledTexture);
-			float num;
+			float iconX;
 			if (isRTL)
 			{
-				num = style.margin.left;
+				iconX = style.margin.left;
 			}
 			else
 			{
-				num = (rect.width - style.margin.right) - vector.x;
+				iconX = (rect.width - style.margin.right) - eyeIconSize.x;
 			}
-			rect2 = new Rect(num, ((float)style.margin.top), vector.x, vector.y);
-			if (GUI.Button(rect2, string.Empty, style))
+			eyeButtonRect = new Rect(iconX, ((float)style.margin.top), eyeIconSize.x, eyeIconSize.y);
+			if (GUI.Button(eyeButtonRect, string.Empty, style))
 			{
 				StartCoroutine(SwitchInspectorWindow());
 			}
@@ -881,15 +880,15 @@ public class WindowQuiz : kWindow
 	protected override void Footer(Rect rect, bool isRTL, Event @event)
 	{
 		base.Footer(rect, isRTL, @event);
-		GUIStyle gUIStyle = GUI.skin.GetStyle("Quiz Game Score Label");
-		GUIStyle gUIStyle2 = GUI.skin.GetStyle("Quiz State Button");
-		Texture2D texture2D = null;
+		GUIStyle scoreLabelStyle = GUI.skin.GetStyle("Quiz Game Score Label");
+		GUIStyle stateButtonStyle = GUI.skin.GetStyle("Quiz State Button");
+		Texture2D buttonTexture = null;
 		GUILayout.BeginArea(rect);
 		GUILayout.BeginHorizontal();
 		if (isRTL)
 		{
-			texture2D = GetButtonTexture(buttonState);
-			if (GUILayout.Button(new GUIContent(texture2D), "Quiz State Button"))
+			buttonTexture = GetButtonTexture(buttonState);
+			if (GUILayout.Button(new GUIContent(buttonTexture), "Quiz State Button"))
 			{
 				if ((buttonState == QuizButtonState.Next))
 				{
@@ -924,7 +923,7 @@ public class WindowQuiz : kWindow
 				{
 					a = 1;
 				}
-				questionNumber = kConverter.TextToRTL(RuntimeServices.op_Addition(text2, (object)(num + a)));
+				questionNumber = kConverter.TextToRTL(RuntimeServices.op_Addition(text2, num + a));
 			}
 			else
 			{
@@ -940,13 +939,13 @@ public class WindowQuiz : kWindow
 				}
 				questionNumber = num2 + a2;
 			}
-			GUILayout.Label(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, questionNumber), "/"), ((k.data != null) ? kConverter.TextToRTL(RuntimeServices.op_Addition(string.Empty, ((object)maxQuestion))) : ((object)maxQuestion))), gUIStyle);
+			GUILayout.Label(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, questionNumber), "/"), ((k.data != null) ? kConverter.TextToRTL(RuntimeServices.op_Addition(string.Empty, maxQuestion)) : ((object)maxQuestion))), scoreLabelStyle);
 			GUILayout.Box(string.Empty, "Quiz Game Score Icon All");
 			GUILayout.FlexibleSpace();
-			GUILayout.Label(RuntimeServices.op_Addition(string.Empty, ((k.data != null) ? kConverter.TextToRTL(RuntimeServices.op_Addition(string.Empty, ((object)scoreCorrect))) : ((object)scoreCorrect))), gUIStyle);
+			GUILayout.Label(RuntimeServices.op_Addition(string.Empty, ((k.data != null) ? kConverter.TextToRTL(RuntimeServices.op_Addition(string.Empty, scoreCorrect)) : ((object)scoreCorrect))), scoreLabelStyle);
 			GUILayout.Box(string.Empty, "Quiz Game Score Icon Correct");
 			GUILayout.FlexibleSpace();
-			GUILayout.Label(RuntimeServices.op_Addition(string.Empty, ((k.data != null) ? kConverter.TextToRTL(RuntimeServices.op_Addition(string.Empty, ((object)scoreWrong))) : ((object)scoreWrong))), gUIStyle);
+			GUILayout.Label(RuntimeServices.op_Addition(string.Empty, ((k.data != null) ? kConverter.TextToRTL(RuntimeServices.op_Addition(string.Empty, scoreWrong)) : ((object)scoreWrong))), scoreLabelStyle);
 			GUILayout.Box(string.Empty, "Quiz Game Score Icon Wrong");
 			GUILayout.FlexibleSpace();
 			GUILayout.EndHorizontal();
@@ -971,17 +970,17 @@ public class WindowQuiz : kWindow
 			{
 				a3 = 1;
 			}
-			GUILayout.Label(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text3, (object)(num3 + a3)), "/"), ((object)maxQuestion)), gUIStyle);
+			GUILayout.Label(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text3, num3 + a3), "/"), maxQuestion), scoreLabelStyle);
 			GUILayout.FlexibleSpace();
 			// Inspector mode shows back and forward buttons instead of scores and the state
 			// button.
 			if (!isInspectorWindow)
 			{
 				GUILayout.Box(string.Empty, "Quiz Game Score Icon Correct");
-				GUILayout.Label(RuntimeServices.op_Addition(string.Empty, ((object)scoreCorrect)), gUIStyle);
+				GUILayout.Label(RuntimeServices.op_Addition(string.Empty, scoreCorrect), scoreLabelStyle);
 				GUILayout.FlexibleSpace();
 				GUILayout.Box(string.Empty, "Quiz Game Score Icon Wrong");
-				GUILayout.Label(RuntimeServices.op_Addition(string.Empty, ((object)scoreWrong)), gUIStyle);
+				GUILayout.Label(RuntimeServices.op_Addition(string.Empty, scoreWrong), scoreLabelStyle);
 				GUILayout.FlexibleSpace();
 			}
 			GUILayout.EndHorizontal();
@@ -1014,8 +1013,8 @@ public class WindowQuiz : kWindow
 			else
 			{
 				GUILayout.Box(string.Empty, "Quiz State Button Separator");
-				texture2D = GetButtonTexture(buttonState);
-				if (GUILayout.Button(new GUIContent(texture2D), "Quiz State Button"))
+				buttonTexture = GetButtonTexture(buttonState);
+				if (GUILayout.Button(new GUIContent(buttonTexture), "Quiz State Button"))
 				{
 					if ((buttonState == QuizButtonState.Next))
 					{
@@ -1270,19 +1269,19 @@ public class WindowQuiz : kWindow
 
 	protected override int GetScorePercent(int _scoreCorrect, int _scoreWrong)
 	{
-		int num = 0;
+		int percent = 0;
 		// Rounds up, so any partial score counts in the player's favour. For 2 right and 1 wrong:
 		// 100/3*2 = 66.67, which becomes 67. With no answers at all the result is 0, which avoids
 		// dividing by zero.
-		num = ((_scoreCorrect + _scoreWrong <= 0) ? 0 : (int)Mathf.Ceil((100f / (_scoreCorrect + _scoreWrong) * _scoreCorrect)));
+		percent = ((_scoreCorrect + _scoreWrong <= 0) ? 0 : (int)Mathf.Ceil((100f / (_scoreCorrect + _scoreWrong) * _scoreCorrect)));
 		// Float error can push a perfect score just over 100 before rounding up (for example
 		// 100f/3*3 may come out as 100.00001, which becomes 101). The clamp keeps the == 100
 		// checks in SetScores and the evaluation text lookups working.
-		if (num > 100)
+		if (percent > 100)
 		{
-			num = 100;
+			percent = 100;
 		}
-		return num;
+		return percent;
 	}
 
 	/// <summary>
