@@ -32,34 +32,34 @@ public class Menu3DWallSceneData
   /// </summary>
   public virtual void Create()
   {
-    var flag = categoryPriorityData.Length == 0;
-    var num = default(int);
+    var firstBuild = categoryPriorityData.Length == 0;
+    var categoryIndex = default(int);
     if (wall != null && projectExceptionSettings == null)
       projectExceptionSettings =
-        (Menu3DWallProjectExceptionSettings) ((GameObject) wall.gameObject).GetComponent(
+        (Menu3DWallProjectExceptionSettings) wall.gameObject.GetComponent(
           typeof(Menu3DWallProjectExceptionSettings));
-    if (flag)
+    if (firstBuild)
       categoryPriorityData = new Menu3DWallCategoryPriorityData[0];
     else
-      for (num = 0; num < categoryPriorityData.Length; ++num)
-        categoryPriorityData[num].priorityData = new Menu3DWallScenePriorityData[0];
+      for (categoryIndex = 0; categoryIndex < categoryPriorityData.Length; ++categoryIndex)
+        categoryPriorityData[categoryIndex].priorityData = new Menu3DWallScenePriorityData[0];
     CreatePriorityData(syntheticCategories);
     sceneIndex = 0;
     projectIndex = 0;
-    if (flag)
-      for (num = 0; num < categoryPriorityData.Length; ++num)
+    if (firstBuild)
+      for (categoryIndex = 0; categoryIndex < categoryPriorityData.Length; ++categoryIndex)
       {
-        categoryPriorityData[num].categoryElementGap = categoryElementGap;
+        categoryPriorityData[categoryIndex].categoryElementGap = categoryElementGap;
         // Starts from 7 columns per category. The gap shrinks one column, meaning rows.Length
         // cells, at a time until the cells fit the scene count plus one header. For example, with
         // 3 rows and 10 scenes it goes 21→18→15→12, leaving a gap of 4.
-        categoryPriorityData[num].usedElementCount = categoryElementGap * wall.rows.Length;
-        while (categoryPriorityData[num].usedElementCount - wall.rows.Length - 1 >=
-               categoryPriorityData[num].GetSceneCount())
+        categoryPriorityData[categoryIndex].usedElementCount = categoryElementGap * wall.rows.Length;
+        while (categoryPriorityData[categoryIndex].usedElementCount - wall.rows.Length - 1 >=
+               categoryPriorityData[categoryIndex].GetSceneCount())
         {
-          categoryPriorityData[num].usedElementCount = categoryPriorityData[num].usedElementCount -
+          categoryPriorityData[categoryIndex].usedElementCount = categoryPriorityData[categoryIndex].usedElementCount -
                                                        wall.rows.Length;
-          --categoryPriorityData[num].categoryElementGap;
+          --categoryPriorityData[categoryIndex].categoryElementGap;
         }
       }
 
@@ -67,8 +67,8 @@ public class Menu3DWallSceneData
     {
       // With several categories, the wall width becomes the sum of their gaps.
       fullColumnCount = 0;
-      for (num = 0; num < categoryPriorityData.Length; ++num)
-        fullColumnCount += categoryPriorityData[num].categoryElementGap;
+      for (categoryIndex = 0; categoryIndex < categoryPriorityData.Length; ++categoryIndex)
+        fullColumnCount += categoryPriorityData[categoryIndex].categoryElementGap;
     }
 
     // dataRow holds the wall cells, with the row index varying fastest, so cell i is in row i %
@@ -77,16 +77,16 @@ public class Menu3DWallSceneData
 
     // With multiple categories, each one fills exactly its own cells, with one header. A single
     // category fills the whole wall and its header count is derived in CreateProjectRow.
-    for (num = 0; num < categoryPriorityData.Length; ++num)
+    for (categoryIndex = 0; categoryIndex < categoryPriorityData.Length; ++categoryIndex)
       if (categoryPriorityData.Length > 1)
       {
-        categoryPriorityData[num].TrimLowPriorityScenes(categoryPriorityData[num].usedElementCount);
-        CreateProjectRow(categoryPriorityData[num], categoryPriorityData[num].usedElementCount,
-          categoryPriorityData[num].usedElementCount, 1);
+        categoryPriorityData[categoryIndex].TrimLowPriorityScenes(categoryPriorityData[categoryIndex].usedElementCount);
+        CreateProjectRow(categoryPriorityData[categoryIndex], categoryPriorityData[categoryIndex].usedElementCount,
+          categoryPriorityData[categoryIndex].usedElementCount, 1);
       }
       else
       {
-        CreateProjectRow(categoryPriorityData[num], categoryPriorityData[num].GetSceneCount(),
+        CreateProjectRow(categoryPriorityData[categoryIndex], categoryPriorityData[categoryIndex].GetSceneCount(),
           fullColumnCount * wall.rows.Length, -1);
       }
   }
@@ -97,32 +97,32 @@ public class Menu3DWallSceneData
   /// </summary>
   public virtual void CreatePriorityData(RenderPlayerMenuSyntheticCategoryData[] categories)
   {
-    var num1 = default(int);
-    for (num1 = 0; num1 < categories.Length; ++num1)
+    var categoryIndex = default(int);
+    for (categoryIndex = 0; categoryIndex < categories.Length; ++categoryIndex)
     {
       var _priorityData = new Menu3DWallScenePriorityData[0];
-      var _category = new Menu3DWallCategoryPriorityData(categories[num1], _priorityData);
+      var _category = new Menu3DWallCategoryPriorityData(categories[categoryIndex], _priorityData);
       if (wall)
         _category.SetManager(wall.GetManager());
-      var num2 = default(int);
-      for (num2 = 0; num2 < categories[num1].projects.Length; ++num2)
+      var itemIndex = default(int);
+      for (itemIndex = 0; itemIndex < categories[categoryIndex].projects.Length; ++itemIndex)
       {
-        var flag = true;
+        var isMainCategory = true;
         if (categories.Length > 1 &&
-            categories[num1].projects[num2].mainSyntheticCategory != categories[num1])
-          flag = false;
-        if (!flag)
+            categories[categoryIndex].projects[itemIndex].mainSyntheticCategory != categories[categoryIndex])
+          isMainCategory = false;
+        if (!isMainCategory)
           continue;
         if (projectExceptionSettings == null ||
-            !projectExceptionSettings.IsException(categories[num1].projects[num2]))
-          _category.AddPriorityData(categories[num1].projects[num2]);
+            !projectExceptionSettings.IsException(categories[categoryIndex].projects[itemIndex]))
+          _category.AddPriorityData(categories[categoryIndex].projects[itemIndex]);
       }
 
       // Inspector label, for example "2 (5)" for priority 2 with 5 projects.
-      for (num2 = 0; num2 < _category.priorityData.Length; ++num2)
-        _category.priorityData[num2].name = _category.priorityData[num2].priority + " (" +
-                                            _category.priorityData[num2].projects.Length + ")";
-      var existing = Array.FindIndex(categoryPriorityData, c => c.syntheticCategory == categories[num1]);
+      for (itemIndex = 0; itemIndex < _category.priorityData.Length; ++itemIndex)
+        _category.priorityData[itemIndex].name = _category.priorityData[itemIndex].priority + " (" +
+                                            _category.priorityData[itemIndex].projects.Length + ")";
+      var existing = Array.FindIndex(categoryPriorityData, c => c.syntheticCategory == categories[categoryIndex]);
       if (existing >= 0)
       {
         categoryPriorityData[existing].priorityData = _category.priorityData;
@@ -146,11 +146,11 @@ public class Menu3DWallSceneData
   {
     if (wall)
     {
-      var num1 = default(int);
+      var i = default(int);
       var num2 = default(int);
       var length = wall.rows.Length;
-      var num3 = default(int);
-      var num4 = 0;
+      var row = default(int);
+      var filledCount = 0;
       // Headers are placed only when the category has at least minimumSceneCount scenes.
       if (sceneCount >= minimumSceneCount)
       {
@@ -164,36 +164,36 @@ public class Menu3DWallSceneData
                   " - categoryElementCount - " + categoryElementCount);
         // The first header is in the middle column of the category's span, one cell down, after
         // projectIndex. Further headers repeat every categoryElementGap columns.
-        var num5 = Mathf.FloorToInt(categoryPriorityData.categoryElementGap * 0.5f) * length + 1 +
+        var headerCell = Mathf.FloorToInt(categoryPriorityData.categoryElementGap * 0.5f) * length + 1 +
                    projectIndex;
-        var num6 = categoryElementGap * length;
-        for (num1 = 0; num1 < categoryElementCount; ++num1)
+        var headerStride = categoryElementGap * length;
+        for (i = 0; i < categoryElementCount; ++i)
         {
-          if (num5 < dataRow.Length)
-            dataRow[num5] = categoryPriorityData.syntheticCategory;
-          num5 += num6;
+          if (headerCell < dataRow.Length)
+            dataRow[headerCell] = categoryPriorityData.syntheticCategory;
+          headerCell += headerStride;
         }
       }
 
-      for (num1 = 0; num1 < categoryPriorityData.priorityData.Length; ++num1)
-        categoryPriorityData.priorityData[num1].ResetProjectIndex();
-      for (num1 = 0; num1 < dataRow.Length; ++num1)
+      for (i = 0; i < categoryPriorityData.priorityData.Length; ++i)
+        categoryPriorityData.priorityData[i].ResetProjectIndex();
+      for (i = 0; i < dataRow.Length; ++i)
       {
         if (projectIndex < dataRow.Length)
         {
-          num3 = projectIndex % length;
+          row = projectIndex % length;
           // Rows 1 and 2 take the highest-priority projects; the other rows take the lowest.
           // Headers already placed are not overwritten.
           if (dataRow[projectIndex] == null || dataRow[projectIndex] == wall.GetManager().data.settings
                 .elementDummy)
-            if (num3 >= 1 && num3 <= 2)
+            if (row >= 1 && row <= 2)
               dataRow[projectIndex] = GetHighPriorityProject(categoryPriorityData, dataRow);
             else
               dataRow[projectIndex] = GetLowPriorityProject(categoryPriorityData, dataRow);
           projectIndex++;
-          ++num4;
+          ++filledCount;
           // Stops after elementCount cells, including header cells that were skipped.
-          if (num4 >= elementCount)
+          if (filledCount >= elementCount)
           {
             break;
           }
@@ -208,12 +208,12 @@ public class Menu3DWallSceneData
 
   public virtual bool IsProjectExcluded(string id)
   {
-    var num = default(int);
+    var excludedIndex = default(int);
     if (wall && wall.GetManager())
     {
-      for (num = 0; num < wall.GetManager().data.settings.excludedScenes.Length; ++num)
+      for (excludedIndex = 0; excludedIndex < wall.GetManager().data.settings.excludedScenes.Length; ++excludedIndex)
       {
-        if (wall.GetManager().data.settings.excludedScenes[num] == id)
+        if (wall.GetManager().data.settings.excludedScenes[excludedIndex] == id)
           return true;
       }
     }
@@ -224,13 +224,13 @@ public class Menu3DWallSceneData
   public virtual RenderPlayerMenuData GetHighPriorityProject(
     Menu3DWallCategoryPriorityData categoryPriorityData, RenderPlayerMenuData[] dataRow)
   {
-    var num = default(int);
+    var priorityIndex = default(int);
     RenderPlayerMenuProjectData renderPlayerMenuProjectData = null;
     // Searches from the highest priority index down. When every list is used up it returns the
     // placeholder project, or null with no wall or manager.
-    for (num = categoryPriorityData.priorityData.Length - 1; num >= 0; --num)
+    for (priorityIndex = categoryPriorityData.priorityData.Length - 1; priorityIndex >= 0; --priorityIndex)
     {
-      renderPlayerMenuProjectData = categoryPriorityData.priorityData[num].GetNextProject();
+      renderPlayerMenuProjectData = categoryPriorityData.priorityData[priorityIndex].GetNextProject();
       if (!renderPlayerMenuProjectData || IsProjectExcluded(renderPlayerMenuProjectData.id))
         continue;
       return renderPlayerMenuProjectData;
@@ -243,12 +243,12 @@ public class Menu3DWallSceneData
   public virtual RenderPlayerMenuData GetLowPriorityProject(
     Menu3DWallCategoryPriorityData categoryPriorityData, RenderPlayerMenuData[] dataRow)
   {
-    var num = default(int);
+    var priorityIndex = default(int);
     RenderPlayerMenuProjectData renderPlayerMenuProjectData = null;
     // Searches from the lowest priority index up.
-    for (num = 0; num < categoryPriorityData.priorityData.Length; ++num)
+    for (priorityIndex = 0; priorityIndex < categoryPriorityData.priorityData.Length; ++priorityIndex)
     {
-      renderPlayerMenuProjectData = categoryPriorityData.priorityData[num].GetNextProject();
+      renderPlayerMenuProjectData = categoryPriorityData.priorityData[priorityIndex].GetNextProject();
       if (!renderPlayerMenuProjectData || IsProjectExcluded(renderPlayerMenuProjectData.id))
         continue;
       return renderPlayerMenuProjectData;
