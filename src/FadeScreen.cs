@@ -101,21 +101,17 @@ public class FadeScreen : MonoBehaviour
             // smoothTime goes from 0 to 1 over 1/speed seconds. SmoothStep then eases the alpha
             // between fromAlpha and toAlpha.
             this.smoothTime += Time.deltaTime*this.speed;
-            var num = Mathf.Lerp(this.fromAlpha, this.toAlpha, Mathf.SmoothStep(0f, 1f, this.smoothTime));
+            var alpha = Mathf.Lerp(this.fromAlpha, this.toAlpha, Mathf.SmoothStep(0f, 1f, this.smoothTime));
             var color = GetComponent<GUITexture>().color;
-            float num2;
             Color color2;
-            float num3;
-            num2 = (color.a = num);
+            color.a = alpha;
             GetComponent<GUITexture>().color = color;
             // Within 0.001 of the target, the alpha snaps to it exactly and the fade ends, so a
             // fade has no long tail.
             if (!(Mathf.Abs(GetComponent<GUITexture>().color.a - this.toAlpha) >= 0.001f))
             {
-                num3 = this.toAlpha;
                 color2 = GetComponent<GUITexture>().color;
-                float num4;
-                color2.a = (num4 = num3);
+                color2.a = this.toAlpha;
                 GetComponent<GUITexture>().color = color2;
                 this.isFading = false;
                 this.fadingType = ScreenFadingType.None;
@@ -124,11 +120,11 @@ public class FadeScreen : MonoBehaviour
         var currentCamera = kService.cameraManager.GetCurrentCamera();
         if (currentCamera)
         {
-            var flag = kUtils.IsLayerInLayerMask(gameObject.layer,
+            var layerVisible = kUtils.IsLayerInLayerMask(gameObject.layer,
                                                  currentCamera.GetComponent<Camera>().cullingMask);
             // The overlay shows only while it has visible alpha and its layer is in the current
             // camera's culling mask.
-            switch ((GetComponent<GUITexture>().color.a >= 0.001f && flag ? 0 : 1))
+            switch ((GetComponent<GUITexture>().color.a >= 0.001f && layerVisible ? 0 : 1))
             {
                 case 0:
                     if (GetComponent<GUITexture>().enabled && !attachToCamera)
@@ -147,7 +143,7 @@ public class FadeScreen : MonoBehaviour
                     }
                     break;
                 case 1:
-                    if (GetComponent<GUITexture>().color.a >= 0.001f && flag)
+                    if (GetComponent<GUITexture>().color.a >= 0.001f && layerVisible)
                     {
                         break;
                     }
@@ -203,24 +199,17 @@ public class FadeScreen : MonoBehaviour
     {
         // GUITexture positions are in viewport units, so 0.5 centres it. z comes from depth and
         // sets the drawing order.
-        const float num = 0.5f;
+        const float centre = 0.5f;
         var position = GetComponent<GUITexture>().transform.position;
-        float num2;
         Vector3 vector;
-        int num3;
         Vector3 vector2;
-        float num4;
-        num2 = (position.x = num4 = num);
+        position.x = centre;
         GetComponent<GUITexture>().transform.position = position;
-        num2 = 0.5f;
         vector = GetComponent<GUITexture>().transform.position;
-        float num5;
-        vector.y = (num5 = num2);
+        vector.y = 0.5f;
         GetComponent<GUITexture>().transform.position = vector;
-        num3 = this.depth;
         vector2 = GetComponent<GUITexture>().transform.localPosition;
-        float num6;
-        vector2.z = (num6 = num3);
+        vector2.z = this.depth;
         GetComponent<GUITexture>().transform.localPosition = vector2;
     }
 
@@ -228,31 +217,21 @@ public class FadeScreen : MonoBehaviour
     {
         // A pixel inset of minus half the screen, sized to the whole screen, makes the centred
         // texture cover every pixel.
-        var num = -Screen.width/2f;
+        var insetX = -Screen.width/2f;
         var pixelInset = GetComponent<GUITexture>().pixelInset;
-        float num2;
         Rect pixelInset2;
-        int num3;
         Rect pixelInset3;
-        int num4;
         Rect pixelInset4;
-        float num5;
-        num2 = (pixelInset.x = num5 = num);
+        pixelInset.x = insetX;
         GetComponent<GUITexture>().pixelInset = pixelInset;
-        num2 = -Screen.height/2f;
         pixelInset2 = GetComponent<GUITexture>().pixelInset;
-        float num6;
-        pixelInset2.y = (num6 = num2);
+        pixelInset2.y = -Screen.height/2f;
         GetComponent<GUITexture>().pixelInset = pixelInset2;
-        num3 = Screen.width;
         pixelInset3 = GetComponent<GUITexture>().pixelInset;
-        float num7;
-        pixelInset3.width = (num7 = num3);
+        pixelInset3.width = Screen.width;
         GetComponent<GUITexture>().pixelInset = pixelInset3;
-        num4 = Screen.height;
         pixelInset4 = GetComponent<GUITexture>().pixelInset;
-        float num8;
-        pixelInset4.height = (num8 = num4);
+        pixelInset4.height = Screen.height;
         GetComponent<GUITexture>().pixelInset = pixelInset4;
     }
 
@@ -292,11 +271,11 @@ public class FadeScreen : MonoBehaviour
         // ReadPixels must wait until the frame has finished rendering, or it copies an incomplete
         // back buffer.
         yield return new WaitForEndOfFrame();
-        int num = Screen.width;
-        int num2 = Screen.height;
+        int screenWidth = Screen.width;
+        int screenHeight = Screen.height;
         // This allocates a new screen-sized texture on every capture.
-        var tex = new Texture2D(num, num2, TextureFormat.RGB24, false);
-        tex.ReadPixels(new Rect(0f, 0f, num, num2), 0, 0);
+        var tex = new Texture2D(screenWidth, screenHeight, TextureFormat.RGB24, false);
+        tex.ReadPixels(new Rect(0f, 0f, screenWidth, screenHeight), 0, 0);
         tex.Apply();
         ((GUITexture) gameObject.GetComponent(typeof (GUITexture))).texture = tex;
         if (capturedView)
