@@ -7,8 +7,8 @@ public partial class LegendaryBuildingsSpotManager {
         // Spots are discovered only when none were assigned: every child transform named spotName,
         // inactive ones included, becomes one spot.
         if (spotParent != null && spots.Length == 0) {
-            UnityEngine.Component[] obj0 = spotParent.GetComponentsInChildren(typeof(UnityEngine.Transform), true);
-            for (int i = 0; i < obj0.Length; i++) if (((UnityEngine.Transform) obj0[i]).name == spotName) spots = (LegendaryBuildingsSpotData[]) Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(LegendaryBuildingsSpotData), spots, new LegendaryBuildingsSpotData[] { new LegendaryBuildingsSpotData((UnityEngine.Transform) obj0[i], spotParent, bookObjectAnimation, this) });
+            UnityEngine.Component[] childTransforms = spotParent.GetComponentsInChildren(typeof(UnityEngine.Transform), true);
+            for (int i = 0; i < childTransforms.Length; i++) if (((UnityEngine.Transform) childTransforms[i]).name == spotName) spots = (LegendaryBuildingsSpotData[]) Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(LegendaryBuildingsSpotData), spots, new LegendaryBuildingsSpotData[] { new LegendaryBuildingsSpotData((UnityEngine.Transform) childTransforms[i], spotParent, bookObjectAnimation, this) });
         }
 
         if (inputCamera != null && modifiedInputCamera != null) inputCamera.SetInputCameras(inputCamera.GetComponent<UnityEngine.Camera>(), modifiedInputCamera);
@@ -27,20 +27,20 @@ public partial class LegendaryBuildingsSpotManager {
             }
 
             for (a = 0; a < spots.Length; a++) {
-                float num0 = Boo.Lang.Runtime.RuntimeServices.UnboxSingle(float.PositiveInfinity);
-                int num1 = -1;
+                float lowestX = Boo.Lang.Runtime.RuntimeServices.UnboxSingle(float.PositiveInfinity);
+                int nextSpotIndex = -1;
                 // Build spotOrder by repeated selection: each pass picks the not-yet-used spot
                 // with the smallest desiredX, so spotOrder lists spot indices sorted west to east
                 // by orbit angle. Ties keep the lower index because the comparison is strict.
-                for (b = 0; b < spots.Length; b++) if (!(num0 <= spots[b].cameraOrbitControlStateData.desiredX) && !IndexFoundInArray(b, spotOrder)) {
-                    num0 = spots[b].cameraOrbitControlStateData.desiredX;
-                    num1 = b;
+                for (b = 0; b < spots.Length; b++) if (!(lowestX <= spots[b].cameraOrbitControlStateData.desiredX) && !IndexFoundInArray(b, spotOrder)) {
+                    lowestX = spots[b].cameraOrbitControlStateData.desiredX;
+                    nextSpotIndex = b;
                 }
 
-                // AddIndexToArray fills the first -1 slot. If num1 stays -1 (no candidate found,
+                // AddIndexToArray fills the first -1 slot. If nextSpotIndex stays -1 (no candidate found,
                 // e.g. desiredX is NaN), a -1 is written and the slot looks empty to the next
                 // pass.
-                spotOrder = AddIndexToArray(num1, spotOrder);
+                spotOrder = AddIndexToArray(nextSpotIndex, spotOrder);
             }
         }
 
@@ -153,11 +153,11 @@ public partial class LegendaryBuildingsSpotManager {
                 axisReference.rotation = UnityEngine.Quaternion.LookRotation(surfacePoint - axisReference.position, axisReference.parent.up);
                 cameraOrbit = (kCameraOrbit) currentCamera.gameObject.GetComponent(typeof(kCameraOrbit));
                 if (cameraOrbit != null) {
-                    float num0 = UnityEngine.Vector3.Distance(cameraOrbit.transform.position, cameraOrbit.target.position);
+                    float zoomDistance = UnityEngine.Vector3.Distance(cameraOrbit.transform.position, cameraOrbit.target.position);
                     // Normalizes camera zoom into 0..1 between the orbit limits before sampling
                     // the curve; for example min 2, max 6 and distance 4 give 0.5.
-                    float num1 = (num0 - cameraOrbit.zoomPositionMinimum) / (cameraOrbit.zoomPositionMaximum - cameraOrbit.zoomPositionMinimum);
-                    spotScale = Boo.Lang.Runtime.RuntimeServices.UnboxSingle(cameraZoomSpotScaleCurve.Evaluate(num1));
+                    float zoomFraction = (zoomDistance - cameraOrbit.zoomPositionMinimum) / (cameraOrbit.zoomPositionMaximum - cameraOrbit.zoomPositionMinimum);
+                    spotScale = Boo.Lang.Runtime.RuntimeServices.UnboxSingle(cameraZoomSpotScaleCurve.Evaluate(zoomFraction));
                 }
 
                 UpdateDistance();
@@ -238,9 +238,9 @@ public partial class LegendaryBuildingsSpotManager {
     }
 
     public virtual int GetWindowDataIndex(LegendaryBuildingsSpotData spot) {
-        int num0 = System.Convert.ToInt32(-1);
-        if (spot.bookObject != null) num0 = windowDataIndexTable[spot.bookObject.name];
-        return num0;
+        int windowDataIndex = System.Convert.ToInt32(-1);
+        if (spot.bookObject != null) windowDataIndex = windowDataIndexTable[spot.bookObject.name];
+        return windowDataIndex;
     }
 
     public virtual bool IsSpotOnIndexVisible(int spotIndex) {
