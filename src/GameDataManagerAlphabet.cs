@@ -113,7 +113,7 @@ public class GameDataManagerAlphabet : MonoBehaviour
 		{
 			commonClickHandler.Update();
 			activeCamera = k.cameraManager.GetCurrentCamera();
-			hits = Physics.RaycastAll(((Camera)((Component)activeCamera).GetComponent<Camera>()).ScreenPointToRay(Input.mousePosition), float.PositiveInfinity, (int)((Component)activeCamera).GetComponent<Camera>().cullingMask);
+			hits = Physics.RaycastAll(activeCamera.GetComponent<Camera>().ScreenPointToRay(Input.mousePosition), float.PositiveInfinity, activeCamera.GetComponent<Camera>().cullingMask);
 			SetOrderScale();
 			UpdateClick();
 			SetMenuText();
@@ -124,37 +124,37 @@ public class GameDataManagerAlphabet : MonoBehaviour
 	public void SetOrderScale()
 	{
 		int i;
-		float num;
+		float growSpeed;
 		int j;
 		RaycastHit raycastHit;
-		int num2;
+		int hoveredLevel;
 		int k;
 		if ((bool)GetCurrentGameData())
 		{
 			for (i = 0; i < GetCurrentGameData().order.Length; i++)
 			{
-				num = 1f;
+				growSpeed = 1f;
 				// Growing runs at ten times the speed of shrinking.
 				if (!(GetCurrentGameData().order[i].transform.localScale.x >= GetCurrentGameData().orderScale[i]))
 				{
-					num = 10f;
+					growSpeed = 10f;
 				}
-				GetCurrentGameData().order[i].transform.localScale = Vector3.Lerp(GetCurrentGameData().order[i].transform.localScale, new Vector3(GetCurrentGameData().orderScale[i], GetCurrentGameData().orderScale[i], GetCurrentGameData().orderScale[i]), Time.deltaTime * num);
+				GetCurrentGameData().order[i].transform.localScale = Vector3.Lerp(GetCurrentGameData().order[i].transform.localScale, new Vector3(GetCurrentGameData().orderScale[i], GetCurrentGameData().orderScale[i], GetCurrentGameData().orderScale[i]), Time.deltaTime * growSpeed);
 			}
 			for (j = 0; j < hits.Length; j++)
 			{
 				raycastHit = hits[j];
-				num2 = -1;
+				hoveredLevel = -1;
 				for (k = 0; k < GetCurrentGameData().order.Length; k++)
 				{
-					if (((Component)raycastHit.collider).gameObject == GetCurrentGameData().order[k])
+					if (raycastHit.collider.gameObject == GetCurrentGameData().order[k])
 					{
-						num2 = k;
+						hoveredLevel = k;
 						// Indexes up to 6 are raised to 6, so the first seven letters act as one
 						// starting level.
-						if (num2 <= 6)
+						if (hoveredLevel <= 6)
 						{
-							num2 = 6;
+							hoveredLevel = 6;
 						}
 						break;
 					}
@@ -162,7 +162,7 @@ public class GameDataManagerAlphabet : MonoBehaviour
 				for (k = 0; k < GetCurrentGameData().order.Length; k++)
 				{
 					// All letters up to the hovered one grow to 1.2, the rest shrink to 0.85.
-					if (k <= num2)
+					if (k <= hoveredLevel)
 					{
 						GetCurrentGameData().orderScale[k] = 1.2f;
 					}
@@ -194,19 +194,19 @@ public class GameDataManagerAlphabet : MonoBehaviour
 		}
 		for (int i = 0; i < hits.Length; i++)
 		{
-			int num = -1;
+			int hoveredLevel = -1;
 			for (int j = 0; j < GetCurrentGameData().order.Length; j++)
 			{
-				if (((Component)hits[i].collider).gameObject == GetCurrentGameData().order[j])
+				if (hits[i].collider.gameObject == GetCurrentGameData().order[j])
 				{
-					num = j;
-					if (num <= 6)
+					hoveredLevel = j;
+					if (hoveredLevel <= 6)
 					{
-						num = 6;
+						hoveredLevel = 6;
 					}
 					// The word count for the hovered level comes from the stored restriction
 					// database.
-					int length = GetCurrentGameData().restrictionList[num].words.Length;
+					int length = GetCurrentGameData().restrictionList[hoveredLevel].words.Length;
 					if ((bool)menuText && length > 0)
 					{
 						menuText.SetText("(" + length + ")");
@@ -225,23 +225,23 @@ public class GameDataManagerAlphabet : MonoBehaviour
 			for (int i = 0; i < hits.Length; i++)
 			{
 				RaycastHit raycastHit = hits[i];
-				int num2 = -1;
+				int hoveredLevel = -1;
 				for (int j = 0; j < GetCurrentGameData().order.Length; j++)
 				{
-					if (((Component)raycastHit.collider).gameObject == GetCurrentGameData().order[j])
+					if (raycastHit.collider.gameObject == GetCurrentGameData().order[j])
 					{
-						num2 = j;
-						if (num2 <= 6)
+						hoveredLevel = j;
+						if (hoveredLevel <= 6)
 						{
-							num2 = 6;
+							hoveredLevel = 6;
 						}
 						break;
 					}
 				}
 				// A click picks the level and rebuilds the restriction for it.
-				if (commonClickHandler.leftButton.click && num2 != -1)
+				if (commonClickHandler.leftButton.click && hoveredLevel != -1)
 				{
-					GetCurrentGameData().selectedIndex = num2;
+					GetCurrentGameData().selectedIndex = hoveredLevel;
 					GetCurrentGameData().SetRestriction();
 				}
 			}
@@ -250,14 +250,14 @@ public class GameDataManagerAlphabet : MonoBehaviour
 
 	public void SetLangId(object[] @params)
 	{
-		string text = (string)@params[0];
-		langId = text;
+		string newLangId = (string)@params[0];
+		langId = newLangId;
 		GetCurrentGameData();
 		if (k.dataSource.accessMode == DataAccessMode.Internal && (bool)GameObject.Find(kConstants.RENDERPLAYER_UNIQUE_NAME))
 		{
 			GameObject.Find(kConstants.RENDERPLAYER_UNIQUE_NAME).SendMessage("LoadNarration", new object[]
 			{
-				text,
+				newLangId,
 				false
 			});
 		}
