@@ -64,11 +64,11 @@ public class MorphAnimation : MonoBehaviour
             // Reading .mesh gives this object its own copy, so the shared meshes[0] is not changed
             // when vertices are written.
             this.mesh = meshFilter.mesh;
-            var num = this.mesh.vertexCount;
+            var firstVertexCount = this.mesh.vertexCount;
             i = 0;
             while (i < this.meshes.Length)
             {
-                if (this.meshes[i].vertexCount != num)
+                if (this.meshes[i].vertexCount != firstVertexCount)
                 {
                     RenderSharp.Debug.LogWarning(
                         String.Concat("Mesh ", i,
@@ -93,14 +93,13 @@ public class MorphAnimation : MonoBehaviour
 
     private void SetMorph(float t)
     {
-        MorphAnimation morphAnimation = this;
-        var num = (int) t;
+        var pairIndex = (int) t;
         // The index is capped at Length-2 so index+1 exists. For phase 3.0 with 4 meshes, it uses
         // pair 2→3 with weight 1.
-        num = Mathf.Clamp(num, 0, this.meshes.Length - 2);
-        var num2 = t - num;
-        num2 = Mathf.Clamp(t - num, 0f, 1f);
-        morphAnimation.SetComplexMorph(num, num + 1, num2);
+        pairIndex = Mathf.Clamp(pairIndex, 0, this.meshes.Length - 2);
+        var pairWeight = t - pairIndex;
+        pairWeight = Mathf.Clamp(t - pairIndex, 0f, 1f);
+        this.SetComplexMorph(pairIndex, pairIndex + 1, pairWeight);
     }
 
     private void SetComplexMorph(int srcIndex, int dstIndex, float t)

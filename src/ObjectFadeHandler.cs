@@ -49,26 +49,26 @@ public class ObjectFadeHandler : MonoBehaviour
 	public virtual void Awake()
 	{
 		int i = 0;
-		Renderer[] array = new Renderer[0];
+		Renderer[] renderers = new Renderer[0];
 		for (i = 0; i < this.objectParents.Length; i++)
 		{
 			Component[] componentsInChildren = this.objectParents[i].GetComponentsInChildren(typeof(Renderer));
 			int j = 0;
-			Component[] array2 = componentsInChildren;
-			for (int k = array2.Length; j < k; j++)
+			Component[] childRenderers = componentsInChildren;
+			for (int k = childRenderers.Length; j < k; j++)
 			{
-				array = (Renderer[])RuntimeServices.AddArrays(typeof(Renderer), array, new Renderer[]
+				renderers = (Renderer[])RuntimeServices.AddArrays(typeof(Renderer), renderers, new Renderer[]
 				{
-					(Renderer)array2[j]
+					(Renderer)childRenderers[j]
 				});
 			}
 		}
 		this.objectData = new ObjectFadeHandlerData[0];
-		for (i = 0; i < array.Length; i++)
+		for (i = 0; i < renderers.Length; i++)
 		{
 			this.objectData = (ObjectFadeHandlerData[])RuntimeServices.AddArrays(typeof(ObjectFadeHandlerData), this.objectData, new ObjectFadeHandlerData[]
 			{
-				new ObjectFadeHandlerData(array[i].gameObject)
+				new ObjectFadeHandlerData(renderers[i].gameObject)
 			});
 		}
 		if (!this.temporaryVisibleObjectParent)
@@ -134,15 +134,15 @@ public class ObjectFadeHandler : MonoBehaviour
 		if (this.ready)
 		{
 			int i = 0;
-			bool flag = false;
+			bool anyChanged = false;
 			for (i = 0; i < this.objectData.Length; i++)
 			{
 				if (this.objectData[i].IsChanged())
 				{
-					flag = true;
+					anyChanged = true;
 				}
 			}
-			if (flag)
+			if (anyChanged)
 			{
 				// All tracked objects are treated as changed, not only the ones that differ, so
 				// temporary copies match objectData index for index.
@@ -189,10 +189,10 @@ public class ObjectFadeHandler : MonoBehaviour
 			this.changedObjects[i].temporaryObject = gameObject;
 			Component[] componentsInChildren = gameObject.GetComponentsInChildren(typeof(LensFlare));
 			int k = 0;
-			Component[] array = componentsInChildren;
-			for (int l = array.Length; k < l; k++)
+			Component[] lensFlares = componentsInChildren;
+			for (int l = lensFlares.Length; k < l; k++)
 			{
-				((LensFlare)array[k]).enabled = false;
+				((LensFlare)lensFlares[k]).enabled = false;
 			}
 			this.temporaryObjects = (GameObject[])RuntimeServices.AddArrays(typeof(GameObject), this.temporaryObjects, new GameObject[]
 			{
