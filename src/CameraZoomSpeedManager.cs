@@ -55,7 +55,7 @@ public class CameraZoomSpeedManager : MonoBehaviour
 
 	public virtual void SearchForModifications()
 	{
-		for (int i = 0; i < ((Array)cameraData).Length; i++)
+		for (int i = 0; i < cameraData.Length; i++)
 		{
 			// Compares floats exactly, so any change marks the camera. A null cameraOrbit throws
 			// here.
@@ -68,7 +68,7 @@ public class CameraZoomSpeedManager : MonoBehaviour
 
 	public virtual void AllowZoomSpeeds()
 	{
-		for (int i = 0; i < ((Array)cameraData).Length; i++)
+		for (int i = 0; i < cameraData.Length; i++)
 		{
 			if (cameraData[i].apply)
 			{
@@ -87,24 +87,24 @@ public class CameraZoomSpeedManager : MonoBehaviour
 	{
 		if (cameraControl != null)
 		{
-			kCameraOrbit kCameraOrbit2 = (kCameraOrbit)cameraControl.gameObject.GetComponent(typeof(kCameraOrbit));
-			if (kCameraOrbit2 != null)
+			kCameraOrbit orbit = (kCameraOrbit)cameraControl.gameObject.GetComponent(typeof(kCameraOrbit));
+			if (orbit != null)
 			{
-				bool flag = false;
-				for (int i = 0; i < ((Array)cameraData).Length; i++)
+				bool alreadyListed = false;
+				for (int i = 0; i < cameraData.Length; i++)
 				{
-					if (cameraData[i].cameraOrbit == kCameraOrbit2)
+					if (cameraData[i].cameraOrbit == orbit)
 					{
-						flag = true;
+						alreadyListed = true;
 						break;
 					}
 				}
-				if (!flag)
+				if (!alreadyListed)
 				{
 					// Makes a new array one element longer. Each add copies the whole list.
 					cameraData = (CameraZoomSpeedManagerData[])RuntimeServices.AddArrays(typeof(CameraZoomSpeedManagerData), cameraData, new CameraZoomSpeedManagerData[1]
 					{
-						new CameraZoomSpeedManagerData(kCameraOrbit2)
+						new CameraZoomSpeedManagerData(orbit)
 					});
 				}
 			}
@@ -121,7 +121,7 @@ public class CameraZoomSpeedManager : MonoBehaviour
 		}
 		if (k.cameraManager != null)
 		{
-			for (int i = 0; i < ((Array)k.cameraManager.cameras).Length; i++)
+			for (int i = 0; i < k.cameraManager.cameras.Length; i++)
 			{
 				AddCamera(k.cameraManager.cameras[i]);
 			}

@@ -26,9 +26,9 @@ public class AnimatedTextHoldfazisok : MonoBehaviour
 		float f = 29f;
 		// Splits the looping clip into 29 equal steps. With length 5.8 and time 7.0: 7.0 % 5.8 =
 		// 1.2, and 1.2 / 0.2 gives step 6, which is shown as "7. ".
-		int val = UnityBuiltins.parseInt((anim.time % anim.length) / (anim.length / f));
-		val++;
-		text.SetText(val + ". ");
+		int step = UnityBuiltins.parseInt((anim.time % anim.length) / (anim.length / f));
+		step++;
+		text.SetText(step + ". ");
 	}
 }
 

@@ -439,11 +439,11 @@ public class LoaderObjectManager : MonoBehaviour
                     @object = RuntimeServices.Coerce (@object, typeof(UnityEngine.Object));
                 }
 
-                object obj = Instantiate ((UnityEngine.Object) @object);
-                if (!(obj is GameObject)) {
-                    obj = RuntimeServices.Coerce (obj, typeof(GameObject));
+                object loaderInstance = Instantiate ((UnityEngine.Object) @object);
+                if (!(loaderInstance is GameObject)) {
+                    loaderInstance = RuntimeServices.Coerce (loaderInstance, typeof(GameObject));
                 }
-                self_.loaderGameObject = (GameObject) obj;
+                self_.loaderGameObject = (GameObject) loaderInstance;
 
                 // The loader camera gets the highest fader depth so it draws above every other
                 // camera.

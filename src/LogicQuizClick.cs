@@ -49,7 +49,7 @@ public class LogicQuizClick : LogicQuiz
             int i = 0;
             int j = 0;
             commonClickHandler = new CommonClickHandler(10, 0.025f);
-            for (i = 0; i < ((Array)clickObjects).Length; i++)
+            for (i = 0; i < clickObjects.Length; i++)
             {
                 // The index is written before the null check, so a null entry in clickObjects
                 // would throw here rather than being skipped.
@@ -64,8 +64,8 @@ public class LogicQuizClick : LogicQuiz
                         // objects and originalObjectColors are filled in step, one entry per
                         // renderer. Later code pairs them by the same index j, so they must always
                         // keep the same length and order.
-                        clickObjects[i].objects = ((GameObject[])(RuntimeServices.AddArrays(typeof(GameObject), (Array)clickObjects[i].objects, (Array)(new GameObject[]{((Component)((Renderer)renderers[j])).gameObject}))));
-                        clickObjects[i].originalObjectColors = ((LogicQuizClickObjectColorData[])(RuntimeServices.AddArrays(typeof(LogicQuizClickObjectColorData), (Array)clickObjects[i].originalObjectColors, (Array)(new LogicQuizClickObjectColorData[]{new LogicQuizClickObjectColorData(((Renderer)renderers[j]))}))));
+                        clickObjects[i].objects = ((GameObject[])(RuntimeServices.AddArrays(typeof(GameObject), clickObjects[i].objects, (new GameObject[]{((Renderer)renderers[j]).gameObject}))));
+                        clickObjects[i].originalObjectColors = ((LogicQuizClickObjectColorData[])(RuntimeServices.AddArrays(typeof(LogicQuizClickObjectColorData), clickObjects[i].originalObjectColors, (new LogicQuizClickObjectColorData[]{new LogicQuizClickObjectColorData(((Renderer)renderers[j]))}))));
                     }
                 }
             }
@@ -87,7 +87,7 @@ public class LogicQuizClick : LogicQuiz
     public override void HideClickMeshes()
     {
         int i = 0;
-        for (i = 0; i < ((Array)clickObjects).Length; i++)
+        for (i = 0; i < clickObjects.Length; i++)
         {
             if (clickObjects[i] != null && clickObjects[i].@object && clickObjects[i].click && clickObjects[i].@object != ((Component)clickObjects[i].click).gameObject && ((Component)clickObjects[i].click).GetComponent<Renderer>())
             {
@@ -117,7 +117,7 @@ public class LogicQuizClick : LogicQuiz
                 // here to avoid matching the parent itself.
                 if (edit.meshParent.transform != ((Transform)meshChildrenTransforms[k]))
                 {
-                    meshChildren = ((GameObject[])(RuntimeServices.AddArrays(typeof(GameObject), (Array)meshChildren, (Array)(new GameObject[]{((Component)((Transform)meshChildrenTransforms[k])).gameObject}))));
+                    meshChildren = ((GameObject[])(RuntimeServices.AddArrays(typeof(GameObject), meshChildren, (new GameObject[]{((Transform)meshChildrenTransforms[k]).gameObject}))));
                 }
             }
         }
@@ -128,15 +128,15 @@ public class LogicQuizClick : LogicQuiz
             {
                 if (edit.clickParent.transform != ((Transform)clickChildrenTransforms[k]))
                 {
-                    clickChildren = ((GameObject[])(RuntimeServices.AddArrays(typeof(GameObject), (Array)clickChildren, (Array)(new GameObject[]{((Component)((Transform)clickChildrenTransforms[k])).gameObject}))));
+                    clickChildren = ((GameObject[])(RuntimeServices.AddArrays(typeof(GameObject), clickChildren, (new GameObject[]{((Transform)clickChildrenTransforms[k]).gameObject}))));
                 }
             }
         }
         if (edit.meshParent && edit.clickParent)
         {
-            for (i = 0; i < ((Array)meshChildren).Length; i++)
+            for (i = 0; i < meshChildren.Length; i++)
             {
-                for (j = 0; j < ((Array)clickChildren).Length; j++)
+                for (j = 0; j < clickChildren.Length; j++)
                 {
                     // Only click objects that carry a Collider qualify. The break keeps the first
                     // match, so each mesh gets at most one click entry.
@@ -149,7 +149,7 @@ public class LogicQuizClick : LogicQuiz
                         {
                             clickObject.name = clickObject.click.name;
                         }
-                        clickObjects = ((LogicQuizClickObjectData[])(RuntimeServices.AddArrays(typeof(LogicQuizClickObjectData), (Array)clickObjects, (Array)(new LogicQuizClickObjectData[]{clickObject}))));
+                        clickObjects = ((LogicQuizClickObjectData[])(RuntimeServices.AddArrays(typeof(LogicQuizClickObjectData), clickObjects, (new LogicQuizClickObjectData[]{clickObject}))));
                         break;
                     }
                 }
@@ -165,17 +165,17 @@ public class LogicQuizClick : LogicQuiz
     {
         int i = 0;
         int j = 0;
-        for (i = 0; i < ((Array)clickObjects).Length; i++)
+        for (i = 0; i < clickObjects.Length; i++)
         {
             if (clickObjects[i].click)
             {
                 clickObjects[i].name = i + "# " + clickObjects[i].click.name;
             }
         }
-        for (i = 0; i < ((Array)cameraData).Length; i++)
+        for (i = 0; i < cameraData.Length; i++)
         {
             cameraData[i].name = cameraData[i].camera.name + " -";
-            for (j = 0; j < ((Array)cameraData[i].visibleClicks).Length; j++)
+            for (j = 0; j < cameraData[i].visibleClicks.Length; j++)
             {
                 cameraData[i].name = cameraData[i].name + (" " + cameraData[i].visibleClicks[j].name);
             }
@@ -223,10 +223,10 @@ public class LogicQuizClick : LogicQuiz
         }
         int i = 0;
         int j = 0;
-        for (i = 0; i < ((Array)cameraData).Length; i++)
+        for (i = 0; i < cameraData.Length; i++)
         {
             bool allInCam = true;
-            for (j = 0; j < ((Array)cameraData[i].visibleClicks).Length; j++)
+            for (j = 0; j < cameraData[i].visibleClicks.Length; j++)
             {
                 if (!cameraData[i].visibleClicks[j].enabled)
                 {
@@ -235,7 +235,7 @@ public class LogicQuizClick : LogicQuiz
                 }
             }
             bool incorrectsNotInCam = true;
-            for (j = 0; j < ((Array)clickObjects).Length; j++)
+            for (j = 0; j < clickObjects.Length; j++)
             {
                 // Every clickObjects entry needs a non-null click here, because its enabled flag
                 // is read without a check.
@@ -264,7 +264,7 @@ public class LogicQuizClick : LogicQuiz
     public override void SetCollidersEnabled(bool _enabled)
     {
         int i = 0;
-        for (i = 0; i < ((Array)clickObjects).Length; i++)
+        for (i = 0; i < clickObjects.Length; i++)
         {
             if (clickObjects[i].click)
             {
@@ -304,7 +304,7 @@ public class LogicQuizClick : LogicQuiz
                     hits = Physics.RaycastAll(((Component)currentCamera).GetComponent<Camera>().ScreenPointToRay(Input.mousePosition), float.PositiveInfinity, ((Component)currentCamera).GetComponent<Camera>().cullingMask);
                     float minDistance = float.PositiveInfinity;
                     int minDistanceIndex = -1;
-                    for (i = 0; i < ((Array)hits).Length; i++)
+                    for (i = 0; i < hits.Length; i++)
                     {
                         if (hits[i].collider)
                         {
@@ -319,15 +319,15 @@ public class LogicQuizClick : LogicQuiz
                             clickedObjectIndex = GetClickObjectIndexByCollider(hits[i].collider);
                             if (clickedObjectIndex > -1)
                             {
-                                clickedObjectIndexes = ((int[])(RuntimeServices.AddArrays(typeof(int), (Array)clickedObjectIndexes, (Array)(new int[]{clickedObjectIndex}))));
+                                clickedObjectIndexes = ((int[])(RuntimeServices.AddArrays(typeof(int), clickedObjectIndexes, (new int[]{clickedObjectIndex}))));
                             }
                         }
                     }
-                    if (minDistanceIndex > -1 && ((Array)rightClickObjects).Length > 0)
+                    if (minDistanceIndex > -1 && rightClickObjects.Length > 0)
                     {
                         // The single queue entry is the one DoShowQuestion builds when the node
                         // uses numbered click attributes.
-                        if (((Array)rightClickObjects).Length == 1 && rightClickObjects[0].queue)
+                        if (rightClickObjects.Length == 1 && rightClickObjects[0].queue)
                         {
                             // The sequence is graded against the nearest hit only. If that
                             // collider is not a click entry the index is -1, and the click is
@@ -340,15 +340,15 @@ public class LogicQuizClick : LogicQuiz
                             queueIndex = 0;
                             // Steps that are already done have had their list emptied, so the
                             // first non-empty list is the step expected now.
-                            for (i = 0; i < ((Array)queueClickObject.queueIndexes).Length; i++)
+                            for (i = 0; i < queueClickObject.queueIndexes.Length; i++)
                             {
-                                if (((Array)queueClickObject.queueIndexes[i].list).Length > 0)
+                                if (queueClickObject.queueIndexes[i].list.Length > 0)
                                 {
                                     queueIndex = i;
                                     clickObjectsByQueue = new LogicQuizClickObjectData[0];
-                                    for (j = 0; j < ((Array)queueClickObject.queueIndexes[queueIndex].list).Length; j++)
+                                    for (j = 0; j < queueClickObject.queueIndexes[queueIndex].list.Length; j++)
                                     {
-                                        clickObjectsByQueue = ((LogicQuizClickObjectData[])(RuntimeServices.AddArrays(typeof(LogicQuizClickObjectData), (Array)clickObjectsByQueue, (Array)(new LogicQuizClickObjectData[]{clickObjects[queueClickObject.queueIndexes[queueIndex].list[j]]}))));
+                                        clickObjectsByQueue = ((LogicQuizClickObjectData[])(RuntimeServices.AddArrays(typeof(LogicQuizClickObjectData), clickObjectsByQueue, (new LogicQuizClickObjectData[]{clickObjects[queueClickObject.queueIndexes[queueIndex].list[j]]}))));
                                     }
                                     if (IsClickObjectInArray(clickedObject, clickObjectsByQueue))
                                     {
@@ -357,9 +357,9 @@ public class LogicQuizClick : LogicQuiz
                                         // objects, disables their colliders so they cannot be
                                         // clicked again, and clears the step so the next click is
                                         // graded against the next one.
-                                        if (i == ((Array)queueClickObject.queueIndexes).Length - 1)
+                                        if (i == queueClickObject.queueIndexes.Length - 1)
                                         {
-                                            for (j = 0; j < ((Array)clickObjectsByQueue).Length; j++)
+                                            for (j = 0; j < clickObjectsByQueue.Length; j++)
                                             {
                                                 FlashObject(clickObjectsByQueue[j], rightColor, GetClickObjectIndexByCollider(clickObjectsByQueue[j].click));
                                             }
@@ -368,7 +368,7 @@ public class LogicQuizClick : LogicQuiz
                                         }
                                         else
                                         {
-                                            for (j = 0; j < ((Array)clickObjectsByQueue).Length; j++)
+                                            for (j = 0; j < clickObjectsByQueue.Length; j++)
                                             {
                                                 FlashObject(clickObjectsByQueue[j], rightColor, GetClickObjectIndexByCollider(clickObjectsByQueue[j].click));
                                                 clickObjectsByQueue[j].click.enabled = false;
@@ -384,7 +384,7 @@ public class LogicQuizClick : LogicQuiz
                                         // On a wrong click the whole question fails. The expected
                                         // step is shown in the right colour and the clicked object
                                         // in the wrong colour.
-                                        for (j = 0; j < ((Array)clickObjectsByQueue).Length; j++)
+                                        for (j = 0; j < clickObjectsByQueue.Length; j++)
                                         {
                                             FlashObject(clickObjectsByQueue[j], rightColor, GetClickObjectIndexByCollider(clickObjectsByQueue[j].click));
                                         }
@@ -401,7 +401,7 @@ public class LogicQuizClick : LogicQuiz
                             int[] questionIndexes = new int[0];
                             for (i = 0; i <= queueIndex; i++)
                             {
-                                questionIndexes = ((int[])(RuntimeServices.AddArrays(typeof(int), (Array)questionIndexes, (Array)(new int[]{i + 1}))));
+                                questionIndexes = ((int[])(RuntimeServices.AddArrays(typeof(int), questionIndexes, (new int[]{i + 1}))));
                             }
                             windowQuiz.SetQuestion(((verticalSpace) ? "\n" : string.Empty) + GetQuestion(allNodes, currentNode, true, questionIndexes) + ((verticalSpace) ? "\n" : string.Empty));
                             }
@@ -414,7 +414,7 @@ public class LogicQuizClick : LogicQuiz
                             // one. If any hit collider is one of the right objects, the answer is
                             // right. Otherwise clickedObject is left as the last hit that was
                             // checked.
-                            for (k = 0; k < ((Array)clickedObjectIndexes).Length; k++)
+                            for (k = 0; k < clickedObjectIndexes.Length; k++)
                             {
                                 clickedObjectIndex = clickedObjectIndexes[k];
                                 clickedObject = clickObjects[clickedObjectIndex];
@@ -455,20 +455,20 @@ public class LogicQuizClick : LogicQuiz
                 }
                 // Resetting after each frame makes sure a click is handled only once.
                 commonClickHandler.Reset();
-                for (i = 0; i < ((Array)flashingIndexes).Length; i++)
+                for (i = 0; i < flashingIndexes.Length; i++)
                 {
                     // percent swings between 0.1 and 0.9 with a period of 1.6 seconds. So the
                     // flash colour never fully disappears and never fully replaces the original
                     // colour.
                     float percent = Mathf.PingPong(Time.time, 0.8f) + 0.1f;
-                    for (j = 0; j < ((Array)clickObjects[flashingIndexes[i]].objects).Length; j++)
+                    for (j = 0; j < clickObjects[flashingIndexes[i]].objects.Length; j++)
                     {
-                        for (k = 0; k < ((Array)clickObjects[flashingIndexes[i]].objects[j].GetComponent<Renderer>().materials).Length; k++)
+                        for (k = 0; k < clickObjects[flashingIndexes[i]].objects[j].GetComponent<Renderer>().materials.Length; k++)
                         {
                             // This blends only when the cached colour count still matches the
                             // renderer's material count. That guards the index k into
                             // materialColor.
-                            if (((Array)clickObjects[flashingIndexes[i]].originalObjectColors[j].materialColor).Length == ((Array)clickObjects[flashingIndexes[i]].objects[j].GetComponent<Renderer>().materials).Length)
+                            if (clickObjects[flashingIndexes[i]].originalObjectColors[j].materialColor.Length == clickObjects[flashingIndexes[i]].objects[j].GetComponent<Renderer>().materials.Length)
                             {
                                 clickObjects[flashingIndexes[i]].objects[j].GetComponent<Renderer>().materials[k].color = Color.Lerp(clickObjects[flashingIndexes[i]].flashObjectColor, clickObjects[flashingIndexes[i]].originalObjectColors[j].materialColor[k], percent);
                             }
@@ -486,7 +486,7 @@ public class LogicQuizClick : LogicQuiz
     public override bool IsClickObjectInArray(LogicQuizClickObjectData clickObject, LogicQuizClickObjectData[] array)
     {
         int i = 0;
-        for (i = 0; i < ((Array)array).Length; i++)
+        for (i = 0; i < array.Length; i++)
         {
             // Matching is by the scene object and not by the entry itself. That way the synthetic
             // queue entry and copies that share an object still compare equal.
@@ -504,7 +504,7 @@ public class LogicQuizClick : LogicQuiz
     public override int GetClickObjectIndexByCollider(Collider collider)
     {
         int i = 0;
-        for (i = 0; i < ((Array)clickObjects).Length; i++)
+        for (i = 0; i < clickObjects.Length; i++)
         {
             if (clickObjects[i].click == collider)
             {
@@ -516,7 +516,7 @@ public class LogicQuizClick : LogicQuiz
     public override bool IsStringInArray(string s, string[] array)
     {
         int i = 0;
-        for (i = 0; i < ((Array)array).Length; i++)
+        for (i = 0; i < array.Length; i++)
         {
             if (array[i] == s)
             {
@@ -528,7 +528,7 @@ public class LogicQuizClick : LogicQuiz
     public override bool IsColliderInArray(Collider collider, Collider[] array)
     {
         int i = 0;
-        for (i = 0; i < ((Array)array).Length; i++)
+        for (i = 0; i < array.Length; i++)
         {
             if (array[i] == collider)
             {
@@ -545,7 +545,7 @@ public class LogicQuizClick : LogicQuiz
     public override void FlashRight(LogicQuizClickObjectData[] rightClickObjects)
     {
         int i = 0;
-        for (i = 0; i < ((Array)rightClickObjects).Length; i++)
+        for (i = 0; i < rightClickObjects.Length; i++)
         {
             if (rightClickObjects[i].click)
             {
@@ -581,11 +581,11 @@ public class LogicQuizClick : LogicQuiz
     {
         int i = 0;
         int j = 0;
-        for (i = 0; i < ((Array)clickObjects).Length; i++)
+        for (i = 0; i < clickObjects.Length; i++)
         {
             if (clickObjects[i] != null && clickObjects[i].@object)
             {
-                for (j = 0; j < ((Array)clickObjects[i].objects).Length; j++)
+                for (j = 0; j < clickObjects[i].objects.Length; j++)
                 {
                     SetMaterialColor(clickObjects[i].objects[j].GetComponent<Renderer>(), clickObjects[i].originalObjectColors[j]);
                 }
@@ -599,7 +599,7 @@ public class LogicQuizClick : LogicQuiz
         int i = 0;
         // Only the shorter of the two lists is copied, so a renderer whose material count has
         // changed is not overrun.
-        for (i = 0; i < ((Array)renderer.materials).Length && i < ((Array)colorData.materialColor).Length; i++)
+        for (i = 0; i < renderer.materials.Length && i < colorData.materialColor.Length; i++)
         {
             renderer.materials[i].color = colorData.materialColor[i];
         }
@@ -614,12 +614,12 @@ public class LogicQuizClick : LogicQuiz
         if (!RuntimeServices.EqualityOperator(clickObject, null))
         {
             int i = 0;
-            for (i = 0; i < ((Array)clickObject.objects).Length; i++)
+            for (i = 0; i < clickObject.objects.Length; i++)
             {
                 clickObject.objects[i].GetComponent<Renderer>().material.color = color;
             }
             clickObject.flashObjectColor = color;
-            flashingIndexes = ((int[])(RuntimeServices.AddArrays(typeof(int), (Array)flashingIndexes, (Array)(new int[]{clickObjectIndex}))));
+            flashingIndexes = ((int[])(RuntimeServices.AddArrays(typeof(int), flashingIndexes, (new int[]{clickObjectIndex}))));
         }
     }
     public override string GetQuestion(XMLNode allNodes, XMLNode currentNode)
@@ -652,16 +652,16 @@ public class LogicQuizClick : LogicQuiz
         {
             bool add = false;
             string addString = "\n\n";
-            if (((Array)queueIndexes).Length > 0)
+            if (queueIndexes.Length > 0)
             {
-                for (i = 0; i < ((Array)queueIndexes).Length; i++)
+                for (i = 0; i < queueIndexes.Length; i++)
                 {
                     if (currentNode.HasAttribute(clickTitleAttributeName + queueIndexes[i]))
                     {
                         add = true;
                         addString = addString + currentNode.attributes[clickTitleAttributeName + queueIndexes[i]];
                     }
-                    if (i < ((Array)queueIndexes).Length - 1)
+                    if (i < queueIndexes.Length - 1)
                     {
                         addString = addString + "\n";
                     }
@@ -697,7 +697,7 @@ public class LogicQuizClick : LogicQuiz
             rightClickObjects = new LogicQuizClickObjectData[0];
             // The hidden flags are reset for every object before the hidden list is applied, so
             // flags from the previous question do not carry over.
-            for (int i = 0; i < ((Array)clickObjects).Length; ++i)
+            for (int i = 0; i < clickObjects.Length; ++i)
             {
                 clickObjects[i].hidden = false;
             }
@@ -707,18 +707,18 @@ public class LogicQuizClick : LogicQuiz
                 // Only the first character of clickAttributeNameDelimiter is used, so the
                 // delimiter must not be empty.
                 string[] clickNameFields = clickName.Split(new char[]{clickAttributeNameDelimiter[0]});
-                for (int i = 0; i < ((Array)clickObjects).Length; ++i)
+                for (int i = 0; i < clickObjects.Length; ++i)
                 {
                     if (clickObjects[i] != null && clickObjects[i].click && IsStringInArray(clickObjects[i].click.name, clickNameFields))
                     {
-                        rightClickObjects = ((LogicQuizClickObjectData[])(RuntimeServices.AddArrays(typeof(LogicQuizClickObjectData), (Array)rightClickObjects, (Array)(new LogicQuizClickObjectData[]{clickObjects[i]}))));
+                        rightClickObjects = ((LogicQuizClickObjectData[])(RuntimeServices.AddArrays(typeof(LogicQuizClickObjectData), rightClickObjects, (new LogicQuizClickObjectData[]{clickObjects[i]}))));
                     }
                 }
                 if (currentNode.HasAttribute(hiddenClickAttributeName))
                 {
                     string hiddenClickName = currentNode.attributes[hiddenClickAttributeName];
                     string[] hiddenClickNameFields = hiddenClickName.Split(new char[]{clickAttributeNameDelimiter[0]});
-                    for (int i = 0; i < ((Array)clickObjects).Length; ++i)
+                    for (int i = 0; i < clickObjects.Length; ++i)
                     {
                         if (IsStringInArray(clickObjects[i].click.name, hiddenClickNameFields))
                         {
@@ -743,12 +743,12 @@ public class LogicQuizClick : LogicQuiz
                         string[] queuedClickNameFields = queuedClickName.Split(new char[]{clickAttributeNameDelimiter[0]});
                         // A step is added even if none of its names match an object. An empty list
                         // is treated as already done and is skipped when grading.
-                        queueClickObject.queueIndexes = ((LogicQuizClickObjectQueueIndexData[])(RuntimeServices.AddArrays(typeof(LogicQuizClickObjectQueueIndexData), (Array)queueClickObject.queueIndexes, (Array)(new LogicQuizClickObjectQueueIndexData[]{new LogicQuizClickObjectQueueIndexData()}))));
-                        for (int j = 0; j < ((Array)clickObjects).Length; j++)
+                        queueClickObject.queueIndexes = ((LogicQuizClickObjectQueueIndexData[])(RuntimeServices.AddArrays(typeof(LogicQuizClickObjectQueueIndexData), queueClickObject.queueIndexes, (new LogicQuizClickObjectQueueIndexData[]{new LogicQuizClickObjectQueueIndexData()}))));
+                        for (int j = 0; j < clickObjects.Length; j++)
                         {
                             if (clickObjects[j].click && IsStringInArray(clickObjects[j].click.name, queuedClickNameFields))
                             {
-                                queueClickObject.queueIndexes[((Array)queueClickObject.queueIndexes).Length - 1].list = ((int[])(RuntimeServices.AddArrays(typeof(int), (Array)queueClickObject.queueIndexes[((Array)queueClickObject.queueIndexes).Length - 1].list, (Array)(new int[]{j}))));
+                                queueClickObject.queueIndexes[queueClickObject.queueIndexes.Length - 1].list = ((int[])(RuntimeServices.AddArrays(typeof(int), queueClickObject.queueIndexes[queueClickObject.queueIndexes.Length - 1].list, (new int[]{j}))));
                             }
                         }
                     }
@@ -757,7 +757,7 @@ public class LogicQuizClick : LogicQuiz
                         break;
                     }
                 }
-                rightClickObjects = ((LogicQuizClickObjectData[])(RuntimeServices.AddArrays(typeof(LogicQuizClickObjectData), (Array)rightClickObjects, (Array)(new LogicQuizClickObjectData[]{queueClickObject}))));
+                rightClickObjects = ((LogicQuizClickObjectData[])(RuntimeServices.AddArrays(typeof(LogicQuizClickObjectData), rightClickObjects, (new LogicQuizClickObjectData[]{queueClickObject}))));
             }
             DoShowScore();
             // The window is shown again only if it is closed or fading out, so it does not restart
@@ -779,12 +779,12 @@ public class LogicQuizClick : LogicQuiz
     {
         int i = 0;
         int j = 0;
-        for (i = 0; i < ((Array)clickObjects).Length; i++)
+        for (i = 0; i < clickObjects.Length; i++)
         {
             // Renderers are hidden along with the colliders, so hidden objects are neither visible
             // nor clickable for this question.
             clickObjects[i].click.enabled = !clickObjects[i].hidden;
-            for (j = 0; j < ((Array)clickObjects[i].objects).Length; j++)
+            for (j = 0; j < clickObjects[i].objects.Length; j++)
             {
                 if (clickObjects[i].objects[j].GetComponent<Renderer>())
                 {

@@ -206,9 +206,9 @@ public class kCameraManager : kAsset
 	
 	public override UnityEngine.Vector2 FlipVector2(UnityEngine.Vector2 vector2)
 	{
-		float num = vector2.x;
+		float oldX = vector2.x;
 		vector2.x = vector2.y;
-		vector2.y = num;
+		vector2.y = oldX;
 		return vector2;
 	}
 	

@@ -25,17 +25,17 @@ public class kHacks : kAsset
 	
 	void FixDisappearingSpacesBug()
 	{
-		GameObject obj = new GameObject(kConstants.OBJECT_HACK_DISAPPEARING_SPACES + " (" + this.gameObject.name + ")");
+		GameObject spacerObject = new GameObject(kConstants.OBJECT_HACK_DISAPPEARING_SPACES + " (" + this.gameObject.name + ")");
 		GUIText guiText = null;
 		kCameraControl cameraControl;
 		int culLayer;
 		
-		if(obj){
-			obj.transform.localPosition = new Vector3(-1, -1, 0);
+		if(spacerObject){
+			spacerObject.transform.localPosition = new Vector3(-1, -1, 0);
 			
-			kService.temporary.Attach(obj);
+			kService.temporary.Attach(spacerObject);
 			
-			guiText = (GUIText)obj.AddComponent(typeof(GUIText));
+			guiText = (GUIText)spacerObject.AddComponent(typeof(GUIText));
 			if (guiText) {
 				// A one-character text object keeps text rendering active; alpha is set to zero
 				// below so it never shows.
@@ -48,10 +48,10 @@ public class kHacks : kAsset
 		
 		cameraControl = kService.cameraManager.GetCurrentCamera();
 		
-		if(cameraControl && obj && guiText){
+		if(cameraControl && spacerObject && guiText){
 			culLayer = cameraControl.GetFirstCullingLayer();
 			// -1 means the camera has no culling layer, so the object keeps its default layer.
-			if(culLayer != -1) obj.layer = culLayer;
+			if(culLayer != -1) spacerObject.layer = culLayer;
 		}
 	}
 	
