@@ -89,9 +89,9 @@ public class LogicQuizClick : LogicQuiz
         int i = 0;
         for (i = 0; i < clickObjects.Length; i++)
         {
-            if (clickObjects[i] != null && clickObjects[i].@object && clickObjects[i].click && clickObjects[i].@object != ((Component)clickObjects[i].click).gameObject && ((Component)clickObjects[i].click).GetComponent<Renderer>())
+            if (clickObjects[i] != null && clickObjects[i].@object && clickObjects[i].click && clickObjects[i].@object != clickObjects[i].click.gameObject && clickObjects[i].click.GetComponent<Renderer>())
             {
-                ((Component)clickObjects[i].click).GetComponent<Renderer>().enabled = false;
+                clickObjects[i].click.GetComponent<Renderer>().enabled = false;
             }
         }
     }
@@ -301,7 +301,7 @@ public class LogicQuizClick : LogicQuiz
                     // RaycastAll returns every hit along the ray, in no guaranteed order. The
                     // nearest hit is tracked separately below, and all hits that map to a click
                     // entry are gathered into clickedObjectIndexes.
-                    hits = Physics.RaycastAll(((Component)currentCamera).GetComponent<Camera>().ScreenPointToRay(Input.mousePosition), float.PositiveInfinity, ((Component)currentCamera).GetComponent<Camera>().cullingMask);
+                    hits = Physics.RaycastAll(currentCamera.GetComponent<Camera>().ScreenPointToRay(Input.mousePosition), float.PositiveInfinity, currentCamera.GetComponent<Camera>().cullingMask);
                     float minDistance = float.PositiveInfinity;
                     int minDistanceIndex = -1;
                     for (i = 0; i < hits.Length; i++)

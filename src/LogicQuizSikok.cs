@@ -63,9 +63,9 @@ public class LogicQuizSikok : LogicQuiz
         {
             if (!anim)
             {
-                if (objects[i] && objects[i].transform.parent && (Animation)((Transform)objects[i].transform.parent).gameObject.GetComponent(typeof(Animation)))
+                if (objects[i] && objects[i].transform.parent && (Animation)objects[i].transform.parent.gameObject.GetComponent(typeof(Animation)))
                 {
-                    anim = (Animation)((Transform)objects[i].transform.parent).gameObject.GetComponent(typeof(Animation));
+                    anim = (Animation)objects[i].transform.parent.gameObject.GetComponent(typeof(Animation));
                     break;
                 }
             }
