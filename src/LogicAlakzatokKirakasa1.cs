@@ -1490,7 +1490,7 @@ public class LogicAlakzatokKirakasa1 : LogicAlakzatokKirakasa
 		{
 			return;
 		}
-		Camera kameraParams = (Camera)k.cameraManager.GetCurrentCamera().GetComponent<Camera>();
+		Camera kameraParams = k.cameraManager.GetCurrentCamera().GetComponent<Camera>();
 		if (this.IsRightSymbolAnimating)
 		{
 			// Each frame moves the symbol a fraction deltaTime/1.8 of the remaining distance

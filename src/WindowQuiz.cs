@@ -381,7 +381,7 @@ public class WindowQuiz : kWindow
 				// Only swaps that move a correct index to a non-correct slot, or the reverse, need
 				// remapping. When both or neither index is correct, the set of correct indices is
 				// unchanged.
-				if ((IsIntInArray(j, (Array)(System.Array)correctAnswers) && (!((bool)IsIntInArray(j2, (Array)(System.Array)correctAnswers)))))
+				if ((IsIntInArray(j, (Array)(System.Array)correctAnswers) && (!(IsIntInArray(j2, (Array)(System.Array)correctAnswers)))))
 				{
 					for (int k = 0; (k < correctAnswers.Length); k++)
 					{
@@ -391,7 +391,7 @@ public class WindowQuiz : kWindow
 						}
 					}
 				}
-				else if ((!((bool)IsIntInArray(j, (Array)(System.Array)correctAnswers)) && IsIntInArray(j2, (Array)(System.Array)correctAnswers)))
+				else if ((!(IsIntInArray(j, (Array)(System.Array)correctAnswers)) && IsIntInArray(j2, (Array)(System.Array)correctAnswers)))
 				{
 					for (int l = 0; (l < correctAnswers.Length); l++)
 					{
@@ -759,12 +759,12 @@ public class WindowQuiz : kWindow
 			// styles carry over to later rows, so every branch sets both.
 			if (((clickedAnswer > -1) && (correctAnswers.Length > 0)))
 			{
-				if (((i == clickedAnswer) && (!((bool)IsIntInArray(i, (Array)(System.Array)correctAnswers)))))
+				if (((i == clickedAnswer) && (!(IsIntInArray(i, (Array)(System.Array)correctAnswers)))))
 				{
 					letterStyle = GUI.skin.GetStyle("Quiz Game Letter Wrong");
 					answerStyle = GUI.skin.GetStyle("Quiz Game Answer Label Wrong");
 				}
-				else if (((bool)IsIntInArray(i, (Array)(System.Array)correctAnswers)))
+				else if ((IsIntInArray(i, (Array)(System.Array)correctAnswers)))
 				{
 					letterStyle = GUI.skin.GetStyle("Quiz Game Letter Correct");
 					answerStyle = GUI.skin.GetStyle("Quiz Game Answer Label Correct");
@@ -835,7 +835,7 @@ public class WindowQuiz : kWindow
 			GUIStyle style = k.skinManager.GetCurrentGUISkin().GetStyle("Window Icon Eye");
 			Vector2 eyeIconSize = style.CalcSize(new GUIContent(string.Empty));
 			Rect eyeButtonRect = default(Rect);
-			style.normal.background = ((!((bool)isInspectorWindow)) ? eyeDisabledTexture : eyeEnabledTexture);
+			style.normal.background = ((!(isInspectorWindow)) ? eyeDisabledTexture : eyeEnabledTexture);
 			float iconX;
 			if (isRTL)
 			{
@@ -855,7 +855,7 @@ public class WindowQuiz : kWindow
 
 	protected override IEnumerator SwitchInspectorWindow()
 	{
-		if ((!((bool)isInspectorWindow)))
+		if ((!(isInspectorWindow)))
 		{
 			logicQuizObject.SendMessage("EnableDebugLogicWindow", SendMessageOptions.DontRequireReceiver);
 		}
@@ -1402,7 +1402,7 @@ public class WindowQuiz : kWindow
 	{
 		// Outside inspector mode a language change restarts the quiz. In inspector mode the
 		// current question is shown again, without shuffling.
-		if ((!((bool)isInspectorWindow)))
+		if ((!(isInspectorWindow)))
 		{
 			DoRestartClick();
 		}
