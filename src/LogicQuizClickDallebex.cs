@@ -350,7 +350,7 @@ public class LogicQuizClickDallebex : LogicQuizClick
 			string buttonLabel = string.Empty;
 			if (allNodes.HasAttribute("segitseg"))
 			{
-				buttonLabel = (string)allNodes.attributes["segitseg"];
+				buttonLabel = allNodes.attributes["segitseg"];
 				if ((WindowQuizDallebex)windowQuiz.gameObject.GetComponent(typeof(WindowQuizDallebex)) != null)
 				{
 					((WindowQuizDallebex)windowQuiz.gameObject.GetComponent(typeof(WindowQuizDallebex))).SetButtonLabel(buttonLabel);
@@ -360,7 +360,7 @@ public class LogicQuizClickDallebex : LogicQuizClick
 			rightClickObjects = new LogicQuizClickObjectData[0];
 			if (currentNode.HasAttribute(clickAttributeName))
 			{
-				string clickName = (string)currentNode.attributes[clickAttributeName];
+				string clickName = currentNode.attributes[clickAttributeName];
 				// Only the first character of the delimiter string is used. A click attribute
 				// "a;b" matches objects named a or b.
 				string[] clickNameFields = clickName.Split(new char[] { clickAttributeNameDelimiter[0] });
@@ -391,7 +391,7 @@ public class LogicQuizClickDallebex : LogicQuizClick
 					{
 						break;
 					}
-					string queuedClickName = (string)currentNode.attributes[clickAttributeName + i];
+					string queuedClickName = currentNode.attributes[clickAttributeName + i];
 					string[] queuedClickNameFields = queuedClickName.Split(new char[] { clickAttributeNameDelimiter[0] });
 					queueClickObject.queueIndexes = (LogicQuizClickObjectQueueIndexData[])RuntimeServices.AddArrays(typeof(LogicQuizClickObjectQueueIndexData), queueClickObject.queueIndexes, new LogicQuizClickObjectQueueIndexData[1]
 					{
