@@ -365,8 +365,7 @@ public class kCameraManager : kAsset
 	public override bool IsIndexValid(int index)
 	{
 		// An empty camera list makes every index invalid.
-		bool valueBool = Extensions.get_length(cameras) > 0 && index >= 0 && index < Extensions.get_length(cameras);
-		return valueBool;
+		return Extensions.get_length(cameras) > 0 && index >= 0 && index < Extensions.get_length(cameras);
 	}
 	
 	public override bool IsCameraAttached(kCameraControl cam)
@@ -385,8 +384,7 @@ public class kCameraManager : kAsset
 	
 	public override bool IsCameraValid(int index)
 	{
-		bool valueBool = IsIndexValid(index) && GetCamera(index) != null;
-		return valueBool;
+		return IsIndexValid(index) && GetCamera(index) != null;
 	}
 	
 	public override kCameraControl GetCamera(int index)
@@ -412,8 +410,7 @@ public class kCameraManager : kAsset
 	
 	public override kCameraControl GetCurrentCamera()
 	{
-		kCameraControl valueClass = GetCamera(cameraIndex);
-		return valueClass;
+		return GetCamera(cameraIndex);
 	}
 	
 	public override kCameraControl GetRenderingCamera()
@@ -454,8 +451,7 @@ public class kCameraManager : kAsset
 	
 	public override String GetCurrentCameraName()
 	{
-		String valueString = GetCameraName(cameraIndex);
-		return valueString;
+		return GetCameraName(cameraIndex);
 	}
 	
 	public override int GetCameraIndex(String name)
@@ -1200,13 +1196,11 @@ public class kCameraManager : kAsset
 				// interpolationTime stays 0, which gives the first path point.
 				UnityEngine.Vector3 nonVolatileFromPosition = pathPoints[fromPathIndex];
 				UnityEngine.Vector3 nonVolatileToPosition = pathPoints[fromPathIndex + 1];
-				UnityEngine.Vector3 valueVec3 = UnityEngine.Vector3.Lerp(nonVolatileFromPosition, nonVolatileToPosition, interpolationTime);
-				return valueVec3;
+				return UnityEngine.Vector3.Lerp(nonVolatileFromPosition, nonVolatileToPosition, interpolationTime);
 			}
 		}
 		// An empty path, or an empty reference path, yields the origin.
-		UnityEngine.Vector3 valueVec3_2 = UnityEngine.Vector3.zero;
-		return valueVec3_2;
+		return UnityEngine.Vector3.zero;
 	}
 	
 	public override void InterpolateCamera(FlyingStruct flyingStruct, TransitionStruct transition)
@@ -2366,8 +2360,7 @@ public class kCameraManager : kAsset
 		faderObject.transform.localRotation = UnityEngine.Quaternion.identity;
 		faderObject.transform.localScale = new UnityEngine.Vector3(0, 0, 1);
 		((CameraFader) faderObject.GetComponent(typeof(CameraFader))).index = index;
-		CameraFader valueCameraFader = (CameraFader) faderObject.GetComponent(typeof(CameraFader));
-		return valueCameraFader;
+		return (CameraFader) faderObject.GetComponent(typeof(CameraFader));
 	}
 	
 	public override void OnFadedOut(CameraFader fader)
