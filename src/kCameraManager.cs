@@ -370,16 +370,16 @@ public class kCameraManager : kAsset
 	
 	public override bool IsCameraAttached(kCameraControl cam)
 	{
-		bool valueBool = false;
+		bool isAttached = false;
 		for (int i = 0; i < Extensions.get_length(cameras); i++)
 		{
 			if (cam == cameras[i])
 			{
-				valueBool = true;
+				isAttached = true;
 				break;
 			}
 		}
-		return valueBool;
+		return isAttached;
 	}
 	
 	public override bool IsCameraValid(int index)
@@ -389,23 +389,23 @@ public class kCameraManager : kAsset
 	
 	public override kCameraControl GetCamera(int index)
 	{
-		kCameraControl valueClass = null;
+		kCameraControl foundCamera = null;
 		if (IsIndexValid(index))
 		{
-			valueClass = cameras[index];
+			foundCamera = cameras[index];
 		}
-		return valueClass;
+		return foundCamera;
 	}
 	
 	public override kCameraControl GetCamera(String name)
 	{
-		kCameraControl valueClass = null;
+		kCameraControl foundCamera = null;
 		int i = GetCameraIndex(name);
 		if (i > -1)
 		{
-			valueClass = GetCamera(i);
+			foundCamera = GetCamera(i);
 		}
-		return valueClass;
+		return foundCamera;
 	}
 	
 	public override kCameraControl GetCurrentCamera()
@@ -437,16 +437,16 @@ public class kCameraManager : kAsset
 	
 	public override String GetCameraName(int index)
 	{
-		String valueString = string.Empty;
+		String cameraName = string.Empty;
 		for (int i = 0; i < Extensions.get_length(cameras); i++)
 		{
 			if (index == i)
 			{
-				valueString = cameras[i].gameObject.name;
+				cameraName = cameras[i].gameObject.name;
 				break;
 			}
 		}
-		return valueString;
+		return cameraName;
 	}
 	
 	public override String GetCurrentCameraName()
@@ -456,31 +456,31 @@ public class kCameraManager : kAsset
 	
 	public override int GetCameraIndex(String name)
 	{
-		int valueInt = -1;
+		int foundIndex = -1;
 		for (int i = 0; i < Extensions.get_length(cameras); i++)
 		{
 			// Names are compared after trimming and with case. The first match wins.
 			if (name.Trim() == cameras[i].gameObject.name.Trim())
 			{
-				valueInt = i;
+				foundIndex = i;
 				break;
 			}
 		}
-		return valueInt;
+		return foundIndex;
 	}
 	
 	public override int GetCameraIndex(kCameraControl cam)
 	{
-		int valueInt = -1;
+		int foundIndex = -1;
 		for (int i = 0; i < Extensions.get_length(cameras); i++)
 		{
 			if (cam == cameras[i])
 			{
-				valueInt = i;
+				foundIndex = i;
 				break;
 			}
 		}
-		return valueInt;
+		return foundIndex;
 	}
 	
 	public override int GetCurrentCameraIndex()
@@ -1507,10 +1507,10 @@ public class kCameraManager : kAsset
 	
 	public override float GetOrthographicSize(kCameraControl cameraControl)
 	{
-		float valueFloat;
+		float orthographicSize;
 		if (cameraControl.GetComponent<UnityEngine.Camera>().orthographic)
 		{
-			valueFloat = cameraControl.GetComponent<UnityEngine.Camera>().orthographicSize;
+			orthographicSize = cameraControl.GetComponent<UnityEngine.Camera>().orthographicSize;
 		}
 		else
 		{
@@ -1528,9 +1528,9 @@ public class kCameraManager : kAsset
 			// 60 degrees at distance 10 gives 5.77.
 			float viewHeight = 2.0F * UnityEngine.Mathf.Tan(cameraControl.GetComponent<UnityEngine.Camera>().fieldOfView * 0.5F * UnityEngine.Mathf.PI / 180);
 			viewHeight = viewHeight * distance;
-			valueFloat = viewHeight * 0.5F;
+			orthographicSize = viewHeight * 0.5F;
 		}
-		return valueFloat;
+		return orthographicSize;
 	}
 	
 	public override float GetSmoothTime(float smoothTime)
