@@ -229,12 +229,12 @@ public class kTextToSpeech : kAsset
 			{
 				return;
 			}
-			int num = 0;
-			ExternalAudio[] array = UnityEngine.Object.FindObjectsOfType<ExternalAudio>();
+			int audioIndex = 0;
+			ExternalAudio[] externalAudios = UnityEngine.Object.FindObjectsOfType<ExternalAudio>();
 			// Info-page speech is skipped while any ExternalAudio of type Audio is playing.
-			for (int i = array.Length; num < i; num++)
+			for (int i = externalAudios.Length; audioIndex < i; audioIndex++)
 			{
-				if (array[num].type == ExternalAudioType.Audio && array[num].gameObject.GetComponent<AudioSource>().isPlaying)
+				if (externalAudios[audioIndex].type == ExternalAudioType.Audio && externalAudios[audioIndex].gameObject.GetComponent<AudioSource>().isPlaying)
 				{
 					return;
 				}
@@ -256,7 +256,7 @@ public class kTextToSpeech : kAsset
 
 	public virtual void GetSpeech(string text, string lang)
 	{
-		int num = default(int);
+		int chunkIndex = default(int);
 		// Null or blank text is ignored. The test-mode log runs before the kGlobals.textToSpeech
 		// check, so it logs even when speech is off.
 		if (text != null && !(text.Trim() == string.Empty))
@@ -276,56 +276,55 @@ public class kTextToSpeech : kAsset
 			{
 				StopAudio();
 			}
-			string[] array = FormatText(text);
-			num = 0;
-			while (num < array.Length)
+			string[] chunks = FormatText(text);
+			chunkIndex = 0;
+			while (chunkIndex < chunks.Length)
 			{
-				if (string.IsNullOrEmpty(array[num]) || !(array[num].Trim() != string.Empty))
+				if (string.IsNullOrEmpty(chunks[chunkIndex]) || !(chunks[chunkIndex].Trim() != string.Empty))
 				{
-					num++;
+					chunkIndex++;
 					continue;
 				}
 				// Each request URL carries the language, the total chunk count, this chunk's
 				// index, its length and the Base64 chunk, separated by slashes.
-				string url = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RENDER_TTS_URL, "/"), FormatLanguage(lang)), "/"), array.Length), "/"), num), "/"), array[num].Length), "/"), kConverter.EncodeBase64(array[num]));
-				TextToSpeechData textToSpeechData = new TextToSpeechData(array[num], k.downloadManager.CreateDownload(url), speechType);
-				TextToSpeechData textToSpeechData2 = textToSpeechData;
+				string url = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RENDER_TTS_URL, "/"), FormatLanguage(lang)), "/"), chunks.Length), "/"), chunkIndex), "/"), chunks[chunkIndex].Length), "/"), kConverter.EncodeBase64(chunks[chunkIndex]));
+				TextToSpeechData textToSpeechData = new TextToSpeechData(chunks[chunkIndex], k.downloadManager.CreateDownload(url), speechType);
 				// Trailing silence is trimmed when the chunk has no sentence mark at its end, or
 				// when its last word is a number.
-				bool flag3 = !WordEndsWithMark(array[num]);
-				if (!flag3)
+				bool cropSilence = !WordEndsWithMark(chunks[chunkIndex]);
+				if (!cropSilence)
 				{
-					flag3 = IsLastWordNumber(array[num]);
+					cropSilence = IsLastWordNumber(chunks[chunkIndex]);
 				}
-				if (!flag3)
+				if (!cropSilence)
 				{
 					// Otherwise it is trimmed only if the next chunk starts with a negative number
 					// and this chunk has no end mark or ends in a number.
-					flag3 = num < array.Length - 1;
-					if (flag3)
+					cropSilence = chunkIndex < chunks.Length - 1;
+					if (cropSilence)
 					{
-						flag3 = IsWordNegativeNumber(array[num + 1]);
+						cropSilence = IsWordNegativeNumber(chunks[chunkIndex + 1]);
 					}
-					if (flag3)
+					if (cropSilence)
 					{
-						flag3 = !WordEndsWithMark(array[num]);
-						if (!flag3)
+						cropSilence = !WordEndsWithMark(chunks[chunkIndex]);
+						if (!cropSilence)
 						{
-							flag3 = IsLastWordNumber(array[num]);
+							cropSilence = IsLastWordNumber(chunks[chunkIndex]);
 						}
 					}
 				}
-				textToSpeechData2.cropEndSilence = flag3;
+				textToSpeechData.cropEndSilence = cropSilence;
 				speechData = (TextToSpeechData[])RuntimeServices.AddArrays(typeof(TextToSpeechData), speechData, new TextToSpeechData[1] { textToSpeechData });
-				num++;
+				chunkIndex++;
 			}
 			// A chunk never trims its trailing silence right before a chunk of a different speech
 			// type, so there is always a pause when the source changes.
-			for (num = 0; num < speechData.Length - 1; num++)
+			for (chunkIndex = 0; chunkIndex < speechData.Length - 1; chunkIndex++)
 			{
-				if (speechData[num].speechType != speechData[num + 1].speechType)
+				if (speechData[chunkIndex].speechType != speechData[chunkIndex + 1].speechType)
 				{
-					speechData[num].cropEndSilence = false;
+					speechData[chunkIndex].cropEndSilence = false;
 				}
 			}
 		}
@@ -341,12 +340,12 @@ public class kTextToSpeech : kAsset
 		// cleared; otherwise the queue is emptied.
 		if (testMode)
 		{
-			int num = 0;
-			TextToSpeechData[] array = speechData;
-			for (int i = array.Length; num < i; num++)
+			int entryIndex = 0;
+			TextToSpeechData[] entries = speechData;
+			for (int i = entries.Length; entryIndex < i; entryIndex++)
 			{
-				array[num].SetDownload(null);
-				array[num].isPlaying = false;
+				entries[entryIndex].SetDownload(null);
+				entries[entryIndex].isPlaying = false;
 			}
 		}
 		else
@@ -368,58 +367,58 @@ public class kTextToSpeech : kAsset
 
 	public override void Update()
 	{
-		int num = default(int);
-		bool flag = true;
-		// Only the first entry with a live download is handled each frame; flag becomes false
+		int entryIndex = default(int);
+		bool isFirstPending = true;
+		// Only the first entry with a live download is handled each frame; isFirstPending becomes false
 		// after it, so later entries wait until this one's download is cleared.
-		for (num = 0; num < speechData.Length; num++)
+		for (entryIndex = 0; entryIndex < speechData.Length; entryIndex++)
 		{
-			if (speechData[num] == null || speechData[num].GetDownload() == null)
+			if (speechData[entryIndex] == null || speechData[entryIndex].GetDownload() == null)
 			{
 				continue;
 			}
-			if (speechData[num].GetDownload().isDone)
+			if (speechData[entryIndex].GetDownload().isDone)
 			{
 				// The clip is started once, when its download finishes; isPlaying keeps it from
 				// being restarted on later frames.
-				if (!speechData[num].isPlaying && flag)
+				if (!speechData[entryIndex].isPlaying && isFirstPending)
 				{
-					speakerObject.GetComponent<AudioSource>().clip = speechData[num].GetDownload().GetAudioClip(false, false, AudioType.OGGVORBIS);
+					speakerObject.GetComponent<AudioSource>().clip = speechData[entryIndex].GetDownload().GetAudioClip(false, false, AudioType.OGGVORBIS);
 					speakerObject.GetComponent<AudioSource>().Play();
-					speechData[num].isPlaying = true;
+					speechData[entryIndex].isPlaying = true;
 					if ((bool)speakerObject.GetComponent<AudioSource>().clip && speakerObject.GetComponent<AudioSource>().clip.samples > 0)
 					{
-						float[] array = new float[speakerObject.GetComponent<AudioSource>().clip.samples * speakerObject.GetComponent<AudioSource>().clip.channels];
-						speakerObject.GetComponent<AudioSource>().clip.GetData(array, 0);
-						int num2 = default(int);
+						float[] samples = new float[speakerObject.GetComponent<AudioSource>().clip.samples * speakerObject.GetComponent<AudioSource>().clip.channels];
+						speakerObject.GetComponent<AudioSource>().clip.GetData(samples, 0);
+						int sampleIndex = default(int);
 						// Scans backward for the last sample above zero and stores its time in
 						// seconds. For example, index 44100 at 22050 Hz gives an endTime of 2.
-						for (num2 = array.Length - 1; num2 >= 0; num2--)
+						for (sampleIndex = samples.Length - 1; sampleIndex >= 0; sampleIndex--)
 						{
-							if (!(array[num2] <= 0f))
+							if (!(samples[sampleIndex] <= 0f))
 							{
-								speechData[num].endTime = (float)num2 / (float)speakerObject.GetComponent<AudioSource>().clip.frequency;
+								speechData[entryIndex].endTime = (float)sampleIndex / (float)speakerObject.GetComponent<AudioSource>().clip.frequency;
 								break;
 							}
 						}
 					}
 				}
-				bool flag2 = !speakerObject.GetComponent<AudioSource>().isPlaying;
+				bool finished = !speakerObject.GetComponent<AudioSource>().isPlaying;
 				// With cropEndSilence, the chunk counts as finished once playback passes endTime,
 				// even while the source keeps playing silence.
-				if (speechData[num].cropEndSilence && !(speakerObject.GetComponent<AudioSource>().time <= speechData[num].endTime))
+				if (speechData[entryIndex].cropEndSilence && !(speakerObject.GetComponent<AudioSource>().time <= speechData[entryIndex].endTime))
 				{
-					flag2 = true;
+					finished = true;
 				}
-				if (speechData[num].isPlaying && flag2 && flag)
+				if (speechData[entryIndex].isPlaying && finished && isFirstPending)
 				{
 					// Clearing the download marks the chunk as finished, so the next frame moves
 					// on to the following chunk.
-					speechData[num].SetDownload(null);
-					speechData[num].isPlaying = false;
+					speechData[entryIndex].SetDownload(null);
+					speechData[entryIndex].isPlaying = false;
 				}
 			}
-			flag = false;
+			isFirstPending = false;
 		}
 	}
 
@@ -430,10 +429,10 @@ public class kTextToSpeech : kAsset
 
 	public override string[] FormatText(string text)
 	{
-		int num = default(int);
-		for (num = 0; num < kConstants.HTML_CHARS.Length; num++)
+		int index = default(int);
+		for (index = 0; index < kConstants.HTML_CHARS.Length; index++)
 		{
-			text = text.Replace(kConstants.HTML_SUBS[num], kConstants.HTML_CHARS[num]);
+			text = text.Replace(kConstants.HTML_SUBS[index], kConstants.HTML_CHARS[index]);
 		}
 		// Bold, italic and underline tags are removed, and underscores become spaces.
 		text = text.Replace("/<b>", string.Empty).Replace("<b>/", string.Empty).Replace("<b>", string.Empty).Replace("</b>", string.Empty)
@@ -444,60 +443,60 @@ public class kTextToSpeech : kAsset
 			.Replace("_", " ");
 		text = text.Replace("\n", " ");
 		string[] words = text.Split(" "[0]);
-		string[] array = new string[0];
-		string text2 = string.Empty;
-		for (num = 0; num < words.Length; num++)
+		string[] chunks = new string[0];
+		string chunk = string.Empty;
+		for (index = 0; index < words.Length; index++)
 		{
 			// Each word gets a trailing space again, so marks can be matched as ". ", "? ", "! "
 			// or "; ".
-			words[num] = RuntimeServices.op_Addition(words[num], " ");
+			words[index] = RuntimeServices.op_Addition(words[index], " ");
 		}
-		string text3 = default(string);
-		int num2 = 0;
+		string previousChunk = default(string);
+		int wordIndex = 0;
 		string[] array2 = words;
-		for (int num3 = array2.Length; num2 < num3; num2++)
+		for (int wordCount = array2.Length; wordIndex < wordCount; wordIndex++)
 		{
-			text3 = text2;
-			text2 = RuntimeServices.op_Addition(text2, array2[num2]);
+			previousChunk = chunk;
+			chunk = RuntimeServices.op_Addition(chunk, array2[wordIndex]);
 			// Starts a new chunk before a word that would push it past 100 characters or that
 			// starts with a negative number. The current word opens the next chunk.
-			if (text2.Length > 100 || IsWordNegativeNumber(array2[num2]))
+			if (chunk.Length > 100 || IsWordNegativeNumber(array2[wordIndex]))
 			{
-				array = (string[])RuntimeServices.AddArrays(typeof(string), array, new string[1] { text3 });
-				text2 = array2[num2];
+				chunks = (string[])RuntimeServices.AddArrays(typeof(string), chunks, new string[1] { previousChunk });
+				chunk = array2[wordIndex];
 			}
-			else if (WordEndsWithMark(text2, ". ") && !IsWordNumber(array2[num2]))
+			else if (WordEndsWithMark(chunk, ". ") && !IsWordNumber(array2[wordIndex]))
 			{
-				array = (string[])RuntimeServices.AddArrays(typeof(string), array, new string[1] { RuntimeServices.op_Addition(text3, array2[num2]) });
-				text2 = string.Empty;
+				chunks = (string[])RuntimeServices.AddArrays(typeof(string), chunks, new string[1] { RuntimeServices.op_Addition(previousChunk, array2[wordIndex]) });
+				chunk = string.Empty;
 			}
-			else if (WordEndsWithMark(text2, "? "))
+			else if (WordEndsWithMark(chunk, "? "))
 			{
-				array = (string[])RuntimeServices.AddArrays(typeof(string), array, new string[1] { RuntimeServices.op_Addition(text3, array2[num2]) });
-				text2 = string.Empty;
+				chunks = (string[])RuntimeServices.AddArrays(typeof(string), chunks, new string[1] { RuntimeServices.op_Addition(previousChunk, array2[wordIndex]) });
+				chunk = string.Empty;
 			}
-			else if (WordEndsWithMark(text2, "! "))
+			else if (WordEndsWithMark(chunk, "! "))
 			{
-				array = (string[])RuntimeServices.AddArrays(typeof(string), array, new string[1] { RuntimeServices.op_Addition(text3, array2[num2]) });
-				text2 = string.Empty;
+				chunks = (string[])RuntimeServices.AddArrays(typeof(string), chunks, new string[1] { RuntimeServices.op_Addition(previousChunk, array2[wordIndex]) });
+				chunk = string.Empty;
 			}
-			else if (WordEndsWithMark(text2, "; "))
+			else if (WordEndsWithMark(chunk, "; "))
 			{
-				array = (string[])RuntimeServices.AddArrays(typeof(string), array, new string[1] { RuntimeServices.op_Addition(text3, array2[num2]) });
-				text2 = string.Empty;
+				chunks = (string[])RuntimeServices.AddArrays(typeof(string), chunks, new string[1] { RuntimeServices.op_Addition(previousChunk, array2[wordIndex]) });
+				chunk = string.Empty;
 			}
 		}
 		// The remainder is always appended, even if it is empty; GetSpeech skips blank chunks.
-		return (string[])RuntimeServices.AddArrays(typeof(string), array, new string[1] { text2 });
+		return (string[])RuntimeServices.AddArrays(typeof(string), chunks, new string[1] { chunk });
 	}
 
 	public override bool WordEndsWithMark(string word)
 	{
-		string[] array = new string[4] { ". ", "? ", "! ", "; " };
-		int num = default(int);
-		for (num = 0; num < array.Length; num++)
+		string[] marks = new string[4] { ". ", "? ", "! ", "; " };
+		int markIndex = default(int);
+		for (markIndex = 0; markIndex < marks.Length; markIndex++)
 		{
-			if (WordEndsWithMark(word, array[num]))
+			if (WordEndsWithMark(word, marks[markIndex]))
 			{
 				return true;
 			}
@@ -508,26 +507,26 @@ public class kTextToSpeech : kAsset
 	public override bool WordEndsWithMark(string word, string mark)
 	{
 		// A word shorter than the mark never matches.
-		bool flag = word.Length >= mark.Length;
-		if (flag)
+		bool endsWithMark = word.Length >= mark.Length;
+		if (endsWithMark)
 		{
-			flag = word.Substring(word.Length - mark.Length) == mark;
+			endsWithMark = word.Substring(word.Length - mark.Length) == mark;
 		}
-		return flag;
+		return endsWithMark;
 	}
 
 	public override bool IsLastWordNumber(string text)
 	{
-		int num = default(int);
-		string[] array = new string[1] { ". " };
+		int markIndex = default(int);
+		string[] marks = new string[1] { ". " };
 		// Only the last space-separated word is tested, after any ". " has been removed.
-		string[] array2 = text.Trim().Split(" "[0]);
-		string text2 = array2[array2.Length - 1];
-		for (num = 0; num < array.Length; num++)
+		string[] words = text.Trim().Split(" "[0]);
+		string lastWord = words[words.Length - 1];
+		for (markIndex = 0; markIndex < marks.Length; markIndex++)
 		{
-			text2 = text2.Replace(array[num], string.Empty);
+			lastWord = lastWord.Replace(marks[markIndex], string.Empty);
 		}
-		return IsWordNumber(text2);
+		return IsWordNumber(lastWord);
 	}
 
 	public override bool IsWordNumber(string word)
@@ -546,8 +545,7 @@ public class kTextToSpeech : kAsset
 			float result2 = default(float);
 			// Only the first character after the minus sign is checked, so "-5x" counts as a
 			// negative number while "-" and "-a" do not.
-			bool flag = word.Length > 1 && kUtils.StringsEqual(word.Substring(0, 1), "-") && float.TryParse(word.Substring(1, 1), out result2);
-			result = flag;
+			result = word.Length > 1 && kUtils.StringsEqual(word.Substring(0, 1), "-") && float.TryParse(word.Substring(1, 1), out result2);
 		}
 		else
 		{
@@ -568,14 +566,14 @@ public class kTextToSpeech : kAsset
 
 	public override TextToSpeechData GetCurrentSpeechData()
 	{
-		int num = default(int);
+		int index = default(int);
 		// Returns the newest playing entry; if none is playing, the last queued one; if the queue
 		// is empty, null.
-		for (num = speechData.Length - 1; num >= 0; num--)
+		for (index = speechData.Length - 1; index >= 0; index--)
 		{
-			if (speechData[num].isPlaying)
+			if (speechData[index].isPlaying)
 			{
-				return speechData[num];
+				return speechData[index];
 			}
 		}
 		return (speechData.Length <= 0) ? null : speechData[speechData.Length - 1];
