@@ -112,7 +112,7 @@ public class TemplateEventWindow : TemplateEvent
             }
             else
             {
-                this.details = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.details, Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("|set Visible <- ", (object)this.visible.value), " "));
+                this.details = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.details, Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("|set Visible <- ", this.visible.value), " "));
             }
         }
         if (this.size.setVariable)
@@ -126,7 +126,7 @@ public class TemplateEventWindow : TemplateEvent
             }
             else
             {
-                widthText = Boo.Lang.Runtime.RuntimeServices.op_Addition("W: ", (object)this.size.value.x);
+                widthText = Boo.Lang.Runtime.RuntimeServices.op_Addition("W: ", this.size.value.x);
             }
             string heightText;
             if (this.size.value.y <= 0)
@@ -135,51 +135,51 @@ public class TemplateEventWindow : TemplateEvent
             }
             else
             {
-                heightText = Boo.Lang.Runtime.RuntimeServices.op_Addition("H: ", (object)this.size.value.y);
+                heightText = Boo.Lang.Runtime.RuntimeServices.op_Addition("H: ", this.size.value.y);
             }
             this.details = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.details, Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("|set Size: <- ", widthText), " "), heightText));
         }
-        int num = 0;
-        int num2 = 0;
-        if ((int)this.callFunction.Length > 0)
+        int functionIndex = 0;
+        int parameterIndex = 0;
+        if (this.callFunction.Length > 0)
         {
-            num = 0;
-            while (num < (int)this.callFunction.Length)
+            functionIndex = 0;
+            while (functionIndex < this.callFunction.Length)
             {
-                this.details = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.details, Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("|call Function: ", this.callFunction[num].functionName), " "));
+                this.details = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.details, Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("|call Function: ", this.callFunction[functionIndex].functionName), " "));
                 this.details = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.details, "[ ");
-                num2 = 0;
-                while (num2 < (int)this.callFunction[num].booleanParameters.Length)
+                parameterIndex = 0;
+                while (parameterIndex < this.callFunction[functionIndex].booleanParameters.Length)
                 {
-                    this.details = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.details, (!this.callFunction[num].booleanParameters[num2]) ? "false " : "true ");
-                    num2 = num2 + 1;
+                    this.details = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.details, (!this.callFunction[functionIndex].booleanParameters[parameterIndex]) ? "false " : "true ");
+                    parameterIndex = parameterIndex + 1;
                 }
-                num2 = 0;
-                while (num2 < (int)this.callFunction[num].intParameters.Length)
+                parameterIndex = 0;
+                while (parameterIndex < this.callFunction[functionIndex].intParameters.Length)
                 {
-                    this.details = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.details, Boo.Lang.Runtime.RuntimeServices.op_Addition((object)this.callFunction[num].intParameters[num2], " "));
-                    num2 = num2 + 1;
+                    this.details = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.details, Boo.Lang.Runtime.RuntimeServices.op_Addition(this.callFunction[functionIndex].intParameters[parameterIndex], " "));
+                    parameterIndex = parameterIndex + 1;
                 }
-                num2 = 0;
-                while (num2 < (int)this.callFunction[num].floatParameters.Length)
+                parameterIndex = 0;
+                while (parameterIndex < this.callFunction[functionIndex].floatParameters.Length)
                 {
-                    this.details = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.details, Boo.Lang.Runtime.RuntimeServices.op_Addition((object)this.callFunction[num].floatParameters[num2], " "));
-                    num2 = num2 + 1;
+                    this.details = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.details, Boo.Lang.Runtime.RuntimeServices.op_Addition(this.callFunction[functionIndex].floatParameters[parameterIndex], " "));
+                    parameterIndex = parameterIndex + 1;
                 }
-                num2 = 0;
-                while (num2 < (int)this.callFunction[num].stringParameters.Length)
+                parameterIndex = 0;
+                while (parameterIndex < this.callFunction[functionIndex].stringParameters.Length)
                 {
-                    this.details = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.details, Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("\"", this.callFunction[num].stringParameters[num2]), "\" "));
-                    num2 = num2 + 1;
+                    this.details = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.details, Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("\"", this.callFunction[functionIndex].stringParameters[parameterIndex]), "\" "));
+                    parameterIndex = parameterIndex + 1;
                 }
-                num2 = 0;
-                while (num2 < (int)this.callFunction[num].gameObjectParameters.Length)
+                parameterIndex = 0;
+                while (parameterIndex < this.callFunction[functionIndex].gameObjectParameters.Length)
                 {
-                    this.details = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.details, Boo.Lang.Runtime.RuntimeServices.op_Addition(this.callFunction[num].gameObjectParameters[num2].name, " "));
-                    num2 = num2 + 1;
+                    this.details = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.details, Boo.Lang.Runtime.RuntimeServices.op_Addition(this.callFunction[functionIndex].gameObjectParameters[parameterIndex].name, " "));
+                    parameterIndex = parameterIndex + 1;
                 }
                 this.details = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.details, "]");
-                num = num + 1;
+                functionIndex = functionIndex + 1;
             }
         }
     }
@@ -246,7 +246,7 @@ public class TemplateEventWindow : TemplateEvent
                 // For example value (0, 300) on a 640x480 window gives SetSize(640, 300).
                 if (this.size.value.x <= 0)
                 {
-                    width = (int)this.window.width;
+                    width = this.window.width;
                 }
                 else
                 {
@@ -255,7 +255,7 @@ public class TemplateEventWindow : TemplateEvent
                 int height;
                 if (this.size.value.y <= 0)
                 {
-                    height = (int)this.window.height;
+                    height = this.window.height;
                 }
                 else
                 {
@@ -263,64 +263,64 @@ public class TemplateEventWindow : TemplateEvent
                 }
                 this.window.SetSize(width, height);
             }
-            int num = 0;
-            int num2 = 0;
-            num = 0;
-            while (num < (int)this.callFunction.Length)
+            int functionIndex = 0;
+            int parameterIndex = 0;
+            functionIndex = 0;
+            while (functionIndex < this.callFunction.Length)
             {
                 // Each call builds its argument list again from an empty array, so parameters do
                 // not carry over between calls.
                 object[] args = new object[0];
                 Array args2 = null;
-                num2 = 0;
-                while (num2 < (int)this.callFunction[num].booleanParameters.Length)
+                parameterIndex = 0;
+                while (parameterIndex < this.callFunction[functionIndex].booleanParameters.Length)
                 {
                     bool[] args3 = new bool[1];
-                    args3[0] = this.callFunction[num].booleanParameters[num2];
+                    args3[0] = this.callFunction[functionIndex].booleanParameters[parameterIndex];
                     args2 = args3;
-                    args = (object[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(object), (Array)args, args2);
-                    num2 = num2 + 1;
+                    args = (object[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(object), args, args2);
+                    parameterIndex = parameterIndex + 1;
                 }
-                num2 = 0;
-                while (num2 < (int)this.callFunction[num].intParameters.Length)
+                parameterIndex = 0;
+                while (parameterIndex < this.callFunction[functionIndex].intParameters.Length)
                 {
                     int[] args4 = new int[1];
-                    args4[0] = this.callFunction[num].intParameters[num2];
+                    args4[0] = this.callFunction[functionIndex].intParameters[parameterIndex];
                     args2 = args4;
-                    args = (object[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(object), (Array)args, args2);
-                    num2 = num2 + 1;
+                    args = (object[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(object), args, args2);
+                    parameterIndex = parameterIndex + 1;
                 }
-                num2 = 0;
-                while (num2 < (int)this.callFunction[num].floatParameters.Length)
+                parameterIndex = 0;
+                while (parameterIndex < this.callFunction[functionIndex].floatParameters.Length)
                 {
                     float[] args5 = new float[1];
-                    args5[0] = this.callFunction[num].floatParameters[num2];
+                    args5[0] = this.callFunction[functionIndex].floatParameters[parameterIndex];
                     args2 = args5;
-                    args = (object[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(object), (Array)args, args2);
-                    num2 = num2 + 1;
+                    args = (object[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(object), args, args2);
+                    parameterIndex = parameterIndex + 1;
                 }
-                num2 = 0;
-                while (num2 < (int)this.callFunction[num].stringParameters.Length)
+                parameterIndex = 0;
+                while (parameterIndex < this.callFunction[functionIndex].stringParameters.Length)
                 {
                     string[] args6 = new string[1];
-                    args6[0] = this.callFunction[num].stringParameters[num2];
+                    args6[0] = this.callFunction[functionIndex].stringParameters[parameterIndex];
                     args2 = args6;
-                    args = (object[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(object), (Array)args, args2);
-                    num2 = num2 + 1;
+                    args = (object[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(object), args, args2);
+                    parameterIndex = parameterIndex + 1;
                 }
-                num2 = 0;
-                while (num2 < (int)this.callFunction[num].gameObjectParameters.Length)
+                parameterIndex = 0;
+                while (parameterIndex < this.callFunction[functionIndex].gameObjectParameters.Length)
                 {
                     GameObject[] args7 = new GameObject[1];
-                    args7[0] = this.callFunction[num].gameObjectParameters[num2];
+                    args7[0] = this.callFunction[functionIndex].gameObjectParameters[parameterIndex];
                     args2 = args7;
-                    args = (object[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(object), (Array)args, args2);
-                    num2 = num2 + 1;
+                    args = (object[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(object), args, args2);
+                    parameterIndex = parameterIndex + 1;
                 }
                 // The whole argument list goes as one object[]; the receiver must accept a single
                 // array parameter, and a missing receiver is ignored.
-                this.windowObject.SendMessage(this.callFunction[num].functionName, (object)args, SendMessageOptions.DontRequireReceiver);
-                num = num + 1;
+                this.windowObject.SendMessage(this.callFunction[functionIndex].functionName, (object)args, SendMessageOptions.DontRequireReceiver);
+                functionIndex = functionIndex + 1;
             }
         }
         this.RegisterEventEnd();
@@ -328,7 +328,7 @@ public class TemplateEventWindow : TemplateEvent
 
     public override void OnWindowShow(object[] @params)
     {
-        int num = 0;
+        int eventIndex = 0;
         // params[0] must be the window; any other shown window is ignored.
         object obj = @params[0];
         if (!(obj is kCustomWindow))
@@ -340,18 +340,18 @@ public class TemplateEventWindow : TemplateEvent
         // linkedEventStart is OnAny.
         if (shownWindow == this.window && this.visible.setVariable && this.visible.value && this.startLinkedEvents && this.linkedEventStart == TemplateEventWindowLinkedEventStart.OnAny)
         {
-            num = 0;
-            while (num < (int)this.linkedEvents.Length)
+            eventIndex = 0;
+            while (eventIndex < this.linkedEvents.Length)
             {
-                this.linkedEvents[num].StartEvent(null);
-                num = num + 1;
+                this.linkedEvents[eventIndex].StartEvent(null);
+                eventIndex = eventIndex + 1;
             }
         }
     }
 
     public override void OnWindowHide(object[] @params)
     {
-        int num = 0;
+        int eventIndex = 0;
         object obj = @params[0];
         if (!(obj is kCustomWindow))
         {
@@ -365,11 +365,11 @@ public class TemplateEventWindow : TemplateEvent
         {
             if (hiddenWindow == this.window && this.visible.setVariable && !this.visible.value && this.startLinkedEvents)
             {
-                num = 0;
-                while (num < (int)this.linkedEvents.Length)
+                eventIndex = 0;
+                while (eventIndex < this.linkedEvents.Length)
                 {
-                    this.linkedEvents[num].StartEvent(null);
-                    num = num + 1;
+                    this.linkedEvents[eventIndex].StartEvent(null);
+                    eventIndex = eventIndex + 1;
                 }
             }
         }
