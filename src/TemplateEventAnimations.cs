@@ -101,8 +101,7 @@ public class TemplateEventAnimationsSettingsStruct
 
 	public virtual float GetOriginalCrossFade()
 	{
-		float result = originalCrossFade;
-		return result;
+		return originalCrossFade;
 	}
 
 	/// <summary>
@@ -112,81 +111,81 @@ public class TemplateEventAnimationsSettingsStruct
 	public virtual float GetTime(Animation anim, AnimationClip clip)
 	{
 		clipName = (clip != null ? clip.name : anim.clip.name);
-		float num = anim[clipName].time;
+		float targetTime = anim[clipName].time;
 		if (setTimeMode == TemplateEventAnimationsSetTimeMode.Default)
 		{
-			num = time;
+			targetTime = time;
 		}
 		else if (setTimeMode == TemplateEventAnimationsSetTimeMode.SetToStart)
 		{
-			num = 0;
+			targetTime = 0;
 		}
 		else if (setTimeMode == TemplateEventAnimationsSetTimeMode.SetToEnd)
 		{
-			num = anim[clipName].length;
+			targetTime = anim[clipName].length;
 		}
 		else if (setTimeMode == TemplateEventAnimationsSetTimeMode.ClampToStart)
 		{
 			// A negative time is raised to 0. NaN also fails this test and becomes 0.
-			if (!(num >= 0))
+			if (!(targetTime >= 0))
 			{
-				num = 0;
+				targetTime = 0;
 			}
 		}
 		else if (setTimeMode == TemplateEventAnimationsSetTimeMode.ClampToEnd)
 		{
 			// A time of exactly 0 is taken as not started and also jumps to the end.
-			if (num > anim[clipName].length || num == 0)
+			if (targetTime > anim[clipName].length || targetTime == 0)
 			{
-				num = anim[clipName].length;
+				targetTime = anim[clipName].length;
 			}
 		}
 		else if (setTimeMode == TemplateEventAnimationsSetTimeMode.ToClosestTimePosition || setTimeMode == TemplateEventAnimationsSetTimeMode.ToNextTimePosition)
 		{
-			float num2 = float.PositiveInfinity;
-			int num3;
-			num3 = default(int);
-			num3 = 0;
-			while (num3 < timePositions.Length)
+			float bestDistance = float.PositiveInfinity;
+			int positionIndex;
+			positionIndex = default(int);
+			positionIndex = 0;
+			while (positionIndex < timePositions.Length)
 			{
-				// num4 is the time within the current loop and num5 is that loop's start. For
+				// loopTime is the time within the current loop and loopStart is that loop's start. For
 				// example, time 7.5 on a 3 s clip gives 1.5 and 6.
-				float num4 = anim[clipName].time % anim[clipName].length;
-				float num5 = anim[clipName].time - num4;
-				float num6 = timePositions[num3] - num4;
+				float loopTime = anim[clipName].time % anim[clipName].length;
+				float loopStart = anim[clipName].time - loopTime;
+				float distance = timePositions[positionIndex] - loopTime;
 				// Closest mode compares absolute distance. Next mode accepts only positions ahead
 				// of the current loop time.
 				if (setTimeMode == TemplateEventAnimationsSetTimeMode.ToClosestTimePosition)
 				{
-					num6 = Mathf.Abs(num6);
+					distance = Mathf.Abs(distance);
 				}
 				// A position at exactly the current time, with distance 0, is never chosen.
-				if (!(num6 <= 0))
+				if (!(distance <= 0))
 				{
-					if (!(num6 >= num2))
+					if (!(distance >= bestDistance))
 					{
-						num2 = num6;
-						num = num5 + timePositions[num3];
+						bestDistance = distance;
+						targetTime = loopStart + timePositions[positionIndex];
 					}
 				}
-				else if (anim[clipName].wrapMode == WrapMode.Loop && setTimeMode == TemplateEventAnimationsSetTimeMode.ToNextTimePosition && !(num6 >= 0) && !(num6 + anim[clipName].length >= num2))
+				else if (anim[clipName].wrapMode == WrapMode.Loop && setTimeMode == TemplateEventAnimationsSetTimeMode.ToNextTimePosition && !(distance >= 0) && !(distance + anim[clipName].length >= bestDistance))
 				{
 					// On a looping clip in next mode, a position behind the current time wraps
 					// into the next loop. For example, position 0.5 at loop time 2 on a 3 s clip
 					// gives distance 1.5 and a target of loop start + 3.5.
-					num2 = num6 + anim[clipName].length;
-					num = num5 + timePositions[num3] + anim[clipName].length;
+					bestDistance = distance + anim[clipName].length;
+					targetTime = loopStart + timePositions[positionIndex] + anim[clipName].length;
 				}
-				num3++;
+				positionIndex++;
 			}
 			// The distance is recorded once per interpolation. DoSetTime clears it when a new
 			// interpolation starts.
 			if (closestTimeDifference == 0)
 			{
-				closestTimeDifference = num2;
+				closestTimeDifference = bestDistance;
 			}
 		}
-		return num;
+		return targetTime;
 	}
 
 	public virtual void ResetClosestTimeDifference()
@@ -254,20 +253,20 @@ public class TemplateEventAnimations : ProgressEvent
 
 	public override void UpdateCrossFade()
 	{
-		int num;
-		num = default(int);
-		bool flag = true;
-		num = 0;
-		while (num < pendingCrossfades.Length)
+		int fadeIndex;
+		fadeIndex = default(int);
+		bool allDone = true;
+		fadeIndex = 0;
+		while (fadeIndex < pendingCrossfades.Length)
 		{
-			pendingCrossfades[num].UpdateCrossFade();
-			if (!pendingCrossfades[num].done)
+			pendingCrossfades[fadeIndex].UpdateCrossFade();
+			if (!pendingCrossfades[fadeIndex].done)
 			{
-				flag = false;
+				allDone = false;
 			}
-			num++;
+			fadeIndex++;
 		}
-		if (flag)
+		if (allDone)
 		{
 			pendingCrossfades = new AnimationCrossFadeData[0];
 		}
@@ -275,22 +274,22 @@ public class TemplateEventAnimations : ProgressEvent
 
 	public override void SetName()
 	{
-		((UnityEngine.Object)gameObject).name = "[Anim] ";
+		gameObject.name = "[Anim] ";
 		if (settings.mode == TemplateEventAnimationsMode.Play)
 		{
-			((UnityEngine.Object)gameObject).name = (string)RuntimeServices.op_Addition(((UnityEngine.Object)gameObject).name, "(play)");
+			gameObject.name = RuntimeServices.op_Addition(gameObject.name, "(play)");
 		}
 		else if (settings.mode == TemplateEventAnimationsMode.Stop)
 		{
-			((UnityEngine.Object)gameObject).name = (string)RuntimeServices.op_Addition(((UnityEngine.Object)gameObject).name, "(stop)");
+			gameObject.name = RuntimeServices.op_Addition(gameObject.name, "(stop)");
 		}
 		else if (settings.mode == TemplateEventAnimationsMode.Reset)
 		{
-			((UnityEngine.Object)gameObject).name = (string)RuntimeServices.op_Addition(((UnityEngine.Object)gameObject).name, "(reset)");
+			gameObject.name = RuntimeServices.op_Addition(gameObject.name, "(reset)");
 		}
 		if (id != string.Empty)
 		{
-			((UnityEngine.Object)gameObject).name = (string)RuntimeServices.op_Addition(((UnityEngine.Object)gameObject).name, RuntimeServices.op_Addition(" ", id));
+			gameObject.name = RuntimeServices.op_Addition(gameObject.name, RuntimeServices.op_Addition(" ", id));
 		}
 		details = string.Empty;
 		for (int i = 0; i < settings.animations.Length; i++)
@@ -299,25 +298,25 @@ public class TemplateEventAnimations : ProgressEvent
 			AnimationClip animationClip = ((settings.clips.Length <= i) ? null : settings.clips[i]);
 			if (animation != null)
 			{
-				details = (string)RuntimeServices.op_Addition(details, "|");
-				details = (string)RuntimeServices.op_Addition(details, ((UnityEngine.Object)animation).name);
+				details = RuntimeServices.op_Addition(details, "|");
+				details = RuntimeServices.op_Addition(details, animation.name);
 				if (animationClip != null)
 				{
-					details = (string)RuntimeServices.op_Addition(details, RuntimeServices.op_Addition(RuntimeServices.op_Addition(" (", ((UnityEngine.Object)animationClip).name), ")"));
+					details = RuntimeServices.op_Addition(details, RuntimeServices.op_Addition(RuntimeServices.op_Addition(" (", animationClip.name), ")"));
 				}
 			}
 		}
 		if (settings.crossFade > 0)
 		{
-			details = (string)RuntimeServices.op_Addition(details, RuntimeServices.op_Addition(RuntimeServices.op_Addition("|  crossFade length: ", (object)settings.crossFade), string.Empty));
+			details = RuntimeServices.op_Addition(details, RuntimeServices.op_Addition(RuntimeServices.op_Addition("|  crossFade length: ", settings.crossFade), string.Empty));
 		}
 		if (settings.setTime)
 		{
-			details = (string)RuntimeServices.op_Addition(details, RuntimeServices.op_Addition(RuntimeServices.op_Addition("|  set Time: ", (settings.setTimeMode == TemplateEventAnimationsSetTimeMode.Default) ? ((object)settings.time) : ((object)settings.setTimeMode)), string.Empty));
+			details = RuntimeServices.op_Addition(details, RuntimeServices.op_Addition(RuntimeServices.op_Addition("|  set Time: ", (settings.setTimeMode == TemplateEventAnimationsSetTimeMode.Default) ? ((object)settings.time) : ((object)settings.setTimeMode)), string.Empty));
 		}
 		if (settings.setSpeed)
 		{
-			details = (string)RuntimeServices.op_Addition(details, RuntimeServices.op_Addition(RuntimeServices.op_Addition("|  set Speed: ", (object)settings.speed), string.Empty));
+			details = RuntimeServices.op_Addition(details, RuntimeServices.op_Addition(RuntimeServices.op_Addition("|  set Speed: ", settings.speed), string.Empty));
 		}
 	}
 
@@ -334,22 +333,22 @@ public class TemplateEventAnimations : ProgressEvent
 		{
 			// One finished flag per animation. With no animations, every flag counts as set, but
 			// animationIsPlaying is then false.
-			bool[] array = new bool[settings.animations.Length];
-			int num = 0;
+			bool[] finished = new bool[settings.animations.Length];
+			int animationIndex = 0;
 			Animation animation;
 			AnimationClip animationClip;
-			float num2;
-			for (; num < settings.animations.Length; num++)
+			float clipTime;
+			for (; animationIndex < settings.animations.Length; animationIndex++)
 			{
-				animation = settings.animations[num];
+				animation = settings.animations[animationIndex];
 				if (animation == null)
 				{
-					array[num] = true;
+					finished[animationIndex] = true;
 					continue;
 				}
-				animationClip = ((settings.clips.Length <= num) ? null : settings.clips[num]);
+				animationClip = ((settings.clips.Length <= animationIndex) ? null : settings.clips[animationIndex]);
 				clipName = ((animationClip != null) ? animationClip.name : animation.clip.name);
-				num2 = Mathf.Clamp(animation[clipName].time, 0f, animation[clipName].length);
+				clipTime = Mathf.Clamp(animation[clipName].time, 0f, animation[clipName].length);
 				// While a timed cross-fade runs, progress follows the interpolation weight instead
 				// of the clip time.
 				if (settings.setTime && settings.crossFade > 0)
@@ -360,30 +359,30 @@ public class TemplateEventAnimations : ProgressEvent
 				{
 					// At negative speed, progress counts down from the end. For example, clip time
 					// 1 of 4 s gives 0.75.
-					progress = 1f - num2 / animation[clipName].length;
+					progress = 1f - clipTime / animation[clipName].length;
 				}
 				else
 				{
-					progress = num2 / animation[clipName].length;
+					progress = clipTime / animation[clipName].length;
 				}
 				// Only Once, Default and ClampForever clips can finish the event, so looping clips
 				// never end it. The 0.9999 threshold allows for float error at the last frame.
 				if (progress > 0.9999f && (animation[clipName].clip.wrapMode == WrapMode.Once || animation[clipName].clip.wrapMode == WrapMode.Default || animation[clipName].clip.wrapMode == WrapMode.ClampForever))
 				{
-					array[num] = true;
+					finished[animationIndex] = true;
 				}
 			}
-			bool flag = true;
-			for (num = 0; num < array.Length; num++)
+			bool allFinished = true;
+			for (animationIndex = 0; animationIndex < finished.Length; animationIndex++)
 			{
-				if (!array[num])
+				if (!finished[animationIndex])
 				{
-					flag = false;
+					allFinished = false;
 					break;
 				}
 			}
 			// The flag makes the end register only once per play.
-			if (flag && animationIsPlaying)
+			if (allFinished && animationIsPlaying)
 			{
 				animationIsPlaying = false;
 				RegisterEventEnd();
@@ -586,7 +585,7 @@ public class TemplateEventAnimations : ProgressEvent
 			{
 				// Reads the enabled state of the clip assigned before the swap, so a reset leaves
 				// an idle animation idle.
-				bool enabled = animation[((UnityEngine.Object)animation.clip).name].enabled;
+				bool enabled = animation[animation.clip.name].enabled;
 				if (animationClip != null)
 				{
 					animation.clip = animationClip;
@@ -614,7 +613,7 @@ public class TemplateEventAnimations : ProgressEvent
 	public override void SetTime(Animation anim)
 	{
 		// Always targets the Animation's assigned clip, not the paired clip.
-		anim[((UnityEngine.Object)anim.clip).name].time = settings.GetTime(anim, anim.clip);
+		anim[anim.clip.name].time = settings.GetTime(anim, anim.clip);
 	}
 
 	public override void StartEvent(object[] @params)
