@@ -40,16 +40,16 @@ public class UseTargetCameraAnimation : MonoBehaviour
 	public virtual void Awake()
 	{
 		int i = default(int);
-		TargetCameraAnimationData[] array = targetAnimationData;
-		for (i = 0; i < ((Array)array).Length; i++)
+		TargetCameraAnimationData[] entries = targetAnimationData;
+		for (i = 0; i < entries.Length; i++)
 		{
-			if ((bool)(UnityEngine.Object)array[i].camera)
+			if ((bool)entries[i].camera)
 			{
-				array[i].cameraName = ((UnityEngine.Object)array[i].camera).name;
+				entries[i].cameraName = entries[i].camera.name;
 			}
-			if ((bool)(UnityEngine.Object)array[i].cameraTarget)
+			if ((bool)entries[i].cameraTarget)
 			{
-				array[i].cameraTargetName = ((UnityEngine.Object)array[i].cameraTarget).name;
+				entries[i].cameraTargetName = entries[i].cameraTarget.name;
 			}
 		}
 	}
@@ -58,25 +58,25 @@ public class UseTargetCameraAnimation : MonoBehaviour
 	{
 		// Mathf.Round sends halves to the even number, so phase 1.4 selects entry 1 and phase 2.5
 		// selects entry 2.
-		float num = Mathf.Round(phase);
-		bool flag = false;
-		bool flag2 = false;
-		if (num != lastPhase)
+		float roundPhase = Mathf.Round(phase);
+		bool cameraEnabledChanged = false;
+		bool phaseChanged = false;
+		if (roundPhase != lastPhase)
 		{
-			flag2 = true;
-			lastPhase = num;
+			phaseChanged = true;
+			lastPhase = roundPhase;
 		}
-		if (!global::Boo.Lang.Runtime.RuntimeServices.EqualityOperator((object)((Behaviour)animationCamera).enabled, (object)lastCameraEnabled))
+		if (!global::Boo.Lang.Runtime.RuntimeServices.EqualityOperator(animationCamera.enabled, lastCameraEnabled))
 		{
-			flag = true;
+			cameraEnabledChanged = true;
 		}
-		if (((Behaviour)animationCamera).enabled)
+		if (animationCamera.enabled)
 		{
 			// Runs every frame while the camera is enabled, even if the phase has not changed.
-			ApplyAnimationTime(num);
-			if (flag2 || flag)
+			ApplyAnimationTime(roundPhase);
+			if (phaseChanged || cameraEnabledChanged)
 			{
-				SetPhase(num);
+				SetPhase(roundPhase);
 			}
 		}
 	}
@@ -87,28 +87,28 @@ public class UseTargetCameraAnimation : MonoBehaviour
 	/// </summary>
 	public virtual void SetPhase(float roundPhase)
 	{
-		int num = default(int);
-		for (num = 0; num < ((Array)targetAnimationData).Length; num++)
+		int entryIndex = default(int);
+		for (entryIndex = 0; entryIndex < targetAnimationData.Length; entryIndex++)
 		{
-			targetAnimationData[num].ResetNames();
+			targetAnimationData[entryIndex].ResetNames();
 		}
-		int num2 = (int)roundPhase;
-		if (num2 <= -1 || num2 >= ((Array)targetAnimationData).Length)
+		int phaseIndex = (int)roundPhase;
+		if (phaseIndex <= -1 || phaseIndex >= targetAnimationData.Length)
 		{
 			// An out-of-range phase leaves the camera and target under their current parents.
 			return;
 		}
-		if ((bool)(UnityEngine.Object)animationCamera && (bool)(UnityEngine.Object)targetAnimationData[num2].camera)
+		if ((bool)animationCamera && (bool)targetAnimationData[phaseIndex].camera)
 		{
-			((Component)animationCamera).transform.parent = ((Component)targetAnimationData[num2].camera).transform;
-			((Component)animationCamera).transform.localPosition = Vector3.zero;
-			((Component)animationCamera).transform.localRotation = Quaternion.identity;
+			animationCamera.transform.parent = targetAnimationData[phaseIndex].camera.transform;
+			animationCamera.transform.localPosition = Vector3.zero;
+			animationCamera.transform.localRotation = Quaternion.identity;
 		}
-		if ((bool)(UnityEngine.Object)animationCameraTarget && (bool)(UnityEngine.Object)targetAnimationData[num2].cameraTarget)
+		if ((bool)animationCameraTarget && (bool)targetAnimationData[phaseIndex].cameraTarget)
 		{
-			((Component)animationCameraTarget).transform.parent = ((Component)targetAnimationData[num2].cameraTarget).transform;
-			((Component)animationCameraTarget).transform.localPosition = Vector3.zero;
-			((Component)animationCameraTarget).transform.localRotation = Quaternion.identity;
+			animationCameraTarget.transform.parent = targetAnimationData[phaseIndex].cameraTarget.transform;
+			animationCameraTarget.transform.localPosition = Vector3.zero;
+			animationCameraTarget.transform.localRotation = Quaternion.identity;
 		}
 	}
 
@@ -118,17 +118,17 @@ public class UseTargetCameraAnimation : MonoBehaviour
 	/// </summary>
 	public virtual void ApplyAnimationTime(float roundPhase)
 	{
-		int num = (int)roundPhase;
-		if (num <= -1 || num >= ((Array)targetAnimationData).Length)
+		int phaseIndex = (int)roundPhase;
+		if (phaseIndex <= -1 || phaseIndex >= targetAnimationData.Length)
 		{
 			return;
 		}
-		if (!targetAnimationData[num].anim.isPlaying)
+		if (!targetAnimationData[phaseIndex].anim.isPlaying)
 		{
-			targetAnimationData[num].anim.Play();
+			targetAnimationData[phaseIndex].anim.Play();
 		}
 		// Sets the default clip's state time to `time`, so the clip follows this field rather than
 		// its own playback clock.
-		targetAnimationData[num].anim[((UnityEngine.Object)targetAnimationData[num].anim.clip).name].time = time;
+		targetAnimationData[phaseIndex].anim[targetAnimationData[phaseIndex].anim.clip.name].time = time;
 	}
 }
