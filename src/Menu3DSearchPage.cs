@@ -108,7 +108,7 @@ public class Menu3DSearchPage : kPage
     // sequence.
     jsonShowKeyboard = jsonShowKeyboard.Replace("}}", RuntimeServices.op_Addition(RuntimeServices.op_Addition(",\t\"lang\": \"", (object) LanguageData.GetUppercaseLanguageId(kData.language.id)), (object) "\"}}"));
     k.events.DoSendJsonMsgToTelriLia(jsonShowKeyboard);
-    Debug.Log((object) RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.gameObject.name, (object) " - k.events.DoSendJsonMsgToTelriLia(jsonShowKeyboard); "), (object) string.Empty));
+    Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.gameObject.name, (object) " - k.events.DoSendJsonMsgToTelriLia(jsonShowKeyboard); "), (object) string.Empty));
   }
 
   public override void ShowImmediate()
@@ -132,16 +132,16 @@ public class Menu3DSearchPage : kPage
   public override void HideImmediate()
   {
     base.HideImmediate();
-    if ((UnityEngine.Object) this.hideEvent != (UnityEngine.Object) null)
+    if (this.hideEvent != null)
       this.hideEvent.StartEvent();
     // Clearing the style makes Content rebuild both field styles on the next show, so they pick up
     // the current skin and page width.
-    this.searchFieldStyle = (GUIStyle) null;
+    this.searchFieldStyle = null;
     k.events.DoSendJsonMsgToTelriLia(this.jsonHideKeyboard);
-    Debug.Log((object) RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.gameObject.name, (object) " - k.events.DoSendJsonMsgToTelriLia(jsonHideKeyboard); "), (object) string.Empty));
+    Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.gameObject.name, (object) " - k.events.DoSendJsonMsgToTelriLia(jsonHideKeyboard); "), (object) string.Empty));
   }
 
-  public override void OnSkinChanged(object[] @params) => this.searchFieldStyle = (GUIStyle) null;
+  public override void OnSkinChanged(object[] @params) => this.searchFieldStyle = null;
 
   public override void OnLanguageChanged(object[] @params)
   {
@@ -195,10 +195,10 @@ public class Menu3DSearchPage : kPage
   {
     GUIStyle labelStyle = (GUIStyle) null;
     base.Content(isRTL, @event);
-    if (!(bool) (UnityEngine.Object) this.search)
+    if (!(bool) this.search)
       this.search = (RenderPlayerMenuSearch) UnityEngine.Object.FindObjectOfType(typeof (RenderPlayerMenuSearch));
     // Nothing is drawn until the page is initialized and a search object exists in the scene.
-    if (!this.initialized || !((UnityEngine.Object) this.search != (UnityEngine.Object) null))
+    if (!this.initialized || !(this.search != null))
       return;
     if (this.searchFieldStyle == null)
     {
@@ -281,7 +281,7 @@ public class Menu3DSearchPage : kPage
     for (int index = 0; index < this.search.searchResults.Length && index < this.maximumItemCount; ++index)
     {
       // Entries without an image are skipped entirely, so they get no rect and cannot be clicked.
-      if ((bool) (UnityEngine.Object) this.search.searchResults[index] && (bool) (UnityEngine.Object) this.search.searchResults[index].image)
+      if ((bool) this.search.searchResults[index] && (bool) this.search.searchResults[index].image)
       {
         string title;
         if (k.data.IsRightToLeft())
@@ -298,7 +298,7 @@ public class Menu3DSearchPage : kPage
           GUILayout.FlexibleSpace();
           GUILayout.Box(string.Empty, (GUIStyle) "Related Separator");
           GUILayout.EndVertical();
-          if ((bool) (UnityEngine.Object) image)
+          if ((bool) image)
           {
             GUILayout.Box(string.Empty, imageStyle);
             rect = GUILayoutUtility.GetLastRect();
@@ -307,7 +307,7 @@ public class Menu3DSearchPage : kPage
         }
         else
         {
-          if ((bool) (UnityEngine.Object) image)
+          if ((bool) image)
           {
             GUILayout.Box(string.Empty, imageStyle);
             rect = GUILayoutUtility.GetLastRect();
