@@ -51,7 +51,7 @@ public class LogicQuizTestekCsoportositasa : LogicQuizClick
     /// </summary>
     public virtual void SetObjectVisibility(GameObject @object)
     {
-        for (var i = (int) 0; i < objects.Length; i++)
+        for (var i = 0; i < objects.Length; i++)
         {
             if (@object && @object == objects[i])
             {
@@ -81,7 +81,7 @@ public class LogicQuizTestekCsoportositasa : LogicQuizClick
     
     public virtual bool IsGameObjectInArray(GameObject go, GameObject[] array)
     {
-        var i = (int) 0;
+        var i = 0;
         while (i < array.Length)
         {
             if (go == array[i])
@@ -101,7 +101,7 @@ public class LogicQuizTestekCsoportositasa : LogicQuizClick
     /// </summary>
     public virtual void SetEffectsVisibility(GameObject effect)
     {
-        for (var i = (int) 0; i < effects.Length; i++)
+        for (var i = 0; i < effects.Length; i++)
         {
             if (@effect && @effect == effects[i])
             {
@@ -120,9 +120,9 @@ public class LogicQuizTestekCsoportositasa : LogicQuizClick
     /// </summary>
     public virtual void ShowCurrentText()
     {
-        for (var i = (int) 0; i < rightClickObjects.Length; i++)
+        for (var i = 0; i < rightClickObjects.Length; i++)
         {
-            for (var j = (int) 0; j < textData.Length; j++)
+            for (var j = 0; j < textData.Length; j++)
             {
                 if (textData[j].collider == rightClickObjects[i].click)
                 {
@@ -134,7 +134,7 @@ public class LogicQuizTestekCsoportositasa : LogicQuizClick
     
     public virtual void HideTexts()
     {
-        for (var i = (int) 0; i < texts.Length; i++)
+        for (var i = 0; i < texts.Length; i++)
         {
             texts[i].visible = false;
             texts[i].SetSelectedState(TextSelectedState.None);
@@ -143,7 +143,7 @@ public class LogicQuizTestekCsoportositasa : LogicQuizClick
     
     public virtual void ShowTexts()
     {
-        for (var i = (int) 0; i < texts.Length; i++)
+        for (var i = 0; i < texts.Length; i++)
         {
             texts[i].visible = true;
             texts[i].SetSelectedState(TextSelectedState.None);
@@ -159,12 +159,12 @@ public class LogicQuizTestekCsoportositasa : LogicQuizClick
         if (isActive)
         {
             var _kText2D = (kText2D) @params[0];
-            for (var i = (int) 0; i < textData.Length; i++)
+            for (var i = 0; i < textData.Length; i++)
             {
                 if (textData[i].text == _kText2D)
                 {
                     var found = false;
-                    for (var j = (int) 0; j < rightClickObjects.Length; j++)
+                    for (var j = 0; j < rightClickObjects.Length; j++)
                     {
                         if (rightClickObjects[j].click == textData[i].collider)
                         {
@@ -232,7 +232,7 @@ public class LogicQuizTestekCsoportositasa : LogicQuizClick
                         _LogicQuizTestekCsoportositasaTextData.collider = clickObjects[i].click;
                         _LogicQuizTestekCsoportositasaTextData.text =
                             (kText2D) component.gameObject.GetComponent(typeof (kText2D));
-                        textData = (LogicQuizTestekCsoportositasaTextData[]) (object) RuntimeServices.AddArrays(
+                        textData = (LogicQuizTestekCsoportositasaTextData[]) RuntimeServices.AddArrays(
                             typeof (LogicQuizTestekCsoportositasaTextData), 
                             textData,
                             new[] {_LogicQuizTestekCsoportositasaTextData}
@@ -266,7 +266,7 @@ public class LogicQuizTestekCsoportositasa : LogicQuizClick
         base.DoExitLogic(needReset);
         // Leaving the step hides all effects and shows every object, restoring the scene for
         // whatever follows.
-        this.SetEffectsVisibility((GameObject) null);
+        this.SetEffectsVisibility(null);
         this.SetObjectVisibility(objects);
         this.ShowTexts();
     }
@@ -285,7 +285,7 @@ public class LogicQuizTestekCsoportositasa : LogicQuizClick
     /// </summary>
     public virtual void SetCurrentImage(string imageName)
     {
-        for (var i = (int) 0; i < images.Length; i++)
+        for (var i = 0; i < images.Length; i++)
         {
             if (images[i].name == imageName)
             {
@@ -314,7 +314,7 @@ public class LogicQuizTestekCsoportositasa : LogicQuizClick
             {
                 if (((Transform) component2).parent == effectsParent.transform)
                 {
-                    effects = (GameObject[]) (object) RuntimeServices.AddArrays(
+                    effects = (GameObject[]) RuntimeServices.AddArrays(
                         typeof (GameObject), 
                         effects,
                         new[] {((Transform)component2).gameObject}
@@ -330,7 +330,7 @@ public class LogicQuizTestekCsoportositasa : LogicQuizClick
             {
                 if (((Transform) component3).parent == objectsParent.transform)
                 {
-                    objects = (GameObject[]) (object) RuntimeServices.AddArrays(
+                    objects = (GameObject[]) RuntimeServices.AddArrays(
                         typeof (GameObject), 
                         objects,
                         new[] {((Transform)component3).gameObject}
@@ -348,7 +348,7 @@ public class LogicQuizTestekCsoportositasa : LogicQuizClick
                     component4.gameObject.GetComponent(typeof(kText2D))
                 )
                 {
-                    texts = (kText2D[]) (object) RuntimeServices.AddArrays(
+                    texts = (kText2D[]) RuntimeServices.AddArrays(
                         typeof (kText2D), 
                         texts,
                         new[] {(global::kText2D) component4.gameObject.GetComponent(typeof (kText2D))}
@@ -364,7 +364,7 @@ public class LogicQuizTestekCsoportositasa : LogicQuizClick
     /// </summary>
     public virtual void SetEffect(string name)
     {
-        for (var i = (int) 0; i < effects.Length; i++)
+        for (var i = 0; i < effects.Length; i++)
         {
             if (effects[i].name == name)
             {
@@ -379,7 +379,7 @@ public class LogicQuizTestekCsoportositasa : LogicQuizClick
     /// </summary>
     public virtual void SetObject(string name)
     {
-        for (var i = (int) 0; i < objects.Length; i++)
+        for (var i = 0; i < objects.Length; i++)
         {
             if (objects[i].name == name)
             {
@@ -399,7 +399,7 @@ public class LogicQuizTestekCsoportositasa : LogicQuizClick
         this.HideTexts();
         this.ShowCurrentText();
         this.SetEffectsVisibility(currentEffect);
-        visibleObjects = (GameObject[]) (object) RuntimeServices.AddArrays(
+        visibleObjects = (GameObject[]) RuntimeServices.AddArrays(
             typeof (GameObject), 
             visibleObjects,
             new[] { currentObject }
@@ -442,13 +442,13 @@ public class LogicQuizTestekCsoportositasa : LogicQuizClick
         SetObjectVisibility(visibleObjects);
         SetEffectsVisibility(null);
         ShowTexts();
-        var i = (int) 0;
-        var j = (int) 0;
+        var i = 0;
+        var j = 0;
         // Polls every half second until a node is set, logging each time it waits.
         while (currentNode == null)
         {
-            yield return (object) new WaitForSeconds(0.5f);
-            Debug.Log((object) "!currentNode");
+            yield return new WaitForSeconds(0.5f);
+            Debug.Log("!currentNode");
         }
 
         if (windowQuiz && gotNodes && currentNode != null)
@@ -501,15 +501,15 @@ public class LogicQuizTestekCsoportositasa : LogicQuizClick
             if (currentNode.HasAttribute(clickAttributeName))
             {
                 var clickName = currentNode.attributes[clickAttributeName];
-                var clickNameFields = ((string) clickName).Split(new[] {clickAttributeNameDelimiter[0]});
-                i = (int) 0;
+                var clickNameFields = clickName.Split(new[] {clickAttributeNameDelimiter[0]});
+                i = 0;
                 while (i < clickObjects.Length)
                 {
                     if (clickObjects[i] != null && (bool) clickObjects[i].click)
                     {
-                        if (this.IsStringInArray(((UnityEngine.Object)clickObjects[i].click).name, clickNameFields))
+                        if (this.IsStringInArray(clickObjects[i].click.name, clickNameFields))
                         {
-                            rightClickObjects = (LogicQuizClickObjectData[]) (object) RuntimeServices.AddArrays(
+                            rightClickObjects = (LogicQuizClickObjectData[]) RuntimeServices.AddArrays(
                                 typeof (LogicQuizClickObjectData), 
                                 rightClickObjects,
                                 new[] {clickObjects[i]}
@@ -530,21 +530,21 @@ public class LogicQuizTestekCsoportositasa : LogicQuizClick
                 // the first gap.
                 var queueClickObject = new LogicQuizClickObjectData();
                 queueClickObject.queue = true;
-                i = (int) 1;
+                i = 1;
                 while (i < 100)
                 {
-                    if (currentNode.HasAttribute(RuntimeServices.op_Addition(clickAttributeName, (object) i)))
+                    if (currentNode.HasAttribute(RuntimeServices.op_Addition(clickAttributeName, i)))
                     {
-                        var queuedClickName = currentNode.attributes[RuntimeServices.op_Addition(clickAttributeName, (object) i)];
-                        var queuedClickNameFields = ((string) queuedClickName).Split(new[] {clickAttributeNameDelimiter[0]});
+                        var queuedClickName = currentNode.attributes[RuntimeServices.op_Addition(clickAttributeName, i)];
+                        var queuedClickNameFields = queuedClickName.Split(new[] {clickAttributeNameDelimiter[0]});
                         queueClickObject.queueIndexes =
-                            (LogicQuizClickObjectQueueIndexData[]) (object) RuntimeServices.AddArrays(
+                            (LogicQuizClickObjectQueueIndexData[]) RuntimeServices.AddArrays(
                                 typeof (LogicQuizClickObjectQueueIndexData), 
                                 queueClickObject.queueIndexes,
                                 new[] {new LogicQuizClickObjectQueueIndexData()}
                             );
 
-                        j = (int) 0;
+                        j = 0;
                         while (j < clickObjects.Length)
                         {
                             // Entries are not null-checked here, unlike the plain branch above.
@@ -553,7 +553,7 @@ public class LogicQuizTestekCsoportositasa : LogicQuizClick
                                 if (this.IsStringInArray(clickObjects[j].click.name, queuedClickNameFields))
                                 {
                                     queueClickObject.queueIndexes[queueClickObject.queueIndexes.Length - 1].list =
-                                        (int[]) (object) RuntimeServices.AddArrays(
+                                        (int[]) RuntimeServices.AddArrays(
                                             typeof (int), 
                                             queueClickObject.queueIndexes[queueClickObject.queueIndexes.Length - 1]
                                                 .list,
@@ -574,14 +574,14 @@ public class LogicQuizTestekCsoportositasa : LogicQuizClick
                 }
 
                 // The whole sequence is a single queued entry.
-                rightClickObjects = (LogicQuizClickObjectData[]) (object) RuntimeServices.AddArrays(
+                rightClickObjects = (LogicQuizClickObjectData[]) RuntimeServices.AddArrays(
                     typeof (LogicQuizClickObjectData), 
                     rightClickObjects,
                     new[] {queueClickObject}
                     );
             }
 
-            ((LogicQuiz) this).DoShowScore();
+            this.DoShowScore();
             // The window is shown again only if it is hidden or currently fading out.
             if (!windowQuiz.enabled || windowQuiz.GetFadingState() == GUIFadingState.FadingOut)
             {
