@@ -36,11 +36,11 @@ public class AnimationListItem
 	public virtual void ResetAnimation(UnityEngine.Animation anim)
 	{
 		UnityEngine.AnimationState state;
-		if ((bool)(UnityEngine.Object)anim && (bool)(UnityEngine.Object)anim.clip)
+		if ((bool)anim && (bool)anim.clip)
 		{
 			// AlwaysAnimate keeps the clip evaluating even when its renderers are off-screen.
 			anim.cullingType = UnityEngine.AnimationCullingType.AlwaysAnimate;
-			state = anim[((UnityEngine.Object)anim.clip).name];
+			state = anim[anim.clip.name];
 			state.time = 0.0f;
 			state.speed = 0.0f;
 			if (state.wrapMode == UnityEngine.WrapMode.Default || state.wrapMode == UnityEngine.WrapMode.Once)
@@ -54,7 +54,7 @@ public class AnimationListItem
 	public virtual void ResetAnimations()
 	{
 		int i;
-		for (i = 0; i < UnityScript.Lang.Extensions.get_length((System.Array)this.animations); i++)
+		for (i = 0; i < UnityScript.Lang.Extensions.get_length(this.animations); i++)
 		{
 			this.ResetAnimation(this.animations[i]);
 		}
@@ -62,7 +62,7 @@ public class AnimationListItem
 
 	public virtual void ResetSound(UnityEngine.AudioSource sound)
 	{
-		if ((bool)(UnityEngine.Object)sound && (bool)(UnityEngine.Object)sound.clip)
+		if ((bool)sound && (bool)sound.clip)
 		{
 			sound.time = 0.0f;
 			sound.Stop();
@@ -72,7 +72,7 @@ public class AnimationListItem
 	public virtual void ResetSounds()
 	{
 		int i;
-		for (i = 0; i < UnityScript.Lang.Extensions.get_length((System.Array)this.sounds); i++)
+		for (i = 0; i < UnityScript.Lang.Extensions.get_length(this.sounds); i++)
 		{
 			this.ResetSound(this.sounds[i]);
 		}
@@ -98,12 +98,12 @@ public class AnimationListItem
 	{
 		int i;
 		UnityEngine.Animation currentAnimation;
-		for (i = 0; i < UnityScript.Lang.Extensions.get_length((System.Array)this.animations); i++)
+		for (i = 0; i < UnityScript.Lang.Extensions.get_length(this.animations); i++)
 		{
 			currentAnimation = this.animations[i];
-			if ((bool)(UnityEngine.Object)currentAnimation && (bool)(UnityEngine.Object)currentAnimation.clip)
+			if ((bool)currentAnimation && (bool)currentAnimation.clip)
 			{
-				currentAnimation[((UnityEngine.Object)currentAnimation.clip).name].time = this.startTime;
+				currentAnimation[currentAnimation.clip.name].time = this.startTime;
 			}
 		}
 	}
@@ -112,10 +112,10 @@ public class AnimationListItem
 	{
 		int i;
 		UnityEngine.AudioSource currentSound;
-		for (i = 0; i < UnityScript.Lang.Extensions.get_length((System.Array)this.sounds); i++)
+		for (i = 0; i < UnityScript.Lang.Extensions.get_length(this.sounds); i++)
 		{
 			currentSound = this.sounds[i];
-			if ((bool)(UnityEngine.Object)currentSound && (bool)(UnityEngine.Object)currentSound.clip)
+			if ((bool)currentSound && (bool)currentSound.clip)
 			{
 				currentSound.time = this.startTime;
 			}
@@ -131,14 +131,14 @@ public class AnimationListItem
 		int i;
 		UnityEngine.Animation currentAnimation;
 		longestAnimation = null;
-		for (i = 0; i < UnityScript.Lang.Extensions.get_length((System.Array)this.animations); i++)
+		for (i = 0; i < UnityScript.Lang.Extensions.get_length(this.animations); i++)
 		{
 			currentAnimation = this.animations[i];
-			if ((bool)(UnityEngine.Object)currentAnimation && (bool)(UnityEngine.Object)currentAnimation.clip)
+			if ((bool)currentAnimation && (bool)currentAnimation.clip)
 			{
-				if ((bool)(UnityEngine.Object)longestAnimation)
+				if ((bool)longestAnimation)
 				{
-					if (longestAnimation[((UnityEngine.Object)longestAnimation.clip).name].length < currentAnimation[((UnityEngine.Object)currentAnimation.clip).name].length)
+					if (longestAnimation[longestAnimation.clip.name].length < currentAnimation[currentAnimation.clip.name].length)
 					{
 						longestAnimation = currentAnimation;
 					}
@@ -158,13 +158,13 @@ public class AnimationListItem
 		int i;
 		UnityEngine.AudioSource currentSound;
 		longestSound = null;
-		for (i = 0; i < UnityScript.Lang.Extensions.get_length((System.Array)this.sounds); i++)
+		for (i = 0; i < UnityScript.Lang.Extensions.get_length(this.sounds); i++)
 		{
 			currentSound = this.sounds[i];
 			// The dummy clip is excluded so placeholder sounds never count as the longest.
-			if ((bool)(UnityEngine.Object)currentSound && (bool)(UnityEngine.Object)currentSound.clip && ((UnityEngine.Object)currentSound.clip).name != kConstants.DUMMY_AUDIO_CLIP_NAME)
+			if ((bool)currentSound && (bool)currentSound.clip && currentSound.clip.name != kConstants.DUMMY_AUDIO_CLIP_NAME)
 			{
-				if (!(bool)(UnityEngine.Object)longestSound || ((bool)(UnityEngine.Object)longestSound && (bool)(UnityEngine.Object)longestSound.clip && currentSound.clip.length > longestSound.clip.length))
+				if (!(bool)longestSound || ((bool)longestSound && (bool)longestSound.clip && currentSound.clip.length > longestSound.clip.length))
 				{
 					longestSound = currentSound;
 				}
@@ -178,9 +178,9 @@ public class AnimationListItem
 		bool hasAnimationAttached;
 		int i;
 		hasAnimationAttached = false;
-		for (i = 0; i < UnityScript.Lang.Extensions.get_length((System.Array)this.animations); i++)
+		for (i = 0; i < UnityScript.Lang.Extensions.get_length(this.animations); i++)
 		{
-			if ((bool)(UnityEngine.Object)this.animations[i] && (bool)(UnityEngine.Object)this.animations[i].clip)
+			if ((bool)this.animations[i] && (bool)this.animations[i].clip)
 			{
 				hasAnimationAttached = true;
 				break;
