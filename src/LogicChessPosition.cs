@@ -85,12 +85,12 @@ public class LogicChessPosition : MonoBehaviour
 	/// </summary>
 	public virtual bool IsHomePosition()
 	{
-		bool flag = piece != null;
-		if (flag)
+		bool isHome = piece != null;
+		if (isHome)
 		{
-			flag = piece.homePosition == base.transform.position;
+			isHome = piece.homePosition == base.transform.position;
 		}
-		return flag;
+		return isHome;
 	}
 
 	public virtual Transform[] GetHitPositions()
@@ -175,8 +175,7 @@ public class LogicChessPosition : MonoBehaviour
 
 	public virtual void DrawPositions(Transform[] positionTransforms, Color color, float size)
 	{
-		Transform[] array = positionTransforms;
-		foreach (Transform positionTransform in array)
+		foreach (Transform positionTransform in positionTransforms)
 		{
 			DrawPosition(positionTransform, color, size);
 		}
@@ -194,18 +193,18 @@ public class LogicChessPosition : MonoBehaviour
 	public virtual void DrawPosition(Transform positionTransform, Color color, float size)
 	{
 		Gizmos.color = color;
-		float num = base.transform.localScale.x * size;
-		Vector3[] array = new Vector3[4]
+		float halfWidth = base.transform.localScale.x * size;
+		Vector3[] corners = new Vector3[4]
 		{
-			positionTransform.position - Vector3.right * num - Vector3.forward * num,
-			positionTransform.position + Vector3.right * num - Vector3.forward * num,
-			positionTransform.position + Vector3.right * num + Vector3.forward * num,
-			positionTransform.position - Vector3.right * num + Vector3.forward * num
+			positionTransform.position - Vector3.right * halfWidth - Vector3.forward * halfWidth,
+			positionTransform.position + Vector3.right * halfWidth - Vector3.forward * halfWidth,
+			positionTransform.position + Vector3.right * halfWidth + Vector3.forward * halfWidth,
+			positionTransform.position - Vector3.right * halfWidth + Vector3.forward * halfWidth
 		};
-		Gizmos.DrawLine(array[0], array[1]);
-		Gizmos.DrawLine(array[1], array[2]);
-		Gizmos.DrawLine(array[2], array[3]);
-		Gizmos.DrawLine(array[3], array[0]);
+		Gizmos.DrawLine(corners[0], corners[1]);
+		Gizmos.DrawLine(corners[1], corners[2]);
+		Gizmos.DrawLine(corners[2], corners[3]);
+		Gizmos.DrawLine(corners[3], corners[0]);
 		// Neighbour links are drawn only when outlining this square itself, not the squares of a
 		// piece's moves. They are drawn at half alpha.
 		if (!(positionTransform == base.transform))
@@ -217,15 +216,15 @@ public class LogicChessPosition : MonoBehaviour
 		float a2 = (color2.a = a);
 		Color color3 = (Gizmos.color = color2);
 		Vector3 vector = default(Vector3);
-		float num2 = default(float);
+		float markerRadius = default(float);
 		// The sphere placed past the forward neighbour, at a tenth of the link's length, marks
 		// which way is forward. A smaller sphere placed at five percent marks right.
 		if ((bool)forward)
 		{
 			Gizmos.DrawLine(positionTransform.position, forward.transform.position);
 			vector = forward.transform.position - positionTransform.position;
-			num2 = vector.magnitude * 0.1f;
-			Gizmos.DrawWireSphere(forward.transform.position + vector * 0.1f, num2);
+			markerRadius = vector.magnitude * 0.1f;
+			Gizmos.DrawWireSphere(forward.transform.position + vector * 0.1f, markerRadius);
 		}
 		if ((bool)back)
 		{
@@ -239,8 +238,8 @@ public class LogicChessPosition : MonoBehaviour
 		{
 			Gizmos.DrawLine(positionTransform.position, right.transform.position);
 			vector = right.transform.position - positionTransform.position;
-			num2 = vector.magnitude * 0.05f;
-			Gizmos.DrawWireSphere(right.transform.position + vector * 0.05f, num2);
+			markerRadius = vector.magnitude * 0.05f;
+			Gizmos.DrawWireSphere(right.transform.position + vector * 0.05f, markerRadius);
 		}
 		if ((bool)forwardLeft)
 		{
