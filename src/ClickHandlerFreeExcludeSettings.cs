@@ -24,18 +24,18 @@ public class ClickHandlerFreeExcludeSettings : MonoBehaviour
 		ColliderClickHandler colliderClickHandler = null;
 		// The fallback runs only when the list is empty, so a filled list is never extended with
 		// the local handler.
-		if (((Array)colliderClickHandlers).Length == 0)
+		if (colliderClickHandlers.Length == 0)
 		{
-			colliderClickHandler = ((ColliderClickHandler)(object)((Component)this).gameObject.GetComponent(typeof(ColliderClickHandler)));
-			if ((bool)(UnityEngine.Object)colliderClickHandler)
+			colliderClickHandler = (ColliderClickHandler)gameObject.GetComponent(typeof(ColliderClickHandler));
+			if ((bool)colliderClickHandler)
 			{
-				colliderClickHandlers = (ColliderClickHandler[])RuntimeServices.AddArrays(typeof(ColliderClickHandler), (Array)colliderClickHandlers, (Array)new ColliderClickHandler[1] { colliderClickHandler });
+				colliderClickHandlers = (ColliderClickHandler[])RuntimeServices.AddArrays(typeof(ColliderClickHandler), colliderClickHandlers, new ColliderClickHandler[1] { colliderClickHandler });
 			}
 		}
-		int num = default(int);
-		for (num = 0; num < ((Array)colliderClickHandlers).Length; num++)
+		int handlerIndex = default(int);
+		for (handlerIndex = 0; handlerIndex < colliderClickHandlers.Length; handlerIndex++)
 		{
-			colliderClickHandlers[num].SetFreeExclude(exclude);
+			colliderClickHandlers[handlerIndex].SetFreeExclude(exclude);
 		}
 	}
 

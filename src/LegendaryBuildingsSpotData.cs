@@ -64,15 +64,15 @@ public class LegendaryBuildingsSpotData
         }
         // An existing anchor is reused only when it already sits under spotParent; otherwise a new
         // one is made, so reruns do not pile up duplicates there.
-        anchorObj = GameObject.Find((string)RuntimeServices.op_Addition(name, "_anchor"));
-        Transform transform2;
+        anchorObj = GameObject.Find(RuntimeServices.op_Addition(name, "_anchor"));
+        Transform childTransform;
         if (anchorObj != null && anchorObj.transform.parent == spotParent)
         {
             anchor = anchorObj.transform;
         }
         else
         {
-            anchor = new GameObject((string)RuntimeServices.op_Addition(name, "_anchor")).transform;
+            anchor = new GameObject(RuntimeServices.op_Addition(name, "_anchor")).transform;
         }
         anchor.transform.position = _transform.position;
         anchor.transform.rotation = _transform.rotation;
@@ -83,12 +83,12 @@ public class LegendaryBuildingsSpotData
             // parent whose own parent is "pivot_rotate".
             allChildren = bookObjectAnimation.gameObject.GetComponentsInChildren(typeof(Transform), true);
             int i = 0;
-            for (int num = allChildren.Length; i < num; i++)
+            for (int childCount = allChildren.Length; i < childCount; i++)
             {
-                transform2 = (Transform)allChildren[i];
-                if (transform2.name == root.parent.name && transform2.parent.name == "pivot_rotate")
+                childTransform = (Transform)allChildren[i];
+                if (childTransform.name == root.parent.name && childTransform.parent.name == "pivot_rotate")
                 {
-                    bookObject = transform2.gameObject;
+                    bookObject = childTransform.gameObject;
                 }
             }
         }

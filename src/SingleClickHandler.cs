@@ -122,13 +122,12 @@ public class SingleClickHandler
 
 	public virtual bool[] UpdateButtonDownHistory(bool newBoolean)
 	{
-		int num = default(int);
-		for (num = 0; num < ((Array)buttonDownHistory).Length - 1; num++)
+		int frameIndex = default(int);
+		for (frameIndex = 0; frameIndex < buttonDownHistory.Length - 1; frameIndex++)
 		{
-			ref bool reference = ref buttonDownHistory[num];
-			reference = buttonDownHistory[num + 1];
+			buttonDownHistory[frameIndex] = buttonDownHistory[frameIndex + 1];
 		}
-		buttonDownHistory[((Array)buttonDownHistory).Length - 1] = newBoolean;
+		buttonDownHistory[buttonDownHistory.Length - 1] = newBoolean;
 		return buttonDownHistory;
 	}
 
@@ -138,12 +137,12 @@ public class SingleClickHandler
 	/// </summary>
 	public virtual bool GotInstantClick()
 	{
-		int num2 = 0;
-		for (int num = 0; num < ((Array)buttonDownHistory).Length; num++)
+		int pressedCount = 0;
+		for (int frameIndex = 0; frameIndex < buttonDownHistory.Length; frameIndex++)
 		{
-			if (!buttonDownHistory[num])
+			if (!buttonDownHistory[frameIndex])
 			{
-				if (num2 == 1 && buttonDownHistory[num - 1] && num == ((Array)buttonDownHistory).Length - 1)
+				if (pressedCount == 1 && buttonDownHistory[frameIndex - 1] && frameIndex == buttonDownHistory.Length - 1)
 				{
 					ResetButtonDownHistory();
 					return true;
@@ -151,7 +150,7 @@ public class SingleClickHandler
 			}
 			else
 			{
-				num2++;
+				pressedCount++;
 			}
 		}
 		return false;
@@ -159,7 +158,7 @@ public class SingleClickHandler
 
 	public virtual void ResetButtonDownHistory()
 	{
-		buttonDownHistory = new bool[((Array)buttonDownHistory).Length];
+		buttonDownHistory = new bool[buttonDownHistory.Length];
 	}
 
 	public virtual void UpdateClickHandler()

@@ -63,7 +63,7 @@ public class TransformDebugger : MonoBehaviour
 			}
 			// Arrows need a camera manager and two different end points; without them nothing is
 			// drawn.
-			if (data[i].type == TransformDebuggerDataType.Arrow && (bool)(UnityEngine.Object)cameraManager && !(data[i].positionFrom == data[i].positionTo))
+			if (data[i].type == TransformDebuggerDataType.Arrow && (bool)cameraManager && !(data[i].positionFrom == data[i].positionTo))
 			{
 				cameraManager.DrawDebugArrow(data[i].positionFrom, data[i].positionTo, data[i].color);
 			}
@@ -109,9 +109,9 @@ public class TransformDebugger : MonoBehaviour
 	/// </summary>
 	public virtual void UpdateReferences()
 	{
-		if (!(bool)(UnityEngine.Object)cameraManager)
+		if (!(bool)cameraManager)
 		{
-			cameraManager = (kCameraManager)(object)UnityEngine.Object.FindObjectOfType(typeof(kCameraManager));
+			cameraManager = (kCameraManager)UnityEngine.Object.FindObjectOfType(typeof(kCameraManager));
 		}
 	}
 }

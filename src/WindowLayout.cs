@@ -56,7 +56,7 @@ public class WindowLayout  : WindowBase {
 		
 		// The chosen child index must exist, otherwise the data stays as it was and nothing is
 		// rebuilt.
-		if((rootNode != null) && UnityScript.Lang.Extensions.get_length((Array)rootNode.children) > xmlChildIndex) {
+		if((rootNode != null) && UnityScript.Lang.Extensions.get_length(rootNode.children) > xmlChildIndex) {
 			dataNode = rootNode.children[xmlChildIndex];
 
 			if (dataNode != null) {
@@ -65,7 +65,7 @@ public class WindowLayout  : WindowBase {
 				
 				for (i = 0; i < dataNode.children.Length; i++) {
 					WindowLayoutDataItemStruct newDataRow = new WindowLayoutDataItemStruct(dataNode.children[i], new int[] { xmlChildIndex, i }, this);
-					data = (WindowLayoutDataItemStruct[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(WindowLayoutDataItemStruct), (Array)(this.data), (Array)(new WindowLayoutDataItemStruct[]{newDataRow}));
+					data = (WindowLayoutDataItemStruct[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(WindowLayoutDataItemStruct), this.data, new WindowLayoutDataItemStruct[]{newDataRow});
 				}
 			} else {
 				DebugLog(Boo.Lang.Runtime.RuntimeServices.op_Addition("LoadTextsFromXML - no data Node @", (object)xmlChildIndex));
@@ -170,7 +170,7 @@ public class WindowLayout  : WindowBase {
 		int contentIndex = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(_params[0]);
 		bool force = false;
 		
-		if (((Array) _params).Length > 1) {
+		if (_params.Length > 1) {
 			force = Boo.Lang.Runtime.RuntimeServices.UnboxBoolean(_params[1]);
 		}
 		
@@ -180,7 +180,7 @@ public class WindowLayout  : WindowBase {
 			this.contentIndex = contentIndex;
 		}
 		else {
-			this.pendingSettings = (PendingWindowsLayoutSettingsStruct[]) Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(PendingWindowsLayoutSettingsStruct), (Array)(this.pendingSettings), (Array)(new PendingWindowsLayoutSettingsStruct[]{ new PendingWindowsLayoutSettingsStruct(contentIndex) }));
+			this.pendingSettings = (PendingWindowsLayoutSettingsStruct[]) Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(PendingWindowsLayoutSettingsStruct), this.pendingSettings, new PendingWindowsLayoutSettingsStruct[]{ new PendingWindowsLayoutSettingsStruct(contentIndex) });
 		}
 	}
 	
@@ -193,7 +193,7 @@ public class WindowLayout  : WindowBase {
 
 		bool force = false;
 		
-		if (((Array) _params).Length > 1) {
+		if (_params.Length > 1) {
 			force = Boo.Lang.Runtime.RuntimeServices.UnboxBoolean(_params[1]);
 		}
 		
@@ -203,7 +203,7 @@ public class WindowLayout  : WindowBase {
 			this.horizontalAlign = ParseHorizontalAlign(align);
 		}
 		else {
-			this.pendingSettings = (PendingWindowsLayoutSettingsStruct[]) Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(PendingWindowsLayoutSettingsStruct), (Array)(this.pendingSettings), (Array)(new PendingWindowsLayoutSettingsStruct[]{ new PendingWindowsLayoutSettingsStruct(ParseHorizontalAlign(align)) }));
+			this.pendingSettings = (PendingWindowsLayoutSettingsStruct[]) Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(PendingWindowsLayoutSettingsStruct), this.pendingSettings, new PendingWindowsLayoutSettingsStruct[]{ new PendingWindowsLayoutSettingsStruct(ParseHorizontalAlign(align)) });
 		}
 	}
 	
@@ -212,7 +212,7 @@ public class WindowLayout  : WindowBase {
 		
 		bool force = false;
 		
-		if (((Array) _params).Length > 1) {
+		if (_params.Length > 1) {
 			force = Boo.Lang.Runtime.RuntimeServices.UnboxBoolean(_params[1]);
 		}
 		
@@ -221,7 +221,7 @@ public class WindowLayout  : WindowBase {
 			this.verticalAlign = ParseVerticalAlign(align);
 		}
 		else {
-			this.pendingSettings = (PendingWindowsLayoutSettingsStruct[]) Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(PendingWindowsLayoutSettingsStruct), (Array)(this.pendingSettings), (Array)(new PendingWindowsLayoutSettingsStruct[]{ new PendingWindowsLayoutSettingsStruct(ParseVerticalAlign(align)) }));
+			this.pendingSettings = (PendingWindowsLayoutSettingsStruct[]) Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(PendingWindowsLayoutSettingsStruct), this.pendingSettings, new PendingWindowsLayoutSettingsStruct[]{ new PendingWindowsLayoutSettingsStruct(ParseVerticalAlign(align)) });
 		}
 	}
 	
