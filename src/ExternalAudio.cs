@@ -73,8 +73,7 @@ public class ExternalAudio : MonoBehaviour
 
     public virtual void Load()
     {
-        var flag = type == ExternalAudioType.Music;
-        Load(flag);
+        Load(type == ExternalAudioType.Music);
     }
 
     public virtual void Load(bool getAudioClipImmediately)

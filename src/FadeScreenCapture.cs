@@ -19,10 +19,10 @@ public class FadeScreenCapture : MonoBehaviour
     {
         // This waits for the end of the frame so the rendered image is complete before it is read.
         yield return new WaitForEndOfFrame();
-        int num = Screen.width;
-        int num2 = Screen.height;
-        var tex = new Texture2D(num, num2, TextureFormat.RGB24, false);
-        tex.ReadPixels(new Rect(0f, 0f, num, num2), 0, 0);
+        int width = Screen.width;
+        int height = Screen.height;
+        var tex = new Texture2D(width, height, TextureFormat.RGB24, false);
+        tex.ReadPixels(new Rect(0f, 0f, width, height), 0, 0);
         tex.Apply();
         if (fadeScreen)
         {

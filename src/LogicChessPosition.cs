@@ -57,8 +57,8 @@ public class LogicChessPosition : MonoBehaviour
 				GetComponent<Renderer>().sharedMaterial = new Material(GetComponent<Renderer>().sharedMaterial);
 			}
 			Color color = GetComponent<Renderer>().material.color;
-			float a = (color.a = 0f);
-			Color color2 = (GetComponent<Renderer>().material.color = color);
+			color.a = 0f;
+			GetComponent<Renderer>().material.color = color;
 			desiredColor.a = 0f;
 		}
 	}
@@ -212,9 +212,9 @@ public class LogicChessPosition : MonoBehaviour
 			return;
 		}
 		float a = Gizmos.color.a * 0.5f;
-		Color color2 = Gizmos.color;
-		float a2 = (color2.a = a);
-		Color color3 = (Gizmos.color = color2);
+		Color halfAlphaColor = Gizmos.color;
+		halfAlphaColor.a = a;
+		Gizmos.color = halfAlphaColor;
 		Vector3 vector = default(Vector3);
 		float markerRadius = default(float);
 		// The sphere placed past the forward neighbour, at a tenth of the link's length, marks
