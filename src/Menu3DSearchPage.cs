@@ -168,7 +168,7 @@ public class Menu3DSearchPage : kPage
       }
       catch (Exception)
       {
-        Debug.LogError((object) RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(kLogMessages.ERR_DATA_MISSINGKEY_DBINIT_LANG, (object) " - pages/"), (object) this.id), (object) "/title"));
+        Debug.LogError(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(kLogMessages.ERR_DATA_MISSINGKEY_DBINIT_LANG, (object) " - pages/"), (object) this.id), (object) "/title"));
       }
     }
     return pageTitle;
@@ -327,7 +327,7 @@ public class Menu3DSearchPage : kPage
         {
           if (@event.type == EventType.MouseDown && @event.button == 0 && this.projectRects[index].Contains(@event.mousePosition) && kGlobals.sceneStarted)
             this.clickedProject = this.search.searchResults[index];
-          else if (@event.type == EventType.MouseUp && @event.button == 0 && (UnityEngine.Object) this.clickedProject == (UnityEngine.Object) this.search.searchResults[index] && this.projectRects[index].Contains(@event.mousePosition))
+          else if (@event.type == EventType.MouseUp && @event.button == 0 && this.clickedProject == this.search.searchResults[index] && this.projectRects[index].Contains(@event.mousePosition))
           {
             this.manager.StartScene((RenderPlayerMenuData) this.search.searchResults[index]);
             this.clickedProject = (RenderPlayerMenuProjectData) null;

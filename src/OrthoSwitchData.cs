@@ -23,7 +23,7 @@ public class OrthoSwitchData {
 		nearClipPlane = _camera.nearClipPlane;
 		farClipPlane = _camera.farClipPlane;
 		orthographicSize = _camera.orthographicSize;
-		var cameraOrbit = (kCameraOrbit)(object)camera.GetComponent(typeof(kCameraOrbit));
+		var cameraOrbit = (kCameraOrbit)camera.GetComponent(typeof(kCameraOrbit));
 		if (cameraOrbit)
 			zoomMethod = cameraOrbit.zoomMethod;
 		CreateProjectionMatrix();
@@ -43,7 +43,7 @@ public class OrthoSwitchData {
 		}
 	}
 	public virtual void  CalculateCameraZoom (bool setCamera){
-		var cameraOrbit = (kCameraOrbit)(object)camera.GetComponent(typeof(kCameraOrbit));
+		var cameraOrbit = (kCameraOrbit)camera.GetComponent(typeof(kCameraOrbit));
 		if (cameraOrbit) {
 			if (zoomMethod == ZoomMethod.Position) {
 				// Distance that gives the same visible height as the orthographic size: size /
@@ -66,7 +66,7 @@ public class OrthoSwitchData {
 		}
 	}
 	public virtual void  CalculateOrthographicSize (bool setCamera){
-		var cameraOrbit = (kCameraOrbit)(object)camera.GetComponent(typeof(kCameraOrbit));
+		var cameraOrbit = (kCameraOrbit)camera.GetComponent(typeof(kCameraOrbit));
 		if (cameraOrbit) {
 			orthographicSize = CalculateOrthographicSize(fieldOfView, Vector3.Distance(cameraOrbit.transform.position, cameraOrbit.target.transform.position));
 			if (setCamera) {
@@ -120,7 +120,7 @@ public class OrthoSwitchData {
 		else
 			state = OrthoSwitchState.PerspectiveToOrtho;
 		switchStartTime = Time.time;
-		var cameraOrbit = (kCameraOrbit)(object)camera.GetComponent(typeof(kCameraOrbit));
+		var cameraOrbit = (kCameraOrbit)camera.GetComponent(typeof(kCameraOrbit));
 		if (cameraOrbit)
 			cameraOrbit.zoom = false;
 	}

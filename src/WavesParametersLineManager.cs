@@ -95,7 +95,7 @@ public class WavesParametersLineManager : MonoBehaviour
 			if ((this.data[i].offsetObject != null && this.data[i].frequencyObject != null))
 			{
 				this.data[i].rotationSum = (this.data[i].offsetObject.localEulerAngles.z + this.data[i].frequencyObject.localEulerAngles.z) % 360;
-				this.data[i].name = RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.data[i].offsetObject.name, " "), (object)this.data[i].rotationSum);
+				this.data[i].name = RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.data[i].offsetObject.name, " "), this.data[i].rotationSum);
 			}
 
 			// The sum dropped compared with the previous entry, so it wrapped past 360 and the
@@ -235,7 +235,7 @@ public class WavesParametersLineManager : MonoBehaviour
 	public virtual int GetObjectDepth(Transform _object, Transform parentTransform)
 	{
 		this.tempDepth = 0;
-		for (this.tempParent = _object;((UnityEngine.Object)this.tempParent != (UnityEngine.Object)null && this.tempParent != parentTransform);this.tempParent = this.tempParent.parent)this.tempDepth++;
+		for (this.tempParent = _object;(this.tempParent != null && this.tempParent != parentTransform);this.tempParent = this.tempParent.parent)this.tempDepth++;
 		return this.tempDepth;
 	}
 

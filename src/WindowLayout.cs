@@ -68,7 +68,7 @@ public class WindowLayout  : WindowBase {
 					data = (WindowLayoutDataItemStruct[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(WindowLayoutDataItemStruct), this.data, new WindowLayoutDataItemStruct[]{newDataRow});
 				}
 			} else {
-				DebugLog(Boo.Lang.Runtime.RuntimeServices.op_Addition("LoadTextsFromXML - no data Node @", (object)xmlChildIndex));
+				DebugLog(Boo.Lang.Runtime.RuntimeServices.op_Addition("LoadTextsFromXML - no data Node @", xmlChildIndex));
 			}
 		} else {
 			DebugLog("LoadTextsFromXML - no XML");

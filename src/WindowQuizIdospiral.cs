@@ -314,7 +314,7 @@ public class WindowQuizIdospiral : WindowQuiz
             GUI.Label(labelRect, this.answers[i], answerStyle);
             // Latin scripts get the letter at index i from QUIZ_ABC_LETTERS; other scripts get the
             // number i + 1, converted for right-to-left.
-            string letter = !isLatin ? kConverter.TextToRTL(RuntimeServices.op_Addition(string.Empty, (object)(i + 1))) : RuntimeServices.op_Addition(string.Empty, (object)kConstants.QUIZ_ABC_LETTERS[i]);
+            string letter = !isLatin ? kConverter.TextToRTL(RuntimeServices.op_Addition(string.Empty, i + 1)) : RuntimeServices.op_Addition(string.Empty, kConstants.QUIZ_ABC_LETTERS[i]);
             float letterX;
             if (isRTL) letterX = centerX - (float)letterWidth + (float)letterStyle.margin.left; else letterX = centerX - (float)letterWidth;
             // The letter is centred vertically in the row. rowHeight / 2 is integer division.

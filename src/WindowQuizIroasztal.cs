@@ -87,7 +87,7 @@ public class WindowQuizIroasztal : WindowQuiz
         GUI.Label(new Rect((float)0, (float)(questionHeight + this.labelOldalOffsetY), rect.width, (float)questionHeight), this.labelOldal, questionStyle);
         GUI.Label(new Rect((float)0, (float)(questionHeight + this.labelFelulOffsetY), rect.width, (float)questionHeight), this.labelFelul, questionStyle);
         y = y + (questionHeight + questionStyle.margin.bottom);
-        if ((UnityEngine.Object)this.image)
+        if (this.image)
         {
             // The image is drawn at its native size and centred horizontally. It is not scaled by
             // skinSize.
