@@ -193,7 +193,7 @@ public class Menu3DSearchPage : kPage
 
   protected override void Content(bool isRTL, Event @event)
   {
-    GUIStyle labelStyle = (GUIStyle) null;
+    GUIStyle labelStyle = null;
     base.Content(isRTL, @event);
     if (!(bool) this.search)
       this.search = (RenderPlayerMenuSearch) UnityEngine.Object.FindObjectOfType(typeof (RenderPlayerMenuSearch));
@@ -211,7 +211,7 @@ public class Menu3DSearchPage : kPage
       // The label style copies the focused text colour and has no background, so it shows the text
       // above the transparent text field.
       this.searchFieldLabelStyle.normal.textColor = this.searchFieldLabelStyle.focused.textColor;
-      this.searchFieldLabelStyle.normal.background = (Texture2D) null;
+      this.searchFieldLabelStyle.normal.background = null;
       this.searchFieldStyle = new GUIStyle((GUIStyle) "textfield");
       this.searchFieldStyle.fontSize = Mathf.FloorToInt((float) labelStyle.fontSize * 1.25f);
       this.searchFieldStyle.border = new RectOffset(6, 6, 6, 6);
@@ -239,8 +239,8 @@ public class Menu3DSearchPage : kPage
     GUILayout.Box(this.search.keyword, this.searchFieldStyle);
     this.lastRect = GUILayoutUtility.GetLastRect();
     this.closeStyle = GUI.skin.GetStyle("Window Close Button");
-    this.searchFieldStyle.normal.background = (Texture2D) null;
-    this.searchFieldStyle.hover.background = (Texture2D) null;
+    this.searchFieldStyle.normal.background = null;
+    this.searchFieldStyle.hover.background = null;
     // Removes a square as wide as the field's height from the right end; the clear button is
     // placed in that square.
     this.lastRect.width -= this.lastRect.height;
@@ -302,7 +302,7 @@ public class Menu3DSearchPage : kPage
           {
             GUILayout.Box(string.Empty, imageStyle);
             rect = GUILayoutUtility.GetLastRect();
-            GUI.DrawTexture(new Rect(rect.x + (float) imageStyle.padding.left, rect.y + (float) imageStyle.padding.top, rect.width - (float) imageStyle.padding.left - (float) imageStyle.padding.right, rect.height - (float) imageStyle.padding.top - (float) imageStyle.padding.bottom), (Texture) image);
+            GUI.DrawTexture(new Rect(rect.x + (float) imageStyle.padding.left, rect.y + (float) imageStyle.padding.top, rect.width - (float) imageStyle.padding.left - (float) imageStyle.padding.right, rect.height - (float) imageStyle.padding.top - (float) imageStyle.padding.bottom), image);
           }
         }
         else
@@ -311,7 +311,7 @@ public class Menu3DSearchPage : kPage
           {
             GUILayout.Box(string.Empty, imageStyle);
             rect = GUILayoutUtility.GetLastRect();
-            GUI.DrawTexture(new Rect(rect.x + (float) imageStyle.padding.left, rect.y + (float) imageStyle.padding.top, rect.width - (float) imageStyle.padding.left - (float) imageStyle.padding.right, rect.height - (float) imageStyle.padding.top - (float) imageStyle.padding.bottom), (Texture) image);
+            GUI.DrawTexture(new Rect(rect.x + (float) imageStyle.padding.left, rect.y + (float) imageStyle.padding.top, rect.width - (float) imageStyle.padding.left - (float) imageStyle.padding.right, rect.height - (float) imageStyle.padding.top - (float) imageStyle.padding.bottom), image);
           }
           GUILayout.BeginVertical(string.Empty, titleStyle);
           GUILayout.Label(title, (GUIStyle) "Related Label");
@@ -330,11 +330,11 @@ public class Menu3DSearchPage : kPage
           else if (@event.type == EventType.MouseUp && @event.button == 0 && this.clickedProject == this.search.searchResults[index] && this.projectRects[index].Contains(@event.mousePosition))
           {
             this.manager.StartScene((RenderPlayerMenuData) this.search.searchResults[index]);
-            this.clickedProject = (RenderPlayerMenuProjectData) null;
+            this.clickedProject = null;
           }
         }
         else
-          this.clickedProject = (RenderPlayerMenuProjectData) null;
+          this.clickedProject = null;
         // The rect is captured only once, on a Repaint event, because layout rects are not valid
         // during the Layout pass.
         if (this.guiUpdated && this.projectRects[index] == kConstants.NULLRECT && @event.type == EventType.Repaint)
