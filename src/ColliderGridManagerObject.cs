@@ -14,7 +14,7 @@ public class ColliderGridManagerObject {
 	/// </summary>
 	public ColliderGridManagerObject (GameObject _object) {
 		objects = new GameObject[0];
-		name = ((UnityEngine.Object)_object).name;
+		name = _object.name;
 		objects = new GameObject[0];
 		objects = (GameObject[])RuntimeServices.AddArrays(typeof(GameObject), objects, new GameObject[]{_object});
 	}

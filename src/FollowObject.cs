@@ -210,7 +210,7 @@ public class FollowObject : MonoBehaviour {
 			if(gameObject.GetComponent<Renderer>() && setRenderer.@object){
 
 				if(setRenderer.followEnabled){
-					gameObject.GetComponent<Renderer>().enabled = ((Renderer)setRenderer.@object).enabled;
+					gameObject.GetComponent<Renderer>().enabled = setRenderer.@object.enabled;
 				}
 
 				if(setRenderer.followMaterialColorAlpha){
@@ -219,13 +219,13 @@ public class FollowObject : MonoBehaviour {
 					// does not create a material instance on the followed renderer.
 					if(Application.isPlaying){
 						Color col = gameObject.GetComponent<Renderer>().material.color;
-						float alpha = ((Renderer)setRenderer.@object).material.color.a;
+						float alpha = setRenderer.@object.material.color.a;
 						col.a = alpha;
 						gameObject.GetComponent<Renderer>().material.color = col;
 
 					}else{
 						Color col = gameObject.GetComponent<Renderer>().material.color;
-						float alpha = ((Renderer)setRenderer.@object).sharedMaterial.color.a;
+						float alpha = setRenderer.@object.sharedMaterial.color.a;
 						col.a = alpha;
 						gameObject.GetComponent<Renderer>().material.color = col;
 					}

@@ -155,7 +155,7 @@ public class kTextToSpeech : kAsset
 		}
 		kText2D text2D = (kText2D)obj;
 		TextRegion region = (TextRegion)@params[1];
-		if (region == TextRegion.Text && text2D.GetHiddenState() == TextHiddenState.Visible && !((Behaviour)k.textGameWindow).enabled)
+		if (region == TextRegion.Text && text2D.GetHiddenState() == TextHiddenState.Visible && !k.textGameWindow.enabled)
 		{
 			speechType = "Text2D";
 			if (text2D.GetLanguageMode() == TextLanguageMode.Secondary)
@@ -178,7 +178,7 @@ public class kTextToSpeech : kAsset
 		}
 		kText3D text3D = (kText3D)obj;
 		TextRegion region = (TextRegion)@params[1];
-		if (region == TextRegion.Text && text3D.GetHiddenState() == TextHiddenState.Visible && !((Behaviour)k.textGameWindow).enabled)
+		if (region == TextRegion.Text && text3D.GetHiddenState() == TextHiddenState.Visible && !k.textGameWindow.enabled)
 		{
 			speechType = "Text3D";
 			if (text3D.GetLanguageMode() == TextLanguageMode.Secondary)
