@@ -80,7 +80,7 @@ public class TransformDebugger : MonoBehaviour
 	/// </summary>
 	public virtual void AddLine(Vector3 positionFrom, Vector3 positionTo, Color color)
 	{
-		data = (TransformDebuggerData[])(object)RuntimeServices.AddArrays(typeof(TransformDebuggerData), (Array)data, (Array)new TransformDebuggerData[1]
+		data = (TransformDebuggerData[])RuntimeServices.AddArrays(typeof(TransformDebuggerData), data, new TransformDebuggerData[1]
 		{
 			new TransformDebuggerData(positionFrom, positionTo, TransformDebuggerDataType.Line, color)
 		});
@@ -93,7 +93,7 @@ public class TransformDebugger : MonoBehaviour
 
 	public virtual void AddArrow(Vector3 positionFrom, Vector3 positionTo, Color color)
 	{
-		data = (TransformDebuggerData[])(object)RuntimeServices.AddArrays(typeof(TransformDebuggerData), (Array)data, (Array)new TransformDebuggerData[1]
+		data = (TransformDebuggerData[])RuntimeServices.AddArrays(typeof(TransformDebuggerData), data, new TransformDebuggerData[1]
 		{
 			new TransformDebuggerData(positionFrom, positionTo, TransformDebuggerDataType.Arrow, color)
 		});

@@ -205,7 +205,7 @@ public class WavesParametersLineManager : MonoBehaviour
 			{
 				this.tempData = new WavesParametersLineManagerData(transform);
 				this.GetFrequencyObject(this.tempData);
-				this.data = (WavesParametersLineManagerData[])(RuntimeServices.AddArrays(typeof(WavesParametersLineManagerData), (Array)this.data, (Array)(new WavesParametersLineManagerData[] { this.tempData })));
+				this.data = (WavesParametersLineManagerData[])(RuntimeServices.AddArrays(typeof(WavesParametersLineManagerData), this.data, new WavesParametersLineManagerData[] { this.tempData }));
 			}
 
 		}
