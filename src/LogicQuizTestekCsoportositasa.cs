@@ -310,14 +310,14 @@ public class LogicQuizTestekCsoportositasa : LogicQuizClick
         if (effectsParent)
         {
             effects = new GameObject[0];
-            foreach (var component2 in effectsParent.GetComponentsInChildren(typeof(global::UnityEngine.Transform)))
+            foreach (var effectTransform in effectsParent.GetComponentsInChildren(typeof(global::UnityEngine.Transform)))
             {
-                if (((Transform) component2).parent == effectsParent.transform)
+                if (((Transform) effectTransform).parent == effectsParent.transform)
                 {
                     effects = (GameObject[]) RuntimeServices.AddArrays(
                         typeof (GameObject), 
                         effects,
-                        new[] {((Transform)component2).gameObject}
+                        new[] {((Transform)effectTransform).gameObject}
                         );
                 }
             }
@@ -326,14 +326,14 @@ public class LogicQuizTestekCsoportositasa : LogicQuizClick
         if (objectsParent)
         {
             objects = new GameObject[0];
-            foreach (var component3 in objectsParent.GetComponentsInChildren(typeof(global::UnityEngine.Transform)))
+            foreach (var objectTransform in objectsParent.GetComponentsInChildren(typeof(global::UnityEngine.Transform)))
             {
-                if (((Transform) component3).parent == objectsParent.transform)
+                if (((Transform) objectTransform).parent == objectsParent.transform)
                 {
                     objects = (GameObject[]) RuntimeServices.AddArrays(
                         typeof (GameObject), 
                         objects,
-                        new[] {((Transform)component3).gameObject}
+                        new[] {((Transform)objectTransform).gameObject}
                         );
                 }
             }
@@ -342,16 +342,16 @@ public class LogicQuizTestekCsoportositasa : LogicQuizClick
         if (textsParent)
         {
             texts = new kText2D[0];
-            foreach (var component4 in textsParent.GetComponentsInChildren(typeof(global::UnityEngine.Transform)))
+            foreach (var textTransform in textsParent.GetComponentsInChildren(typeof(global::UnityEngine.Transform)))
             {
                 if (
-                    component4.gameObject.GetComponent(typeof(kText2D))
+                    textTransform.gameObject.GetComponent(typeof(kText2D))
                 )
                 {
                     texts = (kText2D[]) RuntimeServices.AddArrays(
                         typeof (kText2D), 
                         texts,
-                        new[] {(global::kText2D) component4.gameObject.GetComponent(typeof (kText2D))}
+                        new[] {(global::kText2D) textTransform.gameObject.GetComponent(typeof (kText2D))}
                         );
                 }
             }
