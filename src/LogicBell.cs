@@ -204,7 +204,7 @@ public class LogicBell : Logic
             }
             case LogicBellMode.Ring: {
                 if ((bool)windowNotes) {
-                    ((kCustomWindow)windowNotes).Hide();
+                    windowNotes.Hide();
                 }
                 // The clip is only swapped and restarted when it differs, so re-entering a mode
                 // does not restart an animation that is already running.
@@ -213,14 +213,14 @@ public class LogicBell : Logic
                     ringAnimation.Play();
                 }
                 SetArrowsVisible(false);
-                ((kCustomWindow)player).Hide();
+                player.Hide();
                 SetupRing();
                 break;
             }
             case LogicBellMode.Slow: {
                 ForceButtonState(true);
                 if ((bool)windowNotes) {
-                    ((kCustomWindow)windowNotes).Hide();
+                    windowNotes.Hide();
                 }
                 if (ringAnimation.clip != ringingClip) {
                     ringAnimation.clip = ringingClip;
@@ -233,7 +233,7 @@ public class LogicBell : Logic
             case LogicBellMode.Electromagnet: {
                 ForceButtonState(true);
                 if ((bool)windowNotes) {
-                    ((kCustomWindow)windowNotes).Show();
+                    windowNotes.Show();
                 }
                 if (ringAnimation.clip != ringingClip) {
                     ringAnimation.clip = ringingClip;
@@ -246,7 +246,7 @@ public class LogicBell : Logic
             case LogicBellMode.Forces: {
                 ForceButtonState(true);
                 if ((bool)windowNotes) {
-                    ((kCustomWindow)windowNotes).Hide();
+                    windowNotes.Hide();
                 }
                 if (ringAnimation.clip != ringingClip) {
                     ringAnimation.clip = ringingClip;
@@ -338,7 +338,7 @@ public class LogicBell : Logic
             else {
                 SetWavesVisible(false);
                 SetColorsVisible(false);
-                ((kCustomWindow)player).Hide();
+                player.Hide();
                 ringAnimation.Stop();
             }
         }
@@ -360,7 +360,7 @@ public class LogicBell : Logic
             else {
                 SetWavesVisible(false);
                 SetColorsVisible(false);
-                ((kCustomWindow)player).Hide();
+                player.Hide();
                 ringAnimation.Stop();
             }
         }
@@ -383,7 +383,7 @@ public class LogicBell : Logic
             else {
                 SetWavesVisible(false);
                 SetColorsVisible(false);
-                ((kCustomWindow)player).Hide();
+                player.Hide();
                 ringAnimation.Stop();
             }
         }
@@ -452,7 +452,7 @@ public class LogicBell : Logic
     public virtual void ResetWindowNotes()
     {
         if ((bool)windowNotes) {
-            ((kCustomWindow)windowNotes).Hide();
+            windowNotes.Hide();
         }
     }
     
@@ -465,7 +465,7 @@ public class LogicBell : Logic
     public override void ResetPlayer()
     {
         if ((bool)player) {
-            ((kCustomWindow)player).Hide();
+            player.Hide();
         }
     }
 }

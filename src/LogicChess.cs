@@ -119,7 +119,7 @@ public class LogicChess : Logic
 
             if (quizType != LogicChessQuizTpye.Base)
             {
-                ((WindowQuiz)logicChessWindow).SetButtonState(QuizButtonState.None);
+                logicChessWindow.SetButtonState(QuizButtonState.None);
                 logicChessWindow.Show();
             }
         }
@@ -153,11 +153,11 @@ public class LogicChess : Logic
             SetCollidersEnable(false);
         }
 
-        if (logicChessWindow) ((WindowQuiz)logicChessWindow).Hide();
+        if (logicChessWindow) logicChessWindow.Hide();
 
         positionManager.ResetPositions();
 
-        if (logicChessWindow) ((WindowQuiz)logicChessWindow).Hide();
+        if (logicChessWindow) logicChessWindow.Hide();
 
         base.DoExitLogic(needReset);
     }
@@ -189,7 +189,7 @@ public class LogicChess : Logic
 
         SetCollidersEnable(true);
 
-        if (logicChessWindow) ((WindowQuiz)logicChessWindow).Hide();
+        if (logicChessWindow) logicChessWindow.Hide();
 
         quizCompleted = false;
         UpdateBoard();
@@ -305,8 +305,8 @@ public class LogicChess : Logic
             // PrepareBoard clears it.
             if (gameType == LogicChessGameType.Quiz && CheckQuizCompleted() && !quizCompleted && logicChessWindow)
             {
-                ((WindowQuiz)logicChessWindow).SetButtonState(QuizButtonState.Evaluate);
-                ((WindowQuiz)logicChessWindow).SetScores(5, 0, 5, 5, true);
+                logicChessWindow.SetButtonState(QuizButtonState.Evaluate);
+                logicChessWindow.SetScores(5, 0, 5, 5, true);
                 logicChessWindow.Show();
                 quizCompleted = true;
             }
@@ -1148,8 +1148,8 @@ public class LogicChess : Logic
     {
         if (logicChessWindow)
         {
-            ((WindowQuiz)logicChessWindow).SetButtonState(QuizButtonState.Evaluate);
-            ((WindowQuiz)logicChessWindow).SetScores(minimumStepCount, stepPositions.Length - minimumStepCount, stepPositions.Length, stepPositions.Length, true);
+            logicChessWindow.SetButtonState(QuizButtonState.Evaluate);
+            logicChessWindow.SetScores(minimumStepCount, stepPositions.Length - minimumStepCount, stepPositions.Length, stepPositions.Length, true);
             logicChessWindow.Show();
         }
     }
@@ -1158,8 +1158,8 @@ public class LogicChess : Logic
     {
         if (logicChessWindow)
         {
-            ((WindowQuiz)logicChessWindow).SetButtonState(QuizButtonState.Evaluate);
-            ((WindowQuiz)logicChessWindow).SetScores(quizStepsCorrect, quizStepsWrong, quizStepsCount, quizStepsCount, true);
+            logicChessWindow.SetButtonState(QuizButtonState.Evaluate);
+            logicChessWindow.SetScores(quizStepsCorrect, quizStepsWrong, quizStepsCount, quizStepsCount, true);
             logicChessWindow.Show();
         }
     }
@@ -1443,8 +1443,8 @@ public class LogicChess : Logic
 
             question = question + "\n";
 
-            ((WindowQuiz)logicChessWindow).SetQuestion(question);
-            ((WindowQuiz)logicChessWindow).ClearAnswers();
+            logicChessWindow.SetQuestion(question);
+            logicChessWindow.ClearAnswers();
 
             // The layout is chosen by matching the GameObject name against the node attribute.
             // Without a match, the previous layout stays.
