@@ -104,9 +104,9 @@ public class kTextToSpeech : kAsset
 		// while kGlobals.textToSpeech is set.
 		if (!(bool)speakerObject)
 		{
-			kTemporary kTemporary = (kTemporary)UnityEngine.Object.FindObjectOfType(typeof(kTemporary));
+			kTemporary temporary = (kTemporary)UnityEngine.Object.FindObjectOfType(typeof(kTemporary));
 			speakerObject = new GameObject("TTS Audio (TextToSpeech)", new System.Type[1] { typeof(AudioSource) });
-			kTemporary.Attach(speakerObject);
+			temporary.Attach(speakerObject);
 			speakerObject.SetActive(kGlobals.textToSpeech);
 		}
 	}
@@ -217,8 +217,8 @@ public class kTextToSpeech : kAsset
 		{
 			obj = RuntimeServices.Coerce(obj, typeof(kPage));
 		}
-		kPage kPage = (kPage)obj;
-		string id = kPage.GetId();
+		kPage page = (kPage)obj;
+		string id = page.GetId();
 		if (id == kConstants.PAGE_ID_HELP)
 		{
 			GetSpeechByType(k.helpPage.GetContentRawTexts(), "HelpPage");
