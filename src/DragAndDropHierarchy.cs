@@ -146,37 +146,37 @@ public class DragAndDropHierarchy : MonoBehaviour {
 							clickObject.transform.parent = this.transform;
 							clickObject.name = ((Transform)component1).name;
 							clickObject.AddComponent(typeof(DragAndDropClick));
-							DragAndDropClick _DragAndDropClick = (DragAndDropClick)clickObject.GetComponent(typeof(DragAndDropClick));
-							_DragAndDropClick.meshObject = meshObjects[foundMeshObjectIndex1];
+							DragAndDropClick clickHandler = (DragAndDropClick)clickObject.GetComponent(typeof(DragAndDropClick));
+							clickHandler.meshObject = meshObjects[foundMeshObjectIndex1];
 							if (xRayObjects.Length > foundMeshObjectIndex1)
-								_DragAndDropClick.xRayObject = xRayObjects[foundMeshObjectIndex1];
+								clickHandler.xRayObject = xRayObjects[foundMeshObjectIndex1];
 							if (xRayMaterial) {
-								_DragAndDropClick.xRayMaterial = xRayMaterial;
+								clickHandler.xRayMaterial = xRayMaterial;
 							}
 
-							clickObjects[foundMeshObjectIndex1] = _DragAndDropClick;
+							clickObjects[foundMeshObjectIndex1] = clickHandler;
 							// Copies get renamed below, so the base name is read first from the
 							// untouched mesh copy.
-							String baseName = _DragAndDropClick.meshObject.name;
+							String baseName = clickHandler.meshObject.name;
 // Each part becomes one group, e.g. a mesh named "gear" yields "gear_p" holding "gear_c", "gear_m"
 // and "gear_x".
 GameObject p = new GameObject(RuntimeServices.op_Addition(baseName, parentObjectPostfix));
 					// The group pivot sits at the bounds centre of the click copy, so the click
 					// object needs a Renderer.
-					p.transform.position = _DragAndDropClick.GetComponent<Renderer>().bounds.center;
+					p.transform.position = clickHandler.GetComponent<Renderer>().bounds.center;
 					p.transform.parent = this.transform;
-							_DragAndDropClick.transform.parent = p.transform;
-							_DragAndDropClick.name = RuntimeServices.op_Addition(baseName, clickObjectPostfix);
+							clickHandler.transform.parent = p.transform;
+							clickHandler.name = RuntimeServices.op_Addition(baseName, clickObjectPostfix);
 							// All copies take this object's layer, which later serves as the
 							// default layer they return to.
-							_DragAndDropClick.gameObject.layer = this.gameObject.layer;
-							_DragAndDropClick.meshObject.transform.parent = p.transform;
-							_DragAndDropClick.meshObject.name = RuntimeServices.op_Addition(baseName, meshObjectPostfix);
-							_DragAndDropClick.meshObject.layer = this.gameObject.layer;
-							if (_DragAndDropClick.xRayObject) {
-								_DragAndDropClick.xRayObject.transform.parent = p.transform;
-								_DragAndDropClick.xRayObject.name = RuntimeServices.op_Addition(baseName, xRayObjectPostfix);
-								_DragAndDropClick.xRayObject.layer = this.gameObject.layer;
+							clickHandler.gameObject.layer = this.gameObject.layer;
+							clickHandler.meshObject.transform.parent = p.transform;
+							clickHandler.meshObject.name = RuntimeServices.op_Addition(baseName, meshObjectPostfix);
+							clickHandler.meshObject.layer = this.gameObject.layer;
+							if (clickHandler.xRayObject) {
+								clickHandler.xRayObject.transform.parent = p.transform;
+								clickHandler.xRayObject.name = RuntimeServices.op_Addition(baseName, xRayObjectPostfix);
+								clickHandler.xRayObject.layer = this.gameObject.layer;
 							}
 						}
 						else {

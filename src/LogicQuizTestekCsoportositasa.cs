@@ -228,14 +228,14 @@ public class LogicQuizTestekCsoportositasa : LogicQuizClick
                         component.gameObject.GetComponent(typeof(kText2D))
                     )
                     {
-                        var _LogicQuizTestekCsoportositasaTextData = new LogicQuizTestekCsoportositasaTextData();
-                        _LogicQuizTestekCsoportositasaTextData.collider = clickObjects[i].click;
-                        _LogicQuizTestekCsoportositasaTextData.text =
+                        var textEntry = new LogicQuizTestekCsoportositasaTextData();
+                        textEntry.collider = clickObjects[i].click;
+                        textEntry.text =
                             (kText2D) component.gameObject.GetComponent(typeof (kText2D));
                         textData = (LogicQuizTestekCsoportositasaTextData[]) RuntimeServices.AddArrays(
                             typeof (LogicQuizTestekCsoportositasaTextData), 
                             textData,
-                            new[] {_LogicQuizTestekCsoportositasaTextData}
+                            new[] {textEntry}
                             );
                         break;
                     }

@@ -198,9 +198,9 @@ public class TemplateEventWindow : TemplateEvent
     {
         // A window that is fading, or whose kPlayer is not opaque, is also hidden immediately
         // after Hide, so it does not stay partly visible.
-        GUIFadingState guifadingState = this.window.GetFadingState();
-        kPlayer component = (kPlayer)this.windowObject.GetComponent(typeof(kPlayer));
-        if (guifadingState != GUIFadingState.None || (bool)component && !component.IsOpaque())
+        GUIFadingState fadingState = this.window.GetFadingState();
+        kPlayer player = (kPlayer)this.windowObject.GetComponent(typeof(kPlayer));
+        if (fadingState != GUIFadingState.None || (bool)player && !player.IsOpaque())
         {
             this.window.Hide();
             this.window.HideImmediate();
