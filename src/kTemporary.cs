@@ -33,14 +33,14 @@ public class kTemporary : kAsset
         {
             // Looks up the named group under the holder by path; a missing group is created, so
             // repeated calls share one group.
-            GameObject gameObject = GameObject.Find(obj.name + "/" + parentName);
-            if (!(bool)gameObject)
+            GameObject group = GameObject.Find(obj.name + "/" + parentName);
+            if (!(bool)group)
             {
-                gameObject = new GameObject();
-                gameObject.name = parentName;
+                group = new GameObject();
+                group.name = parentName;
             }
-            gameObject.transform.parent = obj.transform;
-            go.transform.parent = gameObject.transform;
+            group.transform.parent = obj.transform;
+            go.transform.parent = group.transform;
         }
     }
     /// <summary>
