@@ -196,14 +196,14 @@ public class WavesParametersLineManager : MonoBehaviour
 	/// </summary>
 	public virtual void UpdateReferences()
 	{
-		this.data = (WavesParametersLineManagerData[])(new WavesParametersLineManagerData[0]);
+		this.data = new WavesParametersLineManagerData[0];
 		Component[] transforms = this.gameObject.GetComponentsInChildren(typeof(Transform));
 		for (int i = 0; i < transforms.Length; ++i)
 		{
-			Transform transform = (Transform)transforms[i];
-			if ((this.GetObjectDepth(transform, this.transform) == this.offsetDepth))
+			Transform child = (Transform)transforms[i];
+			if ((this.GetObjectDepth(child, this.transform) == this.offsetDepth))
 			{
-				this.tempData = new WavesParametersLineManagerData(transform);
+				this.tempData = new WavesParametersLineManagerData(child);
 				this.GetFrequencyObject(this.tempData);
 				this.data = (WavesParametersLineManagerData[])(RuntimeServices.AddArrays(typeof(WavesParametersLineManagerData), this.data, new WavesParametersLineManagerData[] { this.tempData }));
 			}
@@ -217,10 +217,10 @@ public class WavesParametersLineManager : MonoBehaviour
 		Component[] transforms = _data.offsetObject.gameObject.GetComponentsInChildren(typeof(Transform));
 		for (int i = 0; i < transforms.Length; ++i)
 		{
-			Transform transform = (Transform)transforms[i];
-			if ((this.GetObjectDepth(transform, _data.offsetObject) == 1))
+			Transform child = (Transform)transforms[i];
+			if ((this.GetObjectDepth(child, _data.offsetObject) == 1))
 			{
-				_data.frequencyObject = transform;
+				_data.frequencyObject = child;
 				break;
 			}
 
