@@ -86,75 +86,70 @@ public class StartupHelpGuiTexturePositioner : UnityEngine.MonoBehaviour
         // Wide or square textures fit the width limit first and shrink to the height limit only if
         // they overflow it. Tall textures do the reverse. One scale sets both sides, so the aspect
         // ratio holds.
-        if (((UnityEngine.Component)(this)).guiTexture.texture.width >= ((UnityEngine.Component)(this)).guiTexture.texture.height)
+        if (this.guiTexture.texture.width >= this.guiTexture.texture.height)
         {
             pixelWidth = (UnityEngine.Screen.width * maxNSize.x);
-            usedScale = (pixelWidth / ((UnityEngine.Component)(this)).guiTexture.texture.width);
+            usedScale = (pixelWidth / this.guiTexture.texture.width);
             // Rect is a struct and pixelInset returns a copy, so each change goes to a local that
             // is assigned back. Setting a field on the property directly does not compile.
-            UnityEngine.Rect TempPixelInset = ((UnityEngine.Component)(this)).guiTexture.pixelInset;
-            float _1 = pixelWidth;
-            TempPixelInset.width = _1;
-            ((UnityEngine.Component)(this)).guiTexture.pixelInset = TempPixelInset;
-            float _2 = (((UnityEngine.Component)(this)).guiTexture.texture.height * usedScale);
-            UnityEngine.Rect TempPixelInset_1 = ((UnityEngine.Component)(this)).guiTexture.pixelInset;
-            float _3 = _2;
-            TempPixelInset_1.height = _3;
-            ((UnityEngine.Component)(this)).guiTexture.pixelInset = TempPixelInset_1;
+            UnityEngine.Rect TempPixelInset = this.guiTexture.pixelInset;
+            TempPixelInset.width = pixelWidth;
+            this.guiTexture.pixelInset = TempPixelInset;
+            float scaledHeight = (this.guiTexture.texture.height * usedScale);
+            UnityEngine.Rect TempPixelInset_1 = this.guiTexture.pixelInset;
+            TempPixelInset_1.height = scaledHeight;
+            this.guiTexture.pixelInset = TempPixelInset_1;
             // Take a 1920x1080 screen, limits (1,1) and a 1024x1024 texture. Width 1920 gives
             // scale 1.875 and height 1920, which is above 1080, so height becomes 1080, scale
             // about 1.055 and width 1080.
-            if ((((UnityEngine.Component)(this)).guiTexture.pixelInset.height > (maxNSize.y * UnityEngine.Screen.height)))
+            if ((this.guiTexture.pixelInset.height > (maxNSize.y * UnityEngine.Screen.height)))
             {
                 pixelHeight = (UnityEngine.Screen.height * maxNSize.y);
-                usedScale = (pixelHeight / ((UnityEngine.Component)(this)).guiTexture.texture.height);
-                float _4 = pixelHeight;
-                UnityEngine.Rect TempPixelInset_2 = ((UnityEngine.Component)(this)).guiTexture.pixelInset;
-                TempPixelInset_2.height = _4;
-                ((UnityEngine.Component)(this)).guiTexture.pixelInset = TempPixelInset_2;
-                float _5 = (((UnityEngine.Component)(this)).guiTexture.texture.width * usedScale);
-                UnityEngine.Rect TempPixelInset_3 = ((UnityEngine.Component)(this)).guiTexture.pixelInset;
-                TempPixelInset_3.width = _5;
-                ((UnityEngine.Component)(this)).guiTexture.pixelInset = TempPixelInset_3;
+                usedScale = (pixelHeight / this.guiTexture.texture.height);
+                UnityEngine.Rect TempPixelInset_2 = this.guiTexture.pixelInset;
+                TempPixelInset_2.height = pixelHeight;
+                this.guiTexture.pixelInset = TempPixelInset_2;
+                float scaledWidth = (this.guiTexture.texture.width * usedScale);
+                UnityEngine.Rect TempPixelInset_3 = this.guiTexture.pixelInset;
+                TempPixelInset_3.width = scaledWidth;
+                this.guiTexture.pixelInset = TempPixelInset_3;
             }
         }
         else
         {
             pixelHeight = (UnityEngine.Screen.height * maxNSize.y);
-            usedScale = (pixelHeight / ((UnityEngine.Component)(this)).guiTexture.texture.height);
-            float _6 = pixelHeight;
-            UnityEngine.Rect TempPixelInset_4 = ((UnityEngine.Component)(this)).guiTexture.pixelInset;
-            TempPixelInset_4.height = _6;
-            ((UnityEngine.Component)(this)).guiTexture.pixelInset = TempPixelInset_4;
-            float _7 = (((UnityEngine.Component)(this)).guiTexture.texture.width * usedScale);
-            UnityEngine.Rect TempPixelInset_5 = ((UnityEngine.Component)(this)).guiTexture.pixelInset;
-            TempPixelInset_5.width = _7;
-            ((UnityEngine.Component)(this)).guiTexture.pixelInset = TempPixelInset_5;
-            if ((((UnityEngine.Component)(this)).guiTexture.pixelInset.width > (maxNSize.x * UnityEngine.Screen.width)))
+            usedScale = (pixelHeight / this.guiTexture.texture.height);
+            UnityEngine.Rect TempPixelInset_4 = this.guiTexture.pixelInset;
+            TempPixelInset_4.height = pixelHeight;
+            this.guiTexture.pixelInset = TempPixelInset_4;
+            float scaledWidth = (this.guiTexture.texture.width * usedScale);
+            UnityEngine.Rect TempPixelInset_5 = this.guiTexture.pixelInset;
+            TempPixelInset_5.width = scaledWidth;
+            this.guiTexture.pixelInset = TempPixelInset_5;
+            if ((this.guiTexture.pixelInset.width > (maxNSize.x * UnityEngine.Screen.width)))
             {
                 pixelWidth = (UnityEngine.Screen.width * maxNSize.x);
-                usedScale = (pixelWidth / ((UnityEngine.Component)(this)).guiTexture.texture.width);
-                float _8 = pixelWidth;
-                UnityEngine.Rect TempPixelInset_6 = ((UnityEngine.Component)(this)).guiTexture.pixelInset;
-                TempPixelInset_6.width = _8;
-                ((UnityEngine.Component)(this)).guiTexture.pixelInset = TempPixelInset_6;
-                float _9 = (((UnityEngine.Component)(this)).guiTexture.texture.height * usedScale);
-                UnityEngine.Rect TempPixelInset_7 = ((UnityEngine.Component)(this)).guiTexture.pixelInset;
-                TempPixelInset_7.height = _9;
-                ((UnityEngine.Component)(this)).guiTexture.pixelInset = TempPixelInset_7;
+                usedScale = (pixelWidth / this.guiTexture.texture.width);
+                UnityEngine.Rect TempPixelInset_6 = this.guiTexture.pixelInset;
+                TempPixelInset_6.width = pixelWidth;
+                this.guiTexture.pixelInset = TempPixelInset_6;
+                float scaledHeight = (this.guiTexture.texture.height * usedScale);
+                UnityEngine.Rect TempPixelInset_7 = this.guiTexture.pixelInset;
+                TempPixelInset_7.height = scaledHeight;
+                this.guiTexture.pixelInset = TempPixelInset_7;
             }
         }
         // With positionN.x 0.5 and pivotN.x 0.5, a 1080-wide inset on a 1920 screen gets x = 960 -
         // 540 = 420, which centres it.
-        float _10 = ((UnityEngine.Screen.width * this.positionN.x) - (this.pivotN.x * ((UnityEngine.Component)(this)).guiTexture.pixelInset.width));
-        UnityEngine.Rect TempPixelInset_8 = ((UnityEngine.Component)(this)).guiTexture.pixelInset;
-        TempPixelInset_8.x = _10;
-        ((UnityEngine.Component)(this)).guiTexture.pixelInset = TempPixelInset_8;
+        float insetX = ((UnityEngine.Screen.width * this.positionN.x) - (this.pivotN.x * this.guiTexture.pixelInset.width));
+        UnityEngine.Rect TempPixelInset_8 = this.guiTexture.pixelInset;
+        TempPixelInset_8.x = insetX;
+        this.guiTexture.pixelInset = TempPixelInset_8;
         // Y is measured up from the bottom edge. OnGUI flips this same value for its box.
-        float _11 = (UnityEngine.Screen.height * this.positionN.y - (this.pivotN.y * ((UnityEngine.Component)(this)).guiTexture.pixelInset.height));
-        UnityEngine.Rect TempPixelInset_9 = ((UnityEngine.Component)(this)).guiTexture.pixelInset;
-        TempPixelInset_9.y = _11;
-        ((UnityEngine.Component)(this)).guiTexture.pixelInset = TempPixelInset_9;
+        float insetY = (UnityEngine.Screen.height * this.positionN.y - (this.pivotN.y * this.guiTexture.pixelInset.height));
+        UnityEngine.Rect TempPixelInset_9 = this.guiTexture.pixelInset;
+        TempPixelInset_9.y = insetY;
+        this.guiTexture.pixelInset = TempPixelInset_9;
     }
     
     public virtual void Update()
