@@ -90,8 +90,7 @@ public class TemplateEventAnimationsSettingsStruct
 
 	public virtual float GetClosestTimeDifference()
 	{
-		float result = closestTimeDifference;
-		return result;
+		return closestTimeDifference;
 	}
 
 	public virtual void SetOriginalCrossFade(float _originalCrossFade)
