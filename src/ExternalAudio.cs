@@ -454,7 +454,7 @@ public class ExternalAudio : MonoBehaviour
     {
         UpdateLanguageData();
         // Deferred until the service reports initialized, then run once.
-        if (loadOnAwake && !isLoadedOnAwake && ((kAsset)k.service).IsInitialized())
+        if (loadOnAwake && !isLoadedOnAwake && k.service.IsInitialized())
         {
             Load();
             isLoadedOnAwake = true;

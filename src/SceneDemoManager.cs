@@ -553,7 +553,7 @@ public class SceneDemoManager : MonoBehaviour{
 
 			startEvent.StartEvent();
 
-			((kPage)k.settingsPage).Hide();
+			k.settingsPage.Hide();
 
 			if(fullScreenMode){
 

@@ -133,11 +133,11 @@ public class kTextToSpeech : kAsset
 		speechType = "Hint";
 		if (hintStruct.languageMode == TextLanguageMode.Secondary)
 		{
-			GetSpeech(((kHint)k.textHint).GetHint().rawText, kData.secondaryLanguage.id);
+			GetSpeech(k.textHint.GetHint().rawText, kData.secondaryLanguage.id);
 		}
 		else
 		{
-			GetSpeech(((kHint)k.textHint).GetHint().rawText);
+			GetSpeech(k.textHint.GetHint().rawText);
 		}
 	}
 
