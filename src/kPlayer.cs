@@ -311,10 +311,10 @@ public class kPlayer : kCustomWindow
 			GUI.depth = depth;
 
 			// Apply current alpha
-			float temp = currentAlpha;
-			Color temp2 = GUI.color;
-			temp2.a = temp;
-			GUI.color = temp2;
+			float alpha = currentAlpha;
+			Color fadedColor = GUI.color;
+			fadedColor.a = alpha;
+			GUI.color = fadedColor;
 
 			// Apply scaling and pivot options
 			GUIUtility.ScaleAroundPivot(Vector2.one * currentScale, pivotPoint);
@@ -349,10 +349,10 @@ public class kPlayer : kCustomWindow
 			}
 
 			// Restore old color
-			temp = 1.0f;
-			Color temp3 = GUI.color;
-			temp3.a = temp;
-			GUI.color = temp3;
+			alpha = 1.0f;
+			Color restoredColor = GUI.color;
+			restoredColor.a = alpha;
+			GUI.color = restoredColor;
 		}
 	}
 
@@ -362,10 +362,10 @@ public class kPlayer : kCustomWindow
 		bool isRTL = kService.data.IsRightToLeft();
 
 		// Set current alpha
-		float temp = currentAlpha;
-		Color temp2 = GUI.color;
-		temp2.a = temp;
-		GUI.color = temp2;
+		float alpha = currentAlpha;
+		Color fadedColor = GUI.color;
+		fadedColor.a = alpha;
+		GUI.color = fadedColor;
 
 		// Stop dragging if mouse escape the window
 		if(isDragged && !IsMouseOverWindow())

@@ -542,10 +542,10 @@ public class kTextToSpeech : kAsset
 		if (word.Length > 1)
 		{
 			word = word.Trim();
-			float result2 = default(float);
+			float digit = default(float);
 			// Only the first character after the minus sign is checked, so "-5x" counts as a
 			// negative number while "-" and "-a" do not.
-			result = word.Length > 1 && kUtils.StringsEqual(word.Substring(0, 1), "-") && float.TryParse(word.Substring(1, 1), out result2);
+			result = word.Length > 1 && kUtils.StringsEqual(word.Substring(0, 1), "-") && float.TryParse(word.Substring(1, 1), out digit);
 		}
 		else
 		{
