@@ -445,12 +445,11 @@ public class CameraRestrictionManager : MonoBehaviour
                 float desiredMaximumOrbit = Mathf.Lerp(points[i].yMaxLimit, points[nextIndex].yMaxLimit, betweenScale);
                 float angleA = GetAngleInPoint(originalTarget.transform.position, cam.target.position, thisDesiredPosition);
                 float angleB = GetAngleInPoint(cam.target.position, thisDesiredPosition, originalTarget.transform.position);
-                float radsTodegs = 0.017453292f;
                 // Law of sines: a distance is projected from the orbit around originalTarget onto
                 // a ray from cam.target. When the angle sine is 0 the result is NaN or infinity,
                 // and only NaN is skipped here.
-                float DistanceA = desiredMaximumDistance / Mathf.Sin(angleB * radsTodegs) * Mathf.Sin(angleA * radsTodegs);
-                float DistanceB = desiredMinimumDistance / Mathf.Sin(angleB * radsTodegs) * Mathf.Sin(angleA * radsTodegs);
+                float DistanceA = desiredMaximumDistance / Mathf.Sin(angleB * Mathf.Deg2Rad) * Mathf.Sin(angleA * Mathf.Deg2Rad);
+                float DistanceB = desiredMinimumDistance / Mathf.Sin(angleB * Mathf.Deg2Rad) * Mathf.Sin(angleA * Mathf.Deg2Rad);
                 if (!float.IsNaN(DistanceA) && !float.IsNaN(DistanceB))
                 {
                     desiredMaximumDistance = DistanceA;

@@ -1303,7 +1303,7 @@ public class HanoiRobotArmHandler : MonoBehaviour
 			{
 				// atan of sideways offset over distance gives the hip yaw; dividing by 0.017453292
 				// (pi/180) converts radians to degrees.
-				hipRotation = Mathf.Atan(rotationControlTransform.localPosition.z / controlDistance) / 0.017453292f;
+				hipRotation = Mathf.Atan(rotationControlTransform.localPosition.z / controlDistance) / Mathf.Deg2Rad;
 			}
 		}
 		// The grab point lies grabDistance along the hand's negative up axis, and the grabber head

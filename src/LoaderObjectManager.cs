@@ -243,8 +243,8 @@ public class LoaderObjectManager : MonoBehaviour
                 // scaled loader field of view is 75 degrees, so the loader distance is 11.55 / (2
                 // x tan 37.5), about 7.52.
                 float menuCameraTargetDistance = Vector3.Distance (fromCamera.transform.position, fromCamera.target.position);
-                float viewHeight = 2f * Mathf.Tan (fromCamera.GetComponent<Camera>().fieldOfView * 0.5f * 3.1415927f / 180) * menuCameraTargetDistance;
-                fadeOutTargetDistance = viewHeight / (2f * Mathf.Tan (( ( Camera ) fadeOutCamera.GetComponent (typeof(Camera))).fieldOfView * 0.5f * 3.1415927f / 180));
+                float viewHeight = 2f * Mathf.Tan (fromCamera.GetComponent<Camera>().fieldOfView * 0.5f * Mathf.PI / 180) * menuCameraTargetDistance;
+                fadeOutTargetDistance = viewHeight / (2f * Mathf.Tan (( ( Camera ) fadeOutCamera.GetComponent (typeof(Camera))).fieldOfView * 0.5f * Mathf.PI / 180));
                 fadeOutCamera.transform.position = fromCamera.target.position - fromCamera.transform.forward * fadeOutTargetDistance;
                 // Copying the rotation and then the originals makes the flight start from a pose
                 // that lines up with the current view.

@@ -263,7 +263,7 @@ public class SlideshowImageData
 			}
 
 			// determine view height at given distance from camera and scale image to match that
-			float h = 2.0f * Mathf.Tan( slideshowCamera.GetOriginals().fieldOfView * 0.5f * 3.1415927f / 180.0f)* depth;
+			float h = 2.0f * Mathf.Tan( slideshowCamera.GetOriginals().fieldOfView * 0.5f * Mathf.PI / 180.0f)* depth;
 
 			Vector3	s = renderer.transform.localScale;
 			s.y = h;

@@ -719,7 +719,7 @@ public class kCameraOrbit : kCameraControl
 			// This lowers the minimum pitch so the camera cannot drop below a plane panRadius
 			// under the pan origin. The angle is asin(vertical gap / camera distance) in degrees,
 			// negated to look up. A gap larger than the distance makes asin return NaN.
-			absOrbitMinimumY = Mathf.Asin(targetVerticalDistance / Vector3.Distance(base.transform.position, target.position)) * 57.295776f * -1f;
+			absOrbitMinimumY = Mathf.Asin(targetVerticalDistance / Vector3.Distance(base.transform.position, target.position)) * Mathf.Rad2Deg * -1f;
 		}
 		UpdateSoftZoomLimits();
 		StoreOldAxes();
@@ -961,7 +961,7 @@ public class kCameraOrbit : kCameraControl
 					// as an angle. Pitch limits are pulled in by it so that neither stereo eye
 					// crosses a limit. It is capped at half the pitch range so the limits never
 					// invert.
-					eyeDistanceOffset = Mathf.Asin(anaglyphSettings.eyeDistance * 0.5f / eyeBaseDistance) * 57.295776f;
+					eyeDistanceOffset = Mathf.Asin(anaglyphSettings.eyeDistance * 0.5f / eyeBaseDistance) * Mathf.Rad2Deg;
 					eyeDistanceOffset = Mathf.Clamp(eyeDistanceOffset, 0f, (absOrbitMaximumY - absOrbitMinimumY) * 0.5f);
 				}
 			}

@@ -697,21 +697,21 @@ public class kCameraSurface : kCameraControl
 		}
 		if (!(newAngle <= 0) && !(newAngle >= 180)) {
 			if (!(newAngle <= 90)) {
-				newAlpha = (newAngle - 90) * -0.017453292f;
-				newBeta = (180 - newAngle) * -0.017453292f;
+				newAlpha = (newAngle - 90) * -Mathf.Deg2Rad;
+				newBeta = (180 - newAngle) * -Mathf.Deg2Rad;
 			}
 			else {
-				newAlpha = (90 - newAngle) * 0.017453292f;
-				newBeta = newAngle * -0.017453292f;
+				newAlpha = (90 - newAngle) * Mathf.Deg2Rad;
+				newBeta = newAngle * -Mathf.Deg2Rad;
 			}
 		}
 		else if (!(newAngle <= 270)) {
-			newAlpha = (newAngle - 270) * 0.017453292f;
-			newBeta = (360 - newAngle) * 0.017453292f;
+			newAlpha = (newAngle - 270) * Mathf.Deg2Rad;
+			newBeta = (360 - newAngle) * Mathf.Deg2Rad;
 		}
 		else {
-			newAlpha = (270 - newAngle) * -0.017453292f;
-			newBeta = (newAngle - 180) * 0.017453292f;
+			newAlpha = (270 - newAngle) * -Mathf.Deg2Rad;
+			newBeta = (newAngle - 180) * Mathf.Deg2Rad;
 		}
 		newA = c * Mathf.Sin(newAlpha);
 		newB = c * Mathf.Sin(newBeta);
