@@ -22,11 +22,11 @@ public class LogicQuizClickIdospiral : LogicQuizClick
 		if ((Application.isPlaying == true))
 		{
 			base.Awake();
-			int	a = ((int)(0));
-			int	b = ((int)(0));
+			int	a = 0;
+			int	b = 0;
 			// The handler must exist before Update runs; it is rebuilt on every play-mode Awake.
-			this.commonClickHandler = new CommonClickHandler(((float)(Convert.ToSingle((10)))), (float)(0.025));
-			a = ((int)(0));
+			this.commonClickHandler = new CommonClickHandler(Convert.ToSingle(10), (float)(0.025));
+			a = 0;
 			while (a < this.clickObjects.Length)
 			{
 				// Index is written before the null check, so a null entry throws here rather than
@@ -40,7 +40,7 @@ public class LogicQuizClickIdospiral : LogicQuizClick
 					this.clickObjects[a].objects = new GameObject[0];
 					this.clickObjects[a].originalObjectColors = new LogicQuizClickObjectColorData[0];
 					Component[] componentsInChildren = this.clickObjects[a].@object.GetComponentsInChildren(typeof(Renderer));
-					int i = ((int)(0));
+					int i = 0;
 					Component[] componentsInChildrentemp5 = componentsInChildren;
 					for (i=0; i<componentsInChildrentemp5.Length; i++)
 					{
@@ -49,7 +49,7 @@ public class LogicQuizClickIdospiral : LogicQuizClick
 						this.clickObjects[a].originalObjectColors = ((LogicQuizClickObjectColorData[])(Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(LogicQuizClickObjectColorData), this.clickObjects[a].originalObjectColors, new LogicQuizClickObjectColorData[] {new LogicQuizClickObjectColorData(((Renderer)r))})));
 					}
 				}
-				a = ((int)(a + 1));
+				a = a + 1;
 			}
 			// Colliders start off and the click meshes are hidden, so nothing can be picked before
 			// a question's enter logic calls ResetObjects.
@@ -64,17 +64,17 @@ public class LogicQuizClickIdospiral : LogicQuizClick
 
 	public override void HideClickMeshes()
 	{
-		int	a = ((int)(0));
-		a = ((int)(0));
+		int	a = 0;
+		a = 0;
 		while (a < this.clickObjects.Length)
 		{
 			// The click mesh renderer is hidden only when it sits on a different object from the
 			// visible mesh. Otherwise the visible object itself would disappear.
-			if (((this.clickObjects[a] != null) && (this.clickObjects[a].@object)) && ((this.clickObjects[a].click) && ((this.clickObjects[a].@object != ((Component)this.clickObjects[a].click).gameObject) && ((Component)this.clickObjects[a].click).GetComponent<Renderer>())))
+			if (((this.clickObjects[a] != null) && (this.clickObjects[a].@object)) && ((this.clickObjects[a].click) && ((this.clickObjects[a].@object != this.clickObjects[a].click.gameObject) && this.clickObjects[a].click.GetComponent<Renderer>())))
 			{
-				((Renderer)((Component)this.clickObjects[a].click).GetComponent<Renderer>()).enabled = ((bool)(false));
+				this.clickObjects[a].click.GetComponent<Renderer>().enabled = false;
 			}
-			a = ((int)(a + 1));
+			a = a + 1;
 		}
 	}
 
@@ -86,79 +86,79 @@ public class LogicQuizClickIdospiral : LogicQuizClick
 	public override void CreateReferences()
 	{
 		this.clickObjects = new LogicQuizClickObjectData[0];
-		int	a = ((int)(0));
-		int	b = ((int)(0));
-		GameObject[] array0 = new GameObject[0];
-		GameObject[] array1 = new GameObject[0];
+		int	a = 0;
+		int	b = 0;
+		GameObject[] meshChildren = new GameObject[0];
+		GameObject[] clickChildren = new GameObject[0];
 		if ((this.edit.meshParent))
 		{
 			Component[] componentsInChildren = this.edit.meshParent.GetComponentsInChildren(typeof(Transform));
-			int i = ((int)(0));
+			int i = 0;
 			Component[] componentsInChildrentemp6 = componentsInChildren;
 			for (i=0; i<componentsInChildrentemp6.Length; i++)
 			{
 				Component r = componentsInChildren[i];
-				if ((((Transform)(this.edit.meshParent.transform) != (Transform)r) && (((Transform)r).parent == (Transform)this.edit.meshParent.transform)))
+				if (((this.edit.meshParent.transform != (Transform)r) && (((Transform)r).parent == this.edit.meshParent.transform)))
 				{
-					array0 = ((GameObject[])(Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(UnityEngine.GameObject), array0, new GameObject[] {((Transform)r).gameObject})));
+					meshChildren = ((GameObject[])(Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(UnityEngine.GameObject), meshChildren, new GameObject[] {((Transform)r).gameObject})));
 				}
 			}
 		}
 		if ((this.edit.clickParent))
 		{
 			Component[] componentsInChildren2 = this.edit.clickParent.GetComponentsInChildren(typeof(Transform));
-			int i = ((int)(0));
+			int i = 0;
 			Component[] componentsInChildrentemp7 = componentsInChildren2;
 			for (i=0; i<componentsInChildrentemp7.Length; i++)
 			{
 				Component r2 = componentsInChildren2[i];
-				if ((((Transform)(this.edit.clickParent.transform) != (Transform)r2) && (((Transform)r2).parent == (Transform)this.edit.clickParent.transform)))
+				if (((this.edit.clickParent.transform != (Transform)r2) && (((Transform)r2).parent == this.edit.clickParent.transform)))
 				{
-					array1 = ((GameObject[])(Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(UnityEngine.GameObject), array1, new GameObject[] {((Transform)r2).gameObject})));
+					clickChildren = ((GameObject[])(Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(UnityEngine.GameObject), clickChildren, new GameObject[] {((Transform)r2).gameObject})));
 				}
 			}
 		}
 		if (((this.edit.meshParent) && (this.edit.clickParent)))
 		{
-			a = ((int)(0));
-			while (a < array0.Length)
+			a = 0;
+			while (a < meshChildren.Length)
 			{
-				b = ((int)(0));
-				while (b < array1.Length)
+				b = 0;
+				while (b < clickChildren.Length)
 				{
 					// Example: with clickPrefix "c_", a mesh child named "tower" pairs with a
 					// click child named "c_tower".
-					if ((((string)(this.edit.clickPrefix + ((UnityEngine.Object)array0[a]).name)) == (((UnityEngine.Object)array1[b]).name)) && (array1[b].GetComponent<Collider>()))
+					if (((this.edit.clickPrefix + meshChildren[a].name) == clickChildren[b].name) && (clickChildren[b].GetComponent<Collider>()))
 					{
 						LogicQuizClickObjectData logicQuizClickObjectData = new LogicQuizClickObjectData();
-						logicQuizClickObjectData.@object = array0[a];
-						logicQuizClickObjectData.click = array1[b].GetComponent<Collider>();
+						logicQuizClickObjectData.@object = meshChildren[a];
+						logicQuizClickObjectData.click = clickChildren[b].GetComponent<Collider>();
 						if ((logicQuizClickObjectData.click))
 						{
-							logicQuizClickObjectData.name = ((UnityEngine.Object)logicQuizClickObjectData.click).name;
+							logicQuizClickObjectData.name = logicQuizClickObjectData.click.name;
 						}
 						this.clickObjects = ((LogicQuizClickObjectData[])(Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(LogicQuizClickObjectData), this.clickObjects, new LogicQuizClickObjectData[] {logicQuizClickObjectData})));
 						break;
 					}
-					b = ((int)(b + 1));
+					b = b + 1;
 				}
-				a = ((int)(a + 1));
+				a = a + 1;
 			}
 		}
 	}
 
 	public override void UpdateReferences()
 	{
-		int	a = ((int)(0));
-		a = ((int)(0));
+		int	a = 0;
+		a = 0;
 		while (a < this.clickObjects.Length)
 		{
 			if (((bool)(this.clickObjects[a].click)))
 			{
 				// Display name in the inspector, for example "3# c_tower".
-				this.clickObjects[a].name = Convert.ToString(a + "# " + ((UnityEngine.Object)this.clickObjects[a].click).name);
+				this.clickObjects[a].name = Convert.ToString(a + "# " + this.clickObjects[a].click.name);
 			}
-			a = ((int)(a + 1));
+			a = a + 1;
 		}
 	}
 
@@ -197,15 +197,15 @@ public class LogicQuizClickIdospiral : LogicQuizClick
 
 	public override void SetCollidersEnabled(bool _enabled)
 	{
-		int	a = ((int)(0));
-		a = ((int)(0));
+		int	a = 0;
+		a = 0;
 		while (a < this.clickObjects.Length)
 		{
 			if (((bool)(this.clickObjects[a].click)))
 			{
-				this.clickObjects[a].click.enabled = ((bool)(_enabled));
+				this.clickObjects[a].click.enabled = _enabled;
 			}
-			a = ((int)(a + 1));
+			a = a + 1;
 		}
 	}
 
@@ -216,57 +216,57 @@ public class LogicQuizClickIdospiral : LogicQuizClick
 			// dataLoaded is set once and never cleared here.
 			if (((!this.dataLoaded) && (kData.language.dataXML != null)))
 			{
-				this.dataLoaded = ((bool)(true));
+				this.dataLoaded = true;
 			}
-			if (((!(((UnityEngine.Object)(object)this.feedback))) && (this.answerRating != QuizRating.Pending)))
+			if (((!this.feedback) && (this.answerRating != QuizRating.Pending)))
 			{
 				this.DoWhatNext();
 			}
-			int	a = ((int)(0));
-			int	b = ((int)(0));
-			int	c = ((int)(0));
+			int	a = 0;
+			int	b = 0;
+			int	c = 0;
 			if ((this.isActive == true))
 			{
 				this.commonClickHandler.Update();
 				if ((this.commonClickHandler.leftButton.click == true))
 				{
-					kCameraControl kCameraControl = ((k.cameraManager.GetCurrentCamera()) as kCameraControl);
-					RaycastHit[] array = null;
-					array = ((RaycastHit[])(Physics.RaycastAll(((Camera)((Component)kCameraControl).GetComponent<Camera>()).ScreenPointToRay(Input.mousePosition), float.PositiveInfinity, ((Camera)((Component)kCameraControl).GetComponent<Camera>()).cullingMask)));
+					kCameraControl kCameraControl = k.cameraManager.GetCurrentCamera();
+					RaycastHit[] hits = null;
+					hits = Physics.RaycastAll(kCameraControl.GetComponent<Camera>().ScreenPointToRay(Input.mousePosition), float.PositiveInfinity, kCameraControl.GetComponent<Camera>().cullingMask);
 					// Keep the nearest hit. The strict "less than" test means a later hit at
 					// exactly the same distance never replaces an earlier one, so ties go to the
 					// first entry RaycastAll returned, and that order is not sorted by distance.
-					float	f = ((float)(float.PositiveInfinity));
-					int	e = ((int)(-1));
-					a = ((int)(0));
-					while (a < array.Length)
+					float	f = float.PositiveInfinity;
+					int	e = -1;
+					a = 0;
+					while (a < hits.Length)
 					{
-						RaycastHit raycastHit = ((RaycastHit)array[a]);
-						if ((((UnityEngine.Object)(object)raycastHit.collider) && (!(raycastHit.distance >= f))))
+						RaycastHit raycastHit = hits[a];
+						if (((raycastHit.collider) && (!(raycastHit.distance >= f))))
 						{
-							f = ((float)(raycastHit.distance));
-							e = ((int)(a));
+							f = raycastHit.distance;
+							e = a;
 						}
-						a = ((int)(a + 1));
+						a = a + 1;
 					}
 					// e stays -1 when the ray hit nothing. With no right objects set for this
 					// question (no question shown yet), clicks are ignored entirely, and any
 					// rightClickObjects[0] access below also relies on this length check.
 					if (((e > -1) && (rightClickObjects.Length > 0)))
 					{
-						int	clickObjectIndexByCollider = ((int)(this.GetClickObjectIndexByCollider(((RaycastHit)array[e]).collider)));
+						int	clickObjectIndexByCollider = this.GetClickObjectIndexByCollider(hits[e].collider);
 						if ((clickObjectIndexByCollider > -1))
 						{
-							LogicQuizClickObjectData clickObject = ((LogicQuizClickObjectData)(this.clickObjects[clickObjectIndexByCollider]));
+							LogicQuizClickObjectData clickObject = this.clickObjects[clickObjectIndexByCollider];
 							// A single right entry marked as a queue comes from DoShowQuestion
 							// when the node has numbered click attributes instead of one plain
 							// one. That entry is a container, never a real scene object; its
 							// queueIndexes hold one step per numbered attribute, in order.
-							if (((((LogicQuizClickObjectData[])rightClickObjects).Length == 1) && (rightClickObjects[0].queue == true)))
+							if (((rightClickObjects.Length == 1) && (rightClickObjects[0].queue == true)))
 							{
-								LogicQuizClickObjectData logicQuizClickObjectData = ((LogicQuizClickObjectData)(rightClickObjects[0]));
-								int	d = ((int)(0));
-								a = ((int)(0));
+								LogicQuizClickObjectData logicQuizClickObjectData = rightClickObjects[0];
+								int	d = 0;
+								a = 0;
 								// Find the first step whose list is still non-empty. Steps already
 								// answered are emptied below, so this always points at the step
 								// the player must answer now.
@@ -274,15 +274,15 @@ public class LogicQuizClickIdospiral : LogicQuizClick
 								{
 									if ((logicQuizClickObjectData.queueIndexes[a].list.Length > 0))
 									{
-										d = ((int)(a));
-										LogicQuizClickObjectData[] array0 = new LogicQuizClickObjectData[0];
-										b = ((int)(0));
+										d = a;
+										LogicQuizClickObjectData[] stepObjects = new LogicQuizClickObjectData[0];
+										b = 0;
 										while (b < logicQuizClickObjectData.queueIndexes[d].list.Length)
 										{
-											array0 = ((LogicQuizClickObjectData[])(Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(LogicQuizClickObjectData), array0, new LogicQuizClickObjectData[] {((LogicQuizClickObjectData)(this.clickObjects[logicQuizClickObjectData.queueIndexes[d].list[b]]))})));
-											b = ((int)(b + 1));
+											stepObjects = ((LogicQuizClickObjectData[])(Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(LogicQuizClickObjectData), stepObjects, new LogicQuizClickObjectData[] {this.clickObjects[logicQuizClickObjectData.queueIndexes[d].list[b]]})));
+											b = b + 1;
 										}
-										if ((this.IsClickObjectInArray(clickObject, array0) == true))
+										if ((this.IsClickObjectInArray(clickObject, stepObjects) == true))
 										{
 											// A right pick on the last step completes the
 											// question. Any earlier step is only marked done: its
@@ -291,23 +291,23 @@ public class LogicQuizClickIdospiral : LogicQuizClick
 											// so the next click checks the following step.
 											if ((a == (logicQuizClickObjectData.queueIndexes.Length - 1)))
 											{
-												b = ((int)(0));
-												while (b < array0.Length)
+												b = 0;
+												while (b < stepObjects.Length)
 												{
-													this.FlashObject(((LogicQuizClickObjectData)(array0[b])), this.rightColor, this.GetClickObjectIndexByCollider(array0[b].click));
-													b = ((int)(b + 1));
+													this.FlashObject(stepObjects[b], this.rightColor, this.GetClickObjectIndexByCollider(stepObjects[b].click));
+													b = b + 1;
 												}
 												base.DoRight();
 												this.SetCollidersEnabled(false);
 											}
 											else
 											{
-												b = ((int)(0));
-												while (b < array0.Length)
+												b = 0;
+												while (b < stepObjects.Length)
 												{
-													this.FlashObject(((LogicQuizClickObjectData)(array0[b])), this.rightColor, this.GetClickObjectIndexByCollider(array0[b].click));
-													array0[b].click.enabled = ((bool)(false));
-													b = ((int)(b + 1));
+													this.FlashObject(stepObjects[b], this.rightColor, this.GetClickObjectIndexByCollider(stepObjects[b].click));
+													stepObjects[b].click.enabled = false;
+													b = b + 1;
 												}
 												// Emptying the list is what advances the sequence.
 												// If a step matched no click object in
@@ -322,11 +322,11 @@ public class LogicQuizClickIdospiral : LogicQuizClick
 											// once. The objects the player should have picked for
 											// this step flash in the right colour, and the clicked
 											// one flashes in the wrong colour.
-											b = ((int)(0));
-											while (b < array0.Length)
+											b = 0;
+											while (b < stepObjects.Length)
 											{
-												this.FlashObject(((LogicQuizClickObjectData)(array0[b])), this.rightColor, this.GetClickObjectIndexByCollider(array0[b].click));
-												b = ((int)(b + 1));
+												this.FlashObject(stepObjects[b], this.rightColor, this.GetClickObjectIndexByCollider(stepObjects[b].click));
+												b = b + 1;
 											}
 											this.FlashObject(clickObject, this.wrongColor, clickObjectIndexByCollider);
 											base.DoWrong();
@@ -334,22 +334,22 @@ public class LogicQuizClickIdospiral : LogicQuizClick
 										}
 										break;
 									}
-									a = ((int)(a + 1));
+									a = a + 1;
 								}
 								// Build the 1-based step numbers 1..d+1 so the question text lists
 								// the click titles of every step reached so far. Example: if the
 								// current step is d = 2, this gives [1, 2, 3].
-								int[] array1 = new int[0];
-								a = ((int)(0));
+								int[] stepNumbers = new int[0];
+								a = 0;
 								while (a <= d)
 								{
-									array1 = ((int[])(Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(int), array1, new int[] {((int)(a + 1))})));
-									a = ((int)(a + 1));
+									stepNumbers = ((int[])(Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(int), stepNumbers, new int[] {a + 1})));
+									a = a + 1;
 								}
 								// This also runs for a click that hit none of the queue's objects.
 								// If every list is already empty, d stays 0 and only the first
 								// title is shown.
-								this.windowQuiz.SetQuestion(Convert.ToString(((!((bool)(this.verticalSpace))) ? "" : "\n") + this.GetQuestion(this.allNodes, this.currentNode, ((bool)(true)), array1) + ((!((bool)(this.verticalSpace))) ? "" : "\n")));
+								this.windowQuiz.SetQuestion(Convert.ToString(((!(this.verticalSpace)) ? "" : "\n") + this.GetQuestion(this.allNodes, this.currentNode, true, stepNumbers) + ((!(this.verticalSpace)) ? "" : "\n")));
 							}
 							else
 							{
@@ -365,12 +365,12 @@ public class LogicQuizClickIdospiral : LogicQuizClick
 									// matched that object's name to a camera attribute.
 									if (((rightClickObjects[0] != null) && (bool)(rightClickObjects[0].camera)))
 									{
-										this.StartCoroutine_Auto(this.DoSwitchCamera(((UnityEngine.Object)rightClickObjects[0].camera).name, this.cameraSwitchDelay));
+										this.StartCoroutine_Auto(this.DoSwitchCamera(rightClickObjects[0].camera.name, this.cameraSwitchDelay));
 									}
 								}
 								// The year is revealed only on plain questions; in a sequence it
 								// keeps the "?" set by DoShowQuestion.
-								this.windowQuizIdospiral.SetQuestionYear(((string)(this.allNodes.attributes["header2"])), ((string)(this.currentNode.attributes["ev"])));
+								this.windowQuizIdospiral.SetQuestionYear(this.allNodes.attributes["header2"], this.currentNode.attributes["ev"]);
 								this.SetCollidersEnabled(false);
 							}
 						}
@@ -379,7 +379,7 @@ public class LogicQuizClickIdospiral : LogicQuizClick
 				// The click is consumed every frame, including when nothing was hit, so a single
 				// press is handled only once.
 				this.commonClickHandler.Reset();
-				a = ((int)(0));
+				a = 0;
 				// An index can be added more than once; it is then blended more than once per
 				// frame with the same result. An index of -1 from GetClickObjectIndexByCollider
 				// would throw here.
@@ -387,40 +387,40 @@ public class LogicQuizClickIdospiral : LogicQuizClick
 				{
 					// Brightness runs 0.1 to 0.9 and back, a full cycle every 1.6 s. Every
 					// flashing object shares this phase because it depends only on Time.time.
-					float	f = Mathf.PingPong(Time.time, (float)(0.8f)) + (float)(0.1f);
-					b = ((int)(0));
+					float	f = Mathf.PingPong(Time.time, 0.8f) + 0.1f;
+					b = 0;
 					while (b < this.clickObjects[this.flashingIndexes[a]].objects.Length)
 					{
-						c = ((int)(0));
-						while (c < ((Renderer)this.clickObjects[this.flashingIndexes[a]].objects[b].GetComponent<Renderer>()).materials.Length)
+						c = 0;
+						while (c < this.clickObjects[this.flashingIndexes[a]].objects[b].GetComponent<Renderer>().materials.Length)
 						{
 							// The blend runs only when the stored colour count still matches the
 							// renderer's material count; otherwise that renderer is left
 							// unchanged. FlashObject only recolours the first material, so
 							// renderers with several materials show a mix until the blend takes
 							// over.
-							if ((this.clickObjects[this.flashingIndexes[a]].originalObjectColors[b].materialColor.Length == ((Renderer)this.clickObjects[this.flashingIndexes[a]].objects[b].GetComponent<Renderer>()).materials.Length))
+							if ((this.clickObjects[this.flashingIndexes[a]].originalObjectColors[b].materialColor.Length == this.clickObjects[this.flashingIndexes[a]].objects[b].GetComponent<Renderer>().materials.Length))
 							{
-								((Renderer)this.clickObjects[this.flashingIndexes[a]].objects[b].GetComponent<Renderer>()).materials[c].color = ((Color)Color.Lerp(this.clickObjects[this.flashingIndexes[a]].flashObjectColor, this.clickObjects[this.flashingIndexes[a]].originalObjectColors[b].materialColor[c], f));
+								this.clickObjects[this.flashingIndexes[a]].objects[b].GetComponent<Renderer>().materials[c].color = Color.Lerp(this.clickObjects[this.flashingIndexes[a]].flashObjectColor, this.clickObjects[this.flashingIndexes[a]].originalObjectColors[b].materialColor[c], f);
 							}
-							c = ((int)(c + 1));
+							c = c + 1;
 						}
-						b = ((int)(b + 1));
+						b = b + 1;
 					}
-					a = ((int)(a + 1));
+					a = a + 1;
 				}
 			}
 		}
-		else if ((bool)(this.edit.createReferences))
+		else if (this.edit.createReferences)
 		{
 			this.CreateReferences();
-			this.edit.createReferences = ((bool)(false));
+			this.edit.createReferences = false;
 		}
 	}
 
 	public override bool IsClickObjectInArray(LogicQuizClickObjectData clickObject, LogicQuizClickObjectData[] array)
 	{
-		int	a = ((int)(0));
+		int	a = 0;
 		while (a < array.Length)
 		{
 			// Match by reference identity. The queue container is never in clickObjects, so it
@@ -429,36 +429,36 @@ public class LogicQuizClickIdospiral : LogicQuizClick
 			{
 				return true;
 			}
-			a = ((int)(a + 1));
+			a = a + 1;
 		}
 		return false;
 	}
 
 	public override int GetClickObjectIndexByCollider(Collider collider)
 	{
-		int	a = ((int)(0));
-		a = ((int)(0));
+		int	a = 0;
+		a = 0;
 		while (a < this.clickObjects.Length)
 		{
-			if ((((UnityEngine.Object)(object)this.clickObjects[a].click) == (UnityEngine.Object)(object)collider))
+			if ((this.clickObjects[a].click == collider))
 			{
 				return a;
 			}
-			a = ((int)(a + 1));
+			a = a + 1;
 		}
 		return -1;
 	}
 
 	public override bool IsStringInArray(string s, string[] array)
 	{
-		int	a = ((int)(0));
+		int	a = 0;
 		while (a < array.Length)
 		{
-			if ((((string)array[a]) == s))
+			if ((array[a] == s))
 			{
 				return true;
 			}
-			a = ((int)(a + 1));
+			a = a + 1;
 		}
 		return false;
 	}
@@ -471,15 +471,15 @@ public class LogicQuizClickIdospiral : LogicQuizClick
 
 	public override void FlashRight(LogicQuizClickObjectData[] rightClickObjects)
 	{
-		int	a = ((int)(0));
-		a = ((int)(0));
+		int	a = 0;
+		a = 0;
 		while (a < rightClickObjects.Length)
 		{
 			if (((bool)(rightClickObjects[a].click)))
 			{
-				this.FlashObject(((LogicQuizClickObjectData)(rightClickObjects[a])), this.rightColor, this.GetClickObjectIndexByCollider(((LogicQuizClickObjectData)(rightClickObjects[a])).click));
+				this.FlashObject(rightClickObjects[a], this.rightColor, this.GetClickObjectIndexByCollider(rightClickObjects[a].click));
 			}
-			a = ((int)(a + 1));
+			a = a + 1;
 		}
 	}
 
@@ -489,54 +489,54 @@ public class LogicQuizClickIdospiral : LogicQuizClick
 		this.FlashRight(rightClickObjects);
 		if (((bool)(wrongClickObject.click)))
 		{
-			this.FlashObject(((LogicQuizClickObjectData)(wrongClickObject)), this.wrongColor, this.GetClickObjectIndexByCollider(((LogicQuizClickObjectData)(wrongClickObject)).click));
+			this.FlashObject(wrongClickObject, this.wrongColor, this.GetClickObjectIndexByCollider(wrongClickObject.click));
 		}
 	}
 
 	public override void DoRight(int clickObjectRight)
 	{
 		base.DoRight();
-		this.FlashObject(((LogicQuizClickObjectData)(this.clickObjects[clickObjectRight])), this.rightColor, ((int)(clickObjectRight)));
+		this.FlashObject(this.clickObjects[clickObjectRight], this.rightColor, clickObjectRight);
 	}
 
 	public override void DoWrong(int clickObjectRight, int clickObjectWrong)
 	{
 		base.DoWrong();
-		this.FlashObject(((LogicQuizClickObjectData)(this.clickObjects[clickObjectRight])), this.rightColor, ((int)(clickObjectRight)));
-		this.FlashObject(((LogicQuizClickObjectData)(this.clickObjects[clickObjectWrong])), this.wrongColor, ((int)(clickObjectWrong)));
+		this.FlashObject(this.clickObjects[clickObjectRight], this.rightColor, clickObjectRight);
+		this.FlashObject(this.clickObjects[clickObjectWrong], this.wrongColor, clickObjectWrong);
 	}
 
 	public override void ResetObjects()
 	{
-		int	a = ((int)(0));
-		int	b = ((int)(0));
-		a = ((int)(0));
+		int	a = 0;
+		int	b = 0;
+		a = 0;
 		while (a < this.clickObjects.Length)
 		{
 			if (((this.clickObjects[a] != null) && (this.clickObjects[a].@object)))
 			{
-				b = ((int)(0));
+				b = 0;
 				while (b < this.clickObjects[a].objects.Length)
 				{
-					this.SetMaterialColor(((Renderer)this.clickObjects[a].objects[b].GetComponent<Renderer>()), ((LogicQuizClickObjectColorData)(this.clickObjects[a].originalObjectColors[b])));
-					b = ((int)(b + 1));
+					this.SetMaterialColor(this.clickObjects[a].objects[b].GetComponent<Renderer>(), ((LogicQuizClickObjectColorData)(this.clickObjects[a].originalObjectColors[b])));
+					b = b + 1;
 				}
 			}
-			a = ((int)(a + 1));
+			a = a + 1;
 		}
-		this.SetCollidersEnabled(((bool)(true)));
+		this.SetCollidersEnabled(true);
 		this.flashingIndexes = new int[0];
 	}
 
 	public override void SetMaterialColor(Renderer renderer, LogicQuizClickObjectColorData colorData)
 	{
-		int	a = ((int)(0));
+		int	a = 0;
 		// Stops at the shorter of the two lists, so a renderer whose material count changed is
 		// partly restored.
 		while ((a < renderer.materials.Length) && (a < colorData.materialColor.Length))
 		{
-			renderer.materials[a].color = ((Color)colorData.materialColor[a]);
-			a = ((int)(a + 1));
+			renderer.materials[a].color = colorData.materialColor[a];
+			a = a + 1;
 		}
 	}
 
@@ -546,20 +546,20 @@ public class LogicQuizClickIdospiral : LogicQuizClick
 	/// </summary>
 	public override void FlashObject(LogicQuizClickObjectData clickObject, Color color, int clickObjectIndex)
 	{
-		int	a = ((int)(0));
-		a = ((int)(0));
+		int	a = 0;
+		a = 0;
 		while (a < clickObject.objects.Length)
 		{
-			clickObject.objects[a].GetComponent<Renderer>().material.color = ((Color)color);
-			a = ((int)(a + 1));
+			clickObject.objects[a].GetComponent<Renderer>().material.color = color;
+			a = a + 1;
 		}
-		clickObject.flashObjectColor = ((Color)color);
-		this.flashingIndexes = ((int[])(Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(int), this.flashingIndexes, new int[] {((int)(clickObjectIndex))})));
+		clickObject.flashObjectColor = color;
+		this.flashingIndexes = ((int[])(Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(int), this.flashingIndexes, new int[] {clickObjectIndex})));
 	}
 
 	public override string GetQuestion(XMLNode allNodes, XMLNode currentNode)
 	{
-		return this.GetQuestion(allNodes, currentNode, ((bool)(false)));
+		return this.GetQuestion(allNodes, currentNode, false);
 	}
 
 	public override string GetQuestion(XMLNode allNodes, XMLNode currentNode, bool includeClickTitle)
@@ -569,7 +569,7 @@ public class LogicQuizClickIdospiral : LogicQuizClick
 
 	public override string GetQuestion(XMLNode allNodes, XMLNode currentNode, bool includeClickTitle, int[] queueIndexes)
 	{
-		int	a = ((int)(0));
+		int	a = 0;
 		string	s = string.Empty;
 		// The shared question text from allNodes comes first, followed by the node's own.
 		if ((allNodes.HasAttribute(this.questionAttributeName) == true))
@@ -582,39 +582,39 @@ public class LogicQuizClickIdospiral : LogicQuizClick
 		}
 		if ((includeClickTitle == true))
 		{
-			bool	b = ((bool)(false));
+			bool	hasTitle = false;
 			// The titles start after a blank line and are added only if at least one title
 			// attribute existed. Example: steps [1, 2] read attributes clickTitleAttributeName+"1"
 			// and clickTitleAttributeName+"2", one per line.
-			string	a2 = "\n\n";
+			string	titleText = "\n\n";
 			if ((queueIndexes.Length > 0))
 			{
-				a = ((int)(0));
+				a = 0;
 				while (a < queueIndexes.Length)
 				{
 					if ((currentNode.HasAttribute(Convert.ToString(this.clickTitleAttributeName + queueIndexes[a])) == true))
 					{
-						b = ((bool)(true));
-						a2 = Convert.ToString(a2 + currentNode.attributes[Convert.ToString(this.clickTitleAttributeName + queueIndexes[a])]);
+						hasTitle = true;
+						titleText = Convert.ToString(titleText + currentNode.attributes[Convert.ToString(this.clickTitleAttributeName + queueIndexes[a])]);
 					}
 					if ((a < (queueIndexes.Length - 1)))
 					{
-						a2 = Convert.ToString(a2 + "\n");
+						titleText = Convert.ToString(titleText + "\n");
 					}
-					a = ((int)(a + 1));
+					a = a + 1;
 				}
 			}
 			else
 			{
 				if ((currentNode.HasAttribute(this.clickTitleAttributeName) == true))
 				{
-					b = ((bool)(true));
-					a2 = Convert.ToString(a2 + currentNode.attributes[this.clickTitleAttributeName]);
+					hasTitle = true;
+					titleText = Convert.ToString(titleText + currentNode.attributes[this.clickTitleAttributeName]);
 				}
 			}
-			if ((b == true))
+			if ((hasTitle == true))
 			{
-				s = Convert.ToString(s + a2);
+				s = Convert.ToString(s + titleText);
 			}
 		}
 		return s;
@@ -622,66 +622,66 @@ public class LogicQuizClickIdospiral : LogicQuizClick
 
 	public override IEnumerator DoShowQuestion(int shuffle)
 	{
-		int	i = ((int)(0));
-		int	j = ((int)(0));
+		int	i = 0;
+		int	j = 0;
 		// Poll every half second until the current node arrives. This can wait forever.
 		while (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(this.currentNode, null))
 		{
-			yield return new WaitForSeconds((float)(0.5f));
+			yield return new WaitForSeconds(0.5f);
 			UnityEngine.Debug.Log("!currentNode");
 		}
 		if ((((bool)(this.windowQuiz)) && ((this.gotNodes == true) && (this.currentNode != null))))
 		{
-			this.windowQuiz.SetQuestion(Convert.ToString(((!((bool)(this.verticalSpace))) ? "" : "\n") + this.GetQuestion(this.allNodes, this.currentNode) + ((!((bool)(this.verticalSpace))) ? "" : "\n")));
+			this.windowQuiz.SetQuestion(Convert.ToString(((!(this.verticalSpace)) ? "" : "\n") + this.GetQuestion(this.allNodes, this.currentNode) + ((!(this.verticalSpace)) ? "" : "\n")));
 			if ((this.currentNode.HasAttribute("esemeny") == true) && (this.allNodes.HasAttribute("header1") == true))
 			{
-				this.windowQuizIdospiral.SetQuestionEvent(((string)(this.allNodes.attributes["header1"])), ((string)(this.currentNode.attributes["esemeny"])));
-				this.windowQuizIdospiral.SetQuestionYear(((string)(this.allNodes.attributes["header2"])), "?");
+				this.windowQuizIdospiral.SetQuestionEvent(this.allNodes.attributes["header1"], this.currentNode.attributes["esemeny"]);
+				this.windowQuizIdospiral.SetQuestionYear(this.allNodes.attributes["header2"], "?");
 			}
 			this.rightClickObjects = new LogicQuizClickObjectData[0];
 			if ((this.currentNode.HasAttribute(this.clickAttributeName) == true))
 			{
-				string	s = ((string)(this.currentNode.attributes[this.clickAttributeName]));
+				string	s = this.currentNode.attributes[this.clickAttributeName];
 				// Only the first character of the delimiter string is used to split.
 				string[] clickNameFields = s.Split(new char[] {this.clickAttributeNameDelimiter[0]});
 				i = 0;
 				while (i < this.clickObjects.Length)
 				{
 					if ((this.clickObjects[i] != null) && (this.clickObjects[i].click) &&
-						(this.IsStringInArray(((UnityEngine.Object)this.clickObjects[i].click).name, clickNameFields) == true))
+						(this.IsStringInArray(this.clickObjects[i].click.name, clickNameFields) == true))
 					{
-						this.rightClickObjects = ((LogicQuizClickObjectData[])(Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(LogicQuizClickObjectData), this.rightClickObjects, new LogicQuizClickObjectData[] {((LogicQuizClickObjectData)(this.clickObjects[i]))})));
+						this.rightClickObjects = ((LogicQuizClickObjectData[])(Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(LogicQuizClickObjectData), this.rightClickObjects, new LogicQuizClickObjectData[] {this.clickObjects[i]})));
 					}
-					i = ((int)(i + 1));
+					i = i + 1;
 				}
 			}
 			else
 			{
 				LogicQuizClickObjectData queueClickObject = new LogicQuizClickObjectData();
-				queueClickObject.queue = ((bool)(true));
-				i = ((int)(1));
+				queueClickObject.queue = true;
+				i = 1;
 				while (i < 100)
 				{
 					if ((this.currentNode.HasAttribute(Convert.ToString(this.clickAttributeName + i)) == true))
 					{
-						string	s = ((string)(this.currentNode.attributes[Convert.ToString(this.clickAttributeName + i)]));
-						string[] array = s.Split(new char[] {this.clickAttributeNameDelimiter[0]});
+						string	s = this.currentNode.attributes[Convert.ToString(this.clickAttributeName + i)];
+						string[] clickNames = s.Split(new char[] {this.clickAttributeNameDelimiter[0]});
 						queueClickObject.queueIndexes = ((LogicQuizClickObjectQueueIndexData[])(Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(LogicQuizClickObjectQueueIndexData), queueClickObject.queueIndexes, new LogicQuizClickObjectQueueIndexData[] {new LogicQuizClickObjectQueueIndexData()})));
-						j = ((int)(0));
+						j = 0;
 						while (j < this.clickObjects.Length)
 						{
-							if (((bool)(this.clickObjects[j].click)) && (this.IsStringInArray(((UnityEngine.Object)this.clickObjects[j].click).name, array) == true))
+							if (((bool)(this.clickObjects[j].click)) && (this.IsStringInArray(this.clickObjects[j].click.name, clickNames) == true))
 							{
-								queueClickObject.queueIndexes[((int)(queueClickObject.queueIndexes.Length - 1))].list = ((int[])(Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(int), queueClickObject.queueIndexes[((int)(queueClickObject.queueIndexes.Length - 1))].list, new int[] {((int)(j))})));
+								queueClickObject.queueIndexes[queueClickObject.queueIndexes.Length - 1].list = ((int[])(Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(int), queueClickObject.queueIndexes[queueClickObject.queueIndexes.Length - 1].list, new int[] {j})));
 							}
-							j = ((int)(j + 1));
+							j = j + 1;
 						}
 					}
 					else
 					{
 						break;
 					}
-					i = ((int)(i + 1));
+					i = i + 1;
 				}
 				this.rightClickObjects = ((LogicQuizClickObjectData[])(Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(LogicQuizClickObjectData), this.rightClickObjects, new LogicQuizClickObjectData[] {queueClickObject})));
 			}
@@ -701,7 +701,7 @@ public class LogicQuizClickIdospiral : LogicQuizClick
 
 	public override void ObjectClick(object[] @params)
 	{
-		object p0 = (object)(((object)(@params[0])));
+		object p0 = @params[0];
 		if (!(p0 is GameObject))
 		{
 			p0 = ((GameObject)(Boo.Lang.Runtime.RuntimeServices.Coerce(p0, typeof(UnityEngine.GameObject))));
@@ -714,7 +714,7 @@ public class LogicQuizClickIdospiral : LogicQuizClick
 	{
 		if ((this.isActive == true))
 		{
-			MonoBehaviour.print("click: " + ((UnityEngine.Object)@object).name);
+			MonoBehaviour.print("click: " + @object.name);
 		}
 		else
 		{
@@ -749,16 +749,16 @@ public class LogicQuizClickIdospiral : LogicQuizClick
 	/// </summary>
 	public override void OnReady()
 	{
-		int	a = ((int)(0));
-		int	b = ((int)(0));
+		int	a = 0;
+		int	b = 0;
 		if ((!kUtils.StringEmpty(this.cameraAttributeName)))
 		{
-			XMLNode xMLNode = ((XMLNode)(kData.language.dataXML.children[this.cameraXmlChildIndex]));
+			XMLNode xMLNode = kData.language.dataXML.children[this.cameraXmlChildIndex];
 			if ((xMLNode != null))
 			{
 				try
 				{
-					a = ((int)(0));
+					a = 0;
 					while (a < xMLNode.children.Length)
 					{
 						string	s = string.Empty;
@@ -766,19 +766,19 @@ public class LogicQuizClickIdospiral : LogicQuizClick
 						{
 							s = Convert.ToString(xMLNode.children[a].attributes[this.cameraAttributeName]);
 							string[] clickNameFields = xMLNode.children[a].attributes[this.clickAttributeName].Split(new char[] {this.clickAttributeNameDelimiter[0]});
-							b = ((int)(0));
+							b = 0;
 							while (b < this.clickObjects.Length)
 							{
 								// Any exception, such as a null click, stops the whole scan;
 								// objects assigned so far keep their cameras.
-								if ((this.IsStringInArray(((UnityEngine.Object)this.clickObjects[b].click).name, clickNameFields) == true))
+								if ((this.IsStringInArray(this.clickObjects[b].click.name, clickNameFields) == true))
 								{
-									this.clickObjects[b].camera = ((kCameraControl)(k.cameraManager.GetCamera(s)));
+									this.clickObjects[b].camera = k.cameraManager.GetCamera(s);
 								}
-								b = ((int)(b + 1));
+								b = b + 1;
 							}
 						}
-						a = ((int)(a + 1));
+						a = a + 1;
 					}
 				}
 				catch (Exception)
