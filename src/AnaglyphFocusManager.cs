@@ -53,7 +53,7 @@ public class AnaglyphFocusManager : MonoBehaviour
 	public virtual void Awake()
 	{
 		cameraManager = (kCameraManager)FindObjectOfType(typeof(kCameraManager));
-		cameraDepthMaskManager = (CameraDepthMaskManager)((Component)this).gameObject.GetComponent(typeof(CameraDepthMaskManager));
+		cameraDepthMaskManager = (CameraDepthMaskManager)gameObject.GetComponent(typeof(CameraDepthMaskManager));
 	}
 
 	public virtual void Start()
@@ -72,7 +72,7 @@ public class AnaglyphFocusManager : MonoBehaviour
 		// camera's setting moves its focal point (see UpdateAnaglyphFocus).
 		if (currentCameraData != null)
 		{
-			if ((bool)currentCameraData.insideOutScan)
+			if (currentCameraData.insideOutScan)
 			{
 				UpdateAnaglyphFocus(insideOutScan: true);
 				UpdateAnaglyphFocus(insideOutScan: false);
@@ -130,7 +130,7 @@ public class AnaglyphFocusManager : MonoBehaviour
 			if (cameraDepthMaskManager.cameraData[i].camera == camera && (bool)cameraDepthMaskManager.cameraData[i].camera.target)
 			{
 				currentCameraData = cameraDepthMaskManager.cameraData[i];
-				lastCameraPosition = ((Component)currentCameraData.camera).transform.position;
+				lastCameraPosition = currentCameraData.camera.transform.position;
 				lastCameraTargetPosition = currentCameraData.camera.target.position;
 			}
 		}
@@ -160,9 +160,9 @@ public class AnaglyphFocusManager : MonoBehaviour
 		Color result;
 		if ((bool)depthImage)
 		{
-			int x = (int)(angle.y * (float)((Texture)depthImage).width / 360f);
-			int y = (int)((angle.x + 90f) * (float)((Texture)depthImage).height / 180f);
-			Color pixel = depthImage.GetPixel(x, ((Texture)depthImage).height - y);
+			int x = (int)(angle.y * (float)depthImage.width / 360f);
+			int y = (int)((angle.x + 90f) * (float)depthImage.height / 180f);
+			Color pixel = depthImage.GetPixel(x, depthImage.height - y);
 			result = pixel;
 		}
 		else
@@ -201,13 +201,13 @@ public class AnaglyphFocusManager : MonoBehaviour
 		Vector3 targetPosition = currentCameraData.camera.GetOriginals().targetTransform.position;
 		// Inside-out scans start from a point past the target at the depth limit and look back
 		// toward it.
-		Vector3 scanPosition = ((!insideOutScan) ? ((Component)currentCameraData.camera).transform.position : (((Component)currentCameraData.camera).transform.position + (currentCameraData.camera.target.position - ((Component)currentCameraData.camera).transform.position).normalized * GetCameraDistanceFromDepthLimit(insideOutScan)));
+		Vector3 scanPosition = ((!insideOutScan) ? currentCameraData.camera.transform.position : (currentCameraData.camera.transform.position + (currentCameraData.camera.target.position - currentCameraData.camera.transform.position).normalized * GetCameraDistanceFromDepthLimit(insideOutScan)));
 		float maxDepth = ((!insideOutScan) ? currentCameraData.maximumPixelDepth : currentCameraData.maximumInsideOutPixelDepth);
 		// Freeview cameras swap the roles: scanning runs from the camera outward toward the
 		// target.
 		if ((bool)currentCameraData.cameraFreeview)
 		{
-			targetPosition = ((Component)currentCameraData.camera).transform.position;
+			targetPosition = currentCameraData.camera.transform.position;
 			scanPosition = currentCameraData.camera.target.position;
 		}
 		closestColliderDistance = GetClosestColliderDistance(targetPosition, scanPosition, maxDepth, insideOutScan);
@@ -278,9 +278,9 @@ public class AnaglyphFocusManager : MonoBehaviour
 	/// </summary>
 	public virtual float GetCameraDistanceFromDepthLimit(bool insideOutScan)
 	{
-		float maxDepth = (float)((!insideOutScan) ? currentCameraData.maximumPixelDepth : currentCameraData.maximumInsideOutPixelDepth);
-		float targetDistance = Vector3.Distance(((Component)currentCameraData.camera).transform.position, currentCameraData.camera.target.position);
-		Vector3 cameraPosition = ((Component)currentCameraData.camera).transform.position;
+		float maxDepth = ((!insideOutScan) ? currentCameraData.maximumPixelDepth : currentCameraData.maximumInsideOutPixelDepth);
+		float targetDistance = Vector3.Distance(currentCameraData.camera.transform.position, currentCameraData.camera.target.position);
+		Vector3 cameraPosition = currentCameraData.camera.transform.position;
 		Vector3 originalTargetPosition = currentCameraData.camera.GetOriginals().targetTransform.position;
 		Vector3 targetPosition = currentCameraData.camera.target.position;
 		float targetCornerAngle = GetAngle(cameraPosition, originalTargetPosition, targetPosition);
@@ -324,7 +324,7 @@ public class AnaglyphFocusManager : MonoBehaviour
 	public virtual Vector3 GetCenterFocalPointPosition(Vector3 focalPointPosition, bool insideOutScan)
 	{
 		Vector3 originalTargetPosition = currentCameraData.camera.GetOriginals().targetTransform.position;
-		Vector3 cameraPosition = ((Component)currentCameraData.camera).transform.position;
+		Vector3 cameraPosition = currentCameraData.camera.transform.position;
 		Color color = default(Color);
 		if (currentCameraData != null && (bool)currentCameraData.depthImage && (bool)currentCameraData.camera.target && !Vector3Approximately(currentCameraData.camera.target.position, originalTargetPosition) && !currentCameraData.cameraFreeview)
 		{
@@ -332,15 +332,15 @@ public class AnaglyphFocusManager : MonoBehaviour
 			float closestLineDistance = float.PositiveInfinity;
 			Vector3 closestIntersection = Vector3.zero;
 			Vector3 closestPoint = Vector3.zero;
-			float depthImageSize = Mathf.Max(((Texture)currentCameraData.depthImage).height, ((Texture)currentCameraData.depthImage).width);
-			float viewAngle = Vector3.Angle(currentCameraData.camera.target.position - originalTargetPosition, ((Component)currentCameraData.camera).transform.position - originalTargetPosition);
+			float depthImageSize = Mathf.Max(currentCameraData.depthImage.height, currentCameraData.depthImage.width);
+			float viewAngle = Vector3.Angle(currentCameraData.camera.target.position - originalTargetPosition, currentCameraData.camera.transform.position - originalTargetPosition);
 			// One segment per depth-image pixel across the view angle: 45 degrees on a 1024 px
 			// image gives 128 segments.
 			centerTargetSegmentCount = (int)(viewAngle * depthImageSize / 360f);
 			for (int i = 0; i < centerTargetSegmentCount; i++)
 			{
 				float progress = ((float)i + 0f) / (float)centerTargetSegmentCount;
-				Vector3 outsideTargetPosition = ((Component)currentCameraData.camera).transform.position + (currentCameraData.camera.target.position - ((Component)currentCameraData.camera).transform.position).normalized * GetCameraDistanceFromDepthLimit(insideOutScan);
+				Vector3 outsideTargetPosition = currentCameraData.camera.transform.position + (currentCameraData.camera.target.position - currentCameraData.camera.transform.position).normalized * GetCameraDistanceFromDepthLimit(insideOutScan);
 				float maxDepth;
 				if (insideOutScan)
 				{
@@ -350,13 +350,13 @@ public class AnaglyphFocusManager : MonoBehaviour
 				{
 					maxDepth = currentCameraData.maximumPixelDepth;
 				}
-				Vector3 scanPosition = Vector3.Lerp(((Component)currentCameraData.camera).transform.position, outsideTargetPosition, progress);
+				Vector3 scanPosition = Vector3.Lerp(currentCameraData.camera.transform.position, outsideTargetPosition, progress);
 				scanPosition = originalTargetPosition + (scanPosition - originalTargetPosition).normalized * maxDepth;
 				closestColliderDistance = GetClosestColliderDistance(originalTargetPosition, scanPosition, maxDepth, insideOutScan);
 				float ratio = closestColliderDistance / Vector3.Distance(scanPosition, originalTargetPosition);
 				Vector3 colliderPoint = Vector3.Lerp(scanPosition, originalTargetPosition, ratio);
-				float targetAngle = GetAngle(outsideTargetPosition, originalTargetPosition, ((Component)currentCameraData.camera).transform.position);
-				float colliderAngle = GetAngle(colliderPoint, originalTargetPosition, ((Component)currentCameraData.camera).transform.position);
+				float targetAngle = GetAngle(outsideTargetPosition, originalTargetPosition, currentCameraData.camera.transform.position);
+				float colliderAngle = GetAngle(colliderPoint, originalTargetPosition, currentCameraData.camera.transform.position);
 				// A hit counts as in view when it falls on the camera's side of the target line;
 				// inside-out scans flip the comparison.
 				bool inView = ((!insideOutScan) ? !(colliderAngle < targetAngle - viewAngleOffset) : !(colliderAngle > targetAngle + viewAngleOffset));
@@ -478,12 +478,12 @@ public class AnaglyphFocusManager : MonoBehaviour
 		{
 			return;
 		}
-		Vector2 viewSize = new Vector2(((float)((Texture)currentCameraData.depthImage).height + 0f) / 180f * ((Component)currentCameraData.camera).GetComponent<Camera>().fieldOfView, ((float)((Texture)currentCameraData.depthImage).width + 0f) / 360f * ((Component)currentCameraData.camera).GetComponent<Camera>().fieldOfView);
-		Vector3 cameraPosition = ((Component)currentCameraData.camera).transform.position;
+		Vector2 viewSize = new Vector2(((float)currentCameraData.depthImage.height + 0f) / 180f * currentCameraData.camera.GetComponent<Camera>().fieldOfView, ((float)currentCameraData.depthImage.width + 0f) / 360f * currentCameraData.camera.GetComponent<Camera>().fieldOfView);
+		Vector3 cameraPosition = currentCameraData.camera.transform.position;
 		Vector3 targetPosition = currentCameraData.camera.target.position;
 		Texture2D depthImage = currentCameraData.depthImage;
 		Vector3 angle = GetAngle(targetPosition, cameraPosition);
-		if ((bool)currentCameraData.insideOutScan)
+		if (currentCameraData.insideOutScan)
 		{
 			// Inside-out images are sampled from the opposite direction, so pitch is mirrored and
 			// yaw turned half a turn.
@@ -491,8 +491,8 @@ public class AnaglyphFocusManager : MonoBehaviour
 			angle.y += 180f;
 			depthImage = currentCameraData.insideOutDepthImage;
 		}
-		int startX = (int)((angle.y - ((Component)currentCameraData.camera).GetComponent<Camera>().fieldOfView * 0.5f) * (float)((Texture)depthImage).width / 360f);
-		int startY = (int)((0f - angle.x - ((Component)currentCameraData.camera).GetComponent<Camera>().fieldOfView * 0.5f - 90f) * (float)((Texture)depthImage).height / 180f);
+		int startX = (int)((angle.y - currentCameraData.camera.GetComponent<Camera>().fieldOfView * 0.5f) * (float)depthImage.width / 360f);
+		int startY = (int)((0f - angle.x - currentCameraData.camera.GetComponent<Camera>().fieldOfView * 0.5f - 90f) * (float)depthImage.height / 180f);
 		// The scan is skipped when the view window has not moved by a whole pixel since the last
 		// run.
 		if (startX == lastPointX && startY == lastPointY)
@@ -510,7 +510,7 @@ public class AnaglyphFocusManager : MonoBehaviour
 			int x = startX;
 			while (x < startX + viewSize.x)
 			{
-				float alpha = currentCameraData.GetAlpha(pixelIndex, (bool)currentCameraData.insideOutScan);
+				float alpha = currentCameraData.GetAlpha(pixelIndex, currentCameraData.insideOutScan);
 				// Negative cached alpha means no precomputed value; the texture pixel is read
 				// instead.
 				if (!((double)alpha >= 0.0))
