@@ -47,10 +47,10 @@ public class LogicQuizClickImageGyerekszoba : LogicQuiz
                     Component[] componentsInChildren = this.clickObjects[i].@object.GetComponentsInChildren(typeof(Renderer));
                     int n = 0;
                     Component[] components = componentsInChildren;
-                    for (int count = ((Array)components).Length; (n < count); n++)
+                    for (int count = components.Length; (n < count); n++)
                     {
-                        this.clickObjects[i].objects = (GameObject[])RuntimeServices.AddArrays(typeof(GameObject), (Array)this.clickObjects[i].objects, (Array)new GameObject[] { ((Renderer)components[n]).gameObject });
-                        this.clickObjects[i].originalObjectColors = (LogicQuizClickObjectColorDataGyerekszoba[])RuntimeServices.AddArrays(typeof(LogicQuizClickObjectColorDataGyerekszoba), (Array)this.clickObjects[i].originalObjectColors, (Array)new LogicQuizClickObjectColorDataGyerekszoba[] { new LogicQuizClickObjectColorDataGyerekszoba((Renderer)components[n]) });
+                        this.clickObjects[i].objects = (GameObject[])RuntimeServices.AddArrays(typeof(GameObject), this.clickObjects[i].objects, new GameObject[] { ((Renderer)components[n]).gameObject });
+                        this.clickObjects[i].originalObjectColors = (LogicQuizClickObjectColorDataGyerekszoba[])RuntimeServices.AddArrays(typeof(LogicQuizClickObjectColorDataGyerekszoba), this.clickObjects[i].originalObjectColors, new LogicQuizClickObjectColorDataGyerekszoba[] { new LogicQuizClickObjectColorDataGyerekszoba((Renderer)components[n]) });
                     }
                 }
             }
@@ -98,7 +98,7 @@ public class LogicQuizClickImageGyerekszoba : LogicQuiz
             Component[] componentsInChildren = this.edit.meshParent.GetComponentsInChildren(typeof(Transform));
             int n = 0;
             Component[] components = componentsInChildren;
-            for (int count = ((Array)components).Length; (n < count); n++)
+            for (int count = components.Length; (n < count); n++)
             {
                 if (this.edit.meshParent.transform != ((Transform)components[n]))
                 {
@@ -106,7 +106,7 @@ public class LogicQuizClickImageGyerekszoba : LogicQuiz
                     // separate pickable objects.
                     if (((Transform)components[n]).parent == this.edit.meshParent.transform)
                     {
-                        meshObjects = (GameObject[])RuntimeServices.AddArrays(typeof(GameObject), (Array)meshObjects, (Array)new GameObject[] { ((Transform)components[n]).gameObject });
+                        meshObjects = (GameObject[])RuntimeServices.AddArrays(typeof(GameObject), meshObjects, new GameObject[] { ((Transform)components[n]).gameObject });
                     }
                 }
             }
@@ -116,31 +116,31 @@ public class LogicQuizClickImageGyerekszoba : LogicQuiz
             Component[] componentsInChildren = this.edit.clickParent.GetComponentsInChildren(typeof(Transform));
             int n = 0;
             Component[] components = componentsInChildren;
-            for (int count = ((Array)components).Length; (n < count); n++)
+            for (int count = components.Length; (n < count); n++)
             {
                 if (this.edit.clickParent.transform != ((Transform)components[n]))
                 {
                     if (((Transform)components[n]).parent == this.edit.clickParent.transform)
                     {
-                        clickMeshObjects = (GameObject[])RuntimeServices.AddArrays(typeof(GameObject), (Array)clickMeshObjects, (Array)new GameObject[] { ((Transform)components[n]).gameObject });
+                        clickMeshObjects = (GameObject[])RuntimeServices.AddArrays(typeof(GameObject), clickMeshObjects, new GameObject[] { ((Transform)components[n]).gameObject });
                     }
                 }
             }
         }
         if (edit.meshParent && edit.clickParent)
         {
-            for (i = 0; i < ((Array)meshObjects).Length; i = i + 1)
+            for (i = 0; i < meshObjects.Length; i = i + 1)
             {
-                for (j = 0; j < ((Array)clickMeshObjects).Length; j = j + 1)
+                for (j = 0; j < clickMeshObjects.Length; j = j + 1)
                 {
                     // A name match is not enough: the click child must also have a Collider,
                     // because that Collider is what the raycast returns.
-                    if ((RuntimeServices.op_Addition(edit.clickPrefix, ((UnityEngine.Object)meshObjects[i]).name) == ((UnityEngine.Object)clickMeshObjects[j]).name) && clickMeshObjects[j].GetComponent < Collider>())
+                    if ((RuntimeServices.op_Addition(edit.clickPrefix, meshObjects[i].name) == clickMeshObjects[j].name) && clickMeshObjects[j].GetComponent < Collider>())
                     {
                         LogicQuizClickObjectDataGyerekszoba clickObject = new LogicQuizClickObjectDataGyerekszoba();
                         clickObject.@object = meshObjects[i];
                         clickObject.click = clickMeshObjects[j].GetComponent < Collider>();
-                        this.clickObjects = (LogicQuizClickObjectDataGyerekszoba[])RuntimeServices.AddArrays(typeof(LogicQuizClickObjectDataGyerekszoba), (Array)this.clickObjects, (Array)new LogicQuizClickObjectDataGyerekszoba[] { clickObject });
+                        this.clickObjects = (LogicQuizClickObjectDataGyerekszoba[])RuntimeServices.AddArrays(typeof(LogicQuizClickObjectDataGyerekszoba), this.clickObjects, new LogicQuizClickObjectDataGyerekszoba[] { clickObject });
                         break;
                     }
                 }
@@ -178,7 +178,7 @@ public class LogicQuizClickImageGyerekszoba : LogicQuiz
     {
         if (mainCamera)
         {
-            DoSwitchCamera(((UnityEngine.Object)mainCamera).name);
+            DoSwitchCamera(mainCamera.name);
         }
     }
 
@@ -214,10 +214,10 @@ public class LogicQuizClickImageGyerekszoba : LogicQuiz
                     float closestDistance = float.PositiveInfinity;
                     int index = -1;
                     i = 0;
-                    for (; (i < ((Array)hits).Length); i = i + 1)
+                    for (; (i < hits.Length); i = i + 1)
                     {
                         RaycastHit hit = hits[i];
-                        if (((UnityEngine.Object)hit.collider))
+                        if (hit.collider)
                         {
                             // Keeps the nearest hit; RaycastAll returns hits in no particular
                             // order, so the closest one has to be searched for.
@@ -230,7 +230,7 @@ public class LogicQuizClickImageGyerekszoba : LogicQuiz
                     }
                     // Clicks are ignored until DoShowQuestion has filled rightClickObjects; with
                     // no match in the XML the array stays empty and nothing can be answered.
-                    if ((index > -1) && (((Array)rightClickObjects).Length > 0))
+                    if ((index > -1) && (rightClickObjects.Length > 0))
                     {
                         // The nearest hit may be a collider that belongs to no click object; that
                         // gives -1 and the click is dropped, it is not counted as wrong.
@@ -242,23 +242,23 @@ public class LogicQuizClickImageGyerekszoba : LogicQuiz
                             // A question is in ordered mode when its only right object is the
                             // synthetic queue entry built in DoShowQuestion; every other case
                             // falls to the plain check below.
-                            if (((((Array)this.rightClickObjects).Length == 1) && this.rightClickObjects[0].queue))
+                            if (((this.rightClickObjects.Length == 1) && this.rightClickObjects[0].queue))
                             {
                                 LogicQuizClickObjectDataGyerekszoba queue = rightClickObjects[0];
                                 int queueStep = 0;
                                 // Steps are consumed front to back: a finished step has its list
                                 // emptied, so the first non-empty list is always the step the
                                 // player must answer now.
-                                for (i = 0; (i < ((Array)queue.queueIndexes).Length); i = i + 1)
+                                for (i = 0; (i < queue.queueIndexes.Length); i = i + 1)
                                 {
-                                    if (((Array)queue.queueIndexes[i].list).Length > 0)
+                                    if (queue.queueIndexes[i].list.Length > 0)
                                     {
                                         queueStep = i;
                                         this.currentIndex = queue.queueIndexes[queueStep].list[0];
                                         LogicQuizClickObjectDataGyerekszoba[] stepObjects = new LogicQuizClickObjectDataGyerekszoba[0];
-                                        for (j = 0; (j < ((Array)queue.queueIndexes[queueStep].list).Length); j = j + 1)
+                                        for (j = 0; (j < queue.queueIndexes[queueStep].list.Length); j = j + 1)
                                         {
-                                            stepObjects = (LogicQuizClickObjectDataGyerekszoba[])RuntimeServices.AddArrays(typeof(LogicQuizClickObjectDataGyerekszoba), (Array)stepObjects, (Array)new LogicQuizClickObjectDataGyerekszoba[] { this.clickObjects[queue.queueIndexes[queueStep].list[j]] });
+                                            stepObjects = (LogicQuizClickObjectDataGyerekszoba[])RuntimeServices.AddArrays(typeof(LogicQuizClickObjectDataGyerekszoba), stepObjects, new LogicQuizClickObjectDataGyerekszoba[] { this.clickObjects[queue.queueIndexes[queueStep].list[j]] });
                                         }
                                         // Any object of the current step counts as right; the
                                         // whole step is flashed and then cleared, so one click on
@@ -268,9 +268,9 @@ public class LogicQuizClickImageGyerekszoba : LogicQuiz
                                             // Only the last step ends the question with DoRight;
                                             // earlier steps just disable their colliders so they
                                             // cannot be picked again and the question stays open.
-                                            if (i == (((Array)queue.queueIndexes).Length - 1))
+                                            if (i == (queue.queueIndexes.Length - 1))
                                             {
-                                                for (j = 0; (j < ((Array)stepObjects).Length); j = j + 1)
+                                                for (j = 0; (j < stepObjects.Length); j = j + 1)
                                                 {
                                                     FlashObject(stepObjects[j], rightColor, GetClickObjectIndexByCollider(stepObjects[j].click));
                                                 }
@@ -279,7 +279,7 @@ public class LogicQuizClickImageGyerekszoba : LogicQuiz
                                             }
                                             else
                                             {
-                                                for (j = 0; (j < ((Array)stepObjects).Length); j = j + 1)
+                                                for (j = 0; (j < stepObjects.Length); j = j + 1)
                                                 {
                                                     FlashObject(stepObjects[j], rightColor, GetClickObjectIndexByCollider(stepObjects[j].click));
                                                     stepObjects[j].click.enabled = false;
@@ -295,7 +295,7 @@ public class LogicQuizClickImageGyerekszoba : LogicQuiz
                                             // A wrong click ends the question at once: the
                                             // expected step is flashed in the right colour, the
                                             // picked object in the wrong colour.
-                                            for (j = 0; (j < ((Array)stepObjects).Length); j = j + 1)
+                                            for (j = 0; (j < stepObjects.Length); j = j + 1)
                                             {
                                                 FlashObject(stepObjects[j], rightColor, GetClickObjectIndexByCollider(stepObjects[j].click));
                                             }
@@ -312,11 +312,11 @@ public class LogicQuizClickImageGyerekszoba : LogicQuiz
                                 int[] queueIndexes = new int[0];
                                 for (i = 0; (i <= queueStep); i = i + 1)
                                 {
-                                    queueIndexes = (int[])RuntimeServices.AddArrays(typeof(int), (Array)queueIndexes, (Array)new int[] { i + 1 });
+                                    queueIndexes = (int[])RuntimeServices.AddArrays(typeof(int), queueIndexes, new int[] { i + 1 });
                                 }
                                 this.windowQuiz.SetQuestion(RuntimeServices.op_Addition(RuntimeServices.op_Addition("\n", GetQuestion(allNodes, currentNode, false, queueIndexes)), "\n"));
-                                images = (Texture2D[])RuntimeServices.AddArrays(typeof(Texture2D), (Array)images, (Array)new Texture2D[] { baseImage });
-                                images = (Texture2D[])RuntimeServices.AddArrays(typeof(Texture2D), (Array)images, (Array)new Texture2D[] { this.clickObjects[currentIndex].image });
+                                images = (Texture2D[])RuntimeServices.AddArrays(typeof(Texture2D), images, new Texture2D[] { baseImage });
+                                images = (Texture2D[])RuntimeServices.AddArrays(typeof(Texture2D), images, new Texture2D[] { this.clickObjects[currentIndex].image });
                                 ((WindowQuizClickImage)(this.windowQuiz.GetComponent(typeof(WindowQuizClickImage)))).SetImage(images);
                             }
                             else
@@ -331,14 +331,14 @@ public class LogicQuizClickImageGyerekszoba : LogicQuiz
                                     // Only the first right object's camera is used, after
                                     // cameraSwitchDelay, so the player is shown where the answer
                                     // was.
-                                    if (rightClickObjects[0] != null && ((UnityEngine.Object)rightClickObjects[0].camera))
+                                    if (rightClickObjects[0] != null && rightClickObjects[0].camera)
                                     {
-                                        StartCoroutine_Auto(DoSwitchCamera(((UnityEngine.Object)rightClickObjects[0].camera).name, cameraSwitchDelay));
+                                        StartCoroutine_Auto(DoSwitchCamera(rightClickObjects[0].camera.name, cameraSwitchDelay));
                                     }
                                 }
                                 this.windowQuiz.SetQuestion(RuntimeServices.op_Addition(RuntimeServices.op_Addition("\n", GetQuestion(allNodes, currentNode, false)), "\n"));
-                                images = (Texture2D[])RuntimeServices.AddArrays(typeof(Texture2D), (Array)images, (Array)new Texture2D[] { baseImage });
-                                images = (Texture2D[])RuntimeServices.AddArrays(typeof(Texture2D), (Array)images, (Array)new Texture2D[] { this.clickObjects[currentIndex].image });
+                                images = (Texture2D[])RuntimeServices.AddArrays(typeof(Texture2D), images, new Texture2D[] { baseImage });
+                                images = (Texture2D[])RuntimeServices.AddArrays(typeof(Texture2D), images, new Texture2D[] { this.clickObjects[currentIndex].image });
                                 ((WindowQuizClickImage)(this.windowQuiz.GetComponent(typeof(WindowQuizClickImage)))).SetImage(images);
                                 // Disabling every collider after an answer stops further clicks
                                 // until ResetObjects turns them back on.
@@ -351,21 +351,21 @@ public class LogicQuizClickImageGyerekszoba : LogicQuiz
                 // is never processed twice.
                 commonClickHandler.Reset();
                 i = 0;
-                for (; (i < ((Array)flashingIndexes).Length); i = i + 1)
+                for (; (i < flashingIndexes.Length); i = i + 1)
                 {
                     // PingPong over 0.8 plus 0.1 keeps the factor between 0.1 and 0.9, so the
                     // flash never fully reaches either the flash colour or the original colour.
                     float lerpFactor = (Mathf.PingPong(Time.time, 0.8f) + 0.1f);
                     j = 0;
-                    for (; (j < ((Array)clickObjects[flashingIndexes[i]].objects).Length); j = j + 1)
+                    for (; (j < clickObjects[flashingIndexes[i]].objects.Length); j = j + 1)
                     {
                         k = 0;
-                        for (; (k < ((Array)clickObjects[flashingIndexes[i]].objects[j].GetComponent < Renderer>().materials).Length); k = k + 1)
+                        for (; (k < clickObjects[flashingIndexes[i]].objects[j].GetComponent < Renderer>().materials.Length); k = k + 1)
                         {
                             // The flash only runs when the stored colours match the renderer's
                             // current material count; otherwise indexing materialColor by k could
                             // go out of range.
-                            if (((Array)clickObjects[flashingIndexes[i]].originalObjectColors[j].materialColor).Length == ((Array)clickObjects[flashingIndexes[i]].objects[j].GetComponent < Renderer>().materials).Length)
+                            if (clickObjects[flashingIndexes[i]].originalObjectColors[j].materialColor.Length == clickObjects[flashingIndexes[i]].objects[j].GetComponent < Renderer>().materials.Length)
                             {
                                 clickObjects[flashingIndexes[i]].objects[j].GetComponent < Renderer>().materials[k].color = Color.Lerp(clickObjects[flashingIndexes[i]].flashObjectColor, clickObjects[flashingIndexes[i]].originalObjectColors[j].materialColor[k], lerpFactor);
                             }
@@ -389,9 +389,9 @@ public class LogicQuizClickImageGyerekszoba : LogicQuiz
     public override bool IsClickObjectInArray(LogicQuizClickObjectDataGyerekszoba clickObject, LogicQuizClickObjectDataGyerekszoba[] array)
     {
         int i = 0;
-        for (; (i < ((Array)array).Length); i++)
+        for (; (i < array.Length); i++)
         {
-            if (RuntimeServices.EqualityOperator((object)array[i], (object)clickObject))
+            if (RuntimeServices.EqualityOperator(array[i], clickObject))
             {
                 return true;
             }
@@ -402,7 +402,7 @@ public class LogicQuizClickImageGyerekszoba : LogicQuiz
     public override int GetClickObjectIndexByCollider(Collider collider)
     {
         int i = 0;
-        for (i = 0; (i < ((Array)clickObjects).Length); i++)
+        for (i = 0; (i < clickObjects.Length); i++)
         {
             if ((clickObjects[i].click == collider))
             {
@@ -415,7 +415,7 @@ public class LogicQuizClickImageGyerekszoba : LogicQuiz
     public override bool IsStringInArray(string s, string[] array)
     {
         int i = 0;
-        for (; (i < ((Array)array).Length); i++)
+        for (; (i < array.Length); i++)
         {
             if ((array[i] == s))
             {
@@ -434,7 +434,7 @@ public class LogicQuizClickImageGyerekszoba : LogicQuiz
     public override void FlashRight(LogicQuizClickObjectDataGyerekszoba[] rightClickObjects)
     {
         int i = 0;
-        for (i = 0; i < ((Array)rightClickObjects).Length; i = i + 1)
+        for (i = 0; i < rightClickObjects.Length; i = i + 1)
         {
             if (rightClickObjects[i].click)
             {
@@ -474,7 +474,7 @@ public class LogicQuizClickImageGyerekszoba : LogicQuiz
         {
             if ((this.clickObjects[i] != null && this.clickObjects[i].@object))
             {
-                for (j = 0; j < ((Array)this.clickObjects[i].objects).Length; j = j + 1)
+                for (j = 0; j < this.clickObjects[i].objects.Length; j = j + 1)
                 {
                     SetMaterialColor(this.clickObjects[i].objects[j].GetComponent<Renderer>(), this.clickObjects[i].originalObjectColors[j]);
                 }
@@ -491,7 +491,7 @@ public class LogicQuizClickImageGyerekszoba : LogicQuiz
         int i = 0;
         // Copies only as many colours as both arrays hold, so a renderer whose material count
         // changed is not overrun.
-        for (i = 0; i < ((Array)renderer.materials).Length && i < ((Array)(colorData.materialColor)).Length; i++)
+        for (i = 0; i < renderer.materials.Length && i < colorData.materialColor.Length; i++)
         {
             renderer.materials[i].color = colorData.materialColor[i];
         }
@@ -500,7 +500,7 @@ public class LogicQuizClickImageGyerekszoba : LogicQuiz
     public override void FlashObject(LogicQuizClickObjectDataGyerekszoba clickObject, UnityEngine.Color color, int clickObjectIndex)
     {
         int i = 0;
-        for (i = 0; i < ((Array)clickObject.objects).Length; i = i + 1)
+        for (i = 0; i < clickObject.objects.Length; i = i + 1)
         {
             // Setting .material replaces all colours with the flash colour at once; the flash loop
             // in Update then fades the materials using the stored originals.
@@ -508,7 +508,7 @@ public class LogicQuizClickImageGyerekszoba : LogicQuiz
         }
         clickObject.flashObjectColor = color;
         // Indexes are appended without a duplicate check; they are cleared only in ResetObjects.
-        flashingIndexes = (int[])RuntimeServices.AddArrays(typeof(int), (Array)flashingIndexes, (Array)new int[] { clickObjectIndex });
+        flashingIndexes = (int[])RuntimeServices.AddArrays(typeof(int), flashingIndexes, new int[] { clickObjectIndex });
     }
 
     public override string GetQuestion(XMLNode allNodes, XMLNode currentNode)
@@ -543,16 +543,16 @@ public class LogicQuizClickImageGyerekszoba : LogicQuiz
         {
             bool foundClickName = false;
             string clicknamestring = "\n\n";
-            if (((Array)queueIndexes).Length > 0)
+            if (queueIndexes.Length > 0)
             {
-                for (i = 0; (i < ((Array)queueIndexes).Length); i++)
+                for (i = 0; (i < queueIndexes.Length); i++)
                 {
                     if (currentNode.HasAttribute(RuntimeServices.op_Addition(clickTitleAttributeName, ((object)queueIndexes[i]))))
                     {
                         foundClickName = true;
                         clicknamestring = RuntimeServices.op_Addition(clicknamestring, currentNode.attributes[RuntimeServices.op_Addition(clickTitleAttributeName, ((object)queueIndexes[i]))]);
                     }
-                    if (i < (((Array)queueIndexes).Length - 1))
+                    if (i < (queueIndexes.Length - 1))
                     {
                         clicknamestring = RuntimeServices.op_Addition(clicknamestring, "\n");
                     }
@@ -580,7 +580,7 @@ public class LogicQuizClickImageGyerekszoba : LogicQuiz
         int j = 0;
         // Waits in half-second steps until a current node exists; the coroutine never ends if none
         // arrives.
-        while (RuntimeServices.EqualityOperator((object)currentNode, null))
+        while (RuntimeServices.EqualityOperator(currentNode, null))
         {
             yield return new WaitForSeconds(0.5f);
             Debug.Log("!currentNode");
@@ -595,14 +595,14 @@ public class LogicQuizClickImageGyerekszoba : LogicQuiz
                 // Only the first character of the delimiter setting is used, so a longer delimiter
                 // string behaves as its first character.
                 string[] clickNameFields = clickName.Split(this.clickAttributeNameDelimiter[0]);
-                for (i = 0; (i < ((Array)this.clickObjects).Length); i = i + 1)
+                for (i = 0; (i < this.clickObjects.Length); i = i + 1)
                 {
                     // A question can have several right objects; any click name listed in the
                     // attribute counts, and the image and currentIndex come from the last one
                     // found.
-                    if (this.clickObjects[i] != null && ((UnityEngine.Object)this.clickObjects[i].click) && IsStringInArray(((UnityEngine.Object)this.clickObjects[i].click).name, clickNameFields))
+                    if (this.clickObjects[i] != null && this.clickObjects[i].click && IsStringInArray(this.clickObjects[i].click.name, clickNameFields))
                     {
-                        this.rightClickObjects = (LogicQuizClickObjectDataGyerekszoba[])RuntimeServices.AddArrays(typeof(LogicQuizClickObjectDataGyerekszoba), (Array)this.rightClickObjects, (Array)new LogicQuizClickObjectDataGyerekszoba[] { this.clickObjects[i] });
+                        this.rightClickObjects = (LogicQuizClickObjectDataGyerekszoba[])RuntimeServices.AddArrays(typeof(LogicQuizClickObjectDataGyerekszoba), this.rightClickObjects, new LogicQuizClickObjectDataGyerekszoba[] { this.clickObjects[i] });
                         kep = this.clickObjects[i].image;
                         this.currentIndex = i;
                     }
@@ -620,14 +620,14 @@ public class LogicQuizClickImageGyerekszoba : LogicQuiz
                     {
                         string queuedClickName = this.currentNode.attributes[RuntimeServices.op_Addition(clickAttributeName, ((object)i))];
                         string[] queuedClickNameFields = queuedClickName.Split(this.clickAttributeNameDelimiter[0]);
-                        queueClickObject.queueIndexes = (LogicQuizClickObjectQueueIndexDataGyerekszoba[])RuntimeServices.AddArrays(typeof(LogicQuizClickObjectQueueIndexDataGyerekszoba), (Array)queueClickObject.queueIndexes, (Array)new LogicQuizClickObjectQueueIndexDataGyerekszoba[] { new LogicQuizClickObjectQueueIndexDataGyerekszoba() });
-                        for (j = 0; (j < ((Array)this.clickObjects).Length); j = j + 1)
+                        queueClickObject.queueIndexes = (LogicQuizClickObjectQueueIndexDataGyerekszoba[])RuntimeServices.AddArrays(typeof(LogicQuizClickObjectQueueIndexDataGyerekszoba), queueClickObject.queueIndexes, new LogicQuizClickObjectQueueIndexDataGyerekszoba[] { new LogicQuizClickObjectQueueIndexDataGyerekszoba() });
+                        for (j = 0; (j < this.clickObjects.Length); j = j + 1)
                         {
                             // Unlike the branch above, this does not skip null entries in
                             // clickObjects.
-                            if (((UnityEngine.Object)this.clickObjects[j].click) && IsStringInArray(((UnityEngine.Object)this.clickObjects[j].click).name, queuedClickNameFields))
+                            if (this.clickObjects[j].click && IsStringInArray(this.clickObjects[j].click.name, queuedClickNameFields))
                             {
-                                queueClickObject.queueIndexes[((Array)queueClickObject.queueIndexes).Length - 1].list = (int[])RuntimeServices.AddArrays(typeof(int), (Array)queueClickObject.queueIndexes[((Array)queueClickObject.queueIndexes).Length - 1].list, (Array)new int[] { j });
+                                queueClickObject.queueIndexes[queueClickObject.queueIndexes.Length - 1].list = (int[])RuntimeServices.AddArrays(typeof(int), queueClickObject.queueIndexes[queueClickObject.queueIndexes.Length - 1].list, new int[] { j });
                             }
                         }
                     }
@@ -636,7 +636,7 @@ public class LogicQuizClickImageGyerekszoba : LogicQuiz
                         break;
                     }
                 }
-                this.rightClickObjects = (LogicQuizClickObjectDataGyerekszoba[])RuntimeServices.AddArrays(typeof(LogicQuizClickObjectDataGyerekszoba), (Array)this.rightClickObjects, (Array)new LogicQuizClickObjectDataGyerekszoba[] { queueClickObject });
+                this.rightClickObjects = (LogicQuizClickObjectDataGyerekszoba[])RuntimeServices.AddArrays(typeof(LogicQuizClickObjectDataGyerekszoba), this.rightClickObjects, new LogicQuizClickObjectDataGyerekszoba[] { queueClickObject });
             }
             this.windowQuiz.SetQuestion(RuntimeServices.op_Addition(RuntimeServices.op_Addition("\n", GetQuestion(allNodes, currentNode)), "\n"));
             Texture2D[] images = new Texture2D[] { this.baseImage, kep };
@@ -672,7 +672,7 @@ public class LogicQuizClickImageGyerekszoba : LogicQuiz
     {
         if (isActive)
         {
-            MonoBehaviour.print(RuntimeServices.op_Addition("click: ", ((UnityEngine.Object)@object).name));
+            MonoBehaviour.print(RuntimeServices.op_Addition("click: ", @object.name));
         }
         else
         {
