@@ -885,7 +885,7 @@ public class LogicAlakzatokKirakasaKocka : LogicAlakzatokKirakasa
             this.RotateArray90(temp2, temp3);
             equals = this.ArrayEquals(temp3, gArray2);
         }
-        return ((bool) equals);
+        return equals;
     }
 
     /// <summary>
@@ -1010,7 +1010,7 @@ public class LogicAlakzatokKirakasaKocka : LogicAlakzatokKirakasa
                 break;
             }
         }
-        return ((bool) iscube);
+        return iscube;
     }
 
     public override bool IsPosition(GameObject _object)
@@ -1032,7 +1032,7 @@ public class LogicAlakzatokKirakasaKocka : LogicAlakzatokKirakasa
                 break;
             }
         }
-        return ((bool) isposition);
+        return isposition;
     }
 
     /// <summary>
@@ -1041,7 +1041,7 @@ public class LogicAlakzatokKirakasaKocka : LogicAlakzatokKirakasa
     /// </summary>
     public override bool FirstOnPosition(GameObject cube)
     {
-        return ((bool) ((this.cubes[cube] as CubeLogicAlakzatokKirakasa).index.z == 0));
+        return ((this.cubes[cube] as CubeLogicAlakzatokKirakasa).index.z == 0);
     }
 
     /// <summary>
@@ -1076,7 +1076,7 @@ public class LogicAlakzatokKirakasaKocka : LogicAlakzatokKirakasa
                 }
             }
         }
-        return ((bool) result);
+        return result;
     }
 
     /// <summary>
@@ -1107,7 +1107,7 @@ public class LogicAlakzatokKirakasaKocka : LogicAlakzatokKirakasa
 
     public override GameObject GetPositionByIndex(IndexLogicAlakzatokKirakasa index)
     {
-        return ((GameObject) this.GetPositionByIndex(index.x, index.y, index.z));
+        return this.GetPositionByIndex(index.x, index.y, index.z);
     }
 
     /// <summary>
@@ -1408,7 +1408,7 @@ public class LogicAlakzatokKirakasaKocka : LogicAlakzatokKirakasa
     public override string RemoveNumFromName(string objectName)
     {
         int index = objectName.LastIndexOf("_");
-        return ((string) objectName.Remove(index, UnityScript.Lang.Extensions.get_length(objectName) - index));
+        return objectName.Remove(index, UnityScript.Lang.Extensions.get_length(objectName) - index);
     }
 
     public override void Update()
@@ -1513,8 +1513,8 @@ public class LogicAlakzatokKirakasaKocka : LogicAlakzatokKirakasa
             System.String imageBack;
             if (kData.language.dataXML != null)
             {
-                this.windowFeladat.SetQuestion(((string) kData.language.dataXML.children[0].children[1].attributes["feladat"]));
-                this.windowFeladat.SetLabels(new string[]{((string) kData.language.dataXML.children[0].children[1].attributes["elolnezet"]), ((string) kData.language.dataXML.children[0].children[1].attributes["hatulnezet"])});
+                this.windowFeladat.SetQuestion(kData.language.dataXML.children[0].children[1].attributes["feladat"]);
+                this.windowFeladat.SetLabels(new string[]{kData.language.dataXML.children[0].children[1].attributes["elolnezet"], kData.language.dataXML.children[0].children[1].attributes["hatulnezet"]});
                 object frontName = RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", this.IMAGE_PREFIX, this.CUBE_QUEUE[this.current]), this.IMAGE_ELOL_POSTFIX);
                 if (!(frontName is System.String))
                 {
@@ -1575,11 +1575,11 @@ public class LogicAlakzatokKirakasaKocka : LogicAlakzatokKirakasa
         // current counts from 0, so the last question is maxQuestion - 1.
         if (kData.language.dataXML != null && this.current < this.maxQuestion - 1)
         {
-            sentence = ((string) kData.language.dataXML.children[0].children[1].attributes["kesz"]);
+            sentence = kData.language.dataXML.children[0].children[1].attributes["kesz"];
         }
         else if (kData.language.dataXML != null)
         {
-            sentence = ((string) kData.language.dataXML.children[0].children[1].attributes["vege"]);
+            sentence = kData.language.dataXML.children[0].children[1].attributes["vege"];
         }
         if (this.windowFeladat)
         {

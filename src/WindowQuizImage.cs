@@ -99,7 +99,7 @@ public class WindowQuizImage : WindowQuiz
         GUI.Label(new Rect((float)0, (float)y, rect.width, (float)questionHeight), this.question, questionStyle);
         y = y + (questionHeight + questionStyle.margin.bottom);
         // An image with an empty name is treated as no image, and a separator is drawn instead.
-        if ((UnityEngine.Object)this.image && this.image.name != string.Empty)
+        if (this.image && this.image.name != string.Empty)
         {
             // The image is scaled by skinSize, capped at the content width, and keeps its aspect
             // ratio. For example, 800x400 at width 500 becomes 500x250. With maxImageHeight 200 it
