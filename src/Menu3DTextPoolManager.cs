@@ -70,39 +70,35 @@ public class Menu3DTextPoolManager : MonoBehaviour
   /// </summary>
   public virtual void UpdateAlpha()
   {
-    var num = default(int);
-    num = 0;
-    while (num < text2Ds.Length)
+    var i = default(int);
+    i = 0;
+    while (i < text2Ds.Length)
     {
-      if (num < textBackgrounds.Length && textBackgrounds[num] != null)
+      if (i < textBackgrounds.Length && textBackgrounds[i] != null)
       {
         // Slots without a 3D text follow the 2D caption's colour.
-        if (text2Ds[num] != null && num >= text3Ds.Length)
+        if (text2Ds[i] != null && i >= text3Ds.Length)
         {
-          float num2 = !text2Ds[num].visible ? 0 : text2Ds[num].GetCurrentTextColor().a;
-          Color color = textBackgrounds[num].material.color;
-          float result;
-          color.a = result = num2;
-          Color result2;
-          textBackgrounds[num].material.color = result2 = color;
+          float alpha = !text2Ds[i].visible ? 0 : text2Ds[i].GetCurrentTextColor().a;
+          Color color = textBackgrounds[i].material.color;
+          color.a = alpha;
+          textBackgrounds[i].material.color = color;
         }
-        else if (text3Ds[num] != null)
+        else if (text3Ds[i] != null)
         {
           // Eases the 3D text toward fully visible or hidden at a rate of 10 per second. The 2D
           // twin is forced transparent so only the 3D text shows.
-          text3Ds[num].textColor.a = Mathf.Lerp(text3Ds[num].textColor.a, !kGlobals.texts ? 0.0f : 1.0f,
+          text3Ds[i].textColor.a = Mathf.Lerp(text3Ds[i].textColor.a, !kGlobals.texts ? 0.0f : 1.0f,
             Time.deltaTime * 10);
-          text2Ds[num].textColor.a = 0;
-          float num2 = !text3Ds[num].visible ? 0 : text3Ds[num].textColor.a;
-          Color color = textBackgrounds[num].material.color;
-          float result3;
-          color.a = result3 = num2;
-          Color result4;
-          textBackgrounds[num].material.color = result4 = color;
+          text2Ds[i].textColor.a = 0;
+          float alpha = !text3Ds[i].visible ? 0 : text3Ds[i].textColor.a;
+          Color color = textBackgrounds[i].material.color;
+          color.a = alpha;
+          textBackgrounds[i].material.color = color;
         }
       }
 
-      num++;
+      i++;
     }
   }
 
@@ -112,28 +108,28 @@ public class Menu3DTextPoolManager : MonoBehaviour
   /// </summary>
   public virtual void UpdateSize()
   {
-    var num = default(int);
-    num = 0;
-    while (num < text2Ds.Length)
+    var i = default(int);
+    i = 0;
+    while (i < text2Ds.Length)
     {
-      textRect = text2Ds[num].GetScreenRect();
+      textRect = text2Ds[i].GetScreenRect();
       if (textRect.width <= (double) maxTextWidth)
-        text2Ds[num].visible = true;
+        text2Ds[i].visible = true;
       else if (k.data.IsRightToLeft())
-        text2Ds[num].visible = false;
+        text2Ds[i].visible = false;
       else
       {
-        text2Ds[num].SetText(TrimText(text2Ds[num].GetText()));
-        text2Ds[num].visible = true;
-        if (num < text3Ds.Length)
+        text2Ds[i].SetText(TrimText(text2Ds[i].GetText()));
+        text2Ds[i].visible = true;
+        if (i < text3Ds.Length)
         {
           // The 3D twin is trimmed as well so both captions stay the same.
-          text3Ds[num].SetText(TrimText(text3Ds[num].GetText()));
-          text3Ds[num].visible = true;
+          text3Ds[i].SetText(TrimText(text3Ds[i].GetText()));
+          text3Ds[i].visible = true;
         }
       }
 
-      num++;
+      i++;
     }
   }
 
@@ -146,48 +142,44 @@ public class Menu3DTextPoolManager : MonoBehaviour
     _text = _text.Replace(dotDotDot, string.Empty);
     textChunks = _text.Split(new char[1] {' '});
     _text = string.Empty;
-    var num = default(int);
+    var i = default(int);
     // Finds the first word with "(" and the last later word with ")", so a parenthesised group can
     // be handled as one chunk.
     bracketStartIndex = -1;
     bracketEndIndex = -1;
-    for (num = 0; num < textChunks.Length; ++num)
+    for (i = 0; i < textChunks.Length; ++i)
       if (bracketStartIndex == -1)
       {
-        if (textChunks[num].IndexOf("(") > -1)
-          bracketStartIndex = num;
+        if (textChunks[i].IndexOf("(") > -1)
+          bracketStartIndex = i;
       }
-      else if (textChunks[num].IndexOf(")") > -1)
-        bracketEndIndex = num;
+      else if (textChunks[i].IndexOf(")") > -1)
+        bracketEndIndex = i;
 
     if (bracketStartIndex > -1 && bracketEndIndex > -1)
     {
       bracketString = string.Empty;
       // Merges the group into its last chunk and empties the others. The merged chunk has no
       // spaces, so "(a b)" becomes "(ab)".
-      for (num = bracketStartIndex; num <= bracketEndIndex; ++num)
+      for (i = bracketStartIndex; i <= bracketEndIndex; ++i)
       {
-        bracketString += textChunks[num];
-        textChunks[num] = num <= bracketEndIndex - 1 ? string.Empty : bracketString;
+        bracketString += textChunks[i];
+        textChunks[i] = i <= bracketEndIndex - 1 ? string.Empty : bracketString;
       }
     }
 
     // Leaves out the final chunk. Spaces go after every kept chunk except the last one and empty
     // ones. For example, "Big Red House" becomes "Big Red…".
-    for (num = 0; num < textChunks.Length - 1; ++num)
+    for (i = 0; i < textChunks.Length - 1; ++i)
     {
-      var text = _text;
-      text += textChunks[num];
-      _text = text;
-      if (num < textChunks.Length - 2 && textChunks[num] != string.Empty)
+      _text += textChunks[i];
+      if (i < textChunks.Length - 2 && textChunks[i] != string.Empty)
       {
-        var text2 = _text;
-        _text = text2 + " ";
+        _text += " ";
       }
     }
 
-    var text3 = _text;
-    _text = text3 + dotDotDot;
+    _text += dotDotDot;
     return _text;
   }
 
@@ -203,12 +195,12 @@ public class Menu3DTextPoolManager : MonoBehaviour
 
   public virtual void SetTextPivot(bool _filterOn)
   {
-    var num = default(int);
-    num = 0;
-    while (num < textPivots.Length)
+    var i = default(int);
+    i = 0;
+    while (i < textPivots.Length)
     {
-      SetTextPivot(textPivots[num], _filterOn);
-      num++;
+      SetTextPivot(textPivots[i], _filterOn);
+      i++;
     }
   }
 
@@ -275,21 +267,21 @@ public class Menu3DTextPoolManager : MonoBehaviour
   /// </summary>
   public virtual void CreateTextPivots()
   {
-    var num = default(int);
-    Transform transform1 = null;
-    for (num = 0; num < text2Ds.Length; ++num)
+    var i = default(int);
+    Transform pivot = null;
+    for (i = 0; i < text2Ds.Length; ++i)
     {
-      transform1 = new GameObject(text2Ds[num].name + "_pivot").transform;
-      transform1.transform.SetParent(transform.parent);
-      text2Ds[num].transform.SetParent(transform1);
-      if (num < text3Ds.Length)
-        text3Ds[num].transform.SetParent(transform1);
-      transform1.transform.localPosition = Vector3.zero;
-      transform1.transform.localEulerAngles = Vector3.zero;
-      transform1.transform.localScale = Vector3.one;
+      pivot = new GameObject(text2Ds[i].name + "_pivot").transform;
+      pivot.transform.SetParent(transform.parent);
+      text2Ds[i].transform.SetParent(pivot);
+      if (i < text3Ds.Length)
+        text3Ds[i].transform.SetParent(pivot);
+      pivot.transform.localPosition = Vector3.zero;
+      pivot.transform.localEulerAngles = Vector3.zero;
+      pivot.transform.localScale = Vector3.one;
       var transformArray = textPivots;
       var destinationArray = new Transform[1];
-      destinationArray[0] = transform1;
+      destinationArray[0] = pivot;
       textPivots = (Transform[]) RuntimeServices.AddArrays(typeof(Transform), transformArray, destinationArray);
     }
   }
@@ -300,28 +292,28 @@ public class Menu3DTextPoolManager : MonoBehaviour
     // ones.
     if (!(textBackgroundPrototype != null))
       return;
-    var num = default(int);
-    Renderer renderer1 = null;
-    for (num = 0; num < text2Ds.Length; ++num)
+    var i = default(int);
+    Renderer textBackground = null;
+    for (i = 0; i < text2Ds.Length; ++i)
     {
-      renderer1 = (Renderer) Instantiate(textBackgroundPrototype);
+      textBackground = (Renderer) Instantiate(textBackgroundPrototype);
       // Each background is placed under the caption's pivot, so it moves with the text.
-      renderer1.transform.SetParent(text2Ds[num].transform.parent);
-      renderer1.transform.localPosition = textBackgroundPrototype.transform.localPosition;
-      renderer1.transform.localEulerAngles = textBackgroundPrototype.transform.localEulerAngles;
-      renderer1.transform.localScale = textBackgroundPrototype.transform.localScale;
-      renderer1.name = text2Ds[num].name + "_bg";
+      textBackground.transform.SetParent(text2Ds[i].transform.parent);
+      textBackground.transform.localPosition = textBackgroundPrototype.transform.localPosition;
+      textBackground.transform.localEulerAngles = textBackgroundPrototype.transform.localEulerAngles;
+      textBackground.transform.localScale = textBackgroundPrototype.transform.localScale;
+      textBackground.name = text2Ds[i].name + "_bg";
       textBackgrounds = (Renderer[]) RuntimeServices.AddArrays(typeof(Renderer), textBackgrounds,
-        new Renderer[1] {renderer1});
+        new Renderer[1] {textBackground});
     }
   }
 
   public virtual bool DoesImageBaseHasText(Menu3DImageBase menu3DImageBase)
   {
-    var num = default(int);
-    for (num = 0; num < menu3DImageBases.Length; ++num)
+    var i = default(int);
+    for (i = 0; i < menu3DImageBases.Length; ++i)
     {
-      if (menu3DImageBase == menu3DImageBases[num])
+      if (menu3DImageBase == menu3DImageBases[i])
         return true;
     }
 
@@ -330,25 +322,25 @@ public class Menu3DTextPoolManager : MonoBehaviour
 
   public virtual void SetupText2D()
   {
-    var num = default(int);
-    num = 0;
-    while (num < menu3DImageBases.Length)
+    var i = default(int);
+    i = 0;
+    while (i < menu3DImageBases.Length)
     {
-      if (menu3DImageBases[num] != null)
-        menu3DImageBases[num].SetupText2D();
-      num++;
+      if (menu3DImageBases[i] != null)
+        menu3DImageBases[i].SetupText2D();
+      i++;
     }
   }
 
   public virtual void SetupText3D()
   {
-    var num = default(int);
-    num = 0;
-    while (num < menu3DImageBases.Length)
+    var i = default(int);
+    i = 0;
+    while (i < menu3DImageBases.Length)
     {
-      if (menu3DImageBases[num] != null)
-        menu3DImageBases[num].SetupText3D();
-      num++;
+      if (menu3DImageBases[i] != null)
+        menu3DImageBases[i].SetupText3D();
+      i++;
     }
   }
 
