@@ -96,46 +96,46 @@ public class LogicChessPieceManager : MonoBehaviour
 
 	public virtual void SetHomePosition()
 	{
-		LogicChessPiece[] array = pieces;
-		for (int index = 0; index < array.Length; index++)
+		LogicChessPiece[] allPieces = pieces;
+		for (int index = 0; index < allPieces.Length; index++)
 		{
-			array[index].SetHomePosition();
+			allPieces[index].SetHomePosition();
 		}
 	}
 
 	public virtual void SetBasePosition()
 	{
-		LogicChessPiece[] array = pieces;
-		for (int index = 0; index < array.Length; index++)
+		LogicChessPiece[] allPieces = pieces;
+		for (int index = 0; index < allPieces.Length; index++)
 		{
-			array[index].SetBasePosition();
+			allPieces[index].SetBasePosition();
 		}
 	}
 
 	public virtual void SetKnockOutPosition()
 	{
-		LogicChessPiece[] array = pieces;
-		for (int index = 0; index < array.Length; index++)
+		LogicChessPiece[] allPieces = pieces;
+		for (int index = 0; index < allPieces.Length; index++)
 		{
-			array[index].SetKnockOutPosition();
+			allPieces[index].SetKnockOutPosition();
 		}
 	}
 
 	public virtual void GetStandardPositions()
 	{
-		LogicChessPiece[] array = pieces;
-		for (int index = 0; index < array.Length; index++)
+		LogicChessPiece[] allPieces = pieces;
+		for (int index = 0; index < allPieces.Length; index++)
 		{
-			array[index].GetStandardPositions();
+			allPieces[index].GetStandardPositions();
 		}
 	}
 
 	public virtual void GetHomePosition()
 	{
-		LogicChessPiece[] array = pieces;
-		for (int index = 0; index < array.Length; index++)
+		LogicChessPiece[] allPieces = pieces;
+		for (int index = 0; index < allPieces.Length; index++)
 		{
-			array[index].GetHomePosition();
+			allPieces[index].GetHomePosition();
 		}
 	}
 
@@ -151,12 +151,12 @@ public class LogicChessPieceManager : MonoBehaviour
 	public virtual void GetStepPositions(LogicChessPieceColor color)
 	{
 		LogicChessPiece[] _pieces = new LogicChessPiece[0];
-		LogicChessPiece[] array = pieces;
-		for (int index = 0; index < array.Length; index++)
+		LogicChessPiece[] allPieces = pieces;
+		for (int index = 0; index < allPieces.Length; index++)
 		{
-			if (array[index].color == color)
+			if (allPieces[index].color == color)
 			{
-				_pieces = (LogicChessPiece[])RuntimeServices.AddArrays(typeof(LogicChessPiece), _pieces, new LogicChessPiece[1] { array[index] });
+				_pieces = (LogicChessPiece[])RuntimeServices.AddArrays(typeof(LogicChessPiece), _pieces, new LogicChessPiece[1] { allPieces[index] });
 			}
 		}
 		DoGetStepPositions(_pieces);
@@ -164,10 +164,10 @@ public class LogicChessPieceManager : MonoBehaviour
 
 	public virtual void DoGetStepPositions(LogicChessPiece[] _pieces)
 	{
-		LogicChessPiece[] array = _pieces;
-		for (int index = 0; index < array.Length; index++)
+		LogicChessPiece[] givenPieces = _pieces;
+		for (int index = 0; index < givenPieces.Length; index++)
 		{
-			array[index].GetStepPositions();
+			givenPieces[index].GetStepPositions();
 		}
 	}
 
@@ -201,12 +201,12 @@ public class LogicChessPieceManager : MonoBehaviour
 			blackHitPositions = new LogicChessPosition[0];
 			blackStepPositions = new LogicChessPosition[0];
 		}
-		LogicChessPiece[] array = pieces;
-		for (int index = 0; index < array.Length; index++)
+		LogicChessPiece[] allPieces = pieces;
+		for (int index = 0; index < allPieces.Length; index++)
 		{
-			if (array[index].color == color)
+			if (allPieces[index].color == color)
 			{
-				_pieces = (LogicChessPiece[])RuntimeServices.AddArrays(typeof(LogicChessPiece), _pieces, new LogicChessPiece[1] { array[index] });
+				_pieces = (LogicChessPiece[])RuntimeServices.AddArrays(typeof(LogicChessPiece), _pieces, new LogicChessPiece[1] { allPieces[index] });
 			}
 		}
 		DoUpdatePositions(_pieces);
@@ -215,14 +215,14 @@ public class LogicChessPieceManager : MonoBehaviour
 	public virtual void DoUpdatePositions(LogicChessPiece[] _pieces)
 	{
 		LogicChessPosition logicChessPosition = null;
-		LogicChessPiece[] array = _pieces;
-		for (int index = 0; index < array.Length; index++)
+		LogicChessPiece[] givenPieces = _pieces;
+		for (int index = 0; index < givenPieces.Length; index++)
 		{
-			if (array[index].color == LogicChessPieceColor.White)
+			if (givenPieces[index].color == LogicChessPieceColor.White)
 			{
 				// Hit squares are gathered for every piece, pawns included, so a pawn's diagonal
 				// attacks count toward the side's threatened squares.
-				IEnumerator enumerator = array[index].hitPositions.GetEnumerator();
+				IEnumerator enumerator = givenPieces[index].hitPositions.GetEnumerator();
 				while (enumerator.MoveNext())
 				{
 					object current = enumerator.Current;
@@ -238,11 +238,11 @@ public class LogicChessPieceManager : MonoBehaviour
 				}
 				// Pawns skip the step list here, because a pawn's straight step cannot capture and
 				// so never threatens the square it moves onto.
-				if (array[index].type == LogicChessPieceType.Pawn)
+				if (givenPieces[index].type == LogicChessPieceType.Pawn)
 				{
 					continue;
 				}
-				IEnumerator enumerator2 = array[index].stepPositions.GetEnumerator();
+				IEnumerator enumerator2 = givenPieces[index].stepPositions.GetEnumerator();
 				while (enumerator2.MoveNext())
 				{
 					object current2 = enumerator2.Current;
@@ -258,7 +258,7 @@ public class LogicChessPieceManager : MonoBehaviour
 				}
 				continue;
 			}
-			IEnumerator enumerator3 = array[index].hitPositions.GetEnumerator();
+			IEnumerator enumerator3 = givenPieces[index].hitPositions.GetEnumerator();
 			while (enumerator3.MoveNext())
 			{
 				object current3 = enumerator3.Current;
@@ -272,11 +272,11 @@ public class LogicChessPieceManager : MonoBehaviour
 					blackHitPositions = (LogicChessPosition[])RuntimeServices.AddArrays(typeof(LogicChessPosition), blackHitPositions, new LogicChessPosition[1] { logicChessPosition });
 				}
 			}
-			if (array[index].type == LogicChessPieceType.Pawn)
+			if (givenPieces[index].type == LogicChessPieceType.Pawn)
 			{
 				continue;
 			}
-			IEnumerator enumerator4 = array[index].stepPositions.GetEnumerator();
+			IEnumerator enumerator4 = givenPieces[index].stepPositions.GetEnumerator();
 			while (enumerator4.MoveNext())
 			{
 				object current4 = enumerator4.Current;
@@ -294,15 +294,15 @@ public class LogicChessPieceManager : MonoBehaviour
 		// This second pass runs over all pieces, not only the filtered ones, and reads whichever
 		// side's lists already exist. After UpdatePositions(color), the other side's lists still
 		// hold their earlier values.
-		LogicChessPiece[] array2 = pieces;
-		for (int i = 0; i < array2.Length; i++)
+		LogicChessPiece[] allPieces = pieces;
+		for (int i = 0; i < allPieces.Length; i++)
 		{
 			// The danger list is rebuilt from empty on every call, so a square that stops being
 			// threatened drops out.
-			array2[i].dangerPositions = new LogicChessPosition[0];
-			if (array2[i].color == LogicChessPieceColor.White)
+			allPieces[i].dangerPositions = new LogicChessPosition[0];
+			if (allPieces[i].color == LogicChessPieceColor.White)
 			{
-				IEnumerator enumerator5 = array2[i].stepPositions.GetEnumerator();
+				IEnumerator enumerator5 = allPieces[i].stepPositions.GetEnumerator();
 				while (enumerator5.MoveNext())
 				{
 					object current5 = enumerator5.Current;
@@ -313,12 +313,12 @@ public class LogicChessPieceManager : MonoBehaviour
 					logicChessPosition = (LogicChessPosition)current5;
 					if (positionManager.IsPositionInArray(logicChessPosition, blackHitPositions))
 					{
-						array2[i].AddDangerPositions(logicChessPosition);
+						allPieces[i].AddDangerPositions(logicChessPosition);
 					}
 				}
 				// Castling squares are tested against the enemy's step squares rather than hit
 				// squares, so pawns take no part in this test.
-				IEnumerator enumerator6 = array2[i].castlingPositions.GetEnumerator();
+				IEnumerator enumerator6 = allPieces[i].castlingPositions.GetEnumerator();
 				while (enumerator6.MoveNext())
 				{
 					object current6 = enumerator6.Current;
@@ -329,16 +329,16 @@ public class LogicChessPieceManager : MonoBehaviour
 					logicChessPosition = (LogicChessPosition)current6;
 					if (positionManager.IsPositionInArray(logicChessPosition, blackStepPositions))
 					{
-						array2[i].AddDangerPositions(logicChessPosition);
+						allPieces[i].AddDangerPositions(logicChessPosition);
 					}
 				}
-				if ((bool)array2[i].position && positionManager.IsPositionInArray(array2[i].position, blackHitPositions))
+				if ((bool)allPieces[i].position && positionManager.IsPositionInArray(allPieces[i].position, blackHitPositions))
 				{
-					array2[i].AddDangerPositions(array2[i].position);
+					allPieces[i].AddDangerPositions(allPieces[i].position);
 				}
 				// This second walk over the step squares can add a square that the hit test above
 				// has already added. Duplicates are left to AddDangerPositions.
-				IEnumerator enumerator7 = array2[i].stepPositions.GetEnumerator();
+				IEnumerator enumerator7 = allPieces[i].stepPositions.GetEnumerator();
 				while (enumerator7.MoveNext())
 				{
 					object current7 = enumerator7.Current;
@@ -349,16 +349,16 @@ public class LogicChessPieceManager : MonoBehaviour
 					logicChessPosition = (LogicChessPosition)current7;
 					if (positionManager.IsPositionInArray(logicChessPosition, blackStepPositions))
 					{
-						array2[i].AddDangerPositions(logicChessPosition);
+						allPieces[i].AddDangerPositions(logicChessPosition);
 					}
 				}
-				if ((bool)array2[i].position && positionManager.IsPositionInArray(array2[i].position, blackStepPositions))
+				if ((bool)allPieces[i].position && positionManager.IsPositionInArray(allPieces[i].position, blackStepPositions))
 				{
-					array2[i].AddDangerPositions(array2[i].position);
+					allPieces[i].AddDangerPositions(allPieces[i].position);
 				}
 				continue;
 			}
-			IEnumerator enumerator8 = array2[i].stepPositions.GetEnumerator();
+			IEnumerator enumerator8 = allPieces[i].stepPositions.GetEnumerator();
 			while (enumerator8.MoveNext())
 			{
 				object current8 = enumerator8.Current;
@@ -369,10 +369,10 @@ public class LogicChessPieceManager : MonoBehaviour
 				logicChessPosition = (LogicChessPosition)current8;
 				if (positionManager.IsPositionInArray(logicChessPosition, whiteHitPositions))
 				{
-					array2[i].AddDangerPositions(logicChessPosition);
+					allPieces[i].AddDangerPositions(logicChessPosition);
 				}
 			}
-			IEnumerator enumerator9 = array2[i].castlingPositions.GetEnumerator();
+			IEnumerator enumerator9 = allPieces[i].castlingPositions.GetEnumerator();
 			while (enumerator9.MoveNext())
 			{
 				object current9 = enumerator9.Current;
@@ -383,14 +383,14 @@ public class LogicChessPieceManager : MonoBehaviour
 				logicChessPosition = (LogicChessPosition)current9;
 				if (positionManager.IsPositionInArray(logicChessPosition, whiteStepPositions))
 				{
-					array2[i].AddDangerPositions(logicChessPosition);
+					allPieces[i].AddDangerPositions(logicChessPosition);
 				}
 			}
-			if ((bool)array2[i].position && positionManager.IsPositionInArray(array2[i].position, whiteHitPositions))
+			if ((bool)allPieces[i].position && positionManager.IsPositionInArray(allPieces[i].position, whiteHitPositions))
 			{
-				array2[i].AddDangerPositions(array2[i].position);
+				allPieces[i].AddDangerPositions(allPieces[i].position);
 			}
-			IEnumerator enumerator10 = array2[i].stepPositions.GetEnumerator();
+			IEnumerator enumerator10 = allPieces[i].stepPositions.GetEnumerator();
 			while (enumerator10.MoveNext())
 			{
 				object current10 = enumerator10.Current;
@@ -401,22 +401,22 @@ public class LogicChessPieceManager : MonoBehaviour
 				logicChessPosition = (LogicChessPosition)current10;
 				if (positionManager.IsPositionInArray(logicChessPosition, whiteStepPositions))
 				{
-					array2[i].AddDangerPositions(logicChessPosition);
+					allPieces[i].AddDangerPositions(logicChessPosition);
 				}
 			}
-			if ((bool)array2[i].position && positionManager.IsPositionInArray(array2[i].position, whiteStepPositions))
+			if ((bool)allPieces[i].position && positionManager.IsPositionInArray(allPieces[i].position, whiteStepPositions))
 			{
-				array2[i].AddDangerPositions(array2[i].position);
+				allPieces[i].AddDangerPositions(allPieces[i].position);
 			}
 		}
 	}
 
 	public virtual void ResetPositions()
 	{
-		LogicChessPiece[] array = pieces;
-		for (int index = 0; index < array.Length; index++)
+		LogicChessPiece[] allPieces = pieces;
+		for (int index = 0; index < allPieces.Length; index++)
 		{
-			array[index].position = null;
+			allPieces[index].position = null;
 		}
 	}
 
@@ -428,13 +428,13 @@ public class LogicChessPieceManager : MonoBehaviour
 	public virtual LogicChessPiece GetPiece(LogicChessPieceColor color, LogicChessPieceType type, LogicChessPosition position)
 	{
 		LogicChessPiece result = null;
-		LogicChessPiece[] array = pieces;
-		for (int index = 0; index < array.Length; index++)
+		LogicChessPiece[] allPieces = pieces;
+		for (int index = 0; index < allPieces.Length; index++)
 		{
-			if (array[index].color == color && array[index].type == type && array[index].position == null)
+			if (allPieces[index].color == color && allPieces[index].type == type && allPieces[index].position == null)
 			{
-				array[index].position = position;
-				result = array[index];
+				allPieces[index].position = position;
+				result = allPieces[index];
 				break;
 			}
 		}
@@ -448,16 +448,16 @@ public class LogicChessPieceManager : MonoBehaviour
 
 	public virtual void ResetPieces(LogicChessPieceColor color)
 	{
-		LogicChessPiece[] array = new LogicChessPiece[0];
-		LogicChessPiece[] array2 = pieces;
-		foreach (LogicChessPiece logicChessPiece in array2)
+		LogicChessPiece[] colorPieces = new LogicChessPiece[0];
+		LogicChessPiece[] allPieces = pieces;
+		foreach (LogicChessPiece logicChessPiece in allPieces)
 		{
 			if (logicChessPiece.color == color)
 			{
-				array = (LogicChessPiece[])RuntimeServices.AddArrays(typeof(LogicChessPiece), array, new LogicChessPiece[1] { logicChessPiece });
+				colorPieces = (LogicChessPiece[])RuntimeServices.AddArrays(typeof(LogicChessPiece), colorPieces, new LogicChessPiece[1] { logicChessPiece });
 			}
 		}
-		DoResetPieces(array);
+		DoResetPieces(colorPieces);
 	}
 
 	/// <summary>
@@ -466,35 +466,35 @@ public class LogicChessPieceManager : MonoBehaviour
 	/// </summary>
 	public virtual void DoResetPieces(LogicChessPiece[] _pieces)
 	{
-		int result;
-		for (result = 0; result < pieces.Length; result++)
+		int i;
+		for (i = 0; i < pieces.Length; i++)
 		{
-			if ((bool)pieces[result].position)
+			if ((bool)pieces[i].position)
 			{
-				pieces[result].position.piece = pieces[result];
+				pieces[i].position.piece = pieces[i];
 			}
 		}
 		// Every square's en passant flag is cleared before the flags are set again, so only the
 		// current double-step pawns leave a mark.
-		for (result = 0; result < positionManager.positions.Length; result++)
+		for (i = 0; i < positionManager.positions.Length; i++)
 		{
-			positionManager.positions[result].SetEnPassant(false);
+			positionManager.positions[i].SetEnPassant(false);
 		}
-		for (result = 0; result < pieces.Length; result++)
+		for (i = 0; i < pieces.Length; i++)
 		{
-			if (!pieces[result].GetPawnDoubleStepPosition())
+			if (!pieces[i].GetPawnDoubleStepPosition())
 			{
 				continue;
 			}
 			// The flag goes on the square behind or in front of the pawn's double-step square,
 			// depending on whether that pawn's colour is the current colour.
-			if (positionManager.currentColor == pieces[result].color)
+			if (positionManager.currentColor == pieces[i].color)
 			{
-				pieces[result].GetPawnDoubleStepPosition().back.SetEnPassant(true);
+				pieces[i].GetPawnDoubleStepPosition().back.SetEnPassant(true);
 			}
 			else
 			{
-				pieces[result].GetPawnDoubleStepPosition().forward.SetEnPassant(true);
+				pieces[i].GetPawnDoubleStepPosition().forward.SetEnPassant(true);
 			}
 		}
 	}
@@ -502,10 +502,10 @@ public class LogicChessPieceManager : MonoBehaviour
 	public virtual void ResetState()
 	{
 		selectedPiece = null;
-		int result;
-		for (result = 0; result < pieces.Length; result++)
+		int i;
+		for (i = 0; i < pieces.Length; i++)
 		{
-			pieces[result].ResetState();
+			pieces[i].ResetState();
 		}
 	}
 
@@ -529,31 +529,31 @@ public class LogicChessPieceManager : MonoBehaviour
 		{
 			positionManager.ResetPositions();
 		}
-		int result;
-		for (result = 0; result < pieces.Length; result++)
+		int i;
+		for (i = 0; i < pieces.Length; i++)
 		{
 			if (_selected)
 			{
-				if (pieces[result] == _piece)
+				if (pieces[i] == _piece)
 				{
-					pieces[result].SetSelected(true, highLight);
+					pieces[i].SetSelected(true, highLight);
 				}
 				else
 				{
-					pieces[result].SetSelected(false, highLight);
+					pieces[i].SetSelected(false, highLight);
 				}
 			}
 			else
 			{
-				pieces[result].SetSelected(false, highLight);
+				pieces[i].SetSelected(false, highLight);
 			}
 		}
 		selectedPiece = null;
-		for (result = 0; result < pieces.Length; result++)
+		for (i = 0; i < pieces.Length; i++)
 		{
-			if (pieces[result].state.selected)
+			if (pieces[i].state.selected)
 			{
-				selectedPiece = pieces[result];
+				selectedPiece = pieces[i];
 				break;
 			}
 		}
@@ -566,10 +566,10 @@ public class LogicChessPieceManager : MonoBehaviour
 
 	public virtual void HidePieces()
 	{
-		int result;
-		for (result = 0; result < pieces.Length; result++)
+		int i;
+		for (i = 0; i < pieces.Length; i++)
 		{
-			pieces[result].Hide();
+			pieces[i].Hide();
 		}
 	}
 
@@ -579,13 +579,13 @@ public class LogicChessPieceManager : MonoBehaviour
 	/// </summary>
 	public virtual void ClearPawnDoubleStepPosition(LogicChessPieceColor color)
 	{
-		int result;
-		for (result = 0; result < pieces.Length; result++)
+		int i;
+		for (i = 0; i < pieces.Length; i++)
 		{
-			if (pieces[result].GetPawnDoubleStepPosition() != null && pieces[result].color == color)
+			if (pieces[i].GetPawnDoubleStepPosition() != null && pieces[i].color == color)
 			{
-				pieces[result].GetPawnDoubleStepPosition().piece = null;
-				pieces[result].ResetPawnDoubleStepPosition();
+				pieces[i].GetPawnDoubleStepPosition().piece = null;
+				pieces[i].ResetPawnDoubleStepPosition();
 			}
 		}
 	}
