@@ -379,13 +379,13 @@ public class GameDataAlphabet : MonoBehaviour
 		string[] wordTranslates = ((MultiLanguageLoaderAlphabet)externalSzavak[selectedIndex].GetComponentInChildren(typeof(MultiLanguageLoaderAlphabet))).wordTranslates;
 		for (i = 0; i < wordTranslates.Length; i++)
 		{
-			string[] array = wordTranslates[i].Split(';');
+			string[] fields = wordTranslates[i].Split(';');
 			// Each entry is split on ';' and the second field is the word; an entry with no ';'
 			// throws here.
-			if (array[1].Length > 0)
+			if (fields[1].Length > 0)
 			{
 				GameDataAlphabetWordClass gameDataAlphabetWordClass = new GameDataAlphabetWordClass();
-				gameDataAlphabetWordClass.name = array[1];
+				gameDataAlphabetWordClass.name = fields[1];
 				if (gameDataAlphabetWordClass.name.Length > maximumLetterCount)
 				{
 					maximumLetterCount = gameDataAlphabetWordClass.name.Length;
@@ -460,15 +460,15 @@ public class GameDataAlphabet : MonoBehaviour
 	/// </summary>
 	public Vector3 GetIndexesFromName(string name)
 	{
-		int num = name.IndexOf("(", 0);
-		int num2 = name.IndexOf(")", 0);
-		string text = name.Substring(num + 1, num2 - num - 1);
-		int num3 = text.IndexOf("_", 0);
-		int num4 = text.IndexOf("_", num3 + 1);
-		string text2 = text.Substring(0, num3);
-		string text3 = text.Substring(num3 + 1, num4 - num3 - 1);
-		string text4 = text.Substring(num4 + 1, text.Length - num4 - 1);
-		return new Vector3(int.Parse(text4), int.Parse(text2), int.Parse(text3));
+		int openIndex = name.IndexOf("(", 0);
+		int closeIndex = name.IndexOf(")", 0);
+		string inner = name.Substring(openIndex + 1, closeIndex - openIndex - 1);
+		int firstUnderscore = inner.IndexOf("_", 0);
+		int secondUnderscore = inner.IndexOf("_", firstUnderscore + 1);
+		string firstPart = inner.Substring(0, firstUnderscore);
+		string secondPart = inner.Substring(firstUnderscore + 1, secondUnderscore - firstUnderscore - 1);
+		string thirdPart = inner.Substring(secondUnderscore + 1, inner.Length - secondUnderscore - 1);
+		return new Vector3(int.Parse(thirdPart), int.Parse(firstPart), int.Parse(secondPart));
 	}
 
 	public void AwakeGame()
@@ -484,68 +484,68 @@ public class GameDataAlphabet : MonoBehaviour
 		if (restriction.update)
 		{
 			ArrayList arrayList = new ArrayList();
-			int[] array = new int[0];
-			ArrayList arrayList2 = new ArrayList();
+			int[] letterIndexes = new int[0];
+			ArrayList wordIndexLists = new ArrayList();
 			for (i = 0; i < restriction.letters.Length; i++)
 			{
 				for (j = 0; j < letters.Length; j++)
 				{
 					if (letters[j].@object == restriction.letters[i])
 					{
-						array = (int[])RuntimeServices.AddArrays(typeof(int), array, new int[] { j });
+						letterIndexes = (int[])RuntimeServices.AddArrays(typeof(int), letterIndexes, new int[] { j });
 					}
 				}
 			}
 			// Gathers the indexes of every word with a learned letter at any position; duplicates
 			// are allowed here.
-			for (i = 0; i < array.Length; i++)
+			for (i = 0; i < letterIndexes.Length; i++)
 			{
-				int[] array2 = new int[0];
-				string empty = string.Empty;
-				for (j = 0; j < letters[array[i]].wordList.Length; j++)
+				int[] letterWordIndexes = new int[0];
+				string indexText = string.Empty;
+				for (j = 0; j < letters[letterIndexes[i]].wordList.Length; j++)
 				{
-					if (letters[array[i]].wordList[j] == null)
+					if (letters[letterIndexes[i]].wordList[j] == null)
 					{
 						continue;
 					}
-					for (k = 0; k < letters[array[i]].wordList[j].wordIndexes.Length; k++)
+					for (k = 0; k < letters[letterIndexes[i]].wordList[j].wordIndexes.Length; k++)
 					{
-						array2 = (int[])RuntimeServices.AddArrays(typeof(int), array2, new int[] { letters[array[i]].wordList[j].wordIndexes[k] });
-						empty = empty + letters[array[i]].wordList[j].wordIndexes[k] + " ";
+						letterWordIndexes = (int[])RuntimeServices.AddArrays(typeof(int), letterWordIndexes, new int[] { letters[letterIndexes[i]].wordList[j].wordIndexes[k] });
+						indexText = indexText + letters[letterIndexes[i]].wordList[j].wordIndexes[k] + " ";
 					}
 				}
-				if (letters[array[i]].wordList.Length > 0)
+				if (letters[letterIndexes[i]].wordList.Length > 0)
 				{
-					arrayList2.Add(array2);
+					wordIndexLists.Add(letterWordIndexes);
 				}
 			}
-			Debug.Log("wordLists.Count = " + arrayList2.Count);
-			if (arrayList2.Count > 0)
+			Debug.Log("wordLists.Count = " + wordIndexLists.Count);
+			if (wordIndexLists.Count > 0)
 			{
 				restriction.words = new GameDataAlphabetWordClass[0];
 				restriction.wordIndexes = new int[0];
-				for (j = 0; j < arrayList2.Count; j++)
+				for (j = 0; j < wordIndexLists.Count; j++)
 				{
-					bool flag = false;
-					int[] array3 = (int[])arrayList2[j];
-					for (k = 0; k < array3.Length; k++)
+					bool hasUnlearnedLetter = false;
+					int[] wordIndexList = (int[])wordIndexLists[j];
+					for (k = 0; k < wordIndexList.Length; k++)
 					{
-						flag = false;
-						for (l = 0; l < words[array3[k]].letterObjects.Length; l++)
+						hasUnlearnedLetter = false;
+						for (l = 0; l < words[wordIndexList[k]].letterObjects.Length; l++)
 						{
 							// A word qualifies only if all of its letters are in the learned set.
-							if (InArray(restriction.letters, words[array3[k]].letterObjects[l]) == -1)
+							if (InArray(restriction.letters, words[wordIndexList[k]].letterObjects[l]) == -1)
 							{
-								flag = true;
+								hasUnlearnedLetter = true;
 								break;
 							}
 						}
 						// arrayList stops the same word being added again from another letter's
 						// list.
-						if (!flag && !arrayList.Contains(array3[k]))
+						if (!hasUnlearnedLetter && !arrayList.Contains(wordIndexList[k]))
 						{
-							arrayList.Add(array3[k]);
-							restriction.words = (GameDataAlphabetWordClass[])RuntimeServices.AddArrays(typeof(GameDataAlphabetWordClass), restriction.words, new GameDataAlphabetWordClass[] { words[array3[k]] });
+							arrayList.Add(wordIndexList[k]);
+							restriction.words = (GameDataAlphabetWordClass[])RuntimeServices.AddArrays(typeof(GameDataAlphabetWordClass), restriction.words, new GameDataAlphabetWordClass[] { words[wordIndexList[k]] });
 						}
 					}
 				}
