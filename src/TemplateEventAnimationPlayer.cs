@@ -35,25 +35,25 @@ public class TemplateEventAnimationPlayer : ProgressEvent
 
 	public override void SetName()
 	{
-		int num;
-		num = default(int);
-		string text = string.Empty;
-		num = 0;
-		while (num < animationIndexes.Length)
+		int i;
+		i = default(int);
+		string indexText = string.Empty;
+		i = 0;
+		while (i < animationIndexes.Length)
 		{
-			text = (string)RuntimeServices.op_Addition(text, RuntimeServices.op_Addition((object)animationIndexes[num], string.Empty));
-			if (num < animationIndexes.Length - 1)
+			indexText = RuntimeServices.op_Addition(indexText, RuntimeServices.op_Addition((object)animationIndexes[i], string.Empty));
+			if (i < animationIndexes.Length - 1)
 			{
-				text = (string)RuntimeServices.op_Addition(text, " / ");
+				indexText = RuntimeServices.op_Addition(indexText, " / ");
 			}
-			num++;
+			i++;
 		}
-		((UnityEngine.Object)gameObject).name = "[Animation Player] ";
-		((UnityEngine.Object)gameObject).name = (string)RuntimeServices.op_Addition(((UnityEngine.Object)gameObject).name, " ");
-		((UnityEngine.Object)gameObject).name = (string)RuntimeServices.op_Addition(((UnityEngine.Object)gameObject).name, id);
+		gameObject.name = "[Animation Player] ";
+		gameObject.name = RuntimeServices.op_Addition(gameObject.name, " ");
+		gameObject.name = RuntimeServices.op_Addition(gameObject.name, id);
 		details = string.Empty;
-		details = (string)RuntimeServices.op_Addition(details, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("|", "  "), "( animationIndex == "), text), " )"));
-		details = (string)RuntimeServices.op_Addition(details, RuntimeServices.op_Addition(RuntimeServices.op_Addition("|", "  "), (object)mode));
+		details = RuntimeServices.op_Addition(details, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("|", "  "), "( animationIndex == "), indexText), " )"));
+		details = RuntimeServices.op_Addition(details, RuntimeServices.op_Addition(RuntimeServices.op_Addition("|", "  "), (object)mode));
 	}
 
 	public override void Start()
@@ -77,34 +77,34 @@ public class TemplateEventAnimationPlayer : ProgressEvent
 	public override void Update()
 	{
 		base.Update();
-		int num;
-		num = default(int);
-		bool flag = player != null;
-		if (flag)
+		int i;
+		i = default(int);
+		bool playerMatches = player != null;
+		if (playerMatches)
 		{
-			flag = player.enabled;
+			playerMatches = player.enabled;
 		}
-		if (flag)
+		if (playerMatches)
 		{
-			flag = IsIntInArray(player.animationIndex, animationIndexes);
+			playerMatches = IsIntInArray(player.animationIndex, animationIndexes);
 		}
-		bool flag2 = flag;
+		bool nowActive = playerMatches;
 		// Each change of active state re-arms the linked timings so they can fire again. The start
 		// is registered only when the event turns active.
-		if (isActive != flag2)
+		if (isActive != nowActive)
 		{
-			num = 0;
-			while (num < linkedEventTimings.Length)
+			i = 0;
+			while (i < linkedEventTimings.Length)
 			{
-				linkedEventTimings[num].startedAlready = false;
-				num++;
+				linkedEventTimings[i].startedAlready = false;
+				i++;
 			}
-			if (flag2)
+			if (nowActive)
 			{
 				RegisterEventStart();
 			}
 		}
-		isActive = flag2;
+		isActive = nowActive;
 		if (isActive)
 		{
 			float length = player.GetLength();
@@ -147,15 +147,15 @@ public class TemplateEventAnimationPlayer : ProgressEvent
 
 	public override void OnAnimationPlayerPause(object[] @params)
 	{
-		int num;
-		num = default(int);
+		int i;
+		i = default(int);
 		startLinkedEvents = false;
 		if (player != null)
 		{
-			num = 0;
-			while (num < animationIndexes.Length)
+			i = 0;
+			while (i < animationIndexes.Length)
 			{
-				if (animationIndexes[num] == player.animationIndex)
+				if (animationIndexes[i] == player.animationIndex)
 				{
 					if (mode == TemplateEventAnimationPlayerMode.OnPause)
 					{
@@ -176,28 +176,28 @@ public class TemplateEventAnimationPlayer : ProgressEvent
 						}
 					}
 				}
-				num++;
+				i++;
 			}
 		}
 	}
 
 	public override void OnAnimationPlayerPlay(object[] @params)
 	{
-		int num;
-		num = default(int);
+		int i;
+		i = default(int);
 		startLinkedEvents = false;
 		if (player != null && mode == TemplateEventAnimationPlayerMode.OnPlay)
 		{
-			num = 0;
-			while (num < animationIndexes.Length)
+			i = 0;
+			while (i < animationIndexes.Length)
 			{
-				if (animationIndexes[num] == player.animationIndex)
+				if (animationIndexes[i] == player.animationIndex)
 				{
 					startLinkedEvents = true;
 					ConditionalEventEnd();
 					break;
 				}
-				num++;
+				i++;
 			}
 		}
 	}
