@@ -110,7 +110,7 @@ public class TemplateEventManager : UnityEngine.MonoBehaviour
 	}
 	public virtual void  SetHiddenObjects () 
 	{
-		UnityEngine.GameObject obj =(UnityEngine.GameObject)null;
+		UnityEngine.GameObject hiddenObject =(UnityEngine.GameObject)null;
 		// During play the hidden objects are shown again; in the editor they are hidden.
 		if ( UnityEngine.Application.isPlaying )
 		{
@@ -122,10 +122,10 @@ public class TemplateEventManager : UnityEngine.MonoBehaviour
 				{
 					current = Boo.Lang.Runtime.RuntimeServices.Coerce( current, typeof( UnityEngine.GameObject) );
 				}
-				obj = ( UnityEngine.GameObject)current;
-				if ( obj != (UnityEngine.GameObject)null )
+				hiddenObject = ( UnityEngine.GameObject)current;
+				if ( hiddenObject != (UnityEngine.GameObject)null )
 				{
-					obj.SetActive( true );
+					hiddenObject.SetActive( true );
 				}
 			}
 		}
@@ -139,10 +139,10 @@ public class TemplateEventManager : UnityEngine.MonoBehaviour
 				{
 					current = Boo.Lang.Runtime.RuntimeServices.Coerce( current, typeof( UnityEngine.GameObject) );
 				}
-				obj = ( UnityEngine.GameObject)current;
-				if ( obj != (UnityEngine.GameObject)null )
+				hiddenObject = ( UnityEngine.GameObject)current;
+				if ( hiddenObject != (UnityEngine.GameObject)null )
 				{
-					obj.SetActive( false );
+					hiddenObject.SetActive( false );
 				}
 			}
 		}
@@ -231,13 +231,13 @@ public class TemplateEventManager : UnityEngine.MonoBehaviour
 		UpdateDeprecated();
 		gizmoLabel.SetLabel( gameObject, Boo.Lang.Runtime.RuntimeServices.op_Addition( "v", version ), new UnityEngine.Color( 0.75f, 0.75f, 0.75f, (float)1 ), new UnityEngine.Vector3( 0.5f, (float)0, 1.5f ) );
 		UnityEngine.GameObject main = gameObject;
-		UnityEngine.Transform obj = transform;
+		UnityEngine.Transform ancestor = transform;
 		// Walks up the parents, stopping at the object named "Main Template"; if none has that
 		// name, main ends as the root of the hierarchy.
-		while ( ( bool)obj )
+		while ( ( bool)ancestor )
 		{
-			main = obj.gameObject;
-			obj = obj.parent;
+			main = ancestor.gameObject;
+			ancestor = ancestor.parent;
 			if ( main.name =="Main Template" )
 			{
 				break;
@@ -372,13 +372,13 @@ public class TemplateEventManager : UnityEngine.MonoBehaviour
 		// goes to z = -3, and its index matches its position in the array.
 		button.transform.localPosition = new UnityEngine.Vector3(0.0f, (float)0, -buttons.Length);
 		button.AddComponent( typeof( TemplateEventButton) );
-		TemplateEventButton component = ( TemplateEventButton)(button.GetComponent( typeof( TemplateEventButton) ));
-		component.index =buttons.Length;
-		component.Awake();
+		TemplateEventButton templateButton = ( TemplateEventButton)(button.GetComponent( typeof( TemplateEventButton) ));
+		templateButton.index =buttons.Length;
+		templateButton.Awake();
 		buttons = ( TemplateEventButton[])Boo.Lang.Runtime.RuntimeServices.AddArrays( typeof( TemplateEventButton) , buttons, new TemplateEventButton[]{
-			component
+			templateButton
 		});
-		return component;
+		return templateButton;
 	}
 	public virtual TemplateEventButtonToggle AddButtonToggle () 
 	{
@@ -386,13 +386,13 @@ public class TemplateEventManager : UnityEngine.MonoBehaviour
 		button.transform.parent = transform;
 		button.transform.localPosition = new UnityEngine.Vector3(0.0f, (float)0, -buttons.Length);
 		button.AddComponent( typeof( TemplateEventButtonToggle) );
-		TemplateEventButtonToggle component = ( TemplateEventButtonToggle)(button.GetComponent( typeof( TemplateEventButtonToggle) ));
-		component.index =buttons.Length;
-		component.Awake();
+		TemplateEventButtonToggle templateToggle = ( TemplateEventButtonToggle)(button.GetComponent( typeof( TemplateEventButtonToggle) ));
+		templateToggle.index =buttons.Length;
+		templateToggle.Awake();
 		buttons = ( TemplateEventButton[])Boo.Lang.Runtime.RuntimeServices.AddArrays( typeof( TemplateEventButton) , buttons, new TemplateEventButton[]{
-			( TemplateEventButton)(component.GetComponent( typeof( TemplateEventButton) ))
+			( TemplateEventButton)(templateToggle.GetComponent( typeof( TemplateEventButton) ))
 		});
-		return component;
+		return templateToggle;
 	}
 	public virtual TemplateEventCamera AddCameraEvent () 
 	{
@@ -404,19 +404,19 @@ public class TemplateEventManager : UnityEngine.MonoBehaviour
 		cameraEvent.transform.parent = transform;
 		cameraEvent.transform.localPosition = new UnityEngine.Vector3((float)0, (float)0, (float)0);
 		cameraEvent.AddComponent( typeof( TemplateEventCamera) );
-		TemplateEventCamera component = ( TemplateEventCamera)(cameraEvent.GetComponent( typeof( TemplateEventCamera) ));
+		TemplateEventCamera templateCamera = ( TemplateEventCamera)(cameraEvent.GetComponent( typeof( TemplateEventCamera) ));
 		// A linked event gets its setup from the button; an unlinked one gets an empty id and is
 		// woken directly.
 		if ( (bool)button )
 		{
-			button.AddLinkedEvent( component );
+			button.AddLinkedEvent( templateCamera );
 		}
 		else
 		{
-			component.id =string.Empty;
-			component.Awake();
+			templateCamera.id =string.Empty;
+			templateCamera.Awake();
 		}
-		return component;
+		return templateCamera;
 	}
 	public virtual void  AddAnimationEvent () 
 	{
@@ -428,17 +428,17 @@ public class TemplateEventManager : UnityEngine.MonoBehaviour
 		animationEvent.transform.parent = transform;
 		animationEvent.transform.localPosition = new UnityEngine.Vector3((float)0, (float)0, (float)0);
 		animationEvent.AddComponent( typeof( TemplateEventAnimations) );
-		TemplateEventAnimations component = ( TemplateEventAnimations)(animationEvent.GetComponent( typeof( TemplateEventAnimations) ));
+		TemplateEventAnimations templateAnimations = ( TemplateEventAnimations)(animationEvent.GetComponent( typeof( TemplateEventAnimations) ));
 		if ( (bool)button )
 		{
-			button.AddLinkedEvent( component );
+			button.AddLinkedEvent( templateAnimations );
 		}
 		else
 		{
-			component.id =string.Empty;
-			component.Awake();
+			templateAnimations.id =string.Empty;
+			templateAnimations.Awake();
 		}
-		return component;
+		return templateAnimations;
 	}
 	public virtual void  AddWindowEvent () 
 	{
@@ -450,17 +450,17 @@ public class TemplateEventManager : UnityEngine.MonoBehaviour
 		windowEvent.transform.parent = transform;
 		windowEvent.transform.localPosition = new UnityEngine.Vector3((float)0, (float)0, (float)0);
 		windowEvent.AddComponent( typeof( TemplateEventWindow) );
-		TemplateEventWindow component = ( TemplateEventWindow)(windowEvent.GetComponent( typeof( TemplateEventWindow) ));
+		TemplateEventWindow templateWindow = ( TemplateEventWindow)(windowEvent.GetComponent( typeof( TemplateEventWindow) ));
 		if ( (bool)button )
 		{
-			button.AddLinkedEvent( component );
+			button.AddLinkedEvent( templateWindow );
 		}
 		else
 		{
-			component.id =string.Empty;
-			component.Awake();
+			templateWindow.id =string.Empty;
+			templateWindow.Awake();
 		}
-		return component;
+		return templateWindow;
 	}
 	public virtual void  ClearComment () 
 	{
