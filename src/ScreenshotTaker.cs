@@ -74,7 +74,7 @@ public class ScreenshotTaker : MonoBehaviour
 			kCameraControl currentCamera = k.cameraManager.GetCurrentCamera();
 			if (currentCamera.GetComponent<Camera>().clearFlags == CameraClearFlags.Depth)
 			{
-				if ((UnityEngine.Object)currentCamera.backgroundTexture)
+				if (currentCamera.backgroundTexture)
 				{
 					Graphics.Blit(currentCamera.backgroundTexture, RenderTexture.active);
 				}
@@ -111,7 +111,7 @@ public class ScreenshotTaker : MonoBehaviour
 	/// </summary>
 	public void Update()
 	{
-		if ((UnityEngine.Object)k.control)
+		if (k.control)
 		{
 			if (functionsAreActive)
 			{
@@ -191,40 +191,40 @@ public class ScreenshotTaker : MonoBehaviour
 	{
 		// Shift triples the step, e.g. speed 1 moves 3 units per frame. Steps are per frame, not
 		// scaled by time.
-		float num = cameraMovementSpeed;
+		float stepSize = cameraMovementSpeed;
 		if (Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift))
 		{
-			num *= 3f;
+			stepSize *= 3f;
 		}
 		if (Input.GetKey("up") || Input.GetKey("w"))
 		{
-			transform.Translate(Vector3.forward * num);
+			transform.Translate(Vector3.forward * stepSize);
 		}
 		if (Input.GetKey("down") || Input.GetKey("s"))
 		{
-			transform.Translate(Vector3.back * num);
+			transform.Translate(Vector3.back * stepSize);
 		}
 		if (Input.GetKey("left") || Input.GetKey("a"))
 		{
-			transform.Translate(Vector3.left * num);
+			transform.Translate(Vector3.left * stepSize);
 		}
 		if (Input.GetKey("right") || Input.GetKey("d"))
 		{
-			transform.Translate(Vector3.right * num);
+			transform.Translate(Vector3.right * stepSize);
 		}
 		if (Input.GetKey("e"))
 		{
-			transform.Translate(Vector3.up * num);
+			transform.Translate(Vector3.up * stepSize);
 		}
 		if (Input.GetKey("q"))
 		{
-			transform.Translate(Vector3.down * num);
+			transform.Translate(Vector3.down * stepSize);
 		}
 		// Middle-drag pans against the mouse direction so the scene appears to follow the cursor.
 		if (Input.GetMouseButton(2))
 		{
-			transform.Translate(Vector3.left * num * Input.GetAxis("Mouse X"));
-			transform.Translate(Vector3.down * num * Input.GetAxis("Mouse Y"));
+			transform.Translate(Vector3.left * stepSize * Input.GetAxis("Mouse X"));
+			transform.Translate(Vector3.down * stepSize * Input.GetAxis("Mouse Y"));
 		}
 	}
 
@@ -250,8 +250,8 @@ public class ScreenshotTaker : MonoBehaviour
 
 	public void SwitchBetweenCameras(bool ffCam, bool curCam, bool ffIsActive)
 	{
-		((Behaviour)cam).enabled = ffCam;
-		((Behaviour)k.cameraManager.GetCurrentCamera().GetComponent<Camera>()).enabled = curCam;
+		cam.enabled = ffCam;
+		k.cameraManager.GetCurrentCamera().GetComponent<Camera>().enabled = curCam;
 		freeFlyCameraIsActive = ffIsActive;
 	}
 
@@ -280,9 +280,9 @@ public class ScreenshotTaker : MonoBehaviour
 		if (Input.GetMouseButton(1))
 		{
 			float y = cameraLookAroundSpeed * Input.GetAxis("Mouse X");
-			float num = cameraLookAroundSpeed * Input.GetAxis("Mouse Y");
+			float x = cameraLookAroundSpeed * Input.GetAxis("Mouse Y");
 			// Mouse Y is negated so moving the mouse up pitches the view up.
-			transform.eulerAngles = transform.eulerAngles + new Vector3(-num, y, 0f);
+			transform.eulerAngles = transform.eulerAngles + new Vector3(-x, y, 0f);
 		}
 	}
 
@@ -292,21 +292,21 @@ public class ScreenshotTaker : MonoBehaviour
 	/// </summary>
 	public void SetScreenshotReflectionSettings(bool _enabled)
 	{
-		int num = 0;
+		int i = 0;
 		if (typeof(kService) != null && reflectionSettingsEnabled != _enabled)
 		{
 			reflectionSettingsEnabled = _enabled;
-			num = 0;
-			while (num < mirrorReflections.Length)
+			i = 0;
+			while (i < mirrorReflections.Length)
 			{
-				mirrorReflections[num].SendMessage("SetScreenshotReflectionSettings", _enabled);
-				num++;
+				mirrorReflections[i].SendMessage("SetScreenshotReflectionSettings", _enabled);
+				i++;
 			}
-			num = 0;
-			while (num < reflectionControls.Length)
+			i = 0;
+			while (i < reflectionControls.Length)
 			{
-				reflectionControls[num].SendMessage("SetScreenshotReflectionSettings", _enabled);
-				num++;
+				reflectionControls[i].SendMessage("SetScreenshotReflectionSettings", _enabled);
+				i++;
 			}
 		}
 	}
