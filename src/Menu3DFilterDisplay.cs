@@ -239,7 +239,7 @@ public class Menu3DFilterDisplayManager : UnityEngine.MonoBehaviour {
         // The state copies are rebuilt whenever the number of items changes. When
         // dataFilterPopupMenu is null, the lengths are never compared and the else branch runs
         // instead. That branch reads the items of the popup menu.
-        if (this.dataFilterPopupMenu != null && ((System.Array)this.dataFilterPopupMenuStates).Length != ((System.Array)this.dataFilterPopupMenu.items).Length) {
+        if (this.dataFilterPopupMenu != null && this.dataFilterPopupMenuStates.Length != this.dataFilterPopupMenu.items.Length) {
             this.InitDataFilterPopupMenuStates();
         } else {
             this.UpdateDataFilterPopupMenuStates();
@@ -248,7 +248,7 @@ public class Menu3DFilterDisplayManager : UnityEngine.MonoBehaviour {
     public virtual void InitDataFilterPopupMenuStates() {
         this.dataFilterPopupMenuStates = new Menu3DFilterDisplayManagerPopupMenuState[0];
         int i = 0;
-        for (; i < ((System.Array)this.dataFilterPopupMenu.items).Length; i++) {
+        for (; i < this.dataFilterPopupMenu.items.Length; i++) {
             this.dataFilterPopupMenuStates = (Menu3DFilterDisplayManagerPopupMenuState[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(Menu3DFilterDisplayManagerPopupMenuState), this.dataFilterPopupMenuStates, new Menu3DFilterDisplayManagerPopupMenuState[] {new Menu3DFilterDisplayManagerPopupMenuState(this.dataFilterPopupMenu.items[i])});
         }
     }
@@ -291,7 +291,7 @@ public class Menu3DFilterDisplayManager : UnityEngine.MonoBehaviour {
     public virtual void UpdateDataFilterPopupMenuStates() {
         this.hasFilterOn = false;
         int i = 0;
-        for (; i < ((System.Array)this.dataFilterPopupMenu.items).Length; i++) {
+        for (; i < this.dataFilterPopupMenu.items.Length; i++) {
             if (this.dataFilterPopupMenu.items[i].state) {
                 this.hasFilterOn = true;
             }
@@ -321,10 +321,10 @@ public class Menu3DFilterDisplayManager : UnityEngine.MonoBehaviour {
         return this.CreateNewFilterDisplay();
     }
     public virtual Menu3DFilterDisplay CreateNewFilterDisplay() {
-        UnityEngine.GameObject go = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(((UnityEngine.Component)this.filterDisplayPrototype).gameObject);
+        UnityEngine.GameObject go = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(this.filterDisplayPrototype.gameObject);
         go.layer = this.gameObject.layer;
-        go.transform.parent = ((UnityEngine.Component)this.filterDisplayPrototype).transform.parent;
-        ((UnityEngine.Object)go).name = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(((UnityEngine.Object)this.filterDisplayPrototype).name, "_"), ((System.Array)this.filterDisplays).Length);
+        go.transform.parent = this.filterDisplayPrototype.transform.parent;
+        go.name = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(this.filterDisplayPrototype.name, "_"), this.filterDisplays.Length);
         Menu3DFilterDisplay display = (Menu3DFilterDisplay)go.GetComponent(typeof(Menu3DFilterDisplay));
         this.filterDisplays = (Menu3DFilterDisplay[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(Menu3DFilterDisplay), this.filterDisplays, new Menu3DFilterDisplay[] {display});
         return display;
@@ -334,10 +334,10 @@ public class Menu3DFilterDisplayManager : UnityEngine.MonoBehaviour {
             // The layer is set before reparenting, so that the icons are drawn together with the
             // preview image they are attached to.
             filterDisplay.SetLayer(imageObject.gameObject.layer);
-            ((UnityEngine.Component)filterDisplay).transform.parent = ((UnityEngine.Component)imageObject).transform;
-            ((UnityEngine.Component)filterDisplay).transform.localPosition = UnityEngine.Vector3.zero;
-            ((UnityEngine.Component)filterDisplay).transform.localRotation = UnityEngine.Quaternion.identity;
-            ((UnityEngine.Component)filterDisplay).transform.localScale = UnityEngine.Vector3.one;
+            filterDisplay.transform.parent = imageObject.transform;
+            filterDisplay.transform.localPosition = UnityEngine.Vector3.zero;
+            filterDisplay.transform.localRotation = UnityEngine.Quaternion.identity;
+            filterDisplay.transform.localScale = UnityEngine.Vector3.one;
             // The as-cast leaves projectData null for previews that hold other data. That would
             // make this display look free again on the next pool search.
             filterDisplay.projectData = imageObject.data as RenderPlayerMenuProjectData;
@@ -346,10 +346,10 @@ public class Menu3DFilterDisplayManager : UnityEngine.MonoBehaviour {
     }
     public virtual void DeatchFilterDisplay(Menu3DImagePreview imageObject, Menu3DFilterDisplay filterDisplay) {
         if (filterDisplay != null && imageObject != null) {
-            ((UnityEngine.Component)filterDisplay).transform.parent = ((UnityEngine.Component)this.filterDisplayPrototype).transform.parent;
-            ((UnityEngine.Component)filterDisplay).transform.localPosition = UnityEngine.Vector3.zero;
-            ((UnityEngine.Component)filterDisplay).transform.localRotation = UnityEngine.Quaternion.identity;
-            ((UnityEngine.Component)filterDisplay).transform.localScale = UnityEngine.Vector3.one;
+            filterDisplay.transform.parent = this.filterDisplayPrototype.transform.parent;
+            filterDisplay.transform.localPosition = UnityEngine.Vector3.zero;
+            filterDisplay.transform.localRotation = UnityEngine.Quaternion.identity;
+            filterDisplay.transform.localScale = UnityEngine.Vector3.one;
             // The reference is cleared first to mark the display as free in the pool.
             // UseProjectData(null) then hides or shows the planes right away. Afterwards, Update
             // sees that the last data and the current data match, both being null, and does
@@ -557,13 +557,13 @@ public class Menu3DFilterManager : UnityEngine.MonoBehaviour {
         this.combination.SetManager(this);
         this.searchResult.SetManager(this);
         int i = 0;
-        for (; i < ((System.Array)this.visibilityData).Length; i++) {
+        for (; i < this.visibilityData.Length; i++) {
             this.visibilityData[i].SetManager(this);
         }
     }
     public virtual Menu3DImageBase[] GetVisibilityDataImageObjects(System.String name) {
         int i = 0;
-        for (; i < ((System.Array)this.visibilityData).Length; i++) {
+        for (; i < this.visibilityData.Length; i++) {
             if (this.visibilityData[i].name == name) {
                 return this.visibilityData[i].imageObjects;
             }
@@ -577,7 +577,7 @@ public class Menu3DFilterManager : UnityEngine.MonoBehaviour {
     public virtual Menu3DImageBase[] GetSegment(Menu3DImageBase[] set1, Menu3DImageBase[] set2) {
         Menu3DImageBase[] result = new Menu3DImageBase[0];
         int i = 0;
-        for (; i < ((System.Array)set1).Length; i++) {
+        for (; i < set1.Length; i++) {
             if (this.IsImageBaseInArray(set1[i], set2)) {
                 result = (Menu3DImageBase[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(Menu3DImageBase), result, new Menu3DImageBase[] {set1[i]});
             }
@@ -590,7 +590,7 @@ public class Menu3DFilterManager : UnityEngine.MonoBehaviour {
     public virtual Menu3DImageBase[] GetDivision(Menu3DImageBase[] set1, Menu3DImageBase[] set2) {
         Menu3DImageBase[] result = new Menu3DImageBase[0];
         int i = 0;
-        for (; i < ((System.Array)set1).Length; i++) {
+        for (; i < set1.Length; i++) {
             if (!this.IsImageBaseInArray(set1[i], set2)) {
                 result = (Menu3DImageBase[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(Menu3DImageBase), result, new Menu3DImageBase[] {set1[i]});
             }
@@ -604,13 +604,13 @@ public class Menu3DFilterManager : UnityEngine.MonoBehaviour {
     public virtual Menu3DImageBase[] GetUnion(Menu3DImageBase[] set1, Menu3DImageBase[] set2) {
         Menu3DImageBase[] result = new Menu3DImageBase[0];
         int i = 0;
-        for (; i < ((System.Array)set1).Length; i++) {
+        for (; i < set1.Length; i++) {
             if (!this.IsImageBaseInArray(set1[i], result)) {
                 result = (Menu3DImageBase[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(Menu3DImageBase), result, new Menu3DImageBase[] {set1[i]});
             }
         }
         int i_1 = 0;
-        for (; i_1 < ((System.Array)set2).Length; i_1++) {
+        for (; i_1 < set2.Length; i_1++) {
             if (!this.IsImageBaseInArray(set2[i_1], result)) {
                 result = (Menu3DImageBase[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(Menu3DImageBase), result, new Menu3DImageBase[] {set2[i_1]});
             }
@@ -619,7 +619,7 @@ public class Menu3DFilterManager : UnityEngine.MonoBehaviour {
     }
     public virtual System.Boolean IsImageBaseInArray(Menu3DImageBase imageBase, Menu3DImageBase[] array) {
         int i = 0;
-        for (; i < ((System.Array)array).Length; i++) {
+        for (; i < array.Length; i++) {
             if (array[i] == imageBase) {
                 return true;
             }
@@ -654,15 +654,15 @@ public class Menu3DFilterManager : UnityEngine.MonoBehaviour {
             this.hiddenImageObjects = new Menu3DImageBase[0];
             Menu3DImageBase[] allImageObjects = new Menu3DImageBase[0];
             int i = 0;
-            for (; i < ((System.Array)this.wall.rows).Length; i++) {
+            for (; i < this.wall.rows.Length; i++) {
                 allImageObjects = (Menu3DImageBase[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(Menu3DImageBase), allImageObjects, this.wall.rows[i].imageObjects);
             }
             Menu3DImageBase[] searchResultImageObjects = new Menu3DImageBase[0];
             int i_1 = 0;
-            for (; i_1 < ((System.Array)this.searchResult.search.searchResults).Length; i_1++) {
+            for (; i_1 < this.searchResult.search.searchResults.Length; i_1++) {
                 int j = 0;
-                for (; j < ((System.Array)allImageObjects).Length; j++) {
-                    if (((UnityEngine.Component)allImageObjects[j].element).gameObject == ((UnityEngine.Component)this.searchResult.search.searchResults[i_1]).gameObject) {
+                for (; j < allImageObjects.Length; j++) {
+                    if (allImageObjects[j].element.gameObject == this.searchResult.search.searchResults[i_1].gameObject) {
                         searchResultImageObjects = (Menu3DImageBase[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(Menu3DImageBase), searchResultImageObjects, new Menu3DImageBase[] {allImageObjects[j]});
                         break;
                     }
@@ -726,13 +726,13 @@ public class Menu3DFilterManager : UnityEngine.MonoBehaviour {
                 combinedCorrespondingImageObjects = this.CombineImageObjects(combinedCorrespondingImageObjects, correspondingImageObjects, combination.@operator);
             }
             int i = 0;
-            for (; i < ((System.Array)this.wall.rows).Length; i++) {
+            for (; i < this.wall.rows.Length; i++) {
                 allImageObjects = (Menu3DImageBase[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(Menu3DImageBase), allImageObjects, this.wall.rows[i].imageObjects);
             }
             // Selecting no category, or as many categories as there are icons, shows everything,
             // and the hidden list stays empty. The count is compared only with the length of
             // manager.icons, so a null manager throws here.
-            if (count == 0 || count == ((System.Array)this.manager.icons).Length) {
+            if (count == 0 || count == this.manager.icons.Length) {
                 this.visibleImageObjects = allImageObjects;
             } else {
                 this.visibleImageObjects = combinedCorrespondingImageObjects;
@@ -749,13 +749,13 @@ public class Menu3DFilterManager : UnityEngine.MonoBehaviour {
     /// </summary>
     public virtual void SetVisibility(Menu3DImageBase[] imageObjects, System.Boolean visible) {
         int i = 0;
-        for (; i < ((System.Array)imageObjects).Length; i++) {
+        for (; i < imageObjects.Length; i++) {
             imageObjects[i].hidden = !visible;
         }
     }
     public virtual void UpdateVisibilityData() {
         int i = 0;
-        for (; i < ((System.Array)this.visibilityData).Length; i++) {
+        for (; i < this.visibilityData.Length; i++) {
             if (this.visibilityData[i].state != this.visibilityData[i].lastState) {
                 this.visibilityData[i].Update();
             }
@@ -771,20 +771,20 @@ public class Menu3DFilterManager : UnityEngine.MonoBehaviour {
         if (this.manager != null && this.wall != null) {
             this.visibilityData = new Menu3DFilterManagerVisibilityData[0];
             int i = 0;
-            for (; i < ((System.Array)this.manager.icons).Length; i++) {
+            for (; i < this.manager.icons.Length; i++) {
                 System.String id = System.String.Empty;
                 Menu3DImageBase[] sceneImageObjects = new Menu3DImageBase[0];
                 id = this.manager.icons[i].id;
                 int j = 0;
-                for (; j < ((System.Array)this.wall.rows).Length; j++) {
+                for (; j < this.wall.rows.Length; j++) {
                     int k = 0;
-                    for (; k < ((System.Array)this.wall.rows[j].imageObjects).Length; k++) {
+                    for (; k < this.wall.rows[j].imageObjects.Length; k++) {
                         System.Boolean found = false;
                         // Only previews whose element is a Menu3DScene can belong to a category.
                         Menu3DScene scene = this.wall.rows[j].imageObjects[k].element as Menu3DScene;
                         if (scene != null) {
                             int l = 0;
-                            for (; l < ((System.Array)scene.icons).Length; l++) {
+                            for (; l < scene.icons.Length; l++) {
                                 if (scene.icons[l].id == this.manager.icons[i].id) {
                                     found = true;
                                     break;
@@ -804,7 +804,7 @@ public class Menu3DFilterManager : UnityEngine.MonoBehaviour {
     public virtual void UpdateAssociatedRows() {
         if (this.wall != null) {
             int i = 0;
-            for (; i < ((System.Array)this.wall.rows).Length; i++) {
+            for (; i < this.wall.rows.Length; i++) {
                 this.wall.rows[i].UpdateImageObjects();
             }
         }
