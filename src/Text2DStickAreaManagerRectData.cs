@@ -63,11 +63,11 @@ public class Text2DStickAreaManagerRectData
 	{
 		int i;
 		this.text2Ds = new kText2D[0];
-		for (i = 0; i < ((System.Array)k.textManager.text2Ds).Length; i++)
+		for (i = 0; i < k.textManager.text2Ds.Length; i++)
 		{
-			if (((UnityEngine.Component)k.textManager.text2Ds[i]).gameObject.activeSelf && k.textManager.text2Ds[i].stuck)
+			if (k.textManager.text2Ds[i].gameObject.activeSelf && k.textManager.text2Ds[i].stuck)
 			{
-				this.text2Ds = (kText2D[])(object)Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(kText2D), (System.Array)this.text2Ds, (System.Array)new kText2D[] { k.textManager.text2Ds[i] });
+				this.text2Ds = (kText2D[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(kText2D), this.text2Ds, new kText2D[] { k.textManager.text2Ds[i] });
 			}
 		}
 		this.UpdateRaycast(this.text2Ds);
@@ -85,9 +85,9 @@ public class Text2DStickAreaManagerRectData
 		this.activeCamera = k.cameraManager.GetCurrentCamera();
 		this.debugFromPositions = new UnityEngine.Vector3[0];
 		this.debugToPositions = new UnityEngine.Vector3[0];
-		for (i = 0; i < ((System.Array)_texts).Length; i++)
+		for (i = 0; i < _texts.Length; i++)
 		{
-			if (((System.Array)_texts[i].lines).Length > 0 && (UnityEngine.Object)_texts[i].lines[0] != (UnityEngine.Object)null)
+			if (_texts[i].lines.Length > 0 && _texts[i].lines[0] != null)
 			{
 				this.UpdateRaycast(_texts[i]);
 			}
@@ -97,7 +97,7 @@ public class Text2DStickAreaManagerRectData
 	public virtual void UpdateDebugLines()
 	{
 		int i;
-		for (i = 0; i < ((System.Array)this.debugFromPositions).Length && i < ((System.Array)this.debugToPositions).Length; i++)
+		for (i = 0; i < this.debugFromPositions.Length && i < this.debugToPositions.Length; i++)
 		{
 			UnityEngine.Debug.DrawLine(this.debugFromPositions[i], this.debugToPositions[i], UnityEngine.Color.white);
 		}
@@ -107,30 +107,30 @@ public class Text2DStickAreaManagerRectData
 	{
 		UnityEngine.Rect textScreenRect;
 		textScreenRect = text.GetScreenRect();
-		this.textScreenPosition = ((UnityEngine.Component)this.activeCamera).camera.WorldToScreenPoint(((UnityEngine.Component)text).transform.position);
+		this.textScreenPosition = this.activeCamera.camera.WorldToScreenPoint(text.transform.position);
 		// WorldToScreenPoint gives a bottom-left origin; flipping y matches the top-left origin of
 		// the window rects. Example: height 1080, y 200 becomes 880.
 		this.textScreenPosition.y = UnityEngine.Screen.height - this.textScreenPosition.y;
 		this.textScreenPosition.z = 0;
-		this.lineScreenPosition = ((UnityEngine.Component)this.activeCamera).camera.WorldToScreenPoint(((UnityEngine.Component)text.lines[0]).transform.position);
+		this.lineScreenPosition = this.activeCamera.camera.WorldToScreenPoint(text.lines[0].transform.position);
 		this.lineScreenPosition.y = (UnityEngine.Screen.height - this.lineScreenPosition.y);
 		this.lineScreenPosition.z = 0;
 		// Helper transforms are created lazily and only once a collider parent exists; without
 		// one, the block below never runs and labels are left unmoved.
-		if ((UnityEngine.Object)this.colliderParent != (UnityEngine.Object)null)
+		if (this.colliderParent != null)
 		{
-			if ((UnityEngine.Object)this.lineTransform == (UnityEngine.Object)null)
+			if (this.lineTransform == null)
 			{
 				this.lineTransform = new UnityEngine.GameObject("lineTransform").transform;
 				this.lineTransform.SetParent(this.colliderParent);
 			}
-			if ((UnityEngine.Object)this.textTransform == (UnityEngine.Object)null)
+			if (this.textTransform == null)
 			{
 				this.textTransform = new UnityEngine.GameObject("textTransform").transform;
 				this.textTransform.SetParent(this.colliderParent);
 			}
 		}
-		if ((UnityEngine.Object)this.lineTransform != (UnityEngine.Object)null && (UnityEngine.Object)this.textTransform != (UnityEngine.Object)null)
+		if (this.lineTransform != null && this.textTransform != null)
 		{
 			// Screen coordinates become local positions under the collider parent, so the ray runs
 			// in the same space as the area colliders.
@@ -175,14 +175,14 @@ public class Text2DStickAreaManagerRectData
 		this.raycastDirection = raycastToPosition + offset - raycastFromPosition;
 		// Only colliders on the collider parent's layer are hit; the ray length equals the
 		// distance to the offset edge, so hits beyond the label are ignored.
-		raycastHits = UnityEngine.Physics.RaycastAll(raycastFromPosition, this.raycastDirection, this.raycastDirection.magnitude, 1 << (((UnityEngine.Component)this.colliderParent).gameObject.layer & 31));
+		raycastHits = UnityEngine.Physics.RaycastAll(raycastFromPosition, this.raycastDirection, this.raycastDirection.magnitude, 1 << (this.colliderParent.gameObject.layer & 31));
 		// Hits with a null collider are skipped. The farthest hit is tracked but only the nearest
 		// is used.
 		float maxDistance = 0;
 		int maxDistanceIndex = -1;
 		float minDistance = System.Single.PositiveInfinity;
 		int minDistanceIndex = -1;
-		for (i = 0; i < ((System.Array)raycastHits).Length; i++)
+		for (i = 0; i < raycastHits.Length; i++)
 		{
 			if (raycastHits[i].collider)
 			{
@@ -201,10 +201,10 @@ public class Text2DStickAreaManagerRectData
 		if (minDistanceIndex > -1)
 		{
 			// Two segments per label: anchor to hit, then hit to the offset edge.
-			this.debugFromPositions = (UnityEngine.Vector3[])(object)Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(UnityEngine.Vector3), (System.Array)this.debugFromPositions, (System.Array)new UnityEngine.Vector3[] { raycastFromPosition });
-			this.debugToPositions = (UnityEngine.Vector3[])(object)Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(UnityEngine.Vector3), (System.Array)this.debugToPositions, (System.Array)new UnityEngine.Vector3[] { raycastHits[minDistanceIndex].point });
-			this.debugFromPositions = (UnityEngine.Vector3[])(object)Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(UnityEngine.Vector3), (System.Array)this.debugFromPositions, (System.Array)new UnityEngine.Vector3[] { raycastHits[minDistanceIndex].point });
-			this.debugToPositions = (UnityEngine.Vector3[])(object)Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(UnityEngine.Vector3), (System.Array)this.debugToPositions, (System.Array)new UnityEngine.Vector3[] { raycastHits[minDistanceIndex].point + offset });
+			this.debugFromPositions = (UnityEngine.Vector3[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(UnityEngine.Vector3), this.debugFromPositions, new UnityEngine.Vector3[] { raycastFromPosition });
+			this.debugToPositions = (UnityEngine.Vector3[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(UnityEngine.Vector3), this.debugToPositions, new UnityEngine.Vector3[] { raycastHits[minDistanceIndex].point });
+			this.debugFromPositions = (UnityEngine.Vector3[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(UnityEngine.Vector3), this.debugFromPositions, new UnityEngine.Vector3[] { raycastHits[minDistanceIndex].point });
+			this.debugToPositions = (UnityEngine.Vector3[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(UnityEngine.Vector3), this.debugToPositions, new UnityEngine.Vector3[] { raycastHits[minDistanceIndex].point + offset });
 			// Turns the hit back into screen coordinates; the negations undo the parent's -1 x and
 			// y scale, and the y flip returns to a bottom-left origin.
 			UnityEngine.Vector3 newTextPosition = raycastHits[minDistanceIndex].point - offset - this.colliderParent.position;
@@ -212,17 +212,17 @@ public class Text2DStickAreaManagerRectData
 			newTextPosition.y = newTextPosition.y * -1;
 			newTextPosition.y = UnityEngine.Screen.height - newTextPosition.y;
 			// z carries the camera-to-label distance so the label keeps its depth.
-			newTextPosition.z = UnityEngine.Vector3.Distance(((UnityEngine.Component)this.activeCamera).transform.position, ((UnityEngine.Component)text).transform.position);
+			newTextPosition.z = UnityEngine.Vector3.Distance(this.activeCamera.transform.position, text.transform.position);
 			text.SetExternalStuckHandling(true);
 			text.SetStuckPosition(newTextPosition, true);
 			return true;
 		}
 		else
 		{
-			this.debugFromPositions = (UnityEngine.Vector3[])(object)Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(UnityEngine.Vector3), (System.Array)this.debugFromPositions, (System.Array)new UnityEngine.Vector3[] { raycastFromPosition });
-			this.debugToPositions = (UnityEngine.Vector3[])(object)Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(UnityEngine.Vector3), (System.Array)this.debugToPositions, (System.Array)new UnityEngine.Vector3[] { raycastToPosition });
-			this.debugFromPositions = (UnityEngine.Vector3[])(object)Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(UnityEngine.Vector3), (System.Array)this.debugFromPositions, (System.Array)new UnityEngine.Vector3[] { raycastToPosition });
-			this.debugToPositions = (UnityEngine.Vector3[])(object)Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(UnityEngine.Vector3), (System.Array)this.debugToPositions, (System.Array)new UnityEngine.Vector3[] { raycastToPosition + offset });
+			this.debugFromPositions = (UnityEngine.Vector3[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(UnityEngine.Vector3), this.debugFromPositions, new UnityEngine.Vector3[] { raycastFromPosition });
+			this.debugToPositions = (UnityEngine.Vector3[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(UnityEngine.Vector3), this.debugToPositions, new UnityEngine.Vector3[] { raycastToPosition });
+			this.debugFromPositions = (UnityEngine.Vector3[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(UnityEngine.Vector3), this.debugFromPositions, new UnityEngine.Vector3[] { raycastToPosition });
+			this.debugToPositions = (UnityEngine.Vector3[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(UnityEngine.Vector3), this.debugToPositions, new UnityEngine.Vector3[] { raycastToPosition + offset });
 			text.SetExternalStuckHandling(true);
 			text.SetStuckPosition(UnityEngine.Vector3.zero, false);
 			return false;
@@ -358,7 +358,7 @@ public class Text2DStickAreaManagerRectData
 		this.rightRect = new UnityEngine.Rect(0, 0, 0, 0);
 		this.topRect = new UnityEngine.Rect(0, 0, 0, 0);
 		this.bottomRect = new UnityEngine.Rect(0, 0, 0, 0);
-		for (i = 0; i < ((System.Array)this.blockingRects).Length; i++)
+		for (i = 0; i < this.blockingRects.Length; i++)
 		{
 			if (this.blockingRects[i].width > 0 && this.blockingRects[i].height > 0)
 			{
