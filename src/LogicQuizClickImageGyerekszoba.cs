@@ -644,7 +644,7 @@ public class LogicQuizClickImageGyerekszoba : LogicQuiz
             DoShowScore();
             // The window is shown again only when it is hidden or fading out, so a window already
             // showing is not restarted.
-            if (((UnityEngine.Behaviour)this.windowQuiz).enabled == false || this.windowQuiz.GetFadingState() == GUIFadingState.FadingOut)
+            if (this.windowQuiz.enabled == false || this.windowQuiz.GetFadingState() == GUIFadingState.FadingOut)
             {
                 this.windowQuiz.Show();
             }

@@ -125,7 +125,7 @@ public class ScreenshotTaker : MonoBehaviour
 				if (turnOnTestMode)
 				{
 					turnOnTestMode = false;
-					((Behaviour)k.testMode).enabled = true;
+					k.testMode.enabled = true;
 				}
 				// The order matters: settings are parsed before movement, so a changed speed takes
 				// effect in the same frame.
@@ -321,7 +321,7 @@ public class ScreenshotTaker : MonoBehaviour
 		{
 			turnOnTestMode = true;
 			qualitySettingsSet = false;
-			((Behaviour)k.testMode).enabled = false;
+			k.testMode.enabled = false;
 			yield return StartCoroutine("CaptureScreenshot");
 			QualitySettings.antiAliasing = currentAA;
 		}
