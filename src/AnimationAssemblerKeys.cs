@@ -80,13 +80,13 @@ public class AnimationAvatarKey : MonoBehaviour
 		// A slider at zero leaves tangents and tangent types unchanged.
 		if (inOutTangent != 0)
 		{
-			float val = inOutTangent * mul;
-			positionCurveX.keys[curveIndex].inTangent = val;
-			positionCurveX.keys[curveIndex].outTangent = val;
-			positionCurveY.keys[curveIndex].inTangent = val;
-			positionCurveY.keys[curveIndex].outTangent = val;
-			positionCurveZ.keys[curveIndex].inTangent = val;
-			positionCurveZ.keys[curveIndex].outTangent = val;
+			float scaledTangent = inOutTangent * mul;
+			positionCurveX.keys[curveIndex].inTangent = scaledTangent;
+			positionCurveX.keys[curveIndex].outTangent = scaledTangent;
+			positionCurveY.keys[curveIndex].inTangent = scaledTangent;
+			positionCurveY.keys[curveIndex].outTangent = scaledTangent;
+			positionCurveZ.keys[curveIndex].inTangent = scaledTangent;
+			positionCurveZ.keys[curveIndex].outTangent = scaledTangent;
 			positionCurveX.keys[curveIndex].inTangentType = inTangentType;
 			positionCurveY.keys[curveIndex].inTangentType = inTangentType;
 			positionCurveZ.keys[curveIndex].inTangentType = inTangentType;

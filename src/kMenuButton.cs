@@ -21,10 +21,10 @@ public class kMenuButton : kModifiedInput
 			GUIStyle style = k.skinManager.GetCurrentGUISkin().GetStyle("Menu Button");
 			// Area height follows the skin's "Menu Button" style, including its top and bottom
 			// margins, so it tracks skin changes.
-			float num = style.fixedHeight + style.margin.top + style.margin.bottom;
-			float num2 = kUtils.ReverseY(kScreen.rect.bottom);
-			this.rectLeft = new Rect(kScreen.rect.left, num2, this.rectWidth * kGlobals.skinSize, num);
-			this.rectRight = new Rect(kScreen.rect.right - this.rectWidth * kGlobals.skinSize, num2, this.rectWidth * kGlobals.skinSize, num);
+			float areaHeight = style.fixedHeight + style.margin.top + style.margin.bottom;
+			float areaTop = kUtils.ReverseY(kScreen.rect.bottom);
+			this.rectLeft = new Rect(kScreen.rect.left, areaTop, this.rectWidth * kGlobals.skinSize, areaHeight);
+			this.rectRight = new Rect(kScreen.rect.right - this.rectWidth * kGlobals.skinSize, areaTop, this.rectWidth * kGlobals.skinSize, areaHeight);
 			if (Input.GetButtonDown("Fire1") && k.input.IsMouseFree(new FreeExclude[] { FreeExclude.GUIElement, FreeExclude.ContrastBar, FreeExclude.ZoomBar, FreeExclude.MenuButton, FreeExclude.Text2D, FreeExclude.Text3D }))
 			{
 				if (this.rectLeft.Contains(Input.mousePosition))
@@ -51,25 +51,24 @@ public class kMenuButton : kModifiedInput
 	{
 		checked
 		{
-			bool obj;
+			bool touchOverButton;
 			// Tests the most recent touch, and only when more than one touch is down.
 			if (Input.touchCount > 1)
 			{
 				if (!this.rectLeft.Contains(Input.GetTouch(Input.touchCount - 1).position))
 				{
-					obj = this.rectRight.Contains(Input.GetTouch(Input.touchCount - 1).position);
+					touchOverButton = this.rectRight.Contains(Input.GetTouch(Input.touchCount - 1).position);
 				}
 				else
 				{
-					obj = true;
+					touchOverButton = true;
 				}
 			}
 			else
 			{
-				obj = false;
+				touchOverButton = false;
 			}
-			bool val = obj;
-			return base.enabled && kGlobals.menuButtonVisible && k.popupMenu.popupMenuEnabled && Input.touchCount > 0 && val;
+			return base.enabled && kGlobals.menuButtonVisible && k.popupMenu.popupMenuEnabled && Input.touchCount > 0 && touchOverButton;
 		}
 	}
 	/// <summary>
