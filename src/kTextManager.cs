@@ -1848,7 +1848,7 @@ public class kTextManager : kAsset
 	public override bool IsText2DInArray(kText2D text, kText2D[] array)
 	{
 		System.Collections.IEnumerator enumerator;
-		kText2D obj;
+		kText2D candidate;
 
 		enumerator = array.GetEnumerator();
 
@@ -1857,9 +1857,9 @@ public class kTextManager : kAsset
 			object objectRef = enumerator.Current;
 
 			if (!(objectRef is kText2D)) objectRef = Boo.Lang.Runtime.RuntimeServices.Coerce(objectRef, typeof(kText2D));
-			obj = (kText2D)objectRef;
+			candidate = (kText2D)objectRef;
 
-			if (obj == text)
+			if (candidate == text)
 			{
 				return true;
 			}
@@ -1902,7 +1902,7 @@ public class kTextManager : kAsset
 	public override bool IsText3DInArray(kText3D text, kText3D[] array)
 	{
 		System.Collections.IEnumerator enumerator;
-		kText3D obj;
+		kText3D candidate;
 
 		enumerator = array.GetEnumerator();
 
@@ -1911,9 +1911,9 @@ public class kTextManager : kAsset
 			object objectRef = enumerator.Current;
 
 			if (!(objectRef is kText3D)) objectRef = Boo.Lang.Runtime.RuntimeServices.Coerce(objectRef, typeof(kText3D));
-			obj = (kText3D)objectRef;
+			candidate = (kText3D)objectRef;
 
-			if (obj == text)
+			if (candidate == text)
 			{
 				return true;
 			}
