@@ -217,12 +217,12 @@ public class TemplateEventButtonToggle : TemplateEventButton
 
     public override void OnControlIconClick(object[] _params)
     {
-        if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator((object)k.controlIcons.GetIcon(this.id), (object)null))
+        if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(k.controlIcons.GetIcon(this.id), null))
         {
             int i = default(int);
             ControlIconStruct icon = null;
             string iconId = null;
-            if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator((object)k.controlIcons.GetIcon(this.id), (object)null))
+            if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(k.controlIcons.GetIcon(this.id), null))
             {
                 object clicked = _params[0];
                 if (!(clicked is ControlIconStruct)) clicked = Boo.Lang.Runtime.RuntimeServices.Coerce(clicked, typeof(ControlIconStruct));
@@ -243,12 +243,12 @@ public class TemplateEventButtonToggle : TemplateEventButton
 
     public override void OnControlButtonClick(object[] _params)
     {
-        if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator((object)k.controlButtons.GetButton(this.id), (object)null))
+        if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(k.controlButtons.GetButton(this.id), null))
         {
             int i = default(int);
             ControlButtonStruct button = null;
             string buttonId = null;
-            if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator((object)k.controlButtons.GetButton(this.id), (object)null))
+            if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(k.controlButtons.GetButton(this.id), null))
             {
                 object clicked = _params[0];
                 if (!(clicked is ControlButtonStruct)) clicked = Boo.Lang.Runtime.RuntimeServices.Coerce(clicked, typeof(ControlButtonStruct));
