@@ -310,10 +310,10 @@ public class kText3D : kAsset
 				backgroundMaterial.SetTexture ("_Border", (Texture)null);
 				selected = state;
 			} else if (state.Equals ((TextSelectedState.Normal))) {
-				backgroundMaterial.SetTexture ("_Border", (Texture)kService.textManager.text3DResources.backgroundSelectedNormal);
+				backgroundMaterial.SetTexture ("_Border", kService.textManager.text3DResources.backgroundSelectedNormal);
 				selected = state;
 			} else if (state.Equals ((TextSelectedState.Wrong))) {
-				backgroundMaterial.SetTexture ("_Border", (Texture)kService.textManager.text3DResources.backgroundSelectedWrong);
+				backgroundMaterial.SetTexture ("_Border", kService.textManager.text3DResources.backgroundSelectedWrong);
 				selected = state;
 			}
 		UpdateFlagPosition ();
@@ -803,7 +803,7 @@ public class kText3D : kAsset
 	private void SetBackgroundTexture (Texture2D texture2D)
 	{
 		if (backgroundMaterial)
-			backgroundMaterial.SetTexture ("_Fill", (Texture)texture2D);
+			backgroundMaterial.SetTexture ("_Fill", texture2D);
 	}
 
 	private void SetBendValue (float _bendValue)
@@ -937,19 +937,19 @@ public class kText3D : kAsset
 	private void SetFlagTexture (Texture2D texture2D)
 	{
 		if (flagObject && flagObject.GetComponent<Renderer> () && flagObject.GetComponent<Renderer> ().material)
-			flagObject.GetComponent<Renderer> ().material.mainTexture = (Texture)texture2D;
+			flagObject.GetComponent<Renderer> ().material.mainTexture = texture2D;
 	}
 
 	private void SetHintTexture (Texture2D texture2D)
 	{
 		if (hintObject && hintObject.GetComponent<Renderer> () && hintObject.GetComponent<Renderer> ().material)
-			hintObject.GetComponent<Renderer> ().material.mainTexture = (Texture)texture2D;
+			hintObject.GetComponent<Renderer> ().material.mainTexture = texture2D;
 	}
 
 	private void SetLinkTexture (Texture2D texture2D)
 	{
 		if (linkObject && linkObject.GetComponent<Renderer> () && linkObject.GetComponent<Renderer> ().material) {
-			linkObject.GetComponent<Renderer> ().material.mainTexture = (Texture)texture2D;
+			linkObject.GetComponent<Renderer> ().material.mainTexture = texture2D;
 			linkObject.GetComponent<Renderer> ().material.color = new Color (textColor.r * 0.5f, textColor.g * 0.5f, textColor.b * 0.5f, linkObject.GetComponent<Renderer> ().material.color.a);
 		}
 	}
