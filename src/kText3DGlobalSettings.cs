@@ -522,15 +522,14 @@ public class kText3DGlobalSettings : kAsset
 		// Loop in children
 		foreach(kText3D kScript in gameObject.GetComponentsInChildren(typeof(kText3D), true))
 		{
-			kText3D kScript2											= kScript;
 			// A missing TextMesh gives null here rather than throwing, which the check below
 			// relies on.
-			TextMesh kText3DTextMesh									= (TextMesh)kScript2.GetComponent(typeof(TextMesh));
+			TextMesh kText3DTextMesh									= (TextMesh)kScript.GetComponent(typeof(TextMesh));
 			
 			// Everything but visibility is skipped for a label that opts out through
 			// ignoreGlobalSettings or carries no TextMesh, because the anchor, alignment, size,
 			// font, spacing and text overrides write to the TextMesh directly.
-			if(kScript2 != null && kText3DTextMesh != null && !kScript2.ignoreGlobalSettings)
+			if(kScript != null && kText3DTextMesh != null && !kScript.ignoreGlobalSettings)
 			{
 				// Anchor
 				if(anchor.overrideProperty)
@@ -547,13 +546,13 @@ public class kText3DGlobalSettings : kAsset
 				// Background
 				if(background.overrideProperty)
 				{
-					kScript2.background								= background.background;
+					kScript.background								= background.background;
 				}
 				
 				// Background Color
 				if(backgroundColor.overrideProperty)
 				{
-					kScript2.backgroundColor						= backgroundColor.backgroundColor;
+					kScript.backgroundColor						= backgroundColor.backgroundColor;
 				}
 				
 				// Background Settings
@@ -561,13 +560,13 @@ public class kText3DGlobalSettings : kAsset
 				{
 					// This assigns the struct held by this component. Each label gets its own copy
 					// only if the type is a value type, which this file does not show.
-					kScript2.backgroundSettings						= backgroundSettings.backgroundSettings;
+					kScript.backgroundSettings						= backgroundSettings.backgroundSettings;
 				}
 				
 				// Bend Value
 				if(bendValue.overrideProperty)
 				{
-					kScript2.bendValue								= bendValue.bendValue;
+					kScript.bendValue								= bendValue.bendValue;
 				}
 
 				// Character Size
@@ -579,37 +578,37 @@ public class kText3DGlobalSettings : kAsset
 				// Data Type
 				if(dataType.overrideProperty)
 				{
-					kScript2.dataType								= dataType.dataType;
+					kScript.dataType								= dataType.dataType;
 				}
 				
 				// Excluded From
 				if(excludedFrom.overrideProperty)
 				{
-					kScript2.excludedFrom							= excludedFrom.excludedFrom;
+					kScript.excludedFrom							= excludedFrom.excludedFrom;
 				}
 				
 				// Facing
 				if(facing.overrideProperty)
 				{
-					kScript2.facing									= facing.facing;
+					kScript.facing									= facing.facing;
 				}
 				
 				// Facing Parented
 				if(facingParented.overrideProperty)
 				{
-					kScript2.facingParented							= facingParented.facingParented;
+					kScript.facingParented							= facingParented.facingParented;
 				}
 				
 				// Facing Y-axis Only
 				if(facingYAxisOnly.overrideProperty)
 				{
-					kScript2.facingYAxisOnly						= facingYAxisOnly.facingYAxisOnly;
+					kScript.facingYAxisOnly						= facingYAxisOnly.facingYAxisOnly;
 				}
 				
 				// Facing Update In
 				if(facingUpdateIn.overrideProperty)
 				{
-					kScript2.facingUpdateIn							= facingUpdateIn.facingUpdateIn;
+					kScript.facingUpdateIn							= facingUpdateIn.facingUpdateIn;
 				}
 
 				// Fade Distance
@@ -617,7 +616,7 @@ public class kText3DGlobalSettings : kAsset
 				{
 					// This has the same sharing rule as backgroundSettings: the fade distance
 					// value is passed as held here.
-					kScript2.fadeDistance							= fadeDistance.fadeDistance;
+					kScript.fadeDistance							= fadeDistance.fadeDistance;
 				}
 
 				// Font Size
@@ -637,61 +636,61 @@ public class kText3DGlobalSettings : kAsset
 				{
 					// The customHint object is handed to every label as is, so if kHint is a class
 					// they all share one instance.
-					kScript2.customHint								= customHint.customHint;
+					kScript.customHint								= customHint.customHint;
 				}
 				
 				// Hint
 				if(hint.overrideProperty)
 				{
-					kScript2.hint									= hint.hint;
+					kScript.hint									= hint.hint;
 				}
 				
 				// Hint Max. Width
 				if(hintMaxWidth.overrideProperty)
 				{
-					kScript2.hintMaxWidth							= hintMaxWidth.hintMaxWidth;
+					kScript.hintMaxWidth							= hintMaxWidth.hintMaxWidth;
 				}
 				
 				// Hint Show When Animated
 				if(hintShowWhenAnimated.overrideProperty)
 				{
-					kScript2.hintShowWhenAnimated					= hintShowWhenAnimated.hintShowWhenAnimated;
+					kScript.hintShowWhenAnimated					= hintShowWhenAnimated.hintShowWhenAnimated;
 				}
 
 				// Hint Up-time
 				if(hintUptime.overrideProperty)
 				{
-					kScript2.hintUptime								= hintUptime.hintUptime;
+					kScript.hintUptime								= hintUptime.hintUptime;
 				}
 
 				// Ignore Right to Left
 				if(ignoreRightToLeft.overrideProperty)
 				{
-					kScript2.ignoreRightToLeft						= ignoreRightToLeft.ignoreRightToLeft;
+					kScript.ignoreRightToLeft						= ignoreRightToLeft.ignoreRightToLeft;
 				}
 				
 				// Is Trigger
 				if(isTrigger.overrideProperty)
 				{
-					kScript2.isTrigger								= isTrigger.isTrigger;
+					kScript.isTrigger								= isTrigger.isTrigger;
 				}
 				
 				// JSON Data Group ID
 				if(jsonDataGroupId.overrideProperty)
 				{
-					kScript2.jsonDataGroupId						= jsonDataGroupId.jsonDataGroupId;
+					kScript.jsonDataGroupId						= jsonDataGroupId.jsonDataGroupId;
 				}
 				
 				// JSON Data ID
 				if(jsonDataId.overrideProperty)
 				{
-					kScript2.jsonDataId								= jsonDataId.jsonDataId;
+					kScript.jsonDataId								= jsonDataId.jsonDataId;
 				}
 				
 				// JSON Data Index
 				if(jsonDataIndex.overrideProperty)
 				{
-					kScript2.jsonDataIndex							= jsonDataIndex.jsonDataIndex;
+					kScript.jsonDataIndex							= jsonDataIndex.jsonDataIndex;
 				}
 				
 				// Line Spacing
@@ -703,7 +702,7 @@ public class kText3DGlobalSettings : kAsset
 				// Load From Data File
 				if(loadFromDataFile.overrideProperty)
 				{
-					kScript2.loadFromDataFile						= loadFromDataFile.loadFromDataFile;
+					kScript.loadFromDataFile						= loadFromDataFile.loadFromDataFile;
 				}
 				
 				// Text
@@ -720,43 +719,43 @@ public class kText3DGlobalSettings : kAsset
 				{
 					// Colours go to kText3D rather than the TextMesh, so the label is left to
 					// apply them itself.
-					kScript2.textColor								= textColor.textColor;
+					kScript.textColor								= textColor.textColor;
 				}
 				
 				// Shadow
 				if(shadow.overrideProperty)
 				{
-					kScript2.shadow									= shadow.shadow;
+					kScript.shadow									= shadow.shadow;
 				}
 			
 				// Shadow Color
 				if(shadowColor.overrideProperty)
 				{
-					kScript2.shadowColor							= shadowColor.shadowColor;
+					kScript.shadowColor							= shadowColor.shadowColor;
 				}			
 			
 				// Shadow Offset
 				if(shadowOffset.overrideProperty)
 				{
-					kScript2.shadowOffset							= shadowOffset.shadowOffset;
+					kScript.shadowOffset							= shadowOffset.shadowOffset;
 				}
 
 				// Is Translatable
 				if(translatable.overrideProperty)
 				{
-					kScript2.translatable							= translatable.translatable;
+					kScript.translatable							= translatable.translatable;
 				}
 				
 				// XML Parent Index
 				if(xmlParentIndex.overrideProperty)
 				{
-					kScript2.xmlParentIndex							= xmlParentIndex.xmlParentIndex;
+					kScript.xmlParentIndex							= xmlParentIndex.xmlParentIndex;
 				}
 				
 				// XML Child Index
 				if(xmlChildIndex.overrideProperty)
 				{
-					kScript2.xmlChildIndex							= xmlChildIndex.xmlChildIndex;
+					kScript.xmlChildIndex							= xmlChildIndex.xmlChildIndex;
 				}
 			}
 			
@@ -767,7 +766,7 @@ public class kText3DGlobalSettings : kAsset
 				// labels that set ignoreGlobalSettings or have no TextMesh. Because visible
 				// defaults to overridden and true, every child label is made visible on Awake
 				// unless a designer unticks its override.
-				kScript2.visible									= visible.visible;
+				kScript.visible									= visible.visible;
 			}
 		}
 	}
