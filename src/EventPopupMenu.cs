@@ -404,7 +404,7 @@ public class EventPopupMenu : kGUIBase
 	{
 		int i = 0;
 		int j = 0;
-		GUIStyle separatorStyle = new GUIStyle((GUIStyle)GUI.skin.GetStyle("Popup Menu Separator"));
+		GUIStyle separatorStyle = new GUIStyle(GUI.skin.GetStyle("Popup Menu Separator"));
 		separatorStyle.stretchWidth = true;
 		
 		// Reset each pass; GUIDrawItem rebuilds the maximum from the items drawn in this pass.
