@@ -364,8 +364,8 @@ public class GameDataAlphabet : MonoBehaviour
 				int l = ((ICollection)dataNode.children).Count;
 				for (i = 0; i < l; i++)
 				{
-					string key = (string)dataNode.children[i].attributes["nolang_original"];
-					string value = (string)dataNode.children[i].attributes["nolang_gameobject"];
+					string key = dataNode.children[i].attributes["nolang_original"];
+					string value = dataNode.children[i].attributes["nolang_gameobject"];
 					// Hashtable.Add throws on a duplicate nolang_original key.
 					hashtable.Add(key, value);
 				}
