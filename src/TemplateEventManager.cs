@@ -110,7 +110,7 @@ public class TemplateEventManager : UnityEngine.MonoBehaviour
 	}
 	public virtual void  SetHiddenObjects () 
 	{
-		UnityEngine.GameObject hiddenObject =(UnityEngine.GameObject)null;
+		UnityEngine.GameObject hiddenObject =null;
 		// During play the hidden objects are shown again; in the editor they are hidden.
 		if ( UnityEngine.Application.isPlaying )
 		{
@@ -123,7 +123,7 @@ public class TemplateEventManager : UnityEngine.MonoBehaviour
 					current = Boo.Lang.Runtime.RuntimeServices.Coerce( current, typeof( UnityEngine.GameObject) );
 				}
 				hiddenObject = ( UnityEngine.GameObject)current;
-				if ( hiddenObject != (UnityEngine.GameObject)null )
+				if ( hiddenObject != null )
 				{
 					hiddenObject.SetActive( true );
 				}
@@ -140,7 +140,7 @@ public class TemplateEventManager : UnityEngine.MonoBehaviour
 					current = Boo.Lang.Runtime.RuntimeServices.Coerce( current, typeof( UnityEngine.GameObject) );
 				}
 				hiddenObject = ( UnityEngine.GameObject)current;
-				if ( hiddenObject != (UnityEngine.GameObject)null )
+				if ( hiddenObject != null )
 				{
 					hiddenObject.SetActive( false );
 				}
@@ -562,7 +562,7 @@ public class TemplateEventManager : UnityEngine.MonoBehaviour
 	{
 		// Only a fade from the loader camera counts as fading in, so OnFadingIn auto-starts run
 		// once the scene leaves the loader.
-		if ( cameraFrom !=(UnityEngine.Object)null && cameraFrom.name ==kConstants.LOADER_CAMERA_OBJECT )
+		if ( cameraFrom !=null && cameraFrom.name ==kConstants.LOADER_CAMERA_OBJECT )
 		{
 			OnFadingIn();
 		}
@@ -584,7 +584,7 @@ public class TemplateEventManager : UnityEngine.MonoBehaviour
 			infoObj = Boo.Lang.Runtime.RuntimeServices.Coerce( infoObj, typeof( ControlButtonStruct) );
 		}
 		ControlButtonStruct info = (ControlButtonStruct)infoObj;
-		ControlButtonStruct toggleInfo =(ControlButtonStruct)null;
+		ControlButtonStruct toggleInfo =null;
 		if ( @params.Length >1 && Boo.Lang.Runtime.RuntimeServices.ToBool( @params[1] ) )
 		{
 			object toggleObj =@params[1];
@@ -824,12 +824,12 @@ public class TemplateEventManager : UnityEngine.MonoBehaviour
 	}
 	public virtual TemplateEventButton GetButtonByName ( string id ) 
 	{
-		TemplateEventButton button =(TemplateEventButton)null;
+		TemplateEventButton button =null;
 		int i =(int)0;
 		for ( i =0; i < buttons.Length;i++ )
 		{
 			// Button ids are compared without case, so "Start" and "start" match the same button.
-			if ( buttons[i] !=(UnityEngine.Object)null && buttons[i].id.ToLower() ==id.ToLower() )
+			if ( buttons[i] !=null && buttons[i].id.ToLower() ==id.ToLower() )
 			{
 				button = buttons[i];
 				break;
@@ -897,7 +897,7 @@ public class TemplateEventManager : UnityEngine.MonoBehaviour
 	public virtual void  OverrideAutoStart ( string buttonId ) 
 	{
 		int i;
-		TemplateEventButton button =(TemplateEventButton)null;
+		TemplateEventButton button =null;
 		autoStart = new TemplateEventManagerAutoStartStruct[0];
 		for (i =0; i < buttons.Length;i++)
 		{
