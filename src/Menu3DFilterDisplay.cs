@@ -51,7 +51,7 @@ public class Menu3DFilterDisplay : UnityEngine.MonoBehaviour {
     /// Elements of iconPlanes must be non-null, or the name lookups throw.
     /// </summary>
     public virtual UnityEngine.Renderer GetIcon(string id) {
-        UnityEngine.Renderer icon = (UnityEngine.Renderer)null;
+        UnityEngine.Renderer icon = null;
         if (this.indexTable.Contains(id)) {
             // The stored value is a boxed int, so it has to be unboxed before it can be used as an
             // array index.
