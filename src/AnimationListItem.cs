@@ -54,7 +54,7 @@ public class AnimationListItem
 	public virtual void ResetAnimations()
 	{
 		int i;
-		for (i = 0; i < UnityScript.Lang.Extensions.get_length(this.animations); i++)
+		for (i = 0; i < this.animations.Length; i++)
 		{
 			this.ResetAnimation(this.animations[i]);
 		}
@@ -72,7 +72,7 @@ public class AnimationListItem
 	public virtual void ResetSounds()
 	{
 		int i;
-		for (i = 0; i < UnityScript.Lang.Extensions.get_length(this.sounds); i++)
+		for (i = 0; i < this.sounds.Length; i++)
 		{
 			this.ResetSound(this.sounds[i]);
 		}
@@ -98,7 +98,7 @@ public class AnimationListItem
 	{
 		int i;
 		UnityEngine.Animation currentAnimation;
-		for (i = 0; i < UnityScript.Lang.Extensions.get_length(this.animations); i++)
+		for (i = 0; i < this.animations.Length; i++)
 		{
 			currentAnimation = this.animations[i];
 			if ((bool)currentAnimation && (bool)currentAnimation.clip)
@@ -112,7 +112,7 @@ public class AnimationListItem
 	{
 		int i;
 		UnityEngine.AudioSource currentSound;
-		for (i = 0; i < UnityScript.Lang.Extensions.get_length(this.sounds); i++)
+		for (i = 0; i < this.sounds.Length; i++)
 		{
 			currentSound = this.sounds[i];
 			if ((bool)currentSound && (bool)currentSound.clip)
@@ -131,7 +131,7 @@ public class AnimationListItem
 		int i;
 		UnityEngine.Animation currentAnimation;
 		longestAnimation = null;
-		for (i = 0; i < UnityScript.Lang.Extensions.get_length(this.animations); i++)
+		for (i = 0; i < this.animations.Length; i++)
 		{
 			currentAnimation = this.animations[i];
 			if ((bool)currentAnimation && (bool)currentAnimation.clip)
@@ -158,7 +158,7 @@ public class AnimationListItem
 		int i;
 		UnityEngine.AudioSource currentSound;
 		longestSound = null;
-		for (i = 0; i < UnityScript.Lang.Extensions.get_length(this.sounds); i++)
+		for (i = 0; i < this.sounds.Length; i++)
 		{
 			currentSound = this.sounds[i];
 			// The dummy clip is excluded so placeholder sounds never count as the longest.
@@ -178,7 +178,7 @@ public class AnimationListItem
 		bool hasAnimationAttached;
 		int i;
 		hasAnimationAttached = false;
-		for (i = 0; i < UnityScript.Lang.Extensions.get_length(this.animations); i++)
+		for (i = 0; i < this.animations.Length; i++)
 		{
 			if ((bool)this.animations[i] && (bool)this.animations[i].clip)
 			{

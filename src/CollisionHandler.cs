@@ -41,13 +41,13 @@ public class CollisionHandler : MonoBehaviour
 	{
 		int i = default(int);
 		int j = default(int);
-		for (i = 0; i < Extensions.get_length(collisions); i++)
+		for (i = 0; i < collisions.Length; i++)
 		{
 			// The collider must be the exact one assigned; a null entry never matches a real
 			// collider.
 			if (!(collisions[i].collidingObject != collision.collider) && (collisions[i].eventType == CollisionEventType.Enter || collisions[i].eventType == CollisionEventType.Both))
 			{
-				for (j = 0; j < Extensions.get_length(collisions[i].events); j++)
+				for (j = 0; j < collisions[i].events.Length; j++)
 				{
 					collisions[i].events[j].StartEvent(null);
 				}
@@ -59,11 +59,11 @@ public class CollisionHandler : MonoBehaviour
 	{
 		int i = default(int);
 		int j = default(int);
-		for (i = 0; i < Extensions.get_length(collisions); i++)
+		for (i = 0; i < collisions.Length; i++)
 		{
 			if (!(collisions[i].collidingObject != collision.collider) && (collisions[i].eventType == CollisionEventType.Exit || collisions[i].eventType == CollisionEventType.Both))
 			{
-				for (j = 0; j < Extensions.get_length(collisions[i].events); j++)
+				for (j = 0; j < collisions[i].events.Length; j++)
 				{
 					collisions[i].events[j].StartEvent(null);
 				}
@@ -79,11 +79,11 @@ public class CollisionHandler : MonoBehaviour
 	{
 		int i = default(int);
 		int j = default(int);
-		for (i = 0; i < Extensions.get_length(collisions); i++)
+		for (i = 0; i < collisions.Length; i++)
 		{
 			if (!(collisions[i].collidingObject != other) && (collisions[i].eventType == CollisionEventType.Enter || collisions[i].eventType == CollisionEventType.Both))
 			{
-				for (j = 0; j < Extensions.get_length(collisions[i].events); j++)
+				for (j = 0; j < collisions[i].events.Length; j++)
 				{
 					collisions[i].events[j].StartEvent(null);
 				}
@@ -95,11 +95,11 @@ public class CollisionHandler : MonoBehaviour
 	{
 		int i = default(int);
 		int j = default(int);
-		for (i = 0; i < Extensions.get_length(collisions); i++)
+		for (i = 0; i < collisions.Length; i++)
 		{
 			if (!(collisions[i].collidingObject != other) && (collisions[i].eventType == CollisionEventType.Exit || collisions[i].eventType == CollisionEventType.Both))
 			{
-				for (j = 0; j < Extensions.get_length(collisions[i].events); j++)
+				for (j = 0; j < collisions[i].events.Length; j++)
 				{
 					collisions[i].events[j].StartEvent(null);
 				}

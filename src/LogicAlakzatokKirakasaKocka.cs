@@ -473,7 +473,7 @@ public class LogicAlakzatokKirakasaKocka : LogicAlakzatokKirakasa
         int i = default(int);
         CubeHandlerAlakzatokKirakasa[] cubesFound = ((CubeHandlerAlakzatokKirakasa[]) UnityEngine.Object.FindObjectsOfType(typeof(CubeHandlerAlakzatokKirakasa)));
         i = 0;
-        while (i < UnityScript.Lang.Extensions.get_length(cubesFound))
+        while (i < cubesFound.Length)
         {
             CubeLogicAlakzatokKirakasa cube = new CubeLogicAlakzatokKirakasa();
             cube.@object = cubesFound[i].gameObject;
@@ -1408,7 +1408,7 @@ public class LogicAlakzatokKirakasaKocka : LogicAlakzatokKirakasa
     public override string RemoveNumFromName(string objectName)
     {
         int index = objectName.LastIndexOf("_");
-        return objectName.Remove(index, UnityScript.Lang.Extensions.get_length(objectName) - index);
+        return objectName.Remove(index, objectName.Length - index);
     }
 
     public override void Update()

@@ -95,7 +95,7 @@ public class LogicQuizClickTortTopoCsatakNemetorszagKozigazgatas : LogicQuizClic
     {
         int clickIndex = 0;
         GameObject targetObject = null;
-        if (Extensions.get_length(_params) > 0)
+        if (_params.Length > 0)
         {
             object firstParam = _params[0];
             if (!(firstParam is GameObject))

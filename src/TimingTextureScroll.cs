@@ -49,7 +49,7 @@ public class TimingTextureScroll : MonoBehaviour
 	public virtual void Start()
 	{
 		Material[] materials = GetComponent<Renderer>().sharedMaterials;
-		for (int i = 0; i < Extensions.get_length(materials); i++)
+		for (int i = 0; i < materials.Length; i++)
 		{
 			if (diffuse)
 			{
@@ -69,7 +69,7 @@ public class TimingTextureScroll : MonoBehaviour
 	public virtual void Reset()
 	{
 		Material[] materials = GetComponent<Renderer>().sharedMaterials;
-		for (int i = 0; i < Extensions.get_length(materials); i++)
+		for (int i = 0; i < materials.Length; i++)
 		{
 			print(materials);
 			if (diffuse)
@@ -126,7 +126,7 @@ public class TimingTextureScroll : MonoBehaviour
 		Vector2 textureOffset = default(Vector2);
 		if (all_ID)
 		{
-			for (int i = 0; i < Extensions.get_length(materials); i++)
+			for (int i = 0; i < materials.Length; i++)
 			{
 				textureOffset = materials[i].GetTextureOffset(tex_prop);
 				materials[i].SetTextureOffset(tex_prop, new Vector2(textureOffset.x + stepU, textureOffset.y + stepV));

@@ -38,7 +38,7 @@ public class VelletiaRepaintVertexColors : MonoBehaviour
             // GetComponentsInChildren includes this object, so its mesh gets painted a second time
             // with the same colour.
             MeshFilter[] meshFilterArray = (MeshFilter[])GetComponentsInChildren(typeof(MeshFilter));
-            for (int d = 0; d < Extensions.get_length(meshFilterArray); d++)
+            for (int d = 0; d < meshFilterArray.Length; d++)
             {
                 colorArray = new Color[meshFilterArray[d].mesh.vertices.Length];
                 for (int e = 0; e < colorArray.Length; e++) colorArray[e] = newColor;
@@ -56,7 +56,7 @@ public class VelletiaRepaintVertexColors : MonoBehaviour
         if (!onlyThisMesh)
         {
             SkinnedMeshRenderer[] skinnedMeshRendererArray = (SkinnedMeshRenderer[])GetComponentsInChildren(typeof(SkinnedMeshRenderer));
-            for (int h = 0; h < Extensions.get_length(skinnedMeshRendererArray); h++)
+            for (int h = 0; h < skinnedMeshRendererArray.Length; h++)
             {
                 colorArray = new Color[skinnedMeshRendererArray[h].sharedMesh.vertices.Length];
                 for (int i = 0; i < colorArray.Length; i++) colorArray[i] = newColor;

@@ -59,15 +59,15 @@ public class VelletiaSetRenderQueue : MonoBehaviour
             {
                 // Each access to materials returns per-object instances, so the shared assets keep
                 // their render queue.
-                for (int a = 0; a < Extensions.get_length(gameObject.renderer.materials); a++) gameObject.renderer.materials[a].renderQueue = queue;
+                for (int a = 0; a < gameObject.renderer.materials.Length; a++) gameObject.renderer.materials[a].renderQueue = queue;
             }
             if (!onlyThisRenderer)
             {
                 // Includes this object's renderer too, which gets set again with the same value.
                 Component[] childRenderers = GetComponentsInChildren(typeof(Renderer));
-                for (int c = 0; c < Extensions.get_length(childRenderers); c++)
+                for (int c = 0; c < childRenderers.Length; c++)
                 {
-                    for (int d = 0; d < Extensions.get_length(((Renderer)childRenderers[c]).materials); d++) ((Renderer)childRenderers[c]).materials[d].renderQueue = queue;
+                    for (int d = 0; d < ((Renderer)childRenderers[c]).materials.Length; d++) ((Renderer)childRenderers[c]).materials[d].renderQueue = queue;
                 }
             }
         }

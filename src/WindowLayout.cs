@@ -56,7 +56,7 @@ public class WindowLayout  : WindowBase {
 		
 		// The chosen child index must exist, otherwise the data stays as it was and nothing is
 		// rebuilt.
-		if((rootNode != null) && UnityScript.Lang.Extensions.get_length(rootNode.children) > xmlChildIndex) {
+		if((rootNode != null) && rootNode.children.Length > xmlChildIndex) {
 			dataNode = rootNode.children[xmlChildIndex];
 
 			if (dataNode != null) {

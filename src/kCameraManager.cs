@@ -55,13 +55,13 @@ public class kCameraManager : kAsset
 		kCameraManager self = this;
 		// Starting equal stops Update from treating the initial index as a switch request.
 		lastCameraIndex = cameraIndex;
-		if (Extensions.get_length(cameras) == 0)
+		if (cameras.Length == 0)
 		{
 			RenderSharp.Debug.LogError(kLogMessages.ERR_CAMERAS_EMPTY, this);
 		}
 		// Cameras are searched for only when none were assigned; the error above is still logged
 		// first.
-		if (Extensions.get_length(cameras) == 0)
+		if (cameras.Length == 0)
 		{
 			AttachCamerasAutomatically();
 		}
@@ -100,7 +100,7 @@ public class kCameraManager : kAsset
 		// cameras are disabled only at the end of the frame.
 		StartCoroutine(self.SetCameraEnabled(cameras[cameraIndex], true, true));
 		lastCameraIndex = cameraIndex;
-		for (int i = 0; i < Extensions.get_length(cameras); i++)
+		for (int i = 0; i < cameras.Length; i++)
 		{
 			// -9 is ~8, so this clears layer 3 from every managed camera's culling mask.
 			// GetUnrenderedLayers also never reports layer 3.
@@ -127,7 +127,7 @@ public class kCameraManager : kAsset
 			{
 				if (cameraIndex != 0)
 				{
-					cameraIndex = UnityEngine.Mathf.Clamp(cameraIndex, 0, Extensions.get_length(cameras) - 1);
+					cameraIndex = UnityEngine.Mathf.Clamp(cameraIndex, 0, cameras.Length - 1);
 				}
 				Switch(cameraIndex);
 			}
@@ -336,7 +336,7 @@ public class kCameraManager : kAsset
 	{
 		kCameraControl[] foundCameras = new kCameraControl[0];
 		foundCameras = (kCameraControl[]) UnityEngine.Object.FindObjectsOfType(typeof(kCameraControl));
-		if (Extensions.get_length(foundCameras) > 0)
+		if (foundCameras.Length > 0)
 		{
 			cameras = new kCameraControl[0];
 			// Cameras found in the scene are registered in name order. The loader camera is
@@ -365,13 +365,13 @@ public class kCameraManager : kAsset
 	public override bool IsIndexValid(int index)
 	{
 		// An empty camera list makes every index invalid.
-		return Extensions.get_length(cameras) > 0 && index >= 0 && index < Extensions.get_length(cameras);
+		return cameras.Length > 0 && index >= 0 && index < cameras.Length;
 	}
 	
 	public override bool IsCameraAttached(kCameraControl cam)
 	{
 		bool isAttached = false;
-		for (int i = 0; i < Extensions.get_length(cameras); i++)
+		for (int i = 0; i < cameras.Length; i++)
 		{
 			if (cam == cameras[i])
 			{
@@ -438,7 +438,7 @@ public class kCameraManager : kAsset
 	public override String GetCameraName(int index)
 	{
 		String cameraName = string.Empty;
-		for (int i = 0; i < Extensions.get_length(cameras); i++)
+		for (int i = 0; i < cameras.Length; i++)
 		{
 			if (index == i)
 			{
@@ -457,7 +457,7 @@ public class kCameraManager : kAsset
 	public override int GetCameraIndex(String name)
 	{
 		int foundIndex = -1;
-		for (int i = 0; i < Extensions.get_length(cameras); i++)
+		for (int i = 0; i < cameras.Length; i++)
 		{
 			// Names are compared after trimming and with case. The first match wins.
 			if (name.Trim() == cameras[i].gameObject.name.Trim())
@@ -472,7 +472,7 @@ public class kCameraManager : kAsset
 	public override int GetCameraIndex(kCameraControl cam)
 	{
 		int foundIndex = -1;
-		for (int i = 0; i < Extensions.get_length(cameras); i++)
+		for (int i = 0; i < cameras.Length; i++)
 		{
 			if (cam == cameras[i])
 			{
@@ -569,7 +569,7 @@ public class kCameraManager : kAsset
 		if (!IsCameraAttached(cam))
 		{
 			cameras = ((kCameraControl[]) (Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(kCameraControl), cameras, new kCameraControl[] {cam})));
-			index = Extensions.get_length(cameras) - 1;
+			index = cameras.Length - 1;
 		}
 		return index;
 	}
@@ -579,7 +579,7 @@ public class kCameraManager : kAsset
 		kCameraControl[] tempCameras = new kCameraControl[0];
 		if (IsCameraAttached(cam))
 		{
-			for (int i = 0; i < Extensions.get_length(cameras); i++)
+			for (int i = 0; i < cameras.Length; i++)
 			{
 				if (cam != cameras[i])
 				{
@@ -1296,7 +1296,7 @@ public class kCameraManager : kAsset
 		// This keeps blending from adding a tilt.
 		if (!(flyingStruct.fromCameraRotation.eulerAngles.z >= 0.01F))
 		{
-			if (!(flyingStruct.toCameraRotation.eulerAngles.z >= 0.01F) && Extensions.get_length(transition.flyingStructBundle) == 0 && !kGlobals.vr)
+			if (!(flyingStruct.toCameraRotation.eulerAngles.z >= 0.01F) && transition.flyingStructBundle.Length == 0 && !kGlobals.vr)
 			{
 				float zAngle = 0;
 				UnityEngine.Vector3 euler = rotation.eulerAngles;
@@ -2439,7 +2439,7 @@ public class kCameraManager : kAsset
 	private bool CheckCamerasAttached()
 	{
 		bool result = true;
-		for (int i = 0; i < Extensions.get_length(cameras); i++)
+		for (int i = 0; i < cameras.Length; i++)
 		{
 			if (!cameras[i])
 			{
@@ -2454,7 +2454,7 @@ public class kCameraManager : kAsset
 	{
 		bool result = true;
 		String[] names = new String[0];
-		for (int i = 0; i < Extensions.get_length(cameras); i++)
+		for (int i = 0; i < cameras.Length; i++)
 		{
 			if (cameras[i])
 			{
@@ -2644,7 +2644,7 @@ public class kCameraManager : kAsset
 	public override int GetFirstUnrenderedLayer()
 	{
 		// With no free layer found, the fader camera falls back to layer 2.
-		return ((Extensions.get_length(unrenderedLayers) <= 0) ? 2 : unrenderedLayers[0]);
+		return ((unrenderedLayers.Length <= 0) ? 2 : unrenderedLayers[0]);
 	}
 	
 	public override void OnScreenResize(object[] @params)

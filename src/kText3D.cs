@@ -447,7 +447,7 @@ public class kText3D : kAsset
 		visible = _visible;
 		lastVisible = _visible;
 		if (withLines) {
-			for (int i = 0; i < Extensions.get_length (lines); i++)
+			for (int i = 0; i < lines.Length; i++)
 				if (lines [i])
 					lines [i].SetVisible (_visible);
 		}
@@ -900,7 +900,7 @@ public class kText3D : kAsset
 
 	private void SetLinesAlpha (float alpha)
 	{
-		for (int i = 0; i < Extensions.get_length (lines); i++)
+		for (int i = 0; i < lines.Length; i++)
 			if (lines [i]) {
 				lines [i].SetLineAlpha (alpha);
 				lines [i].SetSymbolsAlpha (alpha);

@@ -602,7 +602,7 @@ public class kTextManager : kAsset
 
 		newTexts = new kText2D[0];
 
-		for (i = 0; i < Extensions.get_length(text2Ds); i++)
+		for (i = 0; i < text2Ds.Length; i++)
 		{
 			if (text2D != text2Ds[i])
 			{
@@ -628,7 +628,7 @@ public class kTextManager : kAsset
 
 		newTexts = new kText3D[0];
 
-		for (i = 0; i < Extensions.get_length(text3Ds); i++)
+		for (i = 0; i < text3Ds.Length; i++)
 		{
 			if (text3D != text3Ds[i])
 			{
@@ -654,7 +654,7 @@ public class kTextManager : kAsset
 
 		newLines = new kLine[0];
 
-		for (i = 0; i < Extensions.get_length(lines); i++)
+		for (i = 0; i < lines.Length; i++)
 		{
 			if (line != lines[i])
 			{
@@ -1263,7 +1263,7 @@ public class kTextManager : kAsset
 	{
 		int i;
 
-		for (i = 0; i < Extensions.get_length(objectsAsText); i++)
+		for (i = 0; i < objectsAsText.Length; i++)
 		{
 			if (objectsAsText[i])
 			{
@@ -1463,7 +1463,7 @@ public class kTextManager : kAsset
 	{
 		int i;
 
-		for (i = 0; i < Extensions.get_length(objectsAsText); i++)
+		for (i = 0; i < objectsAsText.Length; i++)
 		{
 			if (objectsAsText[i] && cam)
 			{

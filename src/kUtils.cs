@@ -117,7 +117,7 @@ public class kUtils : kAsset
 	}
 	public static int GetStringLength(string s)
 	{
-		return s.Trim().get_length();
+		return s.Trim().Length;
 	}
 	public static bool StringEmpty(string s)
 	{
@@ -125,7 +125,7 @@ public class kUtils : kAsset
 		bool empty = true;
 		// Includes all white space chars (tab, space, NBSP)
 		if(!string.IsNullOrEmpty(s))
-	        empty = s.Trim().get_length() == 0;
+	        empty = s.Trim().Length == 0;
 		return empty;
 	}
 	public static bool StringsEqual(string s1, string s2, bool caseSensitive)
@@ -165,7 +165,7 @@ public class kUtils : kAsset
 		int lineCount = 1;
 		if(!StringEmpty(s) && (s.IndexOf("\n") > -1))
 		{
-			lineCount = s.Split("\n"[0]).get_length();
+			lineCount = s.Split("\n"[0]).Length;
 		}
 		return lineCount;
 	}
@@ -177,9 +177,9 @@ public class kUtils : kAsset
 		{
 			string[] lines = s.Split("\n"[0]);
 			longestLine = String.Empty;
-			for(int i = 0; i < lines.get_length(); i ++)
+			for(int i = 0; i < lines.Length; i ++)
 			{
-				if(lines[i].get_length() > longestLine.get_length())
+				if(lines[i].Length > longestLine.Length)
 					longestLine = lines[i];
 			}
 		}
@@ -187,7 +187,7 @@ public class kUtils : kAsset
 	}
 	public static int GetLongestLineLength(string s)
 	{
-		return GetLongestLine(s).get_length();
+		return GetLongestLine(s).Length;
 	}
 
 	// http://forum.unity3d.com/threads/detecting-when-textmesh-text-will-extend-beyond-the-viewed-area-and-stop-adding-new-lines-or-characters.299115/#post-1973950
@@ -201,7 +201,7 @@ public class kUtils : kAsset
 	public static string ReverseString(string s)
 	{
 		string reversed = string.Empty;
-		for (int i = s.get_length() - 1; i >= 0; i--)
+		for (int i = s.Length - 1; i >= 0; i--)
 		{
 			reversed += s[i];
 		}
@@ -210,7 +210,7 @@ public class kUtils : kAsset
 	public static bool IsStringInArray(string s, string[] a, bool caseSensitive)
 	{
 		bool found = false;
-		for(int i = 0; i < a.get_length(); i ++)
+		for(int i = 0; i < a.Length; i ++)
 			if(StringsEqual(s, a[i], caseSensitive))
 			{
 				found = true;
@@ -221,7 +221,7 @@ public class kUtils : kAsset
 	public static bool IsIntInArray(int s, int[] a)
 	{
 		bool found = false;
-		for(int i = 0; i < a.get_length(); i ++)
+		for(int i = 0; i < a.Length; i ++)
 			if(a[i] == s)
 			{
 				found = true;
@@ -252,7 +252,7 @@ public class kUtils : kAsset
 				// Grows the kept prefix one character at a time and stops at the first prefix plus
 				// dots that is no longer narrower than _maxWidth, or when only the last character
 				// is left.
-				for (int i=1; ((size < _maxWidth) && (i < _text.get_length())); i++)
+				for (int i=1; ((size < _maxWidth) && (i < _text.Length)); i++)
 				{
 					s = _text.Substring(0, i) + kConstants.STRING_TRIPLE_DOTS;
 					size = (int)style.CalcSize(new GUIContent(s)).x;
@@ -287,7 +287,7 @@ public class kUtils : kAsset
 			if((k.data.languageId == kConstants.LANGUAGE_JA) || (k.data.languageId == kConstants.LANGUAGE_ZH))
 			{
 				string zerospacetext = String.Empty;
-				for (int i = 0; i < _text.get_length(); i ++)
+				for (int i = 0; i < _text.Length; i ++)
 					zerospacetext = zerospacetext + _text[i] + kConstants.CONVERTER_CHAR_ZWSP;
 				lines = zerospacetext.Split(kConstants.CONVERTER_CHAR_ZWSP[0]);
 			}
@@ -296,14 +296,14 @@ public class kUtils : kAsset
 			// Drops one token per pass until the text fits the height or only the dots or nothing remain.
 			while(height > _maxHeight && !StringsEqual(_text, "...") && !StringEmpty(_text))
 			{
-				int j = lines.get_length()-1;
+				int j = lines.Length-1;
 				if(rtlLanguage)
 				{
 					// For right-to-left text, the token removed is the one just after the last
 					// token that holds a newline, or that token itself when it is last.
-					for (int i = 0; i < lines.get_length(); i ++)
+					for (int i = 0; i < lines.Length; i ++)
 						if(lines[i].IndexOf("\n") > -1)
-							if(i < lines.get_length()-1)
+							if(i < lines.Length-1)
 								j = i+1;
 							else
 								j = i;
@@ -312,7 +312,7 @@ public class kUtils : kAsset
 				lines = RemoveItemFromArrayAtIndex(lines, j);
 				
 				_text = String.Empty;
-				for (int i = 0; i < lines.get_length(); i ++)
+				for (int i = 0; i < lines.Length; i ++)
 					_text = _text + lines[i]
 						+ ((!((k.data.languageId == kConstants.LANGUAGE_JA) || (k.data.languageId == kConstants.LANGUAGE_ZH))) ? " " :
 						String.Empty);
@@ -324,8 +324,8 @@ public class kUtils : kAsset
 					// front of the last line because the text reads from the right.
 					string[] newLines = _text.Split("\n"[0]);
 					_text = String.Empty;
-					for (int i = 0; i < newLines.get_length(); i ++)
-						if(i < newLines.get_length()-1)
+					for (int i = 0; i < newLines.Length; i ++)
+						if(i < newLines.Length-1)
 						{
 							if(StringEmpty(newLines[i]))
 								_text += String.Empty;
@@ -380,7 +380,7 @@ public class kUtils : kAsset
 		{
 			directory = ReverseString(directory);
 			i = directory.IndexOf("/");
-			directory = directory.Substring(i+1, directory.get_length()-i-1);
+			directory = directory.Substring(i+1, directory.Length-i-1);
 			directory = ReverseString(directory);
 		}
 		else
@@ -414,7 +414,7 @@ public class kUtils : kAsset
 		{
 			name = ReverseString(ExtractFileName(name));
 			i = name.IndexOf(".");
-			name = name.Substring(name.IndexOf(".")+1, name.get_length()-name.IndexOf(".")-1);
+			name = name.Substring(name.IndexOf(".")+1, name.Length-name.IndexOf(".")-1);
 			name = ReverseString(name);
 		}
 		return name;
@@ -513,10 +513,10 @@ public class kUtils : kAsset
 	{
 		// An empty array returns 0.
 		float min = 0;
-		if(values.get_length() > 0)
+		if(values.Length > 0)
 		{
 			min = values[0];
-			for(int i = 0; i < values.get_length(); i ++)
+			for(int i = 0; i < values.Length; i ++)
 				if(values[i] < min)
 					min = values[i];
 		}
@@ -525,10 +525,10 @@ public class kUtils : kAsset
 	public static float GetMaximumValue(float[] values)
 	{
 		float max = 0;
-		if(values.get_length() > 0)
+		if(values.Length > 0)
 		{
 			max = values[0];
-			for(int i = 0; i < values.get_length(); i ++)
+			for(int i = 0; i < values.Length; i ++)
 				if(values[i] > max)
 					max = values[i];
 		}
@@ -550,10 +550,10 @@ public class kUtils : kAsset
 	// ================================================
 	public static void SelectionSort(object[] o, ICallable compareFunction)
 	{
-		for(int i = 0; i < o.get_length() - 1; i++)
+		for(int i = 0; i < o.Length - 1; i++)
 		{
 			int smallestIndex = i;
-			for(int j = (i + 1); j < o.get_length(); j++)
+			for(int j = (i + 1); j < o.Length; j++)
 			{
 			    // compareFunction must return a boxed int that is negative when its first argument
 			    // sorts first. Sorting happens in place.
@@ -639,7 +639,7 @@ public class kUtils : kAsset
 	
 	public static string[] QuickSortString(string[] s)
 	{
-		QuickSort(s, 0, s.get_length() - 1, new StringCompareCallable());
+		QuickSort(s, 0, s.Length - 1, new StringCompareCallable());
 		return s;
 	}
 	public static int StringCompare(string s1, string s2)
@@ -657,7 +657,7 @@ public class kUtils : kAsset
 	public static void QuickSort(object[] o, int leftIndex, int rightIndex, ICallable compareFunction)
 	{
 		// An empty array returns at once. Otherwise rightIndex must be a valid index.
-		if(o.get_length() > 0)
+		if(o.Length > 0)
 		{
 			var i = leftIndex;
 	        var j = rightIndex;
@@ -737,10 +737,10 @@ public class kUtils : kAsset
 	public static Vector3 AveragePosition(Component[] a)
 	{
 		Vector3 p = Vector3.zero;
-		for(int i = 0; i < a.get_length(); i ++)
+		for(int i = 0; i < a.Length; i ++)
 			p += a[i].transform.position;
 		// Expects a non-empty array, because the sum is divided by its length.
-		return p/a.get_length();
+		return p/a.Length;
 	}
 	public override string GetAlternativeProtocolURL(string url)
 	{
@@ -761,7 +761,7 @@ public class kUtils : kAsset
 		// range returns a full copy.
 		object[] newArray = new object[0];
         int i;
-		for (i = 0; (i < _array.get_length()); i++)
+		for (i = 0; (i < _array.Length); i++)
 		{
 			if(i != _index)
 				newArray = (object[]) (RuntimeServices.AddArrays(typeof(object), newArray, new object[]{_array[i]}));
@@ -772,7 +772,7 @@ public class kUtils : kAsset
 	{
 		object[] newArray = new object[0];
         int i;
-		for (i = 0; (i < _array.get_length()); i++)
+		for (i = 0; (i < _array.Length); i++)
 		{
 			// Every element equal to _item is removed, not only the first one.
 			if(!RuntimeServices.EqualityOperator(_array[i], _item))
@@ -784,7 +784,7 @@ public class kUtils : kAsset
 	{
 		string[] newArray = new string[0];
         int i;
-		for (i = 0; (i < _array.get_length()); i++)
+		for (i = 0; (i < _array.Length); i++)
 		{
 			// Comparison is case-insensitive and ignores surrounding spaces, through StringsEqual.
 			if(!StringsEqual(_array[i], _item))
@@ -796,7 +796,7 @@ public class kUtils : kAsset
 	{
 		int[] newArray = new int[0];
         int i;
-		for (i = 0; (i < _array.get_length()); i++)
+		for (i = 0; (i < _array.Length); i++)
 		{
 			if(_array[i] != _item)
 				newArray = (int[]) (RuntimeServices.AddArrays(typeof(int), newArray, new int[]{_array[i]}));
@@ -807,7 +807,7 @@ public class kUtils : kAsset
 	{
 		float[] newArray = new float[0];
         int i;
-		for (i = 0; (i < _array.get_length()); i++)
+		for (i = 0; (i < _array.Length); i++)
 		{
 			if(_array[i] != _item)
 				newArray = (float[]) (RuntimeServices.AddArrays(typeof(float), newArray, new float[]{_array[i]}));
@@ -818,7 +818,7 @@ public class kUtils : kAsset
 	{
 		string[] newArray = new string[0];
         int i;
-		for (i = 0; (i < _array.get_length()); i++)
+		for (i = 0; (i < _array.Length); i++)
 		{
 			if(i != _index)
 				newArray = (string[]) (RuntimeServices.AddArrays(typeof(string), newArray, new string[]{_array[i]}));
@@ -830,10 +830,10 @@ public class kUtils : kAsset
 		string[] newArray = new string[0];
         int i;
         int j;
-		for (i = 0; (i < _array.get_length()); i++)
+		for (i = 0; (i < _array.Length); i++)
 		{
 			bool found = false;
-			for(j = 0; j < _indexes.get_length(); j ++)
+			for(j = 0; j < _indexes.Length; j ++)
 				if(i == _indexes[j])
 					found = true;
 			if(!found)
@@ -845,7 +845,7 @@ public class kUtils : kAsset
 	{
 		int[] newArray = new int[0];
         int i;
-		for (i = 0; (i < _array.get_length()); i++)
+		for (i = 0; (i < _array.Length); i++)
 		{
 			if(i != _index)
 				newArray = (int[]) (RuntimeServices.AddArrays(typeof(int), newArray, new int[]{_array[i]}));
@@ -856,7 +856,7 @@ public class kUtils : kAsset
 	{
 		string[] newArray = new string[0];
         int i;
-		for (i = 0; (i < _array.get_length()); i++)
+		for (i = 0; (i < _array.Length); i++)
 		{
 			// Indexes outside the array are skipped, so a range running past the end returns fewer
 			// items.
@@ -885,11 +885,11 @@ public class kUtils : kAsset
 	public static string ConcatArrayElements(string[] _a, string _separator)
 	{
 		string s = String.Empty;
-		for(int i = 0; i < _a.get_length(); i ++)
+		for(int i = 0; i < _a.Length; i ++)
 		{
 			// The separator goes only between elements. For example, {"a","b"} with "," gives
 			// "a,b".
-			s = s + _a[i] + (i >= _a.get_length() - 1 ? String.Empty : _separator);
+			s = s + _a[i] + (i >= _a.Length - 1 ? String.Empty : _separator);
 		}
 		return s;
 	}
@@ -918,9 +918,9 @@ public class kUtils : kAsset
 		// followed by one of its own subcategories, or STRING_EMPTY when no such pair exists.
 		string[] a = GetAllMainCategories();
 		string[] p = _path.Split("/"[0]);
-		if(p.get_length() > 1)
+		if(p.Length > 1)
 		{
-			for (i = 0; (i < p.get_length()-1); i++)
+			for (i = 0; (i < p.Length-1); i++)
 			{
 				if(IsStringInArray(p[i], a, false) && IsStringInArray(p[i+1], GetFilteredSubCategories(p[i]), false))
 				{
@@ -955,7 +955,7 @@ public class kUtils : kAsset
 		string[] categories = kConstants.CATEGORIES;
 		string[] result = new string[0];
 
-		for (int i = 0; (i < categories.get_length()); i++)
+		for (int i = 0; (i < categories.Length); i++)
 		{
 			// Each CATEGORIES entry is a comma list whose first field is the main category and
 			// whose remaining fields are its subcategories.
@@ -969,10 +969,10 @@ public class kUtils : kAsset
 		string[] categories = kConstants.CATEGORIES;
 		string[] result = new string[0];
 
-		for (int i = 0; (i < categories.get_length()); i++)
+		for (int i = 0; (i < categories.Length); i++)
 		{
 			string[] s = categories[i].Split(","[0]);
-			for (int j = 1; j < s.get_length(); j++)
+			for (int j = 1; j < s.Length; j++)
 				result = (string[]) RuntimeServices.AddArrays(typeof(string), result, new string[]{s[j].Trim()});
 		}
 		return result;
@@ -982,13 +982,13 @@ public class kUtils : kAsset
 		string[] categories = kConstants.CATEGORIES;
 		string[] result = new string[0];
 
-		for (int i = 0; (i < categories.get_length()); i++)
+		for (int i = 0; (i < categories.Length); i++)
 		{
 			string[] s = categories[i].Split(","[0]);
 			// Exact, case-sensitive match against the untrimmed first field.
 			if (cat == s[0])
 			{
-				for (int j = 1; j < s.get_length(); j++)
+				for (int j = 1; j < s.Length; j++)
 					result = (string[]) RuntimeServices.AddArrays(typeof(string), result, new string[]{s[j].Trim()});
 			}
 		}
@@ -1002,7 +1002,7 @@ public class kUtils : kAsset
 	private static StringFindMode GetStringFindMode(string str)
 	{
 		StringFindMode mode = StringFindMode.None;
-		int length = str.get_length();
+		int length = str.Length;
 		// A single "*" matches everything. A leading "*" gives Begin, a trailing "*" gives End,
 		// and "*" on both sides gives Both.
 		if(length > 0)
