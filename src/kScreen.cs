@@ -414,21 +414,21 @@ public class kScreen : kAsset {
 				}
 				for (int rpix = 0; rpix < rpixels.Length; rpix++) {
 					// Sample a 3x3 neighbourhood one source pixel apart around the target point.
-					Color color = source.GetPixelBilinear(((incX * ((float)(rpix % targetWidth)))) - blurIncX, (incY * ((float)Mathf.Floor(rpix / targetWidth)))-blurIncY);
-					Color color0 = source.GetPixelBilinear(((incX * ((float)(rpix % targetWidth)))) - 0, (incY * ((float)Mathf.Floor(rpix / targetWidth)))-blurIncY);
-					Color color1 = source.GetPixelBilinear(((incX * ((float)(rpix % targetWidth)))) + blurIncX, (incY * ((float)Mathf.Floor(rpix / targetWidth)))-blurIncY);
-					Color color2 = source.GetPixelBilinear(((incX * ((float)(rpix % targetWidth)))) - blurIncX, (incY * ((float)Mathf.Floor(rpix / targetWidth)))+0);
-					Color color3 = source.GetPixelBilinear(((incX * ((float)(rpix % targetWidth)))) + 0, (incY * ((float)Mathf.Floor(rpix / targetWidth)))+0);
-					Color color4 = source.GetPixelBilinear(((incX * ((float)(rpix % targetWidth)))) + blurIncX, (incY * ((float)Mathf.Floor(rpix / targetWidth)))+0);
-					Color color5 = source.GetPixelBilinear(((incX * ((float)(rpix % targetWidth)))) - blurIncX, (incY * ((float)Mathf.Floor(rpix / targetWidth)))+blurIncY);
-					Color color6 = source.GetPixelBilinear(((incX * ((float)(rpix % targetWidth)))) + 0, (incY * ((float)Mathf.Floor(rpix / targetWidth)))+blurIncY);
-					Color color7 = source.GetPixelBilinear(((incX * ((float)(rpix % targetWidth)))) + blurIncX, (incY * ((float)Mathf.Floor(rpix / targetWidth)))+blurIncY);
-					// The four edge neighbours (0, 2, 4, 6) are counted twice. The four corners
+					Color belowLeft = source.GetPixelBilinear(((incX * ((float)(rpix % targetWidth)))) - blurIncX, (incY * ((float)Mathf.Floor(rpix / targetWidth)))-blurIncY);
+					Color below = source.GetPixelBilinear(((incX * ((float)(rpix % targetWidth)))) - 0, (incY * ((float)Mathf.Floor(rpix / targetWidth)))-blurIncY);
+					Color belowRight = source.GetPixelBilinear(((incX * ((float)(rpix % targetWidth)))) + blurIncX, (incY * ((float)Mathf.Floor(rpix / targetWidth)))-blurIncY);
+					Color left = source.GetPixelBilinear(((incX * ((float)(rpix % targetWidth)))) - blurIncX, (incY * ((float)Mathf.Floor(rpix / targetWidth)))+0);
+					Color centre = source.GetPixelBilinear(((incX * ((float)(rpix % targetWidth)))) + 0, (incY * ((float)Mathf.Floor(rpix / targetWidth)))+0);
+					Color right = source.GetPixelBilinear(((incX * ((float)(rpix % targetWidth)))) + blurIncX, (incY * ((float)Mathf.Floor(rpix / targetWidth)))+0);
+					Color aboveLeft = source.GetPixelBilinear(((incX * ((float)(rpix % targetWidth)))) - blurIncX, (incY * ((float)Mathf.Floor(rpix / targetWidth)))+blurIncY);
+					Color above = source.GetPixelBilinear(((incX * ((float)(rpix % targetWidth)))) + 0, (incY * ((float)Mathf.Floor(rpix / targetWidth)))+blurIncY);
+					Color aboveRight = source.GetPixelBilinear(((incX * ((float)(rpix % targetWidth)))) + blurIncX, (incY * ((float)Mathf.Floor(rpix / targetWidth)))+blurIncY);
+					// The four edge neighbours (below, left, right, above) are counted twice. The four corners
 					// and the centre count once, which gives a total weight of 4 + 8 + 1 = 13.
-					float rValue = (color.r + color0.r + color1.r + color2.r + color3.r + color4.r + color5.r + color6.r + color7.r + color0.r + color2.r + color4.r + color6.r) / 13;
-					float gValue = (color.g + color0.g + color1.g + color2.g + color3.g + color4.g + color5.g + color6.g + color7.g + color0.g + color2.g + color4.g + color6.g) / 13;
-					float bValue = (color.b + color0.b + color1.b + color2.b + color3.b + color4.b + color5.b + color6.b + color7.b + color0.b + color2.b + color4.b + color6.b) / 13;
-					float aValue = (color.a + color0.a + color1.a + color2.a + color3.a + color4.a + color5.a + color6.a + color7.a + color0.a + color2.a + color4.a + color6.a) / 13;
+					float rValue = (belowLeft.r + below.r + belowRight.r + left.r + centre.r + right.r + aboveLeft.r + above.r + aboveRight.r + below.r + left.r + right.r + above.r) / 13;
+					float gValue = (belowLeft.g + below.g + belowRight.g + left.g + centre.g + right.g + aboveLeft.g + above.g + aboveRight.g + below.g + left.g + right.g + above.g) / 13;
+					float bValue = (belowLeft.b + below.b + belowRight.b + left.b + centre.b + right.b + aboveLeft.b + above.b + aboveRight.b + below.b + left.b + right.b + above.b) / 13;
+					float aValue = (belowLeft.a + below.a + belowRight.a + left.a + centre.a + right.a + aboveLeft.a + above.a + aboveRight.a + below.a + left.a + right.a + above.a) / 13;
 					rpixels[rpix] = (new Color(rValue, gValue, bValue, aValue));
 				}
 				result.SetPixels(rpixels, 0);
