@@ -453,36 +453,35 @@ public class kTextToSpeech : kAsset
 		}
 		string previousChunk = default(string);
 		int wordIndex = 0;
-		string[] array2 = words;
-		for (int wordCount = array2.Length; wordIndex < wordCount; wordIndex++)
+		for (int wordCount = words.Length; wordIndex < wordCount; wordIndex++)
 		{
 			previousChunk = chunk;
-			chunk = RuntimeServices.op_Addition(chunk, array2[wordIndex]);
+			chunk = RuntimeServices.op_Addition(chunk, words[wordIndex]);
 			// Starts a new chunk before a word that would push it past 100 characters or that
 			// starts with a negative number. The current word opens the next chunk.
-			if (chunk.Length > 100 || IsWordNegativeNumber(array2[wordIndex]))
+			if (chunk.Length > 100 || IsWordNegativeNumber(words[wordIndex]))
 			{
 				chunks = (string[])RuntimeServices.AddArrays(typeof(string), chunks, new string[1] { previousChunk });
-				chunk = array2[wordIndex];
+				chunk = words[wordIndex];
 			}
-			else if (WordEndsWithMark(chunk, ". ") && !IsWordNumber(array2[wordIndex]))
+			else if (WordEndsWithMark(chunk, ". ") && !IsWordNumber(words[wordIndex]))
 			{
-				chunks = (string[])RuntimeServices.AddArrays(typeof(string), chunks, new string[1] { RuntimeServices.op_Addition(previousChunk, array2[wordIndex]) });
+				chunks = (string[])RuntimeServices.AddArrays(typeof(string), chunks, new string[1] { RuntimeServices.op_Addition(previousChunk, words[wordIndex]) });
 				chunk = string.Empty;
 			}
 			else if (WordEndsWithMark(chunk, "? "))
 			{
-				chunks = (string[])RuntimeServices.AddArrays(typeof(string), chunks, new string[1] { RuntimeServices.op_Addition(previousChunk, array2[wordIndex]) });
+				chunks = (string[])RuntimeServices.AddArrays(typeof(string), chunks, new string[1] { RuntimeServices.op_Addition(previousChunk, words[wordIndex]) });
 				chunk = string.Empty;
 			}
 			else if (WordEndsWithMark(chunk, "! "))
 			{
-				chunks = (string[])RuntimeServices.AddArrays(typeof(string), chunks, new string[1] { RuntimeServices.op_Addition(previousChunk, array2[wordIndex]) });
+				chunks = (string[])RuntimeServices.AddArrays(typeof(string), chunks, new string[1] { RuntimeServices.op_Addition(previousChunk, words[wordIndex]) });
 				chunk = string.Empty;
 			}
 			else if (WordEndsWithMark(chunk, "; "))
 			{
-				chunks = (string[])RuntimeServices.AddArrays(typeof(string), chunks, new string[1] { RuntimeServices.op_Addition(previousChunk, array2[wordIndex]) });
+				chunks = (string[])RuntimeServices.AddArrays(typeof(string), chunks, new string[1] { RuntimeServices.op_Addition(previousChunk, words[wordIndex]) });
 				chunk = string.Empty;
 			}
 		}
