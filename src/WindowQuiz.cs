@@ -207,7 +207,7 @@ public class WindowQuiz : kWindow
 	{
 		int i;
 		int j;
-		string text = string.Empty;
+		string translationId = string.Empty;
 		string[] rawAnswersCopy = new string[0];
 		string[] itemAnswers = new string[0];
 		for (j = 0; (j < rawAnswers.Length); j++)
@@ -227,10 +227,10 @@ public class WindowQuiz : kWindow
 			// is empty.
 			if ((quizItems[i].question == rawQuestion) && RuntimeServices.op_Equality(kUtils.QuickSortString(itemAnswers), kUtils.QuickSortString(rawAnswersCopy)))
 			{
-				text = quizItems[i].translationId;
+				translationId = quizItems[i].translationId;
 			}
 		}
-		return text;
+		return translationId;
 	}
 
 	public override string GetQuestion()
@@ -417,25 +417,24 @@ public class WindowQuiz : kWindow
 
 	public override void ReadContent()
 	{
-		string text = RuntimeServices.op_Addition(rawQuestion, " ");
-		string[] array = rawAnswers;
+		string speechText = RuntimeServices.op_Addition(rawQuestion, " ");
 		string answer;
-		for (int i = 0; (i < array.Length); i++)
+		for (int i = 0; (i < rawAnswers.Length); i++)
 		{
-			answer = array[i];
-			text = RuntimeServices.op_Addition(text, RuntimeServices.op_Addition(answer, " . "));
+			answer = rawAnswers[i];
+			speechText = RuntimeServices.op_Addition(speechText, RuntimeServices.op_Addition(answer, " . "));
 		}
 		// Only speaks when the combined text changes, so repeated draws do not repeat the speech.
 		// Show, Hide and OnDisable clear lastSpeechText so the same content can be read again.
-		if ((lastSpeechText != text))
+		if ((lastSpeechText != speechText))
 		{
 			// A question and answers that are all blank produce only spaces and dots, which are
 			// not sent to speech.
-			if ((text != null) && (text.Trim() != string.Empty))
+			if ((speechText != null) && (speechText.Trim() != string.Empty))
 			{
-				k.textToSpeech.GetSpeechByType(text, "WindowQuiz");
+				k.textToSpeech.GetSpeechByType(speechText, "WindowQuiz");
 			}
-			lastSpeechText = text;
+			lastSpeechText = speechText;
 		}
 	}
 
@@ -904,16 +903,13 @@ public class WindowQuiz : kWindow
 			GUILayout.FlexibleSpace();
 			GUILayout.BeginHorizontal();
 			GUILayout.FlexibleSpace();
-			string text = string.Empty;
 			object questionNumber;
 			// Digits are converted to right-to-left only when language data exists. Otherwise raw
 			// numbers are shown.
 			if ((k.data != null))
 			{
-				string text2 = string.Empty;
 				// Question numbers are shown starting at 1, but inspector mode passes numbers that
 				// are already 1-based.
-				int num = currentQuestion;
 				int a;
 				if (isInspectorWindow)
 				{
@@ -923,11 +919,10 @@ public class WindowQuiz : kWindow
 				{
 					a = 1;
 				}
-				questionNumber = kConverter.TextToRTL(RuntimeServices.op_Addition(text2, num + a));
+				questionNumber = kConverter.TextToRTL(RuntimeServices.op_Addition(string.Empty, currentQuestion + a));
 			}
 			else
 			{
-				int num2 = currentQuestion;
 				int a2;
 				if (isInspectorWindow)
 				{
@@ -937,9 +932,9 @@ public class WindowQuiz : kWindow
 				{
 					a2 = 1;
 				}
-				questionNumber = num2 + a2;
+				questionNumber = currentQuestion + a2;
 			}
-			GUILayout.Label(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, questionNumber), "/"), ((k.data != null) ? kConverter.TextToRTL(RuntimeServices.op_Addition(string.Empty, maxQuestion)) : ((object)maxQuestion))), scoreLabelStyle);
+			GUILayout.Label(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, questionNumber), "/"), ((k.data != null) ? kConverter.TextToRTL(RuntimeServices.op_Addition(string.Empty, maxQuestion)) : ((object)maxQuestion))), scoreLabelStyle);
 			GUILayout.Box(string.Empty, "Quiz Game Score Icon All");
 			GUILayout.FlexibleSpace();
 			GUILayout.Label(RuntimeServices.op_Addition(string.Empty, ((k.data != null) ? kConverter.TextToRTL(RuntimeServices.op_Addition(string.Empty, scoreCorrect)) : ((object)scoreCorrect))), scoreLabelStyle);
@@ -959,8 +954,6 @@ public class WindowQuiz : kWindow
 			GUILayout.BeginHorizontal();
 			GUILayout.FlexibleSpace();
 			GUILayout.Box(string.Empty, "Quiz Game Score Icon All");
-			string text3 = string.Empty;
-			int num3 = currentQuestion;
 			int a3;
 			if (isInspectorWindow)
 			{
@@ -970,7 +963,7 @@ public class WindowQuiz : kWindow
 			{
 				a3 = 1;
 			}
-			GUILayout.Label(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text3, num3 + a3), "/"), maxQuestion), scoreLabelStyle);
+			GUILayout.Label(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, currentQuestion + a3), "/"), maxQuestion), scoreLabelStyle);
 			GUILayout.FlexibleSpace();
 			// Inspector mode shows back and forward buttons instead of scores and the state
 			// button.
@@ -1079,7 +1072,7 @@ public class WindowQuiz : kWindow
 
 	protected override void LoadButtonTextures()
 	{
-		string text = string.Empty;
+		string texturePrefix = string.Empty;
 		SkinStruct skin = kSkinManager.skin;
 		// Any load failure is swallowed. Textures assigned before the failure keep their new
 		// values, and the rest keep their old ones.
@@ -1089,41 +1082,41 @@ public class WindowQuiz : kWindow
 			{
 				if (k.data.IsRightToLeft())
 				{
-					text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(kConstants.SKIN_GUI_MISC, "/"), k.skinManager.developmentSkinPrefix), kConstants.QUIZ_BUTTON_TEXTURE_PREFIX);
+					texturePrefix = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(kConstants.SKIN_GUI_MISC, "/"), k.skinManager.developmentSkinPrefix), kConstants.QUIZ_BUTTON_TEXTURE_PREFIX);
 					// Right-to-left skins use mirrored button images, named with an " RTL" suffix.
-					textureCorrect = ((Texture2D)Resources.Load(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, " "), kConstants.QUIZ_BUTTON_TEXTURE_CORRECT), " RTL")));
-					textureNext = ((Texture2D)Resources.Load(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, " "), kConstants.QUIZ_BUTTON_TEXTURE_NEXT), " RTL")));
-					textureWaiting = ((Texture2D)Resources.Load(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, " "), kConstants.QUIZ_BUTTON_TEXTURE_WAITING), " RTL")));
-					textureWrong = ((Texture2D)Resources.Load(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, " "), kConstants.QUIZ_BUTTON_TEXTURE_WRONG), " RTL")));
-					textureRestart = ((Texture2D)Resources.Load(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, " "), kConstants.QUIZ_BUTTON_TEXTURE_RESTART), " RTL")));
+					textureCorrect = ((Texture2D)Resources.Load(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(texturePrefix, " "), kConstants.QUIZ_BUTTON_TEXTURE_CORRECT), " RTL")));
+					textureNext = ((Texture2D)Resources.Load(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(texturePrefix, " "), kConstants.QUIZ_BUTTON_TEXTURE_NEXT), " RTL")));
+					textureWaiting = ((Texture2D)Resources.Load(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(texturePrefix, " "), kConstants.QUIZ_BUTTON_TEXTURE_WAITING), " RTL")));
+					textureWrong = ((Texture2D)Resources.Load(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(texturePrefix, " "), kConstants.QUIZ_BUTTON_TEXTURE_WRONG), " RTL")));
+					textureRestart = ((Texture2D)Resources.Load(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(texturePrefix, " "), kConstants.QUIZ_BUTTON_TEXTURE_RESTART), " RTL")));
 				}
 				else
 				{
-					text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(kConstants.SKIN_GUI_MISC, "/"), k.skinManager.developmentSkinPrefix), kConstants.QUIZ_BUTTON_TEXTURE_PREFIX);
-					textureCorrect = ((Texture2D)Resources.Load(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, " "), kConstants.QUIZ_BUTTON_TEXTURE_CORRECT)));
-					textureNext = ((Texture2D)Resources.Load(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, " "), kConstants.QUIZ_BUTTON_TEXTURE_NEXT)));
-					textureWaiting = ((Texture2D)Resources.Load(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, " "), kConstants.QUIZ_BUTTON_TEXTURE_WAITING)));
-					textureWrong = ((Texture2D)Resources.Load(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, " "), kConstants.QUIZ_BUTTON_TEXTURE_WRONG)));
-					textureRestart = ((Texture2D)Resources.Load(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, " "), kConstants.QUIZ_BUTTON_TEXTURE_RESTART)));
+					texturePrefix = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(kConstants.SKIN_GUI_MISC, "/"), k.skinManager.developmentSkinPrefix), kConstants.QUIZ_BUTTON_TEXTURE_PREFIX);
+					textureCorrect = ((Texture2D)Resources.Load(RuntimeServices.op_Addition(RuntimeServices.op_Addition(texturePrefix, " "), kConstants.QUIZ_BUTTON_TEXTURE_CORRECT)));
+					textureNext = ((Texture2D)Resources.Load(RuntimeServices.op_Addition(RuntimeServices.op_Addition(texturePrefix, " "), kConstants.QUIZ_BUTTON_TEXTURE_NEXT)));
+					textureWaiting = ((Texture2D)Resources.Load(RuntimeServices.op_Addition(RuntimeServices.op_Addition(texturePrefix, " "), kConstants.QUIZ_BUTTON_TEXTURE_WAITING)));
+					textureWrong = ((Texture2D)Resources.Load(RuntimeServices.op_Addition(RuntimeServices.op_Addition(texturePrefix, " "), kConstants.QUIZ_BUTTON_TEXTURE_WRONG)));
+					textureRestart = ((Texture2D)Resources.Load(RuntimeServices.op_Addition(RuntimeServices.op_Addition(texturePrefix, " "), kConstants.QUIZ_BUTTON_TEXTURE_RESTART)));
 				}
 			}
 			else if ((k.data.IsRightToLeft()))
 			{
-				text = RuntimeServices.op_Addition(skin.prefix, kConstants.QUIZ_BUTTON_TEXTURE_PREFIX);
-				textureCorrect = (k.skinManager.LoadAsset(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, " "), kConstants.QUIZ_BUTTON_TEXTURE_CORRECT), " RTL"), typeof(Texture2D)) as Texture2D);
-				textureNext = (k.skinManager.LoadAsset(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, " "), kConstants.QUIZ_BUTTON_TEXTURE_NEXT), " RTL"), typeof(Texture2D)) as Texture2D);
-				textureWaiting = (k.skinManager.LoadAsset(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, " "), kConstants.QUIZ_BUTTON_TEXTURE_WAITING), " RTL"), typeof(Texture2D)) as Texture2D);
-				textureWrong = (k.skinManager.LoadAsset(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, " "), kConstants.QUIZ_BUTTON_TEXTURE_WRONG), " RTL"), typeof(Texture2D)) as Texture2D);
-				textureRestart = (k.skinManager.LoadAsset(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, " "), kConstants.QUIZ_BUTTON_TEXTURE_RESTART), " RTL"), typeof(Texture2D)) as Texture2D);
+				texturePrefix = RuntimeServices.op_Addition(skin.prefix, kConstants.QUIZ_BUTTON_TEXTURE_PREFIX);
+				textureCorrect = (k.skinManager.LoadAsset(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(texturePrefix, " "), kConstants.QUIZ_BUTTON_TEXTURE_CORRECT), " RTL"), typeof(Texture2D)) as Texture2D);
+				textureNext = (k.skinManager.LoadAsset(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(texturePrefix, " "), kConstants.QUIZ_BUTTON_TEXTURE_NEXT), " RTL"), typeof(Texture2D)) as Texture2D);
+				textureWaiting = (k.skinManager.LoadAsset(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(texturePrefix, " "), kConstants.QUIZ_BUTTON_TEXTURE_WAITING), " RTL"), typeof(Texture2D)) as Texture2D);
+				textureWrong = (k.skinManager.LoadAsset(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(texturePrefix, " "), kConstants.QUIZ_BUTTON_TEXTURE_WRONG), " RTL"), typeof(Texture2D)) as Texture2D);
+				textureRestart = (k.skinManager.LoadAsset(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(texturePrefix, " "), kConstants.QUIZ_BUTTON_TEXTURE_RESTART), " RTL"), typeof(Texture2D)) as Texture2D);
 			}
 			else
 			{
-				text = RuntimeServices.op_Addition(skin.prefix, kConstants.QUIZ_BUTTON_TEXTURE_PREFIX);
-				textureCorrect = (k.skinManager.LoadAsset(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, " "), kConstants.QUIZ_BUTTON_TEXTURE_CORRECT), typeof(Texture2D)) as Texture2D);
-				textureNext = (k.skinManager.LoadAsset(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, " "), kConstants.QUIZ_BUTTON_TEXTURE_NEXT), typeof(Texture2D)) as Texture2D);
-				textureWaiting = (k.skinManager.LoadAsset(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, " "), kConstants.QUIZ_BUTTON_TEXTURE_WAITING), typeof(Texture2D)) as Texture2D);
-				textureWrong = (k.skinManager.LoadAsset(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, " "), kConstants.QUIZ_BUTTON_TEXTURE_WRONG), typeof(Texture2D)) as Texture2D);
-				textureRestart = (k.skinManager.LoadAsset(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, " "), kConstants.QUIZ_BUTTON_TEXTURE_RESTART), typeof(Texture2D)) as Texture2D);
+				texturePrefix = RuntimeServices.op_Addition(skin.prefix, kConstants.QUIZ_BUTTON_TEXTURE_PREFIX);
+				textureCorrect = (k.skinManager.LoadAsset(RuntimeServices.op_Addition(RuntimeServices.op_Addition(texturePrefix, " "), kConstants.QUIZ_BUTTON_TEXTURE_CORRECT), typeof(Texture2D)) as Texture2D);
+				textureNext = (k.skinManager.LoadAsset(RuntimeServices.op_Addition(RuntimeServices.op_Addition(texturePrefix, " "), kConstants.QUIZ_BUTTON_TEXTURE_NEXT), typeof(Texture2D)) as Texture2D);
+				textureWaiting = (k.skinManager.LoadAsset(RuntimeServices.op_Addition(RuntimeServices.op_Addition(texturePrefix, " "), kConstants.QUIZ_BUTTON_TEXTURE_WAITING), typeof(Texture2D)) as Texture2D);
+				textureWrong = (k.skinManager.LoadAsset(RuntimeServices.op_Addition(RuntimeServices.op_Addition(texturePrefix, " "), kConstants.QUIZ_BUTTON_TEXTURE_WRONG), typeof(Texture2D)) as Texture2D);
+				textureRestart = (k.skinManager.LoadAsset(RuntimeServices.op_Addition(RuntimeServices.op_Addition(texturePrefix, " "), kConstants.QUIZ_BUTTON_TEXTURE_RESTART), typeof(Texture2D)) as Texture2D);
 			}
 		}
 		catch (Exception)
@@ -1289,41 +1282,41 @@ public class WindowQuiz : kWindow
 	/// </summary>
 	public override string GetEvaluationText(int scorePercent)
 	{
-		string text = string.Empty;
+		string evaluationText = string.Empty;
 		try
 		{
 			// The bands are 100, 80 to 99, 60 to 79, 40 to 59, 20 to 39, and below 20.
 			// GetRawEvaluationText must use the same bands.
 			if ((scorePercent == 100))
 			{
-				text = texts["evaluation_6"];
+				evaluationText = texts["evaluation_6"];
 			}
 			else if ((scorePercent >= 80))
 			{
-				text = texts["evaluation_5"];
+				evaluationText = texts["evaluation_5"];
 			}
 			else if ((scorePercent >= 60))
 			{
-				text = texts["evaluation_4"];
+				evaluationText = texts["evaluation_4"];
 			}
 			else if ((scorePercent >= 40))
 			{
-				text = texts["evaluation_3"];
+				evaluationText = texts["evaluation_3"];
 			}
 			else if ((scorePercent >= 20))
 			{
-				text = texts["evaluation_2"];
+				evaluationText = texts["evaluation_2"];
 			}
 			else
 			{
-				text = texts["evaluation_1"];
+				evaluationText = texts["evaluation_1"];
 			}
 		}
 		catch (Exception e)
 		{
 			Debug.Log(e.ToString());
 		}
-		return text;
+		return evaluationText;
 	}
 
 	/// <summary>
@@ -1331,32 +1324,32 @@ public class WindowQuiz : kWindow
 	/// </summary>
 	public override string GetRawEvaluationText(int scorePercent)
 	{
-		string text = string.Empty;
+		string evaluationText = string.Empty;
 		if ((scorePercent == 100))
 		{
-			text = rawTexts["evaluation_6"];
+			evaluationText = rawTexts["evaluation_6"];
 		}
 		else if ((scorePercent >= 80))
 		{
-			text = rawTexts["evaluation_5"];
+			evaluationText = rawTexts["evaluation_5"];
 		}
 		else if ((scorePercent >= 60))
 		{
-			text = rawTexts["evaluation_4"];
+			evaluationText = rawTexts["evaluation_4"];
 		}
 		else if ((scorePercent >= 40))
 		{
-			text = rawTexts["evaluation_3"];
+			evaluationText = rawTexts["evaluation_3"];
 		}
 		else if ((scorePercent >= 20))
 		{
-			text = rawTexts["evaluation_2"];
+			evaluationText = rawTexts["evaluation_2"];
 		}
 		else
 		{
-			text = rawTexts["evaluation_1"];
+			evaluationText = rawTexts["evaluation_1"];
 		}
-		return text;
+		return evaluationText;
 	}
 
 	protected override void DoRestartClick()
