@@ -109,26 +109,24 @@ public class MorphAnimation : MonoBehaviour
         {
             return;
         }
-        var vector = this.meshes[srcIndex].vertices;
-        var vector2 = this.meshes[dstIndex].vertices;
-        var vectorArray = new Vector3[this.mesh.vertexCount];
-        var vector3 = this.meshes[srcIndex].uv;
-        var vector4 = this.meshes[dstIndex].uv;
-        var vector5 = new Vector2[this.mesh.vertexCount];
-        for (int i = 0; i < vectorArray.Length; i++)
+        var srcVertices = this.meshes[srcIndex].vertices;
+        var dstVertices = this.meshes[dstIndex].vertices;
+        var morphedVertices = new Vector3[this.mesh.vertexCount];
+        var srcUVs = this.meshes[srcIndex].uv;
+        var dstUVs = this.meshes[dstIndex].uv;
+        var morphedUVs = new Vector2[this.mesh.vertexCount];
+        for (int i = 0; i < morphedVertices.Length; i++)
         {
-            ref Vector3 reference = ref vectorArray[i];
-            reference = Vector3.Lerp(vector[i], vector2[i], t);
+            morphedVertices[i] = Vector3.Lerp(srcVertices[i], dstVertices[i], t);
             if (morphUVs)
             {
-                ref Vector2 reference2 = ref vector5[i];
-                reference2 = Vector2.Lerp(vector3[i], vector4[i], t);
+                morphedUVs[i] = Vector2.Lerp(srcUVs[i], dstUVs[i], t);
             }
         }
-        this.mesh.vertices = vectorArray;
+        this.mesh.vertices = morphedVertices;
         if (morphUVs)
         {
-            this.mesh.uv = vector5;
+            this.mesh.uv = morphedUVs;
         }
         this.mesh.RecalculateBounds();
         if (recalculateNormals)
