@@ -102,17 +102,17 @@ public class FadeScreen : MonoBehaviour
             // between fromAlpha and toAlpha.
             this.smoothTime += Time.deltaTime*this.speed;
             var alpha = Mathf.Lerp(this.fromAlpha, this.toAlpha, Mathf.SmoothStep(0f, 1f, this.smoothTime));
-            var color = GetComponent<GUITexture>().color;
-            Color color2;
-            color.a = alpha;
-            GetComponent<GUITexture>().color = color;
+            var textureColor = GetComponent<GUITexture>().color;
+            Color snappedColor;
+            textureColor.a = alpha;
+            GetComponent<GUITexture>().color = textureColor;
             // Within 0.001 of the target, the alpha snaps to it exactly and the fade ends, so a
             // fade has no long tail.
             if (!(Mathf.Abs(GetComponent<GUITexture>().color.a - this.toAlpha) >= 0.001f))
             {
-                color2 = GetComponent<GUITexture>().color;
-                color2.a = this.toAlpha;
-                GetComponent<GUITexture>().color = color2;
+                snappedColor = GetComponent<GUITexture>().color;
+                snappedColor.a = this.toAlpha;
+                GetComponent<GUITexture>().color = snappedColor;
                 this.isFading = false;
                 this.fadingType = ScreenFadingType.None;
             }
@@ -201,16 +201,16 @@ public class FadeScreen : MonoBehaviour
         // sets the drawing order.
         const float centre = 0.5f;
         var position = GetComponent<GUITexture>().transform.position;
-        Vector3 vector;
-        Vector3 vector2;
+        Vector3 centredPosition;
+        Vector3 localPosition;
         position.x = centre;
         GetComponent<GUITexture>().transform.position = position;
-        vector = GetComponent<GUITexture>().transform.position;
-        vector.y = 0.5f;
-        GetComponent<GUITexture>().transform.position = vector;
-        vector2 = GetComponent<GUITexture>().transform.localPosition;
-        vector2.z = this.depth;
-        GetComponent<GUITexture>().transform.localPosition = vector2;
+        centredPosition = GetComponent<GUITexture>().transform.position;
+        centredPosition.y = 0.5f;
+        GetComponent<GUITexture>().transform.position = centredPosition;
+        localPosition = GetComponent<GUITexture>().transform.localPosition;
+        localPosition.z = this.depth;
+        GetComponent<GUITexture>().transform.localPosition = localPosition;
     }
 
     private void AlignToScreen()

@@ -30,7 +30,6 @@ public class LogicQuizClickTortTopoCsatakNemetorszagKozigazgatas : LogicQuizClic
         if (UnityEngine.Application.isPlaying)
         {
             int clickIndex = 0;
-            int num2 = 0;
             this.commonClickHandler = new CommonClickHandler(10f, 0.025f);
             for (clickIndex = 0; clickIndex < this.clickObjects.Length; clickIndex++)
             {
@@ -159,16 +158,16 @@ public class LogicQuizClickTortTopoCsatakNemetorszagKozigazgatas : LogicQuizClic
                         if (nearestIndex > -1 && allHits[nearestIndex].collider && allHits[nearestIndex].collider && allHits[nearestIndex].collider == clickList[clickIndex].click)
                         {
                             float highlightAlpha = this.highlightColliderAlpha;
-                            Color color = clickList[clickIndex].click.gameObject.GetComponent<Renderer>().material.color;
-                            color.a = highlightAlpha;
-                            clickList[clickIndex].click.gameObject.GetComponent<Renderer>().material.color = color;
+                            Color materialColor = clickList[clickIndex].click.gameObject.GetComponent<Renderer>().material.color;
+                            materialColor.a = highlightAlpha;
+                            clickList[clickIndex].click.gameObject.GetComponent<Renderer>().material.color = materialColor;
                         }
                         else
                         {
                             float defaultAlpha = this.defaultColliderAlpha;
-                            Color color2 = clickList[clickIndex].click.gameObject.GetComponent<Renderer>().material.color;
-                            color2.a = defaultAlpha;
-                            clickList[clickIndex].click.gameObject.GetComponent<Renderer>().material.color = color2;
+                            Color materialColor = clickList[clickIndex].click.gameObject.GetComponent<Renderer>().material.color;
+                            materialColor.a = defaultAlpha;
+                            clickList[clickIndex].click.gameObject.GetComponent<Renderer>().material.color = materialColor;
                         }
                     }
                 }

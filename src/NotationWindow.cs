@@ -232,11 +232,11 @@ public class NotationWindow : kWindow
 					position = new Rect((float)j + gap, (float)y, scaledIconWidth, iconHeight);
 					position2 = new Rect(labelOffset.x, (float)y + labelOffset.y, rect.width - labelOffset.x, iconHeight);
 				}
-				Color color = GUI.color;
-				Color color2 = GUI.color;
-				GUI.color = new Color(color2.r, color2.g, color2.b, this.currentAlpha);
+				Color previousColor = GUI.color;
+				Color guiColor = GUI.color;
+				GUI.color = new Color(guiColor.r, guiColor.g, guiColor.b, this.currentAlpha);
 				GUI.DrawTexture(position, this.contentData[this.contentIndex].rows[i].icon);
-				GUI.color = color;
+				GUI.color = previousColor;
 				GUI.Label(position2, this.contentData[this.contentIndex].rows[i].text);
 				// Clicking the label, not the icon, triggers speech of the unconverted text.
 				if (UnityEngine.Event.current.type == EventType.MouseDown && position2.Contains(UnityEngine.Event.current.mousePosition))

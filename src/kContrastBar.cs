@@ -115,9 +115,9 @@ public class kContrastBar : kGUIBase {
 			
 			var alpha = currentAlpha;
 			
-			var color = GUI.color;
-			color.a = alpha;
-			GUI.color = color;
+			var fadedColor = GUI.color;
+			fadedColor.a = alpha;
+			GUI.color = fadedColor;
 			
 			GUI.Box(new Rect(kScreen.rect.left + style.margin.left, y, style.fixedWidth, newHeight), string.Empty, style);
 			GUI.Box(new Rect(kScreen.rect.left + styleThumb.margin.left, y + sy, styleThumb.fixedWidth, styleThumbHeight), string.Empty, styleThumb);
@@ -126,11 +126,9 @@ public class kContrastBar : kGUIBase {
 			GUI.Box(new Rect(kScreen.rect.right - styleThumb.margin.right - styleThumb.fixedWidth, y + sy, styleThumb.fixedWidth, styleThumbHeight), string.Empty, styleThumb);
 			
 			// Alpha is restored to 1 so later OnGUI drawing is not faded too.
-			var alpha2 = 1.0f;
-			
-			var color2 = GUI.color;
-			color2.a = alpha2;
-			GUI.color = color2;
+			var opaqueColor = GUI.color;
+			opaqueColor.a = 1.0f;
+			GUI.color = opaqueColor;
 		}
 	}
 	
