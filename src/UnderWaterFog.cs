@@ -44,23 +44,23 @@ public class UnderWaterFog : MonoBehaviour
 
 	public virtual void Update()
 	{
-		Camera component = ((Component)k.cameraManager.GetCurrentCamera()).GetComponent<Camera>();
-		if (((Component)component).transform.position.y < waterBaseLayer.position.y)
+		Camera currentCamera = k.cameraManager.GetCurrentCamera().GetComponent<Camera>();
+		if (currentCamera.transform.position.y < waterBaseLayer.position.y)
 		{
 			RenderSettings.fogColor = waterFogColor;
 			RenderSettings.fogDensity = waterFogDensity;
 			RenderSettings.fog = waterFogEnabled;
 			if (changeFOV)
 			{
-				component.fieldOfView = underWaterFOV;
+				currentCamera.fieldOfView = underWaterFOV;
 			}
 			if (!underWaterReflections)
 			{
-				((Component)waterBaseLayer).GetComponent<Renderer>().material.SetFloat("_DoReflections", (float)0);
+				waterBaseLayer.GetComponent<Renderer>().material.SetFloat("_DoReflections", (float)0);
 			}
 			else
 			{
-				((Component)waterBaseLayer).GetComponent<Renderer>().material.SetFloat("_DoReflections", (float)1);
+				waterBaseLayer.GetComponent<Renderer>().material.SetFloat("_DoReflections", (float)1);
 			}
 		}
 		else
@@ -70,15 +70,15 @@ public class UnderWaterFog : MonoBehaviour
 			RenderSettings.fog = naturalFogEnabled;
 			// Above water the field of view is always reset to defaultFOV, even when changeFOV is
 			// off.
-			component.fieldOfView = defaultFOV;
+			currentCamera.fieldOfView = defaultFOV;
 			// Reflections above water also need the high performance level.
 			if (defaultWaterReflections && k.performance.level == PerformanceLevel.High)
 			{
-				((Component)waterBaseLayer).GetComponent<Renderer>().material.SetFloat("_DoReflections", (float)1);
+				waterBaseLayer.GetComponent<Renderer>().material.SetFloat("_DoReflections", (float)1);
 			}
 			else
 			{
-				((Component)waterBaseLayer).GetComponent<Renderer>().material.SetFloat("_DoReflections", (float)0);
+				waterBaseLayer.GetComponent<Renderer>().material.SetFloat("_DoReflections", (float)0);
 			}
 		}
 	}

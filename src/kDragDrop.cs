@@ -43,8 +43,8 @@ public class kDragDrop : kAsset
 			var manager = GetExportManagerObject();
 			if (manager)
 			{
-				var component = manager.GetComponent(kConstants.DND_EXPORT_MANAGER_COMPONENT);
-                if (component != null)
+				var exportManagerComponent = manager.GetComponent(kConstants.DND_EXPORT_MANAGER_COMPONENT);
+                if (exportManagerComponent != null)
                     value = true;
 			}
 		}
