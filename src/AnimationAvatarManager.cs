@@ -389,19 +389,19 @@ public class AnimationAvatarManager : MonoBehaviour {
 		
 		bool stop = false;
 		while(!stop) {
-			int val = -1;
-			float val_time = Mathf.Infinity;
+			int earliestIndex = -1;
+			float earliestTime = Mathf.Infinity;
 			
 			// Picked keys are masked with Infinity; the loop ends when no mask value is below
 			// Infinity.
-			for(i=0; i<avatarKeys.Length; i++) if(mask[i] < val_time) {
-				val		= i;
-				val_time	= mask[i];
+			for(i=0; i<avatarKeys.Length; i++) if(mask[i] < earliestTime) {
+				earliestIndex		= i;
+				earliestTime	= mask[i];
 			}
 			
-			if(val > -1) {
-				newAvatarKeys = (AnimationAvatarKey[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(AnimationAvatarKey), newAvatarKeys, new AnimationAvatarKey[] { avatarKeys[val] });
-				mask[val]			= Mathf.Infinity;
+			if(earliestIndex > -1) {
+				newAvatarKeys = (AnimationAvatarKey[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(AnimationAvatarKey), newAvatarKeys, new AnimationAvatarKey[] { avatarKeys[earliestIndex] });
+				mask[earliestIndex]			= Mathf.Infinity;
 			}
 			else {
 				stop			= true;

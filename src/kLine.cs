@@ -550,9 +550,9 @@ public class kLine : kAsset {
 					
 					
 					if(baseSymbolObject!=null) {
-						var v3 = baseSymbolObject.transform.forward;
-						if(@base.symbol == LineEndSymbol.Ring) v3 = peakVector3Fixed - v3Fixed;
-						baseSymbolOffset = v3*baseSymbolObject.transform.parent.localScale.z*symbolOffsetScale*2; //offset lineRenderer by scale value of the symbol
+						var symbolDirection = baseSymbolObject.transform.forward;
+						if(@base.symbol == LineEndSymbol.Ring) symbolDirection = peakVector3Fixed - v3Fixed;
+						baseSymbolOffset = symbolDirection*baseSymbolObject.transform.parent.localScale.z*symbolOffsetScale*2; //offset lineRenderer by scale value of the symbol
 					}
 
 					lineRenderer.SetPosition(1, v3Fixed + baseSymbolOffset);
@@ -597,12 +597,12 @@ public class kLine : kAsset {
 		
 		private float GetBaseObjectsAlpha()
 		{
-			var val = 1.0f;
+			var alpha = 1.0f;
 			// The else belongs to the inner if, so the 3D text alpha is used only when there is no
 			// 2D text. Without a base object the result is 1.
-			if(@base.@object) if(@base.@object.GetComponent(typeof(kText2D))) val = ((kText2D)@base.@object.GetComponent(typeof(kText2D))).textColor.a;
-			else if(@base.@object.GetComponent(typeof(kText3D))) val = ((kText3D)@base.@object.GetComponent(typeof(kText3D))).textColor.a;
-			return val;
+			if(@base.@object) if(@base.@object.GetComponent(typeof(kText2D))) alpha = ((kText2D)@base.@object.GetComponent(typeof(kText2D))).textColor.a;
+			else if(@base.@object.GetComponent(typeof(kText3D))) alpha = ((kText3D)@base.@object.GetComponent(typeof(kText3D))).textColor.a;
+			return alpha;
 		}
 		
 		

@@ -282,10 +282,10 @@ public class kSettingsPage : kPage
     String groupId,
     String id)
   {
-    float val = 0;
+    float sliderValue = 0;
     SettingStruct setting = this.GetSetting(groupId, id);
-    if (setting != null) val = setting.sliderValue;
-    return val;
+    if (setting != null) sliderValue = setting.sliderValue;
+    return sliderValue;
   }
 
   public override void ResetSettingStates(String groupId)
