@@ -454,8 +454,8 @@ public class BezierCurveStruct
                     up = curveSegmentUps[i];
                 else
                 {
-                    Vector3 vector1 = curveSegmentPoints[i1] - curveSegmentPoints[i2];
-                    Vector3 bend = Vector3.Cross(vector1, curveSegmentPoints[i] - curveSegmentPoints[i2]).normalized;
+                    Vector3 forwardToBack = curveSegmentPoints[i1] - curveSegmentPoints[i2];
+                    Vector3 bend = Vector3.Cross(forwardToBack, curveSegmentPoints[i] - curveSegmentPoints[i2]).normalized;
                     // Straight stretches span no plane; they keep the previous up.
                     if (bend != Vector3.zero)
                         up = bend;

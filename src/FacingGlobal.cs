@@ -191,7 +191,7 @@ public class FacingGlobal : MonoBehaviour
         {
             // Vector3.back makes the object's forward axis point back toward the camera.
             // reverseOrientation points it the same way the camera looks.
-            Vector3 vector = (this.reverseOrientation == false) ? Vector3.back : Vector3.forward;
+            Vector3 lookDirection = (this.reverseOrientation == false) ? Vector3.back : Vector3.forward;
             index = 0;
             while (index < this.objects.Length)
             {
@@ -207,7 +207,7 @@ public class FacingGlobal : MonoBehaviour
                 else if (cam.GetComponent<Camera>().orthographic)
                 {
                     this.objects[index].transform.LookAt(
-                        this.objects[index].transform.position + cam.transform.rotation*vector,
+                        this.objects[index].transform.position + cam.transform.rotation*lookDirection,
                         cam.transform.rotation*Vector3.up);
                 }
                 else

@@ -215,16 +215,16 @@ public class LogicChessPosition : MonoBehaviour
 		Color halfAlphaColor = Gizmos.color;
 		halfAlphaColor.a = a;
 		Gizmos.color = halfAlphaColor;
-		Vector3 vector = default(Vector3);
+		Vector3 link = default(Vector3);
 		float markerRadius = default(float);
 		// The sphere placed past the forward neighbour, at a tenth of the link's length, marks
 		// which way is forward. A smaller sphere placed at five percent marks right.
 		if ((bool)forward)
 		{
 			Gizmos.DrawLine(positionTransform.position, forward.transform.position);
-			vector = forward.transform.position - positionTransform.position;
-			markerRadius = vector.magnitude * 0.1f;
-			Gizmos.DrawWireSphere(forward.transform.position + vector * 0.1f, markerRadius);
+			link = forward.transform.position - positionTransform.position;
+			markerRadius = link.magnitude * 0.1f;
+			Gizmos.DrawWireSphere(forward.transform.position + link * 0.1f, markerRadius);
 		}
 		if ((bool)back)
 		{
@@ -237,9 +237,9 @@ public class LogicChessPosition : MonoBehaviour
 		if ((bool)right)
 		{
 			Gizmos.DrawLine(positionTransform.position, right.transform.position);
-			vector = right.transform.position - positionTransform.position;
-			markerRadius = vector.magnitude * 0.05f;
-			Gizmos.DrawWireSphere(right.transform.position + vector * 0.05f, markerRadius);
+			link = right.transform.position - positionTransform.position;
+			markerRadius = link.magnitude * 0.05f;
+			Gizmos.DrawWireSphere(right.transform.position + link * 0.05f, markerRadius);
 		}
 		if ((bool)forwardLeft)
 		{

@@ -147,7 +147,6 @@ public class Menu3DWallSceneData
     if (wall)
     {
       var i = default(int);
-      var num2 = default(int);
       var length = wall.rows.Length;
       var row = default(int);
       var filledCount = 0;

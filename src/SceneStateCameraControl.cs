@@ -106,11 +106,11 @@ public class SceneStateCameraControl : SceneStateBase
 				base.SetState();
 				// The current camera's originals are read at once, as the other states read theirs,
 				// so a caller that writes the state right after (JsonDataConverter) writes this one.
-				kCameraControl current = k.cameraManager.GetCurrentCamera();
-				if(current)
+				kCameraControl currentCamera = k.cameraManager.GetCurrentCamera();
+				if(currentCamera)
 				{
-						SetState(current);
-						savedCamera = current;
+						SetState(currentCamera);
+						savedCamera = currentCamera;
 				}
 		}
 		
