@@ -331,9 +331,9 @@ public class LogicCarGame
 					// Lerping by Time.deltaTime eases the size and offset toward 60 and 0 a little
 					// each frame, rather than jumping there.
 					timerTextGUI.fontSize = ((int)(Mathf.Lerp(timerTextGUI.fontSize, 60, Time.deltaTime)));
-					Vector2 vector = timerTextGUI.pixelOffset;
-					vector.y = Mathf.Lerp(timerTextGUI.pixelOffset.y, 0, Time.deltaTime);
-					timerTextGUI.pixelOffset = vector;
+					Vector2 pixelOffset = timerTextGUI.pixelOffset;
+					pixelOffset.y = Mathf.Lerp(timerTextGUI.pixelOffset.y, 0, Time.deltaTime);
+					timerTextGUI.pixelOffset = pixelOffset;
 					
 					timerText.fixedOffset = Vector2.Lerp(timerText.fixedOffset, Vector2.zero, (Time.deltaTime * 7.5f));
 				}
@@ -348,12 +348,12 @@ public class LogicCarGame
 					// current offset: a y of 100 aims at size 150.
 					timerTextGUI.fontSize = ((int)(Mathf.Lerp(timerTextGUI.fontSize, timerText.fixedOffset.y * 1.5f, (Time.deltaTime * 5))));
 
-					Vector2 vector = timerTextGUI.pixelOffset;
-					vector.y = Mathf.Lerp(timerTextGUI.pixelOffset.y, (timerTextGUI.fontSize * 6/(-40)), (Time.deltaTime * 5));
-					timerTextGUI.pixelOffset = vector;
+					Vector2 pixelOffset = timerTextGUI.pixelOffset;
+					pixelOffset.y = Mathf.Lerp(timerTextGUI.pixelOffset.y, (timerTextGUI.fontSize * 6/(-40)), (Time.deltaTime * 5));
+					timerTextGUI.pixelOffset = pixelOffset;
 					// The offset centres the background box on screen, using half of the screen
 					// size minus half of the box size.
-					timerMiddlePosOffset = new Vector2((Screen.width / 2) - (((float)(timerTextGUIBg.pixelInset.width)) / 2), (Screen.height / 2) - (((float)(timerTextGUIBg.pixelInset.height)) / 2));
+					timerMiddlePosOffset = new Vector2((Screen.width / 2) - (timerTextGUIBg.pixelInset.width / 2), (Screen.height / 2) - (timerTextGUIBg.pixelInset.height / 2));
 					timerText.fixedOffset = Vector2.Lerp(timerText.fixedOffset, timerMiddlePosOffset, (Time.deltaTime * 2));
 				}
 				
@@ -363,9 +363,9 @@ public class LogicCarGame
 				if (timerTextGUIBg && timerTextGUI)
 				{
 					timerTextGUI.fontSize = ((int)(Mathf.Lerp(timerTextGUI.fontSize, 60, Time.deltaTime)));
-					Vector2 vector = timerTextGUI.pixelOffset;
-					vector.y = Mathf.Lerp(timerTextGUI.pixelOffset.y, 0, Time.deltaTime);
-					timerTextGUI.pixelOffset = vector;
+					Vector2 pixelOffset = timerTextGUI.pixelOffset;
+					pixelOffset.y = Mathf.Lerp(timerTextGUI.pixelOffset.y, 0, Time.deltaTime);
+					timerTextGUI.pixelOffset = pixelOffset;
 					timerText.fixedOffset = (Vector2.Lerp(timerText.fixedOffset, Vector2.zero, (Time.deltaTime * 7.5f)));
 				}
 				

@@ -57,11 +57,10 @@ public class PuzzleFieldData : MonoBehaviour
 			Array components = this.trayLayoutParent.GetComponentsInChildren(typeof(Transform));
 			this.trayLayout = new GameObject[0];
 			int index = 0;
-			Array array = components;
-			int count = array.Length;
+			int count = components.Length;
 			while (index < count) {
-				if ((Transform)array.GetValue(index) != this.trayLayoutParent.transform) {
-					this.trayLayout = (GameObject[])RuntimeServices.AddArrays(typeof(GameObject), this.trayLayout, new GameObject[] { ((Transform)array.GetValue(index)).gameObject });
+				if ((Transform)components.GetValue(index) != this.trayLayoutParent.transform) {
+					this.trayLayout = (GameObject[])RuntimeServices.AddArrays(typeof(GameObject), this.trayLayout, new GameObject[] { ((Transform)components.GetValue(index)).gameObject });
 				}
 				index++;
 			}
@@ -242,13 +241,12 @@ public class PuzzleLayoutData : MonoBehaviour
 			// contains the grid.
 			this.puzzleElements = new PuzzleElement[renderers.Length + 1];
 			int i = 0;
-			Array array = renderers;
-			int count = array.Length;
+			int count = renderers.Length;
 			int index = 0;
 			while (index < count) {
-				PuzzleElement p = (PuzzleElement)(((Renderer)array.GetValue(index)).gameObject.GetComponent(typeof(PuzzleElement)));
+				PuzzleElement p = (PuzzleElement)(((Renderer)renderers.GetValue(index)).gameObject.GetComponent(typeof(PuzzleElement)));
 				if (!p) {
-					p = (PuzzleElement)(((Renderer)array.GetValue(index)).gameObject.AddComponent(typeof(PuzzleElement)));
+					p = (PuzzleElement)(((Renderer)renderers.GetValue(index)).gameObject.AddComponent(typeof(PuzzleElement)));
 				}
 				p.puzzleLayoutData = this;
 				this.puzzleElements[i] = p;
@@ -362,13 +360,12 @@ public class PuzzlePiecesData : MonoBehaviour
 		Array renderers = this.gameObject.GetComponentsInChildren(typeof(Renderer));
 		this.puzzleElements = new PuzzleElement[renderers.Length];
 		int i = 0;
-		Array array = renderers;
-		int count = array.Length;
+		int count = renderers.Length;
 		int index = 0;
 		while (index < count) {
-			PuzzleElement p = (PuzzleElement)(((Renderer)array.GetValue(index)).gameObject.GetComponent(typeof(PuzzleElement)));
+			PuzzleElement p = (PuzzleElement)(((Renderer)renderers.GetValue(index)).gameObject.GetComponent(typeof(PuzzleElement)));
 			if (!p) {
-				p = (PuzzleElement)(((Renderer)array.GetValue(index)).gameObject.AddComponent(typeof(PuzzleElement)));
+				p = (PuzzleElement)(((Renderer)renderers.GetValue(index)).gameObject.AddComponent(typeof(PuzzleElement)));
 			}
 			p.SetLogic(this.logic);
 			p.puzzleLayoutData = null;
