@@ -960,12 +960,11 @@ public class kCameraControl : kModifiedInput
 
 	public override void OnSetAnaglyph(object[] @params)
 	{
-		bool flag = true;
 		// params[0] is the boxed on/off state. true attaches the stereo rig, anything else
 		// detaches it.
 		bool anaglyphOn = RuntimeServices.UnboxBoolean(@params[0]);
         if (typeof(k) != null && k.anaglyph)
-            if (anaglyphOn == flag)
+            if (anaglyphOn)
                 k.anaglyph.AttachToCamera(this);
             else
                 k.anaglyph.DetachFromCamera();

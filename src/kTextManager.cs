@@ -1105,16 +1105,12 @@ public class kTextManager : kAsset
 
 	public override bool IsText2D(UnityEngine.Component component)
 	{
-		var temp = component;
-
-		return (temp ? component.GetType() == typeof(kText2D) == true : false);
+		return (component ? component.GetType() == typeof(kText2D) == true : false);
 	}
 
 	public override bool IsText3D(UnityEngine.Component component)
 	{
-		var temp = component;
-
-		return (temp ? component.GetType() == typeof(kText3D) == true : false);
+		return (component ? component.GetType() == typeof(kText3D) == true : false);
 	}
 
 	public override void ClearSelected()
@@ -2217,12 +2213,12 @@ public class kTextManager : kAsset
 			}
 			else if (regionClicked == TextRegion.Flag)
 			{
-				TextLanguageMode flag = textClicked.GetLanguageMode();
+				TextLanguageMode languageMode = textClicked.GetLanguageMode();
 				newData = null;
 
 				// A flag click toggles the label between the primary and secondary language. The
 				// new text is fetched from the matching language data.
-				if (flag == TextLanguageMode.Primary)
+				if (languageMode == TextLanguageMode.Primary)
 				{
 					textClicked.SetLanguageMode(TextLanguageMode.Secondary);
 
@@ -2236,7 +2232,7 @@ public class kTextManager : kAsset
 						newData = GetTextData(kData.secondaryLanguage.dataXML, textClicked.xmlParentIndex, textClicked.xmlChildIndex);
 					}
 				}
-				else if (flag == TextLanguageMode.Secondary)
+				else if (languageMode == TextLanguageMode.Secondary)
 				{
 					textClicked.SetLanguageMode(TextLanguageMode.Primary);
 
@@ -2311,10 +2307,10 @@ public class kTextManager : kAsset
 			}
 			else if (regionClicked == TextRegion.Flag)
 			{
-				TextLanguageMode flag = textClicked.GetLanguageMode();
+				TextLanguageMode languageMode = textClicked.GetLanguageMode();
 				newData = null;
 
-				if (flag == TextLanguageMode.Primary)
+				if (languageMode == TextLanguageMode.Primary)
 				{
 					textClicked.SetLanguageMode(TextLanguageMode.Secondary);
 
@@ -2328,7 +2324,7 @@ public class kTextManager : kAsset
 						newData = GetTextData(kData.secondaryLanguage.dataXML, textClicked.xmlParentIndex, textClicked.xmlChildIndex);
 					}
 				}
-				else if (flag == TextLanguageMode.Secondary)
+				else if (languageMode == TextLanguageMode.Secondary)
 				{
 					textClicked.SetLanguageMode(TextLanguageMode.Primary);
 
