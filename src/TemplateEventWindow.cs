@@ -360,8 +360,8 @@ public class TemplateEventWindow : TemplateEvent
         kCustomWindow hiddenWindow = (kCustomWindow)obj;
         // params[1] is a flag passed with the hide; when linkedEventStart is not OnAny, linked
         // events start only if it is true.
-        bool flag = Boo.Lang.Runtime.RuntimeServices.UnboxBoolean(@params[1]);
-        if (this.linkedEventStart == TemplateEventWindowLinkedEventStart.OnAny || flag)
+        bool closedWithButton = Boo.Lang.Runtime.RuntimeServices.UnboxBoolean(@params[1]);
+        if (this.linkedEventStart == TemplateEventWindowLinkedEventStart.OnAny || closedWithButton)
         {
             if (hiddenWindow == this.window && this.visible.setVariable && !this.visible.value && this.startLinkedEvents)
             {

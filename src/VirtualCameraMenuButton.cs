@@ -120,7 +120,6 @@ public virtual void SetMaterial(UnityEngine.Material _material)
 /// </summary>
 public virtual void UpdateButtonLayoutMode()
 {
-	bool flag = true;
 	if (virtualCameraMenuPanel as UnityEngine.MonoBehaviour)
 	{
 		if (virtualCameraMenuPanel.buttonLayoutMode == VirtualCameraMenuPanelButtonLayoutMode.Layout3D)
@@ -154,11 +153,11 @@ public virtual void UpdateButtonLayoutMode()
 				buttonSelectionMesh.gameObject.SetActive(!virtualCameraMenuPanel.useUI);
 			}
 			// The 2D left and right images are always hidden in 3D layout.
-			if (leftRectTransform != null && leftRectTransform.gameObject.activeSelf == flag)
+			if (leftRectTransform != null && leftRectTransform.gameObject.activeSelf)
 			{
 				leftRectTransform.gameObject.SetActive(false);
 			}
-			if (rightRectTransform != null && rightRectTransform.gameObject.activeSelf == flag)
+			if (rightRectTransform != null && rightRectTransform.gameObject.activeSelf)
 			{
 				rightRectTransform.gameObject.SetActive(false);
 			}
@@ -167,23 +166,23 @@ public virtual void UpdateButtonLayoutMode()
 		// images remain; those two must be assigned here.
 		if (virtualCameraMenuPanel.buttonLayoutMode == VirtualCameraMenuPanelButtonLayoutMode.Layout2D)
 		{
-			if (absoluteRectTransform.gameObject.activeSelf == flag)
+			if (absoluteRectTransform.gameObject.activeSelf)
 			{
 				absoluteRectTransform.gameObject.SetActive(false);
 			}
-			if (backgroundParent != null && backgroundParent.gameObject.activeSelf == flag)
+			if (backgroundParent != null && backgroundParent.gameObject.activeSelf)
 			{
 				backgroundParent.gameObject.SetActive(false);
 			}
-			if (dialMesh != null && dialMesh.gameObject.activeSelf == flag)
+			if (dialMesh != null && dialMesh.gameObject.activeSelf)
 			{
 				dialMesh.gameObject.SetActive(false);
 			}
-			if (buttonBaseMesh != null && buttonBaseMesh != null && buttonBaseMesh.gameObject.activeSelf == flag)
+			if (buttonBaseMesh != null && buttonBaseMesh != null && buttonBaseMesh.gameObject.activeSelf)
 			{
 				buttonBaseMesh.gameObject.SetActive(false);
 			}
-			if (buttonSelectionMesh != null && buttonSelectionMesh != null && buttonSelectionMesh.gameObject.activeSelf == flag)
+			if (buttonSelectionMesh != null && buttonSelectionMesh != null && buttonSelectionMesh.gameObject.activeSelf)
 			{
 				buttonSelectionMesh.gameObject.SetActive(false);
 			}
