@@ -910,29 +910,29 @@ public class WindowQuiz : kWindow
 			{
 				// Question numbers are shown starting at 1, but inspector mode passes numbers that
 				// are already 1-based.
-				int a;
+				int numberOffset;
 				if (isInspectorWindow)
 				{
-					a = 0;
+					numberOffset = 0;
 				}
 				else
 				{
-					a = 1;
+					numberOffset = 1;
 				}
-				questionNumber = kConverter.TextToRTL(RuntimeServices.op_Addition(string.Empty, currentQuestion + a));
+				questionNumber = kConverter.TextToRTL(RuntimeServices.op_Addition(string.Empty, currentQuestion + numberOffset));
 			}
 			else
 			{
-				int a2;
+				int numberOffset;
 				if (isInspectorWindow)
 				{
-					a2 = 0;
+					numberOffset = 0;
 				}
 				else
 				{
-					a2 = 1;
+					numberOffset = 1;
 				}
-				questionNumber = currentQuestion + a2;
+				questionNumber = currentQuestion + numberOffset;
 			}
 			GUILayout.Label(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, questionNumber), "/"), ((k.data != null) ? kConverter.TextToRTL(RuntimeServices.op_Addition(string.Empty, maxQuestion)) : ((object)maxQuestion))), scoreLabelStyle);
 			GUILayout.Box(string.Empty, "Quiz Game Score Icon All");
@@ -954,16 +954,16 @@ public class WindowQuiz : kWindow
 			GUILayout.BeginHorizontal();
 			GUILayout.FlexibleSpace();
 			GUILayout.Box(string.Empty, "Quiz Game Score Icon All");
-			int a3;
+			int numberOffset;
 			if (isInspectorWindow)
 			{
-				a3 = 0;
+				numberOffset = 0;
 			}
 			else
 			{
-				a3 = 1;
+				numberOffset = 1;
 			}
-			GUILayout.Label(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, currentQuestion + a3), "/"), maxQuestion), scoreLabelStyle);
+			GUILayout.Label(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, currentQuestion + numberOffset), "/"), maxQuestion), scoreLabelStyle);
 			GUILayout.FlexibleSpace();
 			// Inspector mode shows back and forward buttons instead of scores and the state
 			// button.
@@ -981,24 +981,24 @@ public class WindowQuiz : kWindow
 			GUILayout.EndVertical();
 			if (isInspectorWindow)
 			{
-				GUIStyle style = k.skinManager.GetCurrentGUISkin().GetStyle(((!InspectorHasPreviousQuestion()) ? "Tool Bar Button Back Inactive" : "Tool Bar Button Back"));
-				GUIStyle style2 = k.skinManager.GetCurrentGUISkin().GetStyle(((!InspectorHasNextQuestion()) ? "Tool Bar Button Forward Inactive" : "Tool Bar Button Forward"));
+				GUIStyle backStyle = k.skinManager.GetCurrentGUISkin().GetStyle(((!InspectorHasPreviousQuestion()) ? "Tool Bar Button Back Inactive" : "Tool Bar Button Back"));
+				GUIStyle forwardStyle = k.skinManager.GetCurrentGUISkin().GetStyle(((!InspectorHasNextQuestion()) ? "Tool Bar Button Forward Inactive" : "Tool Bar Button Forward"));
 				// Zeroes the side margins on the shared skin styles, which affects every other
 				// user of these styles.
-				style.margin.left = 0;
-				style.margin.right = 0;
-				style2.margin.left = 0;
-				style2.margin.right = 0;
+				backStyle.margin.left = 0;
+				backStyle.margin.right = 0;
+				forwardStyle.margin.left = 0;
+				forwardStyle.margin.right = 0;
 				GUILayout.Box(string.Empty, "Quiz State Button Separator");
 				GUILayout.Box(string.Empty, "Quiz State Button Separator Light");
 				// The check after the click ignores presses on an inactive button.
-				if ((GUILayout.Button(string.Empty, style) && InspectorHasPreviousQuestion()))
+				if ((GUILayout.Button(string.Empty, backStyle) && InspectorHasPreviousQuestion()))
 				{
 					logicQuizObject.SendMessage("ButtonClickPrevious", SendMessageOptions.DontRequireReceiver);
 				}
 				GUILayout.Box(string.Empty, "Quiz State Button Separator");
 				GUILayout.Box(string.Empty, "Quiz State Button Separator Light");
-				if ((GUILayout.Button(string.Empty, style2) && InspectorHasNextQuestion()))
+				if ((GUILayout.Button(string.Empty, forwardStyle) && InspectorHasNextQuestion()))
 				{
 					logicQuizObject.SendMessage("ButtonClickNext", SendMessageOptions.DontRequireReceiver);
 				}
