@@ -211,9 +211,9 @@ public class LogicChessPosition : MonoBehaviour
 		{
 			return;
 		}
-		float a = Gizmos.color.a * 0.5f;
+		float halfAlpha = Gizmos.color.a * 0.5f;
 		Color halfAlphaColor = Gizmos.color;
-		halfAlphaColor.a = a;
+		halfAlphaColor.a = halfAlpha;
 		Gizmos.color = halfAlphaColor;
 		Vector3 link = default(Vector3);
 		float markerRadius = default(float);

@@ -213,33 +213,33 @@ public class NotationWindow : kWindow
 				// iconSize 32 gives 64, then times skinSize.
 				float iconWidth = (this.contentData[this.contentIndex].rows[i].icon == null) ? 0f : (float)this.contentData[this.contentIndex].rows[i].icon.width * (((float)this.iconSize + 0f) / (float)this.contentData[this.contentIndex].rows[i].icon.height);
 				scaledIconWidth = iconWidth * kGlobals.skinSize;
-				Rect position;
-				Rect position2;
-				GUIStyle style2 = new GUIStyle("label");
-				style2.wordWrap = false;
-				this.contentData[this.contentIndex].rows[i].textSize = style2.CalcSize(new GUIContent(this.contentData[this.contentIndex].rows[i].text));
+				Rect iconRect;
+				Rect labelRect;
+				GUIStyle labelStyle = new GUIStyle("label");
+				labelStyle.wordWrap = false;
+				this.contentData[this.contentIndex].rows[i].textSize = labelStyle.CalcSize(new GUIContent(this.contentData[this.contentIndex].rows[i].text));
 				// Horizontal offset centring icon, gap and widest text within the rect.
 				float offsetX = (rect.width - (scaledIconWidth + gap) - widestText) * 0.5f;
 				Vector2 labelOffset = new Vector2((float)j + scaledIconWidth + gap + offsetX, (iconHeight - this.contentData[this.contentIndex].rows[i].textSize.y) * 0.5f);
 				contentWidth = Mathf.Max(contentWidth, (int)this.contentData[this.contentIndex].rows[i].textSize.x);
 				if (k.data.IsRightToLeft())
 				{
-					position = new Rect(rect.width - scaledIconWidth - gap, (float)y, scaledIconWidth, iconHeight);
-					position2 = new Rect((float)j, (float)y + labelOffset.y, rect.width - labelOffset.x, iconHeight);
+					iconRect = new Rect(rect.width - scaledIconWidth - gap, (float)y, scaledIconWidth, iconHeight);
+					labelRect = new Rect((float)j, (float)y + labelOffset.y, rect.width - labelOffset.x, iconHeight);
 				}
 				else
 				{
-					position = new Rect((float)j + gap, (float)y, scaledIconWidth, iconHeight);
-					position2 = new Rect(labelOffset.x, (float)y + labelOffset.y, rect.width - labelOffset.x, iconHeight);
+					iconRect = new Rect((float)j + gap, (float)y, scaledIconWidth, iconHeight);
+					labelRect = new Rect(labelOffset.x, (float)y + labelOffset.y, rect.width - labelOffset.x, iconHeight);
 				}
 				Color previousColor = GUI.color;
 				Color guiColor = GUI.color;
 				GUI.color = new Color(guiColor.r, guiColor.g, guiColor.b, this.currentAlpha);
-				GUI.DrawTexture(position, this.contentData[this.contentIndex].rows[i].icon);
+				GUI.DrawTexture(iconRect, this.contentData[this.contentIndex].rows[i].icon);
 				GUI.color = previousColor;
-				GUI.Label(position2, this.contentData[this.contentIndex].rows[i].text);
+				GUI.Label(labelRect, this.contentData[this.contentIndex].rows[i].text);
 				// Clicking the label, not the icon, triggers speech of the unconverted text.
-				if (UnityEngine.Event.current.type == EventType.MouseDown && position2.Contains(UnityEngine.Event.current.mousePosition))
+				if (UnityEngine.Event.current.type == EventType.MouseDown && labelRect.Contains(UnityEngine.Event.current.mousePosition))
 				{
 					k.textToSpeech.GetSpeechByType(this.contentData[this.contentIndex].rows[i].rawText, "NotationWindow");
 				}
