@@ -271,50 +271,44 @@ public class TemplateEventWindow : TemplateEvent
                 // Each call builds its argument list again from an empty array, so parameters do
                 // not carry over between calls.
                 object[] args = new object[0];
-                Array args2 = null;
                 parameterIndex = 0;
                 while (parameterIndex < this.callFunction[functionIndex].booleanParameters.Length)
                 {
-                    bool[] args3 = new bool[1];
-                    args3[0] = this.callFunction[functionIndex].booleanParameters[parameterIndex];
-                    args2 = args3;
-                    args = (object[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(object), args, args2);
+                    bool[] booleanArg = new bool[1];
+                    booleanArg[0] = this.callFunction[functionIndex].booleanParameters[parameterIndex];
+                    args = (object[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(object), args, booleanArg);
                     parameterIndex = parameterIndex + 1;
                 }
                 parameterIndex = 0;
                 while (parameterIndex < this.callFunction[functionIndex].intParameters.Length)
                 {
-                    int[] args4 = new int[1];
-                    args4[0] = this.callFunction[functionIndex].intParameters[parameterIndex];
-                    args2 = args4;
-                    args = (object[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(object), args, args2);
+                    int[] intArg = new int[1];
+                    intArg[0] = this.callFunction[functionIndex].intParameters[parameterIndex];
+                    args = (object[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(object), args, intArg);
                     parameterIndex = parameterIndex + 1;
                 }
                 parameterIndex = 0;
                 while (parameterIndex < this.callFunction[functionIndex].floatParameters.Length)
                 {
-                    float[] args5 = new float[1];
-                    args5[0] = this.callFunction[functionIndex].floatParameters[parameterIndex];
-                    args2 = args5;
-                    args = (object[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(object), args, args2);
+                    float[] floatArg = new float[1];
+                    floatArg[0] = this.callFunction[functionIndex].floatParameters[parameterIndex];
+                    args = (object[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(object), args, floatArg);
                     parameterIndex = parameterIndex + 1;
                 }
                 parameterIndex = 0;
                 while (parameterIndex < this.callFunction[functionIndex].stringParameters.Length)
                 {
-                    string[] args6 = new string[1];
-                    args6[0] = this.callFunction[functionIndex].stringParameters[parameterIndex];
-                    args2 = args6;
-                    args = (object[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(object), args, args2);
+                    string[] stringArg = new string[1];
+                    stringArg[0] = this.callFunction[functionIndex].stringParameters[parameterIndex];
+                    args = (object[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(object), args, stringArg);
                     parameterIndex = parameterIndex + 1;
                 }
                 parameterIndex = 0;
                 while (parameterIndex < this.callFunction[functionIndex].gameObjectParameters.Length)
                 {
-                    GameObject[] args7 = new GameObject[1];
-                    args7[0] = this.callFunction[functionIndex].gameObjectParameters[parameterIndex];
-                    args2 = args7;
-                    args = (object[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(object), args, args2);
+                    GameObject[] gameObjectArg = new GameObject[1];
+                    gameObjectArg[0] = this.callFunction[functionIndex].gameObjectParameters[parameterIndex];
+                    args = (object[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(object), args, gameObjectArg);
                     parameterIndex = parameterIndex + 1;
                 }
                 // The whole argument list goes as one object[]; the receiver must accept a single
