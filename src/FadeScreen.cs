@@ -63,18 +63,16 @@ public class FadeScreen : MonoBehaviour
 
     public virtual void Awake()
     {
-        FadeScreen fadeScreen = this;
         kService.events.AddToReceivers(gameObject, MessageSendingMethod.Send, false);
         // The overlay's visibility starts out matching this component's enabled state.
         GetComponent<GUITexture>().enabled = this.enabled;
         SetAlpha(this.color.a);
-        fadeScreen.SetTexturePosition();
-        fadeScreen.AlignToScreen();
+        SetTexturePosition();
+        AlignToScreen();
     }
 
     public virtual void LateUpdate()
     {
-        FadeScreen fadeScreen = this;
         // A fresh frame is captured only when an animated fade starts. That is when the colour
         // changed, its alpha is above zero, and no capture is already running.
         if (this.viewFade && !isViewFading && this.method == ScreenFadingMethod.Animated &&
@@ -89,7 +87,7 @@ public class FadeScreen : MonoBehaviour
         {
             this.isViewFading = false;
         }
-        fadeScreen.SetTexturePosition();
+        SetTexturePosition();
         // In Animated mode, an edit to color, for example from an animation, is pushed to the
         // texture through the clamp.
         if (this.method == ScreenFadingMethod.Animated && this.lastColor != this.color)
@@ -237,32 +235,29 @@ public class FadeScreen : MonoBehaviour
 
     public virtual void OnEnable()
     {
-        FadeScreen fadeScreen = this;
         GetComponent<GUITexture>().enabled = true;
-        fadeScreen.AlignToScreen();
+        AlignToScreen();
     }
 
     public virtual void OnDisable() => GetComponent<GUITexture>().enabled = false;
 
     public virtual void OnScreenResize(object[] @params)
     {
-        FadeScreen fadeScreen = this;
         // The fourth parameter of the resize event decides whether the overlay is realigned.
         if (RuntimeServices.UnboxBoolean(@params[3]))
         {
-            fadeScreen.AlignToScreen();
+            AlignToScreen();
         }
     }
 
     public virtual void OnBeforeCameraChange(object[] @params)
     {
-        FadeScreen fadeScreen = this;
-        var kCameraControl = @params[1] as kCameraControl;
-        if (kCameraControl &&
+        var toCamera = @params[1] as kCameraControl;
+        if (toCamera &&
             kUtils.IsLayerInLayerMask(gameObject.layer,
-                                      kCameraControl.GetComponent<Camera>().cullingMask))
+                                      toCamera.GetComponent<Camera>().cullingMask))
         {
-            fadeScreen.AlignToScreen();
+            AlignToScreen();
         }
     }
 
