@@ -143,19 +143,17 @@ public class FacingGlobal : MonoBehaviour
 
     public virtual void Update()
     {
-        FacingGlobal facingGlobal = this;
-        if (this.isFacing && facingGlobal.updateIn == UpdateIn.Update)
+        if (this.isFacing && this.updateIn == UpdateIn.Update)
         {
-            facingGlobal.DoFacing();
+            DoFacing();
         }
     }
 
     public virtual void LateUpdate()
     {
-        FacingGlobal facingGlobal = this;
-        if (this.isFacing && facingGlobal.updateIn == UpdateIn.LateUpdate)
+        if (this.isFacing && this.updateIn == UpdateIn.LateUpdate)
         {
-            facingGlobal.DoFacing();
+            DoFacing();
         }
     }
 

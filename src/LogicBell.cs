@@ -80,14 +80,13 @@ public class LogicBell : Logic
         int state;
         base.Update();
         if (switchClick) {
-            LogicBell logicBell = this;
             if (switchState) {
                 state = 0;
             }
             else {
                 state = 1;
             }
-            logicBell.SwitchClick(state);
+            SwitchClick(state);
             // Cleared after handling so that one click toggles the switch once, not every frame.
             switchClick = false;
         }

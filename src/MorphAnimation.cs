@@ -82,11 +82,10 @@ public class MorphAnimation : MonoBehaviour
 
     public virtual void Update()
     {
-        MorphAnimation morphAnimation = this;
         if (this.lastPhase != this.phase)
         {
             this.phase = Mathf.Clamp(phase, 0f, (float) (this.meshes.Length - 1));
-            morphAnimation.SetMorph(phase);
+            SetMorph(phase);
             this.lastPhase = phase;
         }
     }

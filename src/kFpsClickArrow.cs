@@ -87,7 +87,6 @@ public class kFpsClickArrow : kAsset
     /// </summary>
     public override void Update()
     {
-        kFpsClickArrow self = this;
         if ((bool)obj)
         {
             if (animating)
@@ -112,7 +111,7 @@ public class kFpsClickArrow : kAsset
                     color.a = toAlpha;
                     isFading = false;
                     SetActive(false);
-                    self.SetPosition(originals.position);
+                    SetPosition(originals.position);
                 }
             }
             // The public scale multiplies the prefab's own scale per axis, e.g. prefab 0.1 times
@@ -134,7 +133,6 @@ public class kFpsClickArrow : kAsset
     /// </summary>
     public override void Create()
     {
-        kFpsClickArrow self = this;
         if (!hasCreated)
         {
             obj = (GameObject)Object.Instantiate(Resources.Load(kConstants.FPS_CLICK_ARROW_PREFAB, typeof(GameObject)));
@@ -144,7 +142,7 @@ public class kFpsClickArrow : kAsset
                 kService.temporary.Attach(obj);
                 // Originals are captured before hiding so the stored alpha is the configured
                 // color, not zero.
-                self.StoreOriginals();
+                StoreOriginals();
                 SetActive(false);
                 hasCreated = true;
             }
@@ -220,8 +218,7 @@ public class kFpsClickArrow : kAsset
 
     public override void MoveTo(Vector3 position)
     {
-        kFpsClickArrow self = this;
-        self.SetPosition(position);
+        SetPosition(position);
         if (isFading)
         {
             DoSetActive(true);
@@ -234,7 +231,6 @@ public class kFpsClickArrow : kAsset
     /// </summary>
     public override void Hide(bool withFading)
     {
-        kFpsClickArrow self = this;
         if (withFading && (bool)obj)
         {
             fromAlpha = color.a;
@@ -245,7 +241,7 @@ public class kFpsClickArrow : kAsset
         else
         {
             SetActive(false);
-            self.SetPosition(originals.position);
+            SetPosition(originals.position);
         }
     }
 
