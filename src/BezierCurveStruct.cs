@@ -523,12 +523,12 @@ public class BezierCurveStruct
                     }
 
                 dist = Vector3.Distance(curveSegmentPoints[idx2], curveSegmentPoints[idx1]);
-                Vector3 tmpVector = curveSegmentPoints[idx2] - curveSegmentPoints[idx1];
+                Vector3 segmentDirection = curveSegmentPoints[idx2] - curveSegmentPoints[idx1];
 
                 if (!(Vector3.Angle(normalDirection, curvePoints[i].anchor.forward) <= 90))
                     normalDirection *= -1;
 
-                Vector3 crossUp = Vector3.Cross(tmpVector, normalDirection);
+                Vector3 crossUp = Vector3.Cross(segmentDirection, normalDirection);
                 if (!(Vector3.Angle(crossUp, Vector3.up) <= 90))
                     crossUp *= -1;
 

@@ -96,9 +96,9 @@ public class kFpsClickArrow : kAsset
                 // Bobs around the y stored by SetPosition, so amplitude is verticalDistance and
                 // the base height never drifts.
                 float verticalOffset = currentPosition.y + Mathf.Sin(verticalTime * verticalSpeed) * verticalDistance;
-                Vector3 tmpVector3 = obj.transform.position;
-                tmpVector3.y = verticalOffset;
-                obj.transform.position = tmpVector3;
+                Vector3 arrowPosition = obj.transform.position;
+                arrowPosition.y = verticalOffset;
+                obj.transform.position = arrowPosition;
             }
             if (isFading)
             {
