@@ -139,7 +139,7 @@ public class kTextManager : kAsset
 
 		// Ctrl+C copies the selected label's text, or the visible hint. textCopiedToClipboard
 		// makes one key press copy once, even though OnGUI receives several events per frame.
-		if (selectedText2D != null || selectedText3D != null || ((kHint)k.textHint).GetHint() != null)
+		if (selectedText2D != null || selectedText3D != null || k.textHint.GetHint() != null)
 		{
 			current = UnityEngine.Event.current;
 			if (current != null && current.type == UnityEngine.EventType.KeyDown && current.control && current.keyCode == UnityEngine.KeyCode.C)
@@ -148,11 +148,11 @@ public class kTextManager : kAsset
 				{
 					textCopiedToClipboard = true;
 
-					if (((kHint)k.textHint).enabled == true)
+					if (k.textHint.enabled == true)
 					{
 						// The hint takes priority over any selected label whenever the hint
 						// component is enabled.
-						kUtils.CopyTextToClipboard(((kHint)k.textHint).GetHint().textNowrap);
+						kUtils.CopyTextToClipboard(k.textHint.GetHint().textNowrap);
 					}
 					else
 					{
@@ -2270,7 +2270,7 @@ public class kTextManager : kAsset
 					}
 					else
 					{
-						((kHint)k.textHint).Show(_data);
+						k.textHint.Show(_data);
 					}
 				}
 			}
@@ -2359,7 +2359,7 @@ public class kTextManager : kAsset
 					}
 					else
 					{
-						((kHint)k.textHint).Show(_data);
+						k.textHint.Show(_data);
 					}
 				}
 			}
