@@ -173,8 +173,8 @@ public class kLine : kAsset {
 			if(GetComponent<Renderer>()) 	
 			{
 				var _alpha = alpha * tintColor.a;
-				var c = GetComponent<Renderer>().material.color;
-				GetComponent<Renderer>().material.color = c = new Color(c.r, c.g, c.b, _alpha);
+				var materialColor = GetComponent<Renderer>().material.color;
+				GetComponent<Renderer>().material.color = new Color(materialColor.r, materialColor.g, materialColor.b, _alpha);
 			}
 		}
 		
@@ -187,22 +187,22 @@ public class kLine : kAsset {
 				if(peak.symbol==LineEndSymbol.Ring)
 				{
 					var _alpha = alpha * @base.color.a * tintColor.a;
-					var c1 = peakSymbolObject.GetComponent<Renderer>().material.color;
-					peakSymbolObject.GetComponent<Renderer>().material.color = c1 = new Color(c1.r, c1.g, c1.b, _alpha);
+					var materialColor = peakSymbolObject.GetComponent<Renderer>().material.color;
+					peakSymbolObject.GetComponent<Renderer>().material.color = new Color(materialColor.r, materialColor.g, materialColor.b, _alpha);
 				}
 				else
 				{
 					var _alpha = alpha * peak.color.a * tintColor.a;
-					var c1 = peakSymbolObject.GetComponent<Renderer>().material.color;
-					peakSymbolObject.GetComponent<Renderer>().material.color = c1 = new Color(c1.r, c1.g, c1.b, _alpha);
+					var materialColor = peakSymbolObject.GetComponent<Renderer>().material.color;
+					peakSymbolObject.GetComponent<Renderer>().material.color = new Color(materialColor.r, materialColor.g, materialColor.b, _alpha);
 				}
 			}
 			
 			if(baseSymbolObject && @base.@object)
 			{
 				var _alpha = alpha * @base.color.a * tintColor.a; 
-				var c2 = baseSymbolObject.GetComponent<Renderer>().material.color;
-				baseSymbolObject.GetComponent<Renderer>().material.color = c2 = new Color(c2.r, c2.g, c2.b, _alpha);
+				var materialColor = baseSymbolObject.GetComponent<Renderer>().material.color;
+				baseSymbolObject.GetComponent<Renderer>().material.color = new Color(materialColor.r, materialColor.g, materialColor.b, _alpha);
 			}
 		}
 		
