@@ -2753,8 +2753,8 @@ public class kTextManager : kAsset
 		kText2D[] textList;
 		int textLength;
 		kText2D text2D;
-		kText3D[] textList3;
-		int textLength3;
+		kText3D[] textList3D;
+		int textLength3D;
 		kText3D text3D;
 
 		i = 0;
@@ -2769,12 +2769,12 @@ public class kTextManager : kAsset
 		}
 
 		i = 0;
-		textList3 = text3Ds;
-		textLength3 = textList3.Length;
+		textList3D = text3Ds;
+		textLength3D = textList3D.Length;
 		
-		while (i < textLength3)
+		while (i < textLength3D)
 		{
-			text3D = textList3[i];
+			text3D = textList3D[i];
 			text3D.SetLanguageMode(TextLanguageMode.Primary);
 			i++;
 		}
@@ -2786,8 +2786,8 @@ public class kTextManager : kAsset
 		kText2D[] textList;
 		int textLength;
 		kText2D text2D;
-		kText3D[] textList3;
-		int textLength3;
+		kText3D[] textList3D;
+		int textLength3D;
 		kText3D text3D;
 
 		text2DResources.Load2DTextures();
@@ -2805,12 +2805,12 @@ public class kTextManager : kAsset
 		}
 
 		i = 0;
-		textList3 = text3Ds;
-		textLength3 = textList3.Length;
+		textList3D = text3Ds;
+		textLength3D = textList3D.Length;
 		
-		while (i < textLength3)
+		while (i < textLength3D)
 		{
-			text3D = textList3[i];
+			text3D = textList3D[i];
 			text3D.UpdateTextures();
 			i++;
 		}
@@ -2822,8 +2822,8 @@ public class kTextManager : kAsset
 		kText2D[] textList;
 		int textLength;
 		kText2D text2D;
-		kText3D[] textList3;
-		int textLength3;
+		kText3D[] textList3D;
+		int textLength3D;
 		kText3D text3D;
 
 		i = 0;
@@ -2838,12 +2838,12 @@ public class kTextManager : kAsset
 		}
 
 		i = 0;
-		textList3 = text3Ds;
-		textLength3 = textList3.Length;
+		textList3D = text3Ds;
+		textLength3D = textList3D.Length;
 		
-		while (i < textLength3)
+		while (i < textLength3D)
 		{
-			text3D = textList3[i];
+			text3D = textList3D[i];
 			text3D.UpdateFont();
 			i++;
 		}
@@ -2929,8 +2929,8 @@ public class kTextManager : kAsset
 		int textLength;
 		kText2D text2D;
 		DataType type;
-		kText3D[] textList3;
-		int textLength3;
+		kText3D[] textList3D;
+		int textLength3D;
 		kText3D text3D;
 
 		newData = null;
@@ -2972,12 +2972,12 @@ public class kTextManager : kAsset
 			}
 
 			i = 0;
-			textList3 = k.textManager.text3Ds;
-			textLength3 = textList3.Length;
+			textList3D = k.textManager.text3Ds;
+			textLength3D = textList3D.Length;
 
-			while (i < textLength3)
+			while (i < textLength3D)
 			{
-				text3D = textList3[i];
+				text3D = textList3D[i];
 				if (newCamera && kUtils.IsLayerInLayerMask(text3D.gameObject.layer, newCamera.GetComponent<UnityEngine.Camera>().cullingMask))
 				{
 					if (text3D.loadFromDataFile)
