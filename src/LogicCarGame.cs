@@ -287,7 +287,6 @@ public class LogicCarGame
 	
 	public override void Update()
 	{
-		Boolean alwaysTrue = true;
 		base.Update();
 		// initialized only becomes true while playing, so none of the game logic runs in edit
 		// mode.
@@ -406,7 +405,7 @@ public class LogicCarGame
 				{
 					// A lever responds to a click on its own child or on its numbered click icon,
 					// but only when neither the lever nor the car is animating.
-					if ((clickHandler.clickedObject.transform.parent == levers[i].lever.transform || clickHandler.clickedObject.transform.parent.gameObject.name == "click_icon_lever" + (1 + i)) && levers[i].animationFinished == alwaysTrue && carAnimationFinished == alwaysTrue)
+					if ((clickHandler.clickedObject.transform.parent == levers[i].lever.transform || clickHandler.clickedObject.transform.parent.gameObject.name == "click_icon_lever" + (1 + i)) && levers[i].animationFinished && carAnimationFinished)
 					{
 						// When the car is down, a lever goes Off -> On. The lift happens later,
 						// once both levers are On.
@@ -461,7 +460,7 @@ public class LogicCarGame
 					// measures the pit stop from the car's arrival rather than from StartGame.
 					startTime = Time.time;
 				}
-				else if (((carState == CarState.Ready && carAnimationFinished == alwaysTrue) && (levers[0].leverState == LeverState.Off && levers[0].animationFinished == alwaysTrue)) && (levers[1].leverState == LeverState.Off && levers[1].animationFinished == alwaysTrue))
+				else if (((carState == CarState.Ready && carAnimationFinished) && (levers[0].leverState == LeverState.Off && levers[0].animationFinished)) && (levers[1].leverState == LeverState.Off && levers[1].animationFinished))
 				{
 					StopSound("cam07_pit_all");
 					car.GetComponent<Animation>().clip = car.GetComponent<Animation>()["kimegy"].clip;
@@ -474,7 +473,7 @@ public class LogicCarGame
 				if ((carState == CarState.Go && carAnimationFinished))DoEndGame();
 				// These stages run only while both levers and the car are idle, so each stage
 				// waits for the previous animations to finish.
-				if ((levers[0].animationFinished && levers[1].animationFinished) && carAnimationFinished == alwaysTrue)
+				if ((levers[0].animationFinished && levers[1].animationFinished) && carAnimationFinished)
 				{
 					if (levers[0].leverState == LeverState.On && levers[1].leverState == LeverState.On)
 					{
@@ -482,7 +481,7 @@ public class LogicCarGame
 						Boolean allWheelsFastened = true;
 						for ( int i = 0; i < wheels.Length; i++ )
 						{
-							if (((wheels[i].wheelState != WheelState.FelCsavaroz || wheels[i].animationFinished != alwaysTrue)))
+							if (((wheels[i].wheelState != WheelState.FelCsavaroz || !wheels[i].animationFinished)))
 							{
 								allWheelsFastened = false;
 								break;
@@ -554,7 +553,7 @@ public class LogicCarGame
 						levers[1].leverIsClickable = true;
 						for ( int i = 0; i < wheels.Length; i++ )
 						{
-							if (((wheels[i].wheelState != WheelState.FelCsavaroz || wheels[i].animationFinished != alwaysTrue)))
+							if (((wheels[i].wheelState != WheelState.FelCsavaroz || !wheels[i].animationFinished)))
 							{
 								allWheelsFastened = false;
 								levers[0].leverIsClickable = false;
@@ -569,7 +568,7 @@ public class LogicCarGame
 							// Lowering the car needs both the lever click and all wheels fastened.
 							// It then plays each wheel's finish clip and sets the levers to Down
 							// and the car to Ready.
-							if ((clickHandler.clickedObject.transform.parent == levers[0].lever.transform || clickHandler.clickedObject.transform.parent == levers[1].lever.transform || clickHandler.clickedObject.transform.parent.gameObject.name == "click_icon_lever1" || clickHandler.clickedObject.transform.parent.gameObject.name == "click_icon_lever2") && allWheelsFastened == alwaysTrue)
+							if ((clickHandler.clickedObject.transform.parent == levers[0].lever.transform || clickHandler.clickedObject.transform.parent == levers[1].lever.transform || clickHandler.clickedObject.transform.parent.gameObject.name == "click_icon_lever1" || clickHandler.clickedObject.transform.parent.gameObject.name == "click_icon_lever2") && allWheelsFastened)
 							{
 
 								for ( int i = 0; i < wheels.Length; i++ )
@@ -746,17 +745,17 @@ public class LogicCarGame
 					if (blinkingTo) animatingObject.GetComponent<Renderer>().material.color = Color.Lerp(animatingObject.GetComponent<Renderer>().material.color, new Color((1f * 1), (0f * 1), (0f * 1), (1f * 1)), (Time.deltaTime * 2.5f));
 					else
 						animatingObject.GetComponent<Renderer>().material.color = Color.Lerp(animatingObject.GetComponent<Renderer>().material.color, originalColor, (Time.deltaTime * 2.5f));
-					Color color = new Color();
+					Color colorDifference = new Color();
 					Vector3 colorVector = new Vector3();
 					Single bound = 0.1f;
-					color = animatingObject.GetComponent<Renderer>().material.color - new Color((1f * 1), (0f * 1), (0f * 1), (1f * 1));
-					colorVector = new Vector3(color.r,color.g,color.b);
+					colorDifference = animatingObject.GetComponent<Renderer>().material.color - new Color((1f * 1), (0f * 1), (0f * 1), (1f * 1));
+					colorVector = new Vector3(colorDifference.r,colorDifference.g,colorDifference.b);
 					// The colour moves toward red, then back to originalColor. The direction flips
 					// once every RGB channel is at most 0.1 above the current target.
 					if (((blinkingTo && Vector3.Min(colorVector, new Vector3(bound, bound, bound)) == colorVector)))
 						blinkingTo = false;
-					color = animatingObject.GetComponent<Renderer>().material.color - originalColor;
-					colorVector = new Vector3(color.r,color.g,color.b);
+					colorDifference = animatingObject.GetComponent<Renderer>().material.color - originalColor;
+					colorVector = new Vector3(colorDifference.r,colorDifference.g,colorDifference.b);
 					if (((!blinkingTo && Vector3.Min(colorVector, new Vector3(bound, bound, bound)) == colorVector)))
 						blinkingTo = true;
 				}
