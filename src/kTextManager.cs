@@ -1927,27 +1927,27 @@ public class kTextManager : kAsset
 	{
 		int i, j;
 		kCameraControl cam;
-		UnityEngine.Vector3 zz;
+		UnityEngine.Vector3 viewportPosition;
 		int layerMask;
 
 		j = 0;
 		cam = k.cameraManager.GetCurrentCamera();
 		if (cam)
 		{
-			zz = new UnityEngine.Vector3();
+			viewportPosition = new UnityEngine.Vector3();
 			layerMask = cam.GetComponent<UnityEngine.Camera>().cullingMask;
 
 			for(i = 0; i < text2Ds.Length; i++)
 			{
 				if (text2Ds[i] && text2Ds[i].GetGUITextComponent())
 				{
-					zz = text2Ds[i].GetGUITextComponent().transform.position;
+					viewportPosition = text2Ds[i].GetGUITextComponent().transform.position;
 					bool hasHint = false;
 
 					// The layer is masked with 31 so the shift stays within an int's 32 bits.
 					if ((layerMask & (1 << (text2Ds[i].gameObject.layer & 31))) != 0)
 					{
-						if (!text2Ds[i].@fixed && zz.x >= 0 && zz.x <= 1 && zz.y >= 0 && zz.y <= 1)
+						if (!text2Ds[i].@fixed && viewportPosition.x >= 0 && viewportPosition.x <= 1 && viewportPosition.y >= 0 && viewportPosition.y <= 1)
 						{
 							j++;
 						}
@@ -1966,9 +1966,9 @@ public class kTextManager : kAsset
 			{
 				if (text3Ds[i])
 				{
-					zz = k.cameraManager.GetCurrentCamera().camera.WorldToViewportPoint(text3Ds[i].transform.position);
+					viewportPosition = k.cameraManager.GetCurrentCamera().camera.WorldToViewportPoint(text3Ds[i].transform.position);
 
-					if ((layerMask & (1 << (text3Ds[i].gameObject.layer & 31))) != 0 && zz.x >= 0 && zz.x <= 1 && zz.y >= 0 && zz.y <= 1)
+					if ((layerMask & (1 << (text3Ds[i].gameObject.layer & 31))) != 0 && viewportPosition.x >= 0 && viewportPosition.x <= 1 && viewportPosition.y >= 0 && viewportPosition.y <= 1)
 					{
 						j++;
 					}
@@ -2688,12 +2688,12 @@ public class kTextManager : kAsset
 	/// </summary>
 	private void SetSelectedText2D(kText2D text2D)
 	{
-		var pr = selectedText2D;
+		var previousSelection = selectedText2D;
 
 		ClearSelected();
 
 		// Only one label is ever selected, whether 2D or 3D, because ClearSelected clears both.
-		if (text2D && text2D != pr)
+		if (text2D && text2D != previousSelection)
 		{
 			if (text2D.excludedFrom != TextModeExclusion.AllModes)
 			{
@@ -2705,11 +2705,11 @@ public class kTextManager : kAsset
 
 	private void SetSelectedText3D(kText3D text3D)
 	{
-		kText3D pr = selectedText3D;
+		kText3D previousSelection = selectedText3D;
 
 		ClearSelected();
 
-		if (text3D && text3D != pr)
+		if (text3D && text3D != previousSelection)
 		{
 			if (text3D.excludedFrom != TextModeExclusion.AllModes)
 			{
