@@ -967,7 +967,7 @@ public class LogicAlakzatokKirakasa3 : LogicAlakzatokKirakasa
                 int k;
                 k = 0;
                 for (; (k < DIM_Z); k++) {
-                    // The break only leaves the innermost loop, but the flag is already false and
+                    // The break only leaves the innermost loop, but equal is already false and
                     // is never set back to true, so the result is still correct.
                     if (grid1[i, j, k] != grid2[i, j, k]) {
                         equal = false;
