@@ -658,7 +658,7 @@ public class WindowQuiz : kWindow
 		}
 		GUILayout.EndHorizontal();
 		// The vertical gaps are halved when an evaluation image is shown, so the layout stays
-		// compact. Every space added to the layout is also added to num so the computed height
+		// compact. Every space added to the layout is also added to contentHeight so the computed height
 		// matches the drawn one.
 		GUILayout.Space((((!((bool)textureEvaluation)) ? 50 : 25) * kGlobals.skinSize));
 		contentHeight = ((int)(contentHeight + ((((!((bool)textureEvaluation)) ? 50 : 25) * kGlobals.skinSize))));
