@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 
 /// <summary>
 /// One rule: when collidingObject touches or leaves this object, and eventType matches, every event

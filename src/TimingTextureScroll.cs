@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 
 /// <summary>
 /// Scrolls texture offsets on shared materials, so every renderer using those materials moves too.

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Debug = RenderSharp.Debug;
 using Boo.Lang.Runtime;
-using UnityScript.Lang;
 
 [Serializable]
 [RequireComponent(typeof(TextMesh))]

@@ -1,6 +1,5 @@
 using RenderSharp;
 using System;
-using UnityScript.Lang;
 
 [System.Serializable]
 [UnityEngine.AddComponentMenu("Teltatix Assets NG/Service/System/TextManager")]
