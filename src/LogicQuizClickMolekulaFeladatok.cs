@@ -5,7 +5,6 @@ using Boo.Lang.Runtime;
 
 using UnityEngine;
 
-using UnityObject = UnityEngine.Object;
 
 /// <summary>
 /// Quiz variant where one of several click names in the data is picked at random as the answer; the

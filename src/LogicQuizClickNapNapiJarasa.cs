@@ -3,11 +3,9 @@ using System;
 using Boo.Lang.Runtime;
 
 using UnityScript.Lang;
-using Array = System.Array;
 
 using UnityEngine;
 
-using UnityObject = UnityEngine.Object;
 
 /// <summary>
 /// Variant that always shows the first right object and fills the remaining positions with shuffled

@@ -1,7 +1,6 @@
 using System;
 using Boo.Lang.Runtime;
 using UnityEngine;
-using Array = System.Array;
 
 /// <summary>
 /// Quiz variant that switches off extra scene colliders while it runs and builds per-region

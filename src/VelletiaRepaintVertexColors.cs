@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Boo.Lang;
-using Array = System.Array;
 /// <summary>
 /// Overwrites every vertex colour with newColor on this object and, unless onlyThisMesh is set, on
 /// its children.

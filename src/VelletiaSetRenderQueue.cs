@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Boo.Lang;
-using Array = System.Array;
 /// <summary>
 /// Maps each RenderQ option to a numeric queue and applies it once to this renderer and, unless
 /// onlyThisRenderer is set, to its children.
