@@ -169,7 +169,10 @@ public class GalvoDexAppRegistration : MonoBehaviour
             }
             GameObject fieldObject = m3DStatic.FindObject(gameObject, "RCountryInput");
             var registerCountryCode = gameObject.GetComponent<GalvoDexAppCountry>().GetCountryCode(fieldObject.GetComponent<Text>().text);
-            string parameters = "?reg_email=" + WWW.EscapeURL(_email) + "&reg_name=" + WWW.EscapeURL(_name) + "&reg_password=" + WWW.EscapeURL(_password) + "&reg_password_conf=" + WWW.EscapeURL(_password) + "&reg_site=3" + "&reg_country_id=" + registerCountryCode;
+            string parameters = "?reg_email=" + WWW.EscapeURL(_email) + "&reg_name=" + WWW.EscapeURL(_name) + "&reg_site=3" + "&reg_country_id=" + registerCountryCode;
+            WWWForm regForm = new WWWForm();
+            regForm.AddField("reg_password", _password);
+            regForm.AddField("reg_password_conf", _password);
             if (newsletter)
             {
                 parameters += "&newsletter=true";
@@ -184,12 +187,13 @@ public class GalvoDexAppRegistration : MonoBehaviour
             {
                 regUrl = regUrl.Replace(" ", "+");
             }
-            DownloadStruct responseData = RenderPlayer.downloadManager.CreateDownload(regUrl, false);
+            UnityEngine.Networking.UnityWebRequest responseData = null;
+            Coroutine regPost = RenderPlayer.downloadManager.PostUrl(delegate (UnityEngine.Networking.UnityWebRequest response) { responseData = response; }, kUtils.ForceSecureProtocol(regUrl), regForm);
             RenderSharp.Debug.Log("Regisztráció API hívás: " + regUrl.Split('?')[0]);
-            yield return StartCoroutine(responseData.WaitForDownload());
-            if (string.IsNullOrEmpty(responseData.error) && !(kUtils.StringEmpty(responseData.text)))
+            yield return regPost;
+            if (string.IsNullOrEmpty(responseData.error) && !(kUtils.StringEmpty(responseData.downloadHandler.text)))
             {
-                JsonData responseJSON = JsonMapper.ToObject<JsonData>(kJson.CleanJsonDataString(responseData.text));
+                JsonData responseJSON = JsonMapper.ToObject<JsonData>(kJson.CleanJsonDataString(responseData.downloadHandler.text));
                 if (kJson.JsonContainsKey(responseJSON, "loginname"))
                 {
                     app.webviewController.webviewAfterLogin = webviewAfterRegistration;

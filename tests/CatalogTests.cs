@@ -284,6 +284,9 @@ public class CatalogTests : IDisposable
 		Assert.True(RunUntil(() => Seen("/Mobile/api/register").Length == 1 && !app.register.registrationInProgress), "the registration did not end");
 		Assert.Contains("reg_email=anna%40example.org", Seen("/Mobile/api/register").Single());
 		Assert.Contains("reg_country_id=DE", Seen("/Mobile/api/register").Single());
+		// The password goes in the posted form, not in the address.
+		Assert.StartsWith("POST ", Seen("/Mobile/api/register").Single());
+		Assert.DoesNotContain("secret123", Seen("/Mobile/api/register").Single());
 		Assert.Equal("The registration failed", m3D.m3DStatic.FindObject(form, "register_error").GetComponent<Text>().text);
 		Assert.True(m3D.m3DStatic.FindObject(form, "register_online").activeSelf);
 	}
