@@ -121,7 +121,7 @@ public class DownloadStruct  {
 			if (_url.IndexOf("?")>-1) _url = _url.Split("?"[0])[0];
 			if (_url.IndexOf("#")>-1) _url = _url.Split("#"[0])[0];
 			
-			_url = _url + "?loginname=" + account[0] + "&password=" + account[1];
+			_url = _url + "?loginname=" + WWW.EscapeURL(account[0]) + "&password=" + WWW.EscapeURL(account[1]);
 			
 			string[] emptyAccount = new string[] {string.Empty,string.Empty};
 			RenderPlayer.renderPlayer.SetSpecialAccount(emptyAccount);

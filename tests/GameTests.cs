@@ -370,6 +370,41 @@ public class GameTests : IDisposable
 	}
 
 	/// <summary>
+	/// Job 36 on a tile's own day: its scene panel opens the scene with the calendar's account, which goes to the server
+	/// with the next download as it was typed.
+	/// </summary>
+	[Fact]
+	public void AdventCalendarSceneIsAskedForWithTheCalendarAccount()
+	{
+		using (LocalServer server = LocalServer.OfFiles())
+		{
+			GameScene.Start();
+			GameObject calendar = GameScene.Inactive("adventCalendar", Vector3.zero);
+			LogicAdventCalendar logic = calendar.AddComponent<LogicAdventCalendar>();
+			logic.accountUsername = "advent";
+			logic.accountPassword = "Dec+2017";
+			LogicAdventCalendarDayData day = new LogicAdventCalendarDayData();
+			day.dayNum = 24;
+			day.dayObject = GameScene.Cube("day24", GameScene.Ahead(0f));
+			day.dayTextObject = new GameObject("dayText24");
+			day.dayTextObject.AddComponent<TextMesh>();
+			day.dayText = day.dayTextObject.AddComponent<kText3D>();
+			day.scenePath = "BIO/Human/101";
+			logic.days = new LogicAdventCalendarDayData[] { day };
+			calendar.SetActive(true);
+			GameScene.FramesUntil(() => !day.dayObject.activeSelf);
+			// Opened as the date check opens it on 24 December 2017.
+			day.active = true;
+			logic.ScenePanelClick(new object[] { 24 });
+			GameScene.FramesUntil(() => server.Requests().Exists(r => r.Contains("loginname=")));
+			string request = server.Requests().Find(r => r.Contains("loginname="));
+			System.Collections.Specialized.NameValueCollection query = System.Web.HttpUtility.ParseQueryString(request.Substring(request.IndexOf('?')));
+			Assert.Equal("advent", query["loginname"]);
+			Assert.Equal("Dec+2017", query["password"]);
+		}
+	}
+
+	/// <summary>
 	/// Job 37: the walking quiz: the first-person camera, made current, walks its character forward on the W key into a
 	/// question zone; the zone's trigger hands it to the logic, which stops the walk, freezes the camera and answers.
 	/// </summary>
