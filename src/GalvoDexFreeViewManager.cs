@@ -723,7 +723,7 @@ public class GalvoDexFreeViewManager : MonoBehaviour
             this.mainPageRequest = null;
             this.mainPageLoadingError = false;
             app.search.EnableSearch();
-            app.controller.searchActive = false;
+            app.controller.searchActive = _isSearchResultsPage;
             if (!Convert.ToBoolean(this.IsLoading("MainPage")))
             {
                 this.SetLoading(true, "MainPage");

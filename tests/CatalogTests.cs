@@ -239,6 +239,34 @@ public class CatalogTests : IDisposable
 	}
 
 	[Fact]
+	public void ARestoredSearchLoadsItsNextPage()
+	{
+		// A server of 21 scenes that the search "bone" finds: two pages of search results.
+		string folder = Path.Combine(Path.GetTempPath(), "CatalogBones-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(Path.Combine(folder, "catalog"));
+		File.Copy(Path.Combine(Player.Program.DataFolder(), "catalog", "thumbnail.png"), Path.Combine(folder, "catalog", "thumbnail.png"));
+		File.WriteAllText(Path.Combine(folder, "catalog", "scenes.txt"), "{" + string.Join(",", Enumerable.Range(1, 21).Select(i => "\"" + (400 + i) + "\": {\"url\": \"scene-bone-" + (4000 + i) + "\", \"title\": \"Bone " + i + "\", \"isFree\": false, \"category\": \"BIO/Skeleton\"}")) + "}");
+		try
+		{
+			using (LocalServer bones = new LocalServer(folder))
+			{
+				Open();
+				app.search.LoadFromStateSearch("bone");
+				Assert.True(RunUntil(() => !app.manager.IsLoading("Search") && Idle() && Titles().Length == 20), "the search did not list");
+
+				// Load more asks for the search's second page, not the plain list's.
+				app.manager.LoadMore();
+				Assert.True(RunUntil(() => Idle() && Titles().Length == 21), "no more scenes came");
+				Assert.Contains("search=bone&page=2", bones.Requests().Last(r => r.Contains("/Media/api/list")));
+			}
+		}
+		finally
+		{
+			Directory.Delete(folder, true);
+		}
+	}
+
+	[Fact]
 	public void LoginIsRefusedAfterTheServerCheckAndNoUserIsStored()
 	{
 		Open();
