@@ -1236,12 +1236,13 @@ public class GalvoDexFreeViewManager : MonoBehaviour
             string[] it = temp;
             for (; Convert.ToInt32(i) < Convert.ToInt32(Convert.ToInt32(((string[])it).Length)); i++)
             {
-                // Same cleaning as favourites, except that an empty entry also goes through
-                // Replace, which has no effect.
+                // Entries are kept only when valid and not seen before. A rejected entry is cut by
+                // rebuilding the string from the kept entries and those not yet checked, so a
+                // replayed scene loses only its later occurrence.
                 if (Convert.ToBoolean((m3DStatic.ValidateFullId(it[i]) && Convert.ToBoolean(!Convert.ToBoolean(m3DStatic.ArrayContains(arr, it[i]))))))
                     arr = ((string[])RuntimeServices.AddArrays(typeof(string), arr, new string[] { it[i] }));
                 else
-                    app.controller.played = app.controller.played.Replace(it[i], string.Empty);
+                    app.controller.played = String.Concat(String.Join(" ", arr), " ", String.Join(" ", it, i + 1, it.Length - i - 1)).Trim();
                 
             }
             UserData userData = app.prefs.GetData();

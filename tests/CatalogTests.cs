@@ -220,6 +220,26 @@ public class CatalogTests : IDisposable
 	}
 
 	[Fact]
+	public void AReplayedSceneStaysInTheRecentList()
+	{
+		Open();
+		// Heart, Cell and Heart again are played, as each play records its scene.
+		foreach (string title in new[] { "Heart", "Cell", "Heart" })
+		{
+			app.manager.StartCoroutine(app.manager.AddtoPlayed(Tile(title).container));
+		}
+		Assert.Equal("101#1010 102#1020 101#1010", app.controller.played);
+
+		// The list drops the repeat alone, and the history saved for the user keeps both scenes.
+		Pick(CatType.REC);
+		Assert.Equal(new[] { "Heart", "Cell" }, Titles());
+		Assert.Equal("101#1010 102#1020", DataManager.Load().dataSet.Single(u => u.GetUsername() == "guest").played);
+		Pick(CatType.BIO);
+		Pick(CatType.REC);
+		Assert.Equal(new[] { "Heart", "Cell" }, Titles());
+	}
+
+	[Fact]
 	public void SearchListsTheMatchingScenes()
 	{
 		Open();
