@@ -221,11 +221,14 @@ public class GalvoDexAppText : MonoBehaviour {
 			}
 				
 			// Runs for every text, including those with GalvoDexAppTextItem, and scales the
-			// sibling's sizeDelta on every call, with no marker against repeated scaling.
+			// sibling's sizeDelta once: an AppScaledText on the sibling marks it as scaled.
 			if(obj.scaleMatchingImage && txt.transform.parent.childCount == 2){
 				for(int i = 0; i < txt.transform.parent.childCount; i++) {
 					if(txt.transform.parent.GetChild(i) != txt.transform){
-						txt.transform.parent.GetChild(i).GetComponent<RectTransform>().sizeDelta = txt.transform.parent.GetChild(i).GetComponent<RectTransform>().sizeDelta * obj.divider;
+						if(txt.transform.parent.GetChild(i).GetComponent<AppScaledText>() == null){
+							txt.transform.parent.GetChild(i).GetComponent<RectTransform>().sizeDelta = txt.transform.parent.GetChild(i).GetComponent<RectTransform>().sizeDelta * obj.divider;
+							txt.transform.parent.GetChild(i).gameObject.AddComponent<AppScaledText>(); //mark as scaled
+						}
 						break;
 					}
 				}

@@ -476,6 +476,22 @@ public class CatalogTests : IDisposable
 	}
 
 	[Fact]
+	public void ScalingALanguageRowAgainScalesItsFlagOnce()
+	{
+		Open();
+		GameObject row = m3D.m3DStatic.FindObject(canvas, "language_en");
+		RectTransform flag = m3D.m3DStatic.FindObject(row, "Flag").GetComponent<RectTransform>();
+		Text caption = m3D.m3DStatic.FindObject(row, "Caption").GetComponent<Text>();
+		Vector2 size = flag.sizeDelta;
+		int fontSize = caption.fontSize;
+		ProccesTextParameterObject scale = new ProccesTextParameterObject { obj = row, divider = 1.5f, scaleMatchingImage = true };
+		app.texts.ScaleSimpleTexts(scale);
+		app.texts.ScaleSimpleTexts(scale);
+		Assert.Equal((int)(fontSize * 1.5f), caption.fontSize);
+		Assert.Equal(size * 1.5f, flag.sizeDelta);
+	}
+
+	[Fact]
 	public void ServerCheckAndEnergySwitch()
 	{
 		Open();
