@@ -1188,7 +1188,6 @@ public class CameraMovementManager : UnityEngine.MonoBehaviour
 		}
 		
 		// reset parent data
-		alignTransform.localScale = alignTransformScale;
 		alignCameraTransform.parent = alignCameraParentTransform;
 		alignCameraTransform.localScale = UnityEngine.Vector3.one;
 		if(referenceCameraTargetTransform && alignCameraTargetTransform)
@@ -1196,6 +1195,7 @@ public class CameraMovementManager : UnityEngine.MonoBehaviour
 			alignCameraTargetTransform.parent = alignCameraTargetParentTransform;
 			alignCameraTargetTransform.localScale = UnityEngine.Vector3.one;
 		}
+		alignTransform.localScale = alignTransformScale;
 	}
 	
 	public virtual void AlignCameraPosition(CameraOriginalsStruct referenceOriginals, kCameraControl alignCamera)

@@ -134,6 +134,29 @@ public class TemplateEventTests
 		Assert.Equal("intro", kGlobals.currentButtonId);
 	}
 
+	/// <summary>A view carried into a matched field of another scale: the helper camera and its target keep the reference field's distances, and the field its scale.</summary>
+	[Fact]
+	public void AlignedHelperCameraTakesTheReferenceFieldsScale()
+	{
+		TemplateEventCamera flight;
+		CameraMovementManager movement = StartWithTemplates(out flight).GetComponent<CameraMovementManager>();
+		Transform reference = new GameObject("fieldA").transform;
+		reference.localScale = new Vector3(2f, 2f, 2f);
+		Transform align = new GameObject("fieldB").transform;
+		align.position = new Vector3(100f, 0f, 0f);
+		Transform view = new GameObject("viewA").transform;
+		view.position = new Vector3(0f, 0f, -10f);
+		Transform viewTarget = new GameObject("viewATarget").transform;
+		viewTarget.position = new Vector3(0f, 4f, 0f);
+		Transform helper = new GameObject("helperB").transform;
+		Transform helperTarget = new GameObject("helperBTarget").transform;
+
+		movement.AlignCamera(reference, align, view, viewTarget, helper, helperTarget);
+		Assert.True(Vector3.Distance(new Vector3(100f, 0f, -10f), helper.position) < 0.001f, "helper at " + helper.position);
+		Assert.True(Vector3.Distance(new Vector3(100f, 4f, 0f), helperTarget.position) < 0.001f, "target at " + helperTarget.position);
+		Assert.Equal(Vector3.one, align.localScale);
+	}
+
 	/// <summary>Keys reach only visible buttons within the bar; next and previous wrap round, skipping hidden buttons.</summary>
 	[Fact]
 	public void ButtonKeysAndOrderSkipHiddenButtons()
