@@ -991,11 +991,11 @@ public class kCameraControl : kModifiedInput
 		{
 			if (Screen.width < Screen.height)
 			{
-				this.ApplyCameraViewLandscape();
+				this.ApplyCameraViewPortrait();
 			}
 			else
 			{
-				this.ApplyCameraViewPortrait();
+				this.ApplyCameraViewLandscape();
 			}
 		}
 	}

@@ -113,6 +113,28 @@ public class CameraTests
 		Assert.Equal(yaw, orbit.transform.eulerAngles.y, 2);
 	}
 
+	/// <summary>The views kept for both orientations: turning the device to portrait applies the portrait view, back to landscape the landscape one.</summary>
+	[Fact]
+	public void OrbitCameraTakesTheViewOfTheScreensOrientation()
+	{
+		StartPlayer();
+		kCameraOrbit orbit = Assert.IsType<kCameraOrbit>(k.cameraManager.GetCurrentCamera());
+		k.cameraManager.KeepCameraViewSize(orbit);
+		Frames(2);
+		float landscape = Distance(orbit);
+
+		// Portrait: the narrower screen moves the camera back so the scene's width still fits.
+		Screen.SetResolution(768, 1024, false);
+		k.events.DoScreenOrientationChanged(orbit.gameObject, ScreenOrientation.LandscapeLeft, ScreenOrientation.Portrait);
+		Frames(2);
+		float portrait = Distance(orbit);
+		Screen.SetResolution(1024, 768, false);
+		k.events.DoScreenOrientationChanged(orbit.gameObject, ScreenOrientation.Portrait, ScreenOrientation.LandscapeLeft);
+		Frames(2);
+		Assert.True(portrait > landscape + 1f, "portrait " + portrait + ", landscape " + landscape);
+		Assert.Equal(landscape, Distance(orbit), 2);
+	}
+
 	[Fact]
 	public void InputTellsDoubleLongAndRightClicksApart()
 	{
