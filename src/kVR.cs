@@ -77,9 +77,9 @@ public class kVR : kAsset
 			if (this.vrHelpCanvasGroup != null)
 			{
 				this.vrHelpCanvasGroup.alpha = this.vrHelpCurrentAlpha;
+				this.vrHelpCanvasGroup.interactable = ((double)this.vrHelpCanvasGroup.alpha > 0.0);
+				this.vrHelpCanvasGroup.blocksRaycasts = ((double)this.vrHelpCanvasGroup.alpha > 0.0);
 			}
-			this.vrHelpCanvasGroup.interactable = ((double)this.vrHelpCanvasGroup.alpha > 0.0);
-			this.vrHelpCanvasGroup.blocksRaycasts = ((double)this.vrHelpCanvasGroup.alpha > 0.0);
 			if (this.vrWarningFadingState == OnScreenHelpFadingState.FadingIn)
 			{
 				if (this.vrWarningCanvasGroup.alpha != 1f)
@@ -105,9 +105,9 @@ public class kVR : kAsset
 			if (this.vrWarningCanvasGroup != null)
 			{
 				this.vrWarningCanvasGroup.alpha = this.vrWarningCurrentAlpha;
+				this.vrWarningCanvasGroup.interactable = ((double)this.vrWarningCanvasGroup.alpha > 0.0);
+				this.vrWarningCanvasGroup.blocksRaycasts = ((double)this.vrWarningCanvasGroup.alpha > 0.0);
 			}
-			this.vrWarningCanvasGroup.interactable = ((double)this.vrWarningCanvasGroup.alpha > 0.0);
-			this.vrWarningCanvasGroup.blocksRaycasts = ((double)this.vrWarningCanvasGroup.alpha > 0.0);
 		}
 	}
 	public override void ActivateVRMode()

@@ -246,6 +246,19 @@ public class CameraTests
 		Assert.False(k.anaglyph.activated);
 	}
 
+	/// <summary>Frames before the temporary root exists (no service woken yet): the VR control waits for it and throws nothing.</summary>
+	[Fact]
+	public void VRControlWaitsForTheTemporaryRootWithoutErrors()
+	{
+		EngineLoop.Reset();
+		List<string> errors = new List<string>();
+		Application.RegisterLogCallback((text, stack, type) => { if (type == LogType.Exception) errors.Add(text); });
+		new GameObject("Camera").AddComponent<kVR>();
+		EngineLoop.Wake();
+		Frames(3);
+		Assert.Empty(errors);
+	}
+
 	/// <summary>A walking viewpoint of the scene: a character controller on the floor carrying a first-person camera at eye height.</summary>
 	private static GameObject Walker()
 	{
