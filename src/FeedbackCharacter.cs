@@ -242,7 +242,7 @@ public class FeedbackCharacter : Feedback {
 				float lookTargetX=Quaternion.LookRotation(targetPosition).eulerAngles.x;
 				float neckAngleX=Mathf.Abs(Mathf.DeltaAngle(lookRotationX,lookTargetX));
 				// This value is overwritten below whenever the camera has been still for 0.15 s.
-				cameraMoving=!currentCamera.IsFlying();
+				cameraMoving=true;
 				if (currentCamera.transform.position!=lastCurrentCameraPosition){
 					lastMovementMoment=Time.time;
 					lastCurrentCameraPosition=currentCamera.transform.position;
