@@ -505,8 +505,13 @@ public class kSkinManager : kAsset
 				}
 				else
 				{
+					DownloadStruct failedSkinDownload = wwwSkin;
 					k.events.DoSkinLoadError(newSkin.id, wwwSkin.url, wwwSkin.error);
 					Debug.LogError(kLogMessages.ERR_SKIN_LOADERROR + " (" + wwwSkin.url + ")", this);
+					// Unless the error's fallback started a new download, the load ends here as a
+					// failed load does, so the same error is not raised again each frame.
+					if (wwwSkin == failedSkinDownload)
+						EndSetupSkin(null);
 				}
 			}
 			else
@@ -731,9 +736,10 @@ public class kSkinManager : kAsset
 	{
 		string _skinId = (string)@params[0];
 		
-		// On a load error, the base skin is retried at a smaller size. Once the size reaches 100,
-		// the same base id is requested again.
-		SetSkin(GetFallbackSkinId(_skinId), GetFallbackSkinSize(currentSkinSize));
+		// On a load error, the base skin is retried at a smaller size. The base id itself (size 100)
+		// has nothing smaller to fall back to, so its error ends the fallback.
+		if (!kUtils.StringsEqual(_skinId, GetFallbackSkinId(_skinId), true))
+			SetSkin(GetFallbackSkinId(_skinId), GetFallbackSkinSize(currentSkinSize));
 	}
 
 	public override void OnSettingClick(object[] @params)

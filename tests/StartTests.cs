@@ -72,6 +72,23 @@ public class StartTests
 		Assert.Equal("intro", k.controlButtons.GetCurrentButton().id);
 	}
 
+	/// <summary>Job: a skin that fails to load (no skin file here) raises its error once; at base size 100 it is not asked for again and again.</summary>
+	[Fact]
+	public void FailedBaseSkinIsNotRequestedAgain()
+	{
+		StartScene(600);
+		SkinErrorProbe probe = new GameObject("host").AddComponent<SkinErrorProbe>();
+		k.events.AddToReceivers(probe.gameObject, MessageSendingMethod.Send, false);
+		k.skinManager.SetSkin("Blue", 100f);
+		RunUntil(() => probe.errors > 3, 200, 5);
+		Assert.Equal(1, probe.errors);
+		// A larger size that fails falls back to the base skin, already current: the error is raised once, the skin kept.
+		k.skinManager.SetSkin(kConstants.SKIN_DEFAULT_ID, 150f);
+		RunUntil(() => probe.errors > 4, 200, 5);
+		Assert.Equal(2, probe.errors);
+		Assert.Equal(kConstants.SKIN_DEFAULT_ID, kSkinManager.skin.id);
+	}
+
 	[Fact]
 	public void ControlBarClickMakesItsButtonCurrent()
 	{
@@ -85,5 +102,16 @@ public class StartTests
 		Click(tour.x, tour.y);
 		Assert.Equal("tour", k.controlButtons.GetCurrentButton().id);
 		Assert.Equal("tour", kGlobals.currentButtonId);
+	}
+}
+
+/// <summary>Counts the skin load errors sent to the receivers.</summary>
+public class SkinErrorProbe : MonoBehaviour
+{
+	public int errors;
+
+	public void OnSkinLoadError(object[] p)
+	{
+		errors++;
 	}
 }
