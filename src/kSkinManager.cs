@@ -535,8 +535,7 @@ public class kSkinManager : kAsset
 			newSkin.skinRTL = internalSkinStruct.skinRTL;
 			newSkin.hasLoaded = true;
 		}
-		// internalSkinStruct is dereferenced here even when the check above found it null.
-		EndSetupSkin(internalSkinStruct.settingsDataString);
+		EndSetupSkin(internalSkinStruct != null ? internalSkinStruct.settingsDataString : null);
 	}
 
 	void SetupSkin()
