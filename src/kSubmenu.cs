@@ -238,7 +238,7 @@ public class kSubmenu : kGUIBase
 	public override void SetItemAltText (string parentId, string id, string altText)
 	{
 		SubmenuItemStruct item = GetItem(parentId, id);
-		if(item != null) item.SetText(altText);
+		if(item != null) item.SetAltText(altText);
 	}
 
 	public override string GetItemAltText (string parentId, string id)

@@ -86,7 +86,7 @@ public class ShellPageTests
 
 	/// <summary>
 	/// Job: a short right click opens nothing, a held one the popup menu; its Text mode item opens a submenu whose Extra item
-	/// sets the text mode; its Settings item opens the settings page, whose stereo toggles switch the anaglyph on and off.
+	/// (its alt text set, its label kept) sets the text mode; its Settings item opens the settings page, whose stereo toggles switch the anaglyph on and off.
 	/// </summary>
 	[Fact]
 	public void PopupMenuOpensSettings()
@@ -107,6 +107,11 @@ public class ShellPageTests
 		TemplateEventTests.Frames(20);
 		Assert.True(k.submenu.enabled);
 		Assert.Equal(TextMode.Common, kGlobals.textMode);
+		// An item's alt text set while the submenu shows: its label stays.
+		k.submenu.SetItemAltText("TextMode", "TextModeExtra", "More");
+		TemplateEventTests.Frames(2);
+		Assert.True(Drawn("Extra") && !Drawn("More"));
+		Assert.Equal("More", k.submenu.GetItemAltText("TextMode", "TextModeExtra"));
 		TemplateEventTests.ClickControl("Extra");
 		Assert.Equal(TextMode.ExtraVisible, kGlobals.textMode);
 
