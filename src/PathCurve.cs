@@ -46,8 +46,8 @@ public class PathCurve : MonoBehaviour
                 {
                     // A swap with an index past either end is ignored by SwapPoint, but the flag
                     // is still cleared.
-                    SwapPoint(index + 1, index);
                     points[index].swapNext = false;
+                    SwapPoint(index + 1, index);
                     break;
                 }
 

@@ -346,6 +346,24 @@ public class Menu3DTests
 		Assert.Equal("nat/water/p2", OpenedScene());
 	}
 
+	/// <summary>A rail point's swap flag, set as the editor's inspector sets it, moves the point one place and is cleared.</summary>
+	[Fact]
+	public void ARailPointsSwapFlagMovesItOnePlace()
+	{
+		TextTests.Start();
+		PathCurve curve = Child(null, "curve").AddComponent<PathCurve>();
+		PathCurvePoint[] points = new PathCurvePoint[4];
+		for (int i = 0; i < points.Length; i++)
+		{
+			points[i] = Child(curve.gameObject, "point_" + i).AddComponent<PathCurvePoint>();
+		}
+		curve.points = (PathCurvePoint[])points.Clone();
+		points[1].swapNext = true;
+		Frames(3);
+		Assert.Equal(new[] { points[0], points[2], points[1], points[3] }, curve.points);
+		Assert.False(points[1].swapNext);
+	}
+
 	[Fact]
 	public void AClickBesideTheStartButtonSendsTheImageBack()
 	{
