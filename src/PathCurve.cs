@@ -53,8 +53,8 @@ public class PathCurve : MonoBehaviour
 
                 if (points[index].swapPrev)
                 {
-                    SwapPoint(index, index - 1);
                     points[index].swapPrev = false;
+                    SwapPoint(index, index - 1);
                     break;
                 }
             }

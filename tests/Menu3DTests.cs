@@ -346,9 +346,9 @@ public class Menu3DTests
 		Assert.Equal("nat/water/p2", OpenedScene());
 	}
 
-	/// <summary>A rail point's swap flag, set as the editor's inspector sets it, moves the point one place and is cleared.</summary>
+	/// <summary>A rail point's swap flags, set as the editor's inspector sets them, move the point one place and are cleared.</summary>
 	[Fact]
-	public void ARailPointsSwapFlagMovesItOnePlace()
+	public void ARailPointsSwapFlagsMoveItOnePlace()
 	{
 		TextTests.Start();
 		PathCurve curve = Child(null, "curve").AddComponent<PathCurve>();
@@ -362,6 +362,10 @@ public class Menu3DTests
 		Frames(3);
 		Assert.Equal(new[] { points[0], points[2], points[1], points[3] }, curve.points);
 		Assert.False(points[1].swapNext);
+		points[3].swapPrev = true;
+		Frames(3);
+		Assert.Equal(new[] { points[0], points[2], points[3], points[1] }, curve.points);
+		Assert.False(points[3].swapPrev);
 	}
 
 	[Fact]
