@@ -223,9 +223,37 @@ public class LogicQuizClickHaszonallatok : LogicQuizClick
 				{
 					// Only the first right object is passed, so for a single-answer question a
 					// click counts as right only when its collider belongs to an entry whose
-					// object equals rightClickObjects[0].object.
-					int clickObjectIndexByCollider = GetClickObjectIndexByCollider(allHits[nearestIndex].collider, rightClickObjects[0].@object);
-					if (clickObjectIndexByCollider > -1)
+					// object equals rightClickObjects[0].object. An ordered answer's queue entry
+					// has no object: the clicked entry of the first step not yet done is passed.
+					GameObject rightObject = rightClickObjects[0].@object;
+					int queueStep = -1;
+					if (rightClickObjects[0].queue)
+					{
+						for (i = 0; i < rightClickObjects[0].queueIndexes.Length && queueStep < 0; i++)
+						{
+							if (rightClickObjects[0].queueIndexes[i].list.Length > 0)
+							{
+								queueStep = i;
+							}
+						}
+						for (j = 0; queueStep > -1 && j < rightClickObjects[0].queueIndexes[queueStep].list.Length; j++)
+						{
+							if (clickObjects[rightClickObjects[0].queueIndexes[queueStep].list[j]].click == allHits[nearestIndex].collider)
+							{
+								rightObject = clickObjects[rightClickObjects[0].queueIndexes[queueStep].list[j]].@object;
+							}
+						}
+					}
+					int clickObjectIndexByCollider = GetClickObjectIndexByCollider(allHits[nearestIndex].collider, rightObject);
+					if (clickObjectIndexByCollider > -1 && rightClicked && queueStep > -1 && queueStep < rightClickObjects[0].queueIndexes.Length - 1)
+					{
+						// A step before the last: its object flashes right and stops taking clicks,
+						// and the step is cleared so the next click is judged against the next one.
+						FlashObject(clickObjects[clickObjectIndexByCollider], rightColor, clickObjectIndexByCollider);
+						clickObjects[clickObjectIndexByCollider].click.enabled = false;
+						rightClickObjects[0].queueIndexes[queueStep].list = new int[0];
+					}
+					else if (clickObjectIndexByCollider > -1)
 					{
 						if (rightClicked)
 						{

@@ -445,6 +445,36 @@ public class QuizTests
 		Assert.Empty(scene.Errors());
 	}
 
+	private const string QueueObjectXml =
+		"<click kerdes=\"\">" +
+		"<item kerdes=\"In order\" nolang_obj1=\"A\" nolang_obj2=\"B;C\"/>" +
+		"</click>";
+
+	/// <summary>The farm animals click quiz: an ordered answer named by objects, clicked in order, counts right.</summary>
+	[Fact]
+	public void ObjectClickQuizSequenceClickedInOrderIsRight()
+	{
+		LogicScene scene = new LogicScene(QueueObjectXml);
+		WindowQuiz window = scene.Child("windowQuiz").AddComponent<WindowQuiz>();
+		GameObject[] boxes;
+		LogicQuizClickObjectData[] data = ClickBoxes("", out boxes);
+		LogicQuizClickHaszonallatok quiz = scene.Child("clickQuiz").AddComponent<LogicQuizClickHaszonallatok>();
+		quiz.windowQuiz = window;
+		quiz.clickObjects = data;
+		LogicControl control = scene.AddControl("0", quiz);
+		scene.Load();
+		control.DoStartLogicByIndex(0);
+		LogicScene.Frames(2);
+		// The first step leaves the question open; the second ends it right.
+		scene.ClickAt(boxes[0].transform.position);
+		Assert.Equal(0f, control.scores.scoreWrong);
+		Assert.Equal(0f, control.scores.scoreRight);
+		scene.ClickAt(boxes[2].transform.position);
+		Assert.Equal(1f, control.scores.scoreRight);
+		Assert.Equal(0f, control.scores.scoreWrong);
+		Assert.Empty(scene.Errors());
+	}
+
 	private const string PrefixClickXml =
 		"<click kerdes=\"Click \">" +
 		"<item kerdes=\"A or B\" nolang_click=\"A;B\"/>" +
