@@ -470,16 +470,9 @@ public class Menu3DManager : MonoBehaviour {
 			// so the loop writes nothing for that slot.
 			for(i=0; (i<downloadLowImageQueue.Length && j<downloadLowImageQueue.Length); ++i) {
 				if(!(added) && (!(downloadLowImageQueue[j]!=null) || Mathf.Abs(downloadLowImageQueue[j].scrollPosition - pageScrollPosition)>newScrollPositionDifference)) {
-					// This reuses the temp slot object in place. Because the temp and live arrays
-					// share entry objects, this also changes the entry still held in the live
-					// queue.
-					if(downloadLowImageQueue[j]!=null && tempDownloadLowImageQueue[i].projectData!=null) {
-						tempDownloadLowImageQueue[i].projectData = projectData;
-						tempDownloadLowImageQueue[i].scrollPosition = scrollPosition;
-					}
-					else {
-						tempDownloadLowImageQueue[i] = new Menu3DImageDownloadQueueData(projectData, scrollPosition);
-					}
+					// A new entry: the temp and live arrays share entry objects, so the one in the
+					// slot may still be queued.
+					tempDownloadLowImageQueue[i] = new Menu3DImageDownloadQueueData(projectData, scrollPosition);
 					added = true;
 				}
 				else {
@@ -518,13 +511,7 @@ public class Menu3DManager : MonoBehaviour {
 				// so the comparison is the reverse of the scroll version above. The new entry goes
 				// before an entry that is closer to the camera index than the new difference.
 				if(!(added) && (!(downloadLowImageQueue[j]!=null) || Mathf.Abs(downloadLowImageQueue[j].railSegmentIndex - cameraRailSegmentIndex)<currentIndexDifference)) {
-					if(downloadLowImageQueue[j]!=null && tempDownloadLowImageQueue[i].preview!=null) {
-						tempDownloadLowImageQueue[i].preview = imageObject;
-						tempDownloadLowImageQueue[i].railSegmentIndex = railSegmentIndex;
-					}
-					else {
-						tempDownloadLowImageQueue[i] = new Menu3DImageDownloadQueueData(imageObject, railSegmentIndex);
-					}
+					tempDownloadLowImageQueue[i] = new Menu3DImageDownloadQueueData(imageObject, railSegmentIndex);
 					added = true;
 				}
 				else {

@@ -466,4 +466,45 @@ public class Menu3DTests
 			imageDirectory = "images_high";
 		}
 	}
+
+	/// <summary>
+	/// The wall's images loaded, its rows stopped: the projects wait for their images again and a list asks for them
+	/// (the search page's call: an item's place in the list, the list's scroll position).
+	/// </summary>
+	private static RenderPlayerMenuProjectData[] WaitingProjects(Menu3DManager manager)
+	{
+		Frames(60);
+		foreach (Menu3DRow row in manager.mainWall.rows)
+		{
+			row.enabled = false;
+		}
+		RenderPlayerMenuProjectData[] projects = manager.renderPlayerMenuDataManager.projects;
+		foreach (RenderPlayerMenuProjectData p in projects)
+		{
+			p.imageState = RenderPlayerMenuProjectDataImageState.None;
+			p.imageLoadingPriority = 0;
+		}
+		return projects;
+	}
+
+	/// <summary>A project asked for as the list scrolls, nearer than those already waiting, leaves them waiting.</summary>
+	[Fact]
+	public void AProjectAskedForBeforeTheWaitingOnesLeavesThemQueued()
+	{
+		imageDirectory = "/menu3d/images";
+		try
+		{
+			Menu3DManager manager = BuildWall();
+			RenderPlayerMenuProjectData[] projects = WaitingProjects(manager);
+			manager.UpdateProjectScrollPositionDifference(projects[0], 100f, 0f);
+			manager.UpdateProjectScrollPositionDifference(projects[1], 200f, 0f);
+			manager.UpdateProjectScrollPositionDifference(projects[2], 300f, 250f);
+			Frames(10);
+			Assert.All(projects, p => Assert.Equal(-1f, p.imageLoadingPriority));
+		}
+		finally
+		{
+			imageDirectory = "images_high";
+		}
+	}
 }
