@@ -466,8 +466,8 @@ public class Menu3DManager : MonoBehaviour {
 			// read slot. The new entry is put before the first empty slot or the first entry whose
 			// stored scrollPosition is farther from the page position than the new one. Other
 			// entries are copied over only while they are still pending, meaning priority above
-			// -1, and are not the same project. An entry that fails this check does not advance j,
-			// so the loop writes nothing for that slot.
+			// -1, and are not the same project. An entry that fails this check advances j alone,
+			// so it leaves no slot behind.
 			for(i=0; (i<downloadLowImageQueue.Length && j<downloadLowImageQueue.Length); ++i) {
 				if(!(added) && (!(downloadLowImageQueue[j]!=null) || Mathf.Abs(downloadLowImageQueue[j].scrollPosition - pageScrollPosition)>newScrollPositionDifference)) {
 					// A new entry: the temp and live arrays share entry objects, so the one in the
@@ -482,9 +482,18 @@ public class Menu3DManager : MonoBehaviour {
 						if(downloadLowImageQueue[j].projectData!=projectData && lastProjectData.imageLoadingPriority>-1) {
 							tempDownloadLowImageQueue[i] = downloadLowImageQueue[j];
 							++j;
+							continue;
 						}
 					}
+					++j;
+					--i;
 				}
+			}
+			// The slots after the last entry read are emptied; the new entry takes the first of
+			// them when no kept entry was farther.
+			for(; i<downloadLowImageQueue.Length; ++i) {
+				tempDownloadLowImageQueue[i] = added ? null : new Menu3DImageDownloadQueueData(projectData, scrollPosition);
+				added = true;
 			}
 			
 			// Copies the temp order back over the live queue. The live array is changed only here,
@@ -523,9 +532,16 @@ public class Menu3DManager : MonoBehaviour {
 						if(downloadLowImageQueue[j].preview!=imageObject && lastProjectData.imageLoadingPriority>-1) {
 							tempDownloadLowImageQueue[i] = downloadLowImageQueue[j];
 							++j;
+							continue;
 						}
 					}
+					++j;
+					--i;
 				}
+			}
+			for(; i<downloadLowImageQueue.Length; ++i) {
+				tempDownloadLowImageQueue[i] = added ? null : new Menu3DImageDownloadQueueData(imageObject, railSegmentIndex);
+				added = true;
 			}
 			
 			for(i=0; i<downloadLowImageQueue.Length; ++i) {

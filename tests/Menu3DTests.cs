@@ -478,6 +478,7 @@ public class Menu3DTests
 		{
 			row.enabled = false;
 		}
+		Frames(10);
 		RenderPlayerMenuProjectData[] projects = manager.renderPlayerMenuDataManager.projects;
 		foreach (RenderPlayerMenuProjectData p in projects)
 		{
@@ -506,5 +507,28 @@ public class Menu3DTests
 		{
 			imageDirectory = "images_high";
 		}
+	}
+
+	/// <summary>
+	/// As the list scrolls, each item is asked for again every frame: a project still waiting takes its new place in the
+	/// queue, behind one now nearer to the list's scroll position.
+	/// </summary>
+	[Fact]
+	public void AProjectAskedForAgainAsTheListScrollsTakesItsNewPlace()
+	{
+		Menu3DManager manager = BuildWall();
+		RenderPlayerMenuProjectData[] projects = WaitingProjects(manager);
+		manager.data.settings.sceneImageDir = "/menu3d/images";
+		manager.UpdateProjectScrollPositionDifference(projects[0], 100f, 0f);
+		manager.UpdateProjectScrollPositionDifference(projects[1], 200f, 0f);
+		manager.UpdateProjectScrollPositionDifference(projects[0], 100f, 250f);
+		for (int i = 0; i < 60 && projects[1].imageState == RenderPlayerMenuProjectDataImageState.None; i++)
+		{
+			EngineLoop.RunFrame();
+		}
+		Assert.Equal(RenderPlayerMenuProjectDataImageState.None, projects[0].imageState);
+		Frames(10);
+		Assert.Equal(RenderPlayerMenuProjectDataImageState.Done, projects[0].imageState);
+		Assert.Equal(RenderPlayerMenuProjectDataImageState.Done, projects[1].imageState);
 	}
 }
