@@ -237,11 +237,10 @@ public class Menu3DFilterDisplayManager : UnityEngine.MonoBehaviour {
     }
     public virtual void Update() {
         // The state copies are rebuilt whenever the number of items changes. When
-        // dataFilterPopupMenu is null, the lengths are never compared and the else branch runs
-        // instead. That branch reads the items of the popup menu.
+        // dataFilterPopupMenu is null, there are no items, and neither branch runs.
         if (this.dataFilterPopupMenu != null && this.dataFilterPopupMenuStates.Length != this.dataFilterPopupMenu.items.Length) {
             this.InitDataFilterPopupMenuStates();
-        } else {
+        } else if (this.dataFilterPopupMenu != null) {
             this.UpdateDataFilterPopupMenuStates();
         }
     }

@@ -446,6 +446,25 @@ public class Menu3DTests
 		Assert.Equal("nat/water/p2", OpenedScene());
 	}
 
+	/// <summary>A filter display manager without a popup menu gives the previews near the camera their displays.</summary>
+	[Fact]
+	public void FilterDisplaysAreAttachedWithoutAPopupMenu()
+	{
+		Menu3DManager manager = BuildWall();
+		List<string> errors = new List<string>();
+		Application.RegisterLogCallback((text, stack, type) => { if (type == LogType.Exception) errors.Add(text); });
+		GameObject displays = Child(manager.transform.parent.gameObject, "filterDisplays");
+		Menu3DFilterDisplay prototype = Child(displays, "filterDisplay").AddComponent<Menu3DFilterDisplay>();
+		prototype.iconPlanes = new Renderer[0];
+		prototype.languagePlanes = new Renderer[0];
+		prototype.iconPivot = Child(prototype.gameObject, "iconPivot").transform;
+		manager.filterDisplayManager = displays.AddComponent<Menu3DFilterDisplayManager>();
+		manager.filterDisplayManager.filterDisplayPrototype = prototype;
+		Frames(10);
+		Assert.Empty(errors);
+		Assert.NotNull((manager.mainWall.rows[0].imageObjects[0] as Menu3DImagePreview).filterDisplay);
+	}
+
 	[Fact]
 	public void PreviewImagesNearTheCameraAreLoadedFromTheImageFolder()
 	{
