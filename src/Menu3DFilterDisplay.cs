@@ -626,9 +626,9 @@ public class Menu3DFilterManager : UnityEngine.MonoBehaviour {
         return false;
     }
     /// <summary>
-    /// With the And operator, the first selected category is intersected with the starting empty
-    /// set, so the result is always empty. An operator other than Or or And leaves the set
-    /// unchanged.
+    /// For an And combination, EvaluateCombination passes the first selected category with Or, so
+    /// the intersection starts from that category's set, not from the empty one. An operator other
+    /// than Or or And leaves the set unchanged.
     /// </summary>
     public virtual Menu3DImageBase[] CombineImageObjects(Menu3DImageBase[] combinedImageObjects, Menu3DImageBase[] correspondingImageObjects, Menu3DFilterManagerIconCombinationOperator @operator) {
         if (@operator == Menu3DFilterManagerIconCombinationOperator.Or) {
@@ -687,42 +687,42 @@ public class Menu3DFilterManager : UnityEngine.MonoBehaviour {
             int count = 0;
             if (combination.narranim) {
                 count++;
-                combinedCorrespondingImageObjects = this.CombineImageObjects(combinedCorrespondingImageObjects, correspondingImageObjects, combination.@operator);
+                combinedCorrespondingImageObjects = this.CombineImageObjects(combinedCorrespondingImageObjects, correspondingImageObjects, count == 1 && combination.@operator == Menu3DFilterManagerIconCombinationOperator.And ? Menu3DFilterManagerIconCombinationOperator.Or : combination.@operator);
             }
             correspondingImageObjects = this.GetVisibilityDataImageObjects("Animation");
             if (combination.animation) {
                 count++;
-                combinedCorrespondingImageObjects = this.CombineImageObjects(combinedCorrespondingImageObjects, correspondingImageObjects, combination.@operator);
+                combinedCorrespondingImageObjects = this.CombineImageObjects(combinedCorrespondingImageObjects, correspondingImageObjects, count == 1 && combination.@operator == Menu3DFilterManagerIconCombinationOperator.And ? Menu3DFilterManagerIconCombinationOperator.Or : combination.@operator);
             }
             correspondingImageObjects = this.GetVisibilityDataImageObjects("Narration");
             if (combination.narration) {
                 count++;
-                combinedCorrespondingImageObjects = this.CombineImageObjects(combinedCorrespondingImageObjects, correspondingImageObjects, combination.@operator);
+                combinedCorrespondingImageObjects = this.CombineImageObjects(combinedCorrespondingImageObjects, correspondingImageObjects, count == 1 && combination.@operator == Menu3DFilterManagerIconCombinationOperator.And ? Menu3DFilterManagerIconCombinationOperator.Or : combination.@operator);
             }
             correspondingImageObjects = this.GetVisibilityDataImageObjects("Othergame");
             if (combination.othergame) {
                 count++;
-                combinedCorrespondingImageObjects = this.CombineImageObjects(combinedCorrespondingImageObjects, correspondingImageObjects, combination.@operator);
+                combinedCorrespondingImageObjects = this.CombineImageObjects(combinedCorrespondingImageObjects, correspondingImageObjects, count == 1 && combination.@operator == Menu3DFilterManagerIconCombinationOperator.And ? Menu3DFilterManagerIconCombinationOperator.Or : combination.@operator);
             }
             correspondingImageObjects = this.GetVisibilityDataImageObjects("Quizgame");
             if (combination.quizgame) {
                 count++;
-                combinedCorrespondingImageObjects = this.CombineImageObjects(combinedCorrespondingImageObjects, correspondingImageObjects, combination.@operator);
+                combinedCorrespondingImageObjects = this.CombineImageObjects(combinedCorrespondingImageObjects, correspondingImageObjects, count == 1 && combination.@operator == Menu3DFilterManagerIconCombinationOperator.And ? Menu3DFilterManagerIconCombinationOperator.Or : combination.@operator);
             }
             correspondingImageObjects = this.GetVisibilityDataImageObjects("Walking");
             if (combination.walking) {
                 count++;
-                combinedCorrespondingImageObjects = this.CombineImageObjects(combinedCorrespondingImageObjects, correspondingImageObjects, combination.@operator);
+                combinedCorrespondingImageObjects = this.CombineImageObjects(combinedCorrespondingImageObjects, correspondingImageObjects, count == 1 && combination.@operator == Menu3DFilterManagerIconCombinationOperator.And ? Menu3DFilterManagerIconCombinationOperator.Or : combination.@operator);
             }
             correspondingImageObjects = this.GetVisibilityDataImageObjects("Dragdrop");
             if (combination.dragdrop) {
                 count++;
-                combinedCorrespondingImageObjects = this.CombineImageObjects(combinedCorrespondingImageObjects, correspondingImageObjects, combination.@operator);
+                combinedCorrespondingImageObjects = this.CombineImageObjects(combinedCorrespondingImageObjects, correspondingImageObjects, count == 1 && combination.@operator == Menu3DFilterManagerIconCombinationOperator.And ? Menu3DFilterManagerIconCombinationOperator.Or : combination.@operator);
             }
             correspondingImageObjects = this.GetVisibilityDataImageObjects("Timeline");
             if (combination.timeline) {
                 count++;
-                combinedCorrespondingImageObjects = this.CombineImageObjects(combinedCorrespondingImageObjects, correspondingImageObjects, combination.@operator);
+                combinedCorrespondingImageObjects = this.CombineImageObjects(combinedCorrespondingImageObjects, correspondingImageObjects, count == 1 && combination.@operator == Menu3DFilterManagerIconCombinationOperator.And ? Menu3DFilterManagerIconCombinationOperator.Or : combination.@operator);
             }
             int i = 0;
             for (; i < this.wall.rows.Length; i++) {

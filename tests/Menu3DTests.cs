@@ -465,6 +465,29 @@ public class Menu3DTests
 		Assert.NotNull((manager.mainWall.rows[0].imageObjects[0] as Menu3DImagePreview).filterDisplay);
 	}
 
+	/// <summary>Two of three categories combined with And show the previews in both and hide the others.</summary>
+	[Fact]
+	public void CategoriesCombinedWithAndShowThePreviewsInAllOfThem()
+	{
+		Menu3DManager manager = BuildWall();
+		manager.icons = new[] { new Menu3DManagerIconStruct("Narranim"), new Menu3DManagerIconStruct("Quizgame"), new Menu3DManagerIconStruct("Walking") };
+		Menu3DImageBase[] top = manager.mainWall.rows[0].imageObjects;
+		Menu3DFilterManager filter = Child(manager.transform.parent.gameObject, "filter").AddComponent<Menu3DFilterManager>();
+		filter.wall = manager.mainWall;
+		filter.visibilityData = new[]
+		{
+			new Menu3DFilterManagerVisibilityData(new[] { top[0], top[1] }, "Narranim"),
+			new Menu3DFilterManagerVisibilityData(new[] { top[1], top[2] }, "Quizgame")
+		};
+		filter.combination.@operator = Menu3DFilterManagerIconCombinationOperator.And;
+		filter.combination.narranim = true;
+		filter.combination.quizgame = true;
+		filter.combination.evaluate = true;
+		Frames(1);
+		Assert.Equal(new[] { top[1] }, filter.visibleImageObjects);
+		Assert.Equal(new[] { false, true, false }, System.Array.ConvertAll(top, o => !o.hidden));
+	}
+
 	[Fact]
 	public void PreviewImagesNearTheCameraAreLoadedFromTheImageFolder()
 	{
