@@ -62,8 +62,8 @@ public class MainMenuAminosavak : MonoBehaviour
 		kCameraControl inCam = p[0] as kCameraControl;
 		kCameraControl outCam = p[1] as kCameraControl;
 		
-		// The menu fades out when its own camera becomes active and fades in when that camera is
-		// left.
+		// p[0] is the camera being left and p[1] the one coming in (kEvents.DoBeforeCameraChange),
+		// so the menu fades out when its own camera is left and fades in when it becomes active.
 		if (inCam == menuCamera)
 			fadingState = MainMenuAminosavakFadingState.FadingOut;
 		else if (outCam == menuCamera)
