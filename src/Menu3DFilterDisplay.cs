@@ -685,44 +685,47 @@ public class Menu3DFilterManager : UnityEngine.MonoBehaviour {
             Menu3DImageBase[] combinedCorrespondingImageObjects = new Menu3DImageBase[0];
             correspondingImageObjects = this.GetVisibilityDataImageObjects("Narranim");
             int count = 0;
+            // The first selected category is taken with Or when the operator is And, so the intersection
+            // starts from that category's set, not from the empty one.
+            Menu3DFilterManagerIconCombinationOperator firstOperator = combination.@operator == Menu3DFilterManagerIconCombinationOperator.And ? Menu3DFilterManagerIconCombinationOperator.Or : combination.@operator;
             if (combination.narranim) {
                 count++;
-                combinedCorrespondingImageObjects = this.CombineImageObjects(combinedCorrespondingImageObjects, correspondingImageObjects, count == 1 && combination.@operator == Menu3DFilterManagerIconCombinationOperator.And ? Menu3DFilterManagerIconCombinationOperator.Or : combination.@operator);
+                combinedCorrespondingImageObjects = this.CombineImageObjects(combinedCorrespondingImageObjects, correspondingImageObjects, count == 1 ? firstOperator : combination.@operator);
             }
             correspondingImageObjects = this.GetVisibilityDataImageObjects("Animation");
             if (combination.animation) {
                 count++;
-                combinedCorrespondingImageObjects = this.CombineImageObjects(combinedCorrespondingImageObjects, correspondingImageObjects, count == 1 && combination.@operator == Menu3DFilterManagerIconCombinationOperator.And ? Menu3DFilterManagerIconCombinationOperator.Or : combination.@operator);
+                combinedCorrespondingImageObjects = this.CombineImageObjects(combinedCorrespondingImageObjects, correspondingImageObjects, count == 1 ? firstOperator : combination.@operator);
             }
             correspondingImageObjects = this.GetVisibilityDataImageObjects("Narration");
             if (combination.narration) {
                 count++;
-                combinedCorrespondingImageObjects = this.CombineImageObjects(combinedCorrespondingImageObjects, correspondingImageObjects, count == 1 && combination.@operator == Menu3DFilterManagerIconCombinationOperator.And ? Menu3DFilterManagerIconCombinationOperator.Or : combination.@operator);
+                combinedCorrespondingImageObjects = this.CombineImageObjects(combinedCorrespondingImageObjects, correspondingImageObjects, count == 1 ? firstOperator : combination.@operator);
             }
             correspondingImageObjects = this.GetVisibilityDataImageObjects("Othergame");
             if (combination.othergame) {
                 count++;
-                combinedCorrespondingImageObjects = this.CombineImageObjects(combinedCorrespondingImageObjects, correspondingImageObjects, count == 1 && combination.@operator == Menu3DFilterManagerIconCombinationOperator.And ? Menu3DFilterManagerIconCombinationOperator.Or : combination.@operator);
+                combinedCorrespondingImageObjects = this.CombineImageObjects(combinedCorrespondingImageObjects, correspondingImageObjects, count == 1 ? firstOperator : combination.@operator);
             }
             correspondingImageObjects = this.GetVisibilityDataImageObjects("Quizgame");
             if (combination.quizgame) {
                 count++;
-                combinedCorrespondingImageObjects = this.CombineImageObjects(combinedCorrespondingImageObjects, correspondingImageObjects, count == 1 && combination.@operator == Menu3DFilterManagerIconCombinationOperator.And ? Menu3DFilterManagerIconCombinationOperator.Or : combination.@operator);
+                combinedCorrespondingImageObjects = this.CombineImageObjects(combinedCorrespondingImageObjects, correspondingImageObjects, count == 1 ? firstOperator : combination.@operator);
             }
             correspondingImageObjects = this.GetVisibilityDataImageObjects("Walking");
             if (combination.walking) {
                 count++;
-                combinedCorrespondingImageObjects = this.CombineImageObjects(combinedCorrespondingImageObjects, correspondingImageObjects, count == 1 && combination.@operator == Menu3DFilterManagerIconCombinationOperator.And ? Menu3DFilterManagerIconCombinationOperator.Or : combination.@operator);
+                combinedCorrespondingImageObjects = this.CombineImageObjects(combinedCorrespondingImageObjects, correspondingImageObjects, count == 1 ? firstOperator : combination.@operator);
             }
             correspondingImageObjects = this.GetVisibilityDataImageObjects("Dragdrop");
             if (combination.dragdrop) {
                 count++;
-                combinedCorrespondingImageObjects = this.CombineImageObjects(combinedCorrespondingImageObjects, correspondingImageObjects, count == 1 && combination.@operator == Menu3DFilterManagerIconCombinationOperator.And ? Menu3DFilterManagerIconCombinationOperator.Or : combination.@operator);
+                combinedCorrespondingImageObjects = this.CombineImageObjects(combinedCorrespondingImageObjects, correspondingImageObjects, count == 1 ? firstOperator : combination.@operator);
             }
             correspondingImageObjects = this.GetVisibilityDataImageObjects("Timeline");
             if (combination.timeline) {
                 count++;
-                combinedCorrespondingImageObjects = this.CombineImageObjects(combinedCorrespondingImageObjects, correspondingImageObjects, count == 1 && combination.@operator == Menu3DFilterManagerIconCombinationOperator.And ? Menu3DFilterManagerIconCombinationOperator.Or : combination.@operator);
+                combinedCorrespondingImageObjects = this.CombineImageObjects(combinedCorrespondingImageObjects, correspondingImageObjects, count == 1 ? firstOperator : combination.@operator);
             }
             int i = 0;
             for (; i < this.wall.rows.Length; i++) {
