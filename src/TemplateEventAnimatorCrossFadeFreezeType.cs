@@ -14,10 +14,10 @@ public enum TemplateEventAnimatorCrossFadeFreezeType {
 	None,
 	/// <summary>
 	/// Results of the range checks of TemplateEventAnimatorCrossFadeStruct: a check with no range
-	/// set counts as Any, one outside its range as None.
+	/// set counts as Any, one outside its range as None, and one inside it as InsideRange, a value of its own.
 	/// </summary>
 	NoRange = Any,
-	InsideRange,
+	InsideRange = None + 1,
 	OutsideTimeRange = None,
 	OutsideProgressRange = None
 }
