@@ -96,7 +96,10 @@ public class kSkinManager : kAsset
 	{
 		// A skinId set from outside is picked up here, but only while no load is running.
 		if (!isSkinLoading && !kUtils.StringEmpty(skinId) && lastSkinId != skinId)
+		{
+			lastSkinId = skinId;
 			SetSkin(skinId);
+		}
 
 		if (lastDevelopmentSkinId != developmentSkinId)
 		{

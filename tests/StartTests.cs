@@ -89,6 +89,19 @@ public class StartTests
 		Assert.Equal(kConstants.SKIN_DEFAULT_ID, kSkinManager.skin.id);
 	}
 
+	/// <summary>Job: a skin id set from outside that the manager sets as another (no sizes are listed, so Default150 is the base skin) is taken up once, not again each frame.</summary>
+	[Fact]
+	public void OutsideSkinIdIsTakenUpOnce()
+	{
+		StartScene(600);
+		SkinReadyProbe probe = new GameObject("host").AddComponent<SkinReadyProbe>();
+		k.events.AddToReceivers(probe.gameObject, MessageSendingMethod.Send, false);
+		kSkinManager.skinId = kConstants.SKIN_DEFAULT_ID + "150";
+		RunUntil(() => probe.ready > 3, 20);
+		Assert.Equal(1, probe.ready);
+		Assert.Equal(kConstants.SKIN_DEFAULT_ID, kSkinManager.skin.id);
+	}
+
 	[Fact]
 	public void ControlBarClickMakesItsButtonCurrent()
 	{
@@ -113,5 +126,16 @@ public class SkinErrorProbe : MonoBehaviour
 	public void OnSkinLoadError(object[] p)
 	{
 		errors++;
+	}
+}
+
+/// <summary>Counts the skin-ready events sent to the receivers.</summary>
+public class SkinReadyProbe : MonoBehaviour
+{
+	public int ready;
+
+	public void OnSkinReady(object[] p)
+	{
+		ready++;
 	}
 }
