@@ -623,6 +623,15 @@ public class kSkinManager : kAsset
 				{
 					InternalFileSkinStruct internalSkin = k.dataSource.GetInternalSkin(newSkin.id);
 
+					// The assets an earlier skin left here are cleared, so a skin that is missing
+					// or whose bundle fails is not set up with them.
+					_assetBundle = null;
+					_fontRegular = null;
+					_fontBold = null;
+					_skinLTR = null;
+					_skinRTL = null;
+					_settingsDataString = null;
+
 					if (internalSkin != null && internalSkin.assetBundleText)
 					{
 						// This loop waits for the bundle frame by frame so that building it from
