@@ -311,9 +311,9 @@ public class kSkinManager : kAsset
 		SkinStruct _newSkin = null;
 		if (IsSkinAvailable(skinId))
 		{
+			_newSkin = GetSkin(skinId);
 			kService.events.DoSkinReady(_newSkin);
 
-			_newSkin = GetSkin(skinId);
 			if (_newSkin != null)
 			{
 				// A skin that is already current is not reloaded or changed again.

@@ -102,6 +102,18 @@ public class StartTests
 		Assert.Equal(kConstants.SKIN_DEFAULT_ID, kSkinManager.skin.id);
 	}
 
+	/// <summary>Job: setting a skin that is known sends the skin-ready event with that skin, not with none.</summary>
+	[Fact]
+	public void KnownSkinIsReadyWithItself()
+	{
+		StartScene(600);
+		SkinReadyProbe probe = new GameObject("host").AddComponent<SkinReadyProbe>();
+		k.events.AddToReceivers(probe.gameObject, MessageSendingMethod.Send, false);
+		k.skinManager.SetSkin(kConstants.SKIN_DEFAULT_ID);
+		Assert.Equal(1, probe.ready);
+		Assert.Same(kSkinManager.skin, probe.skin);
+	}
+
 	[Fact]
 	public void ControlBarClickMakesItsButtonCurrent()
 	{
@@ -129,13 +141,15 @@ public class SkinErrorProbe : MonoBehaviour
 	}
 }
 
-/// <summary>Counts the skin-ready events sent to the receivers.</summary>
+/// <summary>Counts the skin-ready events sent to the receivers and keeps the last skin they named.</summary>
 public class SkinReadyProbe : MonoBehaviour
 {
 	public int ready;
+	public SkinStruct skin;
 
 	public void OnSkinReady(object[] p)
 	{
 		ready++;
+		skin = p[0] as SkinStruct;
 	}
 }
