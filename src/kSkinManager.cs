@@ -339,7 +339,9 @@ public class kSkinManager : kAsset
 			StartCoroutine(LoadSkin(_newSkin));
 		}
 
-		kService.events.DoUpdateDbinitData("settings", "skinSize", skinSize);
+		// No size (the development skin's -1) leaves the stored size setting as it was.
+		if (skinSize > 0)
+			kService.events.DoUpdateDbinitData("settings", "skinSize", skinSize);
 	}
 
 	public override float ConvertToAvailableSkinSize(string _skinId, float _skinSize)
