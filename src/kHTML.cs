@@ -38,6 +38,10 @@ public class kHTML : kAsset {
 		for (i=0; i<kConstants.HTML_CLOSING_TAGS.Length; i++)
 			htmlString = htmlString.Replace(kConstants.HTML_CLOSING_TAGS[i],
        kConstants.HTML_CLOSING_TAGS[i] + kConstants.NEWLINE);
+		// An image tag is put on a line of its own as well, so the text before and after it on
+		// the same line is kept as text blocks around the image.
+		htmlString = System.Text.RegularExpressions.Regex.Replace(htmlString, "<img[^>\n]*>?",
+		       kConstants.NEWLINE + "$0" + kConstants.NEWLINE);
 
   	lines = htmlString.Split(new char[] { kConstants.NEWLINE[0] });
 

@@ -84,6 +84,19 @@ public class ShellPageTests
 		Assert.True(k.relatedPage.HasRelated());
 	}
 
+	/// <summary>Job: an info text with an image between the words of a paragraph shows the words on both sides of the image.</summary>
+	[Fact]
+	public void InfoPageKeepsTheTextAroundAnImageInAParagraph()
+	{
+		TemplateEventCamera flight;
+		TemplateEventTests.StartWithTemplates(out flight);
+		ClickTool("Info");
+		TemplateEventTests.Frames(40);
+		k.infoPage.SetInfo("<p>Before <img src=\"a.png\"> after</p>");
+		TemplateEventTests.Frames(2);
+		Assert.True(Drawn("Before") && Drawn("after"));
+	}
+
 	/// <summary>
 	/// Job: a short right click opens nothing, a held one the popup menu; its Text mode item opens a submenu whose Extra item
 	/// (its alt text set, its label kept) sets the text mode; its Settings item opens the settings page, whose stereo toggles switch the anaglyph on and off.
