@@ -80,13 +80,16 @@ public class kScreenshotTool : kAsset
     
     public override Texture2D GetScreenshot()
     {
-        StartCoroutine_Auto(DoScreenshot());
+        // The shot is run through at once, so the texture is taken before it is returned.
+        IEnumerator shot = DoScreenshot(new Rect(0.0f, 0.0f, Screen.width, Screen.height), new Rect(0.0f, 0.0f, Screen.width, Screen.height), false);
+        while (shot.MoveNext()) {}
         return screenshotTexture;
     }
     
     public override Texture2D GetScreenshot(Rect _rect)
     {
-        StartCoroutine_Auto(DoScreenshot(_rect));
+        IEnumerator shot = DoScreenshot(_rect, _rect, false);
+        while (shot.MoveNext()) {}
         return screenshotTexture;
     }
     
@@ -173,6 +176,9 @@ public class kScreenshotTool : kAsset
             cam.Render();
         }
         
+        // The previous shot is released only now, so the texture a shot hands out stays whole until
+        // the next shot.
+        Destroy(screenshotTexture);
         // The crop size is cast to int, so fractional widths are truncated (e.g. 800.6 becomes
         // 800). ReadPixels copies that rect from the active target into the bottom-left corner of
         // the texture.
@@ -189,7 +195,6 @@ public class kScreenshotTool : kAsset
             cam.ResetAspect();
         }
         
-        Destroy(screenshotTexture);
         // The fog is restored only when it was overridden, which happens only on the exercise
         // path.
         if (_isExercise && camCon.fogSettings.overrideRenderSettings)

@@ -610,6 +610,17 @@ public class ToolTests
 	}
 
 	[Fact]
+	public void ScreenshotGetterReturnsThePictureItTakes()
+	{
+		CameraTests.StartPlayer();
+		// The getter hands back the framed part it takes, and the picture stays whole after the frame ends.
+		Texture2D shot = k.screenshotTool.GetScreenshot(new Rect(0f, 0f, 40f, 30f));
+		Frames(1);
+		Assert.True(shot != null);
+		Assert.Equal(40, shot.width);
+	}
+
+	[Fact]
 	public void GiveTaskWindowSendsThePlaceExerciseWithAScreenshotToTheHost()
 	{
 		TemplateEventCamera flight;
