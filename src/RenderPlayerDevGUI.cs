@@ -246,6 +246,8 @@ public partial class RenderPlayerDevGUI : MonoBehaviour {
 		// instead of asking again every frame.
 		levelUpdated	=	true;
 		menuList		=	(LoaderMenuItem[])menuListOrig.Clone();
+		// The bundle list takes the order the filter's order button shows, the saved one after a start.
+		if (menuLevel == 2) RenderPlayer.projectFilter.SortProjectList();
 		RenderPlayer.projectFilter.UpdateFilter(false);
 		StartCoroutine(LoadBundlePictures());
 		finishProjectListUpdate = false;

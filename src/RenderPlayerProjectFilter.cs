@@ -253,7 +253,7 @@ public class RenderPlayerProjectFilter : MonoBehaviour
 		return false;
 	}
 	
-	private void SortProjectList()
+	public virtual void SortProjectList()
 	{
 		// Always sorts from a fresh copy of menuListOrig, so NewLast restores the original order.
 		RenderPlayer.devGUI.menuList = RenderPlayer.devGUI.menuListOrig.Clone() as LoaderMenuItem[];

@@ -308,6 +308,41 @@ public class ShellTests
 	}
 
 	[Fact]
+	public void DevelopmentBrowserListsTheProjectsInTheOrderSavedByAnEarlierRun()
+	{
+		using (LocalServer server = LocalServer.OfFiles("m3d/WEB_NG/MOZ/tool/p1/.keep", "", "m3d/WEB_NG/MOZ/tool/p2/.keep", ""))
+		{
+			// An earlier run saved the descending order.
+			StartTests.StartScene(600);
+			PlayerPrefs.SetInt("RENDERPLAYER_PROJECT_ORDER_STATE", 1);
+			PlayerPrefs.SetInt("RENDERPLAYER_PROJECT_ORDER_FILTER_STARTWITH", 0);
+			try
+			{
+				StartTests.StartScene(600);
+				RenderPlayer.renderPlayer.playerMode = RenderPlayerMode.Development_Windows;
+				RenderPlayer.renderPlayer.useGUIServerLoader = true;
+				GameObject.Find("RENDERPLAYER_MANAGER").SendMessage("ClearRunningScene");
+				StartTests.RunUntil(() => HasControl("MOZ"), 300);
+				Vector2 moz = StartTests.Control("MOZ");
+				StartTests.Click(moz.x, moz.y);
+				StartTests.RunUntil(() => RenderPlayer.devGUI.levelUpdated && HasControl("tool"), 300);
+				Vector2 tool = StartTests.Control("tool");
+				StartTests.Click(tool.x, tool.y);
+				StartTests.RunUntil(() => RenderPlayer.devGUI.levelUpdated && HasControl("p1"), 300);
+
+				// The order button shows the saved order, and the projects are listed in it.
+				Assert.True(HasControl("Rendezés:\nCBA"));
+				Assert.True(StartTests.Control("p2").y > StartTests.Control("p1").y);
+			}
+			finally
+			{
+				PlayerPrefs.DeleteKey("RENDERPLAYER_PROJECT_ORDER_STATE");
+				PlayerPrefs.DeleteKey("RENDERPLAYER_PROJECT_ORDER_FILTER_STARTWITH");
+			}
+		}
+	}
+
+	[Fact]
 	public void DevelopmentBrowserWalksIntoTheListAndLoadsTheChosenProjectWhichEscCancels()
 	{
 		using (LocalServer server = LocalServer.OfFiles("m3d/WEB_NG/MOZ/tool/p1/bundle/desktop/MainBundle/p1.d3d.txt", "3\n0", "m3d/WEB_NG/MOZ/tool/p1/bundle/desktop/MainBundle/p1.d3d", "bundle bytes", "m3d/WEB_NG/BIO/cell/.keep", ""))
