@@ -1381,7 +1381,7 @@ public partial class RenderPlayer : MonoBehaviour
         SetCurrentCategories(bundleUrl);
 
         //skin
-        if (skin.Contains("Flat")) skin = "Flat";
+        if (skin != null && skin.Contains("Flat")) skin = "Flat";
         else skin = "Default";
 
         loadingProgress.CreateLoader(skin, currentMainCategory, currentSubCategory, projectId, (bundleUrlHistory.Length == 0));

@@ -110,6 +110,23 @@ public class ShellTests
 	}
 
 	[Fact]
+	public void HostBundleRequestGoesOnToTheBundleWhenNoConfigFileNamesASkin()
+	{
+		using (LocalServer server = LocalServer.OfFiles("MOZ/tool/proj/bundle/desktop/MainBundle/proj.d3d.txt", "3\n0", "MOZ/tool/proj/bundle/desktop/MainBundle/proj.d3d", "bundle bytes"))
+		{
+			StartTests.StartScene(0);
+			// The host's service names no skin, nor does its dbinit override: the loader takes the default skin.
+			RenderPlayer.renderPlayer.serviceJson = new TextAsset(RenderPlayer.renderPlayer.serviceJson.text.Replace("\"skin\": \"Default\",", string.Empty));
+
+			GameObject.Find("RENDERPLAYER_MANAGER").SendMessage("RunAsValdatroApp", "{\"bundleUrl\":\"" + server.url + "/MOZ/tool/proj\",\"globals\":{}}");
+			StartTests.RunUntil(() => Asked(server, "GET /MOZ/tool/proj/bundle/desktop/MainBundle/proj.d3d") && !RenderPlayer.renderPlayer.loadingInProgress, 900, 10);
+
+			Assert.True(Asked(server, "GET /MOZ/tool/proj/bundle/desktop/MainBundle/proj.d3d.txt"));
+			Assert.True(Asked(server, "GET /MOZ/tool/proj/bundle/desktop/MainBundle/proj.d3d"));
+		}
+	}
+
+	[Fact]
 	public void VersioningThatGetsNoAnswerWaitsInFramesAndItsErrorLetsTheLoadGoOn()
 	{
 		using (LocalServer server = LocalServer.OfFiles())
