@@ -80,6 +80,7 @@ public partial class RenderPlayer : MonoBehaviour
     public int galvoDexStandAloneResHeight = 610;
     bool guiServerLoaderEnabled = false;
     string bundleLoadFailedErrorId = string.Empty;
+    bool proxySettingsReapplied = false;
 
     [Space(10)]
     public TextAsset[] dbInitOverrides = new TextAsset[0];
@@ -1419,8 +1420,9 @@ public partial class RenderPlayer : MonoBehaviour
         string _proxyUserName = kConverter.DecodeBase64(PlayerPrefs.GetString(kConstants.PLAYERPREFS_PROXY_USERNAME));
         string _proxyPassword = kConverter.DecodeBase64(PlayerPrefs.GetString(kConstants.PLAYERPREFS_PROXY_PASSWORD));
 
-        if (!string.IsNullOrEmpty(errorId) && kUtils.StringsEqual(errorId, "errorProxyAuthenticationRequired") && !string.IsNullOrEmpty(_proxyServer) && !string.IsNullOrEmpty(_proxyUserName) && !string.IsNullOrEmpty(_proxyPassword))
+        if (!string.IsNullOrEmpty(errorId) && kUtils.StringsEqual(errorId, "errorProxyAuthenticationRequired") && !string.IsNullOrEmpty(_proxyServer) && !string.IsNullOrEmpty(_proxyUserName) && !string.IsNullOrEmpty(_proxyPassword) && !proxySettingsReapplied)
         {
+            proxySettingsReapplied = true;
             downloadManager.SetProxySettings(_proxyServer, _proxyUserName, _proxyPassword);
 
             ReloadScene();

@@ -304,6 +304,54 @@ public class ShellTests
 		}
 	}
 
+	[Fact]
+	public void WrongSavedProxySettingsReloadTheSceneOnceThenShowTheProxyWindow()
+	{
+		using (LocalServer server = LocalServer.OfFiles())
+		{
+			StartTests.StartScene(0);
+			// A proxy that asks for authentication whatever it is sent, and the settings an earlier run saved for it (wrong).
+			TcpListener proxy = new TcpListener(IPAddress.Loopback, 0);
+			proxy.Start();
+			string proxyUrl = "http://127.0.0.1:" + ((IPEndPoint)proxy.LocalEndpoint).Port;
+			new Thread(() =>
+			{
+				try
+				{
+					while (true)
+					{
+						using (TcpClient client = proxy.AcceptTcpClient())
+						{
+							NetworkStream stream = client.GetStream();
+							StreamReader reader = new StreamReader(stream);
+							while (!string.IsNullOrEmpty(reader.ReadLine()))
+							{
+							}
+							byte[] answer = Encoding.ASCII.GetBytes("HTTP/1.1 407 Proxy Authentication Required\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
+							stream.Write(answer, 0, answer.Length);
+						}
+					}
+				}
+				catch (Exception)
+				{
+				}
+			}) { IsBackground = true }.Start();
+			PlayerPrefs.SetString(kConstants.PLAYERPREFS_PROXY_SERVER, kConverter.EncodeBase64(proxyUrl));
+			PlayerPrefs.SetString(kConstants.PLAYERPREFS_PROXY_USERNAME, kConverter.EncodeBase64("user"));
+			PlayerPrefs.SetString(kConstants.PLAYERPREFS_PROXY_PASSWORD, kConverter.EncodeBase64("wrong"));
+			WindowProxySettings window = GameObject.Find("RENDERPLAYER_MANAGER/proxySettings").GetComponent<WindowProxySettings>();
+
+			// The bundle asks for authentication: the saved settings are used for one more try, which the proxy refuses too,
+			// so the proxy window opens.
+			GameObject.Find("RENDERPLAYER_MANAGER").SendMessage("RunAsValdatroApp", "{\"bundleUrl\":\"" + proxyUrl + "/MOZ/tool/proj\",\"globals\":{}}");
+			StartTests.RunUntil(() => window.enabled, 900, 10);
+			proxy.Stop();
+			Assert.True(window.enabled);
+			Assert.Equal("errorProxyAuthenticationRequired", RenderPlayer.renderPlayer.bundleLoadFailedDisplay.errorId);
+			Assert.Equal(2, server.Requests().FindAll(r => r.StartsWith("POST /versioning")).Count);
+		}
+	}
+
 	/// <summary>
 	/// The server's requests, less the menu logo data that the loader's progress bar asks for at each load and the probe of
 	/// the text-to-speech voice host (its root, which hosts.txt points here) that the content's start sends.
