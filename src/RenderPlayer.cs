@@ -1073,6 +1073,7 @@ public partial class RenderPlayer : MonoBehaviour
                                 if (kJson.JsonContainsKey(responseJson, "error"))
                                 {
                                     WriteLog("Wrong PostUrl request, probably content line closed.");
+                                    loadingInProgress = false;
                                     OnDataLoadError(new object[] { null, "LoadBundle(WWW www): " + response.error + " | URL: " + response.uri });
                                     return;
                                 }
@@ -1095,6 +1096,11 @@ public partial class RenderPlayer : MonoBehaviour
                                     }
                                 });
                             }
+                            else
+                            {
+                                loadingInProgress = false;
+                                OnDataLoadError(new object[] { null, "LoadBundle(WWW www): " + response.error + " | URL: " + response.uri });
+                            }
                         }, bundleUrl, form: form);
                     }
                     else if (bundleUrl.IndexOf("/projects/") == bundleUrl.Length - 10)
@@ -1111,6 +1117,7 @@ public partial class RenderPlayer : MonoBehaviour
                                 if (kJson.JsonContainsKey(responseJson, "error"))
                                 {
                                     WriteLog("Wrong PostUrl request, probably content line closed.");
+                                    loadingInProgress = false;
                                     OnDataLoadError(new object[] { null, "ProjectsDir returned an error: " + responseJson["error"] });
                                     return;
                                 }
@@ -1132,6 +1139,11 @@ public partial class RenderPlayer : MonoBehaviour
                                             k.transition.LoadLevel(kConstants.EMPTY_SCENE_NAME);
                                     }
                                 });
+                            }
+                            else
+                            {
+                                loadingInProgress = false;
+                                OnDataLoadError(new object[] { null, "ProjectsDir: " + response.error + " | URL: " + response.uri });
                             }
                         }, bundleUrl);
                     }

@@ -127,6 +127,24 @@ public class ShellTests
 	}
 
 	[Fact]
+	public void ProjectsDirRequestAnsweredWithoutJsonShowsTheLoadFailedDialog()
+	{
+		using (LocalServer server = LocalServer.OfFiles())
+		{
+			StartTests.StartScene(0);
+
+			// The host asks for a projects directory; the server has none there and answers its page of text, not JSON.
+			GameObject.Find("RENDERPLAYER_MANAGER").SendMessage("RunAsValdatroApp", "{\"bundleUrl\":\"" + server.url + "/MOZ/projects/\",\"globals\":{}}");
+			StartTests.RunUntil(() => LoadFailedDialog() != null && LoadFailedDialog().enabled, 900, 10);
+
+			Assert.True(Asked(server, "POST /MOZ/projects/"));
+			Assert.True(LoadFailedDialog() != null && LoadFailedDialog().enabled);
+			Assert.Equal("errorNotFound", RenderPlayer.renderPlayer.bundleLoadFailedDisplay.errorId);
+			Assert.False(RenderPlayer.renderPlayer.loadingInProgress);
+		}
+	}
+
+	[Fact]
 	public void VersioningThatGetsNoAnswerWaitsInFramesAndItsErrorLetsTheLoadGoOn()
 	{
 		using (LocalServer server = LocalServer.OfFiles())
