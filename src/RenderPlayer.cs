@@ -1145,7 +1145,7 @@ public partial class RenderPlayer : MonoBehaviour
                                 loadingInProgress = false;
                                 OnDataLoadError(new object[] { null, "ProjectsDir: " + response.error + " | URL: " + response.uri });
                             }
-                        }, bundleUrl);
+                        }, bundleUrl, form: form);
                     }
                     else
                     {

@@ -145,6 +145,56 @@ public class ShellTests
 	}
 
 	[Fact]
+	public void ProjectsDirRequestPostsTheDirectory()
+	{
+		using (LocalServer server = LocalServer.OfFiles())
+		{
+			StartTests.StartScene(0);
+			// The projects directory's server: it keeps the request's form and answers that the directory is closed.
+			TcpListener projects = new TcpListener(IPAddress.Loopback, 0);
+			projects.Start();
+			string projectsUrl = "http://127.0.0.1:" + ((IPEndPoint)projects.LocalEndpoint).Port + "/MOZ/projects/";
+			string posted = null;
+			Thread serve = new Thread(() =>
+			{
+				try
+				{
+					using (TcpClient client = projects.AcceptTcpClient())
+					{
+						NetworkStream stream = client.GetStream();
+						StreamReader reader = new StreamReader(stream);
+						int length = 0;
+						for (string line = reader.ReadLine(); !string.IsNullOrEmpty(line); line = reader.ReadLine())
+						{
+							if (line.StartsWith("Content-Length:", StringComparison.OrdinalIgnoreCase))
+							{
+								length = int.Parse(line.Substring(15).Trim());
+							}
+						}
+						char[] body = new char[length];
+						for (int read = 0; read < length; read += reader.Read(body, read, length - read))
+						{
+						}
+						posted = new string(body);
+						byte[] answer = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 18\r\nConnection: close\r\n\r\n{\"error\":\"closed\"}");
+						stream.Write(answer, 0, answer.Length);
+					}
+				}
+				catch (Exception)
+				{
+				}
+			}) { IsBackground = true };
+			serve.Start();
+
+			GameObject.Find("RENDERPLAYER_MANAGER").SendMessage("RunAsValdatroApp", "{\"bundleUrl\":\"" + projectsUrl + "\",\"globals\":{}}");
+			StartTests.RunUntil(() => posted != null && !RenderPlayer.renderPlayer.loadingInProgress, 900, 10);
+			projects.Stop();
+
+			Assert.StartsWith("projectsDir=", posted);
+		}
+	}
+
+	[Fact]
 	public void VersioningThatGetsNoAnswerWaitsInFramesAndItsErrorLetsTheLoadGoOn()
 	{
 		using (LocalServer server = LocalServer.OfFiles())
