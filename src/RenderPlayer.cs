@@ -1266,13 +1266,13 @@ public partial class RenderPlayer : MonoBehaviour
                 bundleUrlHistoryId++;
                 bundleUrlHistory = kUtils.ArrayConcat(bundleUrlHistory, new string[] { bundleUrl });
             }
-            else if (bundleUrlHistory.Length > bundleUrlHistoryId + 1 && !kUtils.StringsEqual(bundleUrl.Split(new char[] { '#' })[0], bundleUrlHistory[bundleUrlHistoryId + 1].Split(new char[] { '#' })[0]))
+            else if (bundleUrlHistory.Length > bundleUrlHistoryId + 1 && !kUtils.StringsEqual(bundleUrl.Split(new char[] { '#' })[0], bundleUrlHistory[bundleUrlHistoryId + 1].Split(new char[] { '#' })[0]) && !kUtils.StringsEqual(bundleUrl.Split(new char[] { '#' })[0], bundleUrlHistory[bundleUrlHistoryId].Split(new char[] { '#' })[0]))
             {
                 bundleUrlHistory = kUtils.SubArray(bundleUrlHistory, 0, bundleUrlHistoryId + 1);
                 bundleUrlHistoryId++;
                 bundleUrlHistory = kUtils.ArrayConcat(bundleUrlHistory, new string[] { bundleUrl });
             }
-            else if (bundleUrlHistoryId < bundleUrlHistory.Length - 1)
+            else if (bundleUrlHistoryId < bundleUrlHistory.Length - 1 && !kUtils.StringsEqual(bundleUrl.Split(new char[] { '#' })[0], bundleUrlHistory[bundleUrlHistoryId].Split(new char[] { '#' })[0]))
                 bundleUrlHistoryId++;
 
             goingBackInHistory = false;

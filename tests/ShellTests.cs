@@ -327,6 +327,45 @@ public class ShellTests
 	}
 
 	[Fact]
+	public void GoingBackInTheHistoryKeepsTheForwardEntry()
+	{
+		using (LocalServer server = LocalServer.OfFiles())
+		{
+			StartTests.StartScene(600);
+			RenderPlayer player = RenderPlayer.renderPlayer;
+			GameObject host = GameObject.Find("RENDERPLAYER_MANAGER");
+			GameObject content = GameObject.Find("Main Service");
+			// Bundles at an address that takes the requests and never answers; each is joined as the start joins a loaded
+			// bundle once its load has begun.
+			TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
+			silent.Start();
+			string a = "http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port + "/MOZ/tool/a";
+			string b = "http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port + "/MOZ/tool/b";
+			System.Action<string> join = url =>
+			{
+				StartTests.RunUntil(() => player.loadingInProgress, 600);
+				player.GetProjectAssetBundleContainers(url);
+				player.SetBundleGameObject(content);
+				player.EndSuccessfullBundleLoadProcess(content, url.Substring(url.LastIndexOf('/') + 1));
+			};
+
+			// The host opens a, after the start's bundle; that first entry is b's address.
+			host.SendMessage("RunAsValdatroApp", "{\"bundleUrl\":\"" + a + "\",\"globals\":{}}");
+			join(a);
+			player.bundleUrlHistory[0] = b;
+			Assert.Equal(new string[] { b, a }, player.bundleUrlHistory);
+
+			// Back to b: the history keeps a ahead of it, and forward opens a again.
+			host.SendMessage("LoadPreviousBundle");
+			join(b);
+			Assert.Equal(new string[] { b, a }, player.bundleUrlHistory);
+			host.SendMessage("LoadNextBundle");
+			Assert.True(StartTests.RunUntil(() => player.loadingInProgress, 600) < 600);
+			silent.Stop();
+		}
+	}
+
+	[Fact]
 	public void ProxyErrorShowsTheProxyWindowAndSavedSettingsReloadTheScene()
 	{
 		using (LocalServer server = LocalServer.OfFiles())
