@@ -1406,7 +1406,8 @@ public class Menu3DManager : MonoBehaviour {
 	#region setup scene/category hierarchy GameObjects (editor)
 	/// <summary>
 	/// Editor import from semicolon-separated CSV text, one line per row. Row 0 is the header. The
-	/// "ID" column picks the scene, which is made if missing. The "priority" column must come after
+	/// "ID" column picks the scene, which is made if missing from a "main/sub/project" path; a row
+	/// whose bare id names no scene is skipped. The "priority" column must come after
 	/// "ID" in a row, because it writes to the current tempScene.
 	/// </summary>
 	public virtual void CreateScenes() {
@@ -1495,16 +1496,18 @@ public class Menu3DManager : MonoBehaviour {
 							if(j==columnIndexSceneSortingIndex) {
 								int newSortingIndex = 0;
 								if(int.TryParse(xmlColumns[j], out newSortingIndex)) {
-									// tempScene is null until an "ID" column has been read, so a
-									// priority column placed earlier would throw here.
-									tempScene.priority = newSortingIndex;
+									// tempScene is null until an "ID" column has been read, or when
+									// the row's ID found no scene; the priority is then not set.
+									if(tempScene!=null) tempScene.priority = newSortingIndex;
 								}
 							}
 							else if(j==columnIndexLanguageId) {
 								tempScene = GetScene(xmlColumns[j]);
-								tempScene.icons = new Menu3DManagerIconStruct[0];
-								tempScene.languages = new Menu3DManagerLanguageStruct[0];
-								tempScene.title = new Menu3DElementLanguageData[0];
+								if(tempScene!=null) {
+									tempScene.icons = new Menu3DManagerIconStruct[0];
+									tempScene.languages = new Menu3DManagerLanguageStruct[0];
+									tempScene.title = new Menu3DElementLanguageData[0];
+								}
 							}
 							
 							else if(IsStringInArray(referenceXmlColumns[j], missingTitleLanguages) && xmlColumns[j]=="1") {

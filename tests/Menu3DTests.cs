@@ -346,6 +346,19 @@ public class Menu3DTests
 		Assert.Equal("nat/water/p2", OpenedScene());
 	}
 
+	/// <summary>The editor's scene import: a row whose bare id names no scene yet is skipped, and the rows after it are read.</summary>
+	[Fact]
+	public void TheSceneImportSkipsARowWhoseBareIdNamesNoScene()
+	{
+		EngineLoop.Reset();
+		Menu3DManager manager = new GameObject("manager").AddComponent<Menu3DManager>();
+		manager.data.settings.scenesParent = new GameObject("scenes");
+		manager.data.sceneData = new TextAsset("\"ID\";\"priority\";\"Quizgame\";\"hu\"\nnat/water/p1;1;1;1\np9;5;0;1\nnat/water/p2;3;1;1\n");
+		manager.CreateScenes();
+		Assert.Equal(new[] { "p1", "p2" }, System.Array.ConvertAll(manager.scenes, s => s.id));
+		Assert.Equal(3, manager.FindSceneById("p2").priority);
+	}
+
 	/// <summary>A rail point's swap flags, set as the editor's inspector sets them, move the point one place and are cleared.</summary>
 	[Fact]
 	public void ARailPointsSwapFlagsMoveItOnePlace()
