@@ -843,7 +843,7 @@ public class Menu3DManager : MonoBehaviour {
 			}
 			
 			// create (if main category and/or sub category don't exist) if not found
-			if(foundSubCategory==null) foundSubCategory = CreateSubHierarchy(mainHierarchyCategory, data.id);
+			if(foundSubCategory==null) foundSubCategory = CreateSubHierarchy(FindMainCategory(data.mainCategory), data.id);
 
 			// update
 			if(foundSubCategory!=null) {

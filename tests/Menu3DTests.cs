@@ -359,6 +359,21 @@ public class Menu3DTests
 		Assert.Equal(3, manager.FindSceneById("p2").priority);
 	}
 
+	/// <summary>A sub category found before its hierarchy object exists is made under its own main category.</summary>
+	[Fact]
+	public void ASubCategoryIsMadeUnderItsOwnMainCategory()
+	{
+		RenderPlayerMenuDataManager menuData = BuildMenuData();
+		Menu3DManager manager = new GameObject("manager").AddComponent<Menu3DManager>();
+		manager.data.settings.scenesParent = new GameObject("scenes");
+		foreach (RenderPlayerMenuMainCategoryData main in menuData.mainCategories)
+		{
+			manager.FindMainCategory(main);
+		}
+		Menu3DHierarchySub water = manager.FindSubCategory(menuData.GetProject("p2").subCategory);
+		Assert.Equal("nat", water.transform.parent.name);
+	}
+
 	/// <summary>A rail point's swap flags, set as the editor's inspector sets them, move the point one place and are cleared.</summary>
 	[Fact]
 	public void ARailPointsSwapFlagsMoveItOnePlace()
