@@ -286,7 +286,7 @@ public class RenderPlayerMenuSearchData : MonoBehaviour
 	{
 		// The index table used here always belongs to the main container. It is rebuilt from the
 		// array passed in, so its indexes are positions in that array.
-		InitSearchTable(_searchData);
+		InitSearchTable(_searchData, searchDataContainer);
 		
 		// Space-separated keywords are combined with AND: each known word narrows the list by
 		// intersection. Unknown words are ignored. If no word is known, the result is empty.
@@ -474,63 +474,63 @@ public class RenderPlayerMenuSearchData : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Each overload clears the one shared table before filling it, so after this call it holds the
-	/// indexes of the category container only.
+	/// Each container's table is cleared and filled from its own entries (the serialized ones when
+	/// there are some).
 	/// </summary>
 	public virtual void InitSearchTable()
 	{
 		if(searchDataContainer.serializedData) {
-			InitSearchTable(searchDataContainer.serializedData.searchData);
+			InitSearchTable(searchDataContainer.serializedData.searchData, searchDataContainer);
 		}
 		else {
-			InitSearchTable(searchDataContainer.searchData);
+			InitSearchTable(searchDataContainer.searchData, searchDataContainer);
 		}
 		
 		if(searchDataTitleContainer.serializedData) {
-			InitSearchTable(searchDataTitleContainer.serializedData.searchData);
+			InitSearchTable(searchDataTitleContainer.serializedData.searchData, searchDataTitleContainer);
 		}
 		else {
-			InitSearchTable(searchDataTitleContainer.searchData);
+			InitSearchTable(searchDataTitleContainer.searchData, searchDataTitleContainer);
 		}
 		
 		if(searchDataKeywordContainer.serializedData) {
-			InitSearchTable(searchDataKeywordContainer.serializedData.searchData);
+			InitSearchTable(searchDataKeywordContainer.serializedData.searchData, searchDataKeywordContainer);
 		}
 		else {
-			InitSearchTable(searchDataKeywordContainer.searchData);
+			InitSearchTable(searchDataKeywordContainer.searchData, searchDataKeywordContainer);
 		}
 		
 		if(searchDataCategoryContainer.serializedData) {
-			InitSearchTable(searchDataCategoryContainer.serializedData.searchData);
+			InitSearchTable(searchDataCategoryContainer.serializedData.searchData, searchDataCategoryContainer);
 		}
 		else {
-			InitSearchTable(searchDataCategoryContainer.searchData);
+			InitSearchTable(searchDataCategoryContainer.searchData, searchDataCategoryContainer);
 		}
 	}
 	
-	public virtual void InitSearchTable(SerializableRenderPlayerMenuSearchDataStruct[] _searchData)
+	public virtual void InitSearchTable(SerializableRenderPlayerMenuSearchDataStruct[] _searchData, RenderPlayerMenuSearchDataContainer _searchDataContainer)
 	{
-		searchDataContainer.searchDataIndexTable.Clear();
+		_searchDataContainer.searchDataIndexTable.Clear();
 		for (int i = 0; i < _searchData.Length; i++) {
 			// For a duplicate word, the later position wins.
-			if (!searchDataContainer.searchDataIndexTable.Contains(_searchData[i].word)) {
-				searchDataContainer.searchDataIndexTable.Add(_searchData[i].word, i);
+			if (!_searchDataContainer.searchDataIndexTable.Contains(_searchData[i].word)) {
+				_searchDataContainer.searchDataIndexTable.Add(_searchData[i].word, i);
 			}
 			else {
-				searchDataContainer.searchDataIndexTable[_searchData[i].word] = i;
+				_searchDataContainer.searchDataIndexTable[_searchData[i].word] = i;
 			}
 		}
 	}
 	
-	public virtual void InitSearchTable(RenderPlayerMenuSearchDataStruct[] _searchData)
+	public virtual void InitSearchTable(RenderPlayerMenuSearchDataStruct[] _searchData, RenderPlayerMenuSearchDataContainer _searchDataContainer)
 	{
-		searchDataContainer.searchDataIndexTable.Clear();
+		_searchDataContainer.searchDataIndexTable.Clear();
 		for (int i = 0; i < _searchData.Length; i++) {
-			if (!searchDataContainer.searchDataIndexTable.Contains(_searchData[i].word)) {
-				searchDataContainer.searchDataIndexTable.Add(_searchData[i].word, i);
+			if (!_searchDataContainer.searchDataIndexTable.Contains(_searchData[i].word)) {
+				_searchDataContainer.searchDataIndexTable.Add(_searchData[i].word, i);
 			}
 			else {
-				searchDataContainer.searchDataIndexTable[_searchData[i].word] = i;
+				_searchDataContainer.searchDataIndexTable[_searchData[i].word] = i;
 			}
 		}
 	}

@@ -131,6 +131,36 @@ public class Menu3DTests
 		Assert.Empty(search.searchResults);
 	}
 
+	/// <summary>
+	/// The editor's button that rebuilds the search index tables: each container's table indexes its own words, so a
+	/// group title word (a category word) then added to the main container, which holds no words, is added there.
+	/// </summary>
+	[Fact]
+	public void TheRebuiltSearchTablesIndexEachContainerFromItsOwnWords()
+	{
+		EngineLoop.Reset();
+		new GameObject("Data").AddComponent<kData>();
+		RenderPlayerMenuDataManager manager = BuildMenuDataInScene(new RenderPlayerMenuCategorySourceStruct
+		{
+			sourceCsv = Source("categories.csv"),
+			titleCsv = new TextAsset("\"id\";\"title(hu)\";\"title(en)\"\nokor;Ókor;Antiquity\n")
+		});
+		// The group a project is shown under, as the logo manager picks it: its title's words are the category words.
+		manager.GetProject("p3").mainSyntheticCategory = System.Array.Find(manager.syntheticCategories, c => c.id == "Okor");
+		RenderPlayerMenuSearch search = manager.search;
+		search.UpdateLanguageData();
+		EngineLoop.RunFrame();
+		RenderPlayerMenuSearchData english = search.GetSearchData("en");
+		english.createSearchData = true;
+		english.serialize = true;
+		EngineLoop.RunFrame();
+		english.initSearchTable = true;
+		EngineLoop.RunFrame();
+
+		english.AddSearchData("antiquity", manager.GetProject("p1"));
+		Assert.Equal(new[] { "p1", "p3" }, Ids(english.FindProject("antiquity")));
+	}
+
 	private static GameObject Child(GameObject parent, string name)
 	{
 		GameObject go = new GameObject(name);
