@@ -1102,24 +1102,29 @@ public class Menu3DManager : MonoBehaviour {
 
 	/// <summary>
 	/// Turns a world position into a fractional rail index between its two nearest curve points.
-	/// Returns 0 when there is no curve or when fewer than two points ever became the closest.
+	/// Returns 0 when there is no curve or when it has fewer than two points.
 	/// </summary>
 	public virtual float GetRailSegmentIndex (Vector3 vector, PathCurve railCurve) {
 		if(railCurve!=null) {
 			float shortestDistance = float.PositiveInfinity;
+			float secondShortestDistance = float.PositiveInfinity;
 			int foundIndexA = -1;
 			int foundIndexB = -1;
 
 			float newDistance = float.PositiveInfinity;
 			for(int i=0; i<railCurve.data.curveSegmentPoints.Length; ++i) {
 				newDistance = Vector3.Distance(vector, railCurve.data.curveSegmentPoints[i]);
-				// foundIndexB only takes the previous best, so it is the earlier running minimum
-				// and not always the second-nearest point overall. The written ">=" form also
-				// means a NaN distance never replaces the best.
+				// foundIndexA is the nearest point and foundIndexB the second-nearest. The written
+				// ">=" form also means a NaN distance never replaces the best.
 				if(!(newDistance>=shortestDistance)) {
+					secondShortestDistance = shortestDistance;
 					shortestDistance = newDistance;
 					foundIndexB = foundIndexA;
 					foundIndexA = i;
+				}
+				else if(newDistance<secondShortestDistance) {
+					secondShortestDistance = newDistance;
+					foundIndexB = i;
 				}
 			}
 

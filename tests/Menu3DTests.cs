@@ -404,6 +404,16 @@ public class Menu3DTests
 		Assert.Equal("nat", water.transform.parent.name);
 	}
 
+	/// <summary>A position on the rail a quarter of the way from one of its curve points to the next gets that fraction.</summary>
+	[Fact]
+	public void APositionBetweenTwoCurvePointsGetsAFractionalRailIndex()
+	{
+		Menu3DManager manager = BuildWall();
+		PathCurve curve = manager.mainWall.curve;
+		Vector3[] points = curve.data.curveSegmentPoints;
+		Assert.InRange(manager.GetRailSegmentIndex(Vector3.Lerp(points[10], points[11], 0.25f), curve), 10.24f, 10.26f);
+	}
+
 	/// <summary>A rail point's swap flags, set as the editor's inspector sets them, move the point one place and are cleared.</summary>
 	[Fact]
 	public void ARailPointsSwapFlagsMoveItOnePlace()
