@@ -132,8 +132,11 @@ public class RenderPlayerMenuSearchData : MonoBehaviour
 		// Only the main container is reset before loading. The title, keyword and category arrays
 		// get the deserialized entries appended to whatever they already hold.
 		searchDataContainer.searchData = new RenderPlayerMenuSearchDataStruct[0];
-		for (int i = 0; i < searchDataContainer.serializedData.searchData.Length; i++) {
-			searchDataContainer.searchData = searchDataContainer.searchData.Concat(new RenderPlayerMenuSearchDataStruct[]{GetRenderPlayerMenuSearchData(searchDataContainer.serializedData.searchData[i])}).ToArray();
+		// The main container is serialized only when it has entries, so it may have none to load.
+		if(searchDataContainer.serializedData != null) {
+			for (int i = 0; i < searchDataContainer.serializedData.searchData.Length; i++) {
+				searchDataContainer.searchData = searchDataContainer.searchData.Concat(new RenderPlayerMenuSearchDataStruct[]{GetRenderPlayerMenuSearchData(searchDataContainer.serializedData.searchData[i])}).ToArray();
+			}
 		}
 		
 		for (int i2 = 0; i2 < searchDataTitleContainer.serializedData.searchData.Length; i2++) {

@@ -161,6 +161,18 @@ public class Menu3DTests
 		Assert.Equal(new[] { "p1", "p3" }, Ids(english.FindProject("antiquity")));
 	}
 
+	/// <summary>The editor's buttons: the search data deleted, then read back from its serialized form.</summary>
+	[Fact]
+	public void DeletedSearchDataIsReadBackFromItsSerializedForm()
+	{
+		RenderPlayerMenuSearch search = BuildSearch();
+		RenderPlayerMenuSearchData english = search.GetSearchData("en");
+		english.deleteSearchData = true;
+		english.deserialize = true;
+		EngineLoop.RunFrame();
+		Assert.Equal(new[] { "p1", "p2" }, Ids(english.FindProject("water")));
+	}
+
 	private static GameObject Child(GameObject parent, string name)
 	{
 		GameObject go = new GameObject(name);
