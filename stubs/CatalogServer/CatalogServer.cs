@@ -98,6 +98,10 @@ namespace CatalogServer
 					context.Response.StatusCode = 400;
 					body = Encoding.UTF8.GetBytes("bad request");
 				}
+				catch (ObjectDisposedException)
+				{
+					return;
+				}
 				try
 				{
 					context.Response.OutputStream.Write(body, 0, body.Length);
