@@ -1261,18 +1261,22 @@ public partial class RenderPlayer : MonoBehaviour
             }
             else if (goingBackInHistory && bundleUrlHistoryId > 0)
                 bundleUrlHistoryId--;
+            else if (kUtils.StringsEqual(bundleUrl.Split(new char[] { '#' })[0], bundleUrlHistory[bundleUrlHistoryId].Split(new char[] { '#' })[0]))
+            {
+                // The address is already the current entry (the second pass of a load): the history stays as it is.
+            }
             else if (bundleUrlHistoryId == bundleUrlHistory.Length - 1 && !kUtils.StringsEqual(bundleUrl.Split(new char[] { '#' })[0], bundleUrlHistory[bundleUrlHistoryId].Split(new char[] { '#' })[0]))
             {
                 bundleUrlHistoryId++;
                 bundleUrlHistory = kUtils.ArrayConcat(bundleUrlHistory, new string[] { bundleUrl });
             }
-            else if (bundleUrlHistory.Length > bundleUrlHistoryId + 1 && !kUtils.StringsEqual(bundleUrl.Split(new char[] { '#' })[0], bundleUrlHistory[bundleUrlHistoryId + 1].Split(new char[] { '#' })[0]) && !kUtils.StringsEqual(bundleUrl.Split(new char[] { '#' })[0], bundleUrlHistory[bundleUrlHistoryId].Split(new char[] { '#' })[0]))
+            else if (bundleUrlHistory.Length > bundleUrlHistoryId + 1 && !kUtils.StringsEqual(bundleUrl.Split(new char[] { '#' })[0], bundleUrlHistory[bundleUrlHistoryId + 1].Split(new char[] { '#' })[0]))
             {
                 bundleUrlHistory = kUtils.SubArray(bundleUrlHistory, 0, bundleUrlHistoryId + 1);
                 bundleUrlHistoryId++;
                 bundleUrlHistory = kUtils.ArrayConcat(bundleUrlHistory, new string[] { bundleUrl });
             }
-            else if (bundleUrlHistoryId < bundleUrlHistory.Length - 1 && !kUtils.StringsEqual(bundleUrl.Split(new char[] { '#' })[0], bundleUrlHistory[bundleUrlHistoryId].Split(new char[] { '#' })[0]))
+            else if (bundleUrlHistoryId < bundleUrlHistory.Length - 1)
                 bundleUrlHistoryId++;
 
             goingBackInHistory = false;
