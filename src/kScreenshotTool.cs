@@ -80,14 +80,12 @@ public class kScreenshotTool : kAsset
     
     public override Texture2D GetScreenshot()
     {
-        // The shot is run through at once, so the texture is taken before it is returned.
-        IEnumerator shot = DoScreenshot(new Rect(0.0f, 0.0f, Screen.width, Screen.height), new Rect(0.0f, 0.0f, Screen.width, Screen.height), false);
-        while (shot.MoveNext()) {}
-        return screenshotTexture;
+        return GetScreenshot(new Rect(0.0f, 0.0f, Screen.width, Screen.height));
     }
     
     public override Texture2D GetScreenshot(Rect _rect)
     {
+        // The shot is run through at once, so the texture is taken before it is returned.
         IEnumerator shot = DoScreenshot(_rect, _rect, false);
         while (shot.MoveNext()) {}
         return screenshotTexture;
