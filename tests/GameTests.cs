@@ -344,13 +344,7 @@ public class GameTests : IDisposable
 			logic.days = new LogicAdventCalendarDayData[3];
 			for (int i = 0; i < logic.days.Length; i++)
 			{
-				LogicAdventCalendarDayData day = new LogicAdventCalendarDayData();
-				day.dayNum = DateTime.Now.Day - 1 + i;
-				day.dayObject = GameScene.Cube("day" + day.dayNum, GameScene.Ahead(i * 2f - 2f));
-				day.dayTextObject = new GameObject("dayText" + day.dayNum);
-				day.dayTextObject.AddComponent<TextMesh>();
-				day.dayText = day.dayTextObject.AddComponent<kText3D>();
-				logic.days[i] = day;
+				logic.days[i] = CalendarDay(DateTime.Now.Day - 1 + i, GameScene.Ahead(i * 2f - 2f));
 			}
 			calendar.SetActive(true);
 			GameScene.FramesUntil(() => !logic.days[2].dayObject.activeSelf);
@@ -369,6 +363,18 @@ public class GameTests : IDisposable
 		}
 	}
 
+	/// <summary>A day of the advent calendar: its cube at the place given and its 3D text.</summary>
+	private static LogicAdventCalendarDayData CalendarDay(int dayNum, Vector3 at)
+	{
+		LogicAdventCalendarDayData day = new LogicAdventCalendarDayData();
+		day.dayNum = dayNum;
+		day.dayObject = GameScene.Cube("day" + dayNum, at);
+		day.dayTextObject = new GameObject("dayText" + dayNum);
+		day.dayTextObject.AddComponent<TextMesh>();
+		day.dayText = day.dayTextObject.AddComponent<kText3D>();
+		return day;
+	}
+
 	/// <summary>
 	/// Job 36 on a tile's own day: its scene panel opens the scene with the calendar's account, which goes to the server
 	/// with the next download as it was typed.
@@ -383,12 +389,7 @@ public class GameTests : IDisposable
 			LogicAdventCalendar logic = calendar.AddComponent<LogicAdventCalendar>();
 			logic.accountUsername = "advent";
 			logic.accountPassword = "Dec+2017";
-			LogicAdventCalendarDayData day = new LogicAdventCalendarDayData();
-			day.dayNum = 24;
-			day.dayObject = GameScene.Cube("day24", GameScene.Ahead(0f));
-			day.dayTextObject = new GameObject("dayText24");
-			day.dayTextObject.AddComponent<TextMesh>();
-			day.dayText = day.dayTextObject.AddComponent<kText3D>();
+			LogicAdventCalendarDayData day = CalendarDay(24, GameScene.Ahead(0f));
 			day.scenePath = "BIO/Human/101";
 			logic.days = new LogicAdventCalendarDayData[] { day };
 			calendar.SetActive(true);

@@ -82,10 +82,10 @@ public class Menu3DTests
 		Assert.Equal("Ókor", okor.GetTitle("hu"));
 	}
 
-	/// <summary>The menu data with the search index built and serialized for English, as the authoring flags do.</summary>
-	internal static RenderPlayerMenuSearch BuildSearch()
+	/// <summary>The menu data (the test data when none is given) with the search index built and serialized for English, as the authoring flags do.</summary>
+	internal static RenderPlayerMenuSearch BuildSearch(RenderPlayerMenuDataManager manager = null)
 	{
-		RenderPlayerMenuDataManager manager = BuildMenuData();
+		manager = manager ?? BuildMenuData();
 		RenderPlayerMenuSearch search = manager.search;
 		search.UpdateLanguageData();
 		EngineLoop.RunFrame();
@@ -147,13 +147,7 @@ public class Menu3DTests
 		});
 		// The group a project is shown under, as the logo manager picks it: its title's words are the category words.
 		manager.GetProject("p3").mainSyntheticCategory = System.Array.Find(manager.syntheticCategories, c => c.id == "Okor");
-		RenderPlayerMenuSearch search = manager.search;
-		search.UpdateLanguageData();
-		EngineLoop.RunFrame();
-		RenderPlayerMenuSearchData english = search.GetSearchData("en");
-		english.createSearchData = true;
-		english.serialize = true;
-		EngineLoop.RunFrame();
+		RenderPlayerMenuSearchData english = BuildSearch(manager).GetSearchData("en");
 		english.initSearchTable = true;
 		EngineLoop.RunFrame();
 

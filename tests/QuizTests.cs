@@ -419,6 +419,17 @@ public class QuizTests
 		return data;
 	}
 
+	/// <summary>A click quiz of the type given on the scene's clickQuiz object, with its quiz window and the three boxes as its click objects.</summary>
+	private static T ClickQuiz<T>(LogicScene scene, string prefix, out GameObject[] boxes) where T : LogicQuizClick
+	{
+		WindowQuiz window = scene.Child("windowQuiz").AddComponent<WindowQuiz>();
+		LogicQuizClickObjectData[] data = ClickBoxes(prefix, out boxes);
+		T quiz = scene.Child("clickQuiz").AddComponent<T>();
+		quiz.windowQuiz = window;
+		quiz.clickObjects = data;
+		return quiz;
+	}
+
 	private const string QueueClickXml =
 		"<click kerdes=\"\">" +
 		"<item kerdes=\"In order\" nolang_click1=\"A\" nolang_click2=\"B;C\" nev1=\"first\" nev2=\"second\"/>" +
@@ -428,12 +439,8 @@ public class QuizTests
 	public void ClickQuizSequenceMustBeClickedInOrder()
 	{
 		LogicScene scene = new LogicScene(QueueClickXml);
-		WindowQuiz window = scene.Child("windowQuiz").AddComponent<WindowQuiz>();
 		GameObject[] boxes;
-		LogicQuizClickObjectData[] data = ClickBoxes("", out boxes);
-		LogicQuizClick quiz = scene.Child("clickQuiz").AddComponent<LogicQuizClick>();
-		quiz.windowQuiz = window;
-		quiz.clickObjects = data;
+		LogicQuizClick quiz = ClickQuiz<LogicQuizClick>(scene, "", out boxes);
 		LogicControl control = scene.AddControl("0", quiz);
 		scene.Load();
 		control.DoStartLogicByIndex(0);
@@ -455,12 +462,8 @@ public class QuizTests
 	public void ObjectClickQuizSequenceClickedInOrderIsRight()
 	{
 		LogicScene scene = new LogicScene(QueueObjectXml);
-		WindowQuiz window = scene.Child("windowQuiz").AddComponent<WindowQuiz>();
 		GameObject[] boxes;
-		LogicQuizClickObjectData[] data = ClickBoxes("", out boxes);
-		LogicQuizClickHaszonallatok quiz = scene.Child("clickQuiz").AddComponent<LogicQuizClickHaszonallatok>();
-		quiz.windowQuiz = window;
-		quiz.clickObjects = data;
+		LogicQuizClickHaszonallatok quiz = ClickQuiz<LogicQuizClickHaszonallatok>(scene, "", out boxes);
 		LogicControl control = scene.AddControl("0", quiz);
 		scene.Load();
 		control.DoStartLogicByIndex(0);
@@ -488,12 +491,8 @@ public class QuizTests
 	public void PrefixedClickQuizAcceptsEveryRightObject()
 	{
 		LogicScene scene = new LogicScene(PrefixClickXml);
-		WindowQuiz window = scene.Child("windowQuiz").AddComponent<WindowQuiz>();
 		GameObject[] boxes;
-		LogicQuizClickObjectData[] data = ClickBoxes("p_", out boxes);
-		LogicQuizClickKerekparbiztonsag quiz = scene.Child("clickQuiz").AddComponent<LogicQuizClickKerekparbiztonsag>();
-		quiz.windowQuiz = window;
-		quiz.clickObjects = data;
+		LogicQuizClickKerekparbiztonsag quiz = ClickQuiz<LogicQuizClickKerekparbiztonsag>(scene, "p_", out boxes);
 		quiz.clickPrefix = "p_";
 		quiz.gameType = LogicQuizClickKerekparbiztonsagGameType.ClickQuiz;
 		LogicControl control = scene.AddControl("0", quiz);

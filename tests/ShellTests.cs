@@ -151,40 +151,9 @@ public class ShellTests
 		{
 			StartTests.StartScene(0);
 			// The projects directory's server: it keeps the request's form and answers that the directory is closed.
-			TcpListener projects = new TcpListener(IPAddress.Loopback, 0);
-			projects.Start();
-			string projectsUrl = "http://127.0.0.1:" + ((IPEndPoint)projects.LocalEndpoint).Port + "/MOZ/projects/";
 			string posted = null;
-			Thread serve = new Thread(() =>
-			{
-				try
-				{
-					using (TcpClient client = projects.AcceptTcpClient())
-					{
-						NetworkStream stream = client.GetStream();
-						StreamReader reader = new StreamReader(stream);
-						int length = 0;
-						for (string line = reader.ReadLine(); !string.IsNullOrEmpty(line); line = reader.ReadLine())
-						{
-							if (line.StartsWith("Content-Length:", StringComparison.OrdinalIgnoreCase))
-							{
-								length = int.Parse(line.Substring(15).Trim());
-							}
-						}
-						char[] body = new char[length];
-						for (int read = 0; read < length; read += reader.Read(body, read, length - read))
-						{
-						}
-						posted = new string(body);
-						byte[] answer = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 18\r\nConnection: close\r\n\r\n{\"error\":\"closed\"}");
-						stream.Write(answer, 0, answer.Length);
-					}
-				}
-				catch (Exception)
-				{
-				}
-			}) { IsBackground = true };
-			serve.Start();
+			TcpListener projects = Answering("HTTP/1.1 200 OK\r\nContent-Length: 18\r\nConnection: close\r\n\r\n{\"error\":\"closed\"}", body => posted = body);
+			string projectsUrl = "http://127.0.0.1:" + ((IPEndPoint)projects.LocalEndpoint).Port + "/MOZ/projects/";
 
 			GameObject.Find("RENDERPLAYER_MANAGER").SendMessage("RunAsValdatroApp", "{\"bundleUrl\":\"" + projectsUrl + "\",\"globals\":{}}");
 			StartTests.RunUntil(() => posted != null && !RenderPlayer.renderPlayer.loadingInProgress, 900, 10);
@@ -418,31 +387,8 @@ public class ShellTests
 		{
 			StartTests.StartScene(0);
 			// A proxy that asks for authentication whatever it is sent, and the settings an earlier run saved for it (wrong).
-			TcpListener proxy = new TcpListener(IPAddress.Loopback, 0);
-			proxy.Start();
+			TcpListener proxy = Answering("HTTP/1.1 407 Proxy Authentication Required\r\nContent-Length: 0\r\nConnection: close\r\n\r\n", body => { });
 			string proxyUrl = "http://127.0.0.1:" + ((IPEndPoint)proxy.LocalEndpoint).Port;
-			new Thread(() =>
-			{
-				try
-				{
-					while (true)
-					{
-						using (TcpClient client = proxy.AcceptTcpClient())
-						{
-							NetworkStream stream = client.GetStream();
-							StreamReader reader = new StreamReader(stream);
-							while (!string.IsNullOrEmpty(reader.ReadLine()))
-							{
-							}
-							byte[] answer = Encoding.ASCII.GetBytes("HTTP/1.1 407 Proxy Authentication Required\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
-							stream.Write(answer, 0, answer.Length);
-						}
-					}
-				}
-				catch (Exception)
-				{
-				}
-			}) { IsBackground = true }.Start();
 			PlayerPrefs.SetString(kConstants.PLAYERPREFS_PROXY_SERVER, kConverter.EncodeBase64(proxyUrl));
 			PlayerPrefs.SetString(kConstants.PLAYERPREFS_PROXY_USERNAME, kConverter.EncodeBase64("user"));
 			PlayerPrefs.SetString(kConstants.PLAYERPREFS_PROXY_PASSWORD, kConverter.EncodeBase64("wrong"));
@@ -466,6 +412,49 @@ public class ShellTests
 	private static List<string> ShellRequests(LocalServer server)
 	{
 		return server.Requests().FindAll(r => !r.Contains(kConstants.FILENAME_MENU_LOGO_DATA) && r != "GET /");
+	}
+
+	/// <summary>
+	/// A server on a free port of 127.0.0.1 that answers each request with the HTTP response given and hands the request's
+	/// body to the action given; it stops with its listener.
+	/// </summary>
+	private static TcpListener Answering(string response, Action<string> posted)
+	{
+		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		new Thread(() =>
+		{
+			try
+			{
+				while (true)
+				{
+					using (TcpClient client = listener.AcceptTcpClient())
+					{
+						NetworkStream stream = client.GetStream();
+						StreamReader reader = new StreamReader(stream);
+						int length = 0;
+						for (string line = reader.ReadLine(); !string.IsNullOrEmpty(line); line = reader.ReadLine())
+						{
+							if (line.StartsWith("Content-Length:", StringComparison.OrdinalIgnoreCase))
+							{
+								length = int.Parse(line.Substring(15).Trim());
+							}
+						}
+						char[] body = new char[length];
+						for (int read = 0; read < length; read += reader.Read(body, read, length - read))
+						{
+						}
+						posted(new string(body));
+						byte[] answer = Encoding.ASCII.GetBytes(response);
+						stream.Write(answer, 0, answer.Length);
+					}
+				}
+			}
+			catch (Exception)
+			{
+			}
+		}) { IsBackground = true }.Start();
+		return listener;
 	}
 
 	/// <summary>Whether the server was asked for the path (with any query).</summary>
