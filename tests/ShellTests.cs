@@ -483,13 +483,13 @@ public class ShellTests
 				RenderPlayer.renderPlayer.playerMode = RenderPlayerMode.Development_Windows;
 				RenderPlayer.renderPlayer.useGUIServerLoader = true;
 				GameObject.Find("RENDERPLAYER_MANAGER").SendMessage("ClearRunningScene");
-				StartTests.RunUntil(() => HasControl("MOZ"), 300);
+				StartTests.RunUntil(() => HasControl("MOZ"), 300, 10);
 				Vector2 moz = StartTests.Control("MOZ");
 				StartTests.Click(moz.x, moz.y);
-				StartTests.RunUntil(() => RenderPlayer.devGUI.levelUpdated && HasControl("tool"), 300);
+				StartTests.RunUntil(() => RenderPlayer.devGUI.levelUpdated && HasControl("tool"), 300, 10);
 				Vector2 tool = StartTests.Control("tool");
 				StartTests.Click(tool.x, tool.y);
-				StartTests.RunUntil(() => RenderPlayer.devGUI.levelUpdated && HasControl("p1"), 300);
+				StartTests.RunUntil(() => RenderPlayer.devGUI.levelUpdated && HasControl("p1"), 300, 10);
 
 				// The order button shows the saved order, and the projects are listed in it.
 				Assert.True(HasControl("Rendezés:\nCBA"));
